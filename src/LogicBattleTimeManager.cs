@@ -1,0 +1,11 @@
+using LogicBattleTool;
+
+/// <summary>
+/// Holds no state, so constructing one has no effect.
+/// </summary>
+public class LogicBattleTimeManager
+{
+    public LogicBattleTimeManager()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Cymevel.Mercenary2.Data
+{
+    /// <summary>
+    /// Config table of activity missions.
+    /// </summary>
+    public abstract class LJDtActivityMissionCfg : LJDtConfig
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Cymevel.Mercenary2.Data
+{
+    /// <summary>
+    /// Config table of alliance masters.
+    /// </summary>
+    public abstract class LJDtAllianceMasterCfg : LJDtConfig
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Cymevel.Mercenary2.Data
+{
+    /// <summary>
+    /// Empty base type. It adds nothing to LJDtConfig.
+    /// </summary>
+    public abstract class LJDtCharFaceCfg : LJDtConfig
+    {
+        protected LJDtCharFaceCfg()
+        {
+        }
+    }
+}

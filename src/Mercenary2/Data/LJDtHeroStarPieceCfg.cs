@@ -1,0 +1,23 @@
+#pragma warning disable 0219
+
+
+using Cymevel.Common;
+
+namespace Cymevel.Mercenary2.Data
+{
+    /// <summary>
+    /// 数据表配置的基类。
+    /// </summary>
+    public abstract class LJDtHeroStarPieceCfg : LJDtConfig
+    {
+        /// <summary>
+        /// Abstract and empty; it only groups hero star-piece configuration under the shared config
+        /// base.
+        /// </summary>
+        protected LJDtHeroStarPieceCfg()
+            : base()
+        {
+        }
+
+    }
+}

@@ -1,0 +1,13 @@
+namespace Cymevel.Mercenary2.Data
+{
+    // 配置基类
+    public abstract class LJDtPNumberSettingCfg : LJDtConfig
+    {
+        /// <summary>
+        /// Abstract holder for this table's config; only subclasses can construct it.
+        /// </summary>
+        protected LJDtPNumberSettingCfg()
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using Cymevel.MercenarySoldier2.Protocols;
+
+
+namespace Cymevel.Mercenary2.Data
+{
+}

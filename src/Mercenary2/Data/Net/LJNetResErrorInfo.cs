@@ -1,0 +1,216 @@
+using Cymevel.MercenarySoldier2.Protocols;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Panel;
+using Cymevel.Mercenary2.Localization.Data;
+using Cymevel.Mercenary2.UI.Utils.Icon.Component;
+using Cymevel.Mercenary2.UI.Utils.Icon.Data;
+using Cymevel.Mercenary2.UI.Utils.Icon.JDIcons;
+using Cymevel.Mercenary2.UI.Utils.Icon.JDIcons.Item;
+using Cymevel.Mercenary2.UI.Data.Icons;
+using Cymevel.Mercenary2.UI.Utils.Icon;
+
+namespace Cymevel.Mercenary2.Data.Net
+{
+    /// <summary>
+    /// Handles a server error reply: a few error codes get their own dialog or panel handling, and
+    /// every other code goes to the data layer as a server error.
+    /// </summary>
+    public class LJNetResErrorInfo : LJErrorProtocol, LJINetResponse
+    {
+        public LJNetResErrorInfo()
+        {
+
+        }
+
+        #region LJINetResponse 成员
+
+        /// <summary>
+        /// The error reply always reports the process-error command code, whatever error it
+        /// carries.
+        /// </summary>
+        public Cymevel.MercenarySoldier2.Protocols.LJProtocolCode NetProtocolCode
+        {
+            get { return Cymevel.MercenarySoldier2.Protocols.LJProtocolCode.LJProcessErrorCmd; }
+        }
+
+        #endregion
+
+        #region LJINetResponse 成员
+
+        public ConnectStateEnum ConnectState { get; protected set; }
+
+        /// <summary>
+        /// Explicit interface member that hands back the inherited ProtocolCode, so that it does
+        /// not clash with NetProtocolCode.
+        /// </summary>
+        Cymevel.MercenarySoldier2.Protocols.LJProtocolCode LJINetResponse.ProtocolCode
+        {
+            get { return ProtocolCode; }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Each error code takes exactly one branch. Only the arena, gift-code and fallback
+        /// branches send the error op on to the data layer.
+        /// </summary>
+        public void ProcessMessage()
+        {
+            // The op wraps the server error id and its extra text. It is built up front, but some
+            // branches never send it.
+            LJDtError.OPError op = new LJDtError.OPError();
+            op.ErrorId = ErrorCode;
+            op.ErrorType = LJDtError.TypeEnum.Server;
+            op.param = AppendMsg;
+
+            
+
+            // Both alliance errors use the same handling. The dialog text key is "E_S" plus the
+            // numeric code, and the panels are only closed once the player confirms.
+            if (ErrorCode == (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_INVALID_ALLIANCE)
+            {
+                string btn1 = LJUIUtils.Instance.GetString("Yes");
+                LJUIUtils.Instance.ShowUIDialog(LJUIUtils.Instance.GetString("E_S" + (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_INVALID_ALLIANCE), btn1, string.Empty, DialogStyle.OK, obje =>
+                {
+                    HideAllAlliancePanel();
+                });
+            }
+            else if (ErrorCode == (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_INVALID_ALLIANCE_CHANGE)
+            {
+                string btn1 = LJUIUtils.Instance.GetString("Yes");
+                LJUIUtils.Instance.ShowUIDialog(LJUIUtils.Instance.GetString("E_S" + (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_INVALID_ALLIANCE_CHANGE), btn1, string.Empty, DialogStyle.OK, obje =>
+                {
+                    HideAllAlliancePanel();
+                });
+            }
+            else if (ErrorCode == (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_DUPLICATE_LOGIN || ErrorCode == (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_PLATFORM_VERIFY_FAILED)
+            {
+                // The reward, roll and share-back panels are hidden and UI input is re-enabled
+                // before the dialog opens. This keeps the relogin prompt from sitting behind them
+                // or being blocked.
+                string strOk = LJUIUtils.Instance.GetString("Yes");
+
+                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)UICode.UIPanelReward));
+                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)UICode.UIPanelRoll));
+                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)UICode.UIPanelShareBack));
+                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIDisable(false, false));
+
+                string strMsg = LJUIUtils.Instance.GetString("E_S" + ErrorCode);
+                LJUIUtils.Instance.ShowUIDialog(strMsg, strOk, string.Empty, DialogStyle.OK, delegate(object obje)
+                {
+                    // Relogin only starts when the player confirms the dialog.
+                    LJGame.Instance.ReLogin();
+                });
+            }
+            else if (ErrorCode == (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_ARENA_DEFFENSE_CHANGED)
+            {
+                //刷新竞技场
+                LJUIDataArena.Instance.IsNeedRefreshArena = true;
+                //隐藏这几个面板
+                LJUIUtils.Instance.HidePanel((int)UICode.DialogDownBar);
+                // The arena is flagged for refresh and these panels are closed first. Then the
+                // error goes out, followed by a query-finish op so the arena query is marked as
+                // finished.
+                LJUIUtils.Instance.HidePanel((int)UICode.UIPanelListMainBackPack);
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)DataCmd.Error, new LJDtOperationParam[] { op }));
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Message.ProtectedData.LJMsgDtOpSetQueryResult((int)DataCmd.Arena, new LJDtOperationParam[] { new LJDtArena.OPArenaQueryFinish() }));
+            }
+            else if (ErrorCode == (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_WRONG_APP_VERSION)
+            {
+                //版本不匹配
+                LJUIUtils.Instance.ShowUIDialog(LJUIUtils.Instance.GetString("UpdateGame"),
+                                    LJUIUtils.Instance.GetString("Yes"), string.Empty, DialogStyle.OK,
+                                    (x) =>
+                                    {
+                                        // If the game info is missing, confirming the dialog only
+                                        // closes it and no update link opens.
+                                        LJDtGameInfo gameInfo = LJUIUtils.Instance.GetGameInfo();
+                                        if (gameInfo != null)
+                                        {
+                                            global::UnityEngine.Application.OpenURL(LJUIUtils.Instance.GetGameInfo().UpdateUrl);
+                                        }
+                                    });
+            }
+            else if (ErrorCode >= (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_INVALID_CODE && ErrorCode <= 3599)
+            {
+                // This range covers the gift-code errors from ERR_INVALID_CODE up to 3599,
+                // inclusive at both ends. The gift panel is enabled again before the error is
+                // reported.
+                LJUIDataSetting.Instance.EnableGiftPanel();
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)DataCmd.Error, new LJDtOperationParam[] { op }));
+            }
+            else if (ErrorCode == (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_ACTIVITY_FIGHT_VICTORY_TIMES_LIMIT)
+            {
+                string strOk = LJUIUtils.Instance.GetString("Yes");
+                string strMsg = LJUIUtils.Instance.GetString("E_S" + ErrorCode);
+                LJUIUtils.Instance.ShowUIDialog(strMsg, strOk, string.Empty, DialogStyle.OK, delegate(object obje)
+                {
+                    // Once the player confirms the win-limit message, the fight is ended with the
+                    // FightAgain action.
+                    LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.FightAgain);
+                });
+            }
+            else
+            {
+                // Every other code goes to the data layer's error command.
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)DataCmd.Error, new LJDtOperationParam[] { op }));
+            }
+        }
+
+
+        /// <summary>
+        /// Hides a fixed list of panels by numeric id, then shows panels 8, 30 and 29. Any panel
+        /// added to the alliance screens has to be added to this list too.
+        /// </summary>
+        void HideAllAlliancePanel()
+        {
+            LJUIUtils.Instance.HidePanel(154);
+            LJUIUtils.Instance.HidePanel(155);
+            LJUIUtils.Instance.HidePanel(156);
+            LJUIUtils.Instance.HidePanel(157);
+            LJUIUtils.Instance.HidePanel(158);
+            LJUIUtils.Instance.HidePanel(159);
+            LJUIUtils.Instance.HidePanel(160);
+            LJUIUtils.Instance.HidePanel(161);
+            LJUIUtils.Instance.HidePanel(162);
+            LJUIUtils.Instance.HidePanel(163);
+            LJUIUtils.Instance.HidePanel(164);
+            LJUIUtils.Instance.HidePanel(165);
+            LJUIUtils.Instance.HidePanel(167);
+            LJUIUtils.Instance.HidePanel(89);
+            LJUIUtils.Instance.HidePanel(90);
+            LJUIUtils.Instance.HidePanel(91);
+            LJUIUtils.Instance.HidePanel(92);
+            LJUIUtils.Instance.HidePanel(93);
+            LJUIUtils.Instance.HidePanel(94);
+            LJUIUtils.Instance.HidePanel(95);
+            LJUIUtils.Instance.HidePanel(96);
+            LJUIUtils.Instance.HidePanel(97);
+            LJUIUtils.Instance.HidePanel(107);
+            LJUIUtils.Instance.HidePanel(18);
+            LJUIUtils.Instance.HidePanel(16);
+            LJUIUtils.Instance.HidePanel(168);
+            LJUIUtils.Instance.HidePanel(194);
+            LJUIUtils.Instance.HidePanel(233);
+            LJUIUtils.Instance.HidePanel(234);
+            LJUIUtils.Instance.HidePanel(199);
+            LJUIUtils.Instance.HidePanel(200);
+            LJUIUtils.Instance.HidePanel(201);
+            LJUIUtils.Instance.HidePanel(202);
+            LJUIUtils.Instance.HidePanel(205);
+            LJUIUtils.Instance.HidePanel(209);
+            LJUIUtils.Instance.HidePanel(210);
+            LJUIUtils.Instance.HidePanel(212);
+            LJUIUtils.Instance.HidePanel(213);
+            LJUIUtils.Instance.HidePanel(214);
+            LJUIUtils.Instance.HidePanel(215);
+            LJUIUtils.Instance.HidePanel(231);
+
+            LJUIUtils.Instance.ShowPanel(8, false, false, false, null);
+            LJUIUtils.Instance.ShowPanel(30, false, false, false, null);
+            LJUIUtils.Instance.ShowPanel(29, false, false, false, null);
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using Cymevel.MercenarySoldier2.Protocols;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Scene;
+using Cymevel.Mercenary2.Scene.UIPrefab;
+using Cymevel.Mercenary2.Message.ProtectedData;
+using Cymevel.Mercenary2.Message;
+
+namespace Cymevel.Mercenary2.Data.Net
+{
+    /// <summary>
+    /// Handles the exclusive material details reply.
+    /// </summary>
+    public class LJNetResExclusiveGetMaterialDetailsResult : LJExclusiveGetMaterialDetailsResultProtocol, LJINetResponse
+    {
+        #region 公共接口
+        public LJProtocolCode ProtocolCode
+        {
+            get { return LJProtocolCode.LJExclusiveGetMaterialDetailsResultCmd; }
+        }
+        public void ProcessMessage() 
+        {
+            // The data is packed as the plunder material bag operation of the player-me module.
+            LJDtPlayerMe.OPPlunderMaterialBagRes data = new LJDtPlayerMe.OPPlunderMaterialBagRes();
+            data.Res = this;
+
+            // It is a query result wrapper sent under the player-me change message id.
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJMESSAGEDEF.LJMSG_DATAPLAYERME_OP_SET_CHANGE, data));
+            return; 
+        }
+        #endregion
+
+    }
+}

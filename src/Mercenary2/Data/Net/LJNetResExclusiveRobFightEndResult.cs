@@ -1,0 +1,34 @@
+using Cymevel.MercenarySoldier2.Protocols;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Scene;
+using Cymevel.Mercenary2.Scene.UIPrefab;
+using Cymevel.Mercenary2.Message.ProtectedData;
+using Cymevel.Mercenary2.Message;
+
+namespace Cymevel.Mercenary2.Data.Net
+{
+    /// <summary>
+    /// Handles the exclusive rob fight end reply.
+    /// </summary>
+    public class LJNetResExclusiveRobFightEndResult : LJExclusiveRobFightEndResultProtocol, LJINetResponse
+    {
+        #region 公共接口
+        public LJProtocolCode ProtocolCode
+        {
+            get { return LJProtocolCode.LJExclusiveRobFightEndResultCmd; }
+        }
+        public void ProcessMessage() 
+        {
+            LJDtPlunder.OPExclusiveRobFightEndRes data = new LJDtPlunder.OPExclusiveRobFightEndRes();
+            // The reply is passed on whole.
+            data.Res = this;
+
+            // It is a change result wrapper sent under the plunder query-result message id.
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATAPLUNDER_OP_SET_QUERY_RESULT, data));
+
+            return;
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,33 @@
+using Cymevel.MercenarySoldier2.Protocols;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Scene;
+using Cymevel.Mercenary2.Scene.UIPrefab;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.Message.ProtectedData;
+
+namespace Cymevel.Mercenary2.Data.Net
+{
+    /// <summary>
+    /// Handles the shop contents reply.
+    /// </summary>
+    public class LJNetResShopStore : LJShopInfoResultProtocol, LJINetResponse
+    {
+        #region 公共接口
+        public LJProtocolCode ProtocolCode
+        {
+            get { return LJProtocolCode.LJShopInfoResultCmd; }
+        }
+        public void ProcessMessage() 
+        {
+            LJDtShop.OPShopStoreRes data = new LJDtShop.OPShopStoreRes();
+            // The whole reply is attached for the shop module to read.
+            data.Res = this;
+
+            // This wraps the data as a query result but sends it under the shop change message id.
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJMESSAGEDEF.LJMSG_DATASHOP_OP_SET_CHANGE, data));
+
+            return;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,35 @@
+using Cymevel.MercenarySoldier2.Protocols;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Scene;
+using Cymevel.Mercenary2.Scene.UIPrefab;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.Message.ProtectedData;
+
+
+namespace Cymevel.Mercenary2.Data.Net
+{
+    /// <summary>
+    /// Handles the story finish reply.
+    /// </summary>
+    public class LJNetResStoryFinish : LJCharStoryFinishResultProtocol, LJINetResponse
+    {
+        #region 公共接口
+        public LJProtocolCode ProtocolCode
+        {
+            get { return LJProtocolCode.LJCharStoryFinishResultCmd; }
+        }
+        public void ProcessMessage() 
+        {
+            LJDtStory.QPStoryRes data = new LJDtStory.QPStoryRes();
+            // The whole reply is attached so the story module can read it.
+            data.Res = this;
+
+            // It is routed to the story module under its query-get message, unlike most handlers
+            // here, which use a change message.
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJMESSAGEDEF.LJMSG_DATASTORY_QP_GET, data));
+
+            return;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,36 @@
+using Cymevel.MercenarySoldier2.Protocols;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Scene;
+using Cymevel.Mercenary2.Scene.UIPrefab;
+using Cymevel.Mercenary2.Message.ProtectedData;
+using Cymevel.Mercenary2.Message;
+
+
+namespace Cymevel.Mercenary2.Data.Net
+{
+    /// <summary>
+    /// Handles the daily task reward reply.
+    /// </summary>
+    public class LJNetResTaskDailyReward : LJGetDailyTaskAwardResultProtocol, LJINetResponse
+    {
+        #region 公共接口
+        public LJProtocolCode ProtocolCode
+        {
+            get { return LJProtocolCode.LJGetDailyTaskAwardResultCmd; }
+        }
+        public void ProcessMessage()
+        {
+            LJDtTask.OPTaskDailyRewardRes data = new LJDtTask.OPTaskDailyRewardRes();
+            // The reply is attached unchanged.
+            data.Res = this;
+
+            // It is wrapped as a change result but uses the task query-result message id, so the
+            // receiver must accept both kinds under that id.
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATATASK_OP_SET_QUERY_RESULT, data));
+
+            return;
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,36 @@
+using Cymevel.MercenarySoldier2.Protocols;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Scene;
+using Cymevel.Mercenary2.Scene.UIPrefab;
+using Cymevel.Mercenary2.Message.ProtectedData;
+using Cymevel.Mercenary2.Message;
+
+
+namespace Cymevel.Mercenary2.Data.Net
+{
+    /// <summary>
+    /// Handles the main task reward reply.
+    /// </summary>
+    public class LJNetResTaskMainReward : LJGetMasterTaskAwardResultProtocol, LJINetResponse
+    {
+        #region 公共接口
+        public LJProtocolCode ProtocolCode
+        {
+            get { return LJProtocolCode.LJGetMasterTaskAwardResultCmd; }
+        }
+        public void ProcessMessage()
+        {
+            LJDtTask.OPTaskMainRewardRes data = new LJDtTask.OPTaskMainRewardRes();
+            // The reply object is handed over unchanged.
+            data.Res = this;
+
+            // Like the daily reward reply, it is a change result sent under the task query-result
+            // message id.
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATATASK_OP_SET_QUERY_RESULT, data));
+
+            return;
+        }
+        #endregion
+
+    }
+}

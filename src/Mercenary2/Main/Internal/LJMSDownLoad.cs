@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Cymevel.Mercenary2.Debug;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.Feature;
+using Cymevel.Mercenary2.TalkingDataShareSdk;
+using Cymevel.Mercenary2.Network;
+using Cymevel.Mercenary2.Data;
+
+namespace Cymevel.Mercenary2.Main.Internal
+{
+    internal class LJMSDownLoad : LJMainState
+    {
+
+        private LJDtPlatFormCfg platformCfg;
+
+        public LJMSDownLoad()
+            : base()
+        {
+
+        }
+
+        /** Override */
+        public override void Enter()
+        {
+            //开始资源下载统计
+
+            LJTalkingDataShareSdkScript.Instance.OnEvent("200001-AutoUpdate");
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Main, new LJMsgMainChangeState()
+            {
+                NextState = MainStateEnum.Login
+            } );
+
+        }
+
+        /** Override */
+        public override void Update()
+        {
+
+        }
+
+        /** Override */
+        public override void Leave()
+        {
+            LJGame.Instance.SendMessage(this, MsgTarget.Resource, new LJMsgResPrepare());
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Activityp, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.ActivityRace, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Archievement, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Attribute, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.BattleResult, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.CharacterFoster, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Copy, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.CopyChapter, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Copyster, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Drop, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Equip, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.GemstoneHole, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.GemstoneSuit, null,
+                new LJData.QPAll()));
+
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.GemstoneSynthesis, null,
+                new LJData.QPAll()));
+
+            if (!LJPlayerSetting.Instance.FirstLogin)
+            {
+                LJPlayerSetting.Instance.FirstLogin = true;
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PlatFormCfg, OnDataQuery,
+                    new LJData.QPAll()));
+
+            }
+
+            if (LJPlayerSetting.Instance.ToggleAniAliasing)
+            {
+                QualitySettings.antiAliasing = 8;
+            }
+            else
+            {
+                QualitySettings.antiAliasing = 0;
+            }
+            LJPlayerSetting.Instance.lastAniAliasing = LJPlayerSetting.Instance.ToggleAniAliasing;
+
+            //资源下载完成统计
+            LJTalkingDataShareSdkScript.Instance.OnEvent("200002-AutoUpdateFinish");
+        }
+
+        void OnDataQuery(LJData data)
+        {
+            if (data is LJDtPlatFormCfg)
+            {
+                platformCfg = data as LJDtPlatFormCfg;
+                List<int> keys = platformCfg.GetTabKeys();
+                string platForm = LJPerformanceManager.Instance.GetDevicePlatformString();
+                for (int i = 0; i < keys.Count; i++)
+                {
+                    LJDtPlatFormTab tab = platformCfg.GetTab(keys[i]) as LJDtPlatFormTab;
+                    if (!string.IsNullOrEmpty(platForm) && platForm.StartsWith(tab.Platform))
+                    {
+                        LJPlayerSetting.Instance.ToggleAniAliasing = true;
+                        break;
+                    }
+                }
+                LJPlayerSetting.Instance.lastAniAliasing = LJPlayerSetting.Instance.ToggleAniAliasing;
+            }
+        }
+    }
+}

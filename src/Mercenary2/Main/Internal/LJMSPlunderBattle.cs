@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+using Cymevel.Mercenary2.Logic.Battle;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Effect;
+using Cymevel.Mercenary2.Sound;
+
+namespace Cymevel.Mercenary2.Main.Internal
+{
+    public class LJMSPlunderBattle : LJMainState
+    {
+        protected LJPlunderBattle battle;
+
+        public LJMSPlunderBattle()
+            : base()
+        {
+        }
+
+        /** Override */
+        public override void Enter()
+        {
+            battle = new LJPlunderBattle();
+            battle.Load();
+        }
+
+        /** Override */
+        public override void Update()
+        {
+            battle.Update();
+        }
+
+        /** Override */
+        public override void Leave()
+        {
+            battle.Unload();
+            battle = null;
+
+            LJMsgClearCache obj = new LJMsgClearCache();
+            LJGame.Instance.SendMessage(this, MsgTarget.Resource, obj);
+
+            LJEffect.CacheManager().ClearCacheEffect();
+            LJSound.CacheManager().ClearCacheSound();
+            Resources.UnloadUnusedAssets();
+            GC.Collect();
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using Cymevel.Mercenary2.UI.Show;
+using Cymevel.Mercenary2.UI.Show.Widget;
+using Cymevel.Mercenary2.UI.View;
+using UI = Cymevel.Mercenary2.UI;
+using Cymevel.Mercenary2.Scene;
+using Message = Cymevel.Mercenary2.Message;
+using UnityEngine;
+
+namespace Cymevel.Mercenary2.UI.Logic
+{
+	public class LJUILogicAchievementMain : LJUILogic
+	{
+		public LJUILogicAchievementMain(byte id, Show.Panel.LJUIPanel panel)
+			: base(id, panel) {
+		}
+		
+		
+		protected override bool Initial()
+		{
+			if (base.Initial())
+			{
+				Panel.AddMsgHandler(OnPanelMsgHandler);
+				return true;
+			}
+			return true;
+		}
+		
+		private void OnPanelMsgHandler(System.Object obj){
+			if (obj is UI.LJUIDefine.PanelBaseMessage)
+			{
+				ProcessPanelBaseMessage((UI.LJUIDefine.PanelBaseMessage)obj);
+			}
+			if (obj is string)
+			{
+				string message = (string)(obj);
+				ProcessPanelMessage(message);
+			}
+		}
+		
+		private void ProcessPanelBaseMessage(UI.LJUIDefine.PanelBaseMessage message)
+		{
+			switch (message)
+			{
+				// 界面展示
+				case UI.LJUIDefine.PanelBaseMessage.PanelShow:
+					break;
+				case UI.LJUIDefine.PanelBaseMessage.PanelHide:
+					break;
+				case UI.LJUIDefine.PanelBaseMessage.PanelAutoHide:
+					LJUIUtils.Instance.HidePanel(193);
+					break;
+			}
+		}
+		
+		private void ProcessPanelMessage(string message)
+		{
+			// 关闭
+			if(message.CompareTo(Show.Panel.LJUIPanelAchievementMain.CloseBtnClickEvent) == 0)
+			{
+				LJUIUtils.Instance.HidePanel(193);
+			}
+			else if(message.CompareTo(Show.Panel.LJUIPanelAchievementMain.showAchievementEvent) == 0)
+			{
+				OnShowAchevement();
+			}
+		}
+		void OnShowAchevement()
+		{
+			LJUIUtils.Instance.HidePanel(193);
+			Cymevel.Mercenary2.LJDtAchievement.Instance.ShowAchievementPanel();
+		}
+		
+		
+	}
+}

@@ -1,0 +1,47 @@
+using System;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.UI.Show;
+using Cymevel.Mercenary2.UI.Show.Panel;
+using Cymevel.Mercenary2.UI.Show.Widget;
+using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.Mercenary2.UI.View;
+using UI = Cymevel.Mercenary2.UI;
+using Cymevel.Mercenary2.Scene;
+using Cymevel.Mercenary2.Logic;
+using Message = Cymevel.Mercenary2.Message;
+using Cymevel.MercenarySoldier2.Protocols;
+using Cymevel.Mercenary2.UI.Show.Widget.Container;
+
+namespace Cymevel.Mercenary2.UI.Logic
+{
+	public class LJUILogicActivity4Awards : LJUILogic
+	{
+		public LJUILogicActivity4Awards(byte id, Show.Panel.LJUIPanel panel)
+			: base(id, panel) {
+		}
+
+		protected override bool Initial()
+		{
+			if (!base.Initial())
+			{
+				return false;
+			}
+			Panel.AddMsgHandler(OnPanelMsgHandler);
+
+				return true;
+		}
+
+		private void OnPanelMsgHandler(System.Object obj){
+			if (obj is string)
+			{
+				string message = (string)(obj);
+				if(message.CompareTo(Show.Panel.LJUIPanelActivity4Awards.CloseBtnClickEvent) == 0)
+				{
+					LJUIUtils.Instance.HidePanel(190);
+				 }
+
+			}
+		}
+	}
+}

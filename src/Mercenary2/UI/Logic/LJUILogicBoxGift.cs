@@ -1,0 +1,96 @@
+using UnityEngine;
+
+
+using Cymevel.Mercenary2.UI.Show.Panel;
+using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Show.Widget;
+using Cymevel.Mercenary2.UI.Show.Loader;
+using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.Protocols;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Logic.Guide;
+using Cymevel.Mercenary2.Logic.Guide.Stage;
+using Cymevel.Mercenary2.CameraManager;
+
+using Cymevel.Mercenary2.Sound;
+using Cymevel.Mercenary2.Behaviour;
+using Cymevel.Mercenary2.Logic.Map;
+using Cymevel.Mercenary2.Logic.Resource;
+using Cymevel.Mercenary2.Data.BinFileTab;
+using Cymevel.Mercenary2.Data.DataConverter;
+
+
+
+namespace Cymevel.Mercenary2.UI.Logic
+{
+    /// <summary>
+    /// Logic for the chest reward panel; it reacts only to panel base messages and ignores string
+    /// messages.
+    /// </summary>
+    public class LJUILogicBoxGift : LJUILogic
+    {
+        public LJUILogicBoxGift(byte id, LJUIPanel panel)
+            : base(id, panel)
+        {
+
+            
+
+        }
+        /// <summary>
+        /// The panel message handler is only registered when the base initialisation succeeds.
+        /// </summary>
+        protected override bool Initial()
+        {
+            if (base.Initial())
+            {
+                Panel.AddMsgHandler(OnPanelMsgHandler);
+                return true;
+            }
+            return false;
+        }
+        private void OnPanelMsgHandler(object obj)
+        {
+            if (obj is LJUIDefine.PanelBaseMessage)
+            {
+                ProcessPanelBaseMessage((LJUIDefine.PanelBaseMessage)obj);
+            }
+            else if (obj is string)
+            {
+                string message = (string)obj;
+                ProcessPanelMessage(message);
+            }
+        }
+        private void ProcessPanelBaseMessage(LJUIDefine.PanelBaseMessage message)
+        {
+            switch (message)
+            {
+                case LJUIDefine.PanelBaseMessage.PanelShow:
+                    {
+                        break;
+                    }
+                case LJUIDefine.PanelBaseMessage.PanelHide:
+                    {
+                        break;
+                    }
+                // On auto-hide the panel closes itself, clears the sign-in tips flag and asks the
+                // UI to hide the log-in event panel.
+                case LJUIDefine.PanelBaseMessage.PanelAutoHide:
+                    {
+                        {
+                            LJUIUtils.Instance.HidePanel((byte)LJUIManager.PanelType.UIBoxGift);
+                            LJUIDataSign.Instance.TipsShow = false;
+                            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIManager.PanelType.UILogInEvent));
+                        }
+                        break;
+                    }
+            }
+        }
+        private void ProcessPanelMessage(string message)
+        {
+            
+        }
+
+
+    }
+}
