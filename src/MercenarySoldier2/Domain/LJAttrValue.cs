@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cymevel.MercenarySoldier2.Protocols;
-using UnityEngine;
 
 namespace Cymevel.MercenarySoldier2.Domain
 {
@@ -44,7 +43,7 @@ namespace Cymevel.MercenarySoldier2.Domain
 
         public void Remove(LJAttrCategoryEnum attrCategory)
         {
-            RemoveByHistory(attrCategory, null);
+            RemoveByHistory(attrCategory, (Action<LJAttrTypeEnum, float>)null);
         }
         
         

@@ -1,0 +1,9 @@
+namespace Cymevel.MercenarySoldier2.Protocols
+{
+    /// <summary>
+    /// Caldalio account data of a character.
+    /// </summary>
+    public class LJCaldalioCharInfo
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Cymevel.MercenarySoldier2.Protocols
+{
+    /// <summary>
+    /// More grabs were bought.
+    /// </summary>
+    public class LJCharResourceBuyGrabNumResultProtocol : LJClientReicveProtocolBase
+    {
+    }
+}

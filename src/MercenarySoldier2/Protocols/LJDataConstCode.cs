@@ -1,0 +1,18 @@
+namespace Cymevel.MercenarySoldier2.Protocols
+{
+    /// <summary>
+    /// Error numbers the server sends in LJErrorProtocol.ErrorCode; the message text key is "E_S"
+    /// followed by the number. Gift code errors run from ERR_INVALID_CODE to 3599.
+    /// </summary>
+    public enum LJDataConstCode
+    {
+        ERR_DUPLICATE_LOGIN = 1001,
+        ERR_PLATFORM_VERIFY_FAILED = 1002,
+        ERR_WRONG_APP_VERSION = 1003,
+        ERR_ARENA_DEFFENSE_CHANGED = 1301,
+        ERR_INVALID_ALLIANCE = 1651,
+        ERR_INVALID_ALLIANCE_CHANGE = 1652,
+        ERR_ACTIVITY_FIGHT_VICTORY_TIMES_LIMIT = 1801,
+        ERR_INVALID_CODE = 3500,
+    }
+}
