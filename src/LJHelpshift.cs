@@ -102,7 +102,7 @@ public class LJHelpshift {
 		help.registerSessionDelegates();
 		// 获取玩家本人属性
 		LJGame.Instance.SendMessage(this, Message.MsgTarget.Data,
-			new Message.LJMsgDtQuery(Data.LJData.DataId.Player, new Data.DataQueryHandler(OnDataQuery), new Data.LJDtPlayer.QPBase()));
+			new Message.LJMsgDtQuery(Cymevel.Mercenary2.Data.LJDataGlobal.IdDtPlayerMe, new Data.DataQueryHandler(OnDataQuery), new Data.LJDtPlayer.QPBase()));
 	}
 	
 	// 数据查询回调, 获取完玩家自身属性后设置ID

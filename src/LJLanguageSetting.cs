@@ -73,7 +73,7 @@ public class LJLanguageSetting
             LJDtPlayer.OPChangeLanguage cmd = new LJDtPlayer.OPChangeLanguage();
             cmd.Language = type;
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                        new LJMsgDtOperation((ushort)DataDefine.E_DataType.E_RT_Player, cmd));
+                                        new LJMsgDtOperation((ushort)LJDataGlobal.IdDtPlayerMe, cmd));
             if (OnLanguageChange != null)
             {
                 OnLanguageChange();

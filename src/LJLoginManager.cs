@@ -11,6 +11,25 @@ public class LJLoginManager
 {
     public delegate void LoginResHandler();
 
+    /// <summary>
+    /// Account kind sent in the login key.
+    /// </summary>
+    public enum eAccountType
+    {
+        Guest = 0,
+        Guid = 1,
+        FakeGuid = 2,
+    }
+
+    /// <summary>
+    /// Platform sent in the login key; account logins send 1 as well.
+    /// </summary>
+    public enum eOSType
+    {
+        IOS = 0,
+        Android = 1,
+    }
+
     private LoginResHandler loginHandler;
     private LoginResHandler bindHandler;
     public bool success; //是否授权成功

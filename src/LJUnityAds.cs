@@ -38,7 +38,7 @@ public class LJUnityAds
     public void InitPlayer()
     {
         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-            new LJMsgDtQuery(DataTypeIndex.Player, OnDataQuery, new LJDtPlayer.QPBase()));
+            new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
     }
 
     private void OnDataQuery(LJData data)
@@ -78,7 +78,7 @@ public class LJUnityAds
             Result == ShowResult.Finished)
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-            new LJMsgDtOperation(DataTypeIndex.Player,
+            new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe,
                 new LJDtPlayerMe.OPUnityAdsView()));
         }
     }

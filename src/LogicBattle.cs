@@ -7,9 +7,9 @@ public delegate void BattleTimeStopDelegate(float time,int lefttimeindex,int rig
 public delegate void BattleFighterAddDelegate(LogicFighter fighter,int id);
 public delegate void BattleUseBossSkillDelegate(float time);
 public delegate void BattleUseItemSkillDelegate(LogicSkill skill);
-public delegate void BattleUseItemQuickDelegate(short id);
-public delegate void BattleItemIconChangeDelegate(int index,short id);
-public delegate void BattleDropItemChangeDelegate(int itemindex,int index,short id);
+public delegate void BattleUseItemQuickDelegate(int id);
+public delegate void BattleItemIconChangeDelegate(int index,int id);
+public delegate void BattleDropItemChangeDelegate(int itemindex,int index,int id);
 public delegate void BattleDropItemDelegate(int id,Vector2 pos);
 
 public delegate void BattleChangeFighterDelegate(int index,int waitindex);
@@ -738,16 +738,8 @@ public class LogicBattle
     public void Copy(LogicFighter f, LogicFighter attacker)
     {
         LogicFighter nf = new LogicFighter(f, attacker);
-        if (nf.IsLeft)
-        {
-            this.LeftFighters.Add(nf);
-            nf.Index = LeftFighters.Count - 1;
-        }
-        else
-        {
-            this.RightFighters.Add(nf);
-            nf.Index = RightFighters.Count - 1;
-        }
+        // Joins like a summon, so it gets its battle, its controllers and its attributes.
+        this.AddFighterSummon(nf, attacker);
         if (OnFighterAdd != null)
             OnFighterAdd(nf, 0);
     }
@@ -1133,7 +1125,7 @@ public class LogicBattle
                         {
                             // Hp is compared as a fraction of max Hp. A max Hp of zero makes this
                             // divide by zero in FightNumber.
-                            FightNumber h = (FightNumber)((FightNumber)left[i].Hp / left[i].AttributeFinal[(int)ModifierKeyType.Max_Hp]);
+                            FightNumber h = (FightNumber)((FightNumber)left[i].Hp / left[i].AttributeFinal[(int)FighterAttribute.MaxHp]);
                             if (h < hpRate)
                             {
                                 targetindex = i;
@@ -1147,7 +1139,7 @@ public class LogicBattle
                     {
                         for (int i = 0; i < right.Count; i++)
                         {
-                            FightNumber h = (FightNumber)((FightNumber)right[i].Hp / right[i].AttributeFinal[(int)ModifierKeyType.Max_Hp]);
+                            FightNumber h = (FightNumber)((FightNumber)right[i].Hp / right[i].AttributeFinal[(int)FighterAttribute.MaxHp]);
                             if (h < hpRate)
                             {
                                 targetindex = i;
@@ -1202,10 +1194,10 @@ public class LogicBattle
                     {
                         for (int i = 0; i < left.Count; i++)
                         {
-                            if (left[i].AttributeFinal[(int)ModifierKeyType.Power] > strength)
+                            if (left[i].AttributeFinal[(int)FighterAttribute.Strength] > strength)
                             {
                                 targetindex = i;
-                                strength = left[i].AttributeFinal[(int)ModifierKeyType.Power];
+                                strength = left[i].AttributeFinal[(int)FighterAttribute.Strength];
                             }
                         }
                         if (targetindex > -1)
@@ -1215,10 +1207,10 @@ public class LogicBattle
                     {
                         for (int i = 0; i < right.Count; i++)
                         {
-                            if (right[i].AttributeFinal[(int)ModifierKeyType.Power] > strength)
+                            if (right[i].AttributeFinal[(int)FighterAttribute.Strength] > strength)
                             {
                                 targetindex = i;
-                                strength = right[i].AttributeFinal[(int)ModifierKeyType.Power];
+                                strength = right[i].AttributeFinal[(int)FighterAttribute.Strength];
                             }
                         }
                         if (targetindex > -1)
@@ -1236,10 +1228,10 @@ public class LogicBattle
                     {
                         for (int i = 0; i < left.Count; i++)
                         {
-                            if (left[i].AttributeFinal[(int)ModifierKeyType.Agile] > agile)
+                            if (left[i].AttributeFinal[(int)FighterAttribute.Agility] > agile)
                             {
                                 targetindex = i;
-                                agile = left[i].AttributeFinal[(int)ModifierKeyType.Agile];
+                                agile = left[i].AttributeFinal[(int)FighterAttribute.Agility];
                             }
                         }
                         if (targetindex > -1)
@@ -1249,10 +1241,10 @@ public class LogicBattle
                     {
                         for (int i = 0; i < right.Count; i++)
                         {
-                            if (right[i].AttributeFinal[(int)ModifierKeyType.Agile] > agile)
+                            if (right[i].AttributeFinal[(int)FighterAttribute.Agility] > agile)
                             {
                                 targetindex = i;
-                                agile = right[i].AttributeFinal[(int)ModifierKeyType.Agile];
+                                agile = right[i].AttributeFinal[(int)FighterAttribute.Agility];
                             }
                         }
                         if (targetindex > -1)
@@ -1270,10 +1262,10 @@ public class LogicBattle
                     {
                         for (int i = 0; i < left.Count; i++)
                         {
-                            if (left[i].AttributeFinal[(int)ModifierKeyType.Wisdom] > intelligence)
+                            if (left[i].AttributeFinal[(int)FighterAttribute.Intelligence] > intelligence)
                             {
                                 targetindex = i;
-                                intelligence = left[i].AttributeFinal[(int)ModifierKeyType.Wisdom];
+                                intelligence = left[i].AttributeFinal[(int)FighterAttribute.Intelligence];
                             }
                         }
                         if (targetindex > -1)
@@ -1283,10 +1275,10 @@ public class LogicBattle
                     {
                         for (int i = 0; i < right.Count; i++)
                         {
-                            if (right[i].AttributeFinal[(int)ModifierKeyType.Wisdom] > intelligence)
+                            if (right[i].AttributeFinal[(int)FighterAttribute.Intelligence] > intelligence)
                             {
                                 targetindex = i;
-                                intelligence = right[i].AttributeFinal[(int)ModifierKeyType.Wisdom];
+                                intelligence = right[i].AttributeFinal[(int)FighterAttribute.Intelligence];
                             }
                         }
                         if (targetindex > -1)
@@ -1304,7 +1296,7 @@ public class LogicBattle
                     {
                         for (int i = 0; i < left.Count; i++)
                         {
-                            FightNumber h = (FightNumber)left[i].Hp / left[i].AttributeFinal[(int)ModifierKeyType.Max_Hp];
+                            FightNumber h = (FightNumber)left[i].Hp / left[i].AttributeFinal[(int)FighterAttribute.MaxHp];
                             if (h < hpRate && left[i].SummonMaster == null)
                             {
                                 targetindex = i;
@@ -1318,7 +1310,7 @@ public class LogicBattle
                     {
                         for (int i = 0; i < right.Count; i++)
                         {
-                            FightNumber h = (FightNumber)right[i].Hp / right[i].AttributeFinal[(int)ModifierKeyType.Max_Hp];
+                            FightNumber h = (FightNumber)right[i].Hp / right[i].AttributeFinal[(int)FighterAttribute.MaxHp];
                             if (h < hpRate && right[i].SummonMaster == null)
                             {
                                 targetindex = i;
@@ -1714,7 +1706,7 @@ public class LogicBattle
                     FightNumber hpRate = FightNumber.MaxValue;
                     for (int i = 0; i < enemy.Count; i++)
                     {
-                        FightNumber h = (FightNumber)((FightNumber)enemy[i].Hp / enemy[i].AttributeFinal[(int)ModifierKeyType.Max_Hp]);
+                        FightNumber h = (FightNumber)((FightNumber)enemy[i].Hp / enemy[i].AttributeFinal[(int)FighterAttribute.MaxHp]);
                         if (h < hpRate)
                         {
                             targetindex = i;
@@ -1751,10 +1743,10 @@ public class LogicBattle
 
                     for (int i = 0; i < enemy.Count; i++)
                     {
-                        if (enemy[i].AttributeFinal[(int)ModifierKeyType.Power] > strength)
+                        if (enemy[i].AttributeFinal[(int)FighterAttribute.Strength] > strength)
                         {
                             targetindex = i;
-                            strength = enemy[i].AttributeFinal[(int)ModifierKeyType.Power];
+                            strength = enemy[i].AttributeFinal[(int)FighterAttribute.Strength];
                         }
                     }
                     if (targetindex > -1)
@@ -1769,10 +1761,10 @@ public class LogicBattle
                     FightNumber agile = FightNumber.MinValue;
                     for (int i = 0; i < enemy.Count; i++)
                     {
-                        if (enemy[i].AttributeFinal[(int)ModifierKeyType.Agile] > agile)
+                        if (enemy[i].AttributeFinal[(int)FighterAttribute.Agility] > agile)
                         {
                             targetindex = i;
-                            agile = enemy[i].AttributeFinal[(int)ModifierKeyType.Agile];
+                            agile = enemy[i].AttributeFinal[(int)FighterAttribute.Agility];
                         }
                     }
                     if (targetindex > -1)
@@ -1788,10 +1780,10 @@ public class LogicBattle
 
                     for (int i = 0; i < enemy.Count; i++)
                     {
-                        if (enemy[i].AttributeFinal[(int)ModifierKeyType.Wisdom] > intelligence)
+                        if (enemy[i].AttributeFinal[(int)FighterAttribute.Intelligence] > intelligence)
                         {
                             targetindex = i;
-                            intelligence = enemy[i].AttributeFinal[(int)ModifierKeyType.Wisdom];
+                            intelligence = enemy[i].AttributeFinal[(int)FighterAttribute.Intelligence];
                         }
                     }
                     if (targetindex > -1)
@@ -1805,7 +1797,7 @@ public class LogicBattle
                     FightNumber hpRate = FightNumber.MaxValue;
                     for (int i = 0; i < friend.Count; i++)
                     {
-                        FightNumber h = (FightNumber)((FightNumber)friend[i].Hp / friend[i].AttributeFinal[(int)ModifierKeyType.Max_Hp]);
+                        FightNumber h = (FightNumber)((FightNumber)friend[i].Hp / friend[i].AttributeFinal[(int)FighterAttribute.MaxHp]);
                         if (h < hpRate)
                         {
                             targetindex = i;
@@ -1823,7 +1815,7 @@ public class LogicBattle
                     FightNumber hpRate = FightNumber.MaxValue;
                     for (int i = 0; i < friend.Count; i++)
                     {
-                        FightNumber h = (FightNumber)((FightNumber)friend[i].Hp / friend[i].AttributeFinal[(int)ModifierKeyType.Max_Hp]);
+                        FightNumber h = (FightNumber)((FightNumber)friend[i].Hp / friend[i].AttributeFinal[(int)FighterAttribute.MaxHp]);
                         if (h < hpRate && friend[i].SummonMaster == null)
                         {
                             targetindex = i;

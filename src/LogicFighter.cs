@@ -159,6 +159,19 @@ public class LogicFighter {
         IsBornLeft = attacker.IsLeft;
         fighterType = copy.fighterType;
         fighterStandType = copy.fighterStandType;
+        // It fights with the copied fighter's attributes, skills and buffs, from where it stands.
+        AttributeBase = new System.Collections.Generic.Dictionary<int, LogicBattleTool.Math.FightNumber>(copy.AttributeBase);
+        Hp = copy.Hp;
+        Level = copy.Level;
+        bekillEpType = copy.bekillEpType;
+        bodyRadius = copy.bodyRadius;
+        FinalSkill = copy.FinalSkill;
+        NormalAttack = copy.NormalAttack;
+        OtherSkills.AddRange(copy.OtherSkills);
+        buffIds.AddRange(copy.buffIds);
+        buffLevels.AddRange(copy.buffLevels);
+        Position = copy.Position;
+        LastPosition = copy.Position;
     }
 
     public event FighterTeleportDelegate OnFighterTeleport;
@@ -570,7 +583,7 @@ public class LogicFighter {
     /// only while alive. Frozen fighters accrue no action time.
     /// </summary>
     public void Update(LogicBattleTool.Math.FightNumber deltaTime) {
-        if (!State[2] || !State[10]) {
+        if (!State[2] && !State[10]) {
             if (CanSelect) {
                 if (IfBeMoved) {
                     LogicBattleTool.Math.Vector2 dir = movedTargetPos - Position;
@@ -1078,7 +1091,7 @@ public class LogicFighter {
         }
 
         if (OnFighterDead != null) {
-            OnFighterDead(id, friendkill ? LogicBattleTool.DeadType.FRIEND : LogicBattleTool.DeadType.ENEMY);
+            OnFighterDead(id, friendkill ? LogicBattleTool.DeadType.SELFKILL : LogicBattleTool.DeadType.BEKILL);
         }
     }
 
@@ -1087,7 +1100,7 @@ public class LogicFighter {
     /// </summary>
     private void KillEnemyAddEp(LogicFighter attacker) {
         // Summons and non-normal energy types give no kill energy.
-        if (attacker != null && SummonMaster == null && bekillEpType == LogicBattleTool.EBekillEnergyType.NORMAL_TYPE) {
+        if (attacker != null && SummonMaster == null && bekillEpType == LogicBattleTool.EBekillEnergyType.EP300) {
             attacker.Ep = attacker.Ep + LogicBattle.BattleTool.KillEnergy;
             if (attacker.Ep > LogicBattle.BattleTool.MaxEnergy) {
                 attacker.Ep = LogicBattle.BattleTool.MaxEnergy;
@@ -1458,7 +1471,7 @@ public class LogicFighter {
                     demageEvent.user.IfBeMoved = true;
                 }else if (argus[0] == "DistanceJump") {
                     LogicBattleTool.Math.Vector2 dir = demageEvent.targets[0].Position - demageEvent.user.Position;
-                    LogicBattleTool.Math.FightNumber speed = LogicBattleTool.Math.FightNumber.Parse(argus[2]);
+                    LogicBattleTool.Math.FightNumber speed = LogicBattleTool.Math.FightNumber.Parse(argus[1]);
                     LogicBattleTool.Math.FightNumber distance = LogicBattleTool.Math.FightNumber.Parse(argus[2]);
                     demageEvent.user.movedTargetPos = demageEvent.user.Position + dir.NormalizedVector() * distance;
                     demageEvent.user.LastPosition = demageEvent.user.Position;

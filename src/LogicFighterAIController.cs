@@ -1,4 +1,3 @@
-using LogicBattle;
 using LogicBattleTool;
 using LogicBattleTool.Math;
 using System.Collections.Generic;
@@ -61,12 +60,12 @@ public class LogicFighterAIController
             {
                 // The walk ends once the fighter is more than PreMoveLength past its own edge at x
                 // = 0.
-                if (controller.fighter.Position.x - BattleTool.PreMoveLength > (FightNumber)0) return true;
+                if (controller.fighter.Position.x - LogicBattle.BattleTool.PreMoveLength > (FightNumber)0) return true;
             }
             else
             {
                 // Right-born fighters use the same test, measured from their edge at x = 21.
-                if ((FightNumber)0 < (FightNumber)21 - BattleTool.PreMoveLength - controller.fighter.Position.x) return true;
+                if ((FightNumber)0 < (FightNumber)21 - LogicBattle.BattleTool.PreMoveLength - controller.fighter.Position.x) return true;
             }
 
             // The walk also ends early when the target is already inside StandRange plus its body
@@ -255,7 +254,7 @@ public class LogicFighterAIController
                     // overlapping pair steps aside.
                     if (fighters[i].MoveSpeed > FightNumber.float0_0_0_1 && !fighters[i].AiController.isAdjustMoving && controller.fighter.Index != fighters[i].Index)
                     {
-                        if ((controller.fighter.Position - fighters[i].Position).SqrLength() < BattleTool.HeroRadiusSqr)
+                        if ((controller.fighter.Position - fighters[i].Position).SqrLength() < LogicBattle.BattleTool.HeroRadiusSqr)
                         {
                             moveTogether = true;
                             // The up/down test is mirrored between the two sides so that both
@@ -273,7 +272,7 @@ public class LogicFighterAIController
                 {
                     if (fighters[i].MoveSpeed > FightNumber.float0_0_0_1 && !fighters[i].AiController.isAdjustMoving && controller.fighter.Index != fighters[i].Index)
                     {
-                        if ((controller.fighter.Position - fighters[i].Position).SqrLength() < BattleTool.HeroRadiusSqr)
+                        if ((controller.fighter.Position - fighters[i].Position).SqrLength() < LogicBattle.BattleTool.HeroRadiusSqr)
                         {
                             moveTogether = true;
                             isMoveUp = controller.fighter.Position.y < fighters[i].Position.y;
@@ -324,7 +323,7 @@ public class LogicFighterAIController
             if (tempLength < (FightNumber)1) tempLength = (FightNumber)1;
             // The angle shrinks with distance, so the arc travelled stays about AdjustMoveLenght.
             // At 4 units the angle is AdjustMoveAngle times AdjustMoveLenght divided by 4.
-            FightNumber angle = BattleTool.AdjustMoveAngle * (BattleTool.AdjustMoveLenght / tempLength);
+            FightNumber angle = LogicBattle.BattleTool.AdjustMoveAngle * (LogicBattle.BattleTool.AdjustMoveLenght / tempLength);
             targetPosition = v.Rotation(isMoveUp ? -angle : angle) * length + controller.MainTarget.Position;
             // Other fighters read this flag so they do not also sidestep for this fighter.
             controller.isAdjustMoving = true;
@@ -367,15 +366,15 @@ public class LogicFighterAIController
             // FinalSkillEnergy. These scale the skill's cost level. For example, with
             // FinalSkillEnergy 100 and energy 250, left is 100 and right is 50. The result is
             // Level times (EnergyPower2 times 1 plus EnergyPower3 times 0.5).
-            int left = energy - BattleTool.FinalSkillEnergy;
-            int right = energy - BattleTool.FinalSkillEnergy * 2;
+            int left = energy - LogicBattle.BattleTool.FinalSkillEnergy;
+            int right = energy - LogicBattle.BattleTool.FinalSkillEnergy * 2;
             if (left < 0) left = 0;
-            if (left > BattleTool.FinalSkillEnergy) left = BattleTool.FinalSkillEnergy;
+            if (left > LogicBattle.BattleTool.FinalSkillEnergy) left = LogicBattle.BattleTool.FinalSkillEnergy;
             if (right < 0) right = 0;
-            if (right > BattleTool.FinalSkillEnergy) right = BattleTool.FinalSkillEnergy;
+            if (right > LogicBattle.BattleTool.FinalSkillEnergy) right = LogicBattle.BattleTool.FinalSkillEnergy;
 
 
-            controller.curSkill.CostEnergyLevel = (FightNumber)controller.curSkill.Level * (BattleTool.EnergyPower2 * (FightNumber)left / (FightNumber)(int)BattleTool.FinalSkillEnergy + BattleTool.EnergyPower3 * (FightNumber)right / (FightNumber)(int)BattleTool.FinalSkillEnergy);
+            controller.curSkill.CostEnergyLevel = (FightNumber)controller.curSkill.Level * (LogicBattle.BattleTool.EnergyPower2 * (FightNumber)left / (FightNumber)(int)LogicBattle.BattleTool.FinalSkillEnergy + LogicBattle.BattleTool.EnergyPower3 * (FightNumber)right / (FightNumber)(int)LogicBattle.BattleTool.FinalSkillEnergy);
         }
 
         public override void OnBeginState()
@@ -447,10 +446,10 @@ public class LogicFighterAIController
                         // Energy is gained per hit, from the skill plus the fighter's attribute
                         // bonus, then capped at MaxEnergy.
                         controller.fighter.Ep = (int)((FightNumber)controller.fighter.Ep + (FightNumber)controller.curSkill.Ep * controller.BattleInstance.EnergeRate);
-                        controller.fighter.Ep = (int)((FightNumber)controller.fighter.Ep + controller.fighter.AttributeFinal[(int)LogicAttributeType.CaoShouChuFaNengLiang] * controller.BattleInstance.EnergeRate);
-                        if (controller.fighter.Ep > BattleTool.MaxEnergy)
+                        controller.fighter.Ep = (int)((FightNumber)controller.fighter.Ep + controller.fighter.AttributeFinal[(int)FighterAttribute.EnergyExtra] * controller.BattleInstance.EnergeRate);
+                        if (controller.fighter.Ep > LogicBattle.BattleTool.MaxEnergy)
                         {
-                            controller.fighter.Ep = BattleTool.MaxEnergy;
+                            controller.fighter.Ep = LogicBattle.BattleTool.MaxEnergy;
                         }
                         controller.fighter.FighterEnergyChange();
                     }
@@ -494,17 +493,17 @@ public class LogicFighterAIController
         {
             if (fighter.OtherSkills[i].battleSkillId > 0)
             {
-                skill = BattleTool.LoadSkill(fighter.OtherSkills[i].battleSkillId, fighter.OtherSkills[i].skillLevel, fighter.OtherSkills[i]);
+                skill = LogicBattle.BattleTool.LoadSkill(fighter.OtherSkills[i].battleSkillId, fighter.OtherSkills[i].skillLevel, fighter.OtherSkills[i]);
                 baseSkillList.Add(skill);
                 skillList.Add(skill);
             }
         }
-        skill = BattleTool.LoadSkill(fighter.NormalAttack.battleSkillId, fighter.NormalAttack.skillLevel, null);
+        skill = LogicBattle.BattleTool.LoadSkill(fighter.NormalAttack.battleSkillId, fighter.NormalAttack.skillLevel, null);
         baseSkillList.Add(skill);
         skillList.Add(skill);
 
 
-        baseFinalSkill = BattleTool.LoadSkill(fighter.FinalSkill.battleSkillId, fighter.FinalSkill.skillLevel, null);
+        baseFinalSkill = LogicBattle.BattleTool.LoadSkill(fighter.FinalSkill.battleSkillId, fighter.FinalSkill.skillLevel, null);
         finalSkill = baseFinalSkill;
         // fighterSkillLevels index 0 is the final skill and 1 onward are the other skills.
         // ChangeSkill reads levels by this index.
@@ -726,7 +725,7 @@ public class LogicFighterAIController
         if (curSkill != null && isUsingSkill)
         {
             if ((skill.IsInterrupt && curSkill.IsInterrupted)
-             || (curSkill.IsDemageInterrupted && -demage > fighter.AttributeFinal[(int)LogicAttributeType.HP] * BattleTool.InterruptDemage))
+             || (curSkill.IsDemageInterrupted && -demage > fighter.AttributeFinal[(int)FighterAttribute.MaxHp] * LogicBattle.BattleTool.InterruptDemage))
             {
                 StopSkillNow();
             }
@@ -762,14 +761,14 @@ public class LogicFighterAIController
         changeSkillCount++;
         if (finalSkill != null && finalSkill.Id == skill1)
         {
-            finalSkill = BattleTool.LoadSkill(skill2, finalSkill.Level, null);
+            finalSkill = LogicBattle.BattleTool.LoadSkill(skill2, finalSkill.Level, null);
         }
 
         for (int i = 0; i < skillList.Count; i++)
         {
             if (skillList[i] != null && skillList[i].Id == skill1)
             {
-                skillList[i] = BattleTool.LoadSkill(skill2, skillList[i].Level, null);
+                skillList[i] = LogicBattle.BattleTool.LoadSkill(skill2, skillList[i].Level, null);
             }
         }
 
@@ -798,7 +797,7 @@ public class LogicFighterAIController
         changeSkillCount++;
         if (finalSkill != null && finalSkill.Id == skill1)
         {
-            finalSkill = BattleTool.LoadSkill(skill2, level, null);
+            finalSkill = LogicBattle.BattleTool.LoadSkill(skill2, level, null);
             if (buffIndex != int.MaxValue)
             {
                 finalSkill.specialBuffLevel = level2;
@@ -809,7 +808,7 @@ public class LogicFighterAIController
         {
             if (skillList[i] != null && skillList[i].Id == skill1)
             {
-                skillList[i] = BattleTool.LoadSkill(skill2, level, null);
+                skillList[i] = LogicBattle.BattleTool.LoadSkill(skill2, level, null);
                 if (buffIndex != int.MaxValue)
                 {
                     skillList[i].specialBuffLevel = level2;
@@ -864,7 +863,7 @@ public class LogicFighterAIController
     {
         StopSkill();
         // Inserted at the front, so FindSkill tries it first and the normal attack stays last.
-        skillList.Insert(0, BattleTool.LoadSkill(id, level, null));
+        skillList.Insert(0, LogicBattle.BattleTool.LoadSkill(id, level, null));
         ReFindSkill();
     }
 
@@ -1003,7 +1002,7 @@ public class LogicFighterAIController
                     return false;
                 }
 
-                if ((FightNumber)MainTarget.Hp < (MainTarget.AttributeFinal[(int)LogicAttributeType.HP] * (FightNumber)3 * FightNumber.float0_1))
+                if ((FightNumber)MainTarget.Hp < (MainTarget.AttributeFinal[(int)FighterAttribute.MaxHp] * (FightNumber)3 * FightNumber.float0_1))
                 {
                     return true;
                 }

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using LogicBattleTool;
-using LogicBattleTool.Class;
 using LogicBattleTool.Math;
-using LogicBattle;
 
 /// <summary>
 /// Owns one fighter's buffs, keyed by SubId so a new buff with the same SubId replaces the old one.
@@ -45,7 +43,7 @@ public class LogicFighterBuffController
         fighter = f;
         for (int i = 0; i < fighter.buffIds.Count; i++)
         {
-            AddBuff(BattleTool.LoadBuff(fighter.buffIds[i],fighter.buffLevels[i]),fighter);
+            AddBuff(LogicBattle.BattleTool.LoadBuff(fighter.buffIds[i],fighter.buffLevels[i]),fighter);
         }
     }
 
@@ -57,7 +55,7 @@ public class LogicFighterBuffController
     {
         for (int i = 0; i < fighter.buffIds.Count; i++)
         {
-            AddBuff(BattleTool.LoadBuff(fighter.buffIds[i], fighter.buffLevels[i]), fighter);
+            AddBuff(LogicBattle.BattleTool.LoadBuff(fighter.buffIds[i], fighter.buffLevels[i]), fighter);
         }
     }
 
@@ -323,10 +321,10 @@ public class LogicFighterBuffController
                 int st;  //shellType
                 int v;
                 pair.Value.GetShell(out st, out v);
-                // Only shells of type NATURAL set weather immunity.
+                // Only shells of type NATURAL set immunity to halos and other lasting damage.
                 if (st == (int)ShellType.NATURAL)
                 {
-                    fighter.State[(int)BuffStateType.IMM_WEATHER] = true;
+                    fighter.State[(int)BuffStateType.IMM_HALO] = true;
                 }
             }
             //属性改变
@@ -380,15 +378,15 @@ public class LogicFighterBuffController
         // ratio. 500 of 1000 stays at 50% when MaxHp becomes 1200, giving 600.
         FightNumber percent = (FightNumber)fighter.Hp / fighter.AttributeFinal[(int)FighterAttribute.MaxHp];
         ////二次属性
-        for (FighterAttribute i = FighterAttribute.Strength; i < FighterAttribute.IntegratedAttackPower;i++)
+        for (FighterAttribute i = FighterAttribute.Strength; i < FighterAttribute.FIRST_MAX;i++)
         {
         	fighter.AttributeFinal[(int)i] = fighter.AttributeBase[(int)i];
             if (tempPersentAttribute.ContainsKey((int)i))
             {
                 fighter.AttributeFinal[(int)i] *= tempPersentAttribute[(int)i];
-                if (fighter.AttributeFinal[(int)i] < fighter.AttributeBase[(int)i] * BattleTool.MinAttribute)
+                if (fighter.AttributeFinal[(int)i] < fighter.AttributeBase[(int)i] * LogicBattle.BattleTool.MinAttribute)
                 {
-                    fighter.AttributeFinal[(int)i] = fighter.AttributeBase[(int)i] * BattleTool.MinAttribute;
+                    fighter.AttributeFinal[(int)i] = fighter.AttributeBase[(int)i] * LogicBattle.BattleTool.MinAttribute;
                 }
             }
             if (tempAttribute.ContainsKey((int)i))
@@ -398,18 +396,18 @@ public class LogicFighterBuffController
         }
 		// Secondary attributes are rebuilt from the new primaries plus their own base value; the
 		// last flag holds for right-side fighters outside PVP and AllianceWorld.
-		for (FighterAttribute i = FighterAttribute.MaxHp; i < FighterAttribute.HitRatePhysical; i++) 
+		for (FighterAttribute i = FighterAttribute.MaxHp; i < FighterAttribute.SECOND_MAX; i++) 
 		{
-			fighter.AttributeFinal[(int)i] = BattleTool.SecondAttribute(fighter.fighterType, fighter.AttributeFinal[(int)FighterAttribute.Strength], fighter.AttributeFinal[(int)FighterAttribute.Intelligence], fighter.AttributeFinal[(int)FighterAttribute.Endurance], (FighterAttribute)i,
+			fighter.AttributeFinal[(int)i] = LogicBattle.BattleTool.SecondAttribute(fighter.fighterType, fighter.AttributeFinal[(int)FighterAttribute.Strength], fighter.AttributeFinal[(int)FighterAttribute.Agility], fighter.AttributeFinal[(int)FighterAttribute.Intelligence], (FighterAttribute)i,
                        !fighter.IsBornLeft && fighter.BattleInstance.BattleType != BattleType.PVP && fighter.BattleInstance.BattleType != BattleType.AllianceWorld) + fighter.AttributeBase[(int)i];
         }
 
-        for (FighterAttribute i = FighterAttribute.HitRatePhysical; i < FighterAttribute.DemageConnectRatio; i++)
+        for (FighterAttribute i = FighterAttribute.HitRatePhysical; i < FighterAttribute.THIRD_MAX; i++)
         {
             fighter.AttributeFinal[(int)i] = fighter.AttributeBase[(int)i];
         }
 
-        for (FighterAttribute i = FighterAttribute.DemageConnectRatio; i < FighterAttribute.Count; i++)
+        for (FighterAttribute i = FighterAttribute.DemageConnectRatio; i < FighterAttribute.FOURTH_MAX; i++)
         {
             fighter.AttributeFinal[(int)i] = fighter.AttributeBase[(int)i];
         }
@@ -419,20 +417,20 @@ public class LogicFighterBuffController
         // MinAttribute.
         foreach (KeyValuePair<int, FightNumber> pair in tempPersentAttribute)
         {
-            if (tempPersentAttribute[pair.Key] > BattleTool.MinAttribute)
+            if (tempPersentAttribute[pair.Key] > LogicBattle.BattleTool.MinAttribute)
             {
                 fighter.AttributeFinal[pair.Key] *= tempPersentAttribute[pair.Key];
             }
             else
             {
-                fighter.AttributeFinal[pair.Key] *= BattleTool.MinAttribute;
+                fighter.AttributeFinal[pair.Key] *= LogicBattle.BattleTool.MinAttribute;
             }
         }
         foreach (KeyValuePair<int, FightNumber> pair in tempAttribute)
         {
             fighter.AttributeFinal[pair.Key] += tempAttribute[pair.Key];
-            // Flat bonuses can push any attribute except Aura below zero; those are clamped to 0.
-            if (fighter.AttributeFinal[pair.Key] < 0 && pair.Key != (int)FighterAttribute.Aura)
+            // Flat bonuses can push any attribute except EnergyExtra below zero; those are clamped to 0.
+            if (fighter.AttributeFinal[pair.Key] < 0 && pair.Key != (int)FighterAttribute.EnergyExtra)
             {
                 fighter.AttributeFinal[pair.Key] = 0;
             }

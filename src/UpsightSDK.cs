@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Cymevel.Mercenary2;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Data.Mission;
 using Cymevel.Mercenary2.UI.Utils;
 
 /// <summary>

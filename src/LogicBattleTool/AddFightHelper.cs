@@ -321,6 +321,7 @@ namespace LogicBattleTool
         HOLY = 4,       //神圣
 
         DEFENCENUM = 5, //捍卫次数
+        NATURAL = 6,    //自然: absorbs nothing, grants IMM_HALO
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using LogicBattleTool.Action;
 using LogicBattleTool.Math;
 
 namespace LogicBattleTool
@@ -199,33 +198,32 @@ namespace LogicBattleTool
 			fighter.AttributeBase[ (int)FighterAttribute.Agility ] = monster.Agility;
 			fighter.AttributeBase[ (int)FighterAttribute.Intelligence ] = monster.Intelligence;
 			
-			fighter.AttributeBase[ (int)FighterAttribute.Health ] = monster.Health;
-			fighter.AttributeBase[ (int)FighterAttribute.PhyAttact ] = monster.PhyAttact;
-			fighter.AttributeBase[ (int)FighterAttribute.PhyArmor ] = monster.PhyArmor;
-			fighter.AttributeBase[ (int)FighterAttribute.PhyCritical ] = monster.PhyCritical;
-			fighter.AttributeBase[ (int)FighterAttribute.ManaAttact ] = monster.ManaAttact;
-			fighter.AttributeBase[ (int)FighterAttribute.ManaResistances ] = monster.ManaResistances;
-			fighter.AttributeBase[ (int)FighterAttribute.ManaCritical ] = monster.ManaCritical;
-			fighter.AttributeBase[ (int)FighterAttribute.HealthRecovery ] = monster.HealthRecovery;
-			fighter.AttributeBase[ (int)FighterAttribute.EnergyRecovery ] = monster.EnergyRecovery;
-			fighter.AttributeBase[ (int)FighterAttribute.AttachSpeed ] = monster.AttachSpeed;
+			fighter.AttributeBase[ (int)FighterAttribute.MaxHp ] = monster.Health;
+			fighter.AttributeBase[ (int)FighterAttribute.Attack ] = monster.PhyAttact;
+			fighter.AttributeBase[ (int)FighterAttribute.Armor ] = monster.PhyArmor;
+			fighter.AttributeBase[ (int)FighterAttribute.Critical ] = monster.PhyCritical;
+			fighter.AttributeBase[ (int)FighterAttribute.MagicPower ] = monster.ManaAttact;
+			fighter.AttributeBase[ (int)FighterAttribute.MagicResistance ] = monster.ManaResistances;
+			fighter.AttributeBase[ (int)FighterAttribute.MagicCritical ] = monster.ManaCritical;
+			fighter.AttributeBase[ (int)FighterAttribute.HpHealth ] = monster.HealthRecovery;
+			fighter.AttributeBase[ (int)FighterAttribute.EpHealth ] = monster.EnergyRecovery;
+			fighter.AttributeBase[ (int)FighterAttribute.ActionSpeed ] = monster.AttachSpeed;
 			
-			fighter.AttributeBase[ (int)FighterAttribute.PhyHit ] = monster.PhyHit;
-			fighter.AttributeBase[ (int)FighterAttribute.PhyDodge ] = monster.PhyDodge;
-			fighter.AttributeBase[ (int)FighterAttribute.ManaHit ] = monster.ManaHit;
-			fighter.AttributeBase[ (int)FighterAttribute.ManaDodge ] = monster.ManaDodge;
-			fighter.AttributeBase[ (int)FighterAttribute.DecPhyArmor ] = monster.DecPhyArmor;
-			fighter.AttributeBase[ (int)FighterAttribute.DecManaResistances ] = monster.DecManaResistances;
+			fighter.AttributeBase[ (int)FighterAttribute.HitRatePhysical ] = monster.PhyHit;
+			fighter.AttributeBase[ (int)FighterAttribute.DodgePhysical ] = monster.PhyDodge;
+			fighter.AttributeBase[ (int)FighterAttribute.HitRateMagic ] = monster.ManaHit;
+			fighter.AttributeBase[ (int)FighterAttribute.DodgeMagic ] = monster.ManaDodge;
+			fighter.AttributeBase[ (int)FighterAttribute.ArmorIgnored ] = monster.DecPhyArmor;
+			fighter.AttributeBase[ (int)FighterAttribute.MagicResistanceIgnored ] = monster.DecManaResistances;
 			fighter.AttributeBase[ (int)FighterAttribute.SuckBloodRatio ] = monster.SuckBloodRatio;
-			fighter.AttributeBase[ (int)FighterAttribute.SuckBloodNumber ] = monster.SuckBloodNumber;
-			fighter.AttributeBase[ (int)FighterAttribute.CriticalDamage ] = monster.CriticalDamage;
-			fighter.AttributeBase[ (int)FighterAttribute.HealEffect ] = monster.HealEffect;
+			fighter.AttributeBase[ (int)FighterAttribute.SuckBloodCount ] = monster.SuckBloodNumber;
+			fighter.AttributeBase[ (int)FighterAttribute.CriticalDemage ] = monster.CriticalDamage;
+			fighter.AttributeBase[ (int)FighterAttribute.CureEffect ] = monster.HealEffect;
 			fighter.AttributeBase[ (int)FighterAttribute.MoveSpeed ] = monster.MoveSpeed;
-			fighter.AttributeBase[ (int)FighterAttribute.SpurtRatio ] = monster.SpurtRatio;
-			fighter.AttributeBase[ (int)FighterAttribute.SpurtRange ] = monster.SpurtRange;
+			fighter.AttributeBase[ (int)FighterAttribute.SputteringRatio ] = monster.SpurtRatio;
+			fighter.AttributeBase[ (int)FighterAttribute.SputteringRange ] = monster.SpurtRange;
 			
-			// Reads MaxHp after the resets and copies above, so it gets the value AttributeBase
-			// holds at that point.
+			// A monster starts at full health.
 			fighter.Hp = (int)fighter.AttributeBase[ (int)FighterAttribute.MaxHp ];
 			fighter.Ep = monster.InitEp;
 			fighter.Level = level;

@@ -61,10 +61,10 @@ namespace Cymevel.Mercenary2
 		{
 			LJGame.Instance.SendMessage(this, Message.MsgTarget.Data,
 			new Message.LJMsgDtAddChangeHandler(
-				Data.LJData.DataId.Login, new Data.DataChangeHandler(OnDataChange)));
+				Cymevel.Mercenary2.Data.LJDataGlobal.IdDtLogin, new Data.DataChangeHandler(OnDataChange)));
 			
 			LJGame.Instance.SendMessage(this, Message.MsgTarget.Data,
-			    new Message.LJMsgDtQuery(Data.LJData.DataId.CfgTaskMain, new Data.DataQueryHandler(OnDataQueried), new Data.LJData.QPAll()));
+			    new Message.LJMsgDtQuery(Cymevel.Mercenary2.Data.LJDataGlobal.IdDtCfgTaskMain, new Data.DataQueryHandler(OnDataQueried), new Data.LJData.QPAll()));
 		}
 						
 		private void OnDataQueried(Cymevel.Mercenary2.Data.LJData data)
@@ -230,7 +230,7 @@ namespace Cymevel.Mercenary2
 				LJGame.Instance.SendMessage(
 					this, 
 					Message.MsgTarget.Data, 
-					new Message.LJMsgDtOperation(Data.LJData.DataId.Login, param));
+					new Message.LJMsgDtOperation(Cymevel.Mercenary2.Data.LJDataGlobal.IdDtLogin, param));
 			}
 			else
 			{

@@ -12,8 +12,6 @@ using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Sound;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.Main.Manager.Internal;
-using Cymevel.Mercenary2.Global;
 using Cymevel.Mercenary2.Entity.UI;
 using Cymevel.Mercenary2.UI.Guide;
 using Cymevel.Mercenary2.Resource.Internal;
@@ -24,7 +22,6 @@ using Cymevel.Mercenary2.Recharge;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Logic.Guide;
 using Cymevel.Mercenary2.TalkingDataShareSdk;
-using Cymevel.Mercenary2.Emo;
 using Cymevel.Mercenary2.Load;
 
 namespace Cymevel.Mercenary2
@@ -224,7 +221,7 @@ namespace Cymevel.Mercenary2
 				LJDtLogin.QPCheckServerTime cmd =new LJDtLogin.QPCheckServerTime();
 				cmd.ClientTime =DateTime.Now.Ticks;
 				cmd.Refresh =true;
-				Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtQuery((ushort)DataDefine.E_DataType.E_RT_Login,OnGetServerTime,cmd));
+				Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtQuery((ushort)LJDataGlobal.IdDtLogin,OnGetServerTime,cmd));
 			}
 
             if (!pause)
@@ -295,10 +292,10 @@ namespace Cymevel.Mercenary2
             
             UpsightSDK.Instance.StopSession();
 			LJTalkingDataShareSdkScript.Instance.OnEnd();
-			SendMessage( this, MsgTarget.Data, new LJMsgDtOperation( (ushort)DataDefine.E_DataType.E_RT_Login, new LJDtLogin.OPDisConnect() ) );
+			SendMessage( this, MsgTarget.Data, new LJMsgDtOperation( (ushort)LJDataGlobal.IdDtLogin, new LJDtLogin.OPDisConnect() ) );
 			LJDtLogin.QPDisConnect cmd = new LJDtLogin.QPDisConnect();
 			cmd.Refresh =true;
-			Instance.SendMessage( this, MsgTarget.Data, new LJMsgDtQuery( (ushort)DataDefine.E_DataType.E_RT_Login, null, cmd));
+			Instance.SendMessage( this, MsgTarget.Data, new LJMsgDtQuery( (ushort)LJDataGlobal.IdDtLogin, null, cmd));
 		}
 		
 		public void ReleaseAB()
@@ -336,18 +333,18 @@ namespace Cymevel.Mercenary2
             {
                 recharge.Leave();
             }
-			Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDispose((byte)LJUIDefine.UIPanelID.AllianceJiangYueBarPanel));
-			Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDispose((byte)LJUIDefine.UIPanelID.AlliancePanel));
-			Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDispose((byte)LJUIDefine.UIPanelID.BidPanel));
-			Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDispose((byte)LJUIDefine.UIPanelID.ActivityMainPanel));
+			Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDispose((byte)LJUIGlobal.IdUIAllianceRewardList));
+			Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDispose((byte)LJUIGlobal.IdUIAllianceMain));
+			Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDispose((byte)LJUIGlobal.IdAllianceBattleSingUp));
+			Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDispose((byte)LJUIGlobal.IdUIActivityPanelMain));
 
-            SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((ushort)DataDefine.E_DataType.E_RT_ConfAll, null, new LJData.QPAll()));
+            SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((ushort)LJDataGlobal.IdDtCfgLanguage, null, new LJData.QPAll()));
 
             Singleton<LJGuideEventManager>.GetSingleton.FInit();
 
             LJDtLogin.QPDisConnect cmd = new LJDtLogin.QPDisConnect();
             cmd.Refresh = true;
-            Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((ushort)DataDefine.E_DataType.E_RT_Login, null, cmd));
+            Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((ushort)LJDataGlobal.IdDtLogin, null, cmd));
 			Instance.SendMessage(this, MsgTarget.Main, new LJMsgMainChangeState() { NextState = MainStateEnum.Login });
 
 			Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDispose(LJUIGlobal.AllExistPanels));
@@ -433,7 +430,7 @@ namespace Cymevel.Mercenary2
 		
 		private void InitErrorPrompt()
 		{
-			SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((ushort)DataDefine.E_DataType.E_RT_ConfAll, null, new LJData.QPAll()));
+			SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((ushort)LJDataGlobal.IdDtCfgLanguage, null, new LJData.QPAll()));
 		}
 		
 		public LJResUpdateManager ResUpdateManager

@@ -1020,7 +1020,7 @@ namespace Cymevel.Mercenary2
 		public bool CheckActivityFunIsOpen() {
 			bool isOpen = _playerLevel >= _activityFunMinOpenLevel;
 			if (!isOpen) {
-				LJUIUtils.Instance.ShowUIErrorInfo(ErrorMsgType.ACTIVITY_FUN_OPEN, _activityFunMinOpenLevel.ToString());
+				LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ACTIVITY_FUN_OPEN, _activityFunMinOpenLevel.ToString());
 			}
 			return isOpen;
 		}

@@ -9,8 +9,6 @@ using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Sound;
 using Cymevel.Mercenary2.Data.Manager;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Log;
-using Cymevel.Mercenary2.IO;
 using Cymevel.Mercenary2.Entity;
 
 namespace Cymevel.Mercenary2

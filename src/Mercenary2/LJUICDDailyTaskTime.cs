@@ -30,13 +30,13 @@ namespace Cymevel.Mercenary2
         public LJUICDDailyTaskTime()
         {
             // 发送消息，用于查询配置数据和数据同步获取到任务数据变化
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJData.LJDataMessageEnum.Task,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtTask,
                 OnDataQuery, new LJDtTask.QPTaskDailyInfo()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJData.LJDataMessageEnum.PlayerMe,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                 OnDataQuery, new LJDtPlayer.QPBase()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJData.LJDataMessageEnum.TaskDailyConfig,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgTaskDaily,
                 OnDataQuery, new LJData.QPAll()));
         }
 
@@ -125,7 +125,7 @@ namespace Cymevel.Mercenary2
                         task_info_temp.IsAward = list[i].IsAward;
                         task_info_temp.CurrentValue = 0;
                         task_daily_visit_info.TaskChanges.Add(list[i].TaskId.ToString(), task_info_temp);
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJData.LJDataMessageEnum.Task, task_daily_visit_info));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtTask, task_daily_visit_info));
                     }
                     // Outside the window a completed task is set back to incomplete, whether or
                     // not it was claimed, so the flag does not carry over to a later window.
@@ -142,7 +142,7 @@ namespace Cymevel.Mercenary2
                             task_info_temp.IsAward = list[i].IsAward;
                             task_info_temp.CurrentValue = 0;
                             task_daily_visit_info.TaskChanges.Add(list[i].TaskId.ToString(), task_info_temp);
-                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJData.LJDataMessageEnum.Task, task_daily_visit_info));
+                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtTask, task_daily_visit_info));
                         }
                     }
                 }
@@ -158,7 +158,7 @@ namespace Cymevel.Mercenary2
                         task_info_temp.IsAward = list[i].IsAward;
                         task_info_temp.CurrentValue = 0;
                         task_daily_visit_info.TaskChanges.Add(list[i].TaskId.ToString(), task_info_temp);
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJData.LJDataMessageEnum.Task, task_daily_visit_info));                        
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtTask, task_daily_visit_info));                        
                     }
                 }
                 else if (cfgTab != null && cfgTab.EventType == 106 && playerMe.MonthBigCards > 0)
@@ -173,7 +173,7 @@ namespace Cymevel.Mercenary2
                         task_info_temp.IsAward = list[i].IsAward;
                         task_info_temp.CurrentValue = 0;
                         task_daily_visit_info.TaskChanges.Add(list[i].TaskId.ToString(), task_info_temp);
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJData.LJDataMessageEnum.Task, task_daily_visit_info));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtTask, task_daily_visit_info));
                     }
                 }
                 else if (cfgTab != null && cfgTab.EventType == 103)
@@ -195,7 +195,7 @@ namespace Cymevel.Mercenary2
                             // checks.
                             task_info_temp.BeginTime = list[i].BeginTime;
                             task_daily_visit_info.TaskChanges.Add(list[i].TaskId.ToString(), task_info_temp);
-                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJData.LJDataMessageEnum.Task, task_daily_visit_info));
+                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtTask, task_daily_visit_info));
                         }
                     }
                 }

@@ -31,7 +31,7 @@ namespace Cymevel.Mercenary2
             CheckLastStaminaRecTime();
 
             // 发送消息，用于查询玩家的体力信息
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJData.LJDataMessageEnum.PlayerMe,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
              OnDataQuery, new LJDtPlayer.QPBase()));
         }
 
@@ -99,7 +99,7 @@ namespace Cymevel.Mercenary2
                     
                     LJDtPlayer.OPChangeStrengthRes res = new LJDtPlayer.OPChangeStrengthRes();
                     res.TheStrength = curPhysical;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJData.LJDataMessageEnum.PlayerMe, res));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, res));
                 }
             }
         }
@@ -127,7 +127,7 @@ namespace Cymevel.Mercenary2
                     }
                     LJDtPlayer.OPChangeStaminaPointRes res = new LJDtPlayer.OPChangeStaminaPointRes();
                     res.StaminaPoint = staminaPoint;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJData.LJDataMessageEnum.PlayerMe, res));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, res));
                 }
             }
         }

@@ -20,7 +20,7 @@ namespace Cymevel.Mercenary2
 
         public LJUICDSignTime()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJData.LJDataMessageEnum.PlayerMe,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
              OnDataQuery, new LJDtPlayer.QPBase()));
         }
 
@@ -68,7 +68,7 @@ namespace Cymevel.Mercenary2
                     return;
                 int doubleLevel = config.DoubleLevel;
                 // 双倍奖励
-                if (playerMe.SigninTimes != playerMe.SigninDouble && playerMe.VipLevel >= doubleLevel && doubleLevel != 0)
+                if (playerMe.SigninTimes != playerMe.SigninDouble && (int)playerMe.VipLevel >= doubleLevel && doubleLevel != 0)
                 {
                     LJUIDataMain.Instance.SetNoticeType(LJUIDataMain.NoticeType.HeroCanSign, true);
                 }

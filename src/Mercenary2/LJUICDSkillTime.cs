@@ -24,11 +24,11 @@ namespace Cymevel.Mercenary2
         public LJUICDSkillTime()
         {
             // 发送消息，用于查询玩家数据
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJData.LJDataMessageEnum.PlayerMe,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                 OnDataQuery, new LJDtPlayer.QPBase()));
 
             // 添加玩家的数据变化监听
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJData.LJDataMessageEnum.PlayerMe,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe,
                 new DataChangeHandler(OnDataChange)));
         }
 
@@ -99,13 +99,13 @@ namespace Cymevel.Mercenary2
                 LJDtPlayerMe.OPSkillPointUpNotice res = new LJDtPlayerMe.OPSkillPointUpNotice();
                 // NowSkillPoint is a byte, so the limit is expected to stay within 255.
                 res.NowSkillPoint = (byte)count;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJData.LJDataMessageEnum.PlayerMe, res));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, res));
             }
             else if (skillCount >= MaxSkillNum)
             {
                 LJDtPlayerMe.OPSkillPointUpNotice res = new LJDtPlayerMe.OPSkillPointUpNotice();
                 res.NowSkillPoint = (byte)MaxSkillNum;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJData.LJDataMessageEnum.PlayerMe, res));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, res));
             }
         }
 

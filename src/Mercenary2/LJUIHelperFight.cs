@@ -4,11 +4,8 @@ using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2;
 using Cymevel.Mercenary2.UI.Data;
-using com.cymevel.unisdkHelper;
 using Cymevel.MercenarySoldier2;
-using Kopio.JsonContracts;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.UI.Panel;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.TalkingDataShareSdk;
 using Cymevel.Mercenary2.Main;
@@ -16,7 +13,7 @@ using Cymevel.Mercenary2.Main.Internal;
 using Cymevel.Mercenary2.Logic.Battle;
 using Cymevel.Mercenary2.Logic.Guide;
 using Cymevel.Mercenary2.Behaviour;
-using LitJson;
+using Cymevel.Mercenary2.UI;
 
 namespace Cymevel.Mercenary2
 {   
@@ -204,14 +201,14 @@ namespace Cymevel.Mercenary2
                 if (param == Param1)
                 {
                     if (!IsShortcutMission)
-                        LJUIUtils.Instance.ShowPanel((int)LJUIPanelType.PveChapterMapPanel);
+                        LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIFightMap);
 
-                    LJUIUtils.Instance.ShowPanel((int)LJUIPanelType.PveMissionInfoPanel, true);
+                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMissionInfo, true);
                     IsShortcutMission = false; // reset 
                 }
                 else
                 {
-                    LJUIUtils.Instance.ShowPanel((int)LJUIPanelType.PveChapterMapPanel);
+                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIFightMap);
                 }
 
                 UpsightSDK.Instance.lastGoldChangeType = "- campaign";
@@ -226,7 +223,7 @@ namespace Cymevel.Mercenary2
         {
             if (LJHelperCheckOpen.Instance.CheckActivityFunIsOpen())
             {
-                LJUIUtils.Instance.ShowPanel((int)LJUIPanelType.EverydayFubenInfoPanel, true);
+                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIEveryDayFightLevel, true);
                 UpsightSDK.Instance.lastGoldChangeType = "- campaign";
                 return true;
             }
@@ -239,7 +236,7 @@ namespace Cymevel.Mercenary2
         {
             LJDtTestArena.QPTestArena QPTAdata = new LJDtTestArena.QPTestArena();
             QPTAdata.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PvpTest, GoToFightScene, QPTAdata));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtTestArena, GoToFightScene, QPTAdata));
 
             return true;
         }
@@ -248,7 +245,7 @@ namespace Cymevel.Mercenary2
         {
             LJDtTestArena.QPTestArenaRecord recordData = new LJDtTestArena.QPTestArenaRecord();
             recordData.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PvpTest, GoToFightScene, recordData));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtTestArena, GoToFightScene, recordData));
 
             return true;
         }
@@ -272,11 +269,11 @@ namespace Cymevel.Mercenary2
                 // nothing but still returns true.
                 if (param == "1")
                 {
-                    LJUIUtils.Instance.ShowPanel((int)LJUIPanelType.PvpEmbattlePanel, true, false, true);
+                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaPlayerInfo, true, false, true);
                 }
                 if (param == "2")
                 {
-                    LJUIUtils.Instance.ShowPanel((int)LJUIPanelType.ArenaChallenge, true);
+                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaMain, true);
                 }
 
                 return true;
@@ -288,7 +285,7 @@ namespace Cymevel.Mercenary2
         bool PlunderFight(string param)
         {
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg() { IsModel = true, IsCloseAuto = false, IsShowBlurBg = true };
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIPanelType.ExclusiveRobTipPanel, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveSnatchTakeNotes, arg));
 
             return true;
         }
@@ -310,9 +307,9 @@ namespace Cymevel.Mercenary2
             if(LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.ResourceWar))
             {
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg() { IsModel = false, IsCloseAuto = false, IsShowBlurBg = false };
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIPanelType.ResourceTipPanel, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPlunderStatus, arg));
 
-                LJUIUtils.Instance.ShowPanel((int)LJUIPanelType.ResourcePanel, false);
+                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderMain, false);
                 return true;
             }
 
@@ -336,7 +333,7 @@ namespace Cymevel.Mercenary2
         {
             if (LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.Arena))
             {
-                LJUIUtils.Instance.ShowPanel((int)LJUIPanelType.ArenaPeakedPanel, true);
+                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPeakednessArenaMain, true);
                 return true;
             }
             return false;
@@ -347,8 +344,8 @@ namespace Cymevel.Mercenary2
         {
             if (LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.BurnExpedition))
             {
-                LJUIUtils.Instance.HidePanel((int)LJUIPanelType.ExpeditionPanel);
-                LJUIUtils.Instance.HidePanel((int)LJUIPanelType.TeamMemberPanel);
+                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIExpeditionMain);
+                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPeakednessTeamMember);
 
                 LJMsgMainChangeState MsgMainChangeState = new LJMsgMainChangeState();
                 MsgMainChangeState.NextState = MainStateEnum.ExpeditionBattle;
@@ -398,7 +395,7 @@ namespace Cymevel.Mercenary2
                 }
                 else
                 {
-                    LJUIUtils.Instance.ShowPanel((int)LJUIPanelType.MazePanel, true);
+                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMazeMain, true);
                 }
                 UpsightSDK.Instance.lastGoldChangeType = "- campaign";
                 return true;
@@ -412,18 +409,18 @@ namespace Cymevel.Mercenary2
         {
             if(LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.AllianceWorld))
             {
-                LJUIUtils.Instance.HidePanel((int)LJUIPanelType.AllianceEntrancePanel);
+                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIAllianceBegin);
                 // Enroll and Match show the battle panel, Prepare and Fight the fight main panel;
                 // other states show nothing but still return true.
                 switch (LJUIDataAllianceBattle.Instance.BattleState)
                 {
                     case LJAllianceWorldStateTypeEnum.Enroll:
                     case LJAllianceWorldStateTypeEnum.Match:
-                        LJUIUtils.Instance.ShowPanel((int)LJUIPanelType.AllianceBattlePanel, true, false, true);
+                        LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdAllianceBattleMain, true, false, true);
                         break;
                     case LJAllianceWorldStateTypeEnum.Prepare:
                     case LJAllianceWorldStateTypeEnum.Fight:
-                        LJUIUtils.Instance.ShowPanel((int)LJUIPanelType.AllianceBattleFightMainPanel, true);
+                        LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdAllianceBattleFight, true);
                         break;
                 }
                 return true;
@@ -487,7 +484,7 @@ namespace Cymevel.Mercenary2
             qpBegin.Props2Id = LJUIDataProps.Instance.CurSelectProp2ItemId;
             qpBegin.Refresh  = true;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PVEFight, GoToFightScene, qpBegin));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPVEFight, GoToFightScene, qpBegin));
             return true;
         }
         #endregion
@@ -502,7 +499,7 @@ namespace Cymevel.Mercenary2
             qpFight.CharRank = LJUIDataArena.Instance.CurEnemyPlayerRank;
             qpFight.MyFightHeroId = LJPlayerSetting.Instance.GetFightHeros();
             qpFight.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Arena, GoToFightScene, qpFight));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtArena, GoToFightScene, qpFight));
             return true;
         }
         #endregion
@@ -530,7 +527,7 @@ namespace Cymevel.Mercenary2
 
             qpFight.MissionId          = chanllengeMission;
             qpFight.Refresh            = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PVEFight, GoToFightScene, qpFight));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPVEFight, GoToFightScene, qpFight));
             LJTalkingDataShareSdkScript.Instance.OnBegin("Battle" + chanllengeMission);
 
             return true;
@@ -545,7 +542,7 @@ namespace Cymevel.Mercenary2
             qpFight.Props2Id            = LJUIDataProps.Instance.CurSelectProp2ItemId;
             qpFight.Refresh             = true;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.ExpeditionFight, GoToFightScene, qpFight));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtExpediton, GoToFightScene, qpFight));
             return true;
         }
         #endregion
@@ -566,7 +563,7 @@ namespace Cymevel.Mercenary2
             qpBegin.Props2Id = LJUIDataProps.Instance.CurSelectProp2ItemId;
             qpBegin.Refresh = true;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PVEFight_AllianceTuitu, GoToFightScene, qpBegin));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtAllianceTuitu, GoToFightScene, qpBegin));
             return true;
         }
        
@@ -577,7 +574,7 @@ namespace Cymevel.Mercenary2
         {
             LJDtAllianceBattle.QPAllianceBattleFightPrepare data = new LJDtAllianceBattle.QPAllianceBattleFightPrepare();
             data.charId = LJUIDataAllianceBattle.Instance.curAllianceBattleCharId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.AllianceWorldFightPrepare, GoToFightScene, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtAllianceBattle, GoToFightScene, data));
             return true;
         }
         #endregion
@@ -600,11 +597,11 @@ namespace Cymevel.Mercenary2
             // shows win or fail panels directly.
             if (LJUIDataExclusiveEquip.Instance.IsAutoWar)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PlunderRob, GoToFightResult, data));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlunder, GoToFightResult, data));
             }
             else
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PlunderRob, GoToFightScene, data));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlunder, GoToFightScene, data));
             }
             return true;
         }
@@ -617,8 +614,8 @@ namespace Cymevel.Mercenary2
 
             LJUIDataFight.Instance.Reset();
 
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.ResourceTipPanel);
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.ResourcePanel);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderStatus);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderMain);
 
             // Always true here since only ResourceFight maps to this handler; the replay and auto
             // types enter through GoToFightScene. No server request is sent for resource fights.
@@ -643,7 +640,7 @@ namespace Cymevel.Mercenary2
                 LJDtPeakedNessArena.OPPeakedFight qpFight = new LJDtPeakedNessArena.OPPeakedFight();
                 qpFight.Index = LJUIDataArena.Instance.CurPeakRecordIndex;
                 qpFight.Refresh = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PeakedArenaFight, GoToFightScene, qpFight));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPeakedness, GoToFightScene, qpFight));
             }
             else
             {
@@ -682,13 +679,13 @@ namespace Cymevel.Mercenary2
         {
             if (data is LJDtPlunder)
             {
-                LJUIUtils.Instance.HidePanel((int)LJUIPanelType.ExclusiveRobPanel);
+                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIExclusiveFight);
 
                 LJDtPlunder qp = data as LJDtPlunder;
                 if (qp.FightEndResult.WarResult == LJWarResult.Success)
                 {
                     LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg() { IsModel = false, IsCloseAuto = false };
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIPanelType.ExclusiveRobWinPanel, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveFightSucceed, arg));
 
 
                     // On a win, the robbed fragment's refresh time is set to server time, only if
@@ -702,7 +699,7 @@ namespace Cymevel.Mercenary2
                 else
                 {
                     LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg() { IsModel = false, IsCloseAuto = false };
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIPanelType.ExclusiveRobFailPanel, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveFightFail, arg));
                 }
             }
         }
@@ -721,7 +718,7 @@ namespace Cymevel.Mercenary2
             // scene.
             LJMapManager.Instance.CheckIsGoToNextMap();
 
-            if (fightEndAction == LJFightEndAction.GoToRepeat)
+            if (fightEndAction == LJFightEndAction.PveFightRepeat)
             {
                 IsPveFightRepeatOnCityLoad = true;
             }
@@ -740,7 +737,7 @@ namespace Cymevel.Mercenary2
         {
             LJFightEndAction fightEndAction = (LJFightEndAction)(int.Parse(strParam));
 
-            if (fightEndAction == LJFightEndAction.FightAgain || fightEndAction == LJFightEndAction.GoToRepeat)
+            if (fightEndAction == LJFightEndAction.FightAgain || fightEndAction == LJFightEndAction.PveFightRepeat)
             {
                 IsFubenFightAgainOnCityLoad = true;
             }
@@ -787,7 +784,7 @@ namespace Cymevel.Mercenary2
             {
                 LJDtTestArena.QPTestArena QPTAdata = new LJDtTestArena.QPTestArena();
                 QPTAdata.Refresh = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PvpTest, EnterPvpBattle, QPTAdata));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtTestArena, EnterPvpBattle, QPTAdata));
             }
             else if (fightEndAction == LJFightEndAction.FightAgain)
             {
@@ -1213,7 +1210,7 @@ namespace Cymevel.Mercenary2
             IsAllianceRecord = false;
 
             LJUIDataFight.Instance.Reset();
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.PvpEmbattlePanel);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIArenaPlayerInfo);
             // PveFight, ActivityFgiht and AllianceFight all enter the same PveBattle state. The
             // original note says alliance battles also go through the pve path.
             if (FightType == LJFightType.PveFight || Instance.FightType == LJFightType.ActivityFgiht
@@ -1277,7 +1274,7 @@ namespace Cymevel.Mercenary2
             // whenever the guide reports a city guide reset.
             if(Singleton<LJGuideEventManager>.GetSingleton.checkResetCityGuide())
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIPanelType.MainCityMenuPanel));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIMain));
             }
 
             if (FightType == LJFightType.PlunderFight)
@@ -1314,23 +1311,23 @@ namespace Cymevel.Mercenary2
         /// </summary>
         void GoToCityScene()
         {
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.PveChapterMapPanel);
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.PveMissionListPanel);
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.MaterialPveMapPanel);
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.MaterialPveMidMapPanel);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIFightMap);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIFightSelect);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFight);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFightLevel);
 
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.PeakedArenaRecordPanel);
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.PeakedArenaAllRecordPanel);
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.PeakedArenaResultPanel);
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.PeakedArenaMainPanel);
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.ActivityFgihtStatus);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPeakednessArenaRecord);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPeakedNessFightRecord);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPeakednessArenaAward);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPeakednessArenaMain);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFightLevel);
 
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.ActivityFgihtResult);
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.ActivityFgihtPanel);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIFightWin);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFight);
 
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.ActivityFgihtRulePanel);
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.ActivityFgihtTypeSelectPannel);
-            LJUIUtils.Instance.HidePanel((int)LJUIPanelType.BurnExpeditionResultPanel);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdHelp);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFightLevel);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIExpeditionWin);
 
             LJMsgMainChangeState MsgMainChangeState = new LJMsgMainChangeState();
             MsgMainChangeState.NextState = MainStateEnum.City;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Manager;
 
 namespace Cymevel.Mercenary2.Behaviour
@@ -40,15 +41,15 @@ namespace Cymevel.Mercenary2.Behaviour
 		{
 			// Clearing the totals here stops a drag begun under a panel, or while the camera is
 			// off, from firing after it closes.
-			if(!_camera.enabled || LJUIManager.IsPanelShow(SysUIEnumScript.CHAR_INFO) ||
-				LJUIManager.IsPanelShow(SysUIEnumScript.QIECUO) ||
-				LJUIManager.IsPanelShow(SysUIEnumScript.ACCOUNT_ENHANCE) ||
-				LJUIManager.IsPanelShow(SysUIEnumScript.INCOMPLETE_LIST) ||
-				LJUIManager.IsPanelShow(SysUIEnumScript.ROLE_BAG) ||
-				LJUIManager.IsPanelShow(SysUIEnumScript.FAM_MEN) ||
-			    	LJUIManager.IsPanelShow(SysUIEnumScript.WORLD) ||
-			    	LJUIManager.IsPanelShow(SysUIEnumScript.CITY) ||
-			    	LJUIManager.IsPanelShow(SysUIEnumScript.CHAPTER))
+			if(!_camera.enabled || LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroInfo) ||
+				LJUIManager.IsPanelShow(LJUIGlobal.IdUIArenaMain) ||
+				LJUIManager.IsPanelShow(LJUIGlobal.IdUIStregth) ||
+				LJUIManager.IsPanelShow(LJUIGlobal.IDUITaskDaily) ||
+				LJUIManager.IsPanelShow(LJUIGlobal.IdUIBag) ||
+				LJUIManager.IsPanelShow(LJUIGlobal.IdUIAllianceMain) ||
+			    	LJUIManager.IsPanelShow(LJUIGlobal.IdUIChatMain) ||
+			    	LJUIManager.IsPanelShow(LJUIGlobal.IdUICityBoxReward) ||
+			    	LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect))
 			{
 				_timer = 0;
 				_distance = 0;

@@ -5,7 +5,7 @@ namespace Cymevel.Mercenary2.Data
     /// <summary>
     /// Empty base for box configuration types. It adds nothing to LJDtConfig.
     /// </summary>
-    public abstract class LJDtBoxCfg : LJDtConfig
+    public abstract class LJDtBoxCfg : LJDtTabCfg<LJDtBoxTab>
     {
         protected LJDtBoxCfg()
         {

@@ -4,7 +4,7 @@ using LogicBattleTool.Math;
 
 namespace Cymevel.Mercenary2.Data
 {
-    public abstract class LJDtBuffCfg : LJDtConfig
+    public abstract class LJDtBuffCfg : LJDtTabCfg<LJDtBuffTab>
     {
         protected LJDtBuffCfg()
         {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Cymevel.Mercenary2.Data
 {
-    public abstract class LJDtCFontsSettingCfg : LJDtConfig
+    public abstract class LJDtCFontsSettingCfg : LJDtTabCfg<LJDtCFontsSettingTab>
     {
         protected LJDtCFontsSettingCfg()
         {

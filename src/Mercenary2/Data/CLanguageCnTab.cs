@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Cymevel.Mercenary2.Data
 {
-    public abstract class LJDtCLanguageCnCfg : LJDtConfig
+    public abstract class LJDtCLanguageCnCfg : LJDtTabCfg<LJDtCLanguageCnTab>
     {
         protected LJDtCLanguageCnCfg()
         {

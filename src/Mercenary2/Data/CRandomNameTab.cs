@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Cymevel.Mercenary2.Data
 {
-    public abstract class LJDtCRandomNameCfg : LJDtConfig
+    public abstract class LJDtCRandomNameCfg : LJDtTabCfg<LJDtCRandomNameTab>
     {
         protected LJDtCRandomNameCfg()
         {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Cymevel.Mercenary2.Data
 {
-    public abstract class LJDtCUIPanelMutexCfg : LJDtConfig
+    public abstract class LJDtCUIPanelMutexCfg : LJDtTabCfg<LJDtCUIPanelMutexTab>
     {
         protected LJDtCUIPanelMutexCfg()
         {

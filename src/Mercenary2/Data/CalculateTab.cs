@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Cymevel.Mercenary2.Data
 {
-    public abstract class LJDtCalculateCfg : LJDtConfig
+    public abstract class LJDtCalculateCfg : LJDtTabCfg<LJDtCalculateTab>
     {
         protected LJDtCalculateCfg()
         {

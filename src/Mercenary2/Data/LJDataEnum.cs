@@ -102,7 +102,16 @@ namespace Cymevel.Mercenary2.Data
         Orange2 = 13,
         Orange3 = 14,
         Orange4 = 15,
-        Max = 16
+        Max = 16,
+        /// <summary>
+        /// Grade names of the hero grade table (LJUIDataHero) with no quality number of their own
+        /// (Green and Green1, Blue to Blue2 are taken); no hero carries them, so they sit after Max.
+        /// </summary>
+        GreenPlus = 17,
+        GreenPlusPlus = 18,
+        GreenPlusPlusPlus = 19,
+        Blue3 = 20,
+        Blue4 = 21
     }
 
     /// <summary>

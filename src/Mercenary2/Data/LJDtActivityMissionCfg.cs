@@ -3,7 +3,7 @@ namespace Cymevel.Mercenary2.Data
     /// <summary>
     /// Config table of activity missions.
     /// </summary>
-    public abstract class LJDtActivityMissionCfg : LJDtConfig
+    public abstract class LJDtActivityMissionCfg : LJDtTabCfg<LJDtActivityMissionTab>
     {
     }
 }

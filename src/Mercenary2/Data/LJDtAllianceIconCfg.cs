@@ -3,7 +3,7 @@ namespace Cymevel.Mercenary2.Data
     /// <summary>
     /// Config table of alliance icons.
     /// </summary>
-    public abstract class LJDtAllianceIconCfg : LJDtConfig
+    public abstract class LJDtAllianceIconCfg : LJDtTabCfg<LJDtAllianceIconTab>
     {
     }
 }

@@ -3,7 +3,7 @@ namespace Cymevel.Mercenary2.Data
     /// <summary>
     /// Config table of alliance masters.
     /// </summary>
-    public abstract class LJDtAllianceMasterCfg : LJDtConfig
+    public abstract class LJDtAllianceMasterCfg : LJDtTabCfg<LJDtAllianceMasterTab>
     {
     }
 }

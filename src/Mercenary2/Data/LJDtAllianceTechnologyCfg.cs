@@ -7,7 +7,7 @@ namespace Cymevel.Mercenary2.Data
     /// <summary>
     /// Empty base class for alliance technology configuration.
     /// </summary>
-    public abstract class LJDtAllianceTechnologyCfg : LJDtConfig
+    public abstract class LJDtAllianceTechnologyCfg : LJDtTabCfg<LJDtAllianceTechnologyTab>
     {
         #region ConfigField
 

@@ -7,7 +7,7 @@ namespace Cymevel.Mercenary2.Data
     /// <summary>
     /// Empty base class for arena reward configuration.
     /// </summary>
-    public abstract class LJDtArenaRewardCfg : LJDtConfig
+    public abstract class LJDtArenaRewardCfg : LJDtTabCfg<LJDtArenaRewardTab>
     {
         #region ConfigField
 

@@ -7,7 +7,7 @@ namespace Cymevel.Mercenary2.Data
     /// <summary>
     /// Empty base class for arena bot configuration.
     /// </summary>
-    public abstract class LJDtArenaRobotCfg : LJDtConfig
+    public abstract class LJDtArenaRobotCfg : LJDtTabCfg<LJDtArenaRobotTab>
     {
         #region ConfigField
 

@@ -7,7 +7,7 @@ namespace Cymevel.Mercenary2.Data
     /// <summary>
     /// Empty base class for battle skill configuration.
     /// </summary>
-    public abstract class LJDtBattleSkillCfg : LJDtConfig
+    public abstract class LJDtBattleSkillCfg : LJDtTabCfg<LJDtBattleSkillTab>
     {
         #region ConfigField
 

@@ -3,7 +3,7 @@ namespace Cymevel.Mercenary2.Data
     /// <summary>
     /// Empty base type. It adds nothing to LJDtConfig.
     /// </summary>
-    public abstract class LJDtCfgInfoCfg : LJDtConfig
+    public abstract class LJDtCfgInfoCfg : LJDtTabCfg<ProtectedData.LJDtCfgInfoTab>
     {
         protected LJDtCfgInfoCfg()
         {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Cymevel.Core;
 using System;
 
 namespace Cymevel.Mercenary2.Data

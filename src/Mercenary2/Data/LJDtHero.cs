@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using LogicBattleTool.Math;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data.ProtectedData;
-using LogicBattleTool.Lang;
 using Cymevel.Mercenary2.Data;
 
 namespace Cymevel.Mercenary2.Data

@@ -1,14 +1,13 @@
 #pragma warning disable 0219
 
 
-using Cymevel.Common;
 
 namespace Cymevel.Mercenary2.Data
 {
     /// <summary>
     /// 数据表配置的基类。
     /// </summary>
-    public abstract class LJDtHeroCfg : LJDtConfig
+    public abstract class LJDtHeroCfg : LJDtTabCfg<LJDtHeroTab>
     {
         /// <summary>
         /// Abstract and empty; it only groups hero configuration under the shared config base.

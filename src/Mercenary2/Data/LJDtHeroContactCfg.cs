@@ -1,14 +1,13 @@
 #pragma warning disable 0219
 
 
-using Cymevel.Common;
 
 namespace Cymevel.Mercenary2.Data
 {
     /// <summary>
     /// 数据表配置的基类。
     /// </summary>
-    public abstract class LJDtHeroContactCfg : LJDtConfig
+    public abstract class LJDtHeroContactCfg : LJDtTabCfg<LJDtHeroContactTab>
     {
         /// <summary>
         /// Abstract and empty; it only groups hero contact configuration under the shared config

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 
-using Cymevel.Common;
 
 namespace Cymevel.Mercenary2.Data
 {

@@ -1,14 +1,13 @@
 #pragma warning disable 0219
 
 
-using Cymevel.Common;
 
 namespace Cymevel.Mercenary2.Data
 {
     /// <summary>
     /// 数据表配置的基类。
     /// </summary>
-    public abstract class LJDtHeroLevelCfg : LJDtConfig
+    public abstract class LJDtHeroLevelCfg : LJDtTabCfg<LJDtHeroLevelTab>
     {
         /// <summary>
         /// Abstract and empty; it only groups hero level configuration under the shared config

@@ -406,7 +406,7 @@ namespace Cymevel.Mercenary2.Data
             if (LJUIDataDialog.Instance.operate == OperateType.Ok)
             {
                 LJDtMazeLogic.OPMazeLogicBuyStepInfo cParam = new LJDtMazeLogic.OPMazeLogicBuyStepInfo();
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJData.DataType.MysticCastleLogic, cParam));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtMazeLogic, cParam));
             }
         }
 

@@ -1,7 +1,7 @@
 namespace Cymevel.Mercenary2.Data
 {
     // 配置基类
-    public abstract class LJDtPCharLevelSettingCfg : LJDtConfig
+    public abstract class LJDtPCharLevelSettingCfg : LJDtTabCfg<LJDtPCharLevelSettingTab>
     {
         /// <summary>
         /// Abstract holder for this table's config; only subclasses can construct it.

@@ -1,7 +1,7 @@
 namespace Cymevel.Mercenary2.Data
 {
     // 配置基类
-    public abstract class LJDtPlatFormCfg : LJDtConfig
+    public abstract class LJDtPlatFormCfg : LJDtTabCfg<LJDtPlatFormTab>
     {
         /// <summary>
         /// Abstract holder for this table's config; only subclasses can construct it.

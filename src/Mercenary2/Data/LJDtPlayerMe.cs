@@ -6,7 +6,6 @@ using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.View;
 
 namespace Cymevel.Mercenary2.Data
 {

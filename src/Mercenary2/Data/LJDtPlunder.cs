@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
-using DG.Tweening.Plugins.Options;
-using Assets.Script.Data;
 
 namespace Cymevel.Mercenary2.Data
 {

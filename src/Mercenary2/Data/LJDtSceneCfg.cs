@@ -1,7 +1,7 @@
 namespace Cymevel.Mercenary2.Data
 {
     // 配置基类
-    public abstract class LJDtSceneCfg : LJDtConfig
+    public abstract class LJDtSceneCfg : LJDtTabCfg<LJDtSceneTab>
     {
         /// <summary>
         /// Abstract holder for this table's config; only subclasses can construct it.

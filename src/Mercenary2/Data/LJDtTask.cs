@@ -155,7 +155,7 @@ namespace Cymevel.Mercenary2.Data
                 var tab = dailyCfg.GetTab(item.TaskId) as LJDtTaskDailyTab;
                 if (tab == null) continue;
 
-                if (tab.EventType == (int)LJTaskEventTypeEnum.EventTypeAd && item.IsComplete == false)
+                if (tab.EventType == (int)LJTaskEventTypeEnum.RewardVideo && item.IsComplete == false)
                 {
                     item.IsComplete = true;
                     item.IsAward = false;

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.Mercenary2.Locazation;
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.UI.App.Login;
 using Cymevel.Mercenary2.Data.Net;
 using Cymevel.Mercenary2.Data.ProtectedData;
 
@@ -407,7 +405,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 					// The flag must be cleared before the connect query is sent. OnConnected
 					// checks it and starts the relogin only while it is false.
 					dtLogin.bReConnect = false;
-					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTypeID.Login, OnConnected, qpConnectState));
+					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnConnected, qpConnectState));
 				}
 				else if(param is QPDisConnect)
 				{
@@ -520,7 +518,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
 				QPReLoginResult qpReLoginResult = new QPReLoginResult();
 				qpReLoginResult.Refresh = true;
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTypeID.Login, OnLogined, qpReLoginResult));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnLogined, qpReLoginResult));
 				// The flag is set after the relogin query is sent. Later OnConnected callbacks for
 				// the same reconnect are then ignored until QPReLogin clears it again.
 				part.bReConnect = true;
@@ -534,7 +532,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 				// QPReLogin came first, Res is whatever was stored last, or null.
 				pLogin.netMgr.SendRequest(pLogin.Res);
 
-				LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)DialogueType.LDT_WaitingDlg));
+				LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdConnect));
 				LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
 			}
 			
@@ -593,7 +591,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 					}
 					else if (LJGlobal.PlatformType == GameLoginPlatform.GLP_JOYO)
 					{
-						string loginKey = LJLoginManager.Instance.GetJOYOLoginKey(pDt.Account);
+						string loginKey = LJLoginManager.Instance.GetCYDETRALoginKey(pDt.Account);
 						LJGlobal.LastLoginKey = loginKey;
                         
 
@@ -825,7 +823,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 						qpCstQuery.ClientTime = System.DateTime.Now.Ticks;
 						qpCstQuery.Refresh = true;
 						
-						LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTypeID.Login, OnGetServerTime, qpCstQuery));
+						LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnGetServerTime, qpCstQuery));
 
                     }
                 }

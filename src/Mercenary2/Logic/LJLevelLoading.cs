@@ -2,6 +2,7 @@ using System.Threading;
 
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.UI;
 
 namespace Cymevel.Mercenary2.Logic
 {
@@ -35,9 +36,9 @@ namespace Cymevel.Mercenary2.Logic
             lastProgress = 0;
 
             //引入数据
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DataTag.LevelLoading, OnDataQueried, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLevelLoading, OnDataQueried, new LJData.QPAll()));
             // Resets the displayed bar to zero before the worker starts advancing it.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(DataTag.LevelLoading, new LJDtLevelLoading.OPProgress() { NewProgress = 0 }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtLevelLoading, new LJDtLevelLoading.OPProgress() { NewProgress = 0 }));
 
             //启动线程
             loadingThread = new Thread(LoadingThreadProc);
@@ -50,7 +51,7 @@ namespace Cymevel.Mercenary2.Logic
             LJMsgUIShow.MsgArg msgArg = new LJMsgUIShow.MsgArg();
             msgArg.IsModel = true;
             msgArg.IsCloseAuto = false;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UI.LJUIGlobal.LevelLoading, msgArg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUILevelLoading, msgArg));
         }
 
         void LoadingThreadProc()
@@ -87,7 +88,7 @@ namespace Cymevel.Mercenary2.Logic
             // backwards.
             if (lastProgress < 1.0f && progress > lastProgress)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(DataTag.LevelLoading, new LJDtLevelLoading.OPProgress() { NewProgress = progress }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtLevelLoading, new LJDtLevelLoading.OPProgress() { NewProgress = progress }));
                 lastProgress = progress;
             }
 
@@ -97,7 +98,7 @@ namespace Cymevel.Mercenary2.Logic
             {
                 bLoadOk = false;
                 //关闭ui
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(UI.LJUIGlobal.LevelLoading));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUILevelLoading));
 
                 if (handler != null)
                     handler();

@@ -4,7 +4,6 @@ using System.Text;
 using System.Security.Cryptography;
 using UnityEngine;
 using Unibill;
-using Cymevel.Mercenary2.Common.UI;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.TalkingDataShareSdk;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using UnityEngine;
-using Cymevel.Mercenary2.Common.UI;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
 namespace Cymevel.Mercenary2.Recharge

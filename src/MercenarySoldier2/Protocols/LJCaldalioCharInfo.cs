@@ -5,5 +5,19 @@ namespace Cymevel.MercenarySoldier2.Protocols
     /// </summary>
     public class LJCaldalioCharInfo
     {
+        /// <summary>
+        /// Bound account; empty while the character is not bound to an account.
+        /// </summary>
+        public string Account { get; set; }
+
+        /// <summary>
+        /// Login guid of the character.
+        /// </summary>
+        public string Guid { get; set; }
+
+        /// <summary>
+        /// Character level.
+        /// </summary>
+        public ushort Level { get; set; }
     }
 }

@@ -14,6 +14,13 @@ namespace Cymevel.MercenarySoldier2.Protocols
         public string Name { get; set; }
         public string CharId { get; set; }
         public bool IsFighting { get; set; }
+        public int Index { get; set; }
+        public int WinTimes { get; set; }
+        public string AllianceName { get; set; }
+        /// <summary>
+        /// One encoded defending team per entry (read with LJParsePlayerTools.ParsePlayer).
+        /// </summary>
+        public List<string> Defenders { get; set; }
     }
 
     /// <summary>

@@ -533,6 +533,10 @@ namespace Cymevel.Mercenary2.Data.Manager
             {
                 data = new LJPDtShopSettingCfg();
             }
+            else if (dataId == 27)
+            {
+                data = new LJPDtSignCfg();
+            }
             else if (dataId == 51)
             {
                 data = new LJPDtShopMysticCastleCfg();

@@ -26,7 +26,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // maintenance-specific set.
             LJDtPlayerMe.OPMaintenanceRes result = new LJDtPlayerMe.OPMaintenanceRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataPlayerMeOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, result));
         }
     }
 
@@ -50,7 +50,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // from player data.
             LJDtPVEFight.OPActivityFightBeginRes opRes = new LJDtPVEFight.OPActivityFightBeginRes();
             opRes.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataActivityFightQueryResult, opRes));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtPVEFight, opRes));
         }
     }
     ///PVE挑战结束
@@ -72,13 +72,13 @@ namespace Cymevel.Mercenary2.Data.Net
 			// result to the activity fight set; both wrappers hold the same reply object.
 			LJDtPlayerMe.OPActivityFightEndRes result = new LJDtPlayerMe.OPActivityFightEndRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataPlayerMeOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, result));
 
             // This second message keeps the fight screen informed, while the first one updates
             // player resources.
             LJDtPVEFight.OPActivityFightEndRes opRes = new LJDtPVEFight.OPActivityFightEndRes();
             opRes.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataActivityFightQueryResult, opRes));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtPVEFight, opRes));
         }
     }
     ///领取奖励
@@ -103,7 +103,7 @@ namespace Cymevel.Mercenary2.Data.Net
                 opRes.id = this.Id;
                 opRes.index = this.Index;
                 opRes.GoodsInfo = this.GoodsInfo;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataPlayerMeOpSetResult, opRes));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, opRes));
         }
     }
     ///快速扫荡
@@ -125,7 +125,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // The sweep result changes player data, so it is sent as a change result.
             LJDtPlayerMe.OPActivityWipeOutRes result = new LJDtPlayerMe.OPActivityWipeOutRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataPlayerMeOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, result));
         }
     }
 

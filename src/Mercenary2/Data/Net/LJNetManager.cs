@@ -11,8 +11,6 @@ using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI;
 using JsonFx.Json;
 using Cymevel.Mercenary2.Main.Manager;
-using Cymevel.Mercenary2.Data.Narrative;
-using Cymevel.Mercenary2.Data.Battle;
 
 namespace Cymevel.Mercenary2.Data.Net
 {
@@ -319,10 +317,10 @@ namespace Cymevel.Mercenary2.Data.Net
 
             config.EndPoint = new IPEndPoint(IPAddress.Parse(ip), port);
             client.Setup(config);
-            client.StartConnect();
-            // Set after StartConnect. The Connected handler moves the state to Connected once the
-            // socket reports success.
+            // Set before StartConnect: the Connected handler, which may run on the socket side
+            // before StartConnect returns, moves the state on to Connected.
             state = StateEnum.Connecting;
+            client.StartConnect();
             LJUIDataRelogin.Instance.lastReConnectTime = LJTime.RealTime;
         }
 
@@ -340,8 +338,8 @@ namespace Cymevel.Mercenary2.Data.Net
 
             ChatConfig.EndPoint = new IPEndPoint(IPAddress.Parse(ip), port);
             ChatClient.Setup(ChatConfig);
-            ChatClient.StartConnect();
             ChatState = StateEnum.Connecting;
+            ChatClient.StartConnect();
         }
 
         /// <summary>
@@ -429,13 +427,19 @@ namespace Cymevel.Mercenary2.Data.Net
         /// </summary>
         public void Update()
         {
-            if (receivedMsgs.Count > 0)
+            ReceivedMsg msg = null;
+            bool received = false;
+            lock (msgLocker)
             {
-                ReceivedMsg msg = receivedMsgs[0];
-                lock (msgLocker)
+                if (receivedMsgs.Count > 0)
                 {
+                    received = true;
+                    msg = receivedMsgs[0];
                     receivedMsgs.RemoveAt(0);
                 }
+            }
+            if (received)
+            {
                 // A null entry ends this call early, which also skips the chat queue for this
                 // frame.
                 if (null == msg)
@@ -459,13 +463,19 @@ namespace Cymevel.Mercenary2.Data.Net
 
             // Drained independently of the game queue. A chat reply does not reset the game
             // timeout flag, and a game reply does not reset the chat one.
-            if (receivedChatMsgs.Count > 0)
+            msg = null;
+            received = false;
+            lock (msgChatLocker)
             {
-                ReceivedMsg msg = receivedChatMsgs[0];
-                lock (msgChatLocker)
+                if (receivedChatMsgs.Count > 0)
                 {
+                    received = true;
+                    msg = receivedChatMsgs[0];
                     receivedChatMsgs.RemoveAt(0);
                 }
+            }
+            if (received)
+            {
                 if (null == msg)
                 {
                     return;
@@ -1224,7 +1234,7 @@ namespace Cymevel.Mercenary2.Data.Net
                 LJUIDataRelogin.Instance.fTimeScale = delayTime;
 
 
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)(eUIID.UIReconnect), arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)(LJUIGlobal.IdConnect), arg));
             }
         }
 
@@ -1236,7 +1246,7 @@ namespace Cymevel.Mercenary2.Data.Net
         {
             if (LJUIDataRelogin.Instance.bshow)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)(eUIID.UIReconnect)));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)(LJUIGlobal.IdConnect)));
                 LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
             }
         }

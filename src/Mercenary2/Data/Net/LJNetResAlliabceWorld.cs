@@ -24,7 +24,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // code tells the two apart.
             LJDtAllianceBattle.QPAllianceBattleInfoRes result = new LJDtAllianceBattle.QPAllianceBattleInfoRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 
@@ -46,7 +46,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // Only RequestNum is copied, so other reply fields never reach the data layer.
             LJDtAllianceBattle.OPAllianceBattleJoinRes result = new LJDtAllianceBattle.OPAllianceBattleJoinRes();
             result.RequestNum = this.RequestNum;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // Only the world records list is passed on, not the whole reply.
             LJDtAllianceBattle.QPAllianceBattleAllianceRecordRes result = new LJDtAllianceBattle.QPAllianceBattleAllianceRecordRes();
             result.WorldRecords = this.WorldRecords;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 
@@ -47,7 +47,7 @@ namespace Cymevel.Mercenary2.Data.Net
             result.EnrollNum = this.EnrollNum;
             result.EnrollState = this.EnrollState;
             result.CharId = this.CharId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 
@@ -71,7 +71,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtAllianceBattle.OPAllianceBattleClearDonateCDRes result = new LJDtAllianceBattle.OPAllianceBattleClearDonateCDRes();
             result.CoolDownTime = this.CoolDownTime;
             result.IsLimmit = this.IsLimit;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 
@@ -98,7 +98,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // which goes as a query result.
             LJDtAllianceBattle.OPAllianceBattleDeclareRes result = new LJDtAllianceBattle.OPAllianceBattleDeclareRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 
@@ -122,7 +122,7 @@ namespace Cymevel.Mercenary2.Data.Net
         public void ProcessMessage()
         {
             LJDtAllianceBattle.OPAllianceBattleDonateItemRes result = new LJDtAllianceBattle.OPAllianceBattleDonateItemRes();
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 
@@ -155,7 +155,7 @@ namespace Cymevel.Mercenary2.Data.Net
             result.MostStoneId = this.MostStoneId;
             result.CoolDownTime = this.CoolDownTime;
             result.Honour = this.Honour;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 
@@ -184,7 +184,7 @@ namespace Cymevel.Mercenary2.Data.Net
             result.IsLimmit = this.IsLimit;
             result.MoreStoneId = this.MoreStoneId;
             result.MostStoneId = this.MostStoneId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 
@@ -206,7 +206,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // Only the enroll info is passed on, not the whole reply.
             LJDtAllianceBattle.QPAllianceBattleEnrollInfoRes result = new LJDtAllianceBattle.QPAllianceBattleEnrollInfoRes();
             result.EnrollInfo = this.EnrollInfo;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 	/// <summary>
@@ -231,7 +231,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // data here.
             LJDtAllianceBattle.QPAllianceBattleFightEndRes result = new LJDtAllianceBattle.QPAllianceBattleFightEndRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 	/// <summary>
@@ -256,7 +256,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // one reply object.
             LJDtAllianceBattle.QPAllianceBattleFightPrepareRes result = new LJDtAllianceBattle.QPAllianceBattleFightPrepareRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 
@@ -279,7 +279,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // results.
             LJDtAllianceBattle.OPAllianceBattleFightReplayRes result = new LJDtAllianceBattle.OPAllianceBattleFightReplayRes();
             result.FightReplay = this.FightReplay;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 	///可购买的道具信息
@@ -301,7 +301,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // The reply's Items are stored in PlayerItems on a result type named NumRes.
             LJDtAllianceBattle.OPAllianceBattleNumRes result = new LJDtAllianceBattle.OPAllianceBattleNumRes();
             result.PlayerItems = this.Items;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 	///玩家战斗记录
@@ -323,7 +323,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // Only the player's fight records are forwarded.
             LJDtAllianceBattle.QPAllianceBattlePlayerRecordRes result = new LJDtAllianceBattle.QPAllianceBattlePlayerRecordRes();
             result.FightRecords = this.FightRecords;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 
@@ -346,7 +346,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtAllianceBattle.QPAllianceBattlePlayerStateInfoRes result = new LJDtAllianceBattle.QPAllianceBattlePlayerStateInfoRes();
             result.StateInfo = this.StateInfo;
             result.EnemyStateInfo = this.EnemyStateInfo;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Cymevel.Mercenary2.Data.Net
             result.items = this.items;
             // Honour is read from the buy reply, not from any separate Honour message.
             result.Honour = this.Honour;//目前战功存放至LJAllianceWorldShopBuyResultProtocol中
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataAllianceBattleOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtAllianceBattle, result));
         }
     }
 }

@@ -2,14 +2,7 @@ using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Panel;
-using Cymevel.Mercenary2.Localization.Data;
-using Cymevel.Mercenary2.UI.Utils.Icon.Component;
-using Cymevel.Mercenary2.UI.Utils.Icon.Data;
-using Cymevel.Mercenary2.UI.Utils.Icon.JDIcons;
-using Cymevel.Mercenary2.UI.Utils.Icon.JDIcons.Item;
-using Cymevel.Mercenary2.UI.Data.Icons;
-using Cymevel.Mercenary2.UI.Utils.Icon;
+using Cymevel.Mercenary2.UI;
 
 namespace Cymevel.Mercenary2.Data.Net
 {
@@ -30,7 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
         /// The error reply always reports the process-error command code, whatever error it
         /// carries.
         /// </summary>
-        public Cymevel.MercenarySoldier2.Protocols.LJProtocolCode NetProtocolCode
+        public override Cymevel.MercenarySoldier2.Protocols.LJProtocolCode ProtocolCode
         {
             get { return Cymevel.MercenarySoldier2.Protocols.LJProtocolCode.LJProcessErrorCmd; }
         }
@@ -92,9 +85,9 @@ namespace Cymevel.Mercenary2.Data.Net
                 // or being blocked.
                 string strOk = LJUIUtils.Instance.GetString("Yes");
 
-                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)UICode.UIPanelReward));
-                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)UICode.UIPanelRoll));
-                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)UICode.UIPanelShareBack));
+                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)LJUIGlobal.IdUIBoxGet));
+                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)LJUIGlobal.IdUILotteryOpen));
+                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)LJUIGlobal.IdUIShare));
                 LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIDisable(false, false));
 
                 string strMsg = LJUIUtils.Instance.GetString("E_S" + ErrorCode);
@@ -109,13 +102,13 @@ namespace Cymevel.Mercenary2.Data.Net
                 //刷新竞技场
                 LJUIDataArena.Instance.IsNeedRefreshArena = true;
                 //隐藏这几个面板
-                LJUIUtils.Instance.HidePanel((int)UICode.DialogDownBar);
+                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIArenaFight);
                 // The arena is flagged for refresh and these panels are closed first. Then the
                 // error goes out, followed by a query-finish op so the arena query is marked as
                 // finished.
-                LJUIUtils.Instance.HidePanel((int)UICode.UIPanelListMainBackPack);
-                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)DataCmd.Error, new LJDtOperationParam[] { op }));
-                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Message.ProtectedData.LJMsgDtOpSetQueryResult((int)DataCmd.Arena, new LJDtOperationParam[] { new LJDtArena.OPArenaQueryFinish() }));
+                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIArenaPlayerInfo);
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtError, new LJDtOperationParam[] { op }));
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Message.ProtectedData.LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtArena, new LJDtOperationParam[] { new LJDtArena.OPArenaQueryFinish() }));
             }
             else if (ErrorCode == (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_WRONG_APP_VERSION)
             {
@@ -139,7 +132,7 @@ namespace Cymevel.Mercenary2.Data.Net
                 // inclusive at both ends. The gift panel is enabled again before the error is
                 // reported.
                 LJUIDataSetting.Instance.EnableGiftPanel();
-                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)DataCmd.Error, new LJDtOperationParam[] { op }));
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtError, new LJDtOperationParam[] { op }));
             }
             else if (ErrorCode == (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_ACTIVITY_FIGHT_VICTORY_TIMES_LIMIT)
             {
@@ -155,7 +148,7 @@ namespace Cymevel.Mercenary2.Data.Net
             else
             {
                 // Every other code goes to the data layer's error command.
-                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)DataCmd.Error, new LJDtOperationParam[] { op }));
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtError, new LJDtOperationParam[] { op }));
             }
         }
 

@@ -1,7 +1,6 @@
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Scene;
-using Cymevel.Mercenary2.Scene.UIPrefab;
 using Cymevel.Mercenary2.Message.ProtectedData;
 using Cymevel.Mercenary2.Message;
 
@@ -24,7 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
             data.Res = this;
 
             // The player-me module receives it as a change.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATAPLAYERME_OP_SET_CHANGE, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
             return;
         }
         #endregion

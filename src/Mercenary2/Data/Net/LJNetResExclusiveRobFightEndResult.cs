@@ -1,7 +1,6 @@
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Scene;
-using Cymevel.Mercenary2.Scene.UIPrefab;
 using Cymevel.Mercenary2.Message.ProtectedData;
 using Cymevel.Mercenary2.Message;
 
@@ -24,7 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
             data.Res = this;
 
             // It is a change result wrapper sent under the plunder query-result message id.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATAPLUNDER_OP_SET_QUERY_RESULT, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlunder, data));
 
             return;
         }

@@ -35,7 +35,7 @@ namespace Cymevel.Mercenary2.Data.Net
             result.Res = this;
             // Gift, request and search replies go out as change results, while the friend-page
             // queries below go out as query results, all under the same friend message ID.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataFriendOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtFriends, result));
         }
     }
 
@@ -60,7 +60,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // data layer can tell the two apart under one message ID.
             LJDtFriends.OPGivePresentRes result = new LJDtFriends.OPGivePresentRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataFriendOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtFriends, result));
         }
     }
 
@@ -83,7 +83,7 @@ namespace Cymevel.Mercenary2.Data.Net
         {
             LJDtFriends.OPGiveAllPresentRes result = new LJDtFriends.OPGiveAllPresentRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataFriendOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtFriends, result));
         }
     }
 
@@ -108,7 +108,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // result below.
             LJDtFriends.OPOperateAllRequestsRes result = new LJDtFriends.OPOperateAllRequestsRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataFriendOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtFriends, result));
         }
     }
 
@@ -133,7 +133,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // reads which one from the reply.
             LJDtFriends.OPOperateOneRequestsRes result = new LJDtFriends.OPOperateOneRequestsRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataFriendOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtFriends, result));
         }
     }
 
@@ -157,7 +157,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // and request handlers.
             LJDtFriends.OPFriendsRes result = new LJDtFriends.OPFriendsRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataFriendOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtFriends, result));
         }
     }
 
@@ -181,7 +181,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // them as recommendations.
             LJDtFriends.OPRecommendsRes result = new LJDtFriends.OPRecommendsRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataFriendOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtFriends, result));
         }
     }
 
@@ -205,7 +205,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // and changes no state.
             LJDtFriends.OPRequestsRes result = new LJDtFriends.OPRequestsRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataFriendOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtFriends, result));
         }
     }
 
@@ -229,7 +229,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // sent as a change result.
             LJDtFriends.OPRewardsRes result = new LJDtFriends.OPRewardsRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(MessageID.MsgDataFriendOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtFriends, result));
         }
     }
 
@@ -253,7 +253,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // layer handles it on its change path.
             LJDtFriends.OPSearchFriendRes result = new LJDtFriends.OPSearchFriendRes();
             result.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(MessageID.MsgDataFriendOpSetResult, result));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtFriends, result));
             
         }
         

@@ -27,7 +27,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtVipPay.OPGenerateOrderResult res = new LJDtVipPay.OPGenerateOrderResult();
             res.Res = this;
             // The order fields are read by the VipPay data from this reply object.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)DataCmd.VipPay, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtVipPay, new LJDtOperationParam[] { res }));
         }
     }
 }

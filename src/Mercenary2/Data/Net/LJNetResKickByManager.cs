@@ -2,6 +2,7 @@ using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.MercenarySoldier2.Protocols;
+using Cymevel.Mercenary2.UI;
 namespace Cymevel.Mercenary2.Data.Net
 {
     /// <summary>
@@ -23,9 +24,9 @@ namespace Cymevel.Mercenary2.Data.Net
             string isok=LJUIUtils.Instance.GetString("Yes");
             // Newbie, common-dialog and system windows are hidden first, so the kick notice is not
             // stacked under or beside them.
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIKeys.NEWBIEPOP));
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIKeys.COMMONDIALOG));
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIKeys.SYSTEM));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIGuide));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIDialog));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIGameNotice));
             // The input mask is lifted so the notice button can be pressed.
             LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false,false));//去掉遮罩
             // The server's text is shown in an OK-only dialog. Pressing OK is the only path here

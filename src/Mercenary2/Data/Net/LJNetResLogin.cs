@@ -35,7 +35,7 @@ namespace Cymevel.Mercenary2.Data.Net
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetQueryResult(
-                                            (int) LJDataDefs.DataKeys.LOGINDATA, para));
+                                            (int) LJDataGlobal.IdDtLogin, para));
         }
 
         #endregion

@@ -21,7 +21,7 @@ namespace Cymevel.Mercenary2.Data.Net
             para.Res = this;
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetQueryResult(
-                                            (int) LJDataDefs.DataKeys.PLAYERME, para));
+                                            (int) LJDataGlobal.IdDtPlayerMe, para));
         }
 
         #endregion

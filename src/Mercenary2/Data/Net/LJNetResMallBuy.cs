@@ -23,7 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // to held data.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetChangeResult(
-                                            (int) LJDataDefs.DataKeys.SHOP, para));
+                                            (int) LJDataGlobal.IdDtShop, para));
         }
 
         #endregion

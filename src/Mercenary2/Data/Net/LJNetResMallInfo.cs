@@ -22,7 +22,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // This is a query result, so the shop store treats it as fresh listing data.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetQueryResult(
-                                            (int) LJDataDefs.DataKeys.SHOP, para));
+                                            (int) LJDataGlobal.IdDtShop, para));
         }
 
         #endregion

@@ -23,7 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // the maze.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetQueryResult(
-                                            (int) LJDataDefs.DataKeys.MAZELOGIC, para));
+                                            (int) LJDataGlobal.IdDtMazeLogic, para));
         }
 
         #endregion

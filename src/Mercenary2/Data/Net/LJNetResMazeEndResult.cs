@@ -22,7 +22,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // carries.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetChangeResult(
-                                            (int) LJDataDefs.DataKeys.MAZELOGIC, para));
+                                            (int) LJDataGlobal.IdDtMazeLogic, para));
         }
 
         #endregion

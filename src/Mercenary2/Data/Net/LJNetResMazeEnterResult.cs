@@ -22,7 +22,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // replacing a query.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetChangeResult(
-                                            (int) LJDataDefs.DataKeys.MAZELOGIC, para));
+                                            (int) LJDataGlobal.IdDtMazeLogic, para));
         }
 
         #endregion

@@ -21,7 +21,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // This is a change result, so the store updates the reward state it holds.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetChangeResult(
-                                            (int)LJDataDefs.DataKeys.MAZELOGIC, para));
+                                            (int)LJDataGlobal.IdDtMazeLogic, para));
         }
 
         #endregion

@@ -21,7 +21,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // the callback, once strength is known.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.LJMsgDtQuery(
-                                            (int) LJDataDefs.DataKeys.PLAYERME, OnDataQuery,
+                                            (int) LJDataGlobal.IdDtPlayerMe, OnDataQuery,
                                             new LJDtPlayer.QPBase()));
         }
 
@@ -51,7 +51,7 @@ namespace Cymevel.Mercenary2.Data.Net
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                             new Message.ProtectedData.
                                                 LJMsgDtOpSetQueryResult(
-                                                    (int) LJDataDefs.DataKeys.MAZELOGIC,
+                                                    (int) LJDataGlobal.IdDtMazeLogic,
                                                     para));
             }
         }

@@ -21,7 +21,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // This is a change result. The store updates position state from this reply.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetChangeResult(
-                                            (int) LJDataDefs.DataKeys.MAZELOGIC, para));
+                                            (int) LJDataGlobal.IdDtMazeLogic, para));
         }
 
         #endregion

@@ -25,14 +25,14 @@ namespace Cymevel.Mercenary2.Data.Net
             // Progress is applied as a plain data operation before the fight result is stored.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.LJMsgDtOperation(
-                                            (int) LJDataDefs.DataKeys.PLAYERME, para));
+                                            (int) LJDataGlobal.IdDtPlayerMe, para));
             // The guide is told which mission ended so it can move its tutorial on.
             LJGame.Instance.SendMessage(this,MsgTarget.Guide,new Message.LJMsgGuideOnFightEnd(MissionId));
 
             LJDtPVEFight.OPEndRes para2 = new LJDtPVEFight.OPEndRes();
             // Rank Normal gives 0 stars and ranks One to Three give 1 to 3. Any other rank leaves
             // StarCount at its default.
-            if (WarRank == LJWarRankEnum.Normal)
+            if (WarRank == LJWarRankEnum.None)
             {
                 para2.StarCount = 0;
             }
@@ -56,7 +56,7 @@ namespace Cymevel.Mercenary2.Data.Net
             para2.WarResult = WarResult;
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetQueryResult
-                                            ((int) LJDataDefs.DataKeys.PVE_FIGHT, para2));
+                                            ((int) LJDataGlobal.IdDtPVEFight, para2));
         }
 
         #endregion

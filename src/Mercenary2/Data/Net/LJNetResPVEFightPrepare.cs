@@ -22,7 +22,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // This is a query result. The fight store keeps this as the battle setup data.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetQueryResult(
-                                            (int) LJDataDefs.DataKeys.PVE_FIGHT, para));
+                                            (int) LJDataGlobal.IdDtPVEFight, para));
         }
 
         #endregion

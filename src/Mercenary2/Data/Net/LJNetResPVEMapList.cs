@@ -23,7 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // This is a query result, so the player store takes it as the current map list.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetQueryResult(
-                                            (int) LJDataDefs.DataKeys.PLAYERME, para));
+                                            (int) LJDataGlobal.IdDtPlayerMe, para));
         }
 
         #endregion

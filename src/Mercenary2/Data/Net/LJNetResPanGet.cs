@@ -21,7 +21,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // The store is notified of the claim as a change, with an empty payload.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetChangeResult(
-                                            (int) LJDataDefs.DataKeys.PAN, para));
+                                            (int) LJDataGlobal.IdDtPan, para));
         }
 
         #endregion

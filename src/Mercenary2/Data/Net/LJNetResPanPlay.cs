@@ -21,7 +21,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // This is a change result. The store updates the wheel from the spin outcome.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetChangeResult(
-                                            (int) LJDataDefs.DataKeys.PAN, para));
+                                            (int) LJDataGlobal.IdDtPan, para));
         }
 
         #endregion

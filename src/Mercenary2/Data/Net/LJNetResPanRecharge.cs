@@ -24,7 +24,7 @@ namespace Cymevel.Mercenary2.Data.Net
             para.TodayNum = TodayNum;
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetChangeResult(
-                                            (int) LJDataDefs.DataKeys.PAN, para));
+                                            (int) LJDataGlobal.IdDtPan, para));
         }
 
         #endregion

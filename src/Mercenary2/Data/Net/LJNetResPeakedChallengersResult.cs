@@ -22,7 +22,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // This is a change result, so the arena store updates its held challenger list.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetChangeResult(
-                                            (int) LJDataDefs.DataKeys.PEAKED, para));
+                                            (int) LJDataGlobal.IdDtPeakedness, para));
         }
 
         #endregion

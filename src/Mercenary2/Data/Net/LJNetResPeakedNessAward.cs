@@ -21,7 +21,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // This is a change result. The store updates its award state from this reply.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetChangeResult(
-                                            (int) LJDataDefs.DataKeys.PEAKED, para));
+                                            (int) LJDataGlobal.IdDtPeakedness, para));
         }
 
         #endregion

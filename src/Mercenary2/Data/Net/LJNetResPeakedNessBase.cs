@@ -21,7 +21,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // This is a query result, so the store takes it as the current arena base data.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetQueryResult(
-                                            (int) LJDataDefs.DataKeys.PEAKED, para));
+                                            (int) LJDataGlobal.IdDtPeakedness, para));
         }
 
         #endregion

@@ -22,7 +22,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // This is a query result. The store holds the fight outcome as fresh data.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetQueryResult(
-                                            (int) LJDataDefs.DataKeys.PEAKED, para));
+                                            (int) LJDataGlobal.IdDtPeakedness, para));
         }
 
         #endregion

@@ -21,7 +21,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // This is a query result. The store takes it as the current battle record list.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new Message.ProtectedData.LJMsgDtOpSetQueryResult(
-                                            (int) LJDataDefs.DataKeys.PEAKED, para));
+                                            (int) LJDataGlobal.IdDtPeakedness, para));
         }
 
         #endregion

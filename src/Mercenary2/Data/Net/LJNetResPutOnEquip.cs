@@ -1,7 +1,6 @@
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Scene;
-using Cymevel.Mercenary2.Scene.UIPrefab;
 using Cymevel.Mercenary2.Message.ProtectedData;
 using Cymevel.Mercenary2.Message;
 
@@ -28,7 +27,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // two numberings must stay in step.
             data.Pos = (EquipPosEnum)this.Pos;
             // The operation goes to the data layer under the player-me change message.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATAPLAYERME_OP_SET_CHANGE, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
 
             return;
         }

@@ -1,7 +1,6 @@
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Scene;
-using Cymevel.Mercenary2.Scene.UIPrefab;
 using Cymevel.Mercenary2.Message.ProtectedData;
 using Cymevel.Mercenary2.Message;
 
@@ -26,7 +25,7 @@ namespace Cymevel.Mercenary2.Data.Net
             data.Res = this;
             // It shares the VIP-pay query-result message with the fail-log reply, so the receiver
             // tells them apart by operation type.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJMESSAGEDEF.LJMSG_DATAVIPPAY_OP_SET_QUERY_RESULT, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtVipPay, data));
 
             return;
         }

@@ -1,7 +1,6 @@
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Scene;
-using Cymevel.Mercenary2.Scene.UIPrefab;
 
 namespace Cymevel.Mercenary2.Data.Net
 {

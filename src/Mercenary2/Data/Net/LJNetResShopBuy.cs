@@ -2,7 +2,6 @@ using System;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Scene;
-using Cymevel.Mercenary2.Scene.UIPrefab;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Message.ProtectedData;
 
@@ -28,7 +27,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // CurNum takes the count the server reports, not a count worked out on this side.
             data.CurNum = this.Num;
             // It is sent to the shop module as a change.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATASHOP_OP_SET_CHANGE, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtShop, data));
 
             return;
         }

@@ -1,7 +1,6 @@
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Scene;
-using Cymevel.Mercenary2.Scene.UIPrefab;
 using Cymevel.Mercenary2.Message.ProtectedData;
 using Cymevel.Mercenary2.Message;
 
@@ -32,7 +31,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // The recovery time is passed through as received.
             data.RecoveryTime = this.SkillPointRecoveryTime;
             // All fields go in one change operation.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATAPLAYERME_OP_SET_CHANGE, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
 
             return;
         }

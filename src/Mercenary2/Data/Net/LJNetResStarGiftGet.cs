@@ -2,10 +2,8 @@ using System;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Scene;
-using Cymevel.Mercenary2.Scene.UIPrefab;
 using Cymevel.Mercenary2.Message.ProtectedData;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Data.Template.Pve;
 
 namespace Cymevel.Mercenary2.Data.Net
 {
@@ -28,7 +26,7 @@ namespace Cymevel.Mercenary2.Data.Net
             data.GiftIndex = this.Index;
 
             // It is dispatched as a player-me change.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATAPLAYERME_OP_SET_CHANGE, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
 
             return;
         }

@@ -1,7 +1,6 @@
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Scene;
-using Cymevel.Mercenary2.Scene.UIPrefab;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Message.ProtectedData;
 
@@ -26,7 +25,7 @@ namespace Cymevel.Mercenary2.Data.Net
 
             // It is routed to the story module under its query-get message, unlike most handlers
             // here, which use a change message.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJMESSAGEDEF.LJMSG_DATASTORY_QP_GET, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtStory, data));
 
             return;
         }

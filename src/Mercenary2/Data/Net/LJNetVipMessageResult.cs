@@ -1,7 +1,6 @@
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Scene;
-using Cymevel.Mercenary2.Scene.UIPrefab;
 using Cymevel.Mercenary2.Message.ProtectedData;
 using Cymevel.Mercenary2.Message;
 
@@ -21,19 +20,19 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtPlayerMe.OPChangeMonthCardRes data = new LJDtPlayerMe.OPChangeMonthCardRes();
             // The first operation carries only the month card data.
             data.MonthCard = this.MonthCards;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATAPLAYERME_OP_SET_CHANGE, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
 
             LJDtPlayerMe.OPChangeBigMonthCardRes dataBigMonthCard = new LJDtPlayerMe.OPChangeBigMonthCardRes();
             // The second carries the big month card data and is sent as a separate change.
             dataBigMonthCard.BigMonthCard = this.BigMonthCards;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATAPLAYERME_OP_SET_CHANGE, dataBigMonthCard));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, dataBigMonthCard));
 
             // 充值
             LJDtVipPay.OPVipMessageResult dataVipPay = new LJDtVipPay.OPVipMessageResult();
             // The third passes the whole reply on to the VIP-pay module.
             dataVipPay.Res = this;
             // This wraps a change result under the VIP-pay query-result message id.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJMESSAGEDEF.LJMSG_DATAVIPPAY_OP_SET_QUERY_RESULT, dataVipPay));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtVipPay, dataVipPay));
 
             return;
         }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Cymevel.Mercenary2.Data.Util;
 using Cymevel.Mercenary2.Data.Net;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Global;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI;

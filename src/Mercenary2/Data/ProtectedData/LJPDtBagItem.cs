@@ -32,9 +32,9 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             // Equipment reads the Equip config and every other type reads PItem; OnItemQueried
             // follows the same split.
             if(ResType == LJItemTypeEnum.Equip)
-                LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery(LJDataKeyEnum.Equip, OnItemQueried, new LJData.QPAll()));
+                LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnItemQueried, new LJData.QPAll()));
             else
-                LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery(LJDataKeyEnum.PItem, OnItemQueried, new LJData.QPAll()));
+                LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnItemQueried, new LJData.QPAll()));
         }
         /// <summary>
         /// Leaves the item unchanged whether or not the slot and item id match.

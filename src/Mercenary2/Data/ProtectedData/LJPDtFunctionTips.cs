@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.UI;
 
 namespace Cymevel.Mercenary2.Data.ProtectedData
 {
@@ -105,12 +106,12 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 // Non-modal and set to close by itself, so nothing here has to call HidePanel.
                 arg.IsModel = false;
                 arg.IsCloseAuto = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIEnum.FUNCTIONTIPS, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIfunctionTips, arg));
             }
 
             private void HidePanel()
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIEnum.FUNCTIONTIPS));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIfunctionTips));
             }
         }
     }

@@ -121,7 +121,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 if(preparedFlag == (1 << 0 | 1 << 1))
                 {
                     LJGame.Instance.SendMessage(this, MsgTarget.Data, new Mercenary2.Message.LJMsgDtQuery(
-                        (int)eLJMsgData.LJMDAT_HeroCheck2PlayerSearch, OnGetBagData, new LJDtPlayerMe.QPBag()));
+                        (int)LJDataGlobal.IdDtPlayerMe, OnGetBagData, new LJDtPlayerMe.QPBag()));
                 }
                 else if (Prepared)
                 {
@@ -186,47 +186,47 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
             // 查询英雄配置表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_HeroCfg, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgHero, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询英雄等级经验配置表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_HeroLevelCfg, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgHeroLevel, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询装备配置表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_EquipCfg, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgEquipment, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询技能配置表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_SkillCfg, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgSkill, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询提升品质划星星的需求碎片个数数据
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_PNumberSettingCfg, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgNumber, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询物品配置表数据
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_PItemCfg, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgItem, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询物品配置表数据 公式英雄属性加成
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_CalculateCfg, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgCalculate, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 请求游戏功能主界面表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_GameMasterCfg, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgGameMaster, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 请求游戏功能界面表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_FunctionOpenCfg, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgFunctionOpen, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 请求英雄伙伴配置表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_HeroContactCfg, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgHeroContacts, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 背包数据缓存，背包数据为常驻数据，可直接开始准备
             LJGame.Instance.SendMessage(this, MsgTarget.Data, 
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_HeroCheck2PlayerSearch, OnHeroCfgQueried, new LJDtPlayer.QPBase()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, OnHeroCfgQueried, new LJDtPlayer.QPBase()));
         }
        
         /// <summary>
@@ -286,7 +286,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
         {
             // funCfg and _playerMe are only filled after the full Prepare has run, so this check
             // depends on that path.
-            LJDtFunctionOpenTab tab = funCfg.GetTab((int)FunctionEnum.Plunder) as LJDtFunctionOpenTab;
+            LJDtFunctionOpenTab tab = funCfg.GetTab((int)Protocols.LJFunTypeEnum.ExclusiveEquipment) as LJDtFunctionOpenTab;
             // Both conditions must hold: the player level reaches the function's open level and
             // the hero quality reaches the effect quality from the game master table.
             if (_playerMe.Level < tab.OpenLevel || (byte)Quality < UI.Utils.LJUIUtils.Instance.GetGameMasterTab().EffectQuality)
@@ -392,7 +392,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 // skill type's index into QualityOpenSkill is its byte value minus 2.
                 if (gameTab != null && gameTab.QualityOpenSkill != null && gameTab.QualityOpenSkill.Count > 3)
                 {
-                    for (SkillTypeEnum type = SkillTypeEnum.Active; type <= SkillTypeEnum.LoveBlessingSkill; type++)
+                    for (SkillTypeEnum type = SkillTypeEnum.Active; type <= SkillTypeEnum.Skill3; type++)
                     {
                         byte quality = gameTab.QualityOpenSkill[(byte)type - 2];
                         string posStr = ((byte)type).ToString();
@@ -483,9 +483,9 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             // CaculateAttributes clears the cached tables, so this check fetches the equipment and
             // item tables again before it reads the bag.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-               new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_EquipCfg, ReCheckQuryDataOk, new LJData.QPAll()));
+               new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgEquipment, ReCheckQuryDataOk, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)eLJMsgData.LJMDAT_PItemCfg, ReCheckQuryDataOk, new LJData.QPAll()));
+                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgItem, ReCheckQuryDataOk, new LJData.QPAll()));
         }
 
         public void ReCheckQuryDataOk(LJData data)
@@ -497,7 +497,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             if (equipCfg == null || itemCfg == null) return;
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new Message.LJMsgDtQuery(
-                        (int)eLJMsgData.LJMDAT_HeroCheck2PlayerSearch, OnCheckBagData, new LJDtPlayerMe.QPBag()));
+                        (int)LJDataGlobal.IdDtPlayerMe, OnCheckBagData, new LJDtPlayerMe.QPBag()));
         }
         /// <summary>
         /// 获取背包物品后开始检查

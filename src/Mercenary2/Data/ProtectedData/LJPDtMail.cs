@@ -80,7 +80,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             }
             else
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new Message.LJMsgDtQuery(LJData.DataType.MailCfg, OnMailCfgQueried, new LJData.QPAll()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgMail, OnMailCfgQueried, new LJData.QPAll()));
             }
         }
 

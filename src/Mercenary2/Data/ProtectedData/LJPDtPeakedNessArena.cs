@@ -1030,7 +1030,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                         LJUIHelperFight.Instance.IsViewPeakedFight = 1;
                         
                         LJUIUtils.Instance.ShowPanel(
-                            LJUIID.uiAchievementSpread,
+                            LJUIGlobal.IdUIPeakedNessFightRecord,
                             true,
                             true,
                             false,

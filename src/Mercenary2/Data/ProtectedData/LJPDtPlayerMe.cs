@@ -268,8 +268,8 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                         return;
                     }
 
-                    Cymevel.Mercenary2.Setting.LJPlayerSetting.Instance.InitOnLogin ( ( int ) p.Res.CharId );
-                    Cymevel.Mercenary2.Main.LJResetManager.Instance.InitOnLogin ( p.Res.NextResetTime );
+                    LJPlayerSetting.Instance.InitOnLogin ( p.Res.CharId );
+                    LJResetManager.Instance.InitOnLogin ( p.Res.NextResetTime );
                     pdt.CharId = p.Res.CharId;
                     pdt.Name = p.Res.Name;
                     pdt.HeadIconResId = int.Parse ( p.Res.HeadIcon );
@@ -331,11 +331,14 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                     // An empty guide list is taken as a new character, so the role-created event
                     // is reported before the enter-game event.
+                    // The SDK takes the role id as a number; the server sends it as a string.
+                    int roleId;
+                    int.TryParse(p.Res.CharId, out roleId);
                     if (string.IsNullOrEmpty(p.Res.GuideFinishList))
                     {
-                        SDKScript.createRoleStat((int)p.Res.CharId, p.Res.Name, p.Res.Level.ToString());
+                        SDKScript.createRoleStat(roleId, p.Res.Name, p.Res.Level.ToString());
                     }
-                    SDKScript.enterGameStat((int)p.Res.CharId, p.Res.Name, p.Res.Level.ToString());
+                    SDKScript.enterGameStat(roleId, p.Res.Name, p.Res.Level.ToString());
 
                     pdt.StoryFinishList = p.Res.StoryFinishList;
 
@@ -343,28 +346,28 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                     LJCatchCrash.IsCollectError = p.Res.IsCollectError;
 
                     UpsightSDK.Instance.playerLevel = p.Res.Level;
-                    Cymevel.Mercenary2.Recharge.LJRechargeManager.Instance.Init(LJGame.Instance.ServerID, ( int ) p.Res.CharId, "00", p.Res.Level, p.Res.Name);
+                    Cymevel.Mercenary2.Recharge.LJRechargeManager.Instance.Init(LJGame.Instance.ServerID, p.Res.CharId, "00", p.Res.Level, p.Res.Name);
 
-                    Cymevel.Mercenary2.StatisticsData.LJAppsFlyer.Instance.SetUserId(( int ) p.Res.CharId);
+                    LJAppsFlyer.Instance.SetUserId(p.Res.CharId);
                     //语言相关
 
                     int serverLaguage = p.Res.Language;
-                    int localeLaguage = Cymevel.Mercenary2.I18N.LJLanguageSetting.Instance.GetLanguage();
+                    int localeLaguage = LJLanguageSetting.Instance.GetLanguage();
 
 
                     // The first login after the language setting is initialised pushes the local
                     // language to the server and then clears the flag, so this happens once.
-                    if ( Cymevel.Mercenary2.Main.LJGlobal.IsInitLanguageSetting )
+                    if ( LJGlobal.IsInitLanguageSetting )
                     {
                         Cymevel.Mercenary2.Data.Net.LJNetReqChangeLanguage msg = new Cymevel.Mercenary2.Data.Net.LJNetReqChangeLanguage ();
-                        msg.Language = Cymevel.Mercenary2.I18N.LJLanguageSetting.Instance.GetLanguage();
+                        msg.Language = LJLanguageSetting.Instance.GetLanguage();
                         pdt.netMgr.SendRequest ( msg );
-                        Cymevel.Mercenary2.Main.LJGlobal.IsInitLanguageSetting = false;
+                        LJGlobal.IsInitLanguageSetting = false;
                     }
-                    else if ( serverLaguage != localeLaguage && !Cymevel.Mercenary2.Setting.LJPlayerSetting.Instance.HasFields ( ChangeLanguageKey, true ) )
+                    else if ( serverLaguage != localeLaguage && !LJPlayerSetting.Instance.HasFields ( ChangeLanguageKey, true ) )
                     {
                         //语言包不一致，需要弹框提示
-                        Cymevel.Mercenary2.Main.LJGlobal.IsChangeLanguageShow = true;
+                        LJGlobal.IsChangeLanguageShow = true;
 
                         pdt.LanguageType = serverLaguage;
 
@@ -453,11 +456,11 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                     if (p.Res.CaldalioInfo != null && !string.IsNullOrEmpty(p.Res.CaldalioInfo.Account))
                     {
-                        Cymevel.Mercenary2.Main.LJGlobal.notLoginAccount = false;
+                        LJGlobal.notLoginAccount = false;
                     }
                     else
                     {
-                        Cymevel.Mercenary2.Main.LJGlobal.notLoginAccount = true;
+                        LJGlobal.notLoginAccount = true;
                     }
                 }
             }
@@ -475,16 +478,16 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 if (Cymevel.Mercenary2.UI.Data.LJUIDataDialog.Instance.operate == Cymevel.Mercenary2.UI.Data.OperateType.Ok)
                 {
                     //重新登陆
-                    Cymevel.Mercenary2.I18N.LJLanguageSetting.Instance.SetLanguage(pdt.LanguageType);
+                    LJLanguageSetting.Instance.SetLanguage(pdt.LanguageType);
                     LJGame.Instance.ReLogin();
                 }
                 else if ( Cymevel.Mercenary2.UI.Data.LJUIDataDialog.Instance.operate == Cymevel.Mercenary2.UI.Data.OperateType.Close )
                 {
                     //不再提醒
-                    Cymevel.Mercenary2.Setting.LJPlayerSetting.Instance.SaveField ( ChangeLanguageKey, "1", true );
+                    LJPlayerSetting.Instance.SaveField ( ChangeLanguageKey, "1", true );
                 }
 
-                Cymevel.Mercenary2.Main.LJGlobal.IsChangeLanguageShow = false;
+                LJGlobal.IsChangeLanguageShow = false;
 
                 if (!Cymevel.Mercenary2.UI.Data.LJUIDataGameNotice.Instance.alreadyStart && LJGame.Instance.GetMain().GetRunState().GetType() != typeof(Cymevel.Mercenary2.Main.Internal.LJMSVirtaulBattle))
                 {
@@ -954,7 +957,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                     OnCheckVipGuide(oldVipLevel, (byte)pdt.VipLevel);
 
-                    if (Cymevel.Mercenary2.UI.Utils.LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.Shop, false))
+                    if (LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.Shop, false))
                     {
                         LJDtShop.QPMallInfo queryMall = new LJDtShop.QPMallInfo();
                         queryMall.Refresh = true;
@@ -1670,7 +1673,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                         // Slots in the Equip08 or NoEquip state are left unchanged; only other
                         // states take the new equipment config with zero enhance exp.
-                        if(equipment.EquipState != EquipStateEnum.Equip08 && equipment.EquipState != EquipStateEnum.NoEquip)
+                        if(equipment.EquipState != EquipStateEnum.Equiped && equipment.EquipState != EquipStateEnum.NoEquip)
                         {
                             LJHeroEquipInfo equiInfo = new LJHeroEquipInfo();
                             equiInfo.Config = item.Value;
@@ -3421,7 +3424,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                     pdt.BlackList = p.Res.BlackList;
                     pdt.WorldChatTimes = p.Res.WorldUsedTimes;
 
-                    string lastViewPrivateTime = Cymevel.Mercenary2.Setting.LJPlayerSetting.Instance.LastViewPrivateTime;
+                    string lastViewPrivateTime = LJPlayerSetting.Instance.LastViewPrivateTime;
                     // On the first chat info after login, subscribe to the private channel from
                     // the last viewed time, or -1 when none is stored.
                     if (pdt.mIsNeedRequestChat)
@@ -3430,7 +3433,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                         msg.Channel = Cymevel.MercenarySoldier2.Protocols.LJChatChannelTypeEnum.Privacy;
                         if (!string.IsNullOrEmpty(lastViewPrivateTime))
                         {
-                            msg.HistoryTime = long.Parse(Cymevel.Mercenary2.Setting.LJPlayerSetting.Instance.LastViewPrivateTime);
+                            msg.HistoryTime = long.Parse(LJPlayerSetting.Instance.LastViewPrivateTime);
                         }
                         else
                         {
@@ -3592,7 +3595,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                     }
                     if (p.Res.BattleReportInfo != null && p.Res.BattleReportInfo.Type == LJBattleReportTypeEnum.Arena)
                     {
-                        Cymevel.Mercenary2.Data.ProtectedData.LJDtArena.OPArenaReplayReport arenaReplay = new LJDtArena.OPArenaReplayReport();
+                        LJDtArena.OPArenaReplayReport arenaReplay = new LJDtArena.OPArenaReplayReport();
                         arenaReplay.ReportInfo = p.Res.BattleReportInfo;
                         LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(188, 
                             new LJDtOperationParam[] { arenaReplay }));
@@ -3600,7 +3603,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                     if ( p.Res.BattleReportInfo != null && p.Res.BattleReportInfo.Type == LJBattleReportTypeEnum.Peaked )
                     {
-                        Cymevel.Mercenary2.Data.ProtectedData.LJDtPeakedNessArena.OPPeakRecordReplayResult arenaReplay = new LJDtPeakedNessArena.OPPeakRecordReplayResult ();
+                        LJDtPeakedNessArena.OPPeakRecordReplayResult arenaReplay = new LJDtPeakedNessArena.OPPeakRecordReplayResult ();
                         arenaReplay.ReportInfo = p.Res.BattleReportInfo;
                         LJGame.Instance.SendMessage ( this, MsgTarget.Data, new LJMsgDtOperation ( 205,
                             new LJDtOperationParam[] { arenaReplay } ) );
@@ -3620,7 +3623,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                         JsonFx.Json.JsonReader jsonReader = new JsonFx.Json.JsonReader(p.Res.BattleReportInfo.OperateMsg);
                         LJFighteEndBase End = jsonReader.Deserialize<LJFighteEndBase>();
-                        Cymevel.Mercenary2.UI.Utils.LJUIHelperFight.Instance.FighteEndBase = End;
+                        LJUIHelperFight.Instance.FighteEndBase = End;
                         Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.IsCryptonym = p.Res.BattleReportInfo.IsCryptonym;
                         Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeroInfo = LJParsePlayerTools.ParsePlayer(Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.FightePrepareResult.Challenger);
                         Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeroInfo = LJParsePlayerTools.ParsePlayer(Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.FightePrepareResult.Accepter);
@@ -3656,7 +3659,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                             }
                         }
 
-                        Cymevel.Mercenary2.UI.Utils.LJUIHelperFight.Instance.GoToFight(Cymevel.Mercenary2.UI.Utils.LJFightType.ResourceAutoFight, string.Empty);
+                        LJUIHelperFight.Instance.GoToFight(LJFightType.ResourceAutoFight, string.Empty);
                     }
                     changeParams.Add(param);
                 }

@@ -19,7 +19,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             Id = (ushort) info.ConfigId;
             Level = (ushort) info.Level;
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(LJDataDef.SkillCfg, OnSkillCfgQueried, new LJData.QPAll())
+                new LJMsgDtQuery(LJDataGlobal.IdDtCfgSkill, OnSkillCfgQueried, new LJData.QPAll())
                 );
         }
 

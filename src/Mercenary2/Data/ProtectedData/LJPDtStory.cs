@@ -123,14 +123,14 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 // OPStory with id -1 arrives.
                 arg.IsModel = false;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJDefine.UIType.UI_StoryPanel, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIStory, arg));
             }
 
 
             private void HideStoryPanel()
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                    new LJMsgUIHide(LJDefine.UIType.UI_StoryPanel));
+                    new LJMsgUIHide(LJUIGlobal.IdUIStory));
 
             }
 

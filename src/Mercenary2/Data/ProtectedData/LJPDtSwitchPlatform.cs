@@ -1,7 +1,6 @@
 using Cymevel.Mercenary2.Data.Net;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Message.ProtectedData;
-using Cymevel.Mercenary2.Utils;
 using Cymevel.MercenarySoldier2.Protocols;
 using UnityEngine;
 
@@ -87,7 +86,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 {
                     var opChangeData = new OPBaseRes();
                     LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                        new LJMsgDtOpSetQueryResult(LJDataDef.SwitchPlatform, opChangeData)
+                        new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtSwitchPlatform, opChangeData)
                         );
                 }
             }

@@ -5,21 +5,15 @@ using UnityEngine;
 
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2;
-using Cymevel.Mercenary2.App;
-using Cymevel.Mercenary2.AppV3;
 using Cymevel.Mercenary2.Behaviour;
-using Cymevel.Mercenary2.Character.Display;
 using Cymevel.Mercenary2.Character.Mercenary.Fighter;
 using Cymevel.Mercenary2.Character.Mercenary;
-using Cymevel.Mercenary2.Character.Monster.Monster;
-using Cymevel.Mercenary2.Configure;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Resource;
 using Cymevel.Mercenary2.Sound;
 using Cymevel.Mercenary2.TalkingDataShareSdk;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Panel;
 using Cymevel.Mercenary2.UI.Utils;
 
 namespace Cymevel.Mercenary2.Logic.Battle
@@ -375,7 +369,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     param.Refresh = true;
                     // The win or loss screen comes from EndBattle when the server answers, not
                     // from this state.
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataQueryDefine.QueryEventAllianceBattleFightEnd, Instance.EndBattle, param));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtAllianceBattle, Instance.EndBattle, param));
 
                     // Keeps this stage's result so a later replay can read it.
                     LJUIHelperFight.Instance.FighteEndBase = param.FighteEndBase;

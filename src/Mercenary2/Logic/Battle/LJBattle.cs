@@ -108,16 +108,16 @@ namespace Cymevel.Mercenary2.Logic.Battle
 
             // All table queries are sent together. Their replies can arrive in any order and are
             // matched by type in OnTabDataQueried.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJEnDataType.Mission, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJEnDataType.MonsterTeam, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJEnDataType.Monster, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJEnDataType.Skill, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJEnDataType.BattleSkill, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJEnDataType.Buff, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJEnDataType.SkillAction, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJEnDataType.Hero, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJEnDataType.PItem, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJEnDataType.PlayerMe, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJDtPlayer.QPHero() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMission, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMonsterTeam, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMonster, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgSkill, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgBattleSkill, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgBuff, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgSkillAction, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJData.QPAll() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, new DataQueryHandler(OnTabDataQueried), new LJDtQueryParam[] { new LJDtPlayer.QPHero() }));
         }
 
         public void OnLevelLoadingEnd()
@@ -380,24 +380,23 @@ namespace Cymevel.Mercenary2.Logic.Battle
         {
             LogicFighter fighter = new LogicFighter(hero.Tab.Profession, hero.Tab.AttackRange);
             // The four ranges of the attribute array are cleared before filling. This leaves any
-            // attribute the hero does not set at zero instead of a previous value. The third range
-            // is inclusive of AngerExtra, while the others stop before their Max marker.
-            for (LogicBattleTool.FighterAttribute i = FighterAttribute.Strength; i < FighterAttribute.Max; ++i)
+            // attribute the hero does not set at zero instead of a previous value.
+            for (LogicBattleTool.FighterAttribute i = FighterAttribute.Strength; i < FighterAttribute.FIRST_MAX; ++i)
             {
                 fighter.AttributeBase[(int)i] = 0;
             }
 
-            for (LogicBattleTool.FighterAttribute i = FighterAttribute.MaxHp; i < FighterAttribute.AdvancedMax; ++i)
+            for (LogicBattleTool.FighterAttribute i = FighterAttribute.MaxHp; i < FighterAttribute.SECOND_MAX; ++i)
             {
                 fighter.AttributeBase[(int)i] = 0;
             }
 
-            for (LogicBattleTool.FighterAttribute i = FighterAttribute.HitRatePhysical; i <= FighterAttribute.AngerExtra; ++i)
+            for (LogicBattleTool.FighterAttribute i = FighterAttribute.HitRatePhysical; i < FighterAttribute.THIRD_MAX; ++i)
             {
                 fighter.AttributeBase[(int)i] = 0;
             }
 
-            for (LogicBattleTool.FighterAttribute i = FighterAttribute.DemageConnectRatio; i < FighterAttribute.SpecialMax; ++i)
+            for (LogicBattleTool.FighterAttribute i = FighterAttribute.DemageConnectRatio; i < FighterAttribute.FOURTH_MAX; ++i)
             {
                 fighter.AttributeBase[(int)i] = 0;
             }
@@ -407,31 +406,31 @@ namespace Cymevel.Mercenary2.Logic.Battle
             fighter.AttributeBase[(int)FighterAttribute.Intelligence] = hero.IntelligenceTotal;
 
             fighter.AttributeBase[(int)FighterAttribute.MaxHp] = hero.HealthTotal;
-            fighter.AttributeBase[(int)FighterAttribute.AttackPhysical] = hero.PhyAttactTotal;
-            fighter.AttributeBase[(int)FighterAttribute.ArmorPhysical] = hero.PhyArmorTotal;
-            fighter.AttributeBase[(int)FighterAttribute.CriticalStrikePhysical] = hero.PhyCriticalTotal;
-            fighter.AttributeBase[(int)FighterAttribute.AttackMagic] = hero.ManaAttactTotal;
-            fighter.AttributeBase[(int)FighterAttribute.ResistanceMagic] = hero.ManaResistancesTotal;
-            fighter.AttributeBase[(int)FighterAttribute.CriticalStrikeMagic] = hero.ManaCriticalTotal;
-            fighter.AttributeBase[(int)FighterAttribute.AngerRecover] = hero.EnergyRecoveryTotal;
-            fighter.AttributeBase[(int)FighterAttribute.HpRecover] = hero.HealthRecoveryTotal;
-            fighter.AttributeBase[(int)FighterAttribute.SkillCoolTimeSpeed] = hero.AttachSpeedTotal;
+            fighter.AttributeBase[(int)FighterAttribute.Attack] = hero.PhyAttactTotal;
+            fighter.AttributeBase[(int)FighterAttribute.Armor] = hero.PhyArmorTotal;
+            fighter.AttributeBase[(int)FighterAttribute.Critical] = hero.PhyCriticalTotal;
+            fighter.AttributeBase[(int)FighterAttribute.MagicPower] = hero.ManaAttactTotal;
+            fighter.AttributeBase[(int)FighterAttribute.MagicResistance] = hero.ManaResistancesTotal;
+            fighter.AttributeBase[(int)FighterAttribute.MagicCritical] = hero.ManaCriticalTotal;
+            fighter.AttributeBase[(int)FighterAttribute.EpHealth] = hero.EnergyRecoveryTotal;
+            fighter.AttributeBase[(int)FighterAttribute.HpHealth] = hero.HealthRecoveryTotal;
+            fighter.AttributeBase[(int)FighterAttribute.ActionSpeed] = hero.AttachSpeedTotal;
 
             fighter.AttributeBase[(int)FighterAttribute.HitRatePhysical] = hero.PhyHitTotal;
-            fighter.AttributeBase[(int)FighterAttribute.DodgeRatePhysical] = hero.PhyDodgeTotal;
+            fighter.AttributeBase[(int)FighterAttribute.DodgePhysical] = hero.PhyDodgeTotal;
             fighter.AttributeBase[(int)FighterAttribute.HitRateMagic] = hero.ManaHitTotal;
-            fighter.AttributeBase[(int)FighterAttribute.DodgeRateMagic] = hero.ManaDodgeTotal;
-            fighter.AttributeBase[(int)FighterAttribute.IgnoreArmor] = hero.DecPhyArmorTotal;
-            fighter.AttributeBase[(int)FighterAttribute.IgnoreResistance] = hero.DecManaResistancesTotal;
+            fighter.AttributeBase[(int)FighterAttribute.DodgeMagic] = hero.ManaDodgeTotal;
+            fighter.AttributeBase[(int)FighterAttribute.ArmorIgnored] = hero.DecPhyArmorTotal;
+            fighter.AttributeBase[(int)FighterAttribute.MagicResistanceIgnored] = hero.DecManaResistancesTotal;
 
-            fighter.AttributeBase[(int)FighterAttribute.BorrowBloodRatio] = hero.SuckBloodRatioTotal;
-            fighter.AttributeBase[(int)FighterAttribute.BorrowBlood] = hero.SuckBloodNumberTotal;
-            fighter.AttributeBase[(int)FighterAttribute.CriticalStrikeDamage] = hero.CriticalDamageTotal;
-            fighter.AttributeBase[(int)FighterAttribute.Cure] = hero.HealEffectTotal;
-            fighter.AttributeBase[(int)FighterAttribute.SplashDamageDegree] = hero.SputteringRangeTotal;
-            fighter.AttributeBase[(int)FighterAttribute.SplashDamageDegreeRatio] = hero.SputteringRatioTotal;
+            fighter.AttributeBase[(int)FighterAttribute.SuckBloodRatio] = hero.SuckBloodRatioTotal;
+            fighter.AttributeBase[(int)FighterAttribute.SuckBloodCount] = hero.SuckBloodNumberTotal;
+            fighter.AttributeBase[(int)FighterAttribute.CriticalDemage] = hero.CriticalDamageTotal;
+            fighter.AttributeBase[(int)FighterAttribute.CureEffect] = hero.HealEffectTotal;
+            fighter.AttributeBase[(int)FighterAttribute.SputteringRange] = hero.SputteringRangeTotal;
+            fighter.AttributeBase[(int)FighterAttribute.SputteringRatio] = hero.SputteringRatioTotal;
             fighter.AttributeBase[(int)FighterAttribute.MoveSpeed] = hero.MoveSpeedTotal;
-            fighter.AttributeBase[(int)FighterAttribute.AngerExtra] = hero.EnergyExtraTotal;
+            fighter.AttributeBase[(int)FighterAttribute.EnergyExtra] = hero.EnergyExtraTotal;
 
 
             // Only expedition battles carry the hero's energy over. Every other battle starts each
@@ -459,13 +458,13 @@ namespace Cymevel.Mercenary2.Logic.Battle
 
             // The final skill is read whenever its slot exists, even with id 0. The other three
             // slots also require a positive id.
-            if (hero.Skills.ContainsKey(SkillTypeEnum.FINAL))
+            if (hero.Skills.ContainsKey(SkillTypeEnum.Active))
             {
-                LJDtSkillTab skillTab = GetSkill(hero.Skills[SkillTypeEnum.FINAL].Id);
+                LJDtSkillTab skillTab = GetSkill(hero.Skills[SkillTypeEnum.Active].Id);
                 if (skillTab != null)
                 {
                     final.battleSkillId = skillTab.BattleSkillId;
-                    final.skillLevel = hero.Skills[SkillTypeEnum.FINAL].Level;
+                    final.skillLevel = hero.Skills[SkillTypeEnum.Active].Level;
                     if(skillTab.BuffId != null && skillTab.BuffId.Count > 0)
                     {
                         for(int i =0;i< skillTab.BuffId.Count;i++)
@@ -477,7 +476,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                             {
                                 fighter.buffIds.Add((int)skillTab.BuffId[i]);
                                 // Skill buffs take the level of the skill that grants them.
-                                fighter.buffLevels.Add((int)hero.Skills[SkillTypeEnum.FINAL].Level);
+                                fighter.buffLevels.Add((int)hero.Skills[SkillTypeEnum.Active].Level);
 
                                 PreLoadBuff(skillTab.BuffId[i]);
                             }
@@ -485,13 +484,13 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     }
                 }
             }
-            if (hero.Skills.ContainsKey(SkillTypeEnum.SKILL1) && hero.Skills[SkillTypeEnum.SKILL1].Id > 0)
+            if (hero.Skills.ContainsKey(SkillTypeEnum.Skill1) && hero.Skills[SkillTypeEnum.Skill1].Id > 0)
             {
-                LJDtSkillTab skillTab = GetSkill(hero.Skills[SkillTypeEnum.SKILL1].Id);
+                LJDtSkillTab skillTab = GetSkill(hero.Skills[SkillTypeEnum.Skill1].Id);
                 if (skillTab != null)
                 {
                     other1.battleSkillId = skillTab.BattleSkillId;
-                    other1.skillLevel = hero.Skills[SkillTypeEnum.SKILL1].Level;
+                    other1.skillLevel = hero.Skills[SkillTypeEnum.Skill1].Level;
                     other1.bReplace = skillTab.bReplace;
 
                     if (skillTab.BuffId != null && skillTab.BuffId.Count > 0)
@@ -501,20 +500,20 @@ namespace Cymevel.Mercenary2.Logic.Battle
                             if (skillTab.BuffId[i] > 0)
                             {
                                 fighter.buffIds.Add((int)skillTab.BuffId[i]);
-                                fighter.buffLevels.Add((int)hero.Skills[SkillTypeEnum.SKILL1].Level);
+                                fighter.buffLevels.Add((int)hero.Skills[SkillTypeEnum.Skill1].Level);
                                 PreLoadBuff(skillTab.BuffId[i]);
                             }
                         }
                     }
                 }
             }
-            if (hero.Skills.ContainsKey(SkillTypeEnum.SKILL2) && hero.Skills[SkillTypeEnum.SKILL2].Id > 0)
+            if (hero.Skills.ContainsKey(SkillTypeEnum.Skill2) && hero.Skills[SkillTypeEnum.Skill2].Id > 0)
             {
-                LJDtSkillTab skillTab = GetSkill(hero.Skills[SkillTypeEnum.SKILL2].Id);
+                LJDtSkillTab skillTab = GetSkill(hero.Skills[SkillTypeEnum.Skill2].Id);
                 if (skillTab != null)
                 {
                     other2.battleSkillId = skillTab.BattleSkillId;
-                    other2.skillLevel = hero.Skills[SkillTypeEnum.SKILL2].Level;
+                    other2.skillLevel = hero.Skills[SkillTypeEnum.Skill2].Level;
                     other2.bReplace = skillTab.bReplace;
                     if (skillTab.BuffId != null && skillTab.BuffId.Count > 0)
                     {
@@ -523,20 +522,20 @@ namespace Cymevel.Mercenary2.Logic.Battle
                             if (skillTab.BuffId[i] > 0)
                             {
                                 fighter.buffIds.Add((int)skillTab.BuffId[i]);
-                                fighter.buffLevels.Add((int)hero.Skills[SkillTypeEnum.SKILL2].Level);
+                                fighter.buffLevels.Add((int)hero.Skills[SkillTypeEnum.Skill2].Level);
                                 PreLoadBuff(skillTab.BuffId[i]);
                             }
                         }
                     }
                 }
             }
-            if (hero.Skills.ContainsKey(SkillTypeEnum.SKILL3) && hero.Skills[SkillTypeEnum.SKILL3].Id > 0)
+            if (hero.Skills.ContainsKey(SkillTypeEnum.Skill3) && hero.Skills[SkillTypeEnum.Skill3].Id > 0)
             {
-                LJDtSkillTab skillTab = GetSkill(hero.Skills[SkillTypeEnum.SKILL3].Id);
+                LJDtSkillTab skillTab = GetSkill(hero.Skills[SkillTypeEnum.Skill3].Id);
                 if (skillTab != null)
                 {
                     other3.battleSkillId = skillTab.BattleSkillId;
-                    other3.skillLevel = hero.Skills[SkillTypeEnum.SKILL3].Level;
+                    other3.skillLevel = hero.Skills[SkillTypeEnum.Skill3].Level;
                     other3.bReplace = skillTab.bReplace;
                     if (skillTab.BuffId != null && skillTab.BuffId.Count > 0)
                     {
@@ -545,7 +544,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                             if (skillTab.BuffId[i] > 0)
                             {
                                 fighter.buffIds.Add((int)skillTab.BuffId[i]);
-                                fighter.buffLevels.Add((int)hero.Skills[SkillTypeEnum.SKILL3].Level);
+                                fighter.buffLevels.Add((int)hero.Skills[SkillTypeEnum.Skill3].Level);
                                 PreLoadBuff(skillTab.BuffId[i]);
                             }
                         }
@@ -617,7 +616,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     {
                         for (int j = 0; j < specialSkill.SpecialEvent[i].Count; j++)
                         {
-                            if (specialSkill.SpecialEvent[i][j] == (int)SkillSpecialEventType.SUMMON)
+                            if (specialSkill.SpecialEvent[i][j] == (int)SkillSpecialEventType.SOMMON)
                             {
                                 // The summon argument is a '|' separated list. Its first field is
                                 // always read as a monster id. An 8-field list also carries a
@@ -638,7 +637,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                                     PreLoadMonster(int.Parse(summonStr[12]));
                                 }
                             }
-                            if (specialSkill.SpecialEvent[i][j] == (int)SkillSpecialEventType.ACTION)
+                            if (specialSkill.SpecialEvent[i][j] == (int)SkillSpecialEventType.MOVE)
                             {
                                 string[] ActionStr = specialSkill.SpecialEventArgument[i][j].Split('|');
                                 // Only the tenth field (index 9) of an action event names an
@@ -649,7 +648,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                                     PreLoadAction(int.Parse(ActionStr[9]));
                                 }
                             }
-                            if (specialSkill.SpecialEvent[i][j] == (int)SkillSpecialEventType.ADDBUFF)
+                            if (specialSkill.SpecialEvent[i][j] == (int)SkillSpecialEventType.BUFF)
                             {
                                 string[] Buffs = specialSkill.SpecialEventArgument[i][j].Split('|');
                                 // Every '|' separated field of an add-buff argument must parse as
@@ -676,28 +675,28 @@ namespace Cymevel.Mercenary2.Logic.Battle
             {
                 PreLoadAction(buff.ActionId);
                 // For an episode buff the whole Effect string is a single model id.
-                if (buff.Type == (int)SkillEventType.EPISODE)
+                if (buff.Type == (int)BuffType.CHANGE_MODEL)
                 {
                     PreLoadModel(int.Parse(buff.Effect));
                 }
-                if (buff.Type == (int)SkillEventType.ATTACHED_EVENT)
+                if (buff.Type == (int)BuffType.STATE)
                 {
                     string[] strEvent = buff.Effect.Split('|');
                     // For an attached-event buff the first field is the event type. Only an
                     // episode event carries a model id, in the second field.
-                    if (int.Parse(strEvent[0]) == (int)SkillSpecialEventType.EPISODE)
+                    if (int.Parse(strEvent[0]) == (int)BuffStateType.SHEEP)
                     {
                         PreLoadModel(int.Parse(strEvent[1]));
                     }
                 }
-                if (buff.Type == (int)SkillEventType.DISPEL_BUFF)
+                if (buff.Type == (int)BuffType.HALO)
                 {
                     string[] strEvent = buff.Effect.Split('|');
                     // This recurses into the buff named by the effect's first field. A buff table
                     // whose effects refer back to each other in a loop would recurse without end.
                     PreLoadBuff(int.Parse(strEvent[0]));
                 }
-                if (buff.Type == (int)SkillEventType.CONTROL_BUFF_SKILL || buff.Type == (int)SkillEventType.CONTROL_BUFF_SKILL_PASSIVE)
+                if (buff.Type == (int)BuffType.SPECIAL_SKILL || buff.Type == (int)BuffType.ADD_SKILL)
                 {
                     // The effect is split on both '|' and ','. The controlled skill id is the very
                     // first token.
@@ -710,7 +709,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     }
                 }
 
-                if (buff.Type == (int)SkillEventType.TRIGGER_SKILL)
+                if (buff.Type == (int)BuffType.CHANGE_SKILL)
                 {
                     // A trigger buff names its skill in the second token, so at least two tokens
                     // are needed before parsing.
@@ -830,7 +829,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
             }
             levelLoading = null;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIViewType.DealView));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIFirstMovie));
 
 
             LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDispose(LJUIGlobal.FightPanels));

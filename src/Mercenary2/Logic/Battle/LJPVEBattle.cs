@@ -7,18 +7,13 @@ using Cymevel.Mercenary2.Character.Mercenary.Fighter;
 using Cymevel.Mercenary2.CameraManager;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Load;
-using Cymevel.Mercenary2.Logic.Common;
 using Cymevel.Mercenary2.Logic.Guide;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Plot;
-using Cymevel.Mercenary2.Pooling;
 using Cymevel.Mercenary2.Scene;
-using Cymevel.Mercenary2.Scene.Common;
 using Cymevel.Mercenary2.Resource;
 using Cymevel.Mercenary2.Skill;
 using Cymevel.Mercenary2.Sound;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.DataProtect;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.MercenarySoldier2.Domain;
 using Cymevel.MercenarySoldier2.Protocols;
@@ -884,6 +879,11 @@ namespace Cymevel.Mercenary2.Logic.Battle
                             );
                         }
                     }
+                    else if (LJUIHelperFight.Instance.FightType == LJFightType.VirtualFight)
+                    {
+                        // The tutorial reports nothing; it goes on to the city.
+                        LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.StayCity);
+                    }
                 }
                 else
                 {
@@ -998,6 +998,10 @@ namespace Cymevel.Mercenary2.Logic.Battle
                             )
                         );
                     }  
+                }
+                else if (LJUIHelperFight.Instance.FightType == LJFightType.VirtualFight)
+                {
+                    LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.StayCity);
                 }
             }
 
@@ -1373,7 +1377,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                         ProcessAllianceDrops(alliancePdt.GuildDropItems);
                     }
                 }
-                scene.Load(missionTab.SceneId, OnSceneLoaded);
+                scene.Load((ushort)missionTab.SceneId, OnSceneLoaded);
             }
         }
 
@@ -1572,7 +1576,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                             }
                         }
                     }
-                    scene.Load(missionTab.SceneId, OnSceneLoaded);
+                    scene.Load((ushort)missionTab.SceneId, OnSceneLoaded);
                 }
             }
         }
@@ -2495,10 +2499,10 @@ namespace Cymevel.Mercenary2.Logic.Battle
             {
                 teams[0].Fighters[i].OnFightEnd();
             }
-            // CurBattleRound was already advanced, so CurBattleRound - 1 is the wave just fought.
-            for (int i = 0; i < teams[CurBattleRound - 1].Fighters.Count; i++)
+            // CurBattleRound was already advanced, so teams[CurBattleRound] is the wave just fought.
+            for (int i = 0; i < teams[CurBattleRound].Fighters.Count; i++)
             {
-                teams[CurBattleRound - 1].Fighters[i].OnFightEnd();
+                teams[CurBattleRound].Fighters[i].OnFightEnd();
             }
             LJRewardBoxManager.Instance.OnBattleEnd();
         }

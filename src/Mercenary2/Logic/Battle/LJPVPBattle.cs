@@ -2,35 +2,20 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Behaviour;
-using Cymevel.Mercenary2.Character.Evil;
-using Cymevel.Mercenary2.Character.Evil.Boss;
-using Cymevel.Mercenary2.Common;
-using Cymevel.Mercenary2.Common.GameTimer;
-using Cymevel.Mercenary2.Context.StoryModel;
 using Cymevel.Mercenary2.Character.Mercenary.Fighter;
 
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Logic.Actor;
-using Cymevel.Mercenary2.Logic.Skill;
 using Cymevel.Mercenary2.Scene;
 using Cymevel.Mercenary2.Sound;
-using Cymevel.Mercenary2.Stage;
-using Cymevel.Mercenary2.SystemConfig.LJLanguage;
 using Cymevel.Mercenary2.TalkingDataShareSdk;
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.HeroHead;
-using Cymevel.Mercenary2.UI.TopTooltip;
-using Cymevel.Mercenary2.Utility;
-using Cymevel.Mercenary2.Randomizer;
 using LogicBattleTool;
 using LogicBattleTool.Math;
 using Cymevel.Mercenary2.Effect;
 using Object = System.Object;
 using Random = LogicBattleTool.Math.Random;
-using Cymevel.Mercenary2.Character.Mercenary.Show;
-using Cymevel.Mercenary2.UI.Drama;
 
 
 namespace Cymevel.Mercenary2.Logic.Battle

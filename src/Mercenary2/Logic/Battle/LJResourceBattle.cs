@@ -9,8 +9,8 @@ namespace Cymevel.Mercenary2.Logic.Battle
 	using Cymevel.Mercenary2.TalkingDataShareSdk;
 	using Cymevel.Mercenary2.UI.Data;
 	using LogicBattleTool;
-	using U3D_Render.EntityComponent;
 	using UnityEngine;
+using Cymevel.Mercenary2.UI;
 
     public class LJResourceBattle : LJBattle
     {
@@ -122,7 +122,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
             LJGame.Instance.SendMessage(
                 this,
                 MsgTarget.UI,
-                new LJMsgUIShow((int)UIPanel.LJUIBattleLoading, arg));
+                new LJMsgUIShow((int)LJUIGlobal.IdUILevelLoading, arg));
 
             Camera.main.gameObject.AddComponent<LJDemageShower>();
 
@@ -877,7 +877,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                         LJDtResourceFight.OPCharResourceGrabEnd data = new LJDtResourceFight.OPCharResourceGrabEnd();
                         data.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
                         LJResourceBattle.BattleStateBase.Instance.OnEndBattle(data, this.result);
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJOperationType.OpCharResourceGrabEnd, new LJDtOperationParam[] { data }));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, new LJDtOperationParam[] { data }));
                         LJUIHelperFight.Instance.FighteEndBase = data.FighteEndBase;
                     }
                     else if (LJUIDataResourceFight.Instance.resourceWarType == LJUIDataResourceFight.ResourceWarType.PlunderFight
@@ -886,7 +886,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                         LJDtResourceFight.OPCharResourceRobEnd data = new LJDtResourceFight.OPCharResourceRobEnd();
                         data.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
                         LJResourceBattle.BattleStateBase.Instance.OnEndBattle1(data, this.result);
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJOperationType.OpCharResourceGrabEnd, new LJDtOperationParam[] { data }));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, new LJDtOperationParam[] { data }));
                         LJUIHelperFight.Instance.FighteEndBase = data.FighteEndBase;
                     }
                 }
@@ -985,12 +985,12 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 LJGame.Instance.SendMessage(
                     this,
                     MsgTarget.UI,
-                    new LJMsgUIShow((int)UIPanel.LJUIFightWin, arg));
+                    new LJMsgUIShow((int)LJUIGlobal.IdUIFightWin, arg));
 
                 LJGame.Instance.SendMessage(
                     this,
                     MsgTarget.UI,
-                    new LJMsgUIHide((int)UIPanel.LJUIBattleLoading));
+                    new LJMsgUIHide((int)LJUIGlobal.IdUILevelLoading));
 
                 return null;
             }
@@ -1061,12 +1061,12 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 LJGame.Instance.SendMessage(
                     this,
                     MsgTarget.UI,
-                    new LJMsgUIShow((int)UIPanel.LJUIFightLose, arg));
+                    new LJMsgUIShow((int)LJUIGlobal.IdUIFightLose, arg));
 
                 LJGame.Instance.SendMessage(
                     this,
                     MsgTarget.UI,
-                    new LJMsgUIHide((int)UIPanel.LJUIBattleLoading));
+                    new LJMsgUIHide((int)LJUIGlobal.IdUILevelLoading));
 
                 return null;
             }

@@ -14,6 +14,7 @@ using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.Logic.Guide;
+using Cymevel.Mercenary2.UI;
 namespace Cymevel.Mercenary2.Logic.Battle
 {
     public class LJSingleBattle
@@ -175,21 +176,21 @@ namespace Cymevel.Mercenary2.Logic.Battle
             // Accumulator step: run at most one logic frame per call, subtracting a fixed
             // FrameTime so logic stays deterministic regardless of render rate; leftover time
             // carries to the next call.
-            if (frameTime >= BattleTool.FrameTime)
+            if (frameTime >= LogicBattle.BattleTool.FrameTime)
             {
-                frameTime -= BattleTool.FrameTime;
+                frameTime -= LogicBattle.BattleTool.FrameTime;
 
 
                 // Replay only ever switches auto-battle on; a recorded frame in AutoBattle forces
-                // it true, and SetAutoBattle is called only when that differs from the last
-                // applied state.
+                // it true (a replay with no inputs starts with it true), and SetAutoBattle is
+                // called only when that differs from the last applied state.
                 if (null != AutoBattle && AutoBattle.Count > 0 && 0 <= AutoBattle.IndexOf(curFrame))
                 {
                     curAutoBattleInput = true;
-                    if (lastAutoBattleInput != curAutoBattleInput)
-                    {
-                        Battle.SetAutoBattle(curAutoBattleInput);
-                    }
+                }
+                if (lastAutoBattleInput != curAutoBattleInput)
+                {
+                    Battle.SetAutoBattle(curAutoBattleInput);
                 }
 
                 if (null != PlayerInput && PlayerInput.Count > 0)
@@ -244,7 +245,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
 
                 ItemUser.UpdateLogicItemUser();
 
-                upDateTime += BattleTool.FrameTime;
+                upDateTime += LogicBattle.BattleTool.FrameTime;
                 // Countdown refresh runs about once per second of logic time; upDateTime is reset
                 // to zero, not reduced by one, so the refresh drifts slightly later each time.
                 if (upDateTime > 1.0f)
@@ -257,11 +258,11 @@ namespace Cymevel.Mercenary2.Logic.Battle
 
             // Fraction of the next logic frame already elapsed, used to interpolate visuals
             // between logic frames; e.g. frameTime 0.02 with FrameTime 0.05 gives 0.4.
-            float frameRate = (float)(frameTime / BattleTool.FrameTime);
+            float frameRate = (float)(frameTime / LogicBattle.BattleTool.FrameTime);
 
             // Time added per call is capped at one FrameTime, so a long hitch never runs several
             // logic frames at once; instead the battle runs slower than real time.
-            frameTime += LJMathf.Min(Time.deltaTime, (float)BattleTool.FrameTime);
+            frameTime += LJMathf.Min(Time.deltaTime, (float)LogicBattle.BattleTool.FrameTime);
 
             for (int i = 0; i < leftFighters.Count; i++)
             {
@@ -348,9 +349,9 @@ namespace Cymevel.Mercenary2.Logic.Battle
 
             BattleResult result = BattleResult.NONE;
 
-            if (frameTime >= BattleTool.FrameTime)
+            if (frameTime >= LogicBattle.BattleTool.FrameTime)
             {
-                frameTime -= BattleTool.FrameTime;
+                frameTime -= LogicBattle.BattleTool.FrameTime;
 
 
                 if (curPlayerInput != 0)
@@ -418,7 +419,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
 
                 ItemUser.UpdateLogicItemUser();
 
-                upDateTime += BattleTool.FrameTime;
+                upDateTime += LogicBattle.BattleTool.FrameTime;
                 if (upDateTime > 1.0f)
                 {
                     upDateTime = 0.0f;
@@ -427,9 +428,9 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 }
             }
 
-            float frameRate = (float)(frameTime / BattleTool.FrameTime);
+            float frameRate = (float)(frameTime / LogicBattle.BattleTool.FrameTime);
 
-            frameTime += LJMathf.Min(Time.deltaTime, (float)BattleTool.FrameTime);
+            frameTime += LJMathf.Min(Time.deltaTime, (float)LogicBattle.BattleTool.FrameTime);
 
             for (int i = 0; i < leftFighters.Count; i++)
             {
@@ -625,7 +626,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
 
             if (Singleton<LJGuideEventManager>.GetSingleton.ResetBattleEndGuideState())
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(UIName.UIFightSkipGuide));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIGuide));
             }
 
             // Cleared last so that handlers and code run above can still reach Instance during

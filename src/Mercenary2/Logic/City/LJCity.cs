@@ -124,8 +124,8 @@ namespace Cymevel.Mercenary2.Logic.City
                 UpdateNoticeArena();
                 if (null != _mainLight)
                 {
-                    if (UI.Manager.LJUIManager.IsPanelShow((int)UI.LJUIPanels.UIPanels.BagPanel)
-                        || UI.Manager.LJUIManager.IsPanelShow((int)UI.LJUIPanels.UIPanels.CharacterPanel))
+                    if (UI.Manager.LJUIManager.IsPanelShow((int)LJUIGlobal.IdUIBag)
+                        || UI.Manager.LJUIManager.IsPanelShow((int)LJUIGlobal.IdUIHeroList))
                     {
                         _mainLight.localEulerAngles = new Vector3(50f, -30f, 0f);
                     }
@@ -148,7 +148,7 @@ namespace Cymevel.Mercenary2.Logic.City
                 Message.LJMsgUIShow.MsgArg arg = new Message.LJMsgUIShow.MsgArg();
                 arg.IsModel = true;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow((int)LJUIPanels.UIPanels.ActivitySalesPanel, arg));
+                LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow((int)LJUIGlobal.IdUIActivityPanelMain, arg));
             }
         }
 
@@ -187,23 +187,23 @@ namespace Cymevel.Mercenary2.Logic.City
                 // 19 to 23 and 0 to 6 load UIScene1 and hours 7 to 18 load UIScene.
                 if (LJTime.ServerTime.Hour >= changeTimeNight || LJTime.ServerTime.Hour <= changeTimeDay)
                 {
-                    scene.Load((int)UI.LJUILoadRes.UIScene1, OnSceneLoaded);
+                    scene.Load(Cymevel.Mercenary2.Scene.LJSceneGlobal.IdNewCityNight, OnSceneLoaded);
                 }
                 else
                 {
-                    scene.Load((int)UI.LJUILoadRes.UIScene, OnSceneLoaded);
+                    scene.Load(Cymevel.Mercenary2.Scene.LJSceneGlobal.IdNewCity, OnSceneLoaded);
                 }
             }
             else if (changeTime == 1)
             {
-                scene.Load((int)UI.LJUILoadRes.UIScene, OnSceneLoaded);
+                scene.Load(Cymevel.Mercenary2.Scene.LJSceneGlobal.IdNewCity, OnSceneLoaded);
             }
             else
             {
-                scene.Load((int)UI.LJUILoadRes.UIScene1, OnSceneLoaded);
+                scene.Load(Cymevel.Mercenary2.Scene.LJSceneGlobal.IdNewCityNight, OnSceneLoaded);
             }
             
-            resourceFight.Load((int)UI.LJUILoadRes.Resource, OnResourceLoaded);
+            resourceFight.Load(Cymevel.Mercenary2.Scene.LJSceneGlobal.IdResourceFight, OnResourceLoaded);
 
             // The same notice handlers are registered in the constructor and again here. Unload
             // removes each pair once.
@@ -223,9 +223,9 @@ namespace Cymevel.Mercenary2.Logic.City
 
             // PlayerMe changes refresh the altar hero when the icon changes. MazeLogic changes
             // start the maze fight. Unload sends the matching Del messages.
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtAddChangeHandler((int)Cymevel.Mercenary2.DataModule.LJDataTables.PlayerMe,
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtPlayerMe,
                 OnDataChange));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtAddChangeHandler((int)Cymevel.Mercenary2.DataModule.LJDataTables.MazeLogic,
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtMazeLogic,
                 OnDataChange));
 
 			if(LJGame.Instance.ResUpdateManager.IsPriorityDone((int)LJConstantRulePvR.ResUpdatePriority.UI1) == false)
@@ -275,9 +275,9 @@ namespace Cymevel.Mercenary2.Logic.City
             UI.Data.LJUIDataMain.Instance.UnRegister(UI.Data.LJUIDataMain.NoticeType.NewTreasureSilver, RefreshNoticeMagicBox);
             UI.Data.LJUIDataMain.Instance.UnRegister(UI.Data.LJUIDataMain.NoticeType.NewTreasureGold, RefreshNoticeMagicBox);
             UI.Data.LJUIDataMain.Instance.UnRegister(UI.Data.LJUIDataMain.NoticeType.NewTreasureSoul, RefreshNoticeMagicBox);
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtDelChangeHandler((int)Cymevel.Mercenary2.DataModule.LJDataTables.PlayerMe,
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtDelChangeHandler((int)LJDataGlobal.IdDtPlayerMe,
                 OnDataChange));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtDelChangeHandler((int)Cymevel.Mercenary2.DataModule.LJDataTables.MazeLogic,
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtDelChangeHandler((int)LJDataGlobal.IdDtMazeLogic,
                 OnDataChange));
             if (_entityAltarHero != null)
             {
@@ -313,7 +313,7 @@ namespace Cymevel.Mercenary2.Logic.City
         protected void OnSceneLoaded()
         {
             levelLoading.SetProgress(1f);
-            heroHouse.Load((int)UI.LJUILoadRes.UIHeroHouse, OnHeroHouseLoaded);
+            heroHouse.Load(Cymevel.Mercenary2.Scene.LJSceneGlobal.IdHeroHouse, OnHeroHouseLoaded);
             LJHelperCheckOpen.Instance.InitOnCityLoad();
         }
         protected void OnHeroHouseLoaded()
@@ -482,26 +482,26 @@ namespace Cymevel.Mercenary2.Logic.City
             RefreshNoticeArena(false);
 
             //查询日活数据
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.PlayerMe,
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
                 this.OnDataQuery, new LJDtPlayerMe.QPBase()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.PlayerMe, null, new LJDtPlayerMe.QPMail()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.PlayerMe, null, new LJDtPlayerMe.QPBoxInfo()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.PlayerMe, null, new LJDtPlayerMe.QPGetEveryDayFight()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.Task, null, new LJDtTask.QPTaskDailyInfo()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.Task, null, new LJDtTask.QPTaskMainInfo()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.Arena, null, new LJDtArena.QPArenaReplay()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.PeakedArena, null, new LJDtPeakedNessArena.QPPeakedReplay()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.LJData, null, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.PlayerMe, null, new LJDtPlayerMe.QPChatInfo()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.PlayerMe, null, new LJDtPlayerMe.QPUnityAdsInfo()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPMail()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPBoxInfo()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPGetEveryDayFight()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtTask, null, new LJDtTask.QPTaskDailyInfo()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtTask, null, new LJDtTask.QPTaskMainInfo()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtArena, null, new LJDtArena.QPArenaReplay()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPeakedness, null, new LJDtPeakedNessArena.QPPeakedReplay()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtFunctionTips, null, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPChatInfo()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPUnityAdsInfo()));
 
             //打开界面
             if (LJUIHelperFight.Instance.IsAllianceWorldFightAginOnCityLoad == false)
             {
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIPanels.UIPanels.UIPublicResourcePanel, false);	
+                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMainInfo, false);	
             }
-            UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIPanels.UIPanels.RightPanel, false);
-            UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIPanels.UIPanels.LeftPanel, false);
+            UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMain, false);
+            UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMainHead, false);
             // Only one pending return action runs, in this priority order. Each branch clears its
             // own flag so it will not run again on the next city load. Branches that return early
             // skip the first-entry notice, guide and language checks below.
@@ -528,13 +528,13 @@ namespace Cymevel.Mercenary2.Logic.City
                 LJUIHelperFight.Instance.IsPvpPeakedViewAgainOnCityLoad = false;
                 LJUIHelperFight.Instance.IsViewPeakedFight = 1;
 
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIPanels.UIPanels.AreanPanel, true, true);
+                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaMain, true, true);
                 return;
             }
             else if (LJUIHelperFight.Instance.IsPvpPeakedOpenMainPanel == true)
             {
                 LJUIHelperFight.Instance.IsPvpPeakedOpenMainPanel = false;
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIPanels.UIPanels.SettingSenior, true);
+                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIGameSetting, true);
             }
 
             if (LJUIHelperFight.Instance.IsPvpFightAgainOnCityLoad == true)
@@ -618,9 +618,9 @@ namespace Cymevel.Mercenary2.Logic.City
                 LJUIHelperFight.Instance.IsMazeFightAgainOnCityLoad = false;
                 LJUIHelperFight.Instance.GoToFight(LJFightType.MazeFight, string.Empty);
 
-                UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIPanels.UIPanels.RightPanel);
-                UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIPanels.UIPanels.LeftPanel);
-                UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIPanels.UIPanels.BottomPanel);
+                UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIMain);
+                UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIMainHead);
+                UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIMainActive);
                 return;
             }
             else if (LJUIHelperFight.Instance.IsAllianceFightReplayOnCityLoad == true)
@@ -629,7 +629,7 @@ namespace Cymevel.Mercenary2.Logic.City
                 UI.Data.LJUIDataFight.Instance.IsBackToAlliance = true;//战斗后马上回到联盟
                 LJUIHelperFight.Instance.IsAllianceFightReplayOnCityLoad = false;
                 LJMapManager.Instance.ShortcutMap(LJMapType.AllianceTuitu, Cymevel.Mercenary2.UI.Data.LJUIDataAllianceTuituData.Instance.SelChapterId);
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIPanels.UIPanels.UIAllianceTuituMapPanel, false);
+                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIAllianceAllStar, false);
                 return;
             }
             else if (LJUIHelperFight.Instance.IsAllianceWorldFightAginOnCityLoad == true)
@@ -693,7 +693,7 @@ namespace Cymevel.Mercenary2.Logic.City
                     Message.LJMsgUIShow.MsgArg arg = new Message.LJMsgUIShow.MsgArg();
                     arg.IsModel = true;
                     arg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow((int)LJUIPanels.UIPanels.ActivitySalesPanel, arg));
+                    LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow((int)LJUIGlobal.IdUIActivityPanelMain, arg));
                 }
                 if (_playerMe.LevelOperatingActivityReward != null)
                 {
@@ -721,7 +721,7 @@ namespace Cymevel.Mercenary2.Logic.City
                         arg.IsCloseAuto = false;
                         arg.IsShowBlurBg = false;
                         arg.obj = goodsList;
-                        LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow((int)LJUIPanels.UIPanels.ActivityRewardDlg, arg));
+                        LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow((int)LJUIGlobal.IdUIActivityAward, arg));
                         _playerMe.LevelOperatingActivityReward = null;
                     }
                 }
@@ -1199,7 +1199,7 @@ namespace Cymevel.Mercenary2.Logic.City
         {
             if (LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.CallBox, true)) //奇门遁甲界面
             {
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIPanels.UIPanels.MagicBoxPanel, true);
+                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIBoxMain, true);
             }
         }
         private void OnClickAlliance()
@@ -1226,12 +1226,12 @@ namespace Cymevel.Mercenary2.Logic.City
             {
                 if (LJHelperCheckOpen.Instance.CheckIsJoinAlliance())
                 {
-                    UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIPanels.UIPanels.AllianceMainPanel, true);
+                    UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIAllianceMain, true);
                 }
                 else
                 {
                     UI.Data.LJUIDataAlliance.Instance.OpenFromChat = false;
-                    UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIPanels.UIPanels.AlliancePanelSearch, true);
+                    UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIAllianceApply, true);
                 }
             }
 
@@ -1266,7 +1266,7 @@ namespace Cymevel.Mercenary2.Logic.City
         }
         private void OnClickMainEnd()
         {
-            UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIPanels.UIPanels.EmailPanel, true);
+            UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMail, true);
             SceneObjectClickInfo info = mSceneObjClickInfos[(int)SCENE_OBJECT.SCENE_OBJ_MAIL];
 			if (null != info && null != info.mSceneObjAnim)
             {
@@ -1343,7 +1343,7 @@ namespace Cymevel.Mercenary2.Logic.City
 
 			if(LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.ItemMerge, true)) //道具合成界面
 			{
-            	UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIPanels.UIPanels.PropsMergePanel, true);	
+            	UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPropsCombine, true);	
 			}
             UI.Utils.LJUIUtils.Instance.EnableUI();
         }
@@ -1570,9 +1570,9 @@ namespace Cymevel.Mercenary2.Logic.City
             {
                 if (LJHelperCheckOpen.Instance.CheckIsOpenJustRet(LJFunTypeEnum.Arena))
                 {
-                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.Arena,
+                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtArena,
                         this.OnDataQuery, new LJDtArena.QPArenaBase()));
-                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.Arena,
+                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtArena,
                         this.OnDataQuery, new LJDtArena.QPArenaRecord()));
                 }
             }
@@ -1581,9 +1581,9 @@ namespace Cymevel.Mercenary2.Logic.City
             {
                 if (LJHelperCheckOpen.Instance.CheckIsOpenJustRet(LJFunTypeEnum.SublimeArena))
                 {
-                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.PeakedArena,
+                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPeakedness,
                         this.OnDataQuery, new LJDtPeakedNessArena.QPPeakedNessArenaBase()));
-                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)Cymevel.Mercenary2.DataModule.LJDataTables.PeakedArena,
+                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPeakedness,
                         this.OnDataQuery, new LJDtPeakedNessArena.QPPeakedNessArenaRecord()));
                 }
             }

@@ -29,7 +29,7 @@ namespace Cymevel.Mercenary2.Logic.Login
         {
             // Sounds pooled by the previous state are released before the login scene loads.
             LJUISoundPool.Dispose();
-            scene.Load(LJScene.Login, OnSceneLoaded);
+            scene.Load(LJSceneGlobal.IdLogin, OnSceneLoaded);
             // The starter background covers the screen while the scene loads and is hidden in
             // OnSceneLoaded.
             GameObject.Find("Starter").GetComponent<LJStarter>().ShowBG(true);
@@ -44,7 +44,7 @@ namespace Cymevel.Mercenary2.Logic.Login
             LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIRootLoad());
 
             //显示ui
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DataTag.GameInfo, OnDataQueried, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtGameInfo, OnDataQueried, new LJData.QPAll()));
 
             GameObject.Find("Starter").GetComponent<LJStarter>().ShowBG(false);
         }
@@ -64,7 +64,7 @@ namespace Cymevel.Mercenary2.Logic.Login
             // When a game notice is shown, the login panel is not opened here.
             if (!LJUIDataGameNotice.Instance.CheckToShowGameNoticeAtLogin())
             {
-                LJUIUtils.Instance.ShowPanel(LJUIGlobal.Wnd_Main_Login);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUILoginMain);
             }
         }
 

@@ -1,5 +1,3 @@
-using Cymevel.Mercenary2.Debug;
-using Cymevel.Mercenary2.Feature;
 using Cymevel.Mercenary2.Message;
 
 namespace Cymevel.Mercenary2.Main.Internal

@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Cymevel.Mercenary2.Debug;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Feature;
-using Cymevel.Mercenary2.Network;
 
 namespace Cymevel.Mercenary2.Main.Internal
 {
@@ -48,7 +45,7 @@ namespace Cymevel.Mercenary2.Main.Internal
 
             // 游戏配置信息
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.GameInfo, OnDataQueried,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)Cymevel.Mercenary2.Data.LJDataGlobal.IdDtGameInfo, OnDataQueried,
              new LJData.QPAll()));
 
         }

@@ -1,5 +1,4 @@
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Feature;
 
 namespace Cymevel.Mercenary2.Main.Internal
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Cymevel.Mercenary2.Debug;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Feature;
 using Cymevel.Mercenary2.TalkingDataShareSdk;
-using Cymevel.Mercenary2.Network;
 using Cymevel.Mercenary2.Data;
 
 namespace Cymevel.Mercenary2.Main.Internal
@@ -46,52 +43,52 @@ namespace Cymevel.Mercenary2.Main.Internal
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Resource, new LJMsgResPrepare());
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Activityp, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgActivityMission, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.ActivityRace, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgArenaReward, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Archievement, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtAchievement, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Attribute, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgCalculate, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.BattleResult, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgMonsterTeam, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.CharacterFoster, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgHeroLevel, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Copy, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgMission, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.CopyChapter, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgMap, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Copyster, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgMonster, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Drop, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgDropBag, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Equip, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgEquipment, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.GemstoneHole, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgItem, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.GemstoneSuit, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgEquipment, null,
                 new LJData.QPAll()));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.GemstoneSynthesis, null,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgItem, null,
                 new LJData.QPAll()));
 
             if (!LJPlayerSetting.Instance.FirstLogin)
             {
                 LJPlayerSetting.Instance.FirstLogin = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PlatFormCfg, OnDataQuery,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgPlatform, OnDataQuery,
                     new LJData.QPAll()));
 
             }

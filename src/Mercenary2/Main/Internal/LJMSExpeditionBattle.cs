@@ -4,7 +4,6 @@ using Cymevel.Mercenary2.Logic.Battle;
 using Cymevel.Mercenary2.Effect;
 using Cymevel.Mercenary2.Sound;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Message.Battle;
 using Cymevel.Mercenary2.Data;
 using UnityEngine;
 using Cymevel.Mercenary2.TalkingDataShareSdk;

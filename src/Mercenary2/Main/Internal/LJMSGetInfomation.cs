@@ -1,8 +1,6 @@
 using UnityEngine;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Debug;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Network;
 using Cymevel.Mercenary2.Resource.Internal;
 
 namespace Cymevel.Mercenary2.Main.Internal
@@ -30,7 +28,7 @@ namespace Cymevel.Mercenary2.Main.Internal
         /** Override */
         public override void Enter()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.GameInfo, OnDataQueried,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtGameInfo, OnDataQueried,
              new LJData.QPAll()));
         }
 
@@ -43,6 +41,11 @@ namespace Cymevel.Mercenary2.Main.Internal
             }
 
             fTimePeriod -= Time.deltaTime;
+            // No answer within the period counts as a failure, which starts a retry below.
+            if (fTimePeriod <= 0 && LJGame.Instance.GetInformationState == EGetInformation.Connecting)
+            {
+                LJGame.Instance.GetInformationState = EGetInformation.Error;
+            }
             ShowNetWorkTips();
             if (LJResGlobalInternal.IsEditor)
             {
@@ -121,11 +124,11 @@ namespace Cymevel.Mercenary2.Main.Internal
                 if (obj != null)
                 {
                     UILabel label = obj.GetComponent<UILabel>();
-                    if (language == (int)LanguageEnum.Chinese)
+                    if (language == (int)LanugageType.CH)
                     {
                         label.text = "连接中...";
                     }
-                    else if (language == (int)LanguageEnum.English)
+                    else if (language == (int)LanugageType.EN)
                     {
                         label.text = "Connecting ...";
                     }
@@ -143,11 +146,11 @@ namespace Cymevel.Mercenary2.Main.Internal
                 if (null != obj)
                 {
                     UILabel label = obj.GetComponent<UILabel>();
-                    if (language == (int)LanguageEnum.Chinese)
+                    if (language == (int)LanugageType.CH)
                     {
                         label.text = "网络异常";
                     }
-                    else if (language == (int)LanguageEnum.English)
+                    else if (language == (int)LanugageType.EN)
                     {
                         label.text = "Network problem";
                     }
@@ -156,11 +159,11 @@ namespace Cymevel.Mercenary2.Main.Internal
                 if (null != obj)
                 {
                     UILabel label = obj.GetComponent<UILabel>();
-                    if (language == (int)LanguageEnum.Chinese)
+                    if (language == (int)LanugageType.CH)
                     {
                         label.text = "请确认网络通畅后重试";
                     }
-                    else if (language == (int)LanguageEnum.English)
+                    else if (language == (int)LanugageType.EN)
                     {
                         label.text = "Try again";
                     }
@@ -175,11 +178,11 @@ namespace Cymevel.Mercenary2.Main.Internal
                 if (null != obj)
                 {
                     UILabel label = obj.GetComponent<UILabel>();
-                    if (language == (int)LanguageEnum.Chinese)
+                    if (language == (int)LanugageType.CH)
                     {
                         label.text = "重  试";
                     }
-                    else if (language == (int)LanguageEnum.English)
+                    else if (language == (int)LanugageType.EN)
                     {
                         label.text = "Retry";
                     }
@@ -194,14 +197,21 @@ namespace Cymevel.Mercenary2.Main.Internal
 
         void OnRetry(object obj)
         {
-            objReTry.SetActive(false);
-            objConnect.SetActive(true);
+            if (null != objReTry)
+            {
+                objReTry.SetActive(false);
+            }
+            if (null != objConnect)
+            {
+                objConnect.SetActive(true);
+            }
+            fTimePeriod = 5.0f;
 
             LJGame.Instance.GetInformationState = EGetInformation.Connecting;
             LJData.QPAll qpAll = 
                 new LJData.QPAll();
             qpAll.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.GameInfo, OnDataQueried,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtGameInfo, OnDataQueried,
              qpAll));
         }
 
@@ -212,6 +222,8 @@ namespace Cymevel.Mercenary2.Main.Internal
             {
                 return;
             }
+
+            LJGame.Instance.GetInformationState = EGetInformation.Success;
 
             if (PlayerPrefs.HasKey(GameConfigFailRecordKey))
             {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Cymevel.Mercenary2.Debug;
-using Cymevel.Mercenary2.Feature;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Resource.Internal;
 using Cymevel.Mercenary2.Sound;

@@ -1,4 +1,3 @@
-using Cymevel.Framework;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -89,6 +89,8 @@ namespace Cymevel.Mercenary2.Main.Manager
             statesMap[MainStateEnum.Login].Add(MainStateEnum.CreateRole);
             statesMap[MainStateEnum.Login].Add(MainStateEnum.City);
             statesMap[MainStateEnum.Login].Add(MainStateEnum.VirtualBattle);
+            // ReLogin from the login screen starts the login state afresh.
+            statesMap[MainStateEnum.Login].Add(MainStateEnum.Login);
             statesMap[MainStateEnum.CreateRole].Add(MainStateEnum.City);
             statesMap[MainStateEnum.CreateRole].Add(MainStateEnum.Login);
             statesMap[MainStateEnum.City].Add(MainStateEnum.Login);

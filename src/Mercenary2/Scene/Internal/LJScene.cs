@@ -3,14 +3,10 @@ using UnityEngine;
 using Cymevel.Mercenary2;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Entity;
-using Cymevel.Mercenary2.Entity.Internal;
 using Cymevel.Mercenary2.Entity.Scene;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Sound;
-using Cymevel.Mercenary2.UI.Define;
 using Cymevel.Mercenary2.UI.Logic;
-using Cymevel.Mercenary2.Entity.Player;
-using Cymevel.Mercenary2.Character.Mercenary.Enemy.Monster;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.Scene.Internal;
 

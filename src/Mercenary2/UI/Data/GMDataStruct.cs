@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using Cymevel.MercenarySoldier2;
-using Cymevel.Mercenary2.Utils;
-using ConfigTable;
 using Cymevel.Mercenary2.Data;
 using Cymevel.MercenarySoldier2.Protocols;
 

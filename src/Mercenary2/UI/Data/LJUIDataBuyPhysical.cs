@@ -2,15 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using Cymevel.Mercenary2.UI.ShowObject;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.UI.Widget;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.GameResource;
-using Cymevel.Mercenary2.GameResource.Widget;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.GameResource.Row;
-using Cymevel.Mercenary2.GameResource.Model;
 using Cymevel.MercenarySoldier2.Protocols;
 
 namespace Cymevel.Mercenary2.UI.Data
@@ -54,14 +48,14 @@ namespace Cymevel.Mercenary2.UI.Data
         /// </summary>
         private LJUIDataBuyPhysical()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJMsgData.LJMsgDataType.EXP_CFG_EXPORT, new DataQueryHandler(OnDataQuery), new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJMsgData.LJMsgDataType.ALLIANCE_ICON_CFG_EXPORT, new DataQueryHandler(OnDataQuery), new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgVip, new DataQueryHandler(OnDataQuery), new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgAllianceIcon, new DataQueryHandler(OnDataQuery), new LJData.QPAll()));
             // Registers for player changes so the price and count are refreshed after each
             // exchange completes.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJMsgData.LJMsgDataType.PLAYER_MAIN, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJMsgData.LJMsgDataType.P_NUMBER_SETTING_CFG_EXPORT, new DataQueryHandler(OnDataQuery), new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJMsgData.LJMsgDataType.MONTH_CARD_CFG_EXPORT, new DataQueryHandler(OnDataQuery), new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJMsgData.LJMsgDataType.PLAYER_MAIN, new DataQueryHandler(OnDataQuery), new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgNumber, new DataQueryHandler(OnDataQuery), new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgVipPay, new DataQueryHandler(OnDataQuery), new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, new DataQueryHandler(OnDataQuery), new LJDtPlayer.QPBase()));
         }
         /// <summary>
         /// Each query result fills one field; work that needs several configs waits until player,
@@ -134,7 +128,7 @@ namespace Cymevel.Mercenary2.UI.Data
         /// </summary>
         public void BuyPhysical()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJMsgData.LJMsgDataType.PLAYER_MAIN, new DataQueryHandler(OnBuyPhysical), new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, new DataQueryHandler(OnBuyPhysical), new LJDtPlayer.QPBase()));
         }
         void OnBuyPhysical(LJData data)
         {
@@ -194,7 +188,7 @@ namespace Cymevel.Mercenary2.UI.Data
             // otherwise the player is offered a VIP upgrade.
             if (LJUIDataExchangeGold.Instance.buyPhysicalTime >= NowVipBuyPhysicalTimes())
             {
-                if (playerMe.VipLevel >= 15 || LJUIDataExchangeGold.Instance.buyPhysicalTime >= playerMe.EnergyBuyLimimtMAX)
+                if ((int)playerMe.VipLevel >= 15 || LJUIDataExchangeGold.Instance.buyPhysicalTime >= playerMe.EnergyBuyLimimtMAX)
                 {
                     LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.EXPLORER_STEP_INFO_ONCE_CUR_STEP_NUMBER_LIMIT,
                                                        string.Empty);
@@ -281,7 +275,7 @@ namespace Cymevel.Mercenary2.UI.Data
                 LJDtPlayerMe.OPExchangeMoney op = new LJDtPlayerMe.OPExchangeMoney();
                 op.Times = 1;  
                 op.type = LJExchangeMoneyTypeEnum.Diamond2XDL;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJMsgData.LJMsgDataType.PLAYER_MAIN, op));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtPlayerMe, op));
             }
             // Cleared whatever the answer, so the next purchase defaults to the normal entry
             // point.
@@ -299,14 +293,14 @@ namespace Cymevel.Mercenary2.UI.Data
                     LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                     arg.IsModel = true;
                     arg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIDefine.UIID.BuyDiamond, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIPanRecharge, arg));
                 }
                 else
                 {
                     LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                     arg.IsModel = true;
                     arg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIDefine.UIID.BuyDiamondAfterMission, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIPanRecharge, arg));
                 }
             }
         }
@@ -323,14 +317,14 @@ namespace Cymevel.Mercenary2.UI.Data
                     LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                     arg.IsModel = true;
                     arg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIDefine.UIID.BuyDiamond, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIPanRecharge, arg));
                 }
                 else
                 {
                     LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                     arg.IsModel = true;
                     arg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIDefine.UIID.BuyDiamondAfterMission, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIPanRecharge, arg));
                 }
             }
         }

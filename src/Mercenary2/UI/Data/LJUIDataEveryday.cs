@@ -4,10 +4,7 @@ using Cymevel.Mercenary2.UI.Show;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.MercenarySoldier2;
-using ConfigTable;
-using Cymevel.Mercenary2.Utils;
 using Cymevel.MercenarySoldier2.Protocols;
-using ProtoTable;
 using Cymevel.Mercenary2.Data;
 
 namespace Cymevel.Mercenary2.UI.Data

@@ -1,16 +1,11 @@
 using UnityEngine;
 using System;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Net;
-using Cymevel.MercenarySoldier2.Protocols.CS;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.MercenarySoldier2.Protocols;
 namespace  Cymevel.Mercenary2.UI.Data
 {
-    public enum GuideDirection
-    {
-        LEFT, RIGHT
-    }
+    // GuideDirection is declared in UICustomData.cs (LEFT = 1, RIGHT = 2).
 
 
     /// <summary>

@@ -5,7 +5,6 @@ using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.Utility;
 using Cymevel.MercenarySoldier2.Domain;
 using Cymevel.MercenarySoldier2.Protocols;
 using UnityEngine;

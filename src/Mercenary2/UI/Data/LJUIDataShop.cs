@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Cymevel.Mercenary2.Utils;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Game;
 namespace Cymevel.Mercenary2.UI.Data
 {
     /// <summary>
@@ -176,8 +174,8 @@ namespace Cymevel.Mercenary2.UI.Data
                 return true;
             }
             // The main panel is hidden before the shared shop panel is shown.
-            Utils.LJUIUtils.Instance.ShowPanel((int)LJPanelId.PanelMain, false);
-            Utils.LJUIUtils.Instance.ShowPanel((int)LJPanelId.PanelShop);
+            Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMain, false);
+            Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIShop);
             // On the first visit this records the baseline refresh time for the shop type; the
             // result is ignored.
             Instance.CheckRefreshShopTime(shopType);

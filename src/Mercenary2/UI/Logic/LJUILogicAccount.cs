@@ -127,8 +127,8 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             // When a key is missing, PlayerPrefs.GetString returns an empty string, so the fields
             // show blank on first run.
-            string  account = PlayerPrefs.GetString(LJUIDataLoginAccount.UserNameKey);
-            string password = PlayerPrefs.GetString(LJUIDataLoginAccount.UserPassWordKey);
+            string  account = Cymevel.Mercenary2.Data.LJPlayerSetting.Instance.GetField<string>("userName", false);
+            string password = Cymevel.Mercenary2.Data.LJPlayerSetting.Instance.GetField<string>("userPassword", false);
             LJUIDataLoginAccount accountInfo = LJUIDataLoginAccount.Instance;
             accountInfo.account = account;
             accountInfo.password = password;

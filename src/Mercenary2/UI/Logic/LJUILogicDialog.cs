@@ -1,7 +1,6 @@
 using UnityEngine;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.ConfigData;
 using Cymevel.Mercenary2.UI.Show;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Data;
@@ -74,14 +73,14 @@ namespace Cymevel.Mercenary2.UI.Logic {
 		void OnCloseBtnClick() {
 			// The panel is hidden before the callback runs, so a callback that opens another
 			// dialog is not hidden by this call.
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelId.Dialog));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIDialog));
 			LJUIDataDialog uiDataDialog = LJUIDataDialog.Instance;
 			uiDataDialog.operate = OperateType.Close;
 			SendMessage();
 		}
 
 		void OnOkBtnClick() {
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelId.Dialog));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIDialog));
 			LJUIDataDialog uiDataDialog = LJUIDataDialog.Instance;
 			uiDataDialog.operate = OperateType.Ok;
 			SendMessage();

@@ -66,14 +66,14 @@ namespace Cymevel.Mercenary2.UI.Logic
 
 
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery((int)LJDataEnum.SwitchPlatform,
+                    new LJMsgDtQuery((int)LJDataGlobal.IdDtSwitchPlatform,
                         null,
                         new LJDtQueryParam[] { new LJDtSwitchPlatform.QPBase() }
                     )
                 );
 
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                     new LJMsgDtAddChangeHandler((int)LJDataEnum.SwitchPlatform, OnDataChange));
+                     new LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtSwitchPlatform, OnDataChange));
                 return true;
             }
             return false;
@@ -165,7 +165,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     }
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelDestory:
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataEnum.SwitchPlatform, OnDataChange));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataGlobal.IdDtSwitchPlatform, OnDataChange));
                     break;
             }
         }
@@ -175,7 +175,9 @@ namespace Cymevel.Mercenary2.UI.Logic
             switch (message)
             {
                 case "LoginBtnClickEvent":
-                    LJUIDataLoginMain.Instance.AccountBtnIsUse = true;
+                    // Start asks for an account only when none is entered yet; the panel set
+                    // AccountBtnIsUse from the saved account.
+                    LJUIDataLoginMain.Instance.AccountBtnIsUse = LJUIDataLoginMain.Instance.AccountBtnIsUse || string.IsNullOrEmpty(LJUIDataLoginAccount.Instance.account);
 
                     OnLoginBtnClick();
                     break;
@@ -211,7 +213,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         {
                             LJDtSwitchPlatform.OPSwitchPlatform switchPlatform = new LJDtSwitchPlatform.OPSwitchPlatform();
                             switchPlatform.code = LJGlobal.SaveSwitchPlatformCode;
-                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataEnum.SwitchPlatform, new LJDtOperationParam[] { switchPlatform }));
+                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtSwitchPlatform, new LJDtOperationParam[] { switchPlatform }));
                         }
                         else
                         {
@@ -258,7 +260,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 LJDtSwitchPlatform.OPSwitchPlatform switchPlatform = new LJDtSwitchPlatform.OPSwitchPlatform();
                 switchPlatform.code = LJGlobal.SaveSwitchPlatformCode;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataEnum.SwitchPlatform, new LJDtOperationParam[] { switchPlatform }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtSwitchPlatform, new LJDtOperationParam[] { switchPlatform }));
             }
         }
 
@@ -266,14 +268,14 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             LJDtLogin.QPDisConnect reqFirst = new LJDtLogin.QPDisConnect();
             reqFirst.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataEnum.YiLuConnection, null, reqFirst));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, null, reqFirst));
 
             LJDtLogin.QPConnectState reqSecond = new LJDtLogin.QPConnectState();
             reqSecond.ServerIp = LJGlobal.SaveServerIp;
             reqSecond.ServerPort = LJGlobal.SaveServerPort;
             reqSecond.ServerId = LJGlobal.SaveServerId;
             reqSecond.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataEnum.YiLuConnection, OnSwitchPlatformConnected, new LJDtQueryParam[] { reqSecond }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnSwitchPlatformConnected, new LJDtQueryParam[] { reqSecond }));
         }
 
         LJData connectData;
@@ -292,7 +294,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             switchPlatformQuery.ChannelId = "113702000";
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-             new LJMsgDtOperation((int)LJDataEnum.SwitchPlatform, new LJDtOperationParam[] { switchPlatformQuery }));
+             new LJMsgDtOperation((int)LJDataGlobal.IdDtSwitchPlatform, new LJDtOperationParam[] { switchPlatformQuery }));
         }
 
         void OnLoginBtnClick()
@@ -310,7 +312,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     LJMsgUIShow.MsgArg msgarg = new LJMsgUIShow.MsgArg();
                     msgarg.IsModel = true;
                     msgarg.IsCloseAuto = false;
-                    LJMsgUIShow uiinvite = new LJMsgUIShow((int)LJUIEnum.Login_Account, msgarg);
+                    LJMsgUIShow uiinvite = new LJMsgUIShow((int)LJUIGlobal.IdUILoginAccount, msgarg);
                     LJUIDataLoginMain mainData = LJUIDataLoginMain.Instance;
                     mainData.opCtrlVisible = false;
                     loginPanel.SetData(mainData);
@@ -441,7 +443,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             }
             LJDtLogin.QPDisConnect reqFirst = new LJDtLogin.QPDisConnect();
             reqFirst.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataEnum.YiLuConnection, null, reqFirst));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, null, reqFirst));
 
         }
 
@@ -477,7 +479,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         void OnGetServerInfo()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJDataEnum.GameInfo,
+                new LJMsgDtQuery((int)LJDataGlobal.IdDtGameInfo,
                     OnDataQueried,
                     new LJDtQueryParam[] { new LJData.QPAll() }
                 )
@@ -526,15 +528,15 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 for (int i = 0; i < gameInfo.GameServerInfos.Count; i++)
                 {
-                    ServerData data = new ServerData();
+                    ServerData data2 = new ServerData();
 
-                    data.name = gameInfo.GameServerInfos[i].GameServerName;
-                    data.state = (byte)gameInfo.GameServerInfos[i].Status;
-                    data.Id = gameInfo.GameServerInfos[i].GameServerId;
-                    data.NoticeState = gameInfo.GameServerInfos[i].NoticeState;
-                    data.NoticeUrl = gameInfo.GameServerInfos[i].NoticeUrl;
-                    data.DisplayId = gameInfo.GameServerInfos[i].DisplayId;
-                    serverData.serversData.Add(data);
+                    data2.name = gameInfo.GameServerInfos[i].GameServerName;
+                    data2.state = (byte)gameInfo.GameServerInfos[i].Status;
+                    data2.Id = gameInfo.GameServerInfos[i].GameServerId;
+                    data2.NoticeState = gameInfo.GameServerInfos[i].NoticeState;
+                    data2.NoticeUrl = gameInfo.GameServerInfos[i].NoticeUrl;
+                    data2.DisplayId = gameInfo.GameServerInfos[i].DisplayId;
+                    serverData.serversData.Add(data2);
                 }
             }
 
@@ -573,7 +575,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
             if (serverData.serversData.Count > 0)
             {
-                string serverIndex = LJPlayerSetting.Instance.GetField<string>("ServerSelIndex", false);
+                string serverIndex = PlayerPrefs.HasKey("serverindex") ? LJStateStorage.LoadData<int>("serverindex").ToString() : string.Empty;
                 int index = 0;
                 if (!string.IsNullOrEmpty(serverIndex))
                 {
@@ -635,7 +637,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             LJDtLogin.QPDisConnect reqFirst = new LJDtLogin.QPDisConnect();
             reqFirst.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataEnum.YiLuConnection, null, reqFirst));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, null, reqFirst));
 
             LJTalkingDataShareSdkScript.Instance.OnEvent("300002-点击进入游戏", null);
 
@@ -645,7 +647,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             reqSecond.ServerPort = LJGlobal.SaveServerPort;
             reqSecond.ServerId = LJGlobal.SaveServerId;
             reqSecond.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataEnum.YiLuConnection, OnConnected, new LJDtQueryParam[] { reqSecond }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnConnected, new LJDtQueryParam[] { reqSecond }));
 
             SDKScript.serverId = reqSecond.ServerId.ToString();
             SDKScript.serverName = LJGlobal.SaveserverName;
@@ -674,7 +676,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         req.ChannelId = LJLoginManager.Instance.channelId;
 						req.Refresh = true;
 
-						LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataEnum.YiLuConnection, OnCaldalioConnectCallBack, req));
+						LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnCaldalioConnectCallBack, req));
 
 
                     }
@@ -721,7 +723,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             reqSecond.Account = data.account;
             reqSecond.Password = data.password;
             reqSecond.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataEnum.YiLuConnection, OnLogined, new LJDtQueryParam[] { reqSecond }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnLogined, new LJDtQueryParam[] { reqSecond }));
         }
 
         void OnRetryConnect(object obj)
@@ -741,7 +743,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJTime.SetServerTime(DateTime.FromBinary(time.ServerTime));
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-               new LJMsgDtQuery((int)LJDataEnum.PlayerMe,
+               new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
                    OnGetCharInfo,
                    new LJDtQueryParam[] { new LJDtPlayer.QPBase() }
                )
@@ -757,7 +759,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJDtLogin.QPCheckServerTime reqCheckServerTime = new LJDtLogin.QPCheckServerTime();
             reqCheckServerTime.Refresh = true;
             reqCheckServerTime.ClientTime = DateTime.Now.Ticks;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataEnum.YiLuConnection, OnGetServerTime, new LJDtQueryParam[] { reqCheckServerTime }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnGetServerTime, new LJDtQueryParam[] { reqCheckServerTime }));
 
             ServerData data1 = LJUIDataLoginServer.Instance.GetServerData(LJUIDataLoginMain.Instance.selServerIndex);
 
@@ -771,7 +773,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             bool goucheng = true;
             bool goSkip = false;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIEnum.Login_Main));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUILoginMain));
 
             loginPanel.OnLoginSuccess();
             LJDtPlayerMe pMe = null;
@@ -819,27 +821,27 @@ namespace Cymevel.Mercenary2.UI.Logic
 
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJDataEnum.PlayerMe,
+                new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
                     OnPlayerDataQueryOk,
                     new LJDtQueryParam[] { new LJDtPlayer.QPHero() }
                 )
             );
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJDataEnum.PlayerMe,
+                new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
                     OnPlayerDataQueryOk,
                     new LJDtQueryParam[] { new LJDtPlayerMe.QPBag() }
                 )
             );
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-               new LJMsgDtQuery((int)LJDataEnum.PlayerMe,
+               new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
                    OnPlayerDataQueryOk,
                    new LJDtQueryParam[] { new LJDtPlayerMe.QPChatInfo() }
                )
             );
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJDataEnum.PlayerMe,
+                new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
                     OnPlayerDataQueryOk,
                     new LJDtQueryParam[] { new LJDtPlayerMe.QPPlunderMaterialBag() }
                 )
@@ -1092,7 +1094,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			LJMsgUIShow.MsgArg msgarg = new LJMsgUIShow.MsgArg();
 			msgarg.IsModel = true;
 			msgarg.IsCloseAuto = true;
-			LJMsgUIShow uiinvite = new LJMsgUIShow((int)LJUIEnum.Login_Server, msgarg);
+			LJMsgUIShow uiinvite = new LJMsgUIShow((int)LJUIGlobal.IdUILoginServer, msgarg);
 			LJGame.Instance.SendMessage(this, MsgTarget.UI, uiinvite);
 		}
     }

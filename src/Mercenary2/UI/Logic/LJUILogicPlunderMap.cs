@@ -1,6 +1,4 @@
-using Cymevel.Mercenary2.Utility;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Network;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Utils;
@@ -54,7 +52,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelHide:
                     // The ranking popup belongs to the map, so it is hidden with it.
-                    LJUIUtils.Instance.HidePanel((int)LJUIDefine.UIPage.PopUIPlunderAgainstRanking);
+                    LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderRecord);
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
                     break;
@@ -76,9 +74,9 @@ namespace Cymevel.Mercenary2.UI.Logic
                     // only one renders.
                     CameraManager.LJCameraManager.Instance.SetVisible("ResourceCamera", false);
                     CameraManager.LJCameraManager.Instance.SetVisible("CityMainCamera", true);
-                    LJUIUtils.Instance.HidePanel((int)LJUIDefine.UIPage.PanelResourceMap);
+                    LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderMap);
                     // The slide menu that came up with the map is hidden when leaving it.
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIPanelID.PanelSlidMenu));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIPlunderStatus));
                     break;
             }
         }

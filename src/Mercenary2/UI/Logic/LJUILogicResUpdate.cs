@@ -1,6 +1,5 @@
 namespace Cymevel.Mercenary2.UI.Logic
 {
-    using Cymevel.Mercenary2.Common;
     using Cymevel.Mercenary2.UI.Show.Panel;
     using Cymevel.Mercenary2.UI.Utils;
     using Cymevel.Mercenary2.UI.Show.Widget;

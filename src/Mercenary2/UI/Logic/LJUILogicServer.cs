@@ -67,7 +67,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
 		void ReturnClickEvent ()
 		{
-			LJUIUtils.Instance.HidePanel (LJUIPanelID.ServerPanel_LJID);
+			LJUIUtils.Instance.HidePanel (LJUIGlobal.IdUILoginServer);
 		}
 
 		void SetSelServer ()
@@ -101,12 +101,12 @@ namespace Cymevel.Mercenary2.UI.Logic
 				}
 			}
 			
-			LJUIUtils.Instance.HidePanel (LJUIPanelID.ServerPanel_LJID);
+			LJUIUtils.Instance.HidePanel (LJUIGlobal.IdUILoginServer);
 		}
 		
 		void OnCloseServerListClick ()
 		{
-			LJUIUtils.Instance.HidePanel (LJUIPanelID.ServerPanel_LJID);
+			LJUIUtils.Instance.HidePanel (LJUIGlobal.IdUILoginServer);
 		}
 		
 		/// <summary>

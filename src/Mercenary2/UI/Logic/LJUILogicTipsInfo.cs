@@ -52,7 +52,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             // Hide is requested first and the sign-in callback runs afterwards, so the callback
             // sees the tips window already on its way out.
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.Window.LJUIWindowTipsInfo));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUITipsInfo));
             if (LJUIDataSign.Instance.OnHideCallBack != null)
             {
                 LJUIDataSign.Instance.OnHideCallBack(this);

@@ -9,11 +9,9 @@ using LogicBattleTool;
 using Cymevel.Mercenary2.Logic.Battle;
 using Cymevel.Mercenary2.Logic.Configuration;
 using Cymevel.Mercenary2.Skill;
-using Cymevel.Mercenary2.Entity.Hero;
 using Cymevel.Mercenary2.Entity.Character;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.GuideController;
 using Cymevel.Mercenary2.Effect;
 using Cymevel.Mercenary2.Sound;
 using FightNumber = LogicBattleTool.Math.FightNumber;
@@ -182,7 +180,7 @@ namespace Cymevel.Mercenary2.Character.Mercenary.Fighter
         public uint dropMoney = 0;
 
         //掉落中心
-        public LogicBattleTool.EDropCenter dropAtCenter = LogicBattleTool.EDropCenter.DEFAULT;
+        public LogicBattleTool.EDropCenter dropAtCenter = LogicBattleTool.EDropCenter.DEAD_POS;
 
         public bool canUseSkill = false;
 
@@ -323,7 +321,7 @@ namespace Cymevel.Mercenary2.Character.Mercenary.Fighter
         /// </summary>
         public void NeedConvertToFloatHp()
         {
-            int sum = (int)Math.Round((double)LogicFighterDate.AttributeFinal[(int)AttributesUsedName.MAXHP]);
+            int sum = (int)Math.Round((double)LogicFighterDate.AttributeFinal[(int)FighterAttribute.MaxHp]);
             curHp = curHp / sum;
             curHpNow = curHpNow / sum;
             lastHp = lastHp / sum;
@@ -448,6 +446,7 @@ namespace Cymevel.Mercenary2.Character.Mercenary.Fighter
             LogicFighterDate.OnFighterSpecialDemageEvent -= OnSpecialDemageEvent;
             LogicFighterDate.OnFighterReboundShoot -= OnReboundShootEvent;
             LogicFighterDate.OnFighterIndexChange -= OnIndexChange;
+            LogicFighterDate.OnWaiterEnergyChange -= OnWaiterEnergyChange;
             LogicFighterDate.OnFighterSuckDamage -= OnFighterSuckDamage;
 
             if (ActionPlayer != null)
@@ -952,7 +951,7 @@ namespace Cymevel.Mercenary2.Character.Mercenary.Fighter
 
             // The hp fraction is taken against max hp rounded to an integer, the same rounding
             // NeedConvertToFloatHp uses, so both agree on what full means.
-            float bphp = LogicFighterDate.Hp / (float)Math.Round((double)LogicFighterDate.AttributeFinal[(int)AttributesUsedName.MAXHP]);
+            float bphp = LogicFighterDate.Hp / (float)Math.Round((double)LogicFighterDate.AttributeFinal[(int)FighterAttribute.MaxHp]);
 
             //发送血的
             if (LogicFighterDate.IsBornLeft == LeftIsAttacker && LogicFighterDate.SummonMaster == null && LogicFighterDate.AiController.CurChangeFighter == null)
@@ -1117,7 +1116,7 @@ namespace Cymevel.Mercenary2.Character.Mercenary.Fighter
             {
                 PlayAnimation(FighterAnimation.Die, 3, 1f, FighterAnimationLayer.Dead);
             }
-            else if (deadType == DeadType.TOSUMMON)
+            else if (deadType == DeadType.SELFKILL)
             {
                 // Turning into a summon starts the fade after 1 s instead of the default 4 s.
                 deadWaitTime = 1f;

@@ -120,14 +120,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // leave it unset.
             LJDtAlliance.QPAllianceAfter query = new LJDtAlliance.QPAllianceAfter();
             query.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DtTypeName.FunctionOpenCfg, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DtTypeName.Alliance, OnDataQuery, query));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgFunctionOpen, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, query));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtAddChangeHandler(DtTypeName.Alliance, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DtTypeName.PlayerMe, OnDataQuery,new LJDtPlayer.QPBase()));
+                    new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAlliance, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,new LJDtPlayer.QPBase()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtAddChangeHandler(DtTypeName.PlayerMe,OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DtTypeName.AllianceMasterCfg, OnDataQuery, new LJData.QPAll()));
+                    new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe,OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgAllianceMaster, OnDataQuery, new LJData.QPAll()));
             return true;
         }
 
@@ -143,8 +143,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // This drops the callback set in SetData, so the shared data no longer calls into this
             // panel.
             LJUIDataAlliance.Instance.CheckMainShowRedWipeEvent = null;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(DtTypeName.Alliance, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(DtTypeName.PlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAlliance, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             if (_imgAllianceFlag != null)
             {
                 _imgAllianceFlag.Destroy();
@@ -229,7 +229,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         }
                         // 当前联盟信息有变化，发送查询请求
                         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                new LJMsgDtQuery(DtTypeName.Alliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
+                                new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
                     }
 
                     // An accepted request also sends a second query with Refresh set. The re-query
@@ -241,7 +241,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         {
                             LJDtAlliance.QPAllianceAfter query = new LJDtAlliance.QPAllianceAfter();
                             query.Refresh = true;
-                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DtTypeName.Alliance, OnDataQuery, query));
+                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, query));
                         }
                     }
                     // Disband and quit return at once. The remaining change params are skipped and
@@ -250,12 +250,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     {
                         LJDtPlayer.QPBase query = new LJDtPlayer.QPBase();
                         query.Refresh = true;
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DtTypeName.PlayerMe, null, query));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, null, query));
                         string yes = LJUIUtils.Instance.GetString("Yes");
                         string tip = LJUIUtils.Instance.GetString("SorryAllianceDown");
                         LJUIUtils.Instance.ShowUIDialog(tip, yes, string.Empty, DialogStyle.OK);
-                        LJUIUtils.Instance.HidePanel(PanelName.AllianceNotificationPanel);
-                        LJUIUtils.Instance.HidePanel(PanelName.AllianceManagerPanel);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceBegin);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceManager);
                         return;
                     }
                     // The confirmation shows and the related panels close before the player data
@@ -265,11 +265,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         string yes = LJUIUtils.Instance.GetString("Yes");
                         string tip = LJUIUtils.Instance.GetString("NinQuitAllianceOk");
                         LJUIUtils.Instance.ShowUIDialog(tip, yes, string.Empty, DialogStyle.OK);
-                        LJUIUtils.Instance.HidePanel(PanelName.AllianceNotificationPanel);
-                        LJUIUtils.Instance.HidePanel(PanelName.AllianceManagerPanel);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceBegin);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceManager);
                         LJDtPlayer.QPBase query = new LJDtPlayer.QPBase();
                         query.Refresh = true;
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DtTypeName.PlayerMe, null, query));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, null, query));
                         return;
                     }
                     if (param is LJDtAlliance.OPAllianceAfterRes)
@@ -322,7 +322,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJUIDataAllianceBattle.Instance.AlliancePeople = _dtAlliance.AllianceData.CharAlliacneInfos.Count;//刷新联盟人数处理神像用
                 // Every alliance reply also asks for the join request list. Its result comes back
                 // through OnDataChange as OPAllianceGetRequestListRes and updates the marker.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(DtTypeName.Alliance, new LJDtAlliance.OPAllianceGetRequestList()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAlliance, new LJDtAlliance.OPAllianceGetRequestList()));
                 if (LJUIDataMain.Instance.UpdateAllianceInfo != null)
                 {
                     LJUIDataMain.Instance.UpdateAllianceInfo();
@@ -493,7 +493,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 return;
             }
-            LJUIUtils.Instance.ShowPanel(PanelName.AllianceMemberInfoPopPanel, true, true, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAlliancePromote, true, true, false);
         }
 
         private void OnRuleBtnClick(object obj)
@@ -508,7 +508,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnClickBtnManager(object obj)
         {
-            LJUIUtils.Instance.ShowPanel(PanelName.AllianceManagerPanel, true, true, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceManager, true, true, false);
         }
 
         public class MemberWrapper
@@ -569,7 +569,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 }
                 // Default shows an empty role. A vocation outside these four leaves the label
                 // unchanged.
-                if (vocation == LJAllianceJobType.Default)
+                if (vocation == LJAllianceJobType.None)
                 {
                     LabelVocation.SetText(string.Empty,0);
                 }
@@ -652,7 +652,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     if (LJUIDataDialog.Instance.operate == OperateType.Ok)
                     {
                         LJDtAlliance.OPAllianceQuit op = new LJDtAlliance.OPAllianceQuit();
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(DtTypeName.Alliance, op));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAlliance, op));
                     }
                 });
         }
@@ -682,7 +682,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJDtAllianceBattle.QPAllianceBattleInfo query = new LJDtAllianceBattle.QPAllianceBattleInfo();
                 query.Refresh = true;
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                        new LJMsgDtQuery(DtTypeName.AllianceBattle, OnDataQuery, query));
+                        new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OnDataQuery, query));
             }
         }
 
@@ -696,14 +696,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtAllianceBattle.QPAllianceBattleAllianceRecord query = new LJDtAllianceBattle.QPAllianceBattleAllianceRecord();
             query.Refresh = true;
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery(DtTypeName.AllianceBattle, null, query));
-            LJUIUtils.Instance.HidePanel(PanelName.AllianceNotificationPanel);
+                    new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, null, query));
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceBegin);
             LJUIHelperFight.Instance.GoToFight(LJFightType.AllianceWorldFight,string.Empty);
         }
 
         void OnClickAllianceRank(object obj)
         {
-            LJUIUtils.Instance.ShowPanel(PanelName.AllianceRoundPanel, true, false, true);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceCharRank, true, false, true);
         }
 
         void OnClickAllianceGold(object obj)
@@ -713,32 +713,32 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         void OnClickAllianceFight(object obj)
         {
-            LJUIUtils.Instance.HidePanel(PanelName.AllianceNotificationPanel);
-            LJUIUtils.Instance.ShowPanel(PanelName.AllianceBattlePanel, true, false, true);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceBegin);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleMain, true, false, true);
         }
 
         void OnClickAllianceDonate(object obj)
         {
             // The flag is set before the target panel is shown.
             LJUIDataAllianceBattle.Instance.MainToDonate = true;
-            LJUIUtils.Instance.HidePanel(PanelName.AlliancePanel);
-            LJUIUtils.Instance.ShowPanel(PanelName.AllianceBattlePopPanel, true, false, true);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleDonateMain, true, false, true);
             return;
         }
         void OnClickAllianceBattleShop(object obj)
         {
             // The flag is set before the shop panel is shown.
             LJUIDataAllianceBattle.Instance.MainToshop = true;
-            LJUIUtils.Instance.HidePanel(PanelName.AlliancePanel);
-            LJUIUtils.Instance.ShowPanel(PanelName.AllianceBattleShopPanel, true, false, true);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleShop, true, false, true);
             return;
         }
 
         void OnClickAllianceScience(object obj)
         {
-            LJUIUtils.Instance.HidePanel(PanelName.AllianceNotificationPanel);
-            LJUIUtils.Instance.HidePanel(PanelName.AlliancePanel);
-            LJUIUtils.Instance.ShowPanel(PanelName.AllianceSciencePanel, true, false, true);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceBegin);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleTelenologymain, true, false, true);
         }
 
         /// <summary>

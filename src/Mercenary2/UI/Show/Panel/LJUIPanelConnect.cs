@@ -1,13 +1,11 @@
 using UnityEngine;
 using Cymevel.Mercenary2.Resource.Internal;
-using Cymevel.Mercenary2.Resource.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Data.Net;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Net;
 using Cymevel.Mercenary2.Main.Internal;
 
 

@@ -98,7 +98,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
 				closeBtn.Visible = true;
 			}
 			// Re-layout runs after visibility changes so hidden buttons leave no gap.
-			GameObject layoutChild = FindChild("LJUIAdjust", cachedTransform);
+			GameObject layoutChild = FindChild("LJUIAdjust", cachedTransform).gameObject;
 			UIUtils.LayoutChild(layoutChild);
 			
 			if (!string.IsNullOrEmpty(data.OKStr)) {
@@ -132,7 +132,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
 		/// <param name="obj"></param>
 		private void OnPanelAutoClose(object obj) {
 			// Hides the Dialog panel id, which is how this panel is opened.
-			LJUIUtils.Instance.HidePanel(LJUIDefine.PanelId.Dialog);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIDialog);
 		}
 
 		public override bool Show(LJMsgUIShow.MsgArg arg) {

@@ -35,10 +35,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			passwordInput = this.FindWidget<LJUIInput> ("LJUIInputPassword");
 			closeBtn = this.FindWidget<LJUIButton> ("LJUIButtonClose");
 			
-			// The login button raises SigninBtnEvent, and the sign-in button runs the empty-field
-			// check and raises LoginBtnEvent.
-			loginBtn.AddMsgHandler (OnSigninBtnClick);
-			signinBtn.AddMsgHandler (OnLoginBtnClick);
+			// The login button runs the empty-field check and raises LoginBtnEvent; the sign-in
+			// button raises SigninBtnEvent.
+			loginBtn.AddMsgHandler (OnLoginBtnClick);
+			signinBtn.AddMsgHandler (OnSigninBtnClick);
 			forgetBtn.AddMsgHandler (OnForgetPBtnClick);
 			closeBtn.AddMsgHandler (OnCloseBtnClick);
 		}
@@ -99,8 +99,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		{
 			// Saved credentials fill the inputs only when both name and password are present;
 			// otherwise both are cleared.
-			string account = LJPlayerSetting.Instance.GetField<string> ("userName");
-			string password = LJPlayerSetting.Instance.GetField<string> ("userPassword");
+			string account = LJPlayerSetting.Instance.GetField<string> ("userName", false);
+			string password = LJPlayerSetting.Instance.GetField<string> ("userPassword", false);
 			if (string.IsNullOrEmpty (account) || string.IsNullOrEmpty (password)) {
 				accountInput.SetText (string.Empty);
 				passwordInput.SetText (string.Empty);

@@ -96,8 +96,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		void OnReplayBtnClick(object obj)
 		{
 			LJUIUtils.isPlayedVideo = false;
-			LJUIUtils.Instance.HidePanel(LJUIPanelID.MainPanel_LJID);
-			LJUIUtils.Instance.ShowPanel(LJUIPanelID.UIPanelReplayVideo_LJID);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUILoginMain);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFirstMovie);
 		}
 
 		public void SetStartBtnVisible (bool visible)
@@ -315,8 +315,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			// Each platform decides whether the account is shown and sets AccountBtnIsUse, which
 			// then picks the account button's visibility.
 			if (LJGlobal.PlatformType == GameLoginPlatform.GLP_VelvoZa) {
-				string account = LJPlayerSetting.Instance.GetField<string> ("userName");
-				string password = LJPlayerSetting.Instance.GetField<string> ("userPassword");
+				string account = LJPlayerSetting.Instance.GetField<string> ("userName", false);
+				string password = LJPlayerSetting.Instance.GetField<string> ("userPassword", false);
 				
 				if (string.IsNullOrEmpty (account) || string.IsNullOrEmpty (password)) {
 					accountBtn.SetText ("LoginAccountNumber");

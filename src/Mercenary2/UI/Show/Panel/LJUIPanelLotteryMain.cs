@@ -72,17 +72,17 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             _soundBox = new LJSound();
             _soundBox.Load((int)SoundID.Baoxiang, null);
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((short)LJDtManager.DataType.PlayerMe, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((short)LJDtManager.DataType.Shop, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((short)LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((short)LJDataGlobal.IdDtShop, OnDataChange));
         }
 
         public override void OnPanelShow()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDtManager.DataType.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase(), new LJDtPlayerMe.QPBag()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase(), new LJDtPlayerMe.QPBag()));
             // Query 40 returns the special-shop config; FillData waits until this, the shop and
             // the player data have all arrived.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(40, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDtManager.DataType.Shop, OnDataQuery, new LJDtShop.QPMallInfo()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDataGlobal.IdDtShop, OnDataQuery, new LJDtShop.QPMallInfo()));
             
             // When the mall reset flag is set, a second query asks for a refreshed mall list on
             // top of the plain one above.
@@ -90,7 +90,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 var param = new LJDtShop.QPMallInfo();
                 param.Refresh = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDtManager.DataType.Shop, OnDataQuery, param));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDataGlobal.IdDtShop, OnDataQuery, param));
             }
         }
 
@@ -105,8 +105,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             // Handlers must be removed here, or data changes would keep calling OnDataChange on a
             // destroyed panel.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((short)LJDtManager.DataType.PlayerMe, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((short)LJDtManager.DataType.Shop, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((short)LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((short)LJDataGlobal.IdDtShop, OnDataChange));
 
             _labelBoxNum = null;
             _labelKeyNum = null;
@@ -152,7 +152,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     param.ItemId = 21002;
                     // Cast to ushort; the open panel keeps this count between 1 and 10.
                     param.Count = (ushort)LJUIDataLottery.Instance.MallBoxOpenCount;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((short)LJDtManager.DataType.PlayerMe, param));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((short)LJDataGlobal.IdDtPlayerMe, param));
                 }
             }
         }
@@ -176,7 +176,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     {
                         var res = param as LJDtPlayerMe.OPUseBagItemRes;
                         LJUIDataLottery.Instance.MallBoxRewardItems = res.Res.DrownItems;
-                        LJUIUtils.Instance.ShowPanel(UIPanelIdDef.MALL_LOTTERY_REWARD);
+                        LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUILotteryGainMulti);
                     }
                     else if (param is LJDtPlayerMe.OPBagChangeNotice)
                     {
@@ -249,7 +249,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         public void OnClickBtnShowList(object data)
         {
-            LJUIUtils.Instance.ShowPanel(UIPanelIdDef.MALL_LOTTERY_BOXINFO);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUILotteryShowList);
         }
 
         public void OnClickBtnOpenLottery(object data)
@@ -265,7 +265,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             else
             {
-                LJUIUtils.Instance.ShowPanel(UIPanelIdDef.MALL_LOTTERY_OPEN);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUILotteryOpen);
                 // Hides the effect left on from the last opening so the next animation can turn it
                 // on again.
                 NGUITools.SetActiveSelf(_goBoxEffect.gameObject, false);
@@ -359,7 +359,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UIPanelIdDef.MALL_BUYITEM, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIMallBuy, arg));
             #endregion
         }
         #endregion

@@ -351,11 +351,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             
             // Change handlers are registered before the queries are sent, so notices that arrive
             // while loading are not lost. Destroy removes both handlers.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)ClassId.ResourceFight, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)ClassId.PlayerMe, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)ClassId.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)ClassId.ShopSpecialCfg, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)ClassId.Shop, OnDataQuery, new LJDtShop.QPMallInfo()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtResourceFight, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgShopSpecial, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtShop, OnDataQuery, new LJDtShop.QPMallInfo()));
             // The resource query is sent last. FillData runs only after all four data sources have
             // replied, whatever order they reply in.
             QPCharResourceInfo();
@@ -423,7 +423,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     //收获
                     if (par is LJDtResourceFight.OPCharResourceHarvestNotice)
                     {
-                        LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_HARVEST_SUCCESS);
+                        LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_HARVEST_SUCCESS);
                         QPCharResourceInfo();
                     }
                     //添加道具
@@ -447,21 +447,21 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                             // NotClear stops Destroy from clearing resourceIndex. The map screen
                             // opened next then still knows which point is being fought over.
                             LJUIDataResourceFight.Instance.NotClear = true;
-                            LJUIUtils.Instance.ShowPanel((int)PanelID.ResourceYuLeiMap, true, false, false);
-                            LJUIUtils.Instance.HidePanel((int)PanelID.PlunderMain);
+                            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIFightSelect, true, false, false);
+                            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderMain);
                         }
                         else if (LJUIDataResourceFight.Instance.resourceInfo.FighterId == _playerMe.CharId)
                         {
                             LJUIDataResourceFight.Instance.NotClear = true;
-                            LJUIUtils.Instance.ShowPanel((int)PanelID.ResourceYuLeiMap, true, false, false);
-                            LJUIUtils.Instance.HidePanel((int)PanelID.PlunderMain);
+                            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIFightSelect, true, false, false);
+                            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderMain);
                         }
                         else
                         {
-                            LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_GRAB_HAVE_NOT_END);
+                            LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_GRAB_HAVE_NOT_END);
                             // The attack chosen by the raid or occupy button is cancelled, because
                             // another player's occupation has not ended.
-                            LJUIDataResourceFight.Instance.resourceWarType = ResourceWarType.None;
+                            LJUIDataResourceFight.Instance.resourceWarType = LJUIDataResourceFight.ResourceWarType.None;
                         }
                     }
                 }
@@ -484,9 +484,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                                 {
                                     // Money keys arrive as strings. Only an honor change triggers
                                     // a fresh player query.
-                                    if (int.Parse(kv.Key) == (int)MoneyType.Honor)
+                                    if (int.Parse(kv.Key) == (int)LJMoneyTypeEnum.Honour)
                                     {
-                                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)ClassId.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+                                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
                                     }
                                 }
                             }
@@ -512,7 +512,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtResourceFight.QPCharResourceInfo q = new LJDtResourceFight.QPCharResourceInfo();
             q.Page = LJUIDataResourceFight.Instance.CurrentPage;
             q.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)ClassId.ResourceFight, OnDataQuery, new LJDtQueryParam[] { q }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtResourceFight, OnDataQuery, new LJDtQueryParam[] { q }));
         }
 
         /// <summary>
@@ -551,8 +551,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             //当前界面关闭
             LJUIDataResourceFight.Instance.OpenPlunderMainUI = false;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)ClassId.ResourceFight, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)ClassId.PlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataGlobal.IdDtResourceFight, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataGlobal.IdDtPlayerMe, OnDataChange));
             labelEnergy = null;
             labelSpeed = null;
             labelDescribe = null;
@@ -976,7 +976,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                 LJDtResourceFight.OPCharResourceIncreaseOutPut cop = new LJDtResourceFight.OPCharResourceIncreaseOutPut();
                 cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)ClassId.ResourceFight, cop));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
             }
         }
 
@@ -987,7 +987,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = true;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)PanelID.VIPBuy, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIVip, arg));
             }
         }
 
@@ -1000,7 +1000,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // explore timer.
             if ((LJUIDataResourceFight.Instance.resourceInfo.ExplorEndTime - LJTime.ServerTime).TotalMinutes < LJUIUtils.Instance.GetGameMasterTab().ResPointExtendLimit)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_EXPLORE_LESS_ONE_HOUR);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_EXPLORE_LESS_ONE_HOUR);
                 return;
             }
             objSelect.SetActive(true);
@@ -1047,7 +1047,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                     LJDtResourceFight.OPCharResourceOpenDefend cop = new LJDtResourceFight.OPCharResourceOpenDefend();
                     cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)ClassId.ResourceFight, cop));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
                 }
             }
         }
@@ -1101,7 +1101,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             arg.IsCloseAuto = true;
 
             //显示购买面板
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)PanelID.MallBuy, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIMallBuy, arg));
         }
 
         /// <summary>
@@ -1162,7 +1162,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                 LJDtResourceFight.OPCharResourceAbandon cop = new LJDtResourceFight.OPCharResourceAbandon();
                 cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)ClassId.ResourceFight, cop));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
             }
         }
 
@@ -1178,7 +1178,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                 LJDtResourceFight.OPCharResourceAbandon cop = new LJDtResourceFight.OPCharResourceAbandon();
                 cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)ClassId.ResourceFight, cop));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
             }
         }
 
@@ -1202,7 +1202,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             LJDtResourceFight.OPCharResourceHarvest cop = new LJDtResourceFight.OPCharResourceHarvest();
             cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)ClassId.ResourceFight, cop));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
         }
 
         /// <summary>
@@ -1212,7 +1212,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             LJDtResourceFight.OPCharResourceGrabCheck cop = new LJDtResourceFight.OPCharResourceGrabCheck();
             cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)ClassId.ResourceFight, cop));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
         }
 
         /// <summary>
@@ -1223,12 +1223,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             //判断能否抢夺
             if (!canFight)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_LEVEL_LOW);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_LEVEL_LOW);
                 return;
             }
             if (LJUIDataResourceFight.Instance.resourceInfo.IsBeRobbed)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_GRAB_OTHER_RELIC);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_GRAB_OTHER_RELIC);
                 return;
             }
             if (LJUIDataResourceFight.Instance.resourceInfo.IsFighting)
@@ -1237,7 +1237,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     if (LJUIDataResourceFight.Instance.resourceInfo.FighterId != _playerMe.CharId)
                     {
-                        LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_GRAB_TARGET_IN_WAR);
+                        LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_GRAB_TARGET_IN_WAR);
                         return;
                     }
                 }
@@ -1265,7 +1265,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return;
             }
 
-            LJUIDataResourceFight.Instance.resourceWarType = ResourceWarType.NoNamePlunderFight;
+            LJUIDataResourceFight.Instance.resourceWarType = LJUIDataResourceFight.ResourceWarType.NoNamePlunderFight;
             ResourceGrabCheck();
         }
 
@@ -1277,12 +1277,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             //判断能否抢夺
             if (!canFight)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_LEVEL_LOW);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_LEVEL_LOW);
                 return;
             }
             if (LJUIDataResourceFight.Instance.resourceInfo.IsBeRobbed)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_GRAB_OTHER_RELIC);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_GRAB_OTHER_RELIC);
                 return;
             }
             if (LJUIDataResourceFight.Instance.resourceInfo.IsFighting)
@@ -1291,7 +1291,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     if (LJUIDataResourceFight.Instance.resourceInfo.FighterId != _playerMe.CharId)
                     {
-                        LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_GRAB_TARGET_IN_WAR);
+                        LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_GRAB_TARGET_IN_WAR);
                         return;
                     }
                 }
@@ -1307,7 +1307,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return;
             }
 
-            LJUIDataResourceFight.Instance.resourceWarType = ResourceWarType.PlunderFight;
+            LJUIDataResourceFight.Instance.resourceWarType = LJUIDataResourceFight.ResourceWarType.PlunderFight;
             ResourceGrabCheck();
         }
 
@@ -1319,7 +1319,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             //判断能否占领
             if (!canFight)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_LEVEL_LOW);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_LEVEL_LOW);
                 return;
             }
             if (_resourceFight.ResourceInfos != null)
@@ -1328,7 +1328,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // points.
                 if (_resourceFight.ResourceInfos.Count >= LJUIUtils.Instance.GetGameMasterTab().ResPointOwnLimit)
                 {
-                    LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_GRAB_NUMBER_MAX);
+                    LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_GRAB_NUMBER_MAX);
                     return;
                 }
             }
@@ -1338,12 +1338,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     if (LJUIDataResourceFight.Instance.resourceInfo.FighterId != _playerMe.CharId)
                     {
-                        LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.RESOURCE_GRAB_TARGET_IN_WAR);
+                        LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.RESOURCE_GRAB_TARGET_IN_WAR);
                         return;
                     }
                 }
             }
-            LJUIDataResourceFight.Instance.resourceWarType = ResourceWarType.OccupyFight;
+            LJUIDataResourceFight.Instance.resourceWarType = LJUIDataResourceFight.ResourceWarType.OccupyFight;
             ResourceGrabCheck();
         }
 
@@ -1356,7 +1356,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // by the add-item notice.
             LJUIDataResourceFight.Instance.PrepChoosePropIndex = 1;
             LJUIDataResourceFight.Instance.PropItemFromResource = true;
-            LJUIUtils.Instance.ShowPanel((int)PanelID.ResourcePropChoose, true, true, false);
+            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPropsSelect, true, true, false);
         }
 
         /// <summary>
@@ -1366,7 +1366,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             LJUIDataResourceFight.Instance.PrepChoosePropIndex = 2;
             LJUIDataResourceFight.Instance.PropItemFromResource = true;
-            LJUIUtils.Instance.ShowPanel((int)PanelID.ResourcePropChoose, true, true, false);
+            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPropsSelect, true, true, false);
         }
 
         void OnClickCloseSelectEvent(object obj)
@@ -1404,7 +1404,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             else
                 cop.Type = LJDelayExplorType.TweType;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)ClassId.ResourceFight, cop));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
         }
 
         void OnClickSelect1Event(object obj)
@@ -1450,13 +1450,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 op.UserNameDefense = LJUIDataResourceFight.Instance.resourceInfo.Name;
                 op.ChatContent = LJUIDataResourceFight.Instance.resourceInfo.PointId.ToString();
 
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)ClassId.PlayerMe, op));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtPlayerMe, op));
                 // The button is hidden after one share, until the screen is rebuilt.
                 btnShareResource.Visible = false;
             }
             else
             {
-                LJUIUtils.Instance.ShowUIErrorInfo(ErrorCode.PLAYER_NULL_ALLIANCE);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.PLAYER_NULL_ALLIANCE);
             }
         }
 

@@ -154,7 +154,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // bInit skips clamping here because PointCount is not known until the first answer
             // arrives.
             ChangePage(0, true);
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)QueryName.QN_RESOURCE_FIGHT, new DataQueryHandler(OnDataQuery), new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, new DataQueryHandler(OnDataQuery), new LJDtPlayer.QPBase()));
 
             LJCameraManager.Instance.SetVisible("ResourceCamera", true);
             LJCameraManager.Instance.SetVisible("CityMainCamera", false);
@@ -190,7 +190,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)PanelLoginEvent.PlayerRegisterUIShow, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUITipsInfo, arg));
         }
         private void OnShopBtnClick(object obj)
         {
@@ -218,7 +218,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)PanelLoginEvent.PlayerResourceFightFightRecord, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIPlunderRecord, arg));
         }
         private void OnClickLeftEvent(object obj) {
             ChangePage (-1, false);
@@ -234,7 +234,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 qp.Page = LJUIDataResourceFight.Instance.CurrentPage;
                 qp.Refresh = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)QueryName.QN_GET_RESOURCE_FIGHT_MSG, new DataQueryHandler(OnDataQuery), qp));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtResourceFight, new DataQueryHandler(OnDataQuery), qp));
             }
             else
             {
@@ -257,7 +257,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 }
                 qp.Page = page;
                 qp.Refresh = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)QueryName.QN_GET_RESOURCE_FIGHT_MSG, new DataQueryHandler(OnDataQuery), qp));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtResourceFight, new DataQueryHandler(OnDataQuery), qp));
             }
         }
 
@@ -298,8 +298,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                                 if(i+1==index)
                                 {
                                     LJUIDataResourceFight.Instance.resourceIndex=key.ToString();
-                                    LJUIUtils.Instance.ShowPanel((int)PanelLoginEvent.PlayerResourceFightMapInit, true, false, true,null);  
-                                    LJUIUtils.Instance.ShowPanel((int)PanelLoginEvent.PlayerResourceFightMain, false, false,false,null);
+                                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderMain, true, false, true,null);  
+                                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderStatus, false, false,false,null);
                                 }
                             }
                         }

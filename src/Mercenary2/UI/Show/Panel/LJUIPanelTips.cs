@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.Message;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

@@ -1,0 +1,12 @@
+namespace Cymevel.Mercenary2.Data
+{
+    /// <summary>
+    /// Config table of LJDtEquipTab rows.
+    /// </summary>
+    public abstract class LJDtEquipCfg : LJDtTabCfg<LJDtEquipTab>
+    {
+        protected LJDtEquipCfg()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Cymevel.Mercenary2.Data
+{
+    /// <summary>
+    /// Config table of LJDtFunctionOpenTab rows.
+    /// </summary>
+    public abstract class LJDtFunctionOpenCfg : LJDtTabCfg<LJDtFunctionOpenTab>
+    {
+        protected LJDtFunctionOpenCfg()
+        {
+        }
+    }
+}

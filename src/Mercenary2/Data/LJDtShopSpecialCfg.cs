@@ -1,0 +1,12 @@
+namespace Cymevel.Mercenary2.Data
+{
+    /// <summary>
+    /// Config table of LJDtShopSpecialTab rows.
+    /// </summary>
+    public abstract class LJDtShopSpecialCfg : LJDtTabCfg<LJDtShopSpecialTab>
+    {
+        protected LJDtShopSpecialCfg()
+        {
+        }
+    }
+}

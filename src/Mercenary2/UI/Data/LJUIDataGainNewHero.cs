@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Cymevel.Mercenary2.UI.Data
+{
+    /// <summary>
+    /// The hero just gained (summon, box or fragments) for the gain-new-hero screen, and the cameras it switches between.
+    /// </summary>
+    public class LJUIDataGainNewHero : LJUIData
+    {
+        public int HeroId;
+        public bool IsFromBox;
+        /// <summary>
+        /// The hero was already owned and turned into fragments.
+        /// </summary>
+        public bool IsChangeToHeroFrag;
+        public List<int> ChangeFragHeroIds;
+        public GameObject CityCamera;
+        public GameObject HeroHouseCamera;
+        public UICallBack OnCloseCB;
+
+        private static LJUIDataGainNewHero handler = null;
+
+        /// <summary>
+        /// Made afresh after ClearAllUIData disposes it.
+        /// </summary>
+        public static LJUIDataGainNewHero Instance
+        {
+            get
+            {
+                if (handler != null && handler.IsDispose)
+                {
+                    handler = null;
+                }
+                if (handler == null)
+                {
+                    handler = new LJUIDataGainNewHero();
+                }
+                return handler;
+            }
+        }
+    }
+}

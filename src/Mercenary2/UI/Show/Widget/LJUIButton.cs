@@ -1,0 +1,112 @@
+using Cymevel.Mercenary2.UI.Show.PanelManager;
+using UnityEngine;
+
+namespace Cymevel.Mercenary2.UI.Show.Widget
+{
+    /// <summary>
+    /// A button over NGUI's UIButton. A tap (the host sends "OnClick" to the object, as NGUI's
+    /// UICamera does) reaches the handlers added with AddMsgHandler, each called with this button.
+    /// </summary>
+    public class LJUIButton : LJUIEventWidget
+    {
+        public enum OperateType
+        {
+            Normal,
+            Click,
+            Hold,
+            BothClick_Hold,
+        }
+
+        /// <summary>
+        /// Row data of a button in a list, read back by the click handler.
+        /// </summary>
+        public string userData;
+
+        private UIButton button = null;
+        private OperateType opType = OperateType.Click;
+        private OperateType buttonState = OperateType.Normal;
+
+        public override void SetTransform(Transform tran)
+        {
+            base.SetTransform(tran);
+            button = GetNGUI<UIButton>();
+            if (button == null)
+            {
+                button = tran.gameObject.AddComponent<UIButton>();
+            }
+            button.AddMessageListener(this, OnNGUIClick);
+        }
+
+        private void OnNGUIClick(object sender)
+        {
+            if (!LJUIPanelManager.IsTouchable(cachedTransform))
+            {
+                return;
+            }
+            buttonState = OperateType.Click;
+            SendMessage(this);
+            buttonState = OperateType.Normal;
+        }
+
+        /// <summary>
+        /// What set off the handler now running: Click for a tap.
+        /// </summary>
+        public OperateType GetButtonState()
+        {
+            return buttonState;
+        }
+
+        public void SetOPType(OperateType type)
+        {
+            opType = type;
+        }
+
+        public UIButtonColor.State State
+        {
+            get { return button != null ? button.state : UIButtonColor.State.Normal; }
+        }
+
+        public void SetEnable(bool enable)
+        {
+            if (button != null)
+            {
+                button.isEnabled = enable;
+            }
+        }
+
+        /// <summary>
+        /// The caption is the first label in the button.
+        /// </summary>
+        public void SetText(string text)
+        {
+            UILabel label = GetCaption();
+            if (label != null)
+            {
+                label.text = text;
+            }
+        }
+
+        public void SetButtonSpriteByName(string spriteName)
+        {
+            if (button != null)
+            {
+                button.normalSprite = spriteName;
+            }
+        }
+
+        public Vector3 GetWorldPos()
+        {
+            return cachedTransform != null ? cachedTransform.position : Vector3.zero;
+        }
+
+        public override void Destroy()
+        {
+            if (button != null)
+            {
+                button.RemoveMessageListener(this);
+                button = null;
+            }
+            base.Destroy();
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using Cymevel.Mercenary2.UI.Show.Widget;
+using UnityEngine;
+
+namespace Cymevel.Mercenary2.UI
+{
+    /// <summary>
+    /// Small helpers of the screens over the engine and NGUI.
+    /// </summary>
+    public static class UIUtils
+    {
+        /// <summary>
+        /// Shows or hides an object; a missing object is ignored.
+        /// </summary>
+        public static void SetActive(GameObject go, bool active)
+        {
+            if (go != null && go.activeSelf != active)
+            {
+                go.SetActive(active);
+            }
+        }
+
+        /// <summary>
+        /// A new empty child object of parent, on parent's layer.
+        /// </summary>
+        public static GameObject CreateChild(GameObject parent, string name)
+        {
+            if (parent == null)
+            {
+                return null;
+            }
+            GameObject child = new GameObject(name);
+            child.layer = parent.layer;
+            child.transform.parent = parent.transform;
+            child.transform.localPosition = Vector3.zero;
+            child.transform.localScale = Vector3.one;
+            return child;
+        }
+
+        /// <summary>
+        /// NGUI colour markup: text in the colour given as "rrggbb".
+        /// </summary>
+        public static string MakeEncodeColorStringEx(string color, string text)
+        {
+            return "[" + color + "]" + text + "[-]";
+        }
+
+        /// <summary>
+        /// Lines up the active children of a row (buttons of a dialog) again, after some were
+        /// shown or hidden, through its UIGrid or UITable.
+        /// </summary>
+        public static void LayoutChild(GameObject go)
+        {
+            if (go == null)
+            {
+                return;
+            }
+            UIGrid[] grids = go.GetComponents<UIGrid>();
+            if (grids.Length > 0)
+            {
+                grids[0].Reposition();
+                return;
+            }
+            UITable[] tables = go.GetComponents<UITable>();
+            if (tables.Length > 0)
+            {
+                tables[0].Reposition();
+            }
+        }
+
+        /// <summary>
+        /// Makes a panel close when the player taps outside its area of the given size: the
+        /// panel object gets a UIPanelCloseCtrl that calls onClose on such a tap.
+        /// </summary>
+        public static void AddAutoClose(Vector2 size, Transform panelTran, LJUIEventWidget.MessageListener onClose)
+        {
+            if (panelTran == null)
+            {
+                return;
+            }
+            UIPanelCloseCtrl[] ctrls = panelTran.gameObject.GetComponents<UIPanelCloseCtrl>();
+            UIPanelCloseCtrl ctrl = ctrls.Length > 0 ? ctrls[0] : panelTran.gameObject.AddComponent<UIPanelCloseCtrl>();
+            ctrl.size = size;
+            ctrl.onClose = onClose;
+            ctrl.enabled = true;
+        }
+    }
+}

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using Cymevel.MercenarySoldier2.Protocols;
+
+namespace GameServer
+{
+    /// <summary>
+    /// The one account the stand-in serves, seeded from account.json and kept in memory. Each
+    /// request is answered with its result protocol (XCmd -> XResultCmd), whose fields come from
+    /// the account's stored result of that name (Results.LJXResultProtocol) and from the request.
+    /// Requests that change the account change the stored results.
+    /// </summary>
+    public class Account
+    {
+        private readonly JsonObject state;
+        private readonly object locker = new object();
+
+        public Account(string path)
+        {
+            state = JsonNode.Parse(File.ReadAllText(path)).AsObject();
+            LastServerId = string.Empty;
+        }
+
+        public string Token
+        {
+            get { return (string)state["Token"]; }
+        }
+
+        public string LastServerId { get; set; }
+
+        private JsonObject Results
+        {
+            get { return state["Results"].AsObject(); }
+        }
+
+        private JsonObject Stored(string name)
+        {
+            JsonNode node = Results[name];
+            if (node == null)
+            {
+                node = new JsonObject();
+                Results[name] = node;
+            }
+            return node.AsObject();
+        }
+
+        /// <summary>
+        /// Null when the request has no result protocol.
+        /// </summary>
+        public JsonObject Answer(LJProtocolCode request, string json, Settings settings, out LJProtocolCode resultCode)
+        {
+            resultCode = LJProtocolCode.LJClientLoginResultCmd;
+            string name = request.ToString();
+            if (!name.EndsWith("Cmd") || !Enum.TryParse(name.Substring(0, name.Length - 3) + "ResultCmd", out resultCode))
+            {
+                return null;
+            }
+            string resultName = name.Substring(0, name.Length - 3) + "ResultProtocol";
+            JsonObject req = string.IsNullOrEmpty(json) ? new JsonObject() : JsonNode.Parse(json) as JsonObject ?? new JsonObject();
+            lock (locker)
+            {
+                switch (request)
+                {
+                    case LJProtocolCode.LJClientLoginCmd:
+                        Login(req, settings);
+                        break;
+                    case LJProtocolCode.LJServerTimeQueryCmd:
+                        JsonObject time = Stored(resultName);
+                        time["ClientTime"] = req["ClientTime"] != null ? req["ClientTime"].DeepClone() : 0;
+                        time["ServerTime"] = DateTime.Now.ToBinary();
+                        time["UtcOffset"] = (int)TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalMinutes;
+                        break;
+                    case LJProtocolCode.LJCharRenameCmd:
+                        string newName = (string)req["Name"];
+                        DateTime now = DateTime.Now;
+                        Stored("LJCharInfoResultProtocol")["Name"] = newName;
+                        Stored("LJCharInfoResultProtocol")["ChangeNameTime"] = now;
+                        Stored(resultName)["NewName"] = newName;
+                        Stored(resultName)["ChangeNameTime"] = now;
+                        break;
+                    case LJProtocolCode.LJCharGuideFinishCmd:
+                        // Finished guides join the account's list ("id|id|..."), so a later login
+                        // skips them (guide 10000 is the tutorial battle).
+                        JsonObject info = Stored("LJCharInfoResultProtocol");
+                        string list = (string)info["GuideFinishList"] ?? string.Empty;
+                        foreach (string id in ((string)req["GuideIds"] ?? string.Empty).Split('|', ',', StringSplitOptions.RemoveEmptyEntries))
+                        {
+                            if (Array.IndexOf(list.Split('|'), id) < 0)
+                            {
+                                list = list.Length == 0 ? id : list + "|" + id;
+                            }
+                        }
+                        info["GuideFinishList"] = list;
+                        break;
+                }
+                JsonObject reply = Stored(resultName).DeepClone().AsObject();
+                FillCollections(reply, typeof(LJProtocolCode).Assembly.GetType(typeof(LJProtocolCode).Namespace + "." + resultName));
+                return reply;
+            }
+        }
+
+        /// <summary>
+        /// Lists and maps of the result protocol that the account does not store are sent empty,
+        /// as a server sends an account with nothing of that kind.
+        /// </summary>
+        private static void FillCollections(JsonObject reply, Type type)
+        {
+            if (type == null)
+            {
+                return;
+            }
+            const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance;
+            foreach (MemberInfo member in type.GetMembers(flags))
+            {
+                Type memberType = member is PropertyInfo ? ((PropertyInfo)member).PropertyType
+                    : member is FieldInfo ? ((FieldInfo)member).FieldType : null;
+                if (memberType == null || memberType == typeof(string) || reply.ContainsKey(member.Name))
+                {
+                    continue;
+                }
+                if (memberType.IsArray || (memberType.IsGenericType && memberType.GetGenericTypeDefinition() == typeof(List<>)))
+                {
+                    reply[member.Name] = new JsonArray();
+                }
+                else if (memberType.IsGenericType && memberType.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+                {
+                    reply[member.Name] = new JsonObject();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Login key "1|Account|Password|..." (account login) or "1|type|id|..."; the account
+        /// name is kept, and the session gets fresh validate and fast keys.
+        /// </summary>
+        private void Login(JsonObject req, Settings settings)
+        {
+            string key = (string)req["LoginKey"] ?? string.Empty;
+            string[] parts = key.Split('|');
+            if (parts.Length > 1 && !string.IsNullOrEmpty(parts[1]))
+            {
+                state["Account"] = parts[1];
+            }
+            JsonObject login = Stored("LJClientLoginResultProtocol");
+            login["ValidateKey"] = Guid.NewGuid().ToString("N");
+            login["FastKey"] = Guid.NewGuid().ToString("N");
+            login["ChatServerIp"] = settings.Host;
+            login["ChatServerPort"] = settings.ChatPort;
+        }
+    }
+}

@@ -1,0 +1,224 @@
+// Stands in for the Unity player: builds the start scene, runs the frame loop and turns lines on standard input into taps, typing and waits; prints the visible UI as text.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.Internal;
+
+namespace Player
+{
+    public static class Program
+    {
+        private const string StarterType = "Cymevel.Mercenary2.LJStarter, Assembly-CSharp";
+        private const string CameraManagerType = "Cymevel.Mercenary2.CameraManager.LJCameraManager, Assembly-CSharp";
+
+        private static readonly BlockingCollection<string> commands = new BlockingCollection<string>();
+
+        public static int Main(string[] args)
+        {
+            PlayerLoop.PlaceholderScenes = true;
+            BuildStartScene();
+
+            Thread reader = new Thread(ReadInput) { IsBackground = true };
+            reader.Start();
+
+            Stopwatch clock = Stopwatch.StartNew();
+            double last = 0;
+            double waitUntil = 0;
+            while (!PlayerLoop.QuitRequested)
+            {
+                double frame = 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
+                double now = clock.Elapsed.TotalSeconds;
+                if (now - last < frame)
+                {
+                    Thread.Sleep(TimeSpan.FromSeconds(Math.Max(0.0, frame - (now - last))));
+                    continue;
+                }
+                PlayerLoop.Tick((float)(now - last));
+                last = now;
+
+                string line;
+                if (now >= waitUntil && commands.TryTake(out line))
+                {
+                    double seconds;
+                    if (!Run(line, out seconds))
+                    {
+                        break;
+                    }
+                    waitUntil = clock.Elapsed.TotalSeconds + seconds;
+                }
+            }
+            PlayerLoop.Quit();
+            return 0;
+        }
+
+        /// <summary>
+        /// The start scene: "Starter" holding LJStarter with a child "Root", and "GameLogo".
+        /// </summary>
+        private static void BuildStartScene()
+        {
+            GameObject starter = new GameObject("Starter");
+            GameObject root = new GameObject("Root");
+            root.transform.parent = starter.transform;
+            new GameObject("GameLogo");
+            System.Type starterType = System.Type.GetType(StarterType, true);
+            starter.AddComponent(starterType);
+        }
+
+        private static void ReadInput()
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                commands.Add(line);
+            }
+            commands.Add("quit");
+        }
+
+        /// <summary>
+        /// Runs one command; false ends the program. seconds is how long to play before the next.
+        /// </summary>
+        private static bool Run(string line, out double seconds)
+        {
+            seconds = 0;
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+            {
+                return true;
+            }
+            string[] parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            Console.WriteLine("> " + line);
+            switch (parts[0])
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    double.TryParse(parts.Length > 1 ? parts[1] : "1", System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds);
+                    break;
+                case "tap":
+                    Tap(parts.Length > 1 ? line.Substring(4).Trim() : string.Empty);
+                    break;
+                case "type":
+                    if (parts.Length < 2)
+                    {
+                        Console.WriteLine("usage: type NAME TEXT");
+                        break;
+                    }
+                    TypeText(parts[1], parts.Length > 2 ? parts[2] : string.Empty);
+                    break;
+                case "back":
+                    PlayerLoop.KeyDown(KeyCode.Escape);
+                    PlayerLoop.Tick(0);
+                    PlayerLoop.KeyUp(KeyCode.Escape);
+                    break;
+                case "screen":
+                    Console.Write(Screen());
+                    break;
+                default:
+                    Console.WriteLine("commands: tap NAME | type NAME TEXT | wait SECONDS | back | screen | quit");
+                    break;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// A UI object gets OnClick (NGUI's click); a scene object goes to the 3D click listeners.
+        /// </summary>
+        private static void Tap(string name)
+        {
+            GameObject go = FindVisible(name);
+            if (go == null)
+            {
+                Console.WriteLine("no object " + name);
+                return;
+            }
+            if (go.GetComponent<UIWidgetContainer>() != null || go.GetComponent<UIEventListener>() != null)
+            {
+                go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                return;
+            }
+            System.Type cameraManager = System.Type.GetType(CameraManagerType, false);
+            object manager = cameraManager != null ? cameraManager.GetProperty("Instance").GetValue(null) : null;
+            bool taken = manager != null && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go });
+            if (!taken)
+            {
+                go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
+        /// <summary>
+        /// An active object already in the scene, by name or path; a blank placeholder is not
+        /// made up for a name that is not there (the widgets of blank panels are found).
+        /// </summary>
+        private static GameObject FindVisible(string name)
+        {
+            bool placeholders = PlayerLoop.PlaceholderScenes;
+            PlayerLoop.PlaceholderScenes = false;
+            try
+            {
+                return GameObject.Find(name);
+            }
+            finally
+            {
+                PlayerLoop.PlaceholderScenes = placeholders;
+            }
+        }
+
+        private static void TypeText(string name, string text)
+        {
+            GameObject go = FindVisible(name);
+            UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+            if (input == null)
+            {
+                Console.WriteLine("no input " + name);
+                return;
+            }
+            input.value = text;
+        }
+
+        /// <summary>
+        /// Each visible panel with its labels' text, buttons, inputs and toggles by name.
+        /// </summary>
+        private static string Screen()
+        {
+            StringBuilder text = new StringBuilder();
+            GameObject uiRoot = GameObject.Find("UI Root");
+            if (uiRoot == null)
+            {
+                return "(no UI)\n";
+            }
+            foreach (UIPanel panel in uiRoot.GetComponentsInChildren<UIPanel>())
+            {
+                if (!panel.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                text.AppendLine("[" + panel.name + "]");
+                foreach (UILabel label in panel.GetComponentsInChildren<UILabel>())
+                {
+                    if (!string.IsNullOrEmpty(label.text))
+                    {
+                        text.AppendLine("  label " + label.name + ": " + label.text);
+                    }
+                }
+                foreach (UIButton button in panel.GetComponentsInChildren<UIButton>())
+                {
+                    text.AppendLine("  button " + button.name);
+                }
+                foreach (UIInput input in panel.GetComponentsInChildren<UIInput>())
+                {
+                    text.AppendLine("  input " + input.name + ": " + input.value);
+                }
+                foreach (UIToggle toggle in panel.GetComponentsInChildren<UIToggle>())
+                {
+                    text.AppendLine("  toggle " + toggle.name + ": " + (toggle.value ? "on" : "off"));
+                }
+            }
+            return text.ToString();
+        }
+    }
+}
