@@ -122,11 +122,12 @@ public class LJLanguageSetting
 	
 	public void LoadLanguageRes()
 	{
-		// The language-to-resource map is filled once from the master table. That table must be
-		// available here, because datas is not null-checked.
+		// The language-to-resource map is filled once from the master table; while that table is
+		// not loaded yet (a fresh LJUIUtils after relogin) the map stays empty for a later call.
 		if (lanRes.Count == 0)
 		{
             LJDtGameMasterTab datas = LJUIUtils.Instance.GetGameMasterTab();
+			if (datas != null && datas.MultiLanguageID != null)
 			foreach (var item in datas.MultiLanguageID) {
 				lanRes.Add (item.Key, item.Value);		
 			}

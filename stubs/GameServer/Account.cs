@@ -81,6 +81,19 @@ namespace GameServer
                         Stored(resultName)["NewName"] = newName;
                         Stored(resultName)["ChangeNameTime"] = now;
                         break;
+                    case LJProtocolCode.LJCaldalioClientLoginCmd:
+                        // A device without an account: the same device keeps its guid, which
+                        // the client keeps and logs in with.
+                        string[] fields = ((string)req["LoginKey"] ?? string.Empty).Split('|');
+                        string device = fields.Length > 3 ? fields[3] : string.Empty;
+                        JsonObject devices = Stored("Devices");
+                        if (devices[device] == null)
+                        {
+                            devices[device] = Guid.NewGuid().ToString("N");
+                        }
+                        Stored(resultName)["Guid"] = devices[device].DeepClone();
+                        Stored(resultName)["DeviceId"] = device;
+                        break;
                     case LJProtocolCode.LJCharGuideFinishCmd:
                         // Finished guides join the account's list ("id|id|..."), so a later login
                         // skips them (guide 10000 is the tutorial battle).
@@ -140,7 +153,8 @@ namespace GameServer
         {
             string key = (string)req["LoginKey"] ?? string.Empty;
             string[] parts = key.Split('|');
-            if (parts.Length > 1 && !string.IsNullOrEmpty(parts[1]))
+            // "2|UserId|ValidateKey" is a reconnect of the same session: the account stays.
+            if (parts[0] != "2" && parts.Length > 1 && !string.IsNullOrEmpty(parts[1]))
             {
                 state["Account"] = parts[1];
             }

@@ -28,12 +28,57 @@ namespace GameServer
         public int ServerId { get; set; }
         public string ServerName { get; set; }
         public string DisplayId { get; set; }
+        /// <summary>
+        /// Servers of the list (all served by this process); none means just ServerId.
+        /// </summary>
+        public List<ServerEntry> Servers { get; set; }
+
+        public List<ServerEntry> All
+        {
+            get
+            {
+                return Servers != null && Servers.Count > 0 ? Servers
+                    : new List<ServerEntry> { new ServerEntry { ServerId = ServerId, ServerName = ServerName, DisplayId = DisplayId } };
+            }
+        }
+
+        /// <summary>
+        /// The server of that id, else the first.
+        /// </summary>
+        public ServerEntry Find(string id)
+        {
+            foreach (ServerEntry entry in All)
+            {
+                if (entry.ServerId.ToString() == id)
+                {
+                    return entry;
+                }
+            }
+            return All[0];
+        }
+    }
+
+    public class ServerEntry
+    {
+        public int ServerId { get; set; }
+        public string ServerName { get; set; }
+        public string DisplayId { get; set; }
     }
 
     public static class Program
     {
         private static Settings settings;
         private static Account account;
+
+        /// <summary>
+        /// Each request from a client (code and JSON body), for a host in the same process.
+        /// </summary>
+        public static event Action<LJProtocolCode, string> Received;
+
+        /// <summary>
+        /// Whether log lines are written to the console.
+        /// </summary>
+        public static bool Quiet { get; set; }
 
         private static HttpListener http;
         private static readonly List<TcpListener> listeners = new List<TcpListener>();
@@ -119,6 +164,10 @@ namespace GameServer
 
         internal static void Log(string text)
         {
+            if (Quiet)
+            {
+                return;
+            }
             Console.WriteLine("[GameServer] " + text);
         }
 
@@ -193,6 +242,7 @@ namespace GameServer
                     if (form.TryGetValue("serverid", out serverId))
                     {
                         account.LastServerId = serverId;
+                        Log("server changed to " + serverId);
                     }
                     reply = IdentityReply().ToJsonString();
                     break;
@@ -237,16 +287,7 @@ namespace GameServer
                     ["LogUrl"] = BaseUrl + "/Log",
                     ["UpdateUrl"] = string.Empty,
                 },
-                ["GameServerInfos"] = new JsonArray(new JsonObject
-                {
-                    ["GameServerIndex"] = 0,
-                    ["GameServerId"] = settings.ServerId,
-                    ["GameServerName"] = settings.ServerName,
-                    ["GameServerIp"] = settings.Host,
-                    ["DisplayId"] = settings.DisplayId,
-                    ["Port"] = settings.GamePort,
-                    ["Status"] = 0,
-                }),
+                ["GameServerInfos"] = ServerList(),
                 ["GameServerTeams"] = new JsonArray(),
                 ["NeedForceUpdate"] = 0,
                 ["NoticeState"] = 0,
@@ -263,23 +304,43 @@ namespace GameServer
             };
         }
 
+        private static JsonArray ServerList()
+        {
+            JsonArray list = new JsonArray();
+            foreach (ServerEntry entry in settings.All)
+            {
+                list.Add(new JsonObject
+                {
+                    ["GameServerIndex"] = list.Count,
+                    ["GameServerId"] = entry.ServerId,
+                    ["GameServerName"] = entry.ServerName,
+                    ["GameServerIp"] = settings.Host,
+                    ["DisplayId"] = entry.DisplayId,
+                    ["Port"] = settings.GamePort,
+                    ["Status"] = 0,
+                });
+            }
+            return list;
+        }
+
         /// <summary>
         /// Last-played server of the account (IdentityServerReturn).
         /// </summary>
         private static JsonObject IdentityReply()
         {
+            ServerEntry last = settings.Find(account.LastServerId);
             return new JsonObject
             {
                 ["LoginState"] = 0,
                 ["Token"] = account.Token,
                 ["ServerInfos"] = new JsonObject
                 {
-                    ["ServerId"] = settings.ServerId,
+                    ["ServerId"] = last.ServerId,
                     ["ServerState"] = 0,
                     ["ServerIp"] = settings.Host,
                     ["Port"] = settings.GamePort,
-                    ["ServerName"] = settings.ServerName,
-                    ["DisplayId"] = settings.DisplayId,
+                    ["ServerName"] = last.ServerName,
+                    ["DisplayId"] = last.DisplayId,
                 },
             };
         }
@@ -348,6 +409,11 @@ namespace GameServer
                     string json = Encoding.UTF8.GetString(body);
                     LJProtocolCode request = (LJProtocolCode)code;
                     Log(name + " <- " + request + " " + json);
+                    Action<LJProtocolCode, string> received = Received;
+                    if (received != null)
+                    {
+                        received(request, json);
+                    }
                     LJProtocolCode resultCode;
                     JsonObject reply = account.Answer(request, json, settings, out resultCode);
                     if (reply == null)

@@ -19,6 +19,16 @@ namespace Player
         public static int Main(string[] args)
         {
             PlayerLoop.PlaceholderScenes = true;
+            // "--platform googleplay" (or gamecenter, ...): the login platform the build is made
+            // for; the default is the account login.
+            for (int i = 0; i + 1 < args.Length; i++)
+            {
+                if (args[i] == "--platform")
+                {
+                    Cymevel.Mercenary2.LJGlobal.PlatformType = (Cymevel.Mercenary2.GameLoginPlatform)Enum.Parse(
+                        typeof(Cymevel.Mercenary2.GameLoginPlatform), "GLP_" + args[i + 1], true);
+                }
+            }
             BuildStartScene();
 
             Thread reader = new Thread(ReadInput) { IsBackground = true };

@@ -12,7 +12,7 @@ using Cymevel.Mercenary2.Data.ProtectedData;
 namespace Cymevel.Mercenary2.Data.Manager
 {
 	/// <summary>
-	/// Routes data messages to per-id data objects, creating them lazily. Config ids 1 to 181 wait
+	/// Routes data messages to per-id data objects, creating them lazily. Config ids 1 to 180 wait
 	/// until the config index table has loaded.
 	/// </summary>
 	public sealed class LJDataManager : IMsgHandler
@@ -343,9 +343,9 @@ namespace Cymevel.Mercenary2.Data.Manager
         /// </summary>
         private LJIProtectedData CreateData(byte dataId)
 		{
-			// Ids 1 to 181 are config tables and need the index for their resource id; 181 itself
-			// is level loading, which is local data.
-			if (dataId >= 1 && dataId < 182 && cfgInfoState != CfgInfoStateEnum.Ok)
+			// Ids 1 to 180 are config tables and need the index for their resource id; 181 is
+			// level loading, which is local data and does not wait for the index.
+			if (dataId >= 1 && dataId < LJDataGlobal.IdDtLevelLoading && cfgInfoState != CfgInfoStateEnum.Ok)
 			{
 				return dummyCfg;
 			}

@@ -516,17 +516,34 @@ namespace Cymevel.Mercenary2.Data.Net
                 state = StateEnum.Disconnected;
                 return false;
             }
-            bool ret = client.ServerSession.Send(new Socket.Core.ServerMessage((int)protocolCode, System.Text.Encoding.UTF8.GetBytes(dataString)));
-
             // Only messages with a positive fReConnect start the reply timeout. Each such send
-            // restarts it with that message's own limit, and the last send wins.
-            if (ret && msg.fReConnect > 0.0f)
+            // restarts it with that message's own limit, and the last send wins. The wait starts
+            // before the send, since the reply may arrive (and end the wait) before Send returns;
+            // a failed send puts the previous wait back.
+            bool waitReply = msg.fReConnect > 0.0f;
+            bool lastRecvMsg = RecvMsg;
+            float lastSendTime = SendTime;
+            float lastReConnectTime = reConnectTime;
+            if (waitReply)
             {
-                SendTime = LJTime.RealTime;
-                reConnectTime = msg.fReConnect;
                 lock (msgLocker)
                 {
+                    lastRecvMsg = RecvMsg;
+                    SendTime = LJTime.RealTime;
+                    reConnectTime = msg.fReConnect;
                     RecvMsg = false;
+                }
+            }
+
+            bool ret = client.ServerSession.Send(new Socket.Core.ServerMessage((int)protocolCode, System.Text.Encoding.UTF8.GetBytes(dataString)));
+
+            if (!ret && waitReply)
+            {
+                lock (msgLocker)
+                {
+                    SendTime = lastSendTime;
+                    reConnectTime = lastReConnectTime;
+                    RecvMsg = lastRecvMsg;
                 }
             }
 
@@ -617,16 +634,31 @@ namespace Cymevel.Mercenary2.Data.Net
                 ChatState = StateEnum.Disconnected;
                 return false;
             }
-            bool ret = ChatClient.ServerSession.Send(new Socket.Core.ServerMessage((int)protocolCode, System.Text.Encoding.UTF8.GetBytes(dataString)));
-
-
-            if (ret && msg.fReConnect > 0.0f)
+            // The wait starts before the send, as in SendMessage.
+            bool waitReply = msg.fReConnect > 0.0f;
+            bool lastRecvMsg = RecvChatMsg;
+            float lastSendTime = SendChatTime;
+            float lastReConnectTime = reConnectChatTime;
+            if (waitReply)
             {
-                SendChatTime = LJTime.RealTime;
-                reConnectChatTime = msg.fReConnect;
                 lock (msgChatLocker)
                 {
+                    lastRecvMsg = RecvChatMsg;
+                    SendChatTime = LJTime.RealTime;
+                    reConnectChatTime = msg.fReConnect;
                     RecvChatMsg = false;
+                }
+            }
+
+            bool ret = ChatClient.ServerSession.Send(new Socket.Core.ServerMessage((int)protocolCode, System.Text.Encoding.UTF8.GetBytes(dataString)));
+
+            if (!ret && waitReply)
+            {
+                lock (msgChatLocker)
+                {
+                    SendChatTime = lastSendTime;
+                    reConnectChatTime = lastReConnectTime;
+                    RecvChatMsg = lastRecvMsg;
                 }
             }
             return ret;
