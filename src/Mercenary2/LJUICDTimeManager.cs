@@ -184,7 +184,7 @@ namespace Cymevel.Mercenary2
         {
             LJMain lj = LJGame.Instance.GetMain();
             // Timers run only while the main state is the city scene.
-            if (lj == null || lj.GetRunState().GetType() != typeof(LJMSCity))
+            if (lj == null || lj.GetRunState() == null || lj.GetRunState().GetType() != typeof(LJMSCity))
                 return;
             // Real time rather than server time throttles general timers to every 5 seconds; each
             // also applies its own gate.

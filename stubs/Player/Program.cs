@@ -12,6 +12,7 @@ namespace Player
     public static class Program
     {
         private const string StarterType = "Cymevel.Mercenary2.LJStarter, Assembly-CSharp";
+        private const string GlobalType = "Cymevel.Mercenary2.LJGlobal, Assembly-CSharp";
         private const string CameraManagerType = "Cymevel.Mercenary2.CameraManager.LJCameraManager, Assembly-CSharp";
 
         private static readonly BlockingCollection<string> commands = new BlockingCollection<string>();
@@ -25,8 +26,8 @@ namespace Player
             {
                 if (args[i] == "--platform")
                 {
-                    Cymevel.Mercenary2.LJGlobal.PlatformType = (Cymevel.Mercenary2.GameLoginPlatform)Enum.Parse(
-                        typeof(Cymevel.Mercenary2.GameLoginPlatform), "GLP_" + args[i + 1], true);
+                    System.Reflection.FieldInfo platform = System.Type.GetType(GlobalType, true).GetField("PlatformType");
+                    platform.SetValue(null, Enum.Parse(platform.FieldType, "GLP_" + args[i + 1], true));
                 }
             }
             BuildStartScene();

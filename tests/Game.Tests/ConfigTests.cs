@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Threading;
 using Cymevel.Mercenary2;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
-using UnityEngine;
 using UnityEngine.Internal;
 using Xunit;
 
@@ -50,35 +48,10 @@ namespace Game.Tests
             return true;
         }
 
-        /// <summary>
-        /// Starts the game as the player does, unless another test class already has.
-        /// </summary>
-        private static void StartGame()
-        {
-            if (UnityEngine.Object.FindObjectOfType(typeof(LJStarter)) == null)
-            {
-                for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-                {
-                    if (Directory.Exists(Path.Combine(dir.FullName, "Assets", "Resources")))
-                    {
-                        PlayerLoop.ResourcesRoot = Path.Combine(dir.FullName, "Assets", "Resources");
-                        break;
-                    }
-                }
-                PlayerLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "ConfigTests-" + Guid.NewGuid().ToString("N"));
-                PlayerLoop.PlaceholderScenes = true;
-                GameObject starter = new GameObject("Starter");
-                new GameObject("Root").transform.parent = starter.transform;
-                new GameObject("GameLogo");
-                starter.AddComponent<LJStarter>();
-            }
-            Assert.True(Play(() => LJGame.Instance.inited), "game not started");
-        }
-
         [Fact]
         public void QueryThroughTheGameLoadsIndexThenTable()
         {
-            StartGame();
+            StartedGame.Start();
 
             LJData answer = null;
             LJGame.Instance.SendMessage(this, MsgTarget.Data,

@@ -15,7 +15,6 @@ using Cymevel.Mercenary2.Message;
 using Cymevel.MercenarySoldier2.Protocols;
 using JsonFx.Json;
 using Socket.Core;
-using UnityEngine;
 using UnityEngine.Internal;
 using Xunit;
 
@@ -35,8 +34,6 @@ namespace Game.Tests
     public class DataLayerTests
     {
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
-        private static readonly object startLock = new object();
-        private static bool started;
 
         /// <summary>
         /// A game server on loopback for one client: answers login, server time and bind requests
@@ -126,32 +123,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Starts the game as the player does (a "Starter" object with LJStarter, its child "Root",
-        /// and "GameLogo") and plays until LJGame passes messages on. The game is one per process:
-        /// one already started (by another test class) is used as it is.
-        /// </summary>
-        private static void StartGame()
-        {
-            lock (startLock)
-            {
-                if (started)
-                {
-                    return;
-                }
-                if (UnityEngine.Object.FindObjectOfType(typeof(LJStarter)) == null)
-                {
-                    PlayerLoop.PlaceholderScenes = true;
-                    GameObject starter = new GameObject("Starter");
-                    new GameObject("Root").transform.parent = starter.transform;
-                    new GameObject("GameLogo");
-                    starter.AddComponent<LJStarter>();
-                }
-                Play(() => LJGame.Instance.inited, "game start");
-                started = true;
-            }
-        }
-
-        /// <summary>
         /// Plays frames of 1/30 s until done holds.
         /// </summary>
         private static void Play(Func<bool> done, string what)
@@ -179,7 +150,7 @@ namespace Game.Tests
         /// </summary>
         private static LJDtLogin Login(Server server)
         {
-            StartGame();
+            StartedGame.Start();
             LJDtLogin connected = null;
             Send(new LJMsgDtQuery(LJDataGlobal.IdDtLogin, null, new LJDtLogin.QPDisConnect { Refresh = true }));
             Send(new LJMsgDtQuery(LJDataGlobal.IdDtLogin, d => connected = (LJDtLogin)d,
@@ -213,7 +184,7 @@ namespace Game.Tests
         [Fact]
         public void ConfigQueryBeforeTheIndexLoadsIsQueuedAndReplayed()
         {
-            StartGame();
+            StartedGame.Start();
             // A data manager of its own, whose config index is not loaded yet: the query waits
             // for the index and is then answered by the real table.
             LJDataManager data = new LJDataManager();

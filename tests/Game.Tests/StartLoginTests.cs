@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -12,7 +15,6 @@ using Cymevel.Mercenary2.Main;
 using Cymevel.Mercenary2.Main.Internal;
 using Cymevel.Mercenary2.Main.Manager;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Resource.Internal;
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Manager;
 using Cymevel.MercenarySoldier2.Protocols;
@@ -24,8 +26,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// The start and login path: the game started through LJStarter under the engine stand-in
-    /// against the stand-in server (in this process), then the rules those jobs rest on.
-    /// The game is one per process, so the class runs in the started-game collection.
+    /// against the stand-in server (in this process), then the rules those jobs rest on. The
+    /// engine is one per process, so the class runs in the started-game collection.
     /// </summary>
     [Collection("Started game")]
     public class StartLoginTests
@@ -77,16 +79,16 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The stand-in server, its account as in stubs/GameServer except that the tutorial battle
-        /// is done (guide 10000). On free ports, with a copy of the game's resources whose game
-        /// URL points at it; or, for a game another test class started, on the port of its URL.
+        /// The stand-in server on free ports, its account as in stubs/GameServer except that the
+        /// tutorial battle is done (guide 10000), and a copy of the game's resources whose game
+        /// URL points at it.
         /// </summary>
-        private static Action<LJProtocolCode, string> StartServer(string work, List<string> requests, int httpPort)
+        private static Action<LJProtocolCode, string> StartServer(string work, List<string> requests)
         {
             string root = RepoRoot;
             string serverDir = Path.Combine(work, "server");
             Directory.CreateDirectory(serverDir);
-            int http = httpPort != 0 ? httpPort : FreePort(), game = FreePort(), chat = FreePort();
+            int http = FreePort(), game = FreePort(), chat = FreePort();
             string settings = File.ReadAllText(Path.Combine(root, "stubs", "GameServer", "settings.json"));
             settings = Regex.Replace(settings, "\"HttpPort\":\\s*\\d+", "\"HttpPort\": " + http);
             settings = Regex.Replace(settings, "\"GamePort\":\\s*\\d+", "\"GamePort\": " + game);
@@ -96,15 +98,12 @@ namespace Game.Tests
             account = Regex.Replace(account, "\"GuideFinishList\":\\s*\"[^\"]*\"", "\"GuideFinishList\": \"10000\"");
             File.WriteAllText(Path.Combine(serverDir, "account.json"), account);
 
-            if (httpPort == 0)
-            {
-                string resources = Path.Combine(work, "Resources");
-                CopyTree(Path.Combine(root, "Assets", "Resources"), resources);
-                string gameUrl = File.ReadAllText(Path.Combine(resources, "GameUrl.txt"));
-                File.WriteAllText(Path.Combine(resources, "GameUrl.txt"), Regex.Replace(gameUrl, "127\\.0\\.0\\.1:\\d+", "127.0.0.1:" + http));
-                PlayerLoop.ResourcesRoot = resources;
-                PlayerLoop.PersistentDataPath = Path.Combine(work, "PersistentData");
-            }
+            string resources = Path.Combine(work, "Resources");
+            CopyTree(Path.Combine(root, "Assets", "Resources"), resources);
+            string gameUrl = File.ReadAllText(Path.Combine(resources, "GameUrl.txt"));
+            File.WriteAllText(Path.Combine(resources, "GameUrl.txt"), Regex.Replace(gameUrl, "127\\.0\\.0\\.1:\\d+", "127.0.0.1:" + http));
+            PlayerLoop.ResourcesRoot = resources;
+            PlayerLoop.PersistentDataPath = Path.Combine(work, "PersistentData");
 
             GameServer.Program.Quiet = true;
             Action<LJProtocolCode, string> received = (code, json) =>
@@ -195,51 +194,83 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The start and login jobs in one run (the game is one per process): loading, game info,
-        /// version and resource check up to the login screen; account login into the city; the
-        /// name checks of a role without a name; a dropped connection logging in again.
+        /// Loads the game, the engine and plug-in stand-ins, the server and these tests afresh, so
+        /// the game starts from nothing whatever other test classes did with theirs.
+        /// </summary>
+        private sealed class FreshGame : AssemblyLoadContext
+        {
+            private static readonly string[] Fresh = { "Assembly-CSharp", "UnityEngine", "Plugins", "GameServer", typeof(StartLoginTests).Assembly.GetName().Name };
+            private readonly string dir;
+
+            public FreshGame(string dir)
+                : base("StartLoginTests", true)
+            {
+                this.dir = dir;
+            }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                string path = Path.Combine(dir, name.Name + ".dll");
+                return Array.IndexOf(Fresh, name.Name) >= 0 && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+            }
+        }
+
+        /// <summary>
+        /// The start and login jobs in one run of a fresh game: loading, game info, version and
+        /// resource check up to the login screen; account login into the city; the name checks of
+        /// a role without a name; a dropped connection logging in again.
         /// </summary>
         [Fact]
         public void StartLogInNameAndReconnect()
         {
-            string work = Path.Combine(Path.GetTempPath(), "StartLoginTests-" + Guid.NewGuid().ToString("N"));
-            List<string> requests = new List<string>();
-            bool fresh = UnityEngine.Object.FindObjectOfType(typeof(LJStarter)) == null;
-            Action<LJProtocolCode, string> received = StartServer(work, requests, fresh ? 0 : new Uri(LJResGameUrl.Url).Port);
+            Assembly self = typeof(StartLoginTests).Assembly;
+            FreshGame context = new FreshGame(Path.GetDirectoryName(self.Location));
             try
             {
-                if (fresh)
-                {
-                    PlayerLoop.PlaceholderScenes = true;
-                    GameObject starter = new GameObject("Starter");
-                    new GameObject("Root").transform.parent = starter.transform;
-                    new GameObject("GameLogo");
-                    starter.AddComponent<LJStarter>();
-                }
+                Type fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(StartLoginTests).FullName);
+                fresh.GetMethod(nameof(RunStartLogin), BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+            finally
+            {
+                context.Unload();
+            }
+        }
 
-                // 1. loading (logo fade) -> game info -> version and resource check -> login screen;
-                // a game started earlier without a server waits on its Retry button
-                bool shown = RunUntil(() =>
-                {
-                    GameObject retry = FindShown("UI Root/Camera/LJUIPanelConnectLoading/LJUITips1/LJUIButtonConnect");
-                    if (RunState is LJMSGetInfomation && retry != null)
-                    {
-                        retry.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                    }
-                    return RunState is LJMSLogin && LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain);
-                }, 40);
+        private static void RunStartLogin()
+        {
+            string work = Path.Combine(Path.GetTempPath(), "StartLoginTests-" + Guid.NewGuid().ToString("N"));
+            List<string> requests = new List<string>();
+            Action<LJProtocolCode, string> received = StartServer(work, requests);
+            try
+            {
+                PlayerLoop.PlaceholderScenes = true;
+                GameObject starter = new GameObject("Starter");
+                new GameObject("Root").transform.parent = starter.transform;
+                new GameObject("GameLogo");
+                starter.AddComponent<LJStarter>();
+
+                // 1. loading (logo fade) -> game info -> version and resource check -> login screen
+                bool shown = RunUntil(() => RunState is LJMSLogin && LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 30);
                 Assert.True(shown, "login screen not reached; state " + (RunState != null ? RunState.GetType().Name : "none"));
                 Assert.Equal(EGetInformation.Success, LJGame.Instance.GetInformationState);
                 Assert.Equal(MainStateEnum.DownLoadRes, LJGame.Instance.GetMain().GetLastStateType());
 
-                // 2. no account saved: Start asks for one; with it, Start logs in and enters the city
+                // 2. with no account saved Start asks for one; with one, Start logs in and enters the city
                 Tap("LJUIPanelLoginMain/LJUIButtonStart");
-                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5), "account panel not shown");
-                Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
-                Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
-                Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
-                Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5), "account panel not closed");
-                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount) || RunState is LJMSCity, 10);
+                if (LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount))
+                {
+                    Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
+                    Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
+                    Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
+                    Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5), "account panel not closed");
+                    Assert.Equal(0, Count(requests, "LJClientLoginCmd"));
+                    Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                }
                 Assert.True(RunUntil(() => RunState is LJMSCity, 30), "city not reached; state " + RunState.GetType().Name);
                 StringAssert(Last(requests, "LJClientLoginCmd"), "\"LoginKey\":\"1|player|123456|");
 

@@ -23,19 +23,11 @@ namespace Game.Tests
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
 
         /// <summary>
-        /// Starts the game as the player does unless it already runs, then loads the UI root.
+        /// Starts the one game of the tests unless it already runs, then loads the UI root.
         /// </summary>
         private static void StartUI()
         {
-            if (!LJGame.Instance.inited)
-            {
-                PlayerLoop.PlaceholderScenes = true;
-                GameObject starter = new GameObject("Starter");
-                new GameObject("Root").transform.parent = starter.transform;
-                new GameObject("GameLogo");
-                starter.AddComponent<LJStarter>();
-                Play(() => LJGame.Instance.inited, "game start");
-            }
+            StartedGame.Start();
             // Ignored once the root is loaded.
             Send(new LJMsgUIRootLoad());
             Play(() => Child(Root(), "Camera") != null, "UI root");
@@ -210,6 +202,62 @@ namespace Game.Tests
             // With the dialog gone the same tap reaches the account logic, which hides its panel.
             Tap(account, "LJUIButtonClose");
             Play(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), "account closed by its logic");
+        }
+
+        [Fact]
+        public void FightFieldSendsGoSkillAndAutoToTheBattle()
+        {
+            StartUI();
+            LJUIDataFight fight = LJUIDataFight.Instance;
+            int goes = 0, skill = -1, item = -1;
+            bool? auto = null;
+            OnGoButtonClick go = () => goes++;
+            OnSkillButtonClick cast = i => skill = i;
+            OnItemButtonClick use = i => item = i;
+            OnAutoToggleClick toggle = on => auto = on;
+            fight.OnGoButtonClick += go;
+            fight.OnSkillButtonClick += cast;
+            fight.OnItemButtonClick += use;
+            fight.OnAutoToggleClick += toggle;
+            try
+            {
+                Show(LJUIGlobal.IdUIFightField, false);
+                GameObject panel = PanelObject("LJUIPanelFightField");
+                Assert.NotNull(panel);
+
+                // Go shows only between waves; a tap starts the next wave and hides it.
+                Assert.False(Child(panel.transform, "LJUIButtonGo").gameObject.activeSelf);
+                fight.SetFightEnd();
+                Assert.True(Child(panel.transform, "LJUIButtonGo").gameObject.activeSelf);
+                Tap(panel, "LJUIButtonGo");
+                Assert.Equal(1, goes);
+                Assert.False(Child(panel.transform, "LJUIButtonGo").gameObject.activeSelf);
+
+                fight.SetSkillState(2, LJUISkillState.Enable);
+                Tap(panel, "LJUIButtonSkill2");
+                Assert.Equal(2, skill);
+
+                fight.SetItemState(1, LJUIItemState.Enable);
+                Tap(panel, "LJUIButtonItem1");
+                Assert.Equal(1, item);
+
+                fight.SetFightTime(125);
+                Assert.Equal("02 : 05", Child(panel.transform, "LJUILabelFightTime").GetComponent<UILabel>().text);
+
+                Tap(panel, "LJUIToggleAuto");
+                Assert.True(auto.HasValue);
+                Assert.Equal(auto.Value, fight.GetAutoToggleState());
+            }
+            finally
+            {
+                fight.OnGoButtonClick -= go;
+                fight.OnSkillButtonClick -= cast;
+                fight.OnItemButtonClick -= use;
+                fight.OnAutoToggleClick -= toggle;
+                fight.Reset();
+                Send(new LJMsgUIDispose(LJUIGlobal.IdUIFightField));
+                Play(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightField), "fight field disposed");
+            }
         }
 
         [Fact]

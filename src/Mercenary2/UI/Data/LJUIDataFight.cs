@@ -103,6 +103,12 @@ namespace Cymevel.Mercenary2.UI.Data
                 OnSkillButtonClick(index);
         }
 
+        public void RaiseItemButtonClick(int index)
+        {
+            if (OnItemButtonClick != null)
+                OnItemButtonClick(index);
+        }
+
         public void RaiseGoButtonClick()
         {
             if (OnGoButtonClick != null)

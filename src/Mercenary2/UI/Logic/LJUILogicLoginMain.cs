@@ -175,8 +175,13 @@ namespace Cymevel.Mercenary2.UI.Logic
             switch (message)
             {
                 case "LoginBtnClickEvent":
-                    // Start asks for an account only when none is entered yet; the panel set
-                    // AccountBtnIsUse from the saved account.
+                    // Start asks for an account only when none is saved or entered: the panel
+                    // set AccountBtnIsUse from the saved account, which is used as it is.
+                    if (!LJUIDataLoginMain.Instance.AccountBtnIsUse && string.IsNullOrEmpty(LJUIDataLoginAccount.Instance.account))
+                    {
+                        LJUIDataLoginAccount.Instance.account = LJPlayerSetting.Instance.GetField<string>("userName", false);
+                        LJUIDataLoginAccount.Instance.password = LJPlayerSetting.Instance.GetField<string>("userPassword", false);
+                    }
                     LJUIDataLoginMain.Instance.AccountBtnIsUse = LJUIDataLoginMain.Instance.AccountBtnIsUse || string.IsNullOrEmpty(LJUIDataLoginAccount.Instance.account);
 
                     OnLoginBtnClick();

@@ -12,8 +12,8 @@ namespace Cymevel.Mercenary2.UI.Utils
     /// <summary>
     /// What screens and game code share for the UI: showing and hiding panels, texts from the
     /// language table, dialogs, error tips, the input overlay, and the config tables the UI reads.
-    /// Config tables are asked of the data layer on first use and kept; config loads answer at
-    /// once, so a getter returns the row on the first call.
+    /// Config tables are asked of the data layer by Init (when the UI root loads) and kept; a
+    /// getter returns null only before its table's answer (a frame after the query).
     /// </summary>
     public class LJUIUtils
     {
@@ -46,13 +46,20 @@ namespace Cymevel.Mercenary2.UI.Utils
         }
 
         /// <summary>
-        /// Asks for the tables the UI root needs at once (the master table for the language
-        /// resources, the language table for texts).
+        /// Asks for every config table the getters below serve, when the UI root loads: the
+        /// data layer answers a frame later, and data objects read the getters synchronously
+        /// (LJPDtHero.Prepare after login), so the tables must be cached before any screen uses them.
         /// </summary>
         public static void Init()
         {
-            Instance.GetData(LJDataGlobal.IdDtCfgGameMaster);
-            Instance.GetData(LJDataGlobal.IdDtCfgLanguage);
+            foreach (int dataId in new int[] { LJDataGlobal.IdDtCfgGameMaster, LJDataGlobal.IdDtCfgLanguage,
+                LJDataGlobal.IdDtCfgAllianceMaster, LJDataGlobal.IdDtCfgCharLevelSetting, LJDataGlobal.IdDtCfgEquipment,
+                LJDataGlobal.IdDtCfgFontSetting, LJDataGlobal.IdDtCfgFunctionOpen, LJDataGlobal.IdDtCfgHero,
+                LJDataGlobal.IdDtCfgHeroContacts, LJDataGlobal.IdDtCfgItem, LJDataGlobal.IdDtCfgMysticCastle,
+                LJDataGlobal.IdDtCfgNumber, LJDataGlobal.IdDtCfgSkill, LJDataGlobal.IdDtCfgTaskDaily, LJDataGlobal.IdDtCfgVip })
+            {
+                Instance.GetData(dataId);
+            }
         }
 
         #region panels

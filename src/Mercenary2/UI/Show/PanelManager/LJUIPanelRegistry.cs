@@ -56,6 +56,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelPlunderMap, LJUILogicPlunderMap>(LJUIGlobal.IdUIPlunderMap, true);
             Add<LJUIPanelPlunderMain, LJUILogicPlunderMain>(LJUIGlobal.IdUIPlunderMain, true);
             Add<LJUIPanelAllianceMain, LJUILogic>(LJUIGlobal.IdUIAllianceMain, true);
+            // battle
+            Add<LJUIPanelFightField, LJUILogic>(LJUIGlobal.IdUIFightField, false);
         }
 
         private static void Add<TPanel, TLogic>(int id, bool backCloses)
