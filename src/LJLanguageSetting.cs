@@ -122,6 +122,13 @@ public class LJLanguageSetting
 	
 	public void LoadLanguageRes()
 	{
+		// First run: no language is saved yet, so the system language's index (Chinese 0, English 1,
+		// as LJStarter maps it) is saved, and the first login sends it to the server.
+		if (GetLanguage() == -1)
+		{
+			SaveLanuageSetting(Application.systemLanguage == SystemLanguage.Chinese ? 0 : 1);
+			LJGlobal.IsInitLanguageSetting = true;
+		}
 		// The language-to-resource map is filled once from the master table; while that table is
 		// not loaded yet (a fresh LJUIUtils after relogin) the map stays empty for a later call.
 		if (lanRes.Count == 0)

@@ -103,7 +103,7 @@ namespace Cymevel.Mercenary2
 			//等待资源文件下载链接获取
 			LJCoroutiner.StartCoroutine(LJResGameUrl.LoadGameUrlAysnc());
 
-			// Order matters: data, main, UI, story, recharge, then resource update, because
+			// Order matters: data, main, UI, story, guide, recharge, then resource update, because
 			// data.SetNetMgr below needs mResUpdateManager to exist.
 			if (!InitData())
 				return false;
@@ -112,6 +112,8 @@ namespace Cymevel.Mercenary2
 			if (!InitUI())
 				return false;
 			if (!InitStory())
+				return false;
+			if (!InitGuide())
 				return false;
 			
 			if (!InitRecharge())
@@ -131,6 +133,7 @@ namespace Cymevel.Mercenary2
 			msg.SetMsgHandler(MsgTarget.Main, main);
 			msg.SetMsgHandler(MsgTarget.UI, ui);
 			msg.SetMsgHandler(MsgTarget.Story, story);
+			msg.SetMsgHandler(MsgTarget.Guide, guide);
 			msg.SetMsgHandler (MsgTarget.Regcharge, recharge);
 			
 			return true;
@@ -420,7 +423,7 @@ namespace Cymevel.Mercenary2
 		}
 		
 		/// <summary>
-		/// Never called here, so guide stays null and its Update is skipped.
+		/// Called by Initialize after the story manager; the guide handles MsgTarget.Guide.
 		/// </summary>
 		private bool InitGuide()
 		{

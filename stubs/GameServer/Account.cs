@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using Cymevel.MercenarySoldier2.Protocols;
@@ -108,6 +109,12 @@ namespace GameServer
                         }
                         info["GuideFinishList"] = list;
                         break;
+                    case LJProtocolCode.LJPVEFightePrepareCmd:
+                        PvePrepare(req, Stored(resultName));
+                        break;
+                    case LJProtocolCode.LJPVEFighteEndCmd:
+                        PveEnd(req, Stored(resultName));
+                        break;
                 }
                 JsonObject reply = Stored(resultName).DeepClone().AsObject();
                 FillCollections(reply, typeof(LJProtocolCode).Assembly.GetType(typeof(LJProtocolCode).Namespace + "." + resultName));
@@ -143,6 +150,82 @@ namespace GameServer
                     reply[member.Name] = new JsonObject();
                 }
             }
+        }
+
+        /// <summary>
+        /// A story fight starts: a fresh seed, no drops, and the fighting side as the client parses
+        /// it (LJStringConvertPlayer V5 "5#1#char#heroes#details#"): the account's heroes of the
+        /// request's lineup with their stored level, star, quality and skills (type|level); the
+        /// client works the stats out from its tables, so the 43 stat totals are sent as 0.
+        /// </summary>
+        private void PvePrepare(JsonObject req, JsonObject result)
+        {
+            JsonObject info = Stored("LJCharInfoResultProtocol");
+            List<string> heroes = new List<string>();
+            List<string> details = new List<string>();
+            JsonArray lineup = req["LineupHeroIds"] as JsonArray ?? new JsonArray();
+            foreach (JsonNode node in Stored("LJHeroInfosResultProtocol")["HeroInfos"] as JsonArray ?? new JsonArray())
+            {
+                int id = (int)node["HeroId"];
+                if (!lineup.Any(n => (int)n == id))
+                {
+                    continue;
+                }
+                heroes.Add(string.Join("|", id, (int)node["Star"], (int)node["Quality"], (int)node["Level"], 0, 0, 0, 0, 0, 0, 0));
+                List<string> skills = new List<string>();
+                foreach (KeyValuePair<string, JsonNode> skill in node["SkillInfos"] as JsonObject ?? new JsonObject())
+                {
+                    skills.Add(skill.Key + "|" + (int)skill.Value["Level"]);
+                }
+                details.Add(id + "@" + string.Join("|", Enumerable.Repeat(0, 43)) + "@" + string.Join(",", skills) + "@");
+            }
+            string charPart = string.Join("|", (string)info["CharId"], (string)info["Name"], (int)info["Level"], 0, 0, (int)info["VipLevel"], (string)info["HeadIcon"]);
+            result["Challenger"] = string.Join("#", 5, 1, charPart, string.Join("&", heroes), string.Join("&", details), string.Empty);
+            result["Accepter"] = string.Empty;
+            result["RandomSpeed"] = new Random().Next();
+            result["FightItems"] = new JsonArray();
+        }
+
+        /// <summary>
+        /// A story fight ends: the reply repeats the mission, the result and rank sent; a won
+        /// mission keeps its best rank in the account (Missions), which the next reply's Info shows.
+        /// </summary>
+        private void PveEnd(JsonObject req, JsonObject result)
+        {
+            int mapId = req["MapId"] != null ? (int)req["MapId"] : 0;
+            int missionId = req["MissionId"] != null ? (int)req["MissionId"] : 0;
+            int warResult = EnumValue<LJWarResult>(req["WarResult"]);
+            int rank = EnumValue<LJWarRankEnum>(req["WarRank"]);
+            JsonObject missions = Stored("Missions");
+            JsonObject mission = missions[missionId.ToString()] as JsonObject;
+            if (mission == null)
+            {
+                mission = new JsonObject { ["MissionId"] = missionId, ["IsPass"] = false, ["WarRank"] = 0, ["DayFightCount"] = 0, ["DayWinFightCount"] = 0 };
+                missions[missionId.ToString()] = mission;
+            }
+            mission["DayFightCount"] = (int)mission["DayFightCount"] + 1;
+            mission["LastFightTime"] = DateTime.Now;
+            if (warResult == 1)
+            {
+                mission["IsPass"] = true;
+                mission["WarRank"] = Math.Max((int)mission["WarRank"], rank);
+                mission["DayWinFightCount"] = (int)mission["DayWinFightCount"] + 1;
+                mission["LastWinFightTime"] = DateTime.Now;
+            }
+            result["MapId"] = mapId;
+            result["MissionId"] = missionId;
+            result["WarResult"] = warResult;
+            result["WarRank"] = warResult == 1 ? rank : 0;
+            result["Info"] = mission.DeepClone();
+        }
+
+        /// <summary>
+        /// An enum field of a request, sent as a number or a name; 0 when missing.
+        /// </summary>
+        private static int EnumValue<T>(JsonNode node) where T : struct
+        {
+            T value;
+            return node == null ? 0 : Enum.TryParse(node.ToString(), out value) ? Convert.ToInt32(value) : 0;
         }
 
         /// <summary>

@@ -14,7 +14,9 @@ namespace Game.Tests
     /// <summary>
     /// Battles of monster teams from the config tables in Assets/Resources/Config, run by
     /// LogicBattle with the game's BattleTool, 0.1 s a frame as LJSingleBattle runs them.
+    /// (The story mission test runs a game, so the class is in the started-game collection.)
     /// </summary>
+    [Collection("Started game")]
     public class BattleTests
     {
         /// <summary>
@@ -244,6 +246,118 @@ namespace Game.Tests
             auto.SetAutoBattle(true);
             Assert.True(FinalSkillFrame(auto, hero, false, 100, out energy) >= 0);
             Assert.Equal(0, energy);
+        }
+
+        /// <summary>
+        /// Battle job 2, a story mission: in a fresh in-process game logged in to the city with the
+        /// stand-in server (StartLoginTests' server, frame loop and taps), mission 10001 starts
+        /// through LJUIHelperFight, runs on auto (a fast frame step), its end request reaches the
+        /// server with the recorded result, and the end action the win or lose panel sends brings
+        /// the game back to the city.
+        /// </summary>
+        [Fact]
+        public void StoryMissionRunsOnAutoToItsEndAndReturnsToTheCity()
+        {
+            Assembly self = typeof(BattleTests).Assembly;
+            FreshContext context = new FreshContext(Path.GetDirectoryName(self.Location));
+            try
+            {
+                Type fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(BattleTests).FullName);
+                fresh.GetMethod(nameof(RunStoryMission), BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+            finally
+            {
+                context.Unload();
+            }
+        }
+
+        private sealed class FreshContext : System.Runtime.Loader.AssemblyLoadContext
+        {
+            private static readonly string[] Fresh = { "Assembly-CSharp", "UnityEngine", "Plugins", "GameServer", typeof(BattleTests).Assembly.GetName().Name };
+            private readonly string dir;
+
+            public FreshContext(string dir)
+                : base("BattleTests", true)
+            {
+                this.dir = dir;
+            }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                string path = Path.Combine(dir, name.Name + ".dll");
+                return Array.IndexOf(Fresh, name.Name) >= 0 && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+            }
+        }
+
+        private static object Login(string name, params object[] args)
+        {
+            return typeof(StartLoginTests).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        }
+
+        private static bool RunUntil(Func<bool> done, double seconds)
+        {
+            return (bool)Login("RunUntil", done, seconds);
+        }
+
+        private static Cymevel.Mercenary2.Main.LJMainState RunState
+        {
+            get { return Cymevel.Mercenary2.LJGame.Instance.GetMain() != null ? Cymevel.Mercenary2.LJGame.Instance.GetMain().GetRunState() : null; }
+        }
+
+        private static void RunStoryMission()
+        {
+            string work = Path.Combine(Path.GetTempPath(), "BattleTests-" + Guid.NewGuid().ToString("N"));
+            List<string> requests = new List<string>();
+            Action<Cymevel.MercenarySoldier2.Protocols.LJProtocolCode, string> received =
+                (Action<Cymevel.MercenarySoldier2.Protocols.LJProtocolCode, string>)Login("StartServer", work, requests);
+            try
+            {
+                UnityEngine.Internal.PlayerLoop.PlaceholderScenes = true;
+                UnityEngine.GameObject starter = new UnityEngine.GameObject("Starter");
+                new UnityEngine.GameObject("Root").transform.parent = starter.transform;
+                new UnityEngine.GameObject("GameLogo");
+                starter.AddComponent<Cymevel.Mercenary2.LJStarter>();
+                Assert.True(RunUntil(() => Cymevel.Mercenary2.UI.Manager.LJUIManager.IsPanelShow(Cymevel.Mercenary2.UI.LJUIGlobal.IdUILoginMain), 30), "no login screen");
+                Login("Tap", "LJUIPanelLoginMain/LJUIButtonStart");
+                Assert.True(RunUntil(() => Cymevel.Mercenary2.UI.Manager.LJUIManager.IsPanelShow(Cymevel.Mercenary2.UI.LJUIGlobal.IdUILoginAccount), 10), "no account panel");
+                Login("Type", "LJUIPanelLoginAccount/LJUIInputAccount", "player");
+                Login("Type", "LJUIPanelLoginAccount/LJUIInputPassword", "123456");
+                Login("Tap", "LJUIPanelLoginAccount/LJUIButtonLogin");
+                RunUntil(() => !Cymevel.Mercenary2.UI.Manager.LJUIManager.IsPanelShow(Cymevel.Mercenary2.UI.LJUIGlobal.IdUILoginAccount), 5);
+                Login("Tap", "LJUIPanelLoginMain/LJUIButtonStart");
+                Assert.True(RunUntil(() => RunState is Cymevel.Mercenary2.Main.Internal.LJMSCity, 30), "city not reached");
+
+                // the fight select panel's part (stage 3): the lineup and the mission
+                Cymevel.Mercenary2.LJUIHelperFight.Instance.FightType = Cymevel.Mercenary2.LJFightType.PveFight;
+                LJPlayerSetting.Instance.SaveFightHeroId(101, 102, -1, -1, -1);
+                Assert.True(RunUntil(() => Cymevel.Mercenary2.LJMapManager.Instance.GetMissionTab(10001) != null, 5), "no mission table");
+                Cymevel.Mercenary2.LJMapManager.Instance.SetMissionId(10001);
+                Cymevel.Mercenary2.LJUIHelperFight.Instance.OnFightBegin();
+                Assert.True(RunUntil(() => RunState is Cymevel.Mercenary2.Main.Internal.LJMSPveBattle, 20), "no battle; state " + RunState);
+                string prepare = (string)Login("Last", requests, "LJPVEFightePrepareCmd");
+                Assert.Contains("\"MissionId\":10001", prepare);
+
+                Cymevel.Mercenary2.UI.Data.LJUIDataFight.Instance.RaiseAutoToggleClick(true);
+                Assert.True(RunUntil(() => (int)Login("Count", requests, "LJPVEFighteEndCmd") > 0, 60), "no end request");
+                string end = (string)Login("Last", requests, "LJPVEFighteEndCmd");
+                Assert.Contains("\"MissionId\":10001", end);
+                Assert.Contains("\"WarResult\":", end);
+                Assert.Contains("\"AutoBattleInfo\":[[0]]", end);
+
+                // the win / lose panel's button (stage 3)
+                RunUntil(() => false, 1);
+                Cymevel.Mercenary2.LJUIHelperFight.Instance.OnFightEnd(Cymevel.Mercenary2.UI.Data.LJFightEndAction.StayCity);
+                Assert.True(RunUntil(() => RunState is Cymevel.Mercenary2.Main.Internal.LJMSCity, 30), "not back in the city; state " + RunState);
+            }
+            finally
+            {
+                GameServer.Program.Received -= received;
+                GameServer.Program.Stop();
+            }
         }
     }
 }

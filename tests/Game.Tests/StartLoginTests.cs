@@ -290,9 +290,17 @@ namespace Game.Tests
                 Assert.True(RunUntil(() => Count(requests, "LJCharRenameCmd") == 1 && !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 5), "good name not sent");
                 StringAssert(Last(requests, "LJCharRenameCmd"), "\"Name\":\"Hero1\"");
 
+                // a finished guide joins the finished list the server keeps for the next login (as the tutorial's 10000 did)
+                LJGame.Instance.SendMessage(null, MsgTarget.Guide, new LJMsgGuideFinish(10001));
+                Assert.True(RunUntil(() => Count(requests, "LJCharGuideFinishCmd") == 1, 5), "finished guide not sent");
+                StringAssert(Last(requests, "LJCharGuideFinishCmd"), "\"GuideIds\":\"10000|10001\"");
+
                 // 5. a dropped connection logs in again with the session's keys ("2|UserId|ValidateKey")
                 int logins = Count(requests, "LJClientLoginCmd");
                 GameServer.Program.DropConnections();
+                // the client finds the drop when it next sends (nothing is re-asked on its own once the reset times settle)
+                RunUntil(() => false, 1);
+                LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(Cymevel.Mercenary2.Data.LJDataGlobal.IdDtPlayerMe, null, new Cymevel.Mercenary2.Data.LJDtPlayer.QPBase() { Refresh = true }));
                 Assert.True(RunUntil(() => Count(requests, "LJClientLoginCmd") > logins, 30), "no login after the drop");
                 StringAssert(Last(requests, "LJClientLoginCmd"), "\"LoginKey\":\"2|10001|");
                 Assert.IsType<LJMSCity>(RunState);

@@ -39,6 +39,9 @@ namespace Cymevel.Mercenary2.Main.Internal
         {
             battle.Unload();
             battle = null;
+            // The tutorial is over: its guide (the id of its mission, 10000) is finished, so the next
+            // login goes to the city.
+            LJGame.Instance.SendMessage(this, MsgTarget.Guide, new LJMsgGuideFinish(LJMapManager.Instance.GetCurMissionId()));
 
             // 清理缓存
             LJMsgClearCache clearCacheMsg = new LJMsgClearCache();
