@@ -199,6 +199,11 @@ public class LJLanguageSetting
 
     public Font GetFontLibById(int resId)
     {
+        // The master table answers after the UI starts, so the fonts load on the first ask after it.
+        if (lanRes.Count == 0)
+        {
+            LoadLanguageRes();
+        }
         LJEntityUIFont font = null;
         Font fontTmp = null;
         if (curFontLib.TryGetValue(resId, out font))

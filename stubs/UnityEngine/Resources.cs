@@ -92,6 +92,7 @@ namespace UnityEngine
             Object asset;
             if (Array.IndexOf(imageExt, ext) >= 0) asset = Texture2D.FromFile(name, File.ReadAllBytes(file));
             else if (Array.IndexOf(audioExt, ext) >= 0) asset = new AudioClip { name = name };
+            else if (ext == ".ttf" || ext == ".otf") asset = new Font(name);
             else if (ext == ".prefab") return null;
             else asset = new TextAsset(name, File.ReadAllBytes(file));
             return type.IsInstanceOfType(asset) ? asset : null;

@@ -13,6 +13,11 @@ namespace Cymevel.Mercenary2.UI.Data
 
         private static LJUIDataChatWorldsReplace handler = null;
 
+        private LJUIDataChatWorldsReplace()
+        {
+            GetWords();
+        }
+
         public static LJUIDataChatWorldsReplace Instance
         {
             get

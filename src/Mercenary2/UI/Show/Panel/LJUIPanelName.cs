@@ -62,6 +62,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                         new LJMsgDtQuery(48, OnDataQuery,
                                                          new LJData.QPAll()));
+            // The banned-word list is asked for now, so the first name tried is checked against it.
+            LJUIDataChatWorldsReplace replaceData = LJUIDataChatWorldsReplace.Instance;
         }
 
         public override bool SetData(LJUIData data)
