@@ -54,6 +54,17 @@ namespace GameServer
         public JsonObject Answer(LJProtocolCode request, string json, Settings settings, out LJProtocolCode resultCode)
         {
             resultCode = LJProtocolCode.LJClientLoginResultCmd;
+            if (request == LJProtocolCode.LJCharChangeLanguageCmd)
+            {
+                // The language the client chose is the account's from now on, so the next login
+                // sees the same one and does not ask again (the request has no result code).
+                JsonObject change = string.IsNullOrEmpty(json) ? null : JsonNode.Parse(json) as JsonObject;
+                lock (locker)
+                {
+                    Stored("LJCharInfoResultProtocol")["Language"] = change != null && change["Language"] != null ? (int)change["Language"] : 0;
+                }
+                return null;
+            }
             string name = request.ToString();
             if (!name.EndsWith("Cmd") || !Enum.TryParse(name.Substring(0, name.Length - 3) + "ResultCmd", out resultCode))
             {
@@ -81,6 +92,12 @@ namespace GameServer
                         Stored("LJCharInfoResultProtocol")["ChangeNameTime"] = now;
                         Stored(resultName)["NewName"] = newName;
                         Stored(resultName)["ChangeNameTime"] = now;
+                        break;
+                    case LJProtocolCode.LJCharInfoCmd:
+                        // Daily resets happen at 05:00; the client counts its resets from the
+                        // next one after the server time it was sent.
+                        DateTime reset = DateTime.Today.AddHours(5);
+                        Stored(resultName)["NextResetTime"] = (reset > DateTime.Now ? reset : reset.AddDays(1)).ToString("yyyy-MM-ddTHH:mm:ss");
                         break;
                     case LJProtocolCode.LJCaldalioClientLoginCmd:
                         // A device without an account: the same device keeps its guid, which

@@ -251,9 +251,10 @@ namespace Game.Tests
         /// <summary>
         /// Battle job 2, a story mission: in a fresh in-process game logged in to the city with the
         /// stand-in server (StartLoginTests' server, frame loop and taps), mission 10001 starts
-        /// through LJUIHelperFight, runs on auto (a fast frame step), its end request reaches the
-        /// server with the recorded result, and the end action the win or lose panel sends brings
-        /// the game back to the city.
+        /// through LJUIHelperFight with the saved lineup in its prepare request, runs on auto (a
+        /// fast frame step) with those heroes fighting, its end request reaches the server with the
+        /// recorded result, and the end action the win or lose panel sends brings the game back to
+        /// the city.
         /// </summary>
         [Fact]
         public void StoryMissionRunsOnAutoToItsEndAndReturnsToTheCity()
@@ -340,13 +341,15 @@ namespace Game.Tests
                 Assert.True(RunUntil(() => RunState is Cymevel.Mercenary2.Main.Internal.LJMSPveBattle, 20), "no battle; state " + RunState);
                 string prepare = (string)Login("Last", requests, "LJPVEFightePrepareCmd");
                 Assert.Contains("\"MissionId\":10001", prepare);
+                Assert.Contains("\"LineupHeroIds\":[101,102]", prepare);
 
                 Cymevel.Mercenary2.UI.Data.LJUIDataFight.Instance.RaiseAutoToggleClick(true);
                 Assert.True(RunUntil(() => (int)Login("Count", requests, "LJPVEFighteEndCmd") > 0, 60), "no end request");
                 string end = (string)Login("Last", requests, "LJPVEFighteEndCmd");
                 Assert.Contains("\"MissionId\":10001", end);
                 Assert.Contains("\"WarResult\":", end);
-                Assert.Contains("\"AutoBattleInfo\":[[0]]", end);
+                Assert.Contains("\"Challenger\":[{\"Index\":0,\"Id\":101,", end);
+                Assert.Contains("\"AutoBattleInfo\":[[0]", end);
 
                 // the win / lose panel's button (stage 3)
                 RunUntil(() => false, 1);

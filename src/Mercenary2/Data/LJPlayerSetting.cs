@@ -567,7 +567,7 @@ namespace Cymevel.Mercenary2.Data
         {
             // The slot is chosen from the current fight type. Types not listed, including
             // MazeFight, store nothing, but Save still runs.
-            if (LJUIHelperFight.Instance.FightType == LJFightType.None)
+            if (LJUIHelperFight.Instance.FightType == LJFightType.PveFight)
             {
                 // Slot keys append the digits 1 to 5 directly, e.g. "PveFightHero" becomes
                 // "PveFightHero1" through "PveFightHero5".
@@ -677,7 +677,7 @@ namespace Cymevel.Mercenary2.Data
             hero3 = -1;
             hero4 = -1;
             hero5 = -1;
-            if (LJUIHelperFight.Instance.FightType == LJFightType.None)
+            if (LJUIHelperFight.Instance.FightType == LJFightType.PveFight)
             {
                 hero1 = PlayerPrefs.GetInt(_keyPveFightHero + 1, -1);
                 hero2 = PlayerPrefs.GetInt(_keyPveFightHero + 2, -1);

@@ -6,6 +6,7 @@ using Cymevel.Mercenary2.Behaviour;
 using Cymevel.Mercenary2.Character.Mercenary.Fighter;
 using Cymevel.Mercenary2.CameraManager;
 using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Data.ProtectedData;
 using Cymevel.Mercenary2.Load;
 using Cymevel.Mercenary2.Logic.Guide;
 using Cymevel.Mercenary2.Message;
@@ -1140,6 +1141,12 @@ namespace Cymevel.Mercenary2.Logic.Battle
         private List<Transform> battlePoint = new List<Transform>();
         private List<List<Vector3>> battlePlayerPoint = new List<List<Vector3>>();
         private List<LJDtHero> battleHeros = new List<LJDtHero>();
+        /// <summary>
+        /// The mission's scene, loaded (in Update) once every battle hero has its attributes: the
+        /// heroes read from the server's side string work them out from the config tables a few
+        /// frames later, and OnSceneLoaded builds the fighters from them. 0 when none waits.
+        /// </summary>
+        private ushort sceneIdToLoad;
         private LJPlayerWarCharacter playerWarCharacter;
         /// <summary>
         /// 掉落的icon 和对应的战斗index和fighter index
@@ -1377,7 +1384,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                         ProcessAllianceDrops(alliancePdt.GuildDropItems);
                     }
                 }
-                scene.Load((ushort)missionTab.SceneId, OnSceneLoaded);
+                sceneIdToLoad = (ushort)missionTab.SceneId;
             }
         }
 
@@ -1576,7 +1583,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                             }
                         }
                     }
-                    scene.Load((ushort)missionTab.SceneId, OnSceneLoaded);
+                    sceneIdToLoad = (ushort)missionTab.SceneId;
                 }
             }
         }
@@ -1836,6 +1843,12 @@ namespace Cymevel.Mercenary2.Logic.Battle
         public override void Update()
         {
             base.Update();
+
+            if (sceneIdToLoad != 0 && battleHeros.TrueForAll(hero => !(hero is LJPDtHero) || ((LJPDtHero)hero).Prepared))
+            {
+                scene.Load(sceneIdToLoad, OnSceneLoaded);
+                sceneIdToLoad = 0;
+            }
 
             // A true result moves to the next state. Win and Lose never return true, so they stay
             // as the last state.
