@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
+using Cymevel.Mercenary2;
+using Cymevel.MercenarySoldier2.Domain;
 using Cymevel.MercenarySoldier2.Protocols;
 
 namespace GameServer
@@ -172,8 +174,9 @@ namespace GameServer
         /// <summary>
         /// A story fight starts: a fresh seed, no drops, and the fighting side as the client parses
         /// it (LJStringConvertPlayer V5 "5#1#char#heroes#details#"): the account's heroes of the
-        /// request's lineup with their stored level, star, quality and skills (type|level); the
-        /// client works the stats out from its tables, so the 43 stat totals are sent as 0.
+        /// request's lineup with their stored level, star, quality and skills (type|level), their
+        /// 43 stat totals (HeroTotals, in the order LJConvertPalyerForV3 reads them) and full
+        /// health (the totals' health, as LJGameLivingAbstarct.Reset sets it) and no energy.
         /// </summary>
         private void PvePrepare(JsonObject req, JsonObject result)
         {
@@ -188,19 +191,178 @@ namespace GameServer
                 {
                     continue;
                 }
-                heroes.Add(string.Join("|", id, (int)node["Star"], (int)node["Quality"], (int)node["Level"], 0, 0, 0, 0, 0, 0, 0));
+                Dictionary<int, float> totals = HeroTotals(node);
+                float health;
+                totals.TryGetValue(11, out health);
+                heroes.Add(string.Join("|", id, (int)node["Star"], (int)node["Quality"], (int)node["Level"], (int)health, 0, 0, 0, 0, 0, 0));
                 List<string> skills = new List<string>();
                 foreach (KeyValuePair<string, JsonNode> skill in node["SkillInfos"] as JsonObject ?? new JsonObject())
                 {
                     skills.Add(skill.Key + "|" + (int)skill.Value["Level"]);
                 }
-                details.Add(id + "@" + string.Join("|", Enumerable.Repeat(0, 43)) + "@" + string.Join(",", skills) + "@");
+                string attrs = string.Join("|", WireAttrs.Select(a => { float v; totals.TryGetValue(a, out v); return LJStringConvertPlayer.FloatToInt(v); }));
+                details.Add(id + "@" + attrs + "@" + string.Join(",", skills) + "@");
             }
             string charPart = string.Join("|", (string)info["CharId"], (string)info["Name"], (int)info["Level"], 0, 0, (int)info["VipLevel"], (string)info["HeadIcon"]);
             result["Challenger"] = string.Join("#", 5, 1, charPart, string.Join("&", heroes), string.Join("&", details), string.Empty);
             result["Accepter"] = string.Empty;
             result["RandomSpeed"] = new Random().Next();
             result["FightItems"] = new JsonArray();
+        }
+
+        /// <summary>
+        /// Attribute ids (as LJDtHero keeps them: 1 strength, 11 health, ...) in the order of the
+        /// stat totals of a hero detail (LJConvertPalyerForV3.DeserializeForParseWarbase).
+        /// </summary>
+        private static readonly int[] WireAttrs =
+        {
+            1, 2, 3, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 105, 106, 107, 108, 109, 101, 103, 104, 113,
+            102, 110, 111, 112, 114, 201, 202, 203, 204, 209, 205, 207, 210, 206, 208, 211, 212, 301, 302, 303, 304,
+        };
+
+        private readonly Dictionary<string, Dictionary<int, Dictionary<string, string>>> tables = new Dictionary<string, Dictionary<int, Dictionary<string, string>>>();
+
+        /// <summary>
+        /// A row of a config table the client loads (Assets/Resources/Config/NAME.txt: "#" lines,
+        /// a title line, tab-separated rows keyed by the first column), by column name; null when
+        /// the table or the row is missing.
+        /// </summary>
+        private Dictionary<string, string> Row(string table, int id)
+        {
+            Dictionary<int, Dictionary<string, string>> rows;
+            if (!tables.TryGetValue(table, out rows))
+            {
+                rows = new Dictionary<int, Dictionary<string, string>>();
+                tables[table] = rows;
+                string path = null;
+                foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+                {
+                    for (DirectoryInfo d = new DirectoryInfo(start); d != null && path == null; d = d.Parent)
+                    {
+                        string candidate = Path.Combine(d.FullName, "Assets", "Resources", "Config", table + ".txt");
+                        path = File.Exists(candidate) ? candidate : null;
+                    }
+                }
+                string[] titles = null;
+                foreach (string line in path != null ? File.ReadAllLines(path) : new string[0])
+                {
+                    if (line.StartsWith("#") || line.Trim().Length == 0)
+                    {
+                        continue;
+                    }
+                    string[] cells = line.Split('\t');
+                    int key;
+                    if (titles == null)
+                    {
+                        titles = cells;
+                    }
+                    else if (int.TryParse(cells[0], out key))
+                    {
+                        rows[key] = titles.Select((t, i) => new KeyValuePair<string, string>(t, i < cells.Length ? cells[i] : string.Empty))
+                            .GroupBy(p => p.Key).ToDictionary(g => g.Key, g => g.First().Value);
+                    }
+                }
+            }
+            Dictionary<string, string> row;
+            return rows.TryGetValue(id, out row) ? row : null;
+        }
+
+        /// <summary>
+        /// The stat totals of one of the account's heroes, by attribute id, worked out from the
+        /// config tables as the client works out its own heroes (LJPDtHero.CaculateAttributes):
+        /// the hero row's main stats grown by level and star, passive skills, the quality reward,
+        /// every equipment of the qualities below the hero's and its worn equipment of its own
+        /// quality, then the Calculate formulas on the main stats. The account keeps no star
+        /// pieces, partners or exclusive equipment, so those parts add nothing here.
+        /// </summary>
+        private Dictionary<int, float> HeroTotals(JsonNode hero)
+        {
+            Dictionary<int, float> a = WireAttrs.ToDictionary(k => k, k => 0f);
+            Dictionary<string, string> row = Row("Hero", (int)hero["HeroId"]);
+            if (row == null)
+            {
+                return a;
+            }
+            int level = (int)hero["Level"];
+            int quality = (int)hero["Quality"];
+            Func<Dictionary<string, string>, string, string> cell = (r, name) => r != null && r.ContainsKey(name) ? r[name] : string.Empty;
+            Func<string, float> stat = name => LJStringConverter.StringToValue<float>(cell(row, name));
+            Action<int, float> add = (k, v) => a[k] = (a.ContainsKey(k) ? a[k] : 0f) + v;
+            add(1, stat("Strength"));
+            add(2, stat("Agility"));
+            add(3, stat("Intelligence"));
+            List<float> f;
+            if (LJStringConverter.StringToListDictionary<byte, float>(cell(row, "StarAdds")).TryGetValue((byte)(int)hero["Star"], out f) && f.Count > 2)
+            {
+                add(1, stat("StrengthAdd") * level * f[0]);
+                add(2, stat("AgilityAdd") * level * f[1]);
+                add(3, stat("IntelligenceAdd") * level * f[2]);
+            }
+            foreach (KeyValuePair<string, JsonNode> skill in hero["SkillInfos"] as JsonObject ?? new JsonObject())
+            {
+                int skillLevel = (int)skill.Value["Level"];
+                foreach (KeyValuePair<ushort, List<float>> attr in LJStringConverter.StringToListDictionary<ushort, float>(cell(Row("Skill", (int)skill.Value["ConfigId"]), "Attribute")))
+                {
+                    if (attr.Value != null && attr.Value.Count > 1)
+                    {
+                        add(attr.Key, attr.Value[0] + skillLevel * attr.Value[1]);
+                    }
+                }
+            }
+            if (LJStringConverter.StringToListDictionary<byte, float>(cell(row, "QualityReward")).TryGetValue((byte)quality, out f) && f.Count > 2)
+            {
+                add(1, f[0]);
+                add(2, f[1]);
+                add(3, f[2]);
+            }
+            JsonObject worn = hero["EquipInfos"] as JsonObject ?? new JsonObject();
+            for (int pos = 1; pos <= 6; pos++)
+            {
+                foreach (KeyValuePair<byte, ushort> equip in LJStringConverter.StringToDictionary<byte, ushort>(cell(row, "EquipmentPos" + pos)))
+                {
+                    if (equip.Value > 0 && (equip.Key < quality || (equip.Key == quality && worn.Any(w => w.Value != null && (int)w.Value["Config"] == equip.Value))))
+                    {
+                        foreach (KeyValuePair<byte, float> attr in LJStringConverter.StringToDictionary<byte, float>(cell(Row("Equip", equip.Value), "AttrTypes")))
+                        {
+                            add(attr.Key, attr.Value);
+                        }
+                    }
+                }
+            }
+            float strength = a[1], agility = a[2], intelligence = a[3];
+            Func<int, float> formula = calculateId =>
+            {
+                string expression = cell(Row("Calculate", calculateId), "Expression");
+                if (string.IsNullOrEmpty(expression))
+                {
+                    return 0f;
+                }
+                using (CalcEngine.CalculationContext context = new CalcEngine.CalculationContext())
+                {
+                    context.Analyze(expression + "=");
+                    CalcEngine.CalculationEngine engine = new CalcEngine.CalculationEngine(context);
+                    context.SetVariable("StrengthM", strength);
+                    context.SetVariable("AgilityM", agility);
+                    context.SetVariable("IntelligenceM", intelligence);
+                    engine.Run();
+                    return (float)context.ANS;
+                }
+            };
+            int profession = (int)stat("Profession");
+            add(11, formula(10001));
+            if (profession >= 1 && profession <= 3)
+            {
+                add(12, formula(10001 + profession));
+            }
+            add(13, formula(10012));
+            add(102, formula(10005));
+            add(15, formula(10006));
+            add(16, formula(10007));
+            add(104, formula(10008));
+            add(14, formula(10009));
+            add(19, formula(10010));
+            add(18, formula(10011));
+            return a;
         }
 
         /// <summary>

@@ -350,6 +350,8 @@ namespace Game.Tests
                 Assert.Contains("\"WarResult\":", end);
                 Assert.Contains("\"Challenger\":[{\"Index\":0,\"Id\":101,", end);
                 Assert.Contains("\"AutoBattleInfo\":[[0]", end);
+                // mission 10001 fights monster team 1 (2001, 2001), then team 3 (2001, 2002, 2001)
+                Assert.Matches("\"Accepter\":\\[\\{\"Index\":0,\"Id\":2001,[^\\]]*\"Index\":1,\"Id\":(2001,[^\\]]*\\],\"CurAccepterIndex\":0|2002,[^\\]]*\"Index\":2,\"Id\":2001,[^\\]]*\\],\"CurAccepterIndex\":1)", end);
 
                 // the win / lose panel's button (stage 3)
                 RunUntil(() => false, 1);

@@ -26,8 +26,10 @@ namespace Cymevel.Mercenary2.Data
 
         /// <summary>
         /// Builds the hero at index of the parsed player as a robot hero (not the local player's).
-        /// Equipment and skills come from the hero's detail; a skill's config id is looked up in
-        /// the hero table by type and level.
+        /// A skill's config id is looked up in the hero table by type and level. When livings (the
+        /// heroes the server deserialized with their stat totals, keyed by hero id) holds the hero,
+        /// its row, skills, totals, health and energy are set at once; a side without totals (an
+        /// old format with equipment) is worked out from the config tables a few frames later.
         /// </summary>
         public static LJPDtHero ParsePlayerToDtHero(LJParsePlayer parsePlayer, int index, Dictionary<int, LJGameLivingAbstarct> livings)
         {
@@ -40,8 +42,23 @@ namespace Cymevel.Mercenary2.Data
             info.Star = parseHero.Star;
             info.StarPiece = parseHero.StartFloor;
             info.Level = parseHero.Level;
+            info.ExclusiveInfo = new LJHeroExclusiveInfo();
+            info.ExclusiveInfo.EquipEnum = parseHero.ExclusiveEquip;
+            info.ExclusiveInfo.StrengthRank = parseHero.ExclusiveEquipStar;
             info.EquipInfos = new Dictionary<string, LJHeroEquipInfo>();
             info.SkillInfos = new Dictionary<string, LJHeroSkillInfo>();
+            LJParseHeroDetail equipDetail = detail as LJParseHeroDetail;
+            if (equipDetail != null && equipDetail.Equips != null)
+            {
+                foreach (KeyValuePair<LJEquipmentPositionEnum, LJParseHeroEquip> pair in equipDetail.Equips)
+                {
+                    LJHeroEquipInfo equip = new LJHeroEquipInfo();
+                    equip.Position = pair.Key;
+                    equip.Config = pair.Value.EquipId;
+                    equip.EnhanceExp = pair.Value.Exp;
+                    info.EquipInfos[((byte)pair.Key).ToString()] = equip;
+                }
+            }
             if (detail != null && detail.Skills != null)
             {
                 LJDtHeroTab heroTab = LJUIUtils.Instance.GetHeroTab(parseHero.Id);
@@ -56,7 +73,19 @@ namespace Cymevel.Mercenary2.Data
 
             LJPDtHero hero = new LJPDtHero();
             hero.IsRobot = true;
-            hero.Prepare(info, (DataPreparedHandler)null);
+            LJGameLivingAbstarct living;
+            if (livings != null && livings.TryGetValue(parseHero.Id, out living) && living != null)
+            {
+                hero.Prepare(info, living);
+            }
+            else
+            {
+                hero.Prepare(info, (DataPreparedHandler)null);
+            }
+            if (detail != null && detail.Buffs != null)
+            {
+                hero.Buffs = new Dictionary<int, int>(detail.Buffs);
+            }
             return hero;
         }
     }

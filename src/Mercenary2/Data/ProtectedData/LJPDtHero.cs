@@ -280,6 +280,71 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             StandPosition = UI.Utils.LJUIUtils.Instance.GetHeroTab(Id).StandPosition;
         }
 
+        /// <summary>
+        /// 用服务器算好的属性初始化：英雄表行、技能和最终属性当即可用，不再查表计算
+        /// </summary>
+        /// <param name="info">英雄数据信息</param>
+        /// <param name="living">服务器随战斗方发来的英雄（属性合计、血量、怒气）</param>
+        public void Prepare(Protocols.LJHeroInfo info, MercenarySoldier2.Domain.LJGameLivingAbstarct living)
+        {
+            Prepare(info);
+            if (Tab != null)
+            {
+                AttackRange = Tab.AttackRange;
+            }
+            StrengthTotal = living.StrengthTotal;
+            AgilityTotal = living.AgilityTotal;
+            IntelligenceTotal = living.IntelligenceTotal;
+            HealthTotal = living.HealthTotal;
+            PhyAttactTotal = living.PhyAttactTotal;
+            PhyArmorTotal = living.PhyArmorTotal;
+            PhyCriticalTotal = living.PhyCriticalTotal;
+            ManaAttactTotal = living.ManaAttactTotal;
+            ManaResistancesTotal = living.ManaResistancesTotal;
+            ManaCriticalTotal = living.ManaCriticalTotal;
+            EnergyRecoveryTotal = living.EnergyRecoveryTotal;
+            HealthRecoveryTotal = living.HealthRecoveryTotal;
+            AttachSpeedTotal = living.AttachSpeedTotal;
+            DecPhyArmorTotal = living.DecPhyArmorTotal;
+            DecManaResistancesTotal = living.DecManaResistancesTotal;
+            SuckBloodRatioTotal = living.SuckBloodRatioTotal;
+            SuckBloodNumberTotal = living.SuckBloodNumberTotal;
+            CriticalDamageTotal = living.CriticalDamageTotal;
+            PhyHitTotal = living.PhyHitTotal;
+            ManaHitTotal = living.ManaHitTotal;
+            ManaDodgeTotal = living.ManaDodgeTotal;
+            MoveSpeedTotal = living.MoveSpeedTotal;
+            PhyDodgeTotal = living.PhyDodgeTotal;
+            HealEffectTotal = living.HealEffectTotal;
+            SputteringRatioTotal = living.SpurtRatioTotal;
+            SputteringRangeTotal = living.SpurtRangeTotal;
+            EnergyExtraTotal = living.EnergyExtraTotal;
+            LinkDamageRatioTotal = living.LinkDamageRatioTotal;
+            ReflectRateTotal = living.ReflectRateTotal;
+            ReflectRatioTotal = living.ReflectRatioTotal;
+            BlockNumberTotal = living.BlockNumberTotal;
+            BlockPhyTotal = living.BlockPhyTotal;
+            BlockPhyRateTotal = living.BlockPhyRateTotal;
+            BlockPhyRatioTotal = living.BlockPhyRatioTotal;
+            BlockManaTotal = living.BlockManaTotal;
+            BlockManaRateTotal = living.BlockManaRateTotal;
+            BlockManaRatioTotal = living.BlockManaRatioTotal;
+            ReboundRateTotal = living.ReboundRateTotal;
+            ReboundRatioTotal = living.ReboundRatioTotal;
+            ControlledTotal = living.ControlledTotal;
+            SilenceTotal = living.SilenceTotal;
+            ForceMoveTotal = living.ForceMoveTotal;
+            DisableAttackTotal = living.DisableAttackTotal;
+            // The server sends the hero's current health and energy with the totals.
+            Hp = (LogicBattleTool.Math.FightNumber)living.CurHealth;
+            Ep = (LogicBattleTool.Math.FightNumber)living.CurEnergyPoint;
+            IsRebirth = living.IsReborn;
+            FightPower = living.CurFightValue;
+            // Nothing is left to query, so the hero is ready now (the flag is set directly: the
+            // setter would start the table calculation that the server's totals replace).
+            preparedFlag = (1 << 0 | 1 << 1 | 1 << 2);
+        }
+
 
         // 功能是否开启
         private bool OpenPlunderFunction()

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using Cymevel.Mercenary2.Data.Net;
+using Cymevel.Mercenary2.Message;
 using Cymevel.MercenarySoldier2.Protocols;
 
 namespace Cymevel.Mercenary2.Data.ProtectedData
@@ -69,6 +71,9 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             protected override void QueryImp(LJDtQueryParam param)
             {
                 LJPDtPVEFight p = (LJPDtPVEFight)this.data;
+                // The mission and monster team tables give the end report its monster ids.
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMission, p.OnCfgQueried, new LJData.QPAll()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMonsterTeam, p.OnCfgQueried, new LJData.QPAll()));
                 if (param is QPBegin)
                 {
                     QPBegin qp = (QPBegin)param;
@@ -195,6 +200,33 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             }
         }
 
+        private LJDtMissionCfg missionCfg;
+
+        private LJDtMonsterTeamCfg monsterTeamCfg;
+
+        private void OnCfgQueried(LJData data)
+        {
+            if (data is LJDtMissionCfg) missionCfg = (LJDtMissionCfg)data;
+            else if (data is LJDtMonsterTeamCfg) monsterTeamCfg = (LJDtMonsterTeamCfg)data;
+        }
+
+        /// <summary>
+        /// The monsters of the mission's wave in the order the battle places them (Monster1..5,
+        /// empty places skipped), so a monster's index is its place here.
+        /// </summary>
+        private List<int> WaveMonsterIds(int wave)
+        {
+            List<int> ids = new List<int>();
+            LJDtMissionTab mission = missionCfg != null ? missionCfg.GetTab(MissionId) as LJDtMissionTab : null;
+            LJDtMonsterTeamTab team = mission != null && mission.MonsterGroupID != null && wave < mission.MonsterGroupID.Count && monsterTeamCfg != null
+                ? monsterTeamCfg.GetTab(mission.MonsterGroupID[wave]) as LJDtMonsterTeamTab : null;
+            if (team != null)
+            {
+                ids.AddRange(new int[] { team.Monster1, team.Monster2, team.Monster3, team.Monster4, team.Monster5 }.Where(id => id > 0));
+            }
+            return ids;
+        }
+
         protected void SetLineup(List<int> heroIds, List<LJPveFriend> friends)
         {
             LineupHeros = heroIds != null ? new List<int>(heroIds) : new List<int>();
@@ -223,7 +255,10 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 req.WarResult = LJWarResult.Fail;
             }
             req.Challenger = ToFighters(heroIndex, heroHp, heroEp, heroRebirth, heroDamage, LineupHeros);
-            req.Accepter = ToFighters(monsterIndex, monsterHp, monsterEp, null, monsterDamage, null);
+            // The battle records the input once per wave fought, so the last of them is the wave
+            // whose monsters are reported.
+            req.CurAccepterIndex = (short)(fireSkillInput != null && fireSkillInput.Count > 0 ? fireSkillInput.Count - 1 : 0);
+            req.Accepter = ToFighters(monsterIndex, monsterHp, monsterEp, null, monsterDamage, WaveMonsterIds(req.CurAccepterIndex));
             req.FireSkillInfo = new List<List<LJFireSkillInput>>();
             if (fireSkillInput != null)
             {
