@@ -1099,7 +1099,7 @@ public class LogicFighter {
     /// 击杀后增加攻击者的能量
     /// </summary>
     private void KillEnemyAddEp(LogicFighter attacker) {
-        // Summons and non-normal energy types give no kill energy.
+        // Summons, and fighters whose death energy type is not EP300, give no kill energy.
         if (attacker != null && SummonMaster == null && bekillEpType == LogicBattleTool.EBekillEnergyType.EP300) {
             attacker.Ep = attacker.Ep + LogicBattle.BattleTool.KillEnergy;
             if (attacker.Ep > LogicBattle.BattleTool.MaxEnergy) {

@@ -8,15 +8,6 @@ using UnityEngine;
 /// </summary>
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement
-    {
-        Horizontal,
-        Vertical,
-        Unrestricted,
-        Custom,
-    }
-
-    public Movement movement = Movement.Horizontal;
     bool mStarted;
     Vector3 mStartPos;
     Vector2 mStartClip;
@@ -87,23 +78,7 @@ public class SpringPanel : MonoBehaviour
     public delegate void OnFinished();
 
     public Vector3 target = Vector3.zero;
-    public float strength = 10f;
     public OnFinished onFinished;
-
-    public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
-    {
-        SpringPanel sp = go.GetComponent<SpringPanel>();
-        if (sp == null)
-        {
-            sp = go.AddComponent<SpringPanel>();
-        }
-        sp.target = pos;
-        sp.strength = strength;
-        sp.onFinished = null;
-        sp.enabled = true;
-        sp.Arrive();
-        return sp;
-    }
 
     public void Update()
     {
@@ -162,18 +137,6 @@ public class UIGrid : MonoBehaviour
     public OnReposition onReposition;
     public System.Comparison<Transform> onCustomSort;
     bool mReposition;
-
-    public bool repositionNow
-    {
-        set
-        {
-            mReposition = value;
-            if (value)
-            {
-                enabled = true;
-            }
-        }
-    }
 
     public List<Transform> GetChildList()
     {
@@ -271,18 +234,6 @@ public class UITable : MonoBehaviour
     public OnReposition onReposition;
     public System.Comparison<Transform> onCustomSort;
     bool mReposition;
-
-    public bool repositionNow
-    {
-        set
-        {
-            mReposition = value;
-            if (value)
-            {
-                enabled = true;
-            }
-        }
-    }
 
     public List<Transform> GetChildList()
     {

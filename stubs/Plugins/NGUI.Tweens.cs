@@ -1,4 +1,4 @@
-// Stand-in for the NGUI plug-in (tweens): UITweener, TweenPosition, TweenScale, TweenAlpha, TweenColor.
+// Stand-in for the NGUI plug-in (tweens): UITweener, TweenPosition, TweenAlpha.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,10 +28,8 @@ public abstract class UITweener : MonoBehaviour
 
     public Method method = Method.Linear;
     public Style style = Style.Once;
-    public bool ignoreTimeScale = true;
     public float delay;
     public float duration = 1f;
-    public int tweenGroup;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     float mFactor;
@@ -40,12 +38,6 @@ public abstract class UITweener : MonoBehaviour
     bool mStarted;
     readonly List<KeyValuePair<object, UIWidgetContainer.MessageListener>> mListeners =
         new List<KeyValuePair<object, UIWidgetContainer.MessageListener>>();
-
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Clamp01(value); }
-    }
 
     static float Clamp01(float v)
     {
@@ -62,21 +54,6 @@ public abstract class UITweener : MonoBehaviour
         EventDelegate.Set(onFinished, del);
     }
 
-    public void AddOnFinished(EventDelegate.Callback del)
-    {
-        EventDelegate.Add(onFinished, del);
-    }
-
-    public void AddOnFinished(EventDelegate del)
-    {
-        EventDelegate.Add(onFinished, del);
-    }
-
-    public void RemoveOnFinished(EventDelegate del)
-    {
-        EventDelegate.Remove(onFinished, del);
-    }
-
     /// <summary>Listener called with <paramref name="sender"/> when the tween ends; adding again adds it again.</summary>
     public void AddMessageListener(object sender, UIWidgetContainer.MessageListener listener)
     {
@@ -86,19 +63,9 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public void RemoveMessageListener(object sender)
-    {
-        mListeners.RemoveAll(pair => pair.Key == sender);
-    }
-
     public void PlayForward()
     {
         Play(true);
-    }
-
-    public void PlayReverse()
-    {
-        Play(false);
     }
 
     public void Play(bool forward)
@@ -223,23 +190,6 @@ public abstract class UITweener : MonoBehaviour
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-    /// <summary>Adds (or reuses) a tween of type T on the object, rewound and set to play forward.</summary>
-    public static T Begin<T>(GameObject go, float duration) where T : UITweener
-    {
-        T comp = go.GetComponent<T>();
-        if (comp == null)
-        {
-            comp = go.AddComponent<T>();
-        }
-        comp.mStarted = false;
-        comp.duration = duration;
-        comp.mFactor = 0f;
-        comp.mDirection = 1f;
-        comp.style = Style.Once;
-        comp.enabled = true;
-        return comp;
-    }
-
     protected static Vector3 Lerp(Vector3 from, Vector3 to, float f)
     {
         return new Vector3(from.x + (to.x - from.x) * f, from.y + (to.y - from.y) * f, from.z + (to.z - from.z) * f);
@@ -266,50 +216,8 @@ public class TweenPosition : UITweener
     {
         value = Lerp(from, to, factor);
     }
-
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-    {
-        TweenPosition comp = Begin<TweenPosition>(go, duration);
-        comp.from = comp.value;
-        comp.to = pos;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
-    }
 }
 
-public class TweenScale : UITweener
-{
-    public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
-
-    public Vector3 value
-    {
-        get { return transform.localScale; }
-        set { transform.localScale = value; }
-    }
-
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = Lerp(from, to, factor);
-    }
-
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-    {
-        TweenScale comp = Begin<TweenScale>(go, duration);
-        comp.from = comp.value;
-        comp.to = scale;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
-    }
-}
 
 /// <summary>Fades the UIRect (widget or panel) on the object, or the first one under it.</summary>
 public class TweenAlpha : UITweener
@@ -350,47 +258,5 @@ public class TweenAlpha : UITweener
     {
         value = Lerp(from, to, factor);
     }
-
-    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-    {
-        TweenAlpha comp = Begin<TweenAlpha>(go, duration);
-        comp.from = comp.value;
-        comp.to = alpha;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
-    }
 }
 
-/// <summary>Tints the UIWidget on the object.</summary>
-public class TweenColor : UITweener
-{
-    public Color from = new Color(1f, 1f, 1f, 1f);
-    public Color to = new Color(1f, 1f, 1f, 1f);
-
-    public Color value
-    {
-        get
-        {
-            UIWidget w = GetComponent<UIWidget>();
-            return w != null ? w.color : new Color(1f, 1f, 1f, 1f);
-        }
-        set
-        {
-            UIWidget w = GetComponent<UIWidget>();
-            if (w != null)
-            {
-                w.color = value;
-            }
-        }
-    }
-
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = new Color(Lerp(from.r, to.r, factor), Lerp(from.g, to.g, factor),
-            Lerp(from.b, to.b, factor), Lerp(from.a, to.a, factor));
-    }
-}

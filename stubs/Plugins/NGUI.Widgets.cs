@@ -1,4 +1,4 @@
-// Stand-in for the NGUI plug-in (interactive widgets): UIWidgetContainer, UIButtonColor, UIButton, UIToggle, UIInput, UIProgressBar, UISlider.
+// Stand-in for the NGUI plug-in (interactive widgets): UIWidgetContainer, UIButtonColor, UIButton, UIToggle, UIInput, UIProgressBar.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -170,18 +170,6 @@ public class UIToggle : UIWidgetContainer
         }
     }
 
-    public static UIToggle GetActiveToggle(int group)
-    {
-        foreach (UIToggle toggle in list)
-        {
-            if (toggle != null && toggle.group == group && toggle.mIsActive)
-            {
-                return toggle;
-            }
-        }
-        return null;
-    }
-
     public void OnEnable()
     {
         if (!list.Contains(this))
@@ -242,7 +230,6 @@ public class UIInput : UIWidgetContainer
     public string defaultText = string.Empty;
     public int characterLimit;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
     string mValue = string.Empty;
 
     public string value
@@ -269,14 +256,6 @@ public class UIInput : UIWidgetContainer
             EventDelegate.Execute(onChange);
             current = previous;
         }
-    }
-
-    public void Submit()
-    {
-        UIInput previous = current;
-        current = this;
-        EventDelegate.Execute(onSubmit);
-        current = previous;
     }
 }
 
@@ -311,8 +290,4 @@ public class UIProgressBar : UIWidgetContainer
             current = previous;
         }
     }
-}
-
-public class UISlider : UIProgressBar
-{
 }

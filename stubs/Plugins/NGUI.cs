@@ -64,7 +64,6 @@ public class UIWidget : UIRect
 public class UILabel : UIWidget
 {
     public int fontSize = 16;
-    public UIFont bitmapFont;
     string mText = string.Empty;
 
     public string text
@@ -76,7 +75,6 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-    public UIAtlas atlas;
     public string spriteName;
     public float fillAmount = 1f;
 }
@@ -84,14 +82,6 @@ public class UISprite : UIWidget
 public class UITexture : UIWidget
 {
     public Texture mainTexture;
-}
-
-public class UIAtlas : MonoBehaviour
-{
-}
-
-public class UIFont : MonoBehaviour
-{
 }
 
 public class UIPanel : UIRect
@@ -121,15 +111,7 @@ public class UIPanel : UIRect
     }
 }
 
-public class UIRoot : MonoBehaviour
-{
-    public int manualHeight = 720;
-
-    public int activeHeight
-    {
-        get { return manualHeight; }
-    }
-}
+public class UIRoot : MonoBehaviour { }
 
 /// <summary>
 /// Event camera. Input is delivered by the host, which sends <c>OnClick</c> to the tapped object as
@@ -164,8 +146,6 @@ public class UIAnchor : MonoBehaviour
     }
 
     public Side side = Side.Center;
-    public GameObject container;
-    public Vector2 relativeOffset;
     public Vector2 pixelOffset;
 }
 
@@ -184,11 +164,6 @@ public class EventDelegate
     public EventDelegate(Callback call)
     {
         mCallback = call;
-    }
-
-    public bool isValid
-    {
-        get { return mCallback != null; }
     }
 
     public bool Execute()
@@ -232,22 +207,6 @@ public class EventDelegate
             }
             ++i;
         }
-    }
-
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        if (list == null)
-        {
-            return false;
-        }
-        foreach (EventDelegate del in list)
-        {
-            if (del != null && del.isValid)
-            {
-                return true;
-            }
-        }
-        return false;
     }
 
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)
@@ -380,12 +339,6 @@ public class BetterList<T> : IEnumerable<T>
     public T[] buffer;
     public int size;
 
-    public T this[int i]
-    {
-        get { return buffer[i]; }
-        set { buffer[i] = value; }
-    }
-
     public IEnumerator<T> GetEnumerator()
     {
         for (int i = 0; i < size; ++i)
@@ -511,16 +464,6 @@ public class BetterList<T> : IEnumerable<T>
         return val;
     }
 
-    public T[] ToArray()
-    {
-        T[] result = new T[size];
-        if (size > 0)
-        {
-            System.Array.Copy(buffer, result, size);
-        }
-        return result;
-    }
-
     public void Sort(CompareFunc comparer)
     {
         if (size > 1)
@@ -550,19 +493,6 @@ public static class NGUITools
         if (go != null && go.activeSelf != state)
         {
             go.SetActive(state);
-        }
-    }
-
-    public static void SetActiveChildren(GameObject go, bool state)
-    {
-        if (go == null)
-        {
-            return;
-        }
-        Transform t = go.transform;
-        for (int i = 0; i < t.childCount; ++i)
-        {
-            t.GetChild(i).gameObject.SetActive(state);
         }
     }
 

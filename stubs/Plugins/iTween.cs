@@ -26,11 +26,6 @@ public class iTween : MonoBehaviour
         Launch(target, "fade", args);
     }
 
-    public static void FadeTo(GameObject target, float alpha, float time)
-    {
-        FadeTo(target, Hash("alpha", alpha, "time", time));
-    }
-
     static void Launch(GameObject target, string type, Hashtable args)
     {
         if (target == null)

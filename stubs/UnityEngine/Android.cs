@@ -8,11 +8,8 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { ClassName = className; }
         internal string ClassName { get; }
-        public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
         public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(); }
-        public T Get<T>(string fieldName) { return Answer<T>(); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(); }
         public void Dispose() { }
         static T Answer<T>()

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+        WindowsEditor = 7, IPhonePlayer = 8, Android = 11
     }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
@@ -47,9 +47,6 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability { get { return PlayerLoop.InternetReachability; } }
         public static SystemLanguage systemLanguage { get { return PlayerLoop.SystemLanguage; } }
-
-        public static string loadedLevelName { get { return levelName; } }
-        public static int loadedLevel { get { return levelIndex; } }
         public static bool isLoadingLevel { get { return pendingLevel != null; } }
 
         /// <summary>Loads a blank placeholder scene at the end of the frame: objects not kept with DontDestroyOnLoad go.</summary>
@@ -137,7 +134,6 @@ namespace UnityEngine
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogException(Exception exception)

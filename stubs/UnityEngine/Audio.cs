@@ -1,4 +1,4 @@
-// Stands in for the Unity engine part: audio (AudioSource, AudioClip, AudioListener) as plain state; nothing is heard.
+// Stands in for the Unity engine part: audio (AudioSource, AudioClip) as plain state; nothing is heard.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -11,7 +11,6 @@ namespace UnityEngine
         bool playing;
         float startTime;
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float time { get { return playing ? Time.time - startTime : 0f; } }
@@ -20,10 +19,5 @@ namespace UnityEngine
         public void Play() { playing = true; startTime = Time.time; }
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
     }
 }

@@ -253,7 +253,6 @@ namespace UnityEngine
             get { return go != null ? go.name : base.name; }
             set { if (go != null) go.name = value; else base.name = value; }
         }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
 
         public Renderer renderer { get { return go.renderer; } }
         public Camera camera { get { return go.camera; } }

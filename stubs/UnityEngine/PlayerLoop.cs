@@ -55,9 +55,6 @@ namespace UnityEngine.Internal
 
         public static void KeyDown(KeyCode key) { Input.Press(key); }
         public static void KeyUp(KeyCode key) { Input.Release(key); }
-
-        public static void ApplicationPause(bool paused) { Engine.Broadcast("OnApplicationPause", false, paused); }
-        public static void ApplicationFocus(bool focused) { Engine.Broadcast("OnApplicationFocus", false, focused); }
         /// <summary>Sends OnApplicationQuit (once) and saves PlayerPrefs.</summary>
         public static void Quit()
         {
@@ -65,13 +62,6 @@ namespace UnityEngine.Internal
             quitSent = true;
             Engine.Broadcast("OnApplicationQuit", false);
             PlayerPrefs.Save();
-        }
-
-        /// <summary>Whether the object (or the object of a component) is a blank stand-in for missing content.</summary>
-        public static bool IsPlaceholder(Object obj)
-        {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            return go != null ? go.placeholder : obj != null && obj.placeholderAsset;
         }
 
         static SystemLanguage LanguageOf(CultureInfo culture)

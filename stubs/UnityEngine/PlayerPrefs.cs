@@ -46,7 +46,6 @@ namespace UnityEngine
         {
             lock (sync) return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue)
         {
             lock (sync) return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;

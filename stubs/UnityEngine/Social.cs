@@ -10,9 +10,6 @@ namespace UnityEngine
         /// <summary>The platform in use; a plug-in (e.g. Google Play Games) sets itself here when activated.</summary>
         public static ISocialPlatform Active { get { return active ?? (active = new LocalPlatform()); } set { active = value; } }
         public static ILocalUser localUser { get { return Active.localUser; } }
-        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
-        public static void LoadAchievements(Action<IAchievement[]> callback) { Active.LoadAchievements(callback); }
-        public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
 
         /// <summary>No account service here: sign-in fails, reports fail, nothing is shown.</summary>
         class LocalPlatform : ISocialPlatform, ILocalUser
@@ -44,8 +41,6 @@ namespace UnityEngine.SocialPlatforms
     public interface IAchievement
     {
         string id { get; set; }
-        double percentCompleted { get; set; }
-        bool completed { get; }
     }
     public interface ISocialPlatform
     {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Cymevel.Mercenary2.Data
 {
     /// <summary>
-    /// Empty base for box configuration types. It adds nothing to LJDtConfig.
+    /// Empty base for box configuration types. It adds nothing to LJDtTabCfg.
     /// </summary>
     public abstract class LJDtBoxCfg : LJDtTabCfg<LJDtBoxTab>
     {

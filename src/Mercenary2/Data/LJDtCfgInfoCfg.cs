@@ -1,7 +1,7 @@
 namespace Cymevel.Mercenary2.Data
 {
     /// <summary>
-    /// Empty base type. It adds nothing to LJDtConfig.
+    /// Empty base type. It adds nothing to LJDtTabCfg.
     /// </summary>
     public abstract class LJDtCfgInfoCfg : LJDtTabCfg<ProtectedData.LJDtCfgInfoTab>
     {

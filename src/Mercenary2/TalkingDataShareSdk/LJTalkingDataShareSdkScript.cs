@@ -37,11 +37,6 @@ namespace Cymevel.Mercenary2.TalkingDataShareSdk
         private string gameServer = string.Empty;
         private int level = 0;
 
-        private bool Enabled
-        {
-            get { return IsOpenTD && !string.IsNullOrEmpty(ChannelId); }
-        }
-
         public void Init()
         {
         }

@@ -22,7 +22,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtPlayerMe.OPPlunderMaterialBagRes data = new LJDtPlayerMe.OPPlunderMaterialBagRes();
             data.Res = this;
 
-            // It is a query result wrapper sent under the player-me change message id.
+            // It goes to the player-me data as a query result.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtPlayerMe, data));
             return; 
         }

@@ -22,7 +22,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // The reply is passed on whole.
             data.Res = this;
 
-            // It is a change result wrapper sent under the plunder query-result message id.
+            // It goes to the plunder data as a change result.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlunder, data));
 
             return;

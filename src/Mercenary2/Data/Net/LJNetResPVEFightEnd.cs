@@ -30,7 +30,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJGame.Instance.SendMessage(this,MsgTarget.Guide,new Message.LJMsgGuideOnFightEnd(MissionId));
 
             LJDtPVEFight.OPEndRes para2 = new LJDtPVEFight.OPEndRes();
-            // Rank Normal gives 0 stars and ranks One to Three give 1 to 3. Any other rank leaves
+            // Rank None gives 0 stars and ranks One to Three give 1 to 3. Any other rank leaves
             // StarCount at its default.
             if (WarRank == LJWarRankEnum.None)
             {

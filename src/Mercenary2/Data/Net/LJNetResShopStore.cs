@@ -22,7 +22,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // The whole reply is attached for the shop module to read.
             data.Res = this;
 
-            // This wraps the data as a query result but sends it under the shop change message id.
+            // It goes to the shop data as a query result.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtShop, data));
 
             return;

@@ -23,8 +23,8 @@ namespace Cymevel.Mercenary2.Data.Net
             // The whole reply is attached so the story module can read it.
             data.Res = this;
 
-            // It is routed to the story module under its query-get message, unlike most handlers
-            // here, which use a change message.
+            // It goes to the story module as a query result, unlike most handlers here, which send
+            // a change.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtStory, data));
 
             return;

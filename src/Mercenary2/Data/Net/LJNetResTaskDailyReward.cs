@@ -23,8 +23,8 @@ namespace Cymevel.Mercenary2.Data.Net
             // The reply is attached unchanged.
             data.Res = this;
 
-            // It is wrapped as a change result but uses the task query-result message id, so the
-            // receiver must accept both kinds under that id.
+            // It goes to the task data as a change result; the task lists come to the same data as
+            // query results.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtTask, data));
 
             return;

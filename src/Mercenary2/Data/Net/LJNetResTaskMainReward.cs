@@ -23,8 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // The reply object is handed over unchanged.
             data.Res = this;
 
-            // Like the daily reward reply, it is a change result sent under the task query-result
-            // message id.
+            // Like the daily reward reply, it goes to the task data as a change result.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtTask, data));
 
             return;

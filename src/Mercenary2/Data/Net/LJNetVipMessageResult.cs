@@ -31,7 +31,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtVipPay.OPVipMessageResult dataVipPay = new LJDtVipPay.OPVipMessageResult();
             // The third passes the whole reply on to the VIP-pay module.
             dataVipPay.Res = this;
-            // This wraps a change result under the VIP-pay query-result message id.
+            // It goes to the VIP-pay data as a change result.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtVipPay, dataVipPay));
 
             return;

@@ -1671,7 +1671,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                             return;
                         }
 
-                        // Slots in the Equip08 or NoEquip state are left unchanged; only other
+                        // Slots in the Equiped or NoEquip state are left unchanged; only other
                         // states take the new equipment config with zero enhance exp.
                         if(equipment.EquipState != EquipStateEnum.Equiped && equipment.EquipState != EquipStateEnum.NoEquip)
                         {

@@ -456,7 +456,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
             SkillDate other2 = new SkillDate();
             SkillDate other3 = new SkillDate();
 
-            // The final skill is read whenever its slot exists, even with id 0. The other three
+            // The active (final) skill is read whenever its slot exists, even with id 0. The other three
             // slots also require a positive id.
             if (hero.Skills.ContainsKey(SkillTypeEnum.Active))
             {
@@ -674,7 +674,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
             if (buff != null)
             {
                 PreLoadAction(buff.ActionId);
-                // For an episode buff the whole Effect string is a single model id.
+                // For a change-model buff the whole Effect string is a single model id.
                 if (buff.Type == (int)BuffType.CHANGE_MODEL)
                 {
                     PreLoadModel(int.Parse(buff.Effect));
@@ -682,8 +682,8 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 if (buff.Type == (int)BuffType.STATE)
                 {
                     string[] strEvent = buff.Effect.Split('|');
-                    // For an attached-event buff the first field is the event type. Only an
-                    // episode event carries a model id, in the second field.
+                    // For a state buff the first field is the state type. Only the sheep
+                    // (transform) state carries a model id, in the second field.
                     if (int.Parse(strEvent[0]) == (int)BuffStateType.SHEEP)
                     {
                         PreLoadModel(int.Parse(strEvent[1]));

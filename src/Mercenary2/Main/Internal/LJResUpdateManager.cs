@@ -29,8 +29,6 @@ namespace Cymevel.Mercenary2.Main.Internal
         private List<LJUpdateRes> pending = new List<LJUpdateRes>();
         private bool downloading = false;
         private List<KeyValuePair<int, Action>> priorityCallbacks = new List<KeyValuePair<int, Action>>();
-        private float speedBytes = 0;
-        private float speedTime = 0;
 
         public LJNetManager NetMgr { get; set; }
 

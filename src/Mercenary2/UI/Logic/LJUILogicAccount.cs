@@ -125,8 +125,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void UpdateInfo()
         {
-            // When a key is missing, PlayerPrefs.GetString returns an empty string, so the fields
-            // show blank on first run.
+            // A missing key reads as an empty string, so the fields show blank on first run.
             string  account = Cymevel.Mercenary2.Data.LJPlayerSetting.Instance.GetField<string>("userName", false);
             string password = Cymevel.Mercenary2.Data.LJPlayerSetting.Instance.GetField<string>("userPassword", false);
             LJUIDataLoginAccount accountInfo = LJUIDataLoginAccount.Instance;

@@ -567,7 +567,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     weakContribution.SetText(weak.ToString(),0);
                 }
-                // Default shows an empty role. A vocation outside these four leaves the label
+                // None shows an empty role. A vocation outside these four leaves the label
                 // unchanged.
                 if (vocation == LJAllianceJobType.None)
                 {
