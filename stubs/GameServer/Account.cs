@@ -172,7 +172,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A story fight starts: a fresh seed, no drops, and the fighting side as the client parses
+        /// A story fight starts: a fresh seed, its drops, and the fighting side as the client parses
         /// it (LJStringConvertPlayer V5 "5#1#char#heroes#details#"): the account's heroes of the
         /// request's lineup with their stored level, star, quality and skills (type|level), their
         /// 43 stat totals (HeroTotals, in the order LJConvertPalyerForV3 reads them) and full
@@ -207,7 +207,35 @@ namespace GameServer
             result["Challenger"] = string.Join("#", 5, 1, charPart, string.Join("&", heroes), string.Join("&", details), string.Empty);
             result["Accepter"] = string.Empty;
             result["RandomSpeed"] = new Random().Next();
-            result["FightItems"] = new JsonArray();
+            result["FightItems"] = FightItems(req["MissionId"] != null ? (int)req["MissionId"] : 0);
+        }
+
+        /// <summary>
+        /// The drops of a mission's waves (Mission MonsterGroupID): its BossDrop goods, one each,
+        /// fall from the last wave's boss (the first Monster with Boss 1, else place 0) when it dies.
+        /// </summary>
+        private JsonArray FightItems(int missionId)
+        {
+            Func<Dictionary<string, string>, string, string[]> cells = (r, name) => (r != null && r.ContainsKey(name) ? r[name] : string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries);
+            Dictionary<string, string> mission = Row("Mission", missionId);
+            string[] waves = cells(mission, "MonsterGroupID");
+            JsonArray items = new JsonArray();
+            for (int w = 0; w < waves.Length; w++)
+            {
+                JsonArray wave = new JsonArray();
+                if (w == waves.Length - 1)
+                {
+                    Dictionary<string, string> team = Row("MonsterTeam", int.Parse(waves[w]));
+                    List<string> monsters = Enumerable.Range(1, 5).SelectMany(i => cells(team, "Monster" + i)).Where(m => m != "0").ToList();
+                    int boss = Math.Max(0, monsters.FindIndex(m => cells(Row("Monster", int.Parse(m)), "Boss").Contains("1")));
+                    foreach (string drop in cells(mission, "BossDrop"))
+                    {
+                        wave.Add(new JsonObject { ["ConfigId"] = int.Parse(drop), ["Index"] = boss, ["Num"] = 1, ["Percentage"] = 0 });
+                    }
+                }
+                items.Add(wave);
+            }
+            return items;
         }
 
         /// <summary>

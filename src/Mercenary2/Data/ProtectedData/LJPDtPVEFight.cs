@@ -126,6 +126,10 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 p.DefenderDetail = res.Accepter;
                 p.RandomSeed = res.RandomSpeed;
                 p.FightItems = res.FightItems;
+                // The per-wave drops are the fight's goods too: an equipment id or else an item id,
+                // as the alliance fight reads its drops.
+                p.dropGoods = (res.FightItems ?? new List<List<LJFightDropItem>>()).Where(w => w != null).SelectMany(w => w)
+                    .Select(d => new LJPDtDropGood(UI.Utils.LJUIUtils.Instance.GetEquipTab(d.ConfigId) != null ? DropGoodTypeEnum.Equipment : DropGoodTypeEnum.Item, (ushort)d.ConfigId, d.Num)).ToList();
                 this.OnSetQueryResult();
             }
 
