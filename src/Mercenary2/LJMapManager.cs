@@ -38,6 +38,7 @@ namespace Cymevel.Mercenary2
 
         private LJDtMapCfg mapCfg = null;
         private LJDtMissionCfg missionCfg = null;
+        private LJDtPlayerMe playerMe = null;
         private int curMapId = 0;
         private int curMissionId = 0;
         private int shortcutChapter = 0;
@@ -51,6 +52,7 @@ namespace Cymevel.Mercenary2
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMap, OnDataQueried, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMission, OnDataQueried, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQueried, new LJDtPlayerMe.QPPVEMap()));
         }
 
         private void OnDataQueried(LJData data)
@@ -63,14 +65,18 @@ namespace Cymevel.Mercenary2
             {
                 missionCfg = data as LJDtMissionCfg;
             }
+            else if (data is LJDtPlayerMe)
+            {
+                playerMe = data as LJDtPlayerMe;
+            }
         }
 
         /// <summary>
-        /// Called when the city is shown: makes sure the tables are there.
+        /// Called when the city is shown: makes sure the tables and the PVE map data are there.
         /// </summary>
         public void InitOnCityLoad()
         {
-            if (mapCfg == null || missionCfg == null)
+            if (mapCfg == null || missionCfg == null || playerMe == null)
             {
                 QueryTables();
             }
@@ -97,11 +103,12 @@ namespace Cymevel.Mercenary2
         }
 
         /// <summary>
-        /// Stars won on the current mission; kept by the fight map (stage 3), 0 until then.
+        /// Best stars won on the current mission, from the player's PVE map data; 0 until it is there.
         /// </summary>
         public int GetCurMissionStar()
         {
-            return 0;
+            LJDtMission mission = playerMe != null ? playerMe.GetMission(curMapId, curMissionId) : null;
+            return mission != null ? mission.StarCount : 0;
         }
 
         public bool CheckMapHasMission(ushort mapId, ushort missionId)

@@ -395,7 +395,8 @@ namespace GameServer
 
         /// <summary>
         /// A story fight ends: the reply repeats the mission, the result and rank sent; a won
-        /// mission keeps its best rank in the account (Missions), which the next reply's Info shows.
+        /// mission keeps its best rank in the account's map list (LJMapInfosResultProtocol, under
+        /// the request's map), which the next reply's Info and the next map list show.
         /// </summary>
         private void PveEnd(JsonObject req, JsonObject result)
         {
@@ -403,12 +404,19 @@ namespace GameServer
             int missionId = req["MissionId"] != null ? (int)req["MissionId"] : 0;
             int warResult = EnumValue<LJWarResult>(req["WarResult"]);
             int rank = EnumValue<LJWarRankEnum>(req["WarRank"]);
-            JsonObject missions = Stored("Missions");
-            JsonObject mission = missions[missionId.ToString()] as JsonObject;
+            JsonObject maps = Stored("LJMapInfosResultProtocol");
+            maps["MapInfos"] = maps["MapInfos"] as JsonArray ?? new JsonArray();
+            JsonObject map = maps["MapInfos"].AsArray().OfType<JsonObject>().FirstOrDefault(m => (int)m["MapId"] == mapId);
+            if (map == null)
+            {
+                map = new JsonObject { ["MapId"] = mapId, ["IsPass"] = false, ["DayFightCount"] = 0, ["DayWinFightCount"] = 0, ["MissionInfos"] = new JsonArray() };
+                maps["MapInfos"].AsArray().Add(map);
+            }
+            JsonObject mission = map["MissionInfos"].AsArray().OfType<JsonObject>().FirstOrDefault(m => (int)m["MissionId"] == missionId);
             if (mission == null)
             {
                 mission = new JsonObject { ["MissionId"] = missionId, ["IsPass"] = false, ["WarRank"] = 0, ["DayFightCount"] = 0, ["DayWinFightCount"] = 0 };
-                missions[missionId.ToString()] = mission;
+                map["MissionInfos"].AsArray().Add(mission);
             }
             mission["DayFightCount"] = (int)mission["DayFightCount"] + 1;
             mission["LastFightTime"] = DateTime.Now;

@@ -357,6 +357,8 @@ namespace Game.Tests
                 RunUntil(() => false, 1);
                 Cymevel.Mercenary2.LJUIHelperFight.Instance.OnFightEnd(Cymevel.Mercenary2.UI.Data.LJFightEndAction.StayCity);
                 Assert.True(RunUntil(() => RunState is Cymevel.Mercenary2.Main.Internal.LJMSCity, 30), "not back in the city; state " + RunState);
+                // the map data shows the rank sent (One to Three are 10 to 12) as the mission's stars
+                Assert.Equal(Math.Max(0, int.Parse(System.Text.RegularExpressions.Regex.Match(end, "\"WarRank\":(\\d+)").Groups[1].Value) - 9), Cymevel.Mercenary2.LJMapManager.Instance.GetCurMissionStar());
             }
             finally
             {
