@@ -16,7 +16,7 @@ namespace GameServer
     /// the account's stored result of that name (Results.LJXResultProtocol) and from the request.
     /// Requests that change the account change the stored results.
     /// </summary>
-    public class Account
+    public partial class Account
     {
         private readonly JsonObject state;
         private readonly object locker = new object();
@@ -134,12 +134,38 @@ namespace GameServer
                     case LJProtocolCode.LJPVEFighteEndCmd:
                         PveEnd(req, Stored(resultName));
                         break;
+                    default:
+                        // The screens' requests, one part of this class a screen group
+                        // (Account.GROUP.cs); each changes the stored results it answers.
+                        JsonObject stored = Stored(resultName);
+                        City(request, req, stored);
+                        Heroes(request, req, stored);
+                        Items(request, req, stored);
+                        Social(request, req, stored);
+                        Alliance(request, req, stored);
+                        AllianceBattle(request, req, stored);
+                        Arena(request, req, stored);
+                        Plunder(request, req, stored);
+                        Pve(request, req, stored);
+                        Maze(request, req, stored);
+                        break;
                 }
                 JsonObject reply = Stored(resultName).DeepClone().AsObject();
                 FillCollections(reply, typeof(LJProtocolCode).Assembly.GetType(typeof(LJProtocolCode).Namespace + "." + resultName));
                 return reply;
             }
         }
+
+        partial void City(LJProtocolCode request, JsonObject req, JsonObject result);
+        partial void Heroes(LJProtocolCode request, JsonObject req, JsonObject result);
+        partial void Items(LJProtocolCode request, JsonObject req, JsonObject result);
+        partial void Social(LJProtocolCode request, JsonObject req, JsonObject result);
+        partial void Alliance(LJProtocolCode request, JsonObject req, JsonObject result);
+        partial void AllianceBattle(LJProtocolCode request, JsonObject req, JsonObject result);
+        partial void Arena(LJProtocolCode request, JsonObject req, JsonObject result);
+        partial void Plunder(LJProtocolCode request, JsonObject req, JsonObject result);
+        partial void Pve(LJProtocolCode request, JsonObject req, JsonObject result);
+        partial void Maze(LJProtocolCode request, JsonObject req, JsonObject result);
 
         /// <summary>
         /// Lists and maps of the result protocol that the account does not store are sent empty,

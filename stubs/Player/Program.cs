@@ -136,10 +136,27 @@ namespace Player
 
         /// <summary>
         /// A UI object gets OnClick (NGUI's click); a scene object goes to the 3D click listeners.
+        /// A name no active object has is, while the game listens for 3D clicks, the placeholder
+        /// scene object of that name (a building of the placeholder city).
         /// </summary>
         private static void Tap(string name)
         {
             GameObject go = FindVisible(name);
+            System.Type cameraManager = System.Type.GetType(CameraManagerType, false);
+            object manager = cameraManager != null ? cameraManager.GetProperty("Instance").GetValue(null) : null;
+            if (go == null && manager != null)
+            {
+                go = GameObject.Find(name);
+                if (go != null && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
+                {
+                    return;
+                }
+                if (go != null)
+                {
+                    UnityEngine.Object.Destroy(go);
+                    go = null;
+                }
+            }
             if (go == null)
             {
                 Console.WriteLine("no object " + name);
@@ -152,8 +169,6 @@ namespace Player
                 go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 return;
             }
-            System.Type cameraManager = System.Type.GetType(CameraManagerType, false);
-            object manager = cameraManager != null ? cameraManager.GetProperty("Instance").GetValue(null) : null;
             bool taken = manager != null && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go });
             if (!taken)
             {

@@ -58,6 +58,26 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelAllianceMain, LJUILogic>(LJUIGlobal.IdUIAllianceMain, true);
             // battle
             Add<LJUIPanelFightField, LJUILogic>(LJUIGlobal.IdUIFightField, false);
+
+            // city
+
+            // heroes
+
+            // items
+
+            // social
+
+            // alliance
+
+            // alliancebattle
+
+            // arena
+
+            // plunder
+
+            // pve
+
+            // maze
         }
 
         private static void Add<TPanel, TLogic>(int id, bool backCloses)
