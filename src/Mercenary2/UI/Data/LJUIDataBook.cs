@@ -335,7 +335,7 @@ namespace Cymevel.Mercenary2.UI.Data
             CurCheckHeroId = heroId;
             CurCheckHeroQuality = 1;
             //重新打开英雄界面
-            LJUIUtils.Instance.ShowPanel(PanelObjectType.Panel_Bookhdinfo, true, false, false, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookHeroGroup, true, false, false, null);
         }
 
         /// <summary>
