@@ -3,7 +3,6 @@ using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Show;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.Show.Widget.Container;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
 using UI = Cymevel.Mercenary2.UI;

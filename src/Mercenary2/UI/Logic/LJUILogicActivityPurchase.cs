@@ -4,13 +4,11 @@ using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.View;
 using UI = Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.Scene;
 using Cymevel.Mercenary2.Logic;
 using Message = Cymevel.Mercenary2.Message;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.Mercenary2.UI.Show.Widget.Container;
 
 
 namespace Cymevel.Mercenary2.UI.Logic

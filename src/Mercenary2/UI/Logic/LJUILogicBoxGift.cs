@@ -4,21 +4,14 @@ using UnityEngine;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.Show.Loader;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Logic.Guide;
-using Cymevel.Mercenary2.Logic.Guide.Stage;
 using Cymevel.Mercenary2.CameraManager;
 
 using Cymevel.Mercenary2.Sound;
 using Cymevel.Mercenary2.Behaviour;
-using Cymevel.Mercenary2.Logic.Map;
-using Cymevel.Mercenary2.Logic.Resource;
-using Cymevel.Mercenary2.Data.BinFileTab;
-using Cymevel.Mercenary2.Data.DataConverter;
 
 
 

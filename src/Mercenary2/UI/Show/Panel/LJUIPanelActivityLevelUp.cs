@@ -5,8 +5,6 @@ using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.View;
-using Cymevel.Mercenary2.Utils;
 using UnityEngine;
 using Cymevel.MercenarySoldier2.Protocols;
 using JsonFx.Json;

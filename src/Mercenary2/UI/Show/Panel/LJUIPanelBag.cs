@@ -9,11 +9,7 @@ using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.Load;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.SystemConfig;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.Show.Effect;
-using Cymevel.Mercenary2.UI.Show.Animation;
-using Cymevel.Mercenary2.UI.Show.View.ContinuousAnimation;
 using Cymevel.Mercenary2.UI.Show.Panel;
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

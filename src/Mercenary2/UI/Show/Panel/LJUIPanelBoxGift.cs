@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.Message.Payload.Narrow;
-using Cymevel.Mercenary2.UI.Show.Container;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.MercenarySoldier2.Config;
 using Cymevel.Mercenary2.UI;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel

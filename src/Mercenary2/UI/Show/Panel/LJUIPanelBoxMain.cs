@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Show.DragonPanel;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using UnityEngine;

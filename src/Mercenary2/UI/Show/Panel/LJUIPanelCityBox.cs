@@ -7,7 +7,6 @@ using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
 using UnityEngine;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.Mercenary2.Common;
 using Cymevel.Mercenary2.Main.Manager;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel

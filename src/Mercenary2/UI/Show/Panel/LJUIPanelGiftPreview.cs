@@ -7,7 +7,6 @@ using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.MercenarySoldier2.Protocols.CS;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

@@ -8,12 +8,8 @@ using Cymevel.Mercenary2.Load;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.Buffs;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
-using Cymevel.Mercenary2.UI.Show.Effect;
-using Cymevel.Mercenary2.UI.Show.Animation;
-using Cymevel.Mercenary2.UI.Show.View.ContinuousAnimation;
 
 
 namespace Cymevel.Mercenary2.UI.Show.Panel

@@ -3,7 +3,6 @@ using UnityEngine;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Logic;
-using Cymevel.Mercenary2.UI.Show.Layout;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.MercenarySoldier2.Protocols;
 

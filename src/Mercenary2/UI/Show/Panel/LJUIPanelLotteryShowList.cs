@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Cymevel.Mercenary2.Asset.Buffer;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Cfg;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.UI.Data;
 

@@ -1,13 +1,11 @@
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Resource;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.TalkingDataShareSdk;
 using UnityEngine;
 using System.Collections.Generic;
-using Cymevel.Mercenary2.UI.Tip;
 using Cymevel.MercenarySoldier2.Protocols;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel

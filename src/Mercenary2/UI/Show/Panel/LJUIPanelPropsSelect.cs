@@ -1,13 +1,9 @@
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
-    using Cymevel.Mercenary2.Config;
     using Cymevel.Mercenary2.Data;
-    using Cymevel.Mercenary2.Main.Internal.Logic.weakguide;
     using Cymevel.Mercenary2.Main.Manager;
     using Cymevel.Mercenary2.Message;
-    using Cymevel.Mercenary2.UI.Common;
     using Cymevel.Mercenary2.UI.Data;
-    using Cymevel.Mercenary2.UI.Show.Panel.Items;
     using Cymevel.Mercenary2.UI.Show.Widget;
     using Cymevel.Mercenary2.UI.Utils;
     using Cymevel.MercenarySoldier2.Protocols;
