@@ -1,5 +1,3 @@
-using Cymevel.Mercenary2.Common;
-using Cymevel.Mercenary2.Utility.Log;
 
 namespace Cymevel.Mercenary2
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Cymevel.Mercenary2.UI.Show.PanelManager;
 namespace Cymevel.Mercenary2.UI 
 {
     public class LJUIActionUtils

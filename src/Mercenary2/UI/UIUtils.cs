@@ -9,6 +9,14 @@ namespace Cymevel.Mercenary2.UI
     public static class UIUtils
     {
         /// <summary>
+        /// A world position in the local space of parent (itself when there is no parent).
+        /// </summary>
+        public static Vector3 InverseToLocal(Transform parent, Vector3 position)
+        {
+            return parent == null ? position : parent.InverseTransformPoint(position);
+        }
+
+        /// <summary>
         /// Shows or hides an object; a missing object is ignored.
         /// </summary>
         public static void SetActive(GameObject go, bool active)

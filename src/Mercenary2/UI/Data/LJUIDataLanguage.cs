@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PDTBufferStream;
 using Cymevel.Mercenary2.Data.Manager;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.Data;

@@ -81,7 +81,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
 		public void OnClickBtnNo() {
 			// Hides first, then sets Operate, then invokes; CallBack must be set beforehand or
 			// Invoke throws.
-			LJUIUtils.Instance.HidePanel(LJUIDefine.PanelId.DialogEx);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIDialogEx);
 			Operate = OperateType.Close;
             CallBack.Invoke();
 		}
@@ -91,7 +91,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
 		/// </summary>
 		/// <param name="obj"></param>
 		private void OnClickBtnYes(object obj) {
-			LJUIUtils.Instance.HidePanel(LJUIDefine.PanelId.DialogEx);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIDialogEx);
 			Operate = OperateType.Ok;
 			CallBack.Invoke();
 		}

@@ -60,6 +60,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelFightField, LJUILogic>(LJUIGlobal.IdUIFightField, false);
 
             // city
+            Add<LJUIPanelDialogEx, LJUILogicDialogEx>(LJUIGlobal.IdUIDialogEx, true);
 
             // heroes
 
