@@ -12,6 +12,9 @@ namespace Cymevel.Mercenary2.Message
         public float totalDollar;
         public bool showChargePanel;
         public OnRechargeFail rechargeFailCB;
+        public string spendInfo;
+        public string uuid;
+        public string deviceId;
     }
 
     /// <summary>

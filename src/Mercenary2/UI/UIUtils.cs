@@ -17,6 +17,29 @@ namespace Cymevel.Mercenary2.UI
         }
 
         /// <summary>
+        /// Field index of a text split at separator; empty when there is no such field.
+        /// </summary>
+        public static string SpliteStr(string text, char separator, int index)
+        {
+            string[] parts = string.IsNullOrEmpty(text) ? new string[0] : text.Split(separator);
+            return index >= 0 && index < parts.Length ? parts[index] : string.Empty;
+        }
+
+        /// <summary>
+        /// A world position as a position on the screen, that is in the local space of the UI
+        /// root above tran (where tip panels place themselves).
+        /// </summary>
+        public static Vector3 ConvertLocationToScreen(Transform tran, Vector3 position, bool keepZ)
+        {
+            Vector3 local = InverseToLocal(tran != null ? tran.root : null, position);
+            if (!keepZ)
+            {
+                local.z = 0;
+            }
+            return local;
+        }
+
+        /// <summary>
         /// Shows or hides an object; a missing object is ignored.
         /// </summary>
         public static void SetActive(GameObject go, bool active)

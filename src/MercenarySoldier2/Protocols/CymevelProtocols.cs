@@ -261,6 +261,10 @@ namespace Cymevel.MercenarySoldier2.Protocols
         ItemBox = 35,
         ShopGoods = 36,
         RobItem = 37,
+        ExchangeItem = 24,
+        StarLevelUpItem = 25,
+        PlunderChip = 26,
+        ChipPack = 38,
         TechnologyBook = 39,
 
         Other = 100,

@@ -15,6 +15,10 @@ namespace Cymevel.Mercenary2.UI.Data
         /// </summary>
         public bool IsChangeToHeroFrag;
         public List<int> ChangeFragHeroIds;
+        /// <summary>
+        /// How many pieces an owned hero turned into.
+        /// </summary>
+        public int ChangeToHeroFragNum;
         public GameObject CityCamera;
         public GameObject HeroHouseCamera;
         public UICallBack OnCloseCB;

@@ -21,6 +21,28 @@ namespace Cymevel.Mercenary2.UI.Data
         private static LJUIDataHeroList handler = null;
 
         /// <summary>
+        /// The player's heroes the equipment table names as wearers of that equipment.
+        /// </summary>
+        public List<LJDtHero> getCanEquipEquipment(ushort equipId, bool onlyIdle)
+        {
+            List<LJDtHero> heros = new List<LJDtHero>();
+            LJDtEquipTab tab = Utils.LJUIUtils.Instance.GetEquipTab(equipId);
+            LJDtPlayer player = Utils.LJUIUtils.Instance.GetPlayerMe();
+            if (tab == null || tab.EquipHeros == null || player == null)
+            {
+                return heros;
+            }
+            foreach (LJDtHero hero in player.Heros)
+            {
+                if (tab.EquipHeros.Exists(ids => ids != null && ids.Contains(hero.Id)))
+                {
+                    heros.Add(hero);
+                }
+            }
+            return heros;
+        }
+
+        /// <summary>
         /// Made afresh after ClearAllUIData disposes it.
         /// </summary>
         public static LJUIDataHeroList Instance

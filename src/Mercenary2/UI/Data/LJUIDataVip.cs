@@ -9,6 +9,10 @@ namespace Cymevel.Mercenary2.UI.Data
         /// The player has made a first payment.
         /// </summary>
         public bool firstPay;
+        /// <summary>
+        /// The gift whose contents the gift preview panel shows.
+        /// </summary>
+        public int nGiftPreviewItemID;
 
         private static LJUIDataVip handler = null;
 

@@ -33,13 +33,13 @@ namespace Cymevel.Mercenary2.UI.Logic
 
                 // The three configs arrive through OnDataQueried; FillBoxItemDataFromTab
                 // dereferences them, so a draw notice handled before they arrive would fail.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((uint)LJDtCfg.CfgType.PItem, OnDataQueried, new LJData.QPAll()));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((uint)LJDtCfg.CfgType.Equip, OnDataQueried, new LJData.QPAll()));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((uint)LJDtCfg.CfgType.Hero, OnDataQueried, new LJData.QPAll()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnDataQueried, new LJData.QPAll()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQueried, new LJData.QPAll()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnDataQueried, new LJData.QPAll()));
             
                 // Registered here and removed on panel destroy, so draw and pickup notices reach
                 // this logic only while the panel exists.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((uint)LJDtPlayerMe.Type, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
                 return true;
             }
             return false;
@@ -56,7 +56,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 }
                 else if(msg== LJUIDefine.PanelBaseMessage.PanelDestory)
                 {
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((uint)LJDtPlayerMe.Type, OnDataChange));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
                 }
 
                                 
@@ -126,7 +126,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // ignored while it is hidden.
             if (boxPanel.okBtn.Visible == true)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((uint)LJUIDefine.UID.BoxGet));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIBoxGet));
             }
 
         }
@@ -144,11 +144,11 @@ namespace Cymevel.Mercenary2.UI.Logic
                     {
                         LJDtPlayerMe.OPUseBagItem opUseBoxItem = new LJDtPlayerMe.OPUseBagItem();
                         opUseBoxItem.ItemId = (ushort)LJUIDataBox.Instance.ActivityBoxID;
-                        opUseBoxItem.Count = (uint)1;
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((uint)LJDtPlayerMe.Type,new LJDtOperationParam[] { opUseBoxItem}));
+                        opUseBoxItem.Count = (ushort)1;
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe,new LJDtOperationParam[] { opUseBoxItem}));
                         // The panel is hidden right after the request; the resulting draw notice
                         // shows it again with the new rewards.
-                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((uint)LJUIDefine.UID.BoxGet));
+                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIBoxGet));
                     }
                 }
             }
@@ -163,7 +163,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     opBoxDraw.Count = 1;
                 }
                 opBoxDraw.Type = LJUIDataBox.Instance.CurDrawBox;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((uint)LJDtPlayerMe.Type, new LJDtOperationParam[] { opBoxDraw }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { opBoxDraw }));
             }
             else
             {
@@ -201,11 +201,11 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             if(LJUIDataDialog.Instance.operate==OperateType.Ok)
             {
-                LJUIUtils.Instance.HidePanel((int)LJUIDefine.UID.BoxGet);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBoxGet);
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = true;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((uint)LJUIDefine.UID.BuyDiamond, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIVip, arg));
             }
             else
             {
@@ -219,11 +219,11 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             if (LJUIDataDialog.Instance.operate == OperateType.Ok)
             {
-                LJUIUtils.Instance.HidePanel((int)LJUIDefine.UID.BoxGet);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBoxGet);
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = true;
                 arg.IsCloseAuto = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((uint)LJUIDefine.UID.Convert, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdBuyDialog, arg));
 
             }
             else
@@ -460,7 +460,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                         arg.IsModel = true;
                         arg.IsCloseAuto = false;
-                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((uint)LJUIDefine.UID.BoxGet, arg));
+                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIBoxGet, arg));
                         
                        
                   
@@ -495,7 +495,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJUIDataBoxUI.Instance.IsPickOne = true;
             LJDtPlayerMe.OPBoxPickup opBoxPickup = new LJDtPlayerMe.OPBoxPickup();
             opBoxPickup.PickUpIndex = (short)LJUIDataBox.Instance.PickUpIndex;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((uint)LJDtPlayerMe.Type, new LJDtOperationParam[] { opBoxPickup }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { opBoxPickup }));
         }
 
         private void PickUpAllBoxItem()
@@ -505,7 +505,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // An index of -1 asks the server to pick up every reward; IsPickOne is cleared so
             // reopening the panel does not replay single pickup.
             opBoxPickup.PickUpIndex = -1;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((uint)LJDtPlayerMe.Type, new LJDtOperationParam[] { opBoxPickup }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { opBoxPickup }));
         }
 
 

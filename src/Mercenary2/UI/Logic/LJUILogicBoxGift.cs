@@ -71,9 +71,9 @@ namespace Cymevel.Mercenary2.UI.Logic
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
                     {
                         {
-                            LJUIUtils.Instance.HidePanel((byte)LJUIManager.PanelType.UIBoxGift);
+                            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBoxGift);
                             LJUIDataSign.Instance.TipsShow = false;
-                            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIManager.PanelType.UILogInEvent));
+                            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
                         }
                         break;
                     }

@@ -37,22 +37,22 @@ public class LJUILogicBoxMain : LJUILogic {
         Panel.AddMsgHandler(OnPanelMsgHandler);
 
         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-            new LJMsgDtQuery((byte)LJDataType.PBoxCfg, OnDataQueried, new LJData.QPAll()));
+            new LJMsgDtQuery(LJDataGlobal.IdDtCfgBox, OnDataQueried, new LJData.QPAll()));
 
         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-            new LJMsgDtQuery((byte)LJDataType.PItmCfg, OnDataQueried, new LJData.QPAll()));
+            new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnDataQueried, new LJData.QPAll()));
 
         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-            new LJMsgDtQuery((byte)LJDataType.EquipCfg, OnDataQueried, new LJData.QPAll()));
+            new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQueried, new LJData.QPAll()));
 
         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-            new LJMsgDtQuery((byte)LJDataType.HeroCfg, OnDataQueried, new LJData.QPAll()));
+            new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnDataQueried, new LJData.QPAll()));
 
         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-            new LJMsgDtQuery((byte)LJDataType.PNumberSettingCfg, OnDataQueried, new LJData.QPAll()));
+            new LJMsgDtQuery(LJDataGlobal.IdDtCfgNumber, OnDataQueried, new LJData.QPAll()));
 
         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-            new LJMsgDtAddChangeHandler((byte)LJDataType.Player, OnDataChange));
+            new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
 
         return true;
     }
@@ -136,7 +136,7 @@ public class LJUILogicBoxMain : LJUILogic {
                 numCfg = null;
                 boxPanel = null;
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtDelChangeHandler((byte)LJDataType.Player, OnDataChange));
+                    new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             }
             else if (baseMsg == LJUIDefine.PanelBaseMessage.PanelHide) {
             }
@@ -165,7 +165,7 @@ public class LJUILogicBoxMain : LJUILogic {
     }
 
     private void OnCloseBtnClick() {
-        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIDefine.PanelID.BoxMainPanel));
+        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIBoxMain));
     }
 
     private void UpdateInfo() 
@@ -178,7 +178,7 @@ public class LJUILogicBoxMain : LJUILogic {
             param.Refresh = true;
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((byte)LJDataType.Player, OnDataQueriedOk, param));
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQueriedOk, param));
         }
         else
         {
@@ -253,7 +253,7 @@ public class LJUILogicBoxMain : LJUILogic {
             LJMsgUIShow.MsgArg msgArg = new LJMsgUIShow.MsgArg();
             msgArg.IsModel = true;
             msgArg.IsCloseAuto = false;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIDefine.PanelID.BoxResultPanel, msgArg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIBoxGet, msgArg));
         }
     }
 
@@ -473,7 +473,7 @@ public class LJUILogicBoxMain : LJUILogic {
             }
             else
             {
-                LJUIUtils.Instance.ShowUIErrorInfo((uint)LJRetTypeEnum.NotEnoughMoneyOfGold, string.Empty);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.NotEnoughMoneyOfGold, string.Empty);
             }
 
         }
@@ -484,7 +484,7 @@ public class LJUILogicBoxMain : LJUILogic {
             LJMsgUIShow.MsgArg msgArg = new LJMsgUIShow.MsgArg();
             msgArg.IsModel = true;
             msgArg.IsCloseAuto = false;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIDefine.PanelID.MallMainPanel, msgArg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIMall, msgArg));
         }
     }
     private void OnCallBackDialogSilver(object obj) {
@@ -492,7 +492,7 @@ public class LJUILogicBoxMain : LJUILogic {
             LJMsgUIShow.MsgArg msgArg = new LJMsgUIShow.MsgArg();
             msgArg.IsModel = true;
             msgArg.IsCloseAuto = false;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIDefine.PanelID.EnergyExchangePanel, msgArg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdBuyDialog, msgArg));
         }
     }
 
@@ -506,7 +506,7 @@ public class LJUILogicBoxMain : LJUILogic {
         // when pending goods are loaded, so the panel is expected to keep it set.
         param.Type = LJUIDataBox.Instance.CurDrawBox;
         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-            new LJMsgDtOperation((byte)LJDataType.Player, param));
+            new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, param));
     }
 
     private void FillBoxItemDataFromTab(BoxItemUIData boxItem) 
@@ -615,7 +615,7 @@ public class LJUILogicBoxMain : LJUILogic {
                     msgArg.IsModel = true;
                     msgArg.IsCloseAuto = false;
                     LJGame.Instance.SendMessage(this, MsgTarget.UI, 
-                        new LJMsgUIShow((byte)LJUIDefine.PanelID.BoxResultPanel, msgArg));
+                        new LJMsgUIShow(LJUIGlobal.IdUIBoxGet, msgArg));
                 }
 
                 if (param is LJDtPlayerMe.OPBagChangeNotice)

@@ -46,7 +46,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 }
                 else if(msg== LJUIDefine.PanelBaseMessage.PanelAutoHide)
                 {
-                    LJUIUtils.Instance.HidePanel(PanelType.PANEL_DIALOG);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdBuyDialog);
                 }
             }
             else if (obj is string)
@@ -67,13 +67,13 @@ namespace Cymevel.Mercenary2.UI.Logic
         }
         private void OnBtnViewUnityAds()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIDefine.PanelIndex.PANEL_DIALOG));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdBuyDialog));
             LJUnityAds.Instance.ShowAdvertisement(SHOWADSTYPE.ADS_BUY);
         }
         private void OnOkBtnClick()
         {
             // The dialog is hidden before the exchange request is sent.
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIDefine.PanelIndex.PANEL_DIALOG));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdBuyDialog));
 
             LJTalkingDataShareSdkScript.Instance.OnPurchase("Diamond-购买体力", 1, LJUIDataExchangeGold.Instance.buyPhysicalMoney);
 
@@ -86,7 +86,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             context.Times = 1;
             context.type = LJExchangeMoneyTypeEnum.Diamond2XDL;
             LJUIDataBuyPhysical.Instance.OpenByMissionInfo = false;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(EnumLJData.PlayerMe, context));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, context));
         }
         private void SendMessage()
         {

@@ -60,7 +60,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     {
                         LJUIDataCityBox.Instance.cityBoxRewards.Clear();   
                     }
-                    LJUIUtils.Instance.HidePanel((Int32)LJDefinePanel.UIKey.CityBox);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUICityBoxReward);
                     break;
             }
         }
@@ -72,7 +72,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             if(message.CompareTo(LJUIPanelCityBox.CloseBtnClickEvent) == 0)
             {
-                LJUIUtils.Instance.HidePanel((Int32)LJDefinePanel.UIKey.CityBox);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUICityBoxReward);
             }
         }
     }

@@ -38,7 +38,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 // stays registered until PanelDestory removes it.
                 LJGame.Instance.SendMessage(this,
                             MsgTarget.Data,
-                            new LJMsgDtAddChangeHandler((byte)DataTypes.PlayerMe,
+                            new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe,
                                 OnBagInfoChange));
                 return true;
             }
@@ -56,7 +56,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     // level check in OnUseBtnClick; until OnDataQuery runs it may still be null.
                     LJGame.Instance.SendMessage(this,
                         MsgTarget.Data,
-                        new LJMsgDtQuery((byte)DataTypes.PlayerMe,
+                        new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                         OnDataQuery,
                             new LJDtQueryParam[]
                             {
@@ -76,7 +76,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 {
                     LJGame.Instance.SendMessage(this,
                             MsgTarget.Data,
-                            new LJMsgDtDelChangeHandler((byte)DataTypes.PlayerMe,
+                            new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe,
                                 OnBagInfoChange));
                 }
             }
@@ -105,7 +105,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             LJGame.Instance.SendMessage(this,
                         MsgTarget.UI,
-                        new LJMsgUIHide(LJUIDefine.PanelId.ItemInfoPanel));
+                        new LJMsgUIHide(LJUIGlobal.IdUIBagInfo));
         }
 
         public void OnItemChangeCB(object obj)
@@ -139,7 +139,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     {
                         LJGame.Instance.SendMessage(this,
                                  MsgTarget.Data,
-                                 new LJMsgDtQuery((byte)DataTypes.EquipCfg,
+                                 new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment,
                                                   OnGetItemInfo,
                                                   new LJDtQueryParam[]
                                  {
@@ -151,7 +151,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     {
                         LJGame.Instance.SendMessage(this,
                                MsgTarget.Data,
-                               new LJMsgDtQuery((byte)DataTypes.PItemCfg,
+                               new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem,
                                                 OnGetItemInfo,
                                                 new LJDtQueryParam[]
                                {
@@ -190,7 +190,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         {
                             LJGame.Instance.SendMessage(this,
                         MsgTarget.UI,
-                       new LJMsgUIHide(LJUIDefine.PanelId.ItemInfoPanel));
+                       new LJMsgUIHide(LJUIGlobal.IdUIBagInfo));
                         }
                     }
                     else if (curParam is LJDtPlayerMe.OPBoxActivityDrawNotice)
@@ -232,7 +232,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         arg.IsCloseAuto = false;
                         LJGame.Instance.SendMessage(this,
                            MsgTarget.UI,
-                           new LJMsgUIShow(LJUIDefine.PanelId.ItemDrawPanel, arg));
+                           new LJMsgUIShow(LJUIGlobal.IdUIBoxGet, arg));
                     }
                 }
             }
@@ -280,7 +280,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             showArg.IsCloseAuto = true;
             LJGame.Instance.SendMessage(this,
                                     MsgTarget.UI,
-                                    new LJMsgUIShow(LJUIDefine.PanelId.ItemSellPanel,
+                                    new LJMsgUIShow(LJUIGlobal.IdUIBagSell,
                                     showArg));
         }
 
@@ -291,7 +291,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             showArg.IsCloseAuto = true;
             LJGame.Instance.SendMessage(this,
               MsgTarget.UI,
-              new LJMsgUIShow(LJUIDefine.PanelId.ItemDetailPanel,
+              new LJMsgUIShow(LJUIGlobal.IdUIBagItemDetail,
               showArg));
             //弹出详细界面
         }
@@ -309,7 +309,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 showArg.IsCloseAuto = false;
                 LJGame.Instance.SendMessage(this,
               MsgTarget.UI,
-              new LJMsgUIShow(LJUIDefine.PanelId.ItemUsePanel, showArg));
+              new LJMsgUIShow(LJUIGlobal.IdUIUseBagItem, showArg));
             }
             else if (unit.ResType == LJItemTypeEnum.ShopGoods)
             {
@@ -333,14 +333,14 @@ namespace Cymevel.Mercenary2.UI.Logic
                 use.Count = 1;
                 LJGame.Instance.SendMessage(this,
                                     MsgTarget.Data,
-                                    new LJMsgDtOperation((byte)DataTypes.PlayerMe,
+                                    new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe,
                                     use));
             }
             else if (unit.ResType == LJItemTypeEnum.ItemBox)
             {
                 // Sets a flag so the box panel can tell it was opened from the bag.
                 LJUIDataBag.Instance.ClickByBag = true;
-                LJUIUtils.Instance.ShowPanel(LJUIDefine.PanelId.MallBoxPanel,
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBagMallBox,
                 true, true, false);
             }
             else if (unit.ResType == LJItemTypeEnum.Other)
@@ -350,7 +350,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 showArg.IsCloseAuto = false;
                 LJGame.Instance.SendMessage(this,
               MsgTarget.UI,
-              new LJMsgUIShow(LJUIDefine.PanelId.GridInfoPanel, showArg));
+              new LJMsgUIShow(LJUIGlobal.IdUITipsInfo, showArg));
             }
         }
 

@@ -1,6 +1,7 @@
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Show.Widget;
+using Cymevel.Mercenary2.UI.Show.Panel;
 
 namespace Cymevel.Mercenary2.UI.Logic
 {
@@ -57,7 +58,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     // Closing the popup clears the tips flag and asks the UI to hide this panel by
                     // its id.
                     LJUIDataSign.Instance.TipsShow = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIDefine.UIPanelID.PANEL_LOTTERY_GAIN_MULTI));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUILotteryGainMulti));
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelDestory:
                     break;

@@ -66,7 +66,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     {
                         // Auto-hide closes this panel by its own ID; show, hide and destroy need
                         // no extra work here.
-                        LJUIUtils.Instance.HidePanel((int)LJUIDefine.PanelIDDefine.LJUI_LotteryGainSingle);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUILotteryGainSingle);
                         break;
                     }
                 default:

@@ -70,7 +70,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // ignored, including a null-free empty one.
             if (message.CompareTo("CloseBtnClickEvent") == 0)
             {
-                LJUIUtils.Instance.HidePanel((int)LJUIDefine.PanelIDDefine.LJUI_LotteryMain);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUILotteryMain);
             }
         }
     }

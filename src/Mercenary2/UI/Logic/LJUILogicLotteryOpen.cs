@@ -62,7 +62,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         // The flag is cleared before hiding, so anything reacting to the hide
                         // already sees that the opening no longer came from the bag.
                         LJUIDataBag.Instance.ClickByBag = false;
-                        LJUIUtils.Instance.HidePanel((int)LJUIDefine.PanelIDDefine.LJUI_LotteryOpen);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUILotteryOpen);
                         break;
                     }
                 default:

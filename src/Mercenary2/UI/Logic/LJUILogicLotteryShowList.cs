@@ -57,7 +57,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         LJUIDataSign.Instance.TipsShow = false;
                         // The tips panel is closed through a UI message rather than a direct hide
                         // call.
-                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIDefine.PanelIDDefine.LJUI_Tips));
+                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
                         break;
                     }
                 case LJUIDefine.PanelBaseMessage.PanelDestory:
@@ -67,7 +67,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
                     {
                         // Auto-hide closes this list panel by its own ID.
-                        LJUIUtils.Instance.HidePanel((int)LJUIDefine.PanelIDDefine.LJUI_LotteryShowList);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUILotteryShowList);
                         break;
                     }
                 default:

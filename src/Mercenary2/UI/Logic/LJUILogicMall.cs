@@ -59,7 +59,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void OnBackButtonClick()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJPanelId.PanelMall));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMall));
         }
         private void OnCashButtonClick()
         {
@@ -67,7 +67,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // The cash panel opens as modal and does not close itself automatically.
             arg.IsModel = true;
             arg.IsCloseAuto = false;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJPanelId.PanelCash, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIVip, arg));
         }
     }
 }

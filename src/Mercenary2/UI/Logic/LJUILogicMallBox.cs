@@ -61,7 +61,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     {
                         // A click outside the panel hides it by id, the same as closing it by
                         // hand.
-                        LJUIUtils.Instance.HidePanel(LJUIDefine.PanelId.MallBoxPanel);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBagMallBox);
 
                         break;
                     }

@@ -63,7 +63,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void HidePanel()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJPanelId.PanelMallBuy));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMallBuy));
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		{
 			if (message == LJUIDefine.PanelBaseMessage.PanelShow) {
 				// Sends a disable message with true whenever the panel is shown.
-				LJGame.Instance.SendMessage (this, Cymevel.Mercenary2.Message.MsgTarget.UI, new Cymevel.Mercenary2.Message.LJMsgUIDisable (true));
+				LJGame.Instance.SendMessage (this, Cymevel.Mercenary2.Message.MsgTarget.UI, new Cymevel.Mercenary2.Message.LJMsgUIDisable(true, false));
 			}
 		}
 	}

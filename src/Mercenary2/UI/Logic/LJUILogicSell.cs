@@ -26,7 +26,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 Panel.AddMsgHandler(OnPanelMsgHandler);
                 LJGame.Instance.SendMessage(this,
                         MsgTarget.Data,
-                        new LJMsgDtAddChangeHandler((byte)DataTypes.PlayerMe,
+                        new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe,
                             OnBagInfoChange));
                 return true;
             }
@@ -53,7 +53,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 {
                     LJGame.Instance.SendMessage(this,
                             MsgTarget.Data,
-                            new LJMsgDtDelChangeHandler((byte)DataTypes.PlayerMe,
+                            new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe,
                                 OnBagInfoChange));
                 }
             }
@@ -87,7 +87,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             LJGame.Instance.SendMessage(this,
                         MsgTarget.UI,
-                        new LJMsgUIHide(LJUIDefine.PanelId.ItemSellPanel));
+                        new LJMsgUIHide(LJUIGlobal.IdUIBagSell));
         }
 
         void UpdateBagInfo()
@@ -107,13 +107,13 @@ namespace Cymevel.Mercenary2.UI.Logic
             sell.Count = (ushort)count;
             LJGame.Instance.SendMessage(this,
                                    MsgTarget.Data,
-                                   new LJMsgDtOperation((byte)DataTypes.PlayerMe,
+                                   new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe,
                                    sell));
             // The panel hides straight after sending; the result arrives later through
             // OnBagInfoChange.
             LJGame.Instance.SendMessage(this,
                                     MsgTarget.UI,
-                                    new LJMsgUIHide(LJUIDefine.PanelId.ItemSellPanel));
+                                    new LJMsgUIHide(LJUIGlobal.IdUIBagSell));
         }
 
         private void OnLeftBtnClick()
@@ -162,7 +162,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 }
                 LJGame.Instance.SendMessage(this,
                                        MsgTarget.UI,
-                                       new LJMsgUIHide(LJUIDefine.PanelId.ItemSellPanel));
+                                       new LJMsgUIHide(LJUIGlobal.IdUIBagSell));
             }
         }
 

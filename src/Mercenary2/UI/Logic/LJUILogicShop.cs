@@ -78,7 +78,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = true;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJPanelId.PanelRank, arg));            
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIArenaMain, arg));            
             }
             HidePanel();
             // For the sublime shop, the sublime panel is shown only after the shop is hidden, and
@@ -88,7 +88,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = false;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJPanelId.PanelSublime, arg));           
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExpeditionMain, arg));           
                 
             
             }

@@ -46,7 +46,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // Close is the only message handled; other strings are ignored.
             if (message.CompareTo("CloseBtnClickEvent") == 0)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJPanelId.PanelShopAutoSell));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIShopAutoSell));
             }
         }
     }

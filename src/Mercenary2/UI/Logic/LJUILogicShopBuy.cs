@@ -64,7 +64,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void HidePanel()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJPanelId.PanelShopBuy));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIShopBuy));
         }
     }
 }

@@ -20,5 +20,9 @@ namespace Cymevel.Mercenary2.UI.Utils
         RESOURCE_HARVEST_SUCCESS = 2107,
         Error_MallGoodLevelLimit = 2201,
         EXPLORER_STEP_INFO_ONCE_CUR_STEP_NUMBER_LIMIT = 2301,
+        NotEnoughMoneyOfGold = 2401,
+        ErrorMsgSoulBoxVipNone = 2402,
+        FightDropSelect = 2501,
+        FightDropSameQualityError = 2502,
     }
 }

@@ -15,7 +15,7 @@ namespace Cymevel.Mercenary2.UI.Utils
     /// Config tables are asked of the data layer by Init (when the UI root loads) and kept; a
     /// getter returns null only before its table's answer (a frame after the query).
     /// </summary>
-    public class LJUIUtils
+    public partial class LJUIUtils
     {
         /// <summary>
         /// UTC offset of the server, in the unit the server sends (LJDt_Login).

@@ -367,6 +367,23 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
         }
 
+        /// <summary>
+        /// Plays the clip of the Animation on tran (or on the child named childName).
+        /// </summary>
+        public void PlayAnimation(Transform tran, string clip)
+        {
+            Animation anim = tran != null ? tran.GetComponent<Animation>() : null;
+            if (anim != null)
+            {
+                anim.Play(clip);
+            }
+        }
+
+        public void PlayAnimation(string childName, string clip)
+        {
+            PlayAnimation(FindChild(childName, cachedTransform, false), clip);
+        }
+
         public T AddComponent<T>() where T : Component
         {
             return cachedTransform != null ? cachedTransform.gameObject.AddComponent<T>() : null;

@@ -180,7 +180,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // The loading panel is shown and UI input is disabled until either the reward arrives
             // or the timeout fires.
             LJUIUtils.Instance.ShowPanel(PanelChargeLoading, true, false, false);
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(true));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(true, false));
             _ChargePurchasePanelOn = true;
             // This start time must be set before the timer begins, because OnPurchaseTimer
             // measures from it.
@@ -204,7 +204,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     _ChargePurchasePanelOn = false;
                     LJUIUtils.Instance.HidePanel(PanelChargeLoading);
                     LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(PanelChargeTurntable));
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
                     CancelTimer(_PurchaseTimerID);
                 }
             }
@@ -520,7 +520,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                                 LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(PanelLevelUpActivityOpen, msgArg));
                                 dataPlayerMe.LevelOperatingActivityReward = null;
                                 _ChargePurchasePanelOn = false;
-                                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false));
+                                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
                                 LJUIUtils.Instance.HidePanel(PanelChargeLoading);
                                 LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(PanelChargeTurntable));
                                 CancelTimer(_PurchaseTimerID);

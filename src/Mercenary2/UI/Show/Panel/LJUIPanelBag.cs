@@ -83,7 +83,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // This registration is matched by the delete-handler message in Destroy. Both must
             // pass the same callback so that it is removed.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtAddChangeHandler((int)LJDtTypeEnum.Bags, OnDataChange));
+                new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
         }
 
         /// <summary>
@@ -590,7 +590,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // The data change handler is removed before the fields are nulled, so OnDataChange is
             // not called on a torn-down panel.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtDelChangeHandler((int)LJDtTypeEnum.Bags, OnDataChange));
+                new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             TypeWeight = null;
 
             LJUIDataBag.Instance.GetUIItemByBagId = null;
@@ -633,7 +633,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                                 arg.IsShowBlurBg = false;
                                 arg.obj = itemList;
                                 LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                                    new LJMsgUIShow((int)LJUIDefine.LJUIPanelGetProps, arg));
+                                    new LJMsgUIShow(LJUIGlobal.IdUIPanelGainTips, arg));
                             }
                         }
                     }
@@ -642,10 +642,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     if (tmpParam is LJDtPlayerMe.OPUseBagItemRes)
                     {
                         LJUIDataBag.Instance.ClickByBag = false;
-                        LJUIUtils.Instance.HidePanel((int)LJUIDefine.LJUIPanelTaskManager);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IDUITaskMain);
                         LJDtPlayerMe.OPUseBagItemRes itemRes = (LJDtPlayerMe.OPUseBagItemRes)tmpParam;
                         LJUIDataLottery.Instance.MallBoxRewardItems = itemRes.Res.DrownItems;
-                        LJUIUtils.Instance.ShowPanel((int)LJUIDefine.LJUIPanelBaoXiangOpen);
+                        LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBagMallBox);
 
                     }
                 }

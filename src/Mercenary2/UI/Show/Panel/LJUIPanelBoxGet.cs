@@ -355,7 +355,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     // For gold boxes the open-all button only shows when the player's VIP level
                     // reaches GoldOpenAllVipLevel. Every other box type always shows it.
-                    if (data.pdt.VipLevel >= LJUIDataBox.Instance.GoldOpenAllVipLevel)
+                    if ((int)data.pdt.VipLevel >= LJUIDataBox.Instance.GoldOpenAllVipLevel)
                     {
                         openAllBtn.Visible = true;
                     }

@@ -152,8 +152,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // The chest contents arrive asynchronously through OnDataQuery. Until then _isInit
             // stays false and claim results are ignored.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJUIMsg_Data.DTQUERY_BOXGIFT, OnDataQuery, new LJDtQueryParam[] { new LJDtAward.QPBoxGift() }));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJUIMsg_Data.DT_PLAYER_ME, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAward, OnDataQuery, new LJDtQueryParam[] { new LJDtAward.QPBoxGift() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
         }
         DateTime time;
         /// <summary>
@@ -167,7 +167,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 if ((LJTime.ServerTime - time).TotalSeconds > 0.3f)
                 {
                     LJUIDataSign.Instance.TipsShow = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIMsg_Panel.PID_FightTips));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
                 }
             }
         }
@@ -186,7 +186,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             // The change handler is removed before the wrappers are released and nulled.
             // OnDataChange dereferences the wrappers.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJUIMsg_Data.DT_PLAYER_ME, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             _go = null;
             if (_giftWrapper1 != null)
             { _giftWrapper1.Release(); _giftWrapper1 = null; }
@@ -226,7 +226,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     if (param is LJDtPlayerMe.OPStarGiftGetRes)
                     {
                         LJDtPlayerMe.OPStarGiftGetRes change = param as LJDtPlayerMe.OPStarGiftGetRes;
-                        if(LJMapManager.Instance._mapType==LJMapType.Common){
+                        if(LJMapManager.Instance._mapType==LJMapType.General){
                         if (change.GiftIndex == 1)
                         {
                             _giftWrapper1.SetReward();
@@ -270,7 +270,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             // A map type that is neither Common nor Elite fills nothing, but still sets _isInit,
             // so later claim results are handled.
-            if (LJMapManager.Instance._mapType == LJMapType.Common)
+            if (LJMapManager.Instance._mapType == LJMapType.General)
             {
                 FillNormalizeGift();
             }
@@ -362,7 +362,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtPlayerMe.OPStarGiftGet op = new LJDtPlayerMe.OPStarGiftGet();
             op.MapId = LJMapManager.Instance.GetCurMapId();
             op.GiftIndex = giftIndex;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJUIMsg_Data.DT_PLAYER_ME, new LJDtOperationParam[] { op }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
         }
         private void OnIconClick(object obj)
         {
@@ -387,7 +387,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     LJUIDataSign.Instance.IconScreenPosition = UIUtils.ConvertLocationToScreen(cachedTransform, LJUIDataSign.Instance.TipsPosition, false);
                     LJUIDataMap.Instance.showTips = tipsType.FightTips;
                     LJUIDataSign.Instance.ShowCanEquipHeros = false;
-                    LJUIUtils.Instance.ShowPanel((int)LJUIMsg_Panel.PID_FightTips, false, false, false, null);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUISignTips, false, false, false, null);
                 }
             }
         }

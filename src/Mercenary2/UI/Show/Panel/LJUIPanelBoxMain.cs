@@ -201,7 +201,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         public override void IntialValues()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJConfID.PlayerMe, OnDataQueried, new LJDtPlayer.QPBase()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQueried, new LJDtPlayer.QPBase()));
         }
 
         private void OnDataQueried(LJData data)
@@ -451,7 +451,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         private void OnSoulLockBtnClick(object obj)
         {
             //此功能VIP未开启
-            LJUIUtils.Instance.ShowUIErrorInfo((int)LJSystemGlobalMessageEnum.ErrorMsgSoulBoxVipNone, string.Empty);
+            LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ErrorMsgSoulBoxVipNone, string.Empty);
         }
 
         private void OnCloseBtnClick(object obj)
@@ -1039,7 +1039,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             //进入只用于查看英雄卡片
             LJUIDataBook.Instance.OnlyShowHeroDesc = true;
             
-            LJUIUtils.Instance.ShowPanel((int)LJUIPanelConfID.Book, true, false, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookHeroGroup, true, false, false);
         }
 
         /// <summary>
@@ -1074,7 +1074,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIDataBook.Instance.CurCheckHeroId = (heroId);
             //进入只用于查看英雄卡片
             LJUIDataBook.Instance.OnlyShowHeroDesc = true;
-            LJUIUtils.Instance.ShowPanel((int)LJUIPanelConfID.Book, true, false, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookHeroGroup, true, false, false);
         }
 
         private void OnSoulBtnClick(object obj)

@@ -67,7 +67,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // one to show.
             WatchBtnGray.Visible = false;
             // Labels stay unfilled until the player query returns; OnDataQuery then fills them.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJUIDefine.PanelId.DialogBuyEnergy, OnDataQuery,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,
                new LJDtPlayer.QPBase()));
         }
 
@@ -156,7 +156,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         /// <param name="obj"></param>
         private void OnPanelAutoClose(object obj)
         {
-            LJUIUtils.Instance.HidePanel(LJUIDefine.PanelId.Dialog);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdBuyDialog);
         }
 
         public override bool Show(LJMsgUIShow.MsgArg arg)

@@ -164,7 +164,7 @@ public override bool  SetData(LJUIData  data )
 			UpdateItemInfo(((LJUIDataBag)data).curClickItem);
 			// This runs after UpdateItemInfo so the layout sees the final visibility of the
 			// widgets it arranges.
-			UIUtils.LayoutChild(FindChild("LJUIItem1",cachedTransform),false);
+			UIUtils.LayoutChild(FindChild("LJUIItem1",cachedTransform).gameObject);
 		}
 		
 		return true;
@@ -424,7 +424,7 @@ public override bool  Show(LJMsgUIShow.MsgArg arg)
 {
 	// The state is captured before base.Show changes it, so the opening animation plays only on
 	// the first show. A repeat show just re-sends PanelShow.
-	bool wasShow = isShow;
+	bool wasShow = Visible;
 	
 	if(base.Show(arg))
 	{

@@ -192,7 +192,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 if ((LJTime.ServerTime - time).TotalSeconds > 0.3f)
                 {
                     LJUIDataSign.Instance.TipsShow = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIDefine.PanelIDDefine.LJUI_Tips));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
                 }
             }
         }
@@ -332,14 +332,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     //坐标系转换，计算图标所在位置
                     LJUIDataMap.Instance.showTips = tipsType.FightTips;
                     LJUIDataSign.Instance.ShowCanEquipHeros = false;
-                    LJUIUtils.Instance.ShowPanel((int)LJUIDefine.PanelIDDefine.LJUI_Tips);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUISignTips);
                 }
             }
         }
 
         private void OnClickBtnOK(object obj)
         {
-            LJUIUtils.Instance.HidePanel((int)LJUIDefine.PanelIDDefine.LJUI_LotteryGainMulti);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUILotteryGainMulti);
             // The panel is hidden before the rewards are cleared, so the shared list is emptied
             // only after this panel is done with it.
             LJUIDataLottery.Instance.MallBoxRewardItems.Clear();

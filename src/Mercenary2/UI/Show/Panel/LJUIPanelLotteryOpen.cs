@@ -57,7 +57,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         public override void OnPanelShow()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDtManager.DataType.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase(), new LJDtPlayerMe.QPBag()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase(), new LJDtPlayerMe.QPBag()));
     
         }
 
@@ -169,7 +169,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJUIDataLottery.Instance.MallBoxOpenCount = _openCount;
                 // Already false on this path; the flag is only read here.
                 LJUIDataBag.Instance.ClickByBag = false;
-                LJUIUtils.Instance.HidePanel(UIPanelIdDef.MALL_LOTTERY_OPEN);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUILotteryOpen);
                 LJUIUtils.Instance.DisableUI();
             }
             else
@@ -178,7 +178,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJDtPlayerMe.OPUseBagItem param = new LJDtPlayerMe.OPUseBagItem();
                 param.ItemId = (ushort)LJUIDataBag.Instance.curClickItem.curClickItem.ItemId;
                 param.Count = (ushort)_openCount;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((short)LJDtManager.DataType.PlayerMe, param));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, param));
             }
             
         }

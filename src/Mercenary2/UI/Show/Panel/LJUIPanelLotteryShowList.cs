@@ -368,7 +368,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					LJUIDataSign.Instance.IconScreenPosition = UIUtils.ConvertLocationToScreen(cachedTransform,LJUIDataSign.Instance.TipsPosition,false);
 					LJUIDataMap.Instance.showTips = tipsType.FightTips;
 					LJUIDataSign.Instance.ShowCanEquipHeros = false;
-					LJUIUtils.Instance.ShowPanel((int)LJUIEnum.Items, false, false);
+					LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUISignTips, false, false);
 				}
 			}
 		}
@@ -411,7 +411,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				if ((LJTime.ServerTime - time).TotalSeconds > 0.3f)
 				{
 					LJUIDataSign.Instance.TipsShow = false;
-					LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIEnum.Items));
+					LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
 				}
 			}
 

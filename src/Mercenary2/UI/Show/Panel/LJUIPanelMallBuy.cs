@@ -84,18 +84,18 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			// alliance table and listens for purchase results.
 			if(LJUIDataMall.Instance.BuyAllianceHonour)
 			{
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DataTableID.LJDtAlliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(DataTableID.LJDtAllianceBattle, OnDataChange));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 				FillAllianceItemData();
 			}
 			else
 			{
 				//获取玩家信息
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DataTableID.LJDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
 				//获取道具信息
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DataTableID.LJDtCfgShopSpecial, OnDataQuery, new LJData.QPAll()));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgShopSpecial, OnDataQuery, new LJData.QPAll()));
 				//获取商店限购信息
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(DataTableID.LJDtShop, OnDataQuery, new LJDtShop.QPMallInfo()));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtShop, OnDataQuery, new LJDtShop.QPMallInfo()));
 			}
 
 			return true;
@@ -137,7 +137,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 			if(LJUIDataMall.Instance.BuyAllianceHonour)
 			{
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(DataTableID.LJDtAllianceBattle, OnDataChange));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 			}
 			// The alliance flag is shared mall state, so it is reset here so the next panel shown
 			// starts in normal mode.
@@ -315,7 +315,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				dtShop.ItemId = LJUIDataMall.Instance.ItemId.ToString();
 				dtShop.IsAllianceShop = true;
 				dtShop.ItemNum = _buyNum;
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(DataTableID.LJDtAllianceBattle, dtShop));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, dtShop));
 				return;
 			}
 			else
@@ -327,7 +327,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				{
 					// A shortfall in this currency offers the recharge panel. MoneyPoint offers
 					// the exchange panel only when that feature is open.
-					if(costType == (int)LJMoneyTypeEnum.Gold)
+					if(costType == (int)LJMoneyTypeEnum.Diamond)
 					{
 						string strText = LJUIUtils.Instance.GetString("DiamondLack");
 						string strYes = LJUIUtils.Instance.GetString("Yes");
@@ -336,12 +336,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 						                                {
 							if(LJUIDataDialog.Instance.operate == OperateType.Ok)
 							{
-								LJUIUtils.Instance.ShowPanel(PanelID.LJUIRecharge);
+								LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIVip);
 							}
 							return ;
 						});
 					}
-					if(costType == (int)LJMoneyTypeEnum.MoneyPoint)
+					if(costType == (int)LJMoneyTypeEnum.Gold)
 					{
 						if(LJHelperCheckOpen.Instance.CheckIsOpenJustRet(LJFunTypeEnum.ExchangeGold))
 						{
@@ -352,7 +352,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 							                                {
 								if(LJUIDataDialog.Instance.operate == OperateType.Ok)
 								{
-									LJUIUtils.Instance.ShowPanel(PanelID.LJUIExchange);
+									LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdBuyDialog);
 								}
 								return ;
 							});
@@ -364,11 +364,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 					}
 
-					if(costType == (int)LJMoneyTypeEnum.DragonMoney)
+					if(costType == (int)LJMoneyTypeEnum.DragonCoin)
 					{
 						LJUIUtils.Instance.ShowUIErrorInfo(7, string.Empty);
 					}
-					if(costType == (int)LJMoneyTypeEnum.ArenaMoney)
+					if(costType == (int)LJMoneyTypeEnum.RacePoint)
 					{
 						LJUIUtils.Instance.ShowUIErrorInfo(6, string.Empty);
 					}
@@ -384,7 +384,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				LJDtShop.OPMallBuy opMallBuy = new LJDtShop.OPMallBuy();
 				opMallBuy.GoodsId = LJUIDataMall.Instance.BuyGoodsId;
 				opMallBuy.BuyTimes = _buyNum;
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(DataTableID.LJDtShop, opMallBuy));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtShop, opMallBuy));
 
 				// This is recorded right after the request is sent, before any server reply
 				// arrives.
@@ -394,7 +394,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				string buyName = LJUIUtils.Instance.GetString(LJUIDataMall.Instance.BuyName);
 				// Only money types from Gold up to value 4 are reported to TalkingData. It reports
 				// the flat BuyCostValue, not _totalPrice.
-				if(costTypeEnum>=LJMoneyTypeEnum.Gold && (int)costTypeEnum <= 4){
+				if(costTypeEnum>=LJMoneyTypeEnum.Diamond && (int)costTypeEnum <= 4){
 				LJTalkingDataShareSdkScript.Instance.OnPurchase(costTypeEnum.ToString()+"-buy"+buyName, _buyNum, LJUIDataMall.Instance.BuyCostValue);
 				}
 				UpsightSDK.Instance.lastDiaChangeType = "- bazaar item "+buyName;
@@ -532,23 +532,23 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		private bool CheckEnoughMoney(int costType, int costValue)
 		{
 			bool enoughMoney = false;
-			if (costType == (int)LJMoneyTypeEnum.Gold)
+			if (costType == (int)LJMoneyTypeEnum.Diamond)
 			{
 				enoughMoney = _playerMe.Diamond >= costValue;
 			}
-			if (costType == (int)LJMoneyTypeEnum.MoneyPoint)
+			if (costType == (int)LJMoneyTypeEnum.Gold)
 			{
 				enoughMoney = _playerMe.Gold >= costValue;
 			}
-			if (costType == (int)LJMoneyTypeEnum.DragonMoney)
+			if (costType == (int)LJMoneyTypeEnum.DragonCoin)
 			{
 				enoughMoney = _playerMe.DragonMoney >= costValue;
 			}
-			if (costType == (int)LJMoneyTypeEnum.ArenaMoney)
+			if (costType == (int)LJMoneyTypeEnum.RacePoint)
 			{
 				enoughMoney = _playerMe.RacePoint >= costValue;
 			}
-			if(costType == (int)LJMoneyTypeEnum.MazePoint)
+			if(costType == (int)LJMoneyTypeEnum.MysticCastleCoin)
 			{
 				enoughMoney = _playerMe.MazeMoney >= costValue;
 			}

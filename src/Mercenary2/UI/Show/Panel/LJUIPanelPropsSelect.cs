@@ -133,11 +133,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         public override void OnPanelShow()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJMsgDtQuery.DataEnum.MyPlayer, OnDataQuery,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,
                 new LJDtQueryParam[] { new LJDtPlayer.QPBase(), new LJDtPlayerMe.QPBag() }));
                         // This handler is registered each time the panel shows, and Destroy
                         // removes it only once.
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJMsgDtAddChangeHandler.LJDsEnum.AllianceBattle, OnDataChange));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
         }
 
         private void OnDataChange(LJData data, List<LJDtOperationParam> changeParams)
@@ -169,7 +169,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         {
                             LJUIDataProps.Instance.CurSelectProp4ItemId = currentItemId;
                         }
-                        LJUIUtils.Instance.HidePanel((short)LJUIPanelIds.PropsSelect);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPropsSelect);
                     }
                 }
             }
@@ -185,7 +185,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return;
             }
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJMsgDtAddChangeHandler.LJDsEnum.AllianceBattle, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
             LJUIDataAllianceBattle.Instance.fromAllianceBattle = false;
             _Info = null;
             _tabGroup = null;
@@ -345,7 +345,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             PropWrapper curInfo = m_listAll[index];
             if (curInfo.IsSelected)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo((int)LJConstStringId.FightDropSelect, string.Empty);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.FightDropSelect, string.Empty);
                 return;
             }
             int curItemId = curInfo.ItemId;
@@ -367,7 +367,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     }
                     if (curItemId == firatItemId || curItemId == secondItemId)
                     {
-                        LJUIUtils.Instance.ShowUIErrorInfo((int)LJConstStringId.FightDropSelect, string.Empty);
+                        LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.FightDropSelect, string.Empty);
                         return;
                     }
                 }
@@ -376,7 +376,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 op.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
                 op.Pos = LJUIDataResourceFight.Instance.PrepChoosePropIndex;
                 op.WarItemId = curItemId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJMsgDtOperation.DataEnum.CharResourceAddDefendItem, op));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, op));
                 // The flag is cleared after one send, so the next pick goes down the normal slot
                 // path.
                 LJUIDataResourceFight.Instance.PropItemFromResource = false;
@@ -388,7 +388,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // PrepChoosePropQuality.
             if (LJUIDataProps.Instance.PrepChoosePropQuality != 0 && LJUIDataProps.Instance.PrepChoosePropQuality >= curQuality)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo((int)LJConstStringId.FightDropSameQualityError, string.Empty);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.FightDropSameQualityError, string.Empty);
                 return;
             }
             if (LJUIDataProps.Instance.allianceBattleDotate)
@@ -405,7 +405,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 donateItem.CharId = _dtPlayerMe.CharId;
                 donateItem.ItemId = curItemId;
                 op.item = donateItem;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJMsgDtOperation.DataEnum.AllianceBattleDonateItem, op));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, op));
             }
             else
             {
@@ -425,7 +425,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     LJUIDataProps.Instance.CurSelectProp4ItemId = curItemId;
                 }
-                LJUIUtils.Instance.HidePanel((short)LJUIPanelIds.PropsSelect);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPropsSelect);
             }
             
         }
@@ -435,8 +435,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIDataProps.Instance.OpenFromPanelPropsSelect = true;
             // The combine panel is opened before this one is hidden, with a flag that tells it
             // where it was opened from.
-            LJUIUtils.Instance.ShowPanel((short)LJUIPanelIds.PropsCombine, true, false, false, null);
-            LJUIUtils.Instance.HidePanel((short)LJUIPanelIds.PropsSelect);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPropsCombine, true, false, false, null);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPropsSelect);
         }
 
         private void OnClickBtnTabGroup(object data)

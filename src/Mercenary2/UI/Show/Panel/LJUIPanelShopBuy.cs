@@ -326,7 +326,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     #region
                     // Attribute keys are 1-based offsets from AttrEnum.Start. Key 1 maps to Start,
                     // and key 3 maps to Start + 2.
-                    Data.AttrEnum atty = (Data.AttrEnum)(pair.Key + (int)Data.AttrEnum.Start - 1);
+                    Data.AttrEnum atty = (Data.AttrEnum)(pair.Key + 2000);
                     if (index == count)
                     {
                         propertyStr += string.Format("{0}{1}{2}{3}", LJUIUtils.Instance.GetString(atty.ToString()), " +", pair.Value, string.Empty);
@@ -362,7 +362,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             UnityEngine.Transform labelItemName = FindChild("LJUIItem1",cachedTransform);
             if (labelItemName!=null)
             {
-                UIUtils.LayoutChild(labelItemName);//对齐排列
+                UIUtils.LayoutChild(labelItemName.gameObject);//对齐排列
             }
             #endregion
             int keepItemCount = GetKeepItemCount(shopItemId);
@@ -376,7 +376,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (discount!=1f&&discount!=0f)
             {
                 oldPrice = itemCostValue/discount;
-                _labelItemPrice.SetText(string.Format("{0}（{1}）", itemCostValue.ToString(), LJMathf.Round(oldPrice).ToString()));
+                _labelItemPrice.SetText(string.Format("{0}（{1}）", itemCostValue.ToString(), UnityEngine.Mathf.Round(oldPrice).ToString()));
             }
             else
             {
@@ -604,7 +604,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 // A VIP requirement of 0 always passes, because the player's level cannot be below
                 // 0.
-                if (LJUIDataShop.Instance.BuyShopItemVipBuyLevel > _playerMe.VipLevel)
+                if (LJUIDataShop.Instance.BuyShopItemVipBuyLevel > (int)_playerMe.VipLevel)
                 {
                     LJUIUtils.Instance.ShowUIErrorInfo(174, string.Empty);
                     return;
@@ -642,7 +642,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                         // Relies on the enum order: only money types from Diamond to DumplingCoin,
                         // inclusive, go to TalkingData.
-                        if (moneytype >= LJMoneyTypeEnum.Diamond && moneytype <= LJMoneyTypeEnum.DumplingCoin)
+                        if (moneytype >= LJMoneyTypeEnum.Diamond && moneytype <= LJMoneyTypeEnum.Honour)
                         {
                             TalkingDataShareSdk.LJTalkingDataShareSdkScript.Instance.OnPurchase(moneytype.ToString() + "-Buy" + itemname, LJUIDataShop.Instance.BuyShopItemCount, itemCostValue);
                         }
@@ -769,7 +769,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     Data.LJDtHeroTab tab = heroCfg.GetTab(equipHeroList[i].Id) as Data.LJDtHeroTab;
                     // Heroes without a config row leave their slot hidden.
                     if (tab != null)
-                        heroWrapperList[i].FillData(tab.IconResId, equipHeroList[i].Quality);
+                        heroWrapperList[i].FillData(tab.IconResId, (int)equipHeroList[i].Quality);
                 }
             }
             #endregion

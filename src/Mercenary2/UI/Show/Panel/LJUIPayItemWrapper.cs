@@ -532,8 +532,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             //优惠价格和时间
             OnDiscountTime();
 
-            // The button is the wrapper entry itself, so it is looked up under the list's name.
-            btnSelect = _list.FindWidget<LJUIButton>(_list.Name, WrapperName);
+            // The button is the wrapper entry itself, so it is looked up by its own name.
+            btnSelect = _list.FindWidget<LJUIButton>(WrapperName, WrapperName);
             btnSelect.AddMsgHandler(OnButtonClick);
         }
 

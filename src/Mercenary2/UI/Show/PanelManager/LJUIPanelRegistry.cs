@@ -65,6 +65,35 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // heroes
 
             // items
+            Add<LJUIPanelBag, LJUILogicBag>(LJUIGlobal.IdUIBag, true);
+            Add<LJUIPanelItemInfo, LJUILogicItemInfo>(LJUIGlobal.IdUIBagInfo, true);
+            Add<LJUIPanelItemDetail, LJUILogic>(LJUIGlobal.IdUIBagItemDetail, true);
+            Add<LJUIPanelSell, LJUILogicSell>(LJUIGlobal.IdUIBagSell, true);
+            Add<LJUIPanelShop, LJUILogicShop>(LJUIGlobal.IdUIShop, true);
+            Add<LJUIPanelShopBuy, LJUILogicShopBuy>(LJUIGlobal.IdUIShopBuy, true);
+            Add<LJUIPanelShopAutoSell, LJUILogicShopAutoSell>(LJUIGlobal.IdUIShopAutoSell, true);
+            Add<LJUIPanelMall, LJUILogicMall>(LJUIGlobal.IdUIMall, true);
+            Add<LJUIPanelMallBuy, LJUILogicMallBuy>(LJUIGlobal.IdUIMallBuy, true);
+            Add<LJUIPanelMallBox, LJUILogicMallBox>(LJUIGlobal.IdUIBagMallBox, true);
+            Add<LJUIPanelBuyDialog, LJUILogicBuyDialog>(LJUIGlobal.IdBuyDialog, true);
+            Add<LJUIPanelReCharge, LJUILogicReCharge>(LJUIGlobal.IdCharge, false);
+            Add<LJUIPanelActivity, LJUILogicActivityMain>(LJUIGlobal.IdUIActivityPanelMain, true);
+            Add<LJUIPanelActivityLevelUp, LJUILogicActivityLevelUp>(LJUIGlobal.IdUIActivityLevelUp, true);
+            Add<LJUIPanelActivityPurchase, LJUILogicActivityPurchase>(LJUIGlobal.IdUIActivityPurchaseNotice, true);
+            Add<LJUIPanelActivity4Awards, LJUILogicActivity4Awards>(LJUIGlobal.IdUIActivityAward, true);
+            Add<LJUIPanelGiftPreview, LJUILogicGiftPreview>(LJUIGlobal.IdUIGiftPreview, true);
+            Add<LJUIPanelLotteryMain, LJUILogicLotteryMain>(LJUIGlobal.IdUILotteryMain, true);
+            Add<LJUIPanelLotteryShowList, LJUILogicLotteryShowList>(LJUIGlobal.IdUILotteryShowList, true);
+            Add<LJUIPanelLotteryOpen, LJUILogicLotteryOpen>(LJUIGlobal.IdUILotteryOpen, true);
+            Add<LJUIPanelLotteryGainSingle, LJUILogicLotteryGainSingle>(LJUIGlobal.IdUILotteryGainSingle, true);
+            Add<LJUIPanelLotteryGainMulti, LJUILogicLotteryGainMulti>(LJUIGlobal.IdUILotteryGainMulti, true);
+            Add<LJUIPanelBoxMain, LJUILogicBoxMain>(LJUIGlobal.IdUIBoxMain, true);
+            Add<LJUIPanelBoxGet, LJUILogicBoxGet>(LJUIGlobal.IdUIBoxGet, true);
+            Add<LJUIPanelBoxGift, LJUILogicBoxGift>(LJUIGlobal.IdUIBoxGift, true);
+            Add<LJUIPanelCityBox, LJUILogicCityBox>(LJUIGlobal.IdUICityBoxReward, true);
+            Add<LJUIPanelPropsCombine, LJUILogicPropsCombine>(LJUIGlobal.IdUIPropsCombine, true);
+            Add<LJUIPanelPropsSelect, LJUILogicPropsSelect>(LJUIGlobal.IdUIPropsSelect, true);
+            Add<LJUIPanelPropsGain, LJUILogicPropsGain>(LJUIGlobal.IdUIPropsGain, true);
 
             // social
 

@@ -1,4 +1,5 @@
 using Cymevel.Mercenary2.UI.Show.PanelManager;
+using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
 
 namespace Cymevel.Mercenary2.UI.Show.Widget
@@ -84,6 +85,14 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             {
                 label.text = text;
             }
+        }
+
+        /// <summary>
+        /// The caption from a language-table key, with {0}, {1} filled from the arguments.
+        /// </summary>
+        public void SetText(string key, params object[] args)
+        {
+            SetText(LJUIUtils.Instance.GetString(key, args));
         }
 
         public void SetButtonSpriteByName(string spriteName)
