@@ -263,4 +263,25 @@ namespace UnityEngine
         public string text { get; set; } = "";
         public Font font { get; set; }
     }
+
+    /// <summary>Immediate-mode drawing (editor tools, OnGUI): nothing is drawn here.</summary>
+    public static class GUI
+    {
+        public static void DrawTexture(Rect position, Texture image) { }
+        public static void Label(Rect position, string text) { }
+    }
+
+    public static class Graphics
+    {
+        public static void DrawTexture(Rect screenRect, Texture texture) { }
+    }
+
+    /// <summary>Scene-view gizmos: the colour is kept, nothing is drawn.</summary>
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+    }
 }

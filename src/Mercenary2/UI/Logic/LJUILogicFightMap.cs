@@ -6,21 +6,15 @@ using UnityEngine;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.Show.Loader;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Logic.Guide;
-using Cymevel.Mercenary2.Logic.Guide.Stage;
 using Cymevel.Mercenary2.CameraManager;
 
 using Cymevel.Mercenary2.Sound;
 using Cymevel.Mercenary2.Behaviour;
 using Cymevel.Mercenary2.Logic.Map;
-using Cymevel.Mercenary2.Logic.Resource;
-using Cymevel.Mercenary2.Data.BinFileTab;
-using Cymevel.Mercenary2.Data.DataConverter;
 
 
 
@@ -62,15 +56,15 @@ namespace Cymevel.Mercenary2.UI.Logic
                 Panel.AddMsgHandler(OnPanelMsgHandler);
                 //监听数据改变
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtAddChangeHandler((byte)LJUIManager.PanelType.UIFightMap, OnDataChange)
+                    new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange)
                 );
 				
 				_sound = new LJSound();
-				_sound.Load( 170026 );
+				_sound.Load( 170026, null );
 
                 // The player query fills playerMe and _teamLevel, which the level checks in
                 // PanelShow and OnClickRightBtn read.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJUIManager.PanelType.UIFightMap, OnDataQuery,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,
             new LJDtPlayer.QPBase()));
                 return true;
             }
@@ -137,7 +131,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                                 {
                                     PlayerPrefs.SetInt(newMapFlag + "_" + playerMe.CharId, LJUIDataMap.Instance.NewOpenMapId);
                                     PlayerPrefs.Save();
-                                    LJUIUtils.Instance.ShowPanel((byte)LJUIManager.PanelType.UIFightNewMap);
+                                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUINewMapHint);
                                 }
                             }
                         }
@@ -154,7 +148,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 case LJUIDefine.PanelBaseMessage.PanelDestory:
                     {
                         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                            new LJMsgDtDelChangeHandler((byte)LJUIManager.PanelType.UIFightMap, OnDataChange)
+                            new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange)
                         );
                         SetTopMenuState(true);
                         LJCameraManager.Instance.SetVisible("MapCamera", false);
@@ -274,20 +268,20 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             if (LJUIDataFight.Instance.IsBackToAlliance)
             {
-                LJUIUtils.Instance.ShowPanel((byte)LJUIManager.PanelType.UIAllianceTuitu, true, false, true);
-                LJUIUtils.Instance.ShowPanel((byte)LJUIManager.PanelType.UIAllianceTuituDown, true, false, true);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceTuitu, true, false, true);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceTuituList, true, false, true);
                 LJUIDataFight.Instance.IsBackToAlliance = false;
                 LJUIDataAllianceTuituData.Instance.IsAllianceTuituFight = false;
-                LJUIUtils.Instance.HidePanel((byte)LJUIManager.PanelType.UIAllianceTuituSelect);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceAllStar);
             }
-            LJUIUtils.Instance.HidePanel((byte)LJUIManager.PanelType.LJUILiveBroadcast);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceDamageList);
             if (LJUIDataTask.Instance.OpenFromTask)
             {
                 LJMsgUIShow.MsgArg msg = new LJMsgUIShow.MsgArg();
                 msg.IsModel = true;
                 msg.IsCloseAuto = true;
                 msg.IsShowBlurBg = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIManager.PanelType.UITask, msg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IDUITaskMain, msg));
                 LJUIDataTask.Instance.OpenFromTask = false;
             }
         }
@@ -313,9 +307,9 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             // Paging right needs the level config resources; if they are not ready the update
             // panel is shown and nothing moves.
-            if (!LJGame.Instance.ResUpdateManager.IsPriorityDone(ResLoadStatus.RESLOAD_LEVEL_CONFIG))
+            if (!LJGame.Instance.ResUpdateManager.IsPriorityDone((int)LJConstantRulePvR.ResUpdatePriority.UI1))
             {
-                LJGame.Instance.ResUpdateManager.ShowUpdatePanelWithPriority(ResLoadStatus.RESLOAD_LEVEL_CONFIG);
+                LJGame.Instance.ResUpdateManager.ShowUpdatePanelWithPriority((int)LJConstantRulePvR.ResUpdatePriority.UI1);
                 return;
             }
 
@@ -406,7 +400,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             if(clickObj.name == "LJUIButtonCase")//宝箱
             {
-                LJUIUtils.Instance.ShowPanel((byte)LJUIManager.PanelType.UIBoxGift,true,true);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBoxGift,true,true);
                 return;
             }
             int missionId = LJMapManager.Instance.CheckClickMission(clickObj);
@@ -451,7 +445,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         {
                             _sound.Play();
                             LJMapManager.Instance.SetMissionId(missionId);
-                            LJUIUtils.Instance.ShowPanel((byte)LJUIManager.PanelType.UIAllianceFightConfirm, true);
+                            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceBossMissionInfo, true);
                             return;
                         }
                     }
@@ -463,7 +457,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             _sound.Play();
             
             LJMapManager.Instance.SetMissionId(missionId);
-            LJUIUtils.Instance.ShowPanel((byte)LJUIManager.PanelType.UIMapSelMissionTip,true);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMissionInfo,true);
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LJUIDefine = Cymevel.Mercenary2.UI.Show.LJUIDefine;
 using UITILS = Cymevel.Mercenary2.UI.Utils.LJUIUtils;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
@@ -43,11 +42,11 @@ namespace Cymevel.Mercenary2.UI.Logic
             }
 
             Panel.AddMsgHandler(OnPanelMsgHandler);
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((byte)LJDtSys.IdType.PlayerMe, OnGetItems));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnGetItems));
             //Query Data
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDtSys.IdType.VipCfg, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgVip, OnDataQuery, new LJData.QPAll()));
             //数值设定 探索次数重置
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDtSys.IdType.PNumberSettingCfg, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgNumber, OnDataQuery, new LJData.QPAll()));
 
             return true;
         }
@@ -120,7 +119,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     {                        
                         // Player data is queried again each time the panel shows or comes back to
                         // the top, so stamina, VIP level and bag stay current for the checks.
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDtSys.IdType.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
                     }
                     break;
 
@@ -132,12 +131,12 @@ namespace Cymevel.Mercenary2.UI.Logic
                     {
                         // Undoes the change handlers added in Initial and OnClickNextBtn, so they
                         // are not called after the panel is gone.
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((byte)LJDtSys.IdType.PlayerMe, OnGetItems));
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDtSys.IdType.AllianceTuitu, OnDataChange));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnGetItems));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceTuitu, OnDataChange));
                     }
                     break;
                     case LJUIDefine.PanelBaseMessage.PanelSwitchTop:
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDtSys.IdType.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
                     break;
             }
         }
@@ -193,14 +192,14 @@ namespace Cymevel.Mercenary2.UI.Logic
 
                 LJDtAllianceTuitu.OPAllianceTuituEnter op = new LJDtAllianceTuitu.OPAllianceTuituEnter();
                 op.ChapterId = LJUIDataAllianceTuituData.Instance.SelChapterId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDtSys.IdType.AllianceTuitu, op));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAllianceTuitu, op));
                 // The handler is added only after the enter request, and one more is added on
                 // every click. It is removed only when the panel is destroyed.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDtSys.IdType.AllianceTuitu, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceTuitu, OnDataChange));
             }
             else
             {
-                UITILS.Instance.ShowPanel((byte)LJUIDefine.PanelId.PanelMap, true, false, false);
+                UITILS.Instance.ShowPanel(LJUIGlobal.IdUIFightSelect, true, false, false);
             }
 
         }
@@ -218,7 +217,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
                         LJUIDataAllianceTuituData.Instance.EnterTime = tuituData.FirstEnterTime;
 
-                        UITILS.Instance.ShowPanel((byte)LJUIDefine.PanelId.PanelMap, true, false, false);
+                        UITILS.Instance.ShowPanel(LJUIGlobal.IdUIFightSelect, true, false, false);
                     }
                 }
             }
@@ -226,7 +225,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void OnClickBackBtn()
         {
-            UITILS.Instance.HidePanel((byte)LJUIDefine.PanelId.PanelMissionInfo);
+            UITILS.Instance.HidePanel(LJUIGlobal.IdUIMissionInfo);
 
         }
 
@@ -294,7 +293,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // Any count above 1 is sent as a multi-clear. The server is not sent the exact count.
             opWipeOut.SweepType = time > 1 ? LJSweepType.Times : LJSweepType.One;
             opWipeOut.HardLevel = LJUIDataEveryday.Instance.clickLevelIndex;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDtSys.IdType.PlayerMe, opWipeOut));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, opWipeOut));
         }
 
         /// <summary>
@@ -345,7 +344,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJDtPlayerMe.OPWipeOut op = new LJDtPlayerMe.OPWipeOut();
             op.MissionId = LJMapManager.Instance.GetCurMissionId();
             op.SweepType = type;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDtSys.IdType.PlayerMe, op));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, op));
         }
 
         /// <summary>
@@ -469,7 +468,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 LJMsgUIShow.MsgArg argSend = new LJMsgUIShow.MsgArg();
                 argSend.IsModel = true;
                 argSend.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIDefine.PanelId.PanelBuyRecorder, argSend));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIVip, argSend));
             }
         }
 
@@ -516,7 +515,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             LJDtPlayerMe.OPResetMission opResetMission = new LJDtPlayerMe.OPResetMission();
             opResetMission.MissionId = LJMapManager.Instance.GetCurMissionId();
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDtSys.IdType.PlayerMe, opResetMission));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, opResetMission));
         }
 
         /// <summary>
@@ -554,7 +553,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                                 LJMsgUIShow.MsgArg showarg = new LJMsgUIShow.MsgArg();
                                 showarg.IsModel = true;
                                 showarg.IsCloseAuto = true;
-                                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIDefine.PanelId.PanelMissionInfoOnceResult, showarg));
+                                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIWipeOutOnce, showarg));
                             }
                             else
                             {
@@ -569,7 +568,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                                 LJMsgUIShow.MsgArg showarg = new LJMsgUIShow.MsgArg();
                                 showarg.IsModel = true;
                                 showarg.IsCloseAuto = true;
-                                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIDefine.PanelId.PanelMissionInfoAllResult, showarg));
+                                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIWipeOutTenth, showarg));
                             }
                         }
                     }
@@ -603,7 +602,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             if (LJUIDataSign.Instance.TipsShow)
             {
                 LJUIDataSign.Instance.TipsShow = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIDefine.PanelId.PanelTipsWidget));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
             }
             else
             {
@@ -612,7 +611,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 arg.IsModel = false;
                 arg.IsCloseAuto = false;
                 LJUIDataSign.Instance.ShowCanEquipHeros = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIDefine.PanelId.PanelTipsWidget, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUISignTips, arg));
             }
         }
 
@@ -624,7 +623,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIDefine.PanelId.PanelRanking, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIAllianceCharRank, arg));
         }
     }
 }

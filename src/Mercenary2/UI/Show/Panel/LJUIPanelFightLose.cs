@@ -1,7 +1,6 @@
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
     using Cymevel.Mercenary2.Data;
-    using Cymevel.Mercenary2.Helper;
     using Cymevel.Mercenary2.Logic.Battle;
     using Cymevel.Mercenary2.UI.Data;
     using Cymevel.Mercenary2.UI.Show.Widget;

@@ -168,9 +168,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                     // The tab index follows the current map type; elite maps select tab 1 and
                     // normal maps select the tab at the enum's value.
-                    if (LJMapManager.Instance.GetCurMapType() == LJMapType.Normal)
+                    if (LJMapManager.Instance.GetCurMapType() == LJMapType.General)
                     {
-                        _selectedIndex = (int)LJMapType.Normal;
+                        _selectedIndex = (int)LJMapType.General;
                         _tabGroup.SelectTab(_selectedIndex);
                     }else if (LJMapManager.Instance.GetCurMapType() == LJMapType.Elite)
                     {

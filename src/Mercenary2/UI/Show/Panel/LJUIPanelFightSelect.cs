@@ -1,4 +1,3 @@
-using LJ.MercenaryComponent.log;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Data.ProtectedData;
 using Cymevel.Mercenary2.Message;

@@ -6,11 +6,8 @@ using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.UI.Event;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.MercenarySoldier2.Protocols.Codec;
 using UnityEngine;
-using Cymevel.MercenarySoldier2.Protocols.Result;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
@@ -149,8 +146,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         public override void IntialValues()
         {
             dataMap = LJUIDataMap.Instance;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJData.DataType.PITEM_CONFIG, OnDataQuery, new Cymevel.Mercenary2.Data.LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJData.DataType.EQUIP_CONFIG, OnDataQuery, new Cymevel.Mercenary2.Data.LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnDataQuery, new Cymevel.Mercenary2.Data.LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQuery, new Cymevel.Mercenary2.Data.LJData.QPAll()));
             wipeOnceGainTab.labelGainExp = FindWidget<LJUILabel>("LJUILabelGain1");
             wipeOnceGainTab.labelGainGold = FindWidget<LJUILabel>("LJUILabelGain2");
             wipeOnceGainTab.goAwardTop = FindChild("LJUIAwardTop", cachedTransform).gameObject;
@@ -180,7 +177,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 temp.btnAward.SetOPType(LJUIButton.OperateType.BothClick_Hold);
                 temp.GreenPoint = FindWidget<LJUIImage>("LJUIImageGreenOne" + i);
                 temp.btnAward.AddMsgHandler((LJUIEventWidget.MessageListener)OnItemBtnClick);
-                temp.btnAward.userData = string.Format("{0}|{1}|{2}", (int)PanelType.WIPEOUT_ONCE, LJUIDataMap.BtnType.awardTop,i.ToString());
+                temp.btnAward.userData = string.Format("{0}|{1}|{2}", LJUIGlobal.IdUIWipeOutOnce, LJUIDataMap.BtnType.awardTop,i.ToString());
                 wipeOnceGainTab.listAwardTop.Add(temp);
 
                 temp = new WipeOutGainItem();
@@ -192,7 +189,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 temp.GreenPoint = FindWidget<LJUIImage>("LJUIImageGreenAward" + i);
                 temp.btnAward.AddMsgHandler((LJUIEventWidget.MessageListener)OnItemBtnClick);
                 temp.btnAward.SetOPType(LJUIButton.OperateType.BothClick_Hold);
-                temp.btnAward.userData = string.Format("{0}|{1}|{2}", (int)PanelType.WIPEOUT_ONCE, LJUIDataMap.BtnType.awardBottom, i.ToString());
+                temp.btnAward.userData = string.Format("{0}|{1}|{2}", LJUIGlobal.IdUIWipeOutOnce, LJUIDataMap.BtnType.awardBottom, i.ToString());
                 wipeOnceGainTab.listAwardBottom.Add(temp);
 
                 temp = new WipeOutGainItem();
@@ -243,7 +240,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 if ((LJTime.ServerTime - time).TotalSeconds > 0.3f)
                 {
                     LJUIDataSign.Instance.TipsShow = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)PanelType.GOODS_INFO));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
                 }
             }
             base.OnUpdate();
@@ -582,7 +579,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     LJUIDataSign.Instance.IconScreenPosition = UIUtils.ConvertLocationToScreen(cachedTransform, LJUIDataSign.Instance.TipsPosition);
                     LJUIDataMap.Instance.showTips = tipsType.FightTips;
                     LJUIDataSign.Instance.ShowCanEquipHeros = true;
-                    LJUIUtils.Instance.ShowPanel((int)PanelType.GOODS_INFO);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUISignTips);
                 }
             }
         }
