@@ -1,6 +1,7 @@
 namespace Cymevel.Mercenary2.UI.Data
 {
     using System.Collections;
+    using System.Collections.Generic;
 
     /// <summary>
     /// Hub between the running battle and its panels: the battle calls Set* to show its state,
@@ -54,6 +55,12 @@ namespace Cymevel.Mercenary2.UI.Data
         public SortedList ChallengerHeroDamage = new SortedList();
         public SortedList DefenderHeroDamage = new SortedList();
         public SortedList DefendHeroDamage;
+
+        /// <summary>
+        /// The heroes of each side, filled by the fight panels (arena, alliance battle, plunder).
+        /// </summary>
+        public List<LJHeroElement> LeftPartHeros = new List<LJHeroElement>();
+        public List<LJHeroElement> RightPartHeros = new List<LJHeroElement>();
 
         static private LJUIDataFight _handler = null;
         static public LJUIDataFight Instance
