@@ -158,6 +158,15 @@ namespace Cymevel.Mercenary2.Data
             protected set;
         }
 
+        /// <summary>
+        /// Team level from which the hero may fight; the Hero table has no such column, so 0.
+        /// </summary>
+        public int FightLevel
+        {
+            get;
+            protected set;
+        }
+
         public int DieVoice
         {
             get;

@@ -45,6 +45,33 @@ namespace Cymevel.Mercenary2.UI
         }
 
         /// <summary>
+        /// A copy of an object beside it, at the same place and scale.
+        /// </summary>
+        public static GameObject CopyObject(GameObject go)
+        {
+            if (go == null)
+            {
+                return null;
+            }
+            GameObject copy = (GameObject)Object.Instantiate(go);
+            copy.layer = go.layer;
+            copy.transform.parent = go.transform.parent;
+            copy.transform.localPosition = go.transform.localPosition;
+            copy.transform.localScale = go.transform.localScale;
+            return copy;
+        }
+
+        /// <summary>
+        /// A world position of a panel's widget as a screen position, through the UI camera
+        /// (the main camera when there is none).
+        /// </summary>
+        public static Vector3 ConvertLocationToScreen(Transform trans, Vector3 position, bool clamp = true)
+        {
+            Camera camera = UICamera.currentCamera != null ? UICamera.currentCamera : Camera.main;
+            return camera != null ? camera.WorldToScreenPoint(position) : position;
+        }
+
+        /// <summary>
         /// NGUI colour markup: text in the colour given as "rrggbb".
         /// </summary>
         public static string MakeEncodeColorStringEx(string color, string text)
@@ -56,6 +83,11 @@ namespace Cymevel.Mercenary2.UI
         /// Lines up the active children of a row (buttons of a dialog) again, after some were
         /// shown or hidden, through its UIGrid or UITable.
         /// </summary>
+        public static void LayoutChild(Transform trans, bool immediately)
+        {
+            LayoutChild(trans != null ? trans.gameObject : null);
+        }
+
         public static void LayoutChild(GameObject go)
         {
             if (go == null)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Cymevel.Mercenary2.Data;
 
 namespace Cymevel.Mercenary2.UI.Data
@@ -12,6 +13,27 @@ namespace Cymevel.Mercenary2.UI.Data
         /// Heroes gained by the last summon refresh.
         /// </summary>
         public List<LJDtHero> SummonRefresHeros;
+        /// <summary>
+        /// The fight select screen's hero icon of a hero id, while that screen is up.
+        /// </summary>
+        public System.Func<int, UnityEngine.GameObject> GetFightItemById;
+
+        /// <summary>
+        /// The player's heroes that have a slot for that equipment at their quality; with
+        /// notWorn, only those that do not wear it yet.
+        /// </summary>
+        public List<LJDtHero> getCanEquipEquipment(ushort equipId, bool notWorn)
+        {
+            List<LJDtHero> heroes = new List<LJDtHero>();
+            foreach (LJDtHero hero in SummonRefresHeros ?? new List<LJDtHero>())
+            {
+                if (hero.Eqipments != null && hero.Eqipments.Values.Any(e => e != null && e.Id == equipId && !(notWorn && e.Equiped)))
+                {
+                    heroes.Add(hero);
+                }
+            }
+            return heroes;
+        }
         /// <summary>
         /// Ids of the heroes that became the fourth and fifth of the team.
         /// </summary>

@@ -10,6 +10,11 @@ namespace Cymevel.Mercenary2.UI.Data
         /// </summary>
         public int ConsumeStrength;
 
+        /// <summary>
+        /// The MysticCastle row (maze) chosen on the maze home.
+        /// </summary>
+        public int selectMazeIndex;
+
         private static LJUIDataMaze handler = null;
 
         /// <summary>

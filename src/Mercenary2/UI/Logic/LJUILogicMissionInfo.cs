@@ -499,7 +499,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 return false;
 
             }
-            else if (playerMe.VipLevel < 15 && LJUIDataMap.Instance.resetNumber < playerMe.MapResetLimimtMAX)//次数用完，提示vip等级提升
+            else if ((int)playerMe.VipLevel < 15 && LJUIDataMap.Instance.resetNumber < playerMe.MapResetLimimtMAX)//次数用完，提示vip等级提升
             {
                 UITILS.Instance.ShowUIDialog(UITILS.Instance.GetString("NeedVipUpToResetMission"), UITILS.Instance.GetString("Yes"), UITILS.Instance.GetString("No"), DialogStyle.OK_CLOSE, OnCallBackDialogLowVip, false);
                 return false;

@@ -112,6 +112,22 @@ namespace Cymevel.Mercenary2.UI.Utils
             LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
         }
 
+        /// <summary>
+        /// The name of the quality frame sprite of an item of that quality.
+        /// </summary>
+        public string GetItemBIconByQuality(LJItemTypeEnum type, int quality)
+        {
+            return "UINewIconHeroQuality" + quality;
+        }
+
+        /// <summary>
+        /// The frame sprite of a fight drop (prop) slot of that quality; 0 is the empty slot.
+        /// </summary>
+        public string GetFightDropsCircleName(int quality)
+        {
+            return "UINewIconPropsCircle" + quality;
+        }
+
         public Transform FindChild(string name, Transform parent)
         {
             return LJUIWidget.FindChildIn(parent, name);

@@ -1782,9 +1782,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             /// </summary>
             private void HideCopyObjectSomthing(UnityEngine.GameObject copyObject)
             {
-                UnityEngine.GameObject go = LJUIUtils.Instance.FindChild("LJUIImageSelect", copyObject.transform, false).gameObject;
+                UnityEngine.GameObject go = LJUIUtils.Instance.FindChild("LJUIImageSelect", copyObject.transform).gameObject;
                 UIUtils.SetActive(go, false);
-                UnityEngine.GameObject go1 = LJUIUtils.Instance.FindChild("LJUIImageGrayBg", copyObject.transform, false).gameObject;
+                UnityEngine.GameObject go1 = LJUIUtils.Instance.FindChild("LJUIImageGrayBg", copyObject.transform).gameObject;
                 UIUtils.SetActive(go1, false);
                 DisableAllCollider(copyObject);
                 DisableAllScripts(copyObject);

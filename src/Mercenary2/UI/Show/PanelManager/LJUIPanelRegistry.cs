@@ -77,6 +77,15 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // plunder
 
             // pve
+            Add<LJUIPanelFightMap, LJUILogicFightMap>(LJUIGlobal.IdUIFightMap, true);
+            Add<LJUIPanelMissionInfo, LJUILogicMissionInfo>(LJUIGlobal.IdUIMissionInfo, true);
+            Add<LJUIPanelFightSelect, LJUILogicFightSelect>(LJUIGlobal.IdUIFightSelect, true);
+            Add<LJUIPanelFightPause, LJUILogicFightResult>(LJUIGlobal.IdUIFightPause, false);
+            Add<LJUIPanelFightWin, LJUILogicFightResult>(LJUIGlobal.IdUIFightWin, false);
+            Add<LJUIPanelFightLose, LJUILogicFightResult>(LJUIGlobal.IdUIFightLose, false);
+            Add<LJUIPanelWipeOutOnce, LJUILogic>(LJUIGlobal.IdUIWipeOutOnce, true);
+            Add<LJUIPanelWipeOutTenth, LJUILogic>(LJUIGlobal.IdUIWipeOutTenth, true);
+            Add<LJUIPanelVirtualFight, LJUILogicVirtualFight>(LJUIGlobal.IdUIVirtualFight, false);
 
             // maze
         }

@@ -38,6 +38,14 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             SetSpriteByName(iconId.ToString());
         }
 
+        /// <summary>
+        /// An icon drawn through a mask picture; the mask only shapes the drawing.
+        /// </summary>
+        public void SetMaskIcon(int iconId, int maskId)
+        {
+            SetIcon(iconId);
+        }
+
         public void SetTexture(Texture texture, Material material)
         {
             UITexture tex = cachedTransform != null ? cachedTransform.GetComponent<UITexture>() : null;

@@ -1,0 +1,60 @@
+using Cymevel.Mercenary2.UI.Show.Panel;
+using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Utils;
+using UnityEngine;
+
+namespace Cymevel.Mercenary2.UI.Logic
+{
+    /// <summary>
+    /// The buttons of the battle's pause, win and lose panels: quit ends the fight back to the
+    /// city, again ends it back to the fight's screen, continue closes the pause and lets the
+    /// battle run on.
+    /// </summary>
+    public class LJUILogicFightResult : LJUILogic
+    {
+        public LJUILogicFightResult(byte id, LJUIPanel panel)
+            : base(id, panel)
+        {
+        }
+
+        protected override bool Initial()
+        {
+            if (base.Initial())
+            {
+                Panel.AddMsgHandler(OnPanelMsgHandler);
+                return true;
+            }
+            return false;
+        }
+
+        private void OnPanelMsgHandler(object obj)
+        {
+            if (obj is LJUIDefine.PanelBaseMessage)
+            {
+                LJUIDefine.PanelBaseMessage message = (LJUIDefine.PanelBaseMessage)obj;
+                if (Panel is LJUIPanelFightPause && message == LJUIDefine.PanelBaseMessage.PanelShow)
+                {
+                    Time.timeScale = 0f;
+                }
+                else if (Panel is LJUIPanelFightPause && (message == LJUIDefine.PanelBaseMessage.PanelHide || message == LJUIDefine.PanelBaseMessage.PanelDestory))
+                {
+                    Time.timeScale = 1f;
+                }
+                return;
+            }
+            switch (obj as string)
+            {
+                case LJUIPanelFightPause.ContinueBtnEvent:
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightPause);
+                    break;
+                case LJUIPanelFightLose.QuitBtnEvent:
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightPause);
+                    LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.StayCity);
+                    break;
+                case LJUIPanelFightWin.AgainBtnEvent:
+                    LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.FightAgain);
+                    break;
+            }
+        }
+    }
+}
