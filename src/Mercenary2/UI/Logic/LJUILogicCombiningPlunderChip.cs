@@ -61,8 +61,6 @@ namespace Cymevel.Mercenary2.UI.Logic
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelHide:
                         break;
-                // Auto-hide closes PANEL_EQUIPBOOK, not the plunder panel that the close button
-                // hides.
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
                         HidePanel();
                         break;
@@ -86,7 +84,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         /// </summary>
         void OnCloseBtnClick()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIDefine.PanelIDDeclare.PANEL_PLUNDER));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExclusiveEquip));
             LJUIDataExclusiveEquip.Instance.clickHeroId = 0;
             LJUIDataExclusiveEquip.Instance.clickHeroEquipBookId = 0;
             LJUIDataExclusiveEquip.Instance.clickCombiningMaterialId = 0;
@@ -94,7 +92,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void HidePanel()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIDefine.PanelIDDeclare.PANEL_EQUIPBOOK));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExclusiveEquip));
         }
     }
 }

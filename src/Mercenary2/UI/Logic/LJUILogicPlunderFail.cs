@@ -5,11 +5,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
 	using Cymevel.Mercenary2.UI.Show.Panel;
 	using Cymevel.Mercenary2.UI.Utils;
 	using Cymevel.Mercenary2.UI.Show.Widget;
-	using Cymevel.Mercenary2.UI.Resource;
 	using Cymevel.Mercenary2.Message;
-	using Cymevel.Mercenary2.ResourceManager;
-	using Cymevel.Mercenary2.SoundManager;
-	using Cymevel.Mercenary2.NotificationCenter;
 	using Cymevel.Mercenary2.UI.Show;
 	/// <summary>
 	/// Logic for the plunder-battle loss screen: statistics, quit, and the replay button, whose
@@ -93,7 +89,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
 		private void OnClickDataBtn() {
 			// Statistics opens through the utility helper, and the loss window stays open
 			// underneath it.
-			LJUIUtils.Instance.ShowPanel((byte)LJUIConfig.ID.StatisticsWnd, true, false, false);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightData, true, false, false);
 		}
 
 		/// <summary>
@@ -103,7 +99,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
 		{
 			// The loss tips window is hidden first on every path, including the early return for
 			// non-plunder fights.
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIConfig.ID.FightLoseTipsWnd));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExclusiveFightFail));
 			// Any fight type other than PlunderFight takes the resource path and returns before
 			// the auto-battle checks.
 			if (LJUIHelperFight.Instance.FightType != LJFightType.PlunderFight) {//资源
@@ -122,11 +118,11 @@ namespace Cymevel.Mercenary2.UI.Logic{
 				{
                 	// Outside the plunder battle state, the equipment window is closed and a modal
                 	// plundering notice is shown instead of ending the fight.
-                	LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIConfig.ID.ExclusiveEquipWnd));
+                	LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExclusiveEquip));
 					LJMsgUIShow.MsgArg msgArg = new LJMsgUIShow.MsgArg();
             		msgArg.IsModel = true;
             		msgArg.IsCloseAuto = false;
-            		LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIConfig.ID.PlunderingTipsWnd, msgArg));
+            		LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveRefresh, msgArg));
 				}
 				else if (LJUIHelperFight.Instance.FightType != LJFightType.PlunderFight) {//资源
 					LJUIDataFight.Instance.fightLoseSkipToPanel = 7;
@@ -138,11 +134,11 @@ namespace Cymevel.Mercenary2.UI.Logic{
 			{
 				if(LJGame.Instance.GetMain() != null  && LJGame.Instance.GetMain().GetRunState().GetType() != typeof(Main.Internal.LJMSPlunderBattle))
 				{
-                	LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIConfig.ID.ExclusiveEquipWnd));
+                	LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExclusiveEquip));
 					LJMsgUIShow.MsgArg msgArg = new LJMsgUIShow.MsgArg();
             		msgArg.IsModel = true;
             		msgArg.IsCloseAuto = false;
-            		LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIConfig.ID.PlunderingTipsWnd, msgArg));
+            		LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveRefresh, msgArg));
 				}
 				else
 				{
@@ -157,7 +153,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
         /// </summary>
 		private void OnClickQuitBtn()
 		{
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIConfig.ID.FightLoseTipsWnd));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExclusiveFightFail));
 			// With auto-battle on, a PlunderFight ends nothing and only the tips window closes.
 			if(LJUIDataExclusiveEquip.Instance.IsAutoWar)
 			{

@@ -8,11 +8,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 	using Cymevel.Mercenary2.UI.Show.Panel;
 	using Cymevel.Mercenary2.UI.Utils;
 	using Cymevel.Mercenary2.UI.Show.Widget;
-	using Cymevel.Mercenary2.UI.Resource;
 	using Cymevel.Mercenary2.Message;
-	using Cymevel.Mercenary2.ResourceManager;
-	using Cymevel.Mercenary2.SoundManager;
-	using Cymevel.Mercenary2.NotificationCenter;
 	using Cymevel.Mercenary2.UI.Show;
 	/// <summary>
 	/// Logic for the plunder-battle hero-selection window: close and tips buttons.
@@ -85,12 +81,12 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
 			// The selection window is hidden through the UI message target rather than by the
 			// panel itself.
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIConfig.ID.FightSelSingleEquipHeroWnd));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExclusiveRefresh));
 		}
 
 		private void HidePanel()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIConfig.ID.FightSelSingleEquipHeroWnd));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExclusiveRefresh));
         }
 		/// <summary>
 		/// 提示按钮被点击时回调
@@ -101,7 +97,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			// across screens.
 			if (LJUIDataSign.Instance.TipsShow) {
 				LJUIDataSign.Instance.TipsShow = false;
-				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIHide((byte)LJUIConfig.ID.SignTipsWnd));
+				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIHide(LJUIGlobal.IdUISignTips));
 			}
 			else {
 				LJUIDataSign.Instance.TipsShow = true;
@@ -113,7 +109,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 				// The equippable-heroes list is turned off before the show message so the window
 				// opens in its plain tips mode.
 				LJUIDataSign.Instance.ShowCanEquipHeros = false;
-				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIShow((byte)LJUIConfig.ID.SignTipsWnd, msgArg));
+				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIShow(LJUIGlobal.IdUISignTips, msgArg));
 			}
 		}
 		#endregion

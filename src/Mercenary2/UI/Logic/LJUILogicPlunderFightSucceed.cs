@@ -1,10 +1,8 @@
-using Cymevel.Mercenary2.Data.PublicData;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.Utility;
 
 namespace Cymevel.Mercenary2.UI.Logic
 {
@@ -90,7 +88,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         /// </summary>
         private void OnClickDataBtn()
         {
-            LJUIUtils.Instance.ShowPanel((int)LJUIPanelID.PopUIRanking);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightData);
         }
 
         /// <summary>
@@ -108,7 +106,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             // The result panel is hidden before the fight-end action, so the next resource fight
             // does not start under it.
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIPanelID.PanelPlunderResult));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIPlunderFightSucceed));
             LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.ResourceFight);
         }
 
@@ -122,7 +120,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             if (LJUIDataSign.Instance.TipsShow)
             {
                 LJUIDataSign.Instance.TipsShow = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIPanelID.PopUIResourceFightCompare));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
             }
             else
             {
@@ -136,7 +134,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 arg.IsCloseAuto = false;
                 LJUIDataSign.Instance.ShowCanEquipHeros = false;
 
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIPanelID.PopUIResourceFightCompare, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUISignTips, arg));
             }
         }
     }

@@ -1,5 +1,4 @@
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Network;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Utils;
@@ -54,7 +53,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
                     // When this panel is hidden automatically, the plunder main panel is hidden
                     // too.
-                    LJUIUtils.Instance.HidePanel((int)LJUIDefine.UIPage.PlunderMain);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderMain);
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelDestory:
                     break;

@@ -1,6 +1,4 @@
-using Cymevel.Mercenary2.Data.PublicData;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Network;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
@@ -73,7 +71,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             switch (message)
             {
                 case "CloseBtnClickEvent":
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIPanelID.PanelSlidMenu));     // 隐藏基础UI, 为了做特效时UI不受影响
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIPlunderStatus));     // 隐藏基础UI, 为了做特效时UI不受影响
                     break;
             }
         }

@@ -5,11 +5,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
 	using Cymevel.Mercenary2.UI.Show.Panel;
 	using Cymevel.Mercenary2.UI.Utils;
 	using Cymevel.Mercenary2.UI.Show.Widget;
-	using Cymevel.Mercenary2.UI.Resource;
 	using Cymevel.Mercenary2.Message;
-	using Cymevel.Mercenary2.ResourceManager;
-	using Cymevel.Mercenary2.SoundManager;
-	using Cymevel.Mercenary2.NotificationCenter;
 	using Cymevel.Mercenary2.UI.Show;
 	/// <summary>
 	/// Logic for the plunder-battle victory screen: statistics, replay, next and equipment tips.
@@ -87,7 +83,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
 		/// 统计按钮回调
 		/// </summary>
 		private void OnClickDataBtn() {
-			LJUIUtils.Instance.ShowPanel((byte)LJUIConfig.ID.StatisticsWnd, true, false, false);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightData, true, false, false);
 		}
         
 		/// <summary>
@@ -122,7 +118,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
 		{			
 			// The victory window is hidden before the fight-end decision, so it also closes when
 			// nothing else happens.
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIConfig.ID.PlunderSucceedWnd));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExclusiveFightSucceed));
 			if(LJUIDataExclusiveEquip.Instance.IsAutoWar)
 			{
 				// With auto-battle on, a plain PlunderFight does not advance; every other type
@@ -143,7 +139,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
 			LJUIDataMap.Instance.showTips = tipsType.FightTips;
 			if (LJUIDataSign.Instance.TipsShow) {
 				LJUIDataSign.Instance.TipsShow = false;
-				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIHide((byte)LJUIConfig.ID.SignTipsWnd));
+				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIHide(LJUIGlobal.IdUISignTips));
 			}
 			else {
 				LJUIDataSign.Instance.TipsShow = true;
@@ -151,7 +147,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
 				msgArg.IsModel = false;
 				msgArg.IsCloseAuto = false;
 				LJUIDataSign.Instance.ShowCanEquipHeros = false;
-				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIShow((byte)LJUIConfig.ID.SignTipsWnd, msgArg));
+				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIShow(LJUIGlobal.IdUISignTips, msgArg));
 			}
 		}
 

@@ -3,18 +3,7 @@ using UnityEngine;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Show;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Net;
-using Cymevel.Mercenary2.Net.Proto.Messages;
-using Cymevel.Mercenary2.Net.Proto.Common;
-using Cymevel.Mercenary2.Proto;
-using Cymevel.Mercenary2.Event;
-using Cymevel.Mercenary2.Const;
-using Cymevel.Mercenary2.Proto.Config;
-using Cymevel.Mercenary2.Game.Inst;
-using Cymevel.Mercenary2.Game.Logic.Controller.Player;
 using Cymevel.Mercenary2.Resource;
-using Cymevel.Mercenary2.Game.Logic.Models.Equips;
-using Cymevel.Mercenary2.Proto.Ext;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
 

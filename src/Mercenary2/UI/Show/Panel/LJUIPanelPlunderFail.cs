@@ -1,6 +1,4 @@
 using System;
-using Cymevel.Mercenary2.Db;
-using Cymevel.Mercenary2.Db.userdefine;
 using Cymevel.Mercenary2.Main;
 using Cymevel.Mercenary2.Main.Internal;
 using Cymevel.Mercenary2.Message;

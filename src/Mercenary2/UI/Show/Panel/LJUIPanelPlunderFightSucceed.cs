@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using com.CYMEVEL.MGBH.Tools;
 using Cymevel.MercenarySoldier2.Domain;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;

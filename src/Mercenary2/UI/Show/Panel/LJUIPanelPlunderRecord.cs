@@ -4,8 +4,6 @@ using System;
 using Cymevel.Mercenary2.Message;
 using Cymevel.MercenarySoldier2.Protocols;
 using System.Collections.Generic;
-using Cymevel.Mercenary2.Setting;
-using Cymevel.Assets.Locomotion;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
 

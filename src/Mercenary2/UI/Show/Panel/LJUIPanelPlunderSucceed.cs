@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Cymevel.FSM;
-using Cymevel.LJFSM;
 using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Effect;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
