@@ -11,6 +11,10 @@ namespace Cymevel.Mercenary2.Message
             IsBlackMode = isBlackMode;
         }
 
+        public LJMsgUIDisable(bool enable) : this(enable, false)
+        {
+        }
+
         public bool Enable { get; private set; }
         public bool IsBlackMode { get; private set; }
     }

@@ -9,6 +9,16 @@ namespace Cymevel.Mercenary2.UI
     public static class UIUtils
     {
         /// <summary>
+        /// A world position of a panel's widget as a screen position, through the UI camera
+        /// (the main camera when there is none).
+        /// </summary>
+        public static Vector3 ConvertLocationToScreen(Transform trans, Vector3 position, bool clamp = true)
+        {
+            Camera camera = UICamera.currentCamera != null ? UICamera.currentCamera : Camera.main;
+            return camera != null ? camera.WorldToScreenPoint(position) : position;
+        }
+
+        /// <summary>
         /// Shows or hides an object; a missing object is ignored.
         /// </summary>
         public static void SetActive(GameObject go, bool active)

@@ -164,5 +164,9 @@ namespace Cymevel.Mercenary2.Logic.Guide
         public void OnShortCut()
         {
         }
+
+        public void OnExclusiveFragCollected()
+        {
+        }
     }
 }

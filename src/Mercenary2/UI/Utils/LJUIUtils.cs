@@ -265,6 +265,29 @@ namespace Cymevel.Mercenary2.UI.Utils
             return string.Format("{0:D2}:{1:D2}", (int)span.TotalHours, span.Minutes);
         }
 
+        /// <summary>
+        /// A countdown as minutes:seconds, with the hours in front ("01:05:09") when asked or
+        /// when an hour or more is left. Zero when time is up.
+        /// </summary>
+        public string GetCountDownTime(TimeSpan span, bool showHours = false)
+        {
+            if (span.Ticks < 0)
+            {
+                span = TimeSpan.Zero;
+            }
+            return showHours || span.TotalHours >= 1
+                ? string.Format("{0:D2}:{1:D2}:{2:D2}", (int)span.TotalHours, span.Minutes, span.Seconds)
+                : string.Format("{0:D2}:{1:D2}", span.Minutes, span.Seconds);
+        }
+
+        /// <summary>
+        /// The name of the quality frame sprite of an item of that quality.
+        /// </summary>
+        public string GetItemBIconByQuality(LJItemTypeEnum type, int quality)
+        {
+            return "UINewIconHeroQuality" + quality;
+        }
+
         #endregion
 
         #region config tables

@@ -83,14 +83,20 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // These queries answer asynchronously through OnDataQuery. The controls are collected
             // first, by IntialCombiningValues, so the callbacks find them ready.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(Bag.EquipCfg, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(Player.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(Bag.ItemCfg, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(Bag.NumberSet, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(Player.Hero, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgNumber, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnDataQuery, new LJData.QPAll()));
             // This registers for later player changes such as stamina, bag contents, material
             // counts and compose notices. Those changes are handled in OnDataChange.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(Player.PlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
+        }
+
+        public override void Destroy()
+        {
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            base.Destroy();
         }
 
         #region EngraveTips
@@ -101,14 +107,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (LJUIDataEngraveTip.Instance.EngraveTipShow)
             {
                 LJUIDataEngraveTip.Instance.EngraveTipShow = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(UIConstant.UIPANEL_ENGRAVETIP));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIEngraveTips));
             }
             else
             {
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = false;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UIConstant.UIPANEL_ENGRAVETIP, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIEngraveTips, arg));
             }
         }
         #endregion
@@ -192,7 +198,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = false;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UIConstant.UIPANEL_EXCLUSIVECHANGEINFO, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveRefresh, arg));
         }
 
         /// <summary>
@@ -523,7 +529,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             LJDtPlayerMe.OPExclusiveCompose OpNode = new LJDtPlayerMe.OPExclusiveCompose();
             OpNode.MaterialId = LJUIDataExclusiveEquip.Instance.clickCombiningMaterialId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(Player.PlayerMe, OpNode));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, OpNode));
             // Input stays disabled until the compose notice's animation finishes in
             // ShowUpgradeTx_Step1.
             LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(true));
@@ -624,7 +630,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UIConstant.UIPANEL_ROBRECORD, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveSnatchTakeNotes, arg));
         }
 
 
@@ -638,14 +644,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (LJUIDataDialog.Instance.operate == OperateType.Ok)
             {
                 LJDtPlayerMe.OPExclusiveOpenDefend Op = new LJDtPlayerMe.OPExclusiveOpenDefend();
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(Player.PlayerMe, Op));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, Op));
             }
         }
         private void OnCallBackDialogGotoShop(object obj)
         {
             if (LJUIDataDialog.Instance.operate == OperateType.Ok)
             {
-                LJUIUtils.Instance.ShowPanel(UIConstant.UIPANEL_SHOP);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIShop);
             }
         }
 
@@ -1174,7 +1180,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UIConstant.UIPANEL_WORDSTIPS, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUITipsInfo, arg));
         }
 
         #endregion
@@ -1213,6 +1219,18 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 }
             }
         }
+        /// <summary>
+        /// Plays the named clip of the compose effect under trans.
+        /// </summary>
+        private void PlayAnimation(Transform trans, string animationName)
+        {
+            Animation animation = trans.GetComponent<Animation>();
+            if (animation != null)
+            {
+                animation.Play(animationName);
+            }
+        }
+
         private void ShowUpgradeTx_Step1(object obj)
         {
             // The timer is cancelled and its id cleared first. This lets a later compose start a
@@ -1401,7 +1419,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                                 {
                                     // Money change keys arrive as strings. They are parsed and
                                     // compared with the Physical money type to pick out stamina.
-                                    if (int.Parse(item.Key) == (int)MainMenuData.MoneyType.Physical)
+                                    if (int.Parse(item.Key) == (int)LJMoneyTypeEnum.StaminaPoint)
                                     {
                                         materialCombiningInfo.labelQuantity.SetText(item.Value.ToString() + "/" + dtPlayerMe.StaminaPointMax.ToString());
                                         // The cached stamina value is written back so that other

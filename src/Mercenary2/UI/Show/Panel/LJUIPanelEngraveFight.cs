@@ -634,7 +634,7 @@ public class LJUIPanelEngraveFight : LJUIPanel
         {
             _fightHeroWrapperList[index].StopNuqi();
         }
-        else if (skillState == LJUISkillState.Normal)
+        else if (skillState == LJUISkillState.Enable)
         {
             _fightHeroWrapperList[index].PlayNuqi();
             LJUIUtils.Instance.SendMsgToGuideManager(GuideTriggerType.EmergyFull, index.ToString());

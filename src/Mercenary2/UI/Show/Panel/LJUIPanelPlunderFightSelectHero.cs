@@ -73,8 +73,6 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             btndDefense = FindWidget<LJUIButton>("LJUIButtonShopAdd");
             btndDefense.AddMsgHandler(OnOpenDefense);
-            btndDefense = FindWidget<LJUIButton>("LJUIButtonDefenseShieldGroup");
-            btndDefense.AddMsgHandler(OnOpenDefense);
             btndDefense = FindWidget<LJUIButton>("LJUIButtonShopAddNew");
             btndDefense.AddMsgHandler(OnOpenDefense);
             btndDefense = FindWidget<LJUIButton>("LJUIButtonShieldChapter");
@@ -130,24 +128,24 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // plunder, player, item and hero data have all arrived, whatever order the replies
             // come in.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(
-                (int)DataType.PLUNDER, OnDataQuery, qPExclusiveRefresh));
+                LJDataGlobal.IdDtPlunder, OnDataQuery, qPExclusiveRefresh));
 
             // This change handler keeps the stamina, token and shield labels and the shield end
             // time current while the panel is open.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(
-                (int)DataType.PLAYER_ME, OnDataChange));
+                LJDataGlobal.IdDtPlayerMe, OnDataChange));
 
             //获取物品配置表，用于获取道具的等级以确定出物品配置
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(
-                (int)DataType.ITEM_CFG, OnDataQuery, new LJData.QPAll()));
+                LJDataGlobal.IdDtCfgItem, OnDataQuery, new LJData.QPAll()));
 
             //获取玩家数据,获取体力、货币。
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(
-                (int)DataType.PLAYER_ME, OnDataQuery, new LJDtPlayer.QPBase()));
+                LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
 
             //获取英雄配置表
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(
-                (int)DataType.HERO_CFG, OnDataQuery, new LJData.QPAll()));
+                LJDataGlobal.IdDtCfgHero, OnDataQuery, new LJData.QPAll()));
         }
 
         private void OnHandMovementToggle(object obj)
@@ -188,7 +186,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // Using a shield is refused while protection is still running against server time.
             if (playerMe.DefendEndTime > LJTime.ServerTime)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo((int)eUIErrorText.eProtect);//您已经在保护期内
+                LJUIUtils.Instance.ShowUIErrorInfo(183);//您已经在保护期内
                 return;
             }
             string  itemName = string.Empty;
@@ -219,7 +217,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 LJDtPlayerMe.OPExclusiveOpenDefend opExclusiveOpenDefend = new LJDtPlayerMe.OPExclusiveOpenDefend();
                 LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(
-                            (int)DataType.PLAYER_ME, opExclusiveOpenDefend));
+                            LJDataGlobal.IdDtPlayerMe, opExclusiveOpenDefend));
             }
         }
 
@@ -249,14 +247,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (LJUIDataEngraveTip.Instance.EngraveTipShow)
             {
                 LJUIDataEngraveTip.Instance.EngraveTipShow = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(ePanelName.EngraveTips));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIEngraveTips));
             }
             else
             {
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg(); ;
                 arg.IsModel = false;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(ePanelName.EngraveTips, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIEngraveTips, arg));
             }
         }
 
@@ -284,7 +282,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             qPExclusiveRefresh.MaterialId = LJUIDataExclusiveEquip.Instance.clickMaterialFragmentId;
             qPExclusiveRefresh.Refresh = true;
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(
-                (int)DataType.PLUNDER, OnDataQuery, qPExclusiveRefresh));
+                LJDataGlobal.IdDtPlunder, OnDataQuery, qPExclusiveRefresh));
         }
 
         public override void OnPanelShow()
@@ -569,7 +567,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // The chosen material is copied for the next panel, which opens only when stamina
             // already covers the raid cost.
             LJUIDataExclusiveEquip.Instance.MaterialChipId = LJUIDataExclusiveEquip.Instance.clickMaterialFragmentId;
-            LJUIUtils.Instance.ShowPanel((int)ePanelName.PlunderImageFightSelectHero);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightSelect);
         }
 
         private void OnCallBackDialogForceCancelProtect(object obj)
@@ -590,7 +588,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // has to press a rival again.
                 opExclusiveUseStaminaItem.UseNum = 1;
                 LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(
-                            (int)DataType.PLUNDER, opExclusiveUseStaminaItem));
+                            LJDataGlobal.IdDtPlunder, opExclusiveUseStaminaItem));
             }
         }
 
@@ -598,7 +596,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             if (LJUIDataDialog.Instance.operate == OperateType.Ok)
             {
-                LJUIUtils.Instance.ShowPanel((int)ePanelName.ShopShow);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIShop);
             }
         }
 
@@ -619,7 +617,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                             {
                                 // Currency keys come as strings of the currency id. Only the
                                 // stamina entry updates the label and the cached player value.
-                                if (int.Parse(pair.Key) == (int)eCurrencyId.StaminaPoint)
+                                if (int.Parse(pair.Key) == (int)LJMoneyTypeEnum.StaminaPoint)
                                 {
                                     labelEnergyPrice.SetText(pair.Value.ToString()+"/"+_playerMe.StaminaPointMax, 0);
                                     _playerMe.StaminaPoint = pair.Value;
@@ -688,8 +686,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 delayDestroy = true;
                 return;
             }
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(
-                (int)DataType.PLAYER_ME, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(
+                LJDataGlobal.IdDtPlayerMe, OnDataChange));
             closeBtn = null;
             freshBtn = null;
             heroCfg = null;

@@ -27,15 +27,15 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             scrollist.Visible = false;
             // The player data is requested before the record operation is sent, so that _playerMe
             // is ready when FillData compares CharId.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)Data.LJDataID.PLAYER, OnDataQuery, new LJDtPlayer.QPBase
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase
             {
             }));
 
             // The handler is registered before the record operation is sent, so the notice it
             // triggers is not missed.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)Data.LJDataID.RESOURCE_FIGHT,OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtResourceFight,OnDataChange));
             LJDtResourceFight.OPCharResourceWarRecode op = new LJDtResourceFight.OPCharResourceWarRecode();
-            LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtOperation((int)Data.LJDataID.RESOURCE_FIGHT,
+            LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight,
            new LJDtOperationParam[]{op}));
 
         }
@@ -78,7 +78,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 delayDestroy = true;
                 return;
             }
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)Data.LJDataID.RESOURCE_FIGHT,OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtResourceFight,OnDataChange));
             _playerMe = null;    
             base.Destroy();
         }
@@ -287,7 +287,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     break;
                 }
             }
-            LJUIUtils.Instance.ShowPanel((int)LJPanelID.PlunderRankRecord);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIArenaShare);
             
         }
     }

@@ -161,12 +161,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
 
             //侦听数据变化
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)DataTable.PlayerResourceInfo, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)DataTable.ShopMall, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtResourceFight, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtShop, OnDataChange));
             //加载需要的数据
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTable.ShopMall, this.OnDataQuery, new LJDtShop.QPMallInfo()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTable.Player, this.OnDataQuery, new LJDtPlayer.QPBase()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTable.Data, this.OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtShop, this.OnDataQuery, new LJDtShop.QPMallInfo()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, this.OnDataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgShopSpecial, this.OnDataQuery, new LJData.QPAll()));
             // The resource query is sent last. OnDataQuery draws nothing until all four data sets
             // are present, whatever order the replies come in.
             QPCharResourceInfo();
@@ -273,7 +273,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg msgArg = new LJMsgUIShow.MsgArg();
             msgArg.IsModel = true;
             msgArg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIID.MallConfirm, msgArg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIMallBuy, msgArg));
         }
 
         private void QPCharResourceInfo()
@@ -282,7 +282,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             var param = new LJDtResourceFight.QPCharResourceInfo();
             param.Page = LJUIDataResourceFight.Instance.CurrentPage;
             param.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTable.PlayerResourceInfo, this.OnDataQuery, param));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtResourceFight, this.OnDataQuery, param));
         }
 
         void OnResourceBtnClick(System.Object obj)
@@ -315,10 +315,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 //进入资源点界面后关闭摄像机
                 UICamera.currentCamera.enabled = false;
-                LJUIUtils.Instance.ShowPanel((int)LJUIID.PlunderSecond, true, false, true);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPlunderMain, true, false, true);
             }
 
-            LJUIUtils.Instance.ShowPanel((int)LJUIID.ResourceFightPanel, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPlunderStatus, false);
         }
 
         private void OnDataQuery(LJData data)
@@ -362,8 +362,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return;
             }
             //取消侦听数据变化
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)DataTable.ShopMall, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)DataTable.PlayerResourceInfo, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtShop, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtResourceFight, OnDataChange));
 
             _playerMe = null;
             _resourceFight = null;
@@ -447,7 +447,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         {
                             // A money change reloads the player, which triggers a redraw through
                             // OnDataQuery.
-                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTable.Player, this.OnDataQuery, new LJDtPlayer.QPBase()));
+                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, this.OnDataQuery, new LJDtPlayer.QPBase()));
                         }
                     }
                 }

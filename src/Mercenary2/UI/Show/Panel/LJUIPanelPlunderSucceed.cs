@@ -163,11 +163,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // The config tables are queried once at setup. A change handler on Plunder lets the
             // fight-end notice start a fresh query.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJDataName.PItemCfg, OnDataQuery, new LJData.QPAll()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnDataQuery, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJDataName.EquipCfg, OnDataQuery, new LJData.QPAll()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQuery, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtAddChangeHandler((int) LJDataName.Plunder, OnDataChange));
+                new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlunder, OnDataChange));
         }
 
         private void FindMaterialWidget()
@@ -216,9 +216,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // Player and plunder data are queried on every Show, so each showing refills from
             // current data once all four sets are present.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int) LJDataName.PlayerMe, OnDataQuery, new LJDtPlayerMe.QPBase(), new LJDtPlayerMe.QPHero()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayerMe.QPBase(), new LJDtPlayerMe.QPHero()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int) LJDataName.Plunder, OnDataQuery, new LJDtPlunder.QPExclusiveRob()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlunder, OnDataQuery, new LJDtPlunder.QPExclusiveRob()));
 
             if (_winSound != null) _winSound.Play();
             return true;
@@ -243,6 +243,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return;
             }
 
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlunder, OnDataChange));
             _labelMoney = null;
             _labelEngraveStore = null;
             _btnData = null;
@@ -366,7 +367,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // material slots stay hidden.
                 _dropMaterialWrapperList[0].FillData(equipId, equipIconId, equipQuality, dropCount, itemType, PlunderChipPos);
                 // Any open exclusive equipment tip is closed once the captured material is shown.
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIPanelName.ExclusiveEquipTips));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
             }
             _labelEngraveStore.Visible = false;
         }
@@ -440,7 +441,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     // ignored.
                     if(i is LJDtPlunder.OPExclusiveRobFightEndNotice)
                         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                new LJMsgDtQuery((int)LJDataName.Plunder, OnDataQuery, new LJDtPlunder.QPExclusiveBase()));
+                                new LJMsgDtQuery(LJDataGlobal.IdDtPlunder, OnDataQuery, new LJDtPlunder.QPExclusiveBase()));
                 }
             }
         }

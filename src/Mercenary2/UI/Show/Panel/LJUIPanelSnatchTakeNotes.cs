@@ -125,7 +125,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                     // For chip items, Params must hold an integer or int.Parse throws; the parsed
                     // value is not used further here.
-                    if (itemTab.Type == (int) LJItemTypeEnum.Chip && !string.IsNullOrEmpty(itemTab.Params))
+                    if (itemTab.Type == (int) LJItemTypeEnum.ExclusiveMaterialChip && !string.IsNullOrEmpty(itemTab.Params))
                     {
                         quality = int.Parse(itemTab.Params);
                     }

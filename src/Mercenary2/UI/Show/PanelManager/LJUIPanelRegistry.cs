@@ -74,6 +74,15 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // arena
 
             // plunder
+            Add<LJUIPanelCombiningPlunderChip, LJUILogicCombiningPlunderChip>(LJUIGlobal.IdUIExclusiveEquip, true);
+            Add<LJUIPanelPlunderFightSelectHero, LJUILogicPlunderFightSelectHero>(LJUIGlobal.IdUIExclusiveRefresh, true);
+            Add<LJUIPanelPlunderSucceed, LJUILogicPlunderSucceed>(LJUIGlobal.IdUIExclusiveFightSucceed, false);
+            Add<LJUIPanelPlunderFail, LJUILogicPlunderFail>(LJUIGlobal.IdUIExclusiveFightFail, false);
+            Add<LJUIPanelSnatchTakeNotes, LJUILogicSnatchTakeNotes>(LJUIGlobal.IdUIExclusiveSnatchTakeNotes, true);
+            Add<LJUIPanelEngraveTip, LJUILogicEngraveTip>(LJUIGlobal.IdUIEngraveTips, true);
+            Add<LJUIPanelPlunderRecord, LJUILogicPlunderRecord>(LJUIGlobal.IdUIPlunderRecord, true);
+            Add<LJUIPanelPlunderFightSucceed, LJUILogicPlunderFightSucceed>(LJUIGlobal.IdUIPlunderFightSucceed, false);
+            Add<LJUIPanelPlunderStatus, LJUILogicPlunderStatus>(LJUIGlobal.IdUIPlunderStatus, false);
 
             // pve
 
