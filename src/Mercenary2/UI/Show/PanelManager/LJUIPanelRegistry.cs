@@ -60,6 +60,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelFightField, LJUILogic>(LJUIGlobal.IdUIFightField, false);
 
             // city
+            Add<LJUIPanelDialogEx, LJUILogicDialogEx>(LJUIGlobal.IdUIDialogEx, true);
 
             // heroes
 
@@ -76,6 +77,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // plunder
             Add<LJUIPanelCombiningPlunderChip, LJUILogicCombiningPlunderChip>(LJUIGlobal.IdUIExclusiveEquip, true);
             Add<LJUIPanelPlunderFightSelectHero, LJUILogicPlunderFightSelectHero>(LJUIGlobal.IdUIExclusiveRefresh, true);
+            Add<LJUIPanelEngraveFight, LJUILogicEngraveFight>(LJUIGlobal.IdUIExclusiveFight, false);
             Add<LJUIPanelPlunderSucceed, LJUILogicPlunderSucceed>(LJUIGlobal.IdUIExclusiveFightSucceed, false);
             Add<LJUIPanelPlunderFail, LJUILogicPlunderFail>(LJUIGlobal.IdUIExclusiveFightFail, false);
             Add<LJUIPanelSnatchTakeNotes, LJUILogicSnatchTakeNotes>(LJUIGlobal.IdUIExclusiveSnatchTakeNotes, true);
