@@ -72,16 +72,6 @@ namespace Cymevel.Mercenary2.UI
         }
 
         /// <summary>
-        /// A world position of a panel's widget as a screen position, through the UI camera
-        /// (the main camera when there is none).
-        /// </summary>
-        public static Vector3 ConvertLocationToScreen(Transform trans, Vector3 position, bool clamp = true)
-        {
-            Camera camera = UICamera.currentCamera != null ? UICamera.currentCamera : Camera.main;
-            return camera != null ? camera.WorldToScreenPoint(position) : position;
-        }
-
-        /// <summary>
         /// NGUI colour markup: text in the colour given as "rrggbb".
         /// </summary>
         public static string MakeEncodeColorStringEx(string color, string text)

@@ -113,14 +113,6 @@ namespace Cymevel.Mercenary2.UI.Utils
         }
 
         /// <summary>
-        /// The name of the quality frame sprite of an item of that quality.
-        /// </summary>
-        public string GetItemBIconByQuality(LJItemTypeEnum type, int quality)
-        {
-            return "UINewIconHeroQuality" + quality;
-        }
-
-        /// <summary>
         /// The frame sprite of a fight drop (prop) slot of that quality; 0 is the empty slot.
         /// </summary>
         public string GetFightDropsCircleName(int quality)
