@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.Cfg;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Msg;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.MercenarySoldier2.Protocols;
-using Event = Cymevel.Mercenary2.Event.Event;
 
 namespace Cymevel.Mercenary2.UI.Data
 {

@@ -2,13 +2,11 @@ using UnityEngine;
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Behaviour;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.GameState;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.Mercenary2.Struct;
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
     /// <summary>
