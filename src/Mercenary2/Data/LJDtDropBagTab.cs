@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Cymevel.Mercenary2.Data
 {
     /// <summary>
-    /// One DropBag row. Nothing reads its cells yet; the key is enough to load the table.
+    /// One DropBag row: its goods as "type|id|number,..." (LJUIUtils.GetDropItems).
     /// </summary>
     public class LJDtDropBagTab : LJDtConfigTab
     {
@@ -25,6 +25,12 @@ namespace Cymevel.Mercenary2.Data
             protected set;
         }
 
+        public string Drops
+        {
+            get;
+            protected set;
+        }
+
         /// <summary>
         /// Slot order follows the properties above; a missing header leaves -1.
         /// </summary>
@@ -37,6 +43,7 @@ namespace Cymevel.Mercenary2.Data
                 return false;
             }
             titleIndex.Add(titleNamesList.IndexOf("Id"));
+            titleIndex.Add(titleNamesList.IndexOf("Drops"));
             return true;
         }
 
@@ -54,6 +61,11 @@ namespace Cymevel.Mercenary2.Data
             if (titleIndex[0] > -1)
             {
                 reader.Id = LJStringConverter.StringToValue<int>(segments[titleIndex[0]]);
+            }
+
+            if (titleIndex[1] > -1 && titleIndex[1] < segments.Length)
+            {
+                reader.Drops = segments[titleIndex[1]];
             }
 
             return reader;

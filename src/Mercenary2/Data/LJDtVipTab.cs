@@ -37,6 +37,18 @@ namespace Cymevel.Mercenary2.Data
             protected set;
         }
 
+        public int DailySweepNum
+        {
+            get;
+            protected set;
+        }
+
+        public int DailyResRobTickets
+        {
+            get;
+            protected set;
+        }
+
         public byte ExpeditionResetTimes
         {
             get;
@@ -114,6 +126,8 @@ namespace Cymevel.Mercenary2.Data
             titleIndex.Add(titleNamesList.IndexOf("canWipeOutTenth"));
             titleIndex.Add(titleNamesList.IndexOf("ArenaReset"));
             titleIndex.Add(titleNamesList.IndexOf("ArenaBuyTicketLimit"));
+            titleIndex.Add(titleNamesList.IndexOf("DailySweepNum"));
+            titleIndex.Add(titleNamesList.IndexOf("DailyResRobTickets"));
             return true;
         }
 
@@ -186,6 +200,16 @@ namespace Cymevel.Mercenary2.Data
             if (titleIndex[11] > -1)
             {
                 reader.ArenaBuyTicketLimit = LJStringConverter.StringToValue<int>(segments[titleIndex[11]]);
+            }
+
+            if (titleIndex[12] > -1)
+            {
+                reader.DailySweepNum = LJStringConverter.StringToValue<int>(segments[titleIndex[12]]);
+            }
+
+            if (titleIndex[13] > -1)
+            {
+                reader.DailyResRobTickets = LJStringConverter.StringToValue<int>(segments[titleIndex[13]]);
             }
 
             return reader;

@@ -97,5 +97,9 @@ namespace Cymevel.MercenarySoldier2.Protocols
             /// 大月卡
             /// </summary>
             BigMonthCard,//106
+            /// <summary>
+            /// A main task whose Go button leads to the screen where it is done.
+            /// </summary>
+            TaskGotoEvent,//107
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Message.ProtectedData;
@@ -5,7 +6,9 @@ using Cymevel.Mercenary2.Message.ProtectedData;
 namespace Cymevel.Mercenary2.Data.Net
 {
     /// <summary>
-    /// Passes the char info change reply to the PlayerMe data as a change result.
+    /// The server's push of what changed on the character: each part it carries goes to the data
+    /// that keeps it as a change result (money, mails added and deleted, VIP to PlayerMe; daily
+    /// and main task changes to the task data).
     /// </summary>
     public class LJNetResCharInfoChange : LJCharChangeResultProtocol, LJINetResponse
     {
@@ -16,9 +19,37 @@ namespace Cymevel.Mercenary2.Data.Net
 
         public void ProcessMessage()
         {
-            LJDtPlayerMe.OPVipChange op = new LJDtPlayerMe.OPVipChange();
-            op.Res = this;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, op));
+            List<LJDtOperationParam> ops = new List<LJDtOperationParam>();
+            if (Moneys != null && Moneys.Count > 0)
+            {
+                ops.Add(new LJDtPlayer.OpMoney { ChangeMoney = Moneys });
+            }
+            if (Mails != null && Mails.Count > 0)
+            {
+                ops.Add(new LJDtPlayerMe.OPMailAdd { MailList = Mails });
+            }
+            if (DeleteMails != null && DeleteMails.Count > 0)
+            {
+                ops.Add(new LJDtPlayerMe.OPMailDel { Mail = DeleteMails });
+            }
+            if (CharVipChange != null)
+            {
+                LJDtPlayerMe.OPVipChange op = new LJDtPlayerMe.OPVipChange();
+                op.Res = this;
+                ops.Add(op);
+            }
+            if (ops.Count > 0)
+            {
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, ops.ToArray()));
+            }
+            if (DailyTaskChanges != null && DailyTaskChanges.Count > 0)
+            {
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtTask, new LJDtTask.OPTaskDailyMonitorRes { TaskChanges = DailyTaskChanges }));
+            }
+            if (MasterTaskChanges != null && MasterTaskChanges.Count > 0)
+            {
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtTask, new LJDtTask.OPTaskMainMonitorRes { TaskChanges = MasterTaskChanges }));
+            }
         }
     }
 }

@@ -34,6 +34,10 @@ namespace Cymevel.Mercenary2.UI.Data
         /// </summary>
         public List<int> IconListShow = new List<int>();
         public bool OpenFromChat;
+        /// <summary>
+        /// The alliance a chat profile asked to join; the alliance screen opens on it.
+        /// </summary>
+        public int QuickQuestAllianceID;
 
         /// <summary>
         /// The player's job in the alliance, as last shown by the alliance screen.

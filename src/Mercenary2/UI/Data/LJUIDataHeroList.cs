@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Cymevel.Mercenary2.Data;
 
 namespace Cymevel.Mercenary2.UI.Data
@@ -17,6 +18,23 @@ namespace Cymevel.Mercenary2.UI.Data
         /// </summary>
         public int mFourthIndex;
         public int mFifthIndex;
+
+        /// <summary>
+        /// The player's heroes that have a slot for that equipment at their quality; with
+        /// notWorn, only those that do not wear it yet.
+        /// </summary>
+        public List<LJDtHero> getCanEquipEquipment(ushort equipId, bool notWorn)
+        {
+            List<LJDtHero> heroes = new List<LJDtHero>();
+            foreach (LJDtHero hero in SummonRefresHeros ?? new List<LJDtHero>())
+            {
+                if (hero.Eqipments != null && hero.Eqipments.Values.Any(e => e != null && e.Id == equipId && !(notWorn && e.Equiped)))
+                {
+                    heroes.Add(hero);
+                }
+            }
+            return heroes;
+        }
 
         private static LJUIDataHeroList handler = null;
 

@@ -38,33 +38,33 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 mailPanel = (LJUIPanelMail)Panel;
                 Panel.AddMsgHandler(OnPanelMsgHandler);
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(EDataQueryType.GAME_MASTER_CFG,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgGameMaster,
                     OnDataQueried,
                     new LJDtGameMasterCfg.QPAll()));
 
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(EDataQueryType.P_ITEM_CFG,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem,
                     OnDataQueried,
                     new LJDtPItemCfg.QPAll()));
 
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(EDataQueryType.EQUIP_CFG,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment,
                    OnDataQueried,
                    new LJDtEquipCfg.QPAll()));
 
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(EDataQueryType.HERO_CFG,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero,
                     OnDataQueried,
                     new LJDtHeroCfg.QPAll()));
 
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(EDataQueryType.MAP_CFG,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMap,
                     OnDataQueried,
                     new LJDtMapCfg.QPAll()));
 
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(EDataQueryType.Mail_Cfg,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMail,
                     OnDataQueried,
                     new LJDtMailCfg.QPAll()));
                 
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(EDataQueryType.PLAYER_ME, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
 
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(EDataQueryType.Alliance_Master_Cfg,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgAllianceMaster,
                     OnDataQueried,
                     new LJDtAllianceMasterCfg.QPAll()));
 
@@ -156,20 +156,20 @@ namespace Cymevel.Mercenary2.UI.Logic
             else if (message == LJUIDefine.PanelBaseMessage.PanelHide)
             {
                 // Hiding the list also hides both detail views, so neither outlives it.
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelName.MailInfoPanel));
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelName.MailRewardPanel));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMailInfo));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMailReward));
             }
             else if (message == LJUIDefine.PanelBaseMessage.PanelDestory)
             {
                 // Removes the change handler added in Initial so a destroyed panel stops getting
                 // mail add and delete notices.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(EDataQueryType.PLAYER_ME, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             }
         }
 
         private void OnCloseBtnClick()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelName.MailPanel));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMail));
         }
         private void OnMailClick()
         {
@@ -185,7 +185,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     LJDtPlayerMe.OPMailRead op = new LJDtPlayerMe.OPMailRead();
                     op.Id = item.id;
                     LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                        new LJMsgDtOperation(EDataOpType.PLAYER_ME, op));
+                        new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, op));
                 }
 				LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg ();
 				arg.IsModel = false;
@@ -194,18 +194,18 @@ namespace Cymevel.Mercenary2.UI.Logic
                 {
                     // When the target view is already open and has registered a callback, it is
                     // refreshed in place rather than shown again.
-                    if (LJUIManager.IsPanelShow(LJUIDefine.PanelName.MailInfoPanel) && LJUIDataMail.Instance.UpdataCb != null)
+                    if (LJUIManager.IsPanelShow(LJUIGlobal.IdUIMailInfo) && LJUIDataMail.Instance.UpdataCb != null)
                     {
                         LJUIDataMail.Instance.UpdataCb(null);
                     }
                     else
                     {
-                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIDefine.PanelName.MailInfoPanel,arg));
+                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIMailInfo,arg));
                     }
                 }
                 else
                 {
-                    if (LJUIManager.IsPanelShow(LJUIDefine.PanelName.MailRewardPanel) && LJUIDataMail.Instance.UpdataCb != null)
+                    if (LJUIManager.IsPanelShow(LJUIGlobal.IdUIMailReward) && LJUIDataMail.Instance.UpdataCb != null)
                     {
                         LJUIDataMail.Instance.UpdataCb(null);
                     }
@@ -213,7 +213,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     {
 
                         LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                            new LJMsgUIShow(LJUIDefine.PanelName.MailRewardPanel,arg));
+                            new LJMsgUIShow(LJUIGlobal.IdUIMailReward,arg));
                     }
                 }
 
@@ -234,7 +234,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void UpdateMailList()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(EDataQueryType.PLAYER_ME, 
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, 
                 new DataQueryHandler(UpdateMail), 
                 new LJDtPlayerMe.QPMail()));
         }
@@ -631,8 +631,8 @@ namespace Cymevel.Mercenary2.UI.Logic
                 {
                     icon = tab.IconResId;
                     name = tab.Name;
-                    if (tab.Type == (int)LJItemTypeEnum.Frag8
-                        || tab.Type == (int)LJItemTypeEnum.Frag4)
+                    if (tab.Type == (int)LJItemTypeEnum.HeroFrag
+                        || tab.Type == (int)LJItemTypeEnum.Frag)
                     {
                         info.IsFrag = true;
                     }

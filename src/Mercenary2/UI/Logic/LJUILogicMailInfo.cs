@@ -51,7 +51,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 mailPanel.SetData(LJUIDataMail.Instance);
                 // Only one detail view is shown at a time, so opening the info view closes the
                 // reward view.
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelName.MailRewardPanel));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMailReward));
             }
             else if (message == LJUIDefine.PanelBaseMessage.PanelDestory)
             {
@@ -61,7 +61,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void CloseBtnClick()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelName.MailInfoPanel));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMailInfo));
         }
 
         private void UpdateInfo(object obj)

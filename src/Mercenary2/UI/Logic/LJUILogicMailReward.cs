@@ -96,12 +96,12 @@ namespace Cymevel.Mercenary2.UI.Logic
                 // receive operation.
                 if (data.mailList[data.selMailIndex].mailInfo.IsGainable)
                 {
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJOperationType.ReceiveMail, op));
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(UIEntityID.PreReward));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, op));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMailReward));
                 }
                 else
                 {
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(UIEntityID.PreReward));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMailReward));
                 }
             }
             
@@ -115,12 +115,13 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 LJUIDataMail.Instance.UpdataCb += UpdateInfo;
                 mailPanel.SetData(LJUIDataMail.Instance);
-                // The mail box list is hidden while the reward view is up.
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(UIEntityID.MailBox));
+                // Only one detail view is shown at a time, so opening the reward view closes the
+                // info view.
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMailInfo));
             }
             else if (message == LJUIDefine.PanelBaseMessage.PanelAutoHide)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(UIEntityID.PreReward));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMailReward));
             }
             else if (message == LJUIDefine.PanelBaseMessage.PanelDestory)
             {

@@ -39,11 +39,11 @@ namespace Cymevel.Mercenary2.UI.Logic
                 // 接受面板消息
                 Panel.AddMsgHandler(OnPanelMsgHandler);
                 // 请求配置数据
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataEvent.MercenaryProperty, OnDataQuery, new LJDtQueryParam[] { new LJData.QPAll() }));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataEvent.HeroProperty, OnDataQuery, new LJDtQueryParam[] { new LJData.QPAll() }));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataEvent.Pack, OnDataQuery, new LJDtQueryParam[] { new LJData.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQuery, new LJDtQueryParam[] { new LJData.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnDataQuery, new LJDtQueryParam[] { new LJData.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnDataQuery, new LJDtQueryParam[] { new LJData.QPAll() }));
                 // 注册签到数据变化
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataEvent.Sign, OnSignChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnSignChange));
                 IsShowEnd = false;
                 return true;
             }
@@ -91,11 +91,11 @@ namespace Cymevel.Mercenary2.UI.Logic
                 case LJUIDefine.PanelBaseMessage.PanelShow:
                     // Asks for player data on each show. OnDataQuery then builds the list if the
                     // configs have already arrived.
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataEvent.Sign, OnDataQuery, new LJDtQueryParam[] { new LJDtPlayer.QPBase() }));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtQueryParam[] { new LJDtPlayer.QPBase() }));
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelDestory:
                     // Unsubscribes on destroy so the handler does not run on a dead panel.
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataEvent.Sign, OnSignChange));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnSignChange));
                     break;
             }
         }
@@ -141,7 +141,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJUIDataSign data = LJUIDataSign.Instance;
             data.signinTimes = playerMe.SigninTimes;
             data.lastSigninTime = playerMe.LastSigninTime;
-            data.vipLevel = playerMe.VipLevel;
+            data.vipLevel = (int)playerMe.VipLevel;
             data.signinDouble = playerMe.SigninDouble;
             data.signList.Clear();
 
@@ -231,7 +231,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     LJDtPlayerMe.OPSign op = new LJDtPlayerMe.OPSign();
                     // The server is sent a 1-based position in the list, not the calendar day.
                     op.SignTimes = LJUIDataSign.Instance.itemIndex + 1;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataEvent.Sign, new LJDtOperationParam[] { op }));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
                 }
                 else if (item.needPay)
                 {
@@ -253,7 +253,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     arg.IsCloseAuto = true;
                     // 显示可穿戴装备英雄
                     LJUIDataSign.Instance.ShowCanEquipHeros = false; // 设置标记
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIDefine.PanelID.SignTips, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUISignTips, arg));
 
                 }
 
@@ -269,7 +269,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = true;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIDefine.PanelID.VipAction, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIVip, arg));
             }
         }
 
@@ -287,7 +287,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         LJUIDataSign.Instance.lastSigninTime = userMe.LastSigninTime;
                         LJUIDataSign.Instance.signinDouble = userMe.SigninDouble;
                         LJUIDataSign.Instance.signinTimes = userMe.SigninTimes;
-                        LJUIDataSign.Instance.vipLevel = userMe.VipLevel;
+                        LJUIDataSign.Instance.vipLevel = (int)userMe.VipLevel;
 
                         // Refreshes the panel from the stored values only. signList is not rebuilt
                         // here.
@@ -297,7 +297,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         arg.IsModel = true;
                         arg.IsCloseAuto = false;
                         // 发送消息显示物品获得界面
-                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIDefine.PanelID.SignGain, arg));
+                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUISignGain, arg));
                     }
                     if (param is LJDtPlayerMe.OPRefreshTimeChangeNotice)
                     {
@@ -313,7 +313,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         private void OnCloseBtnClick()
         {
             // 发送隐藏签到窗口消息
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelID.Sign));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISign));
         }
 
         /// <summary>
@@ -326,7 +326,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIDefine.PanelID.WordsTips, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUITipsInfo, arg));
         }
 
 

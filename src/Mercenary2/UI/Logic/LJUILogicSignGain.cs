@@ -72,7 +72,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         private void HidePanel()
         {
             // 发送隐藏签到获得物品窗口消息
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelID.SignGain));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignGain));
         }
 		#endregion
         #endregion

@@ -56,7 +56,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         private void HidePanel()
         {
             // 发送隐藏签到详细信息窗口消息
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelID.SignTips));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
         }
 		#endregion
         #endregion

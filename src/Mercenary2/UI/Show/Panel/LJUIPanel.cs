@@ -169,6 +169,19 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             base.Destroy();
         }
 
+        /// <summary>
+        /// Plays a clip of the Animation on the panel's child of that name.
+        /// </summary>
+        public void PlayAnimation(string childName, string clip)
+        {
+            Transform child = FindChild(childName, cachedTransform, false);
+            Animation animation = child != null ? child.GetComponent<Animation>() : null;
+            if (animation != null)
+            {
+                animation.Play(clip);
+            }
+        }
+
         public void Release()
         {
             Destroy();

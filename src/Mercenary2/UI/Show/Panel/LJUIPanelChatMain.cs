@@ -227,7 +227,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 qpConnectGsState.ServerIp = LJGame.Instance.ChatServerIp;
                 qpConnectGsState.ServerPort = LJGame.Instance.ChatServerPort;
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery(DataIndexs.LJDI_LOGIN, OnConnected, qpConnectGsState));
+                    new LJMsgDtQuery(LJDataGlobal.IdDtLogin, OnConnected, qpConnectGsState));
             }
         }
 
@@ -259,7 +259,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     var qpConnectCharState = new LJDtLogin.QPCharLogin();
                     qpConnectCharState.Refresh = true;
                     LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                        new LJMsgDtQuery(DataIndexs.LJDI_LOGIN, OnConnectCallBack, qpConnectCharState));
+                        new LJMsgDtQuery(LJDataGlobal.IdDtLogin, OnConnectCallBack, qpConnectCharState));
                 }
             }
         }
@@ -399,7 +399,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 var qpDisCharState = new LJDtLogin.QPDisChatConnect();
                 qpDisCharState.Refresh = true;
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery(DataIndexs.LJDI_LOGIN, null, qpDisCharState));
+                    new LJMsgDtQuery(LJDataGlobal.IdDtLogin, null, qpDisCharState));
                 DisConnect = true;
             }
             base.Destroy();
@@ -440,7 +440,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             PlayAnimation("LJUIChat", "Chat_AnimationBack");
             LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                new LJMsgUIHide((int)PanelEnum.PanelChatMain));
+                new LJMsgUIHide(LJUIGlobal.IdUIChatMain));
             closePanel = true;
         }
 
@@ -460,7 +460,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // in step.
                 if (1 == iTemp && 0 == this.dataChat.allianceId)
                 {
-                    LJUIUtils.Instance.ShowUIErrorInfo((int)ERROR.NoAlliance, string.Empty);
+                    LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.PLAYER_NULL_ALLIANCE, string.Empty);
                     selectedTab.SelectTab(dataChat.tabIndex);
                     return;
                 }
@@ -514,7 +514,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // comparison uses <=, so a send at exactly the cooldown is still rejected.
                 if ((nowTime - dataChat.oldWorldTime).TotalSeconds <= dataChat.worldChatCd)
                 {
-                    LJUIUtils.Instance.ShowUIErrorInfo((int)ERROR.SendMSGTooFast, string.Empty);
+                    LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.CHAT_SEND_TOO_FAST, string.Empty);
                     return;
                 }
                 dataChat.Content = inputAccountWorld.GetText();
@@ -524,7 +524,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 if ((nowTime - oldAllianceTime).TotalSeconds <= dataChat.OtherChannelCD)
                 {
-                    LJUIUtils.Instance.ShowUIErrorInfo((int)ERROR.SendMSGTooFast, string.Empty);
+                    LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.CHAT_SEND_TOO_FAST, string.Empty);
                     return;
                 }
                 oldAllianceTime = LJTime.ServerTime;
@@ -535,14 +535,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 if ((nowTime - oldPrivateTime).TotalSeconds <= dataChat.OtherChannelCD)
                 {
-                    LJUIUtils.Instance.ShowUIErrorInfo((int)ERROR.SendMSGTooFast, string.Empty);
+                    LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.CHAT_SEND_TOO_FAST, string.Empty);
                     return;
                 }
                 // The private branch needs a chosen target. It is checked after the cooldown, so a
                 // rate-limited send reports "too fast" first.
                 if (dataChat.chatTargetInfo == null)
                 {
-                    LJUIUtils.Instance.ShowUIErrorInfo((int)ERROR.NoPrivateTarget, string.Empty);
+                    LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.CHAT_NO_PRIVATE_TARGET, string.Empty);
                     return;
                 }
                 oldPrivateTime = LJTime.ServerTime;
@@ -1264,11 +1264,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         }
                         LJUIDataResourceFight.Instance.CurrentPage = result;
                         LJUIDataResourceFight.Instance.resourceIndex = resourceIndex.ToString();
-                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)PanelEnum.PanelChatWatch));
+                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIChatMain));
                         if (LJUIHelperFight.Instance.GoToFight(LJFightType.ResourceFight))
                         {
-                            LJUIUtils.Instance.ShowPanel((int)PanelEnum.PanelResFightPrepare, true, false);
-                            LJUIUtils.Instance.ShowPanel((int)PanelEnum.PanelResFightBarrage, false, false, false);
+                            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPlunderMap, true, false);
+                            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPlunderStatus, false, false, false);
                         }
                         return;
 
@@ -1277,7 +1277,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     {
                         if (!LJHelperCheckOpen.Instance.CheckIsOpenJustRet(LJFunTypeEnum.SublimeArena))
                         {
-                            LJUIUtils.Instance.ShowUIErrorInfo((int)ERROR.peaked_isclose, string.Empty);
+                            LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.PEAKED_IS_CLOSE, string.Empty);
                             return;
                         }
                     }

@@ -116,7 +116,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         // A row shows as opened when a message has been read, or when a reward
                         // mail has been read and can no longer be opened; everything else keeps
                         // the closed icon and red notice.
-                        if (mail.template == MailTemplate.Message && isReaded || 
+                        if (mail.template == MailTemplate.Info && isReaded || 
                             (mail.template == MailTemplate.Reward && isReaded && !isCanOpen))
                         {
                             mailOpen.SetVisible(true);

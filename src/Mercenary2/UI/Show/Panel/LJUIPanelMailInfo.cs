@@ -112,7 +112,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // Relayout after the text changes so that children below the content move to fit its
             // new height.
-            UIUtils.LayoutChild(layOutTran);
+            UIUtils.LayoutChild(layOutTran.gameObject);
         }
 
         //面板的释放

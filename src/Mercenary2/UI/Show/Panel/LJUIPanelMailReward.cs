@@ -222,7 +222,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             scrollList.SetVisible(true);
 
-            UIUtils.LayoutChild(FindChild("LJUIBottom", cachedTransform));
+            UIUtils.LayoutChild(FindChild("LJUIBottom", cachedTransform).gameObject);
 
             // The from label is placed 20 units below the content's bottom edge, and the bottom
             // block 80 units below the measured top block, so the layout follows variable text

@@ -92,11 +92,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 equipHeros.gameObject.SetActive(false);
             }
             //数据获取
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTable.EquipCfg, OnDataQuery, new Data.LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTable.HeroCfg, OnDataQuery, new Data.LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTable.MonsterCfg, OnDataQuery, new Data.LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTable.ModelCfg, OnDataQuery, new Data.LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataTable.PItemCfg, OnDataQuery, new Data.LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMonster, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgModel, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnDataQuery, new LJData.QPAll()));
             dataSign = LJUIDataSign.Instance;
             // The prefab's starting position is stored so that each UpdateSignGain can reset the
             // panel there before any repositioning.
@@ -428,7 +428,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 }
 
                
-                if (signItem.AwardType == (int)AwardType.Diamond)
+                if (signItem.AwardType == (int)DropGoodTypeEnum.Diamond)
                 {
                     imageItemIcon.SetIcon(LJUIUtils.Instance.GetMoneyIconIDByType(LJDropDownEnum.Diamond));
                 }
@@ -539,7 +539,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             // Lays out the content table after all visibility changes so hidden rows take no
             // space.
-            UIUtils.LayoutChild(trsTabel);
+            UIUtils.LayoutChild(trsTabel.gameObject);
         }
         /// <summary>
         /// Converts the icon's screen point into UI units on a 640-unit-tall canvas centred at the

@@ -91,7 +91,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIDataFriend.Instance.Name = LJUIDataChat.Instance.touchTargetInfo.CharName;
             // Any nonzero VIP rank counts as VIP.
             LJUIDataFriend.Instance.IsVip = (int)LJUIDataChat.Instance.touchTargetInfo.VipRank==0?false:true;
-            LJUIUtils.Instance.ShowPanel((Int32)LJDefinePanel.UIKey.AddFriend, true, true, false, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFriendApplyInfo, true, true, false, null);
         }
         
         private void OnStartChatBtnClick(object obj)
@@ -120,17 +120,17 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // A null guild name is taken to mean the target has no guild to join.
             if(dataChat.touchTargetInfo.Alliance == null)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo((UInt32)LJDefineError.AllianceDontExist,string.Empty);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_NOT_EXIST,string.Empty);
                 return;
             }
             // A player already in a guild cannot apply to another.
             if(_playerMe.AllianceId > 0)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo((UInt32)LJDefineError.AlreadyHaveAlliance,string.Empty);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_ALREADY_HAVE,string.Empty);
                 return;
             }
             
-            LJDtFunctionOpenTab tabLogic = LJUIUtils.Instance.GetFunctionOpenCfg((int)LJDefineFunctionOpenCfg.FuncType.Alliance);
+            LJDtFunctionOpenTab tabLogic = LJUIUtils.Instance.GetFunctionOpenCfg((int)LJFunTypeEnum.Alliance);
             
             // Guild access is gated by the function-open level. The error message shows the
             // required level, for example "30" when OpenLevel is 30.
@@ -140,14 +140,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // guild.
                 LJUIDataAlliance.Instance.QuickQuestAllianceID = dataChat.touchTargetInfo.AllianceId;
                 LJUIDataAlliance.Instance.OpenFromChat = true;
-                LJUIUtils.Instance.ShowPanel((Int32)LJDefinePanel.UIKey.Alliance, true, false, false, null);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceBegin, true, false, false, null);
                 // Hides the friend list and the chat so the guild panel is not layered under them.
-                LJGame.Instance.SendMessage(this,MsgTarget.UI,new LJMsgUIHide((Int32)LJDefinePanel.UIKey.FriendList));
-                LJGame.Instance.SendMessage(this,MsgTarget.UI,new LJMsgUIHide((Int32)LJDefinePanel.UIKey.Chat));
+                LJGame.Instance.SendMessage(this,MsgTarget.UI,new LJMsgUIHide(LJUIGlobal.IdUIFriendMain));
+                LJGame.Instance.SendMessage(this,MsgTarget.UI,new LJMsgUIHide(LJUIGlobal.IdUIChatMain));
             }    
             else
             {
-                LJUIUtils.Instance.ShowUIErrorInfo((UInt32)LJDefineError.AllianceNeedLevel,tabLogic.OpenLevel.ToString());
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_NEED_LEVEL,tabLogic.OpenLevel.ToString());
             }
         }
 
@@ -217,7 +217,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             if(dataChat.touchTargetInfo != null)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((Int32)LJDefineData.DataType.PLAYER_ME, 
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, 
                                                                                    OnDataQuery, 
                                                                                    new LJDtPlayer.QPBase()));
             }

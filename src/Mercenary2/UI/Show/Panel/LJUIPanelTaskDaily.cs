@@ -61,10 +61,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 			//查询任务配置表
 			LJGame.Instance.SendMessage(this, MsgTarget.Data,
-				new LJMsgDtQuery((int)LJDtType.TaskDailyCfg, OnDataQuery, new LJDtTaskDailyCfg.QPAll()));
+				new LJMsgDtQuery(LJDataGlobal.IdDtCfgTaskDaily, OnDataQuery, new LJDtTaskDailyCfg.QPAll()));
 			//添加数据监听
 			LJGame.Instance.SendMessage(this, MsgTarget.Data,
-				new LJMsgDtAddChangeHandler((int)LJDtType.Task, OnDataChange));
+				new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtTask, OnDataChange));
 		}
 		
 	
@@ -73,10 +73,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			_scrollList.ResetPosition();
 			//查询任务信息
 			LJGame.Instance.SendMessage(this, MsgTarget.Data,
-				new LJMsgDtQuery((int)LJDtType.Task, OnDataQuery, new LJDtTask.QPTaskDailyInfo()));
+				new LJMsgDtQuery(LJDataGlobal.IdDtTask, OnDataQuery, new LJDtTask.QPTaskDailyInfo()));
 			//查询玩家信息
 			LJGame.Instance.SendMessage(this, MsgTarget.Data,
-				new LJMsgDtQuery((int)LJDtType.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+				new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
 			
 			//每日刷新任务
 			if (LJResetManager.Instance.GetState(LJResetManager.ResetType.Quest))
@@ -85,7 +85,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				// query above it still goes first.
 				LJDtTask.QPTaskDailyInfo qp = new LJDtTask.QPTaskDailyInfo();
 				qp.Refresh = true;
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDtType.Task, OnDataQuery, qp));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtTask, OnDataQuery, qp));
 			}
 		}
 		
@@ -104,7 +104,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			
 			//移除数据监听
 			LJGame.Instance.SendMessage(this, MsgTarget.Data,
-				new LJMsgDtDelChangeHandler((int)LJDtType.Task, OnDataChange));
+				new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtTask, OnDataChange));
 
 			_scrollList = null;
 			_scrollListGo = null;
@@ -155,14 +155,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 						//刷新任务列表
 						LJGame.Instance.SendMessage(this, MsgTarget.Data,
-							new LJMsgDtQuery((int)LJDtType.Task, OnDataQuery, new LJDtTask.QPTaskDailyInfo()));
+							new LJMsgDtQuery(LJDataGlobal.IdDtTask, OnDataQuery, new LJDtTask.QPTaskDailyInfo()));
 					}
 					
 					if (param is LJDtTask.OPTaskDailyMonitorRes)
 					{
 						//刷新任务列表
 						LJGame.Instance.SendMessage(this, MsgTarget.Data,
-							new LJMsgDtQuery((int)LJDtType.Task, OnDataQuery, new LJDtTask.QPTaskDailyInfo()));
+							new LJMsgDtQuery(LJDataGlobal.IdDtTask, OnDataQuery, new LJDtTask.QPTaskDailyInfo()));
 					}
 					
 				}
@@ -430,7 +430,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 						LJDtTask.OPTaskDailyReward opNode = new LJDtTask.OPTaskDailyReward();
 						opNode.TaskId = _taskWrappers[index].TaskId;
 						LJGame.Instance.SendMessage(this, MsgTarget.Data,
-							new LJMsgDtOperation((int) LJDtType.Task, opNode));
+							new LJMsgDtOperation(LJDataGlobal.IdDtTask, opNode));
 					}
 				}
 				else
@@ -440,7 +440,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					LJDtTask.OPTaskDailyReward opNode = new LJDtTask.OPTaskDailyReward();
 					opNode.TaskId = _taskWrappers[index].TaskId;
 					LJGame.Instance.SendMessage(this, MsgTarget.Data,
-						new LJMsgDtOperation((int) LJDtType.Task, opNode));
+						new LJMsgDtOperation(LJDataGlobal.IdDtTask, opNode));
 				}
 			}
 		}
@@ -760,23 +760,23 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					if (type == 1)
 					{
 						//进入局势进行操作
-						LJUIUtils.Instance.HidePanel((int)LJUIPanelIdDefine.MapPanelId);
+						LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightMap);
 						LJUIDataTask.Instance.OpenFromTask = true;
-						LJUIUtils.Instance.HidePanel((int)LJUIPanelIdDefine.TaskPanelId);
+						LJUIUtils.Instance.HidePanel(LJUIGlobal.IDUITaskDaily);
 						LJMapManager.Instance.ShortcutMap(LJMapType.General);
 					}
 					else if (type == 2)
 					{
 						//进入局势进行操作
-						LJUIUtils.Instance.HidePanel((int)LJUIPanelIdDefine.MapPanelId);
+						LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightMap);
 						LJUIDataTask.Instance.OpenFromTask = true;
-						LJUIUtils.Instance.HidePanel((int)LJUIPanelIdDefine.TaskPanelId);
+						LJUIUtils.Instance.HidePanel(LJUIGlobal.IDUITaskDaily);
 						LJMapManager.Instance.ShortcutMap(LJMapType.Elite);
 					}
 					else if (type == 3)
 					{
 						LJUIDataTask.Instance.OpenFromTask = true;
-						LJUIUtils.Instance.HidePanel((int)LJUIPanelIdDefine.TaskPanelId);
+						LJUIUtils.Instance.HidePanel(LJUIGlobal.IDUITaskDaily);
 						LJUIHelperFight.Instance.GoToFight(LJFightType.ActivityFgiht);
 					}
 				}
@@ -802,14 +802,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				else if (EventType == LJTaskEventTypeEnum.GoldChange)
 				{
 					HidePanel();
-					LJUIUtils.Instance.ShowPanel((int) LJUIPanelIdDefine.CityPanelId);
+					LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMain);
 				}
 
 				//抽奖  
 				else if (EventType == LJTaskEventTypeEnum.BoxDraw)
 				{
 					HidePanel();
-					LJUIUtils.Instance.ShowPanel((int) LJUIPanelIdDefine.BoxPanelId);
+					LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBoxMain);
 				}
 
 				//技能升级
@@ -817,8 +817,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				{
 					HidePanel();
 					LJUIDataTask.Instance.OpenFromTask = true;
-					LJUIUtils.Instance.HidePanel((int) LJUIPanelIdDefine.TaskPanelId);
-					LJUIUtils.Instance.ShowPanel((int) LJUIPanelIdDefine.ArmyLeadPanelId);
+					LJUIUtils.Instance.HidePanel(LJUIGlobal.IDUITaskDaily);
+					LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIHeroList);
 				}
 
 				//装备强化
@@ -826,8 +826,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				{
 					HidePanel();
 					LJUIDataTask.Instance.OpenFromTask = true;
-					LJUIUtils.Instance.HidePanel((int) LJUIPanelIdDefine.TaskPanelId);
-					LJUIUtils.Instance.ShowPanel((int) LJUIPanelIdDefine.ArmyLeadPanelId);
+					LJUIUtils.Instance.HidePanel(LJUIGlobal.IDUITaskDaily);
+					LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIHeroList);
 				}
 				//开服每日任务
 				else if (EventType == LJTaskEventTypeEnum.AwardXdl || 
@@ -860,7 +860,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				else if (EventType == LJTaskEventTypeEnum.FriendPresentXdl)
 				{
 					HidePanel();
-					LJUIUtils.Instance.ShowPanel((int)LJUIPanelIdDefine.Facebook);
+					LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFriendMain);
 				}
 				//分享
 				else if (EventType == LJTaskEventTypeEnum.Share)
@@ -873,11 +873,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					if (_playerMe.AllianceId > 0)
 					{
 						HidePanel();
-						LJUIUtils.Instance.ShowPanel((int)LJUIPanelIdDefine.AllianceBossPanelId, true, false, true);
+						LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceTuitu, true, false, true);
 					}
 					else
 					{
-						LJUIUtils.Instance.ShowUIErrorInfo((int) GameErrorMessage.ALLIANCE_JUNTUAN_NO_ALLIANCE, string.Empty);
+						LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.PLAYER_NULL_ALLIANCE, string.Empty);
 					}
 				}
 				//专属武将抢夺

@@ -71,13 +71,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // The config and award queries are sent once, at init. The task data itself is queried
             // on every show, in OnPanelShow.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(
-                (int)LJDataType.TaskMainCfgTab, OnDataQuery, new LJData.QPAll()));
+                LJDataGlobal.IdDtCfgTaskMain, OnDataQuery, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(
-                (int)LJDataType.AwardTab, OnDataQuery, new LJDtAward.QPBoxGift()));
+                LJDataGlobal.IdDtAward, OnDataQuery, new LJDtAward.QPBoxGift()));
             // This stays registered until Destroy. It keeps the list current while the panel is
             // alive.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(
-                (int)LJDataType.Task, OnDataChange));
+                LJDataGlobal.IdDtTask, OnDataChange));
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // Re-queries the task data on each show. FillData runs only if the config and award
             // data have already arrived.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(
-                    (int)LJDataType.Task, OnDataQuery, new LJDtTask.QPTaskMainInfo()));    // 刷新支线任务
+                    LJDataGlobal.IdDtTask, OnDataQuery, new LJDtTask.QPTaskMainInfo()));    // 刷新支线任务
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // The change handler is removed before the fields are cleared, so that a task notice
             // cannot reach OnDataChange and use the nulled list or sound.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(
-                    (int)LJDataType.Task, OnDataChange));
+                    LJDataGlobal.IdDtTask, OnDataChange));
 
             _scrollList = null;
             _scrollListGo = null;
@@ -149,14 +149,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         if (_completeSound != null)
                             _completeSound.Play();
 
-                        LJUIUtils.Instance.ShowPanel((int)PanelID.PopTaskFinishID, true);
+                        LJUIUtils.Instance.ShowPanel(LJUIGlobal.IDUITaskReward, true);
                         LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(
-                            (int)LJDataType.Task, OnDataQuery, new LJDtTask.QPTaskMainInfo()));
+                            LJDataGlobal.IdDtTask, OnDataQuery, new LJDtTask.QPTaskMainInfo()));
                     }
                     else if (p is LJDtTask.OPTaskMainMonitorRes)
                     {
                         LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(
-                            (int)LJDataType.Task, OnDataQuery, new LJDtTask.QPTaskMainInfo()));
+                            LJDataGlobal.IdDtTask, OnDataQuery, new LJDtTask.QPTaskMainInfo()));
                     }
                 }
             }
@@ -343,13 +343,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                 LJDtTask.OPTaskMainReward op = new LJDtTask.OPTaskMainReward();
                 op.TaskId = _taskWrappers[index].TaskId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataType.Task, op));                
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtTask, op));                
             }
             else
             {
                 // Tapping an unfinished or already claimed task only shows a condition error; no
                 // request is sent.
-                LJUIUtils.Instance.ShowUIErrorInfo((int)ErrCode.ConditionShort, string.Empty);
+                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.TASK_CONDITION_SHORT, string.Empty);
             }
         }
         /// <summary>
@@ -358,7 +358,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         /// <param name="obj"></param>
         private void OnClickGoBtn(object obj)
         {
-            LJUIUtils.Instance.ShowPanel((int)PanelID.MineShop, true);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIShop, true);
         }
 
         #region Wrapper

@@ -66,6 +66,16 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // items
 
             // social
+            Add<LJUIPanelMail, LJUILogicMail>(LJUIGlobal.IdUIMail, true);
+            Add<LJUIPanelMailInfo, LJUILogicMailInfo>(LJUIGlobal.IdUIMailInfo, true);
+            Add<LJUIPanelMailReward, LJUILogicMailReward>(LJUIGlobal.IdUIMailReward, true);
+            Add<LJUIPanelChatMain, LJUILogicChatMain>(LJUIGlobal.IdUIChatMain, true);
+            Add<LJUIPanelChatBlackList, LJUILogicChatBlackList>(LJUIGlobal.IdUIChatBlackList, true);
+            Add<LJUIPanelSingleChat, LJUILogic>(LJUIGlobal.IdUISingleChat, true);
+            Add<LJUIPanelTaskDaily, LJUILogic>(LJUIGlobal.IDUITaskDaily, true);
+            Add<LJUIPanelTaskMain, LJUILogic>(LJUIGlobal.IDUITaskMain, true);
+            Add<LJUIPanelSign, LJUILogicSign>(LJUIGlobal.IdUISign, true);
+            Add<LJUIPanelSignGain, LJUILogicSignGain>(LJUIGlobal.IdUISignGain, true);
 
             // alliance
 

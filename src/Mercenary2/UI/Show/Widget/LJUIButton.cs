@@ -66,6 +66,17 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             get { return button != null ? button.state : UIButtonColor.State.Normal; }
         }
 
+        /// <summary>
+        /// The object whose colour the button's press changes.
+        /// </summary>
+        public void SetTweenTarget(GameObject target)
+        {
+            if (button != null)
+            {
+                button.tweenTarget = target;
+            }
+        }
+
         public void SetEnable(bool enable)
         {
             if (button != null)

@@ -33,6 +33,14 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
         /// <summary>
         /// Icons are named by their id in the icon atlas.
         /// </summary>
+        /// <summary>
+        /// The object a button tints when pressed (the image's own).
+        /// </summary>
+        public GameObject GetTweenObj()
+        {
+            return cachedTransform.gameObject;
+        }
+
         public void SetIcon(int iconId)
         {
             SetSpriteByName(iconId.ToString());

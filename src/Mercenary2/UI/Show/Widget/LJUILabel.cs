@@ -63,6 +63,19 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             return label != null ? label.localSize : Vector2.zero;
         }
 
+        /// <summary>
+        /// The size the text takes: the stand-in lays no text out, so the label's size.
+        /// </summary>
+        public Vector2 GetLocalSize()
+        {
+            return GetSize();
+        }
+
+        public Transform Gettransform()
+        {
+            return cachedTransform;
+        }
+
         public void FontSize(int size)
         {
             if (label != null)
