@@ -538,14 +538,6 @@ namespace Cymevel.Mercenary2.UI.Utils
             return GetDropItems(tab != null ? tab.Drops : null);
         }
 
-        /// <summary>
-        /// The name of the quality frame sprite of an item of that quality.
-        /// </summary>
-        public string GetItemBIconByQuality(LJItemTypeEnum type, int quality)
-        {
-            return "UINewIconHeroQuality" + quality;
-        }
-
         public string GetHeroIconSideByQuality(int quality)
         {
             return "UINewIconHeroQuality" + quality;
