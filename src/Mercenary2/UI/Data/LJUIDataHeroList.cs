@@ -19,6 +19,12 @@ namespace Cymevel.Mercenary2.UI.Data
         public System.Func<int, UnityEngine.GameObject> GetFightItemById;
 
         /// <summary>
+        /// Ids of the heroes that became the fourth and fifth of the team.
+        /// </summary>
+        public int mFourthIndex;
+        public int mFifthIndex;
+
+        /// <summary>
         /// The player's heroes that have a slot for that equipment at their quality; with
         /// notWorn, only those that do not wear it yet.
         /// </summary>
@@ -34,11 +40,6 @@ namespace Cymevel.Mercenary2.UI.Data
             }
             return heroes;
         }
-        /// <summary>
-        /// Ids of the heroes that became the fourth and fifth of the team.
-        /// </summary>
-        public int mFourthIndex;
-        public int mFifthIndex;
 
         private static LJUIDataHeroList handler = null;
 

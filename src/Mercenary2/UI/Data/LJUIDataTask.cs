@@ -1,27 +1,33 @@
+using Cymevel.MercenarySoldier2.Protocols;
+
 namespace Cymevel.Mercenary2.UI.Data
 {
     /// <summary>
-    /// The task screens' data: a screen opened from a task goes back to the tasks when closed.
+    /// What the task screens hand on: the claimed task's event type, drop bag and reward hero
+    /// quality (for the reward panel), and whether a screen was opened from a task's Go.
     /// </summary>
     public class LJUIDataTask : LJUIData
     {
+        public LJTaskEventTypeEnum TaskEventType;
+        public int DropId;
+        public int RewardHeroQuality;
         public bool OpenFromTask;
 
-        private static LJUIDataTask _handler = null;
+        private static LJUIDataTask handler = null;
 
         public static LJUIDataTask Instance
         {
             get
             {
-                if (_handler != null && _handler.IsDispose)
+                if (handler != null && handler.IsDispose)
                 {
-                    _handler = null;
+                    handler = null;
                 }
-                if (_handler == null)
+                if (handler == null)
                 {
-                    _handler = new LJUIDataTask();
+                    handler = new LJUIDataTask();
                 }
-                return _handler;
+                return handler;
             }
         }
     }
