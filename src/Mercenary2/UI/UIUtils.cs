@@ -9,6 +9,16 @@ namespace Cymevel.Mercenary2.UI
     public static class UIUtils
     {
         /// <summary>
+        /// A world position of a panel's widget as a screen position, through the UI camera
+        /// (the main camera when there is none).
+        /// </summary>
+        public static Vector3 ConvertLocationToScreen(Transform trans, Vector3 position, bool clamp = true)
+        {
+            Camera camera = UICamera.currentCamera != null ? UICamera.currentCamera : Camera.main;
+            return camera != null ? camera.WorldToScreenPoint(position) : position;
+        }
+
+        /// <summary>
         /// A world position in the local space of parent (itself when there is no parent).
         /// </summary>
         public static Vector3 InverseToLocal(Transform parent, Vector3 position)
@@ -23,20 +33,6 @@ namespace Cymevel.Mercenary2.UI
         {
             string[] parts = string.IsNullOrEmpty(text) ? new string[0] : text.Split(separator);
             return index >= 0 && index < parts.Length ? parts[index] : string.Empty;
-        }
-
-        /// <summary>
-        /// A world position as a position on the screen, that is in the local space of the UI
-        /// root above tran (where tip panels place themselves).
-        /// </summary>
-        public static Vector3 ConvertLocationToScreen(Transform tran, Vector3 position, bool keepZ)
-        {
-            Vector3 local = InverseToLocal(tran != null ? tran.root : null, position);
-            if (!keepZ)
-            {
-                local.z = 0;
-            }
-            return local;
         }
 
         /// <summary>
@@ -68,6 +64,23 @@ namespace Cymevel.Mercenary2.UI
         }
 
         /// <summary>
+        /// A copy of an object beside it, at the same place and scale.
+        /// </summary>
+        public static GameObject CopyObject(GameObject go)
+        {
+            if (go == null)
+            {
+                return null;
+            }
+            GameObject copy = (GameObject)Object.Instantiate(go);
+            copy.layer = go.layer;
+            copy.transform.parent = go.transform.parent;
+            copy.transform.localPosition = go.transform.localPosition;
+            copy.transform.localScale = go.transform.localScale;
+            return copy;
+        }
+
+        /// <summary>
         /// NGUI colour markup: text in the colour given as "rrggbb".
         /// </summary>
         public static string MakeEncodeColorStringEx(string color, string text)
@@ -79,6 +92,11 @@ namespace Cymevel.Mercenary2.UI
         /// Lines up the active children of a row (buttons of a dialog) again, after some were
         /// shown or hidden, through its UIGrid or UITable.
         /// </summary>
+        public static void LayoutChild(Transform trans, bool immediately)
+        {
+            LayoutChild(trans != null ? trans.gameObject : null);
+        }
+
         public static void LayoutChild(GameObject go)
         {
             if (go == null)

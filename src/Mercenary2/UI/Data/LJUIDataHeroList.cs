@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Cymevel.Mercenary2.Data;
 
 namespace Cymevel.Mercenary2.UI.Data
@@ -13,34 +14,34 @@ namespace Cymevel.Mercenary2.UI.Data
         /// </summary>
         public List<LJDtHero> SummonRefresHeros;
         /// <summary>
+        /// The fight select screen's hero icon of a hero id, while that screen is up.
+        /// </summary>
+        public System.Func<int, UnityEngine.GameObject> GetFightItemById;
+
+        /// <summary>
         /// Ids of the heroes that became the fourth and fifth of the team.
         /// </summary>
         public int mFourthIndex;
         public int mFifthIndex;
 
-        private static LJUIDataHeroList handler = null;
-
         /// <summary>
-        /// The player's heroes the equipment table names as wearers of that equipment.
+        /// The player's heroes that have a slot for that equipment at their quality; with
+        /// notWorn, only those that do not wear it yet.
         /// </summary>
-        public List<LJDtHero> getCanEquipEquipment(ushort equipId, bool onlyIdle)
+        public List<LJDtHero> getCanEquipEquipment(ushort equipId, bool notWorn)
         {
-            List<LJDtHero> heros = new List<LJDtHero>();
-            LJDtEquipTab tab = Utils.LJUIUtils.Instance.GetEquipTab(equipId);
-            LJDtPlayer player = Utils.LJUIUtils.Instance.GetPlayerMe();
-            if (tab == null || tab.EquipHeros == null || player == null)
+            List<LJDtHero> heroes = new List<LJDtHero>();
+            foreach (LJDtHero hero in SummonRefresHeros ?? new List<LJDtHero>())
             {
-                return heros;
-            }
-            foreach (LJDtHero hero in player.Heros)
-            {
-                if (tab.EquipHeros.Exists(ids => ids != null && ids.Contains(hero.Id)))
+                if (hero.Eqipments != null && hero.Eqipments.Values.Any(e => e != null && e.Id == equipId && !(notWorn && e.Equiped)))
                 {
-                    heros.Add(hero);
+                    heroes.Add(hero);
                 }
             }
-            return heros;
+            return heroes;
         }
+
+        private static LJUIDataHeroList handler = null;
 
         /// <summary>
         /// Made afresh after ClearAllUIData disposes it.

@@ -169,6 +169,19 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             base.Destroy();
         }
 
+        /// <summary>
+        /// Plays a clip of the Animation on the panel's child of that name.
+        /// </summary>
+        public void PlayAnimation(string childName, string clip)
+        {
+            Transform child = FindChild(childName, cachedTransform, false);
+            Animation animation = child != null ? child.GetComponent<Animation>() : null;
+            if (animation != null)
+            {
+                animation.Play(clip);
+            }
+        }
+
         public void Release()
         {
             Destroy();
@@ -368,7 +381,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         }
 
         /// <summary>
-        /// Plays the clip of the Animation on tran (or on the child named childName).
+        /// Plays the clip of the Animation on tran.
         /// </summary>
         public void PlayAnimation(Transform tran, string clip)
         {
@@ -377,11 +390,6 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 anim.Play(clip);
             }
-        }
-
-        public void PlayAnimation(string childName, string clip)
-        {
-            PlayAnimation(FindChild(childName, cachedTransform, false), clip);
         }
 
         public T AddComponent<T>() where T : Component
