@@ -84,6 +84,7 @@ public static class Unibiller
     public static event Action<PurchaseFailedEvent> onPurchaseFailed;
     public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
     public static event Action<PurchasableItem> onPurchaseDeferred;
+    public static event Action<PurchasableItem> onPurchaseCancelled;
 
     /// <summary>Test switch: while false (the default) every purchase fails as billing unavailable.</summary>
     public static bool PurchasesSucceed;

@@ -77,11 +77,10 @@ namespace Cymevel.Mercenary2.Recharge
         }
 
         /// <summary>
-        /// Maps product id to the store transaction id of a purchase waiting for server
-        /// confirmation. A second purchase of the same product before confirmation overwrites the
-        /// first entry.
+        /// Maps order id to the product and store transaction id of a purchase waiting for server
+        /// confirmation.
         /// </summary>
-        Dictionary<string, string> transactionOrders = new Dictionary<string, string>();
+        Dictionary<string, KeyValuePair<string, string>> transactionOrders = new Dictionary<string, KeyValuePair<string, string>>();
 
         #region unibill
         /// <summary>
@@ -105,6 +104,7 @@ namespace Cymevel.Mercenary2.Recharge
             Unibiller.onPurchaseFailed += onFailed;
             Unibiller.onPurchaseCompleteEvent += onPurchased;
             Unibiller.onPurchaseDeferred += onDeferred;
+            Unibiller.onPurchaseCancelled += onCancelled;
 
             Unibiller.Initialise(null);
             return true;
@@ -163,8 +163,8 @@ namespace Cymevel.Mercenary2.Recharge
                 Unibiller.GetPurchaseCount(e.PurchasedItem)));
             Guid paygId = Guid.NewGuid();
             mGoodID = e.PurchasedItem.Id;
-            transactionOrders[mGoodID] = e.TransactionId;
             string order = string.Format("{0}-{1}", paygId, mCharId);
+            transactionOrders[order] = new KeyValuePair<string, string>(mGoodID, e.TransactionId);
             string transactionId = e.TransactionId;
             SendRechargeVaild(transactionId, "113702000", order, e.Receipt, e.PurchasedItem.Id);
         }
@@ -258,14 +258,13 @@ namespace Cymevel.Mercenary2.Recharge
         #region IMsgHandler Members
 
         /// <summary>
-        /// The first message received only sets inited and is otherwise dropped, whatever its type.
+        /// The first message received also sets inited, which starts the order polling.
         /// </summary>
         public void HandleMsg(object sender, LJMsgArgs arg)
         {
             if (!inited)
             {
                 inited = true;
-                return;
             }
             if (arg == null)
             {
@@ -430,13 +429,14 @@ namespace Cymevel.Mercenary2.Recharge
                 eventData.Add("充值KEY", eventVaild[0]);
                 if (notice.result == 1 || notice.result == 462)
                 {
-                    string transactionId = null;
-                    // The store transaction is finished only after the server has confirmed it, so
-                    // an unconfirmed purchase stays open with the store.
-                    if (transactionOrders.TryGetValue(mGoodID, out transactionId))
+                    KeyValuePair<string, string> purchase;
+                    // The store transaction of this order is finished only after the server has
+                    // confirmed it, so an unconfirmed purchase stays open with the store.
+                    if (transactionOrders.TryGetValue(eventVaild[0], out purchase))
                     {
-                        Unibiller.finishPurchase(mGoodID, transactionId);
-                        transactionOrders.Remove(mGoodID);
+                        mGoodID = purchase.Key;
+                        Unibiller.finishPurchase(purchase.Key, purchase.Value);
+                        transactionOrders.Remove(eventVaild[0]);
                     }
                     //send vip info
                     if (!string.IsNullOrEmpty(mGoodID))

@@ -372,7 +372,7 @@ namespace Cymevel.Mercenary2.Recharge
         {
             LJDtVipPay.QPRechargeFailLogReq req = new LJDtVipPay.QPRechargeFailLogReq();
             req.orderId = orderInfo.OrderId;
-            req.goodId = orderInfo.GoodId;
+            req.goodId = orderInfo.ProductId;
             req.otherData = string.Empty;
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(197, OnRechageDeleteOrderResult, req));
             UpsightSDK.Instance.ErrorUpload("server", UpsightSDK.CrashType.bill_polling_failed);

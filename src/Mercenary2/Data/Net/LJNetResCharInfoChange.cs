@@ -7,7 +7,7 @@ namespace Cymevel.Mercenary2.Data.Net
 {
     /// <summary>
     /// The server's push of what changed on the character: each part it carries goes to the data
-    /// that keeps it as a change result (money, mails added and deleted, VIP to PlayerMe; daily
+    /// that keeps it as a change result (money, bag slots, mails added and deleted, VIP to PlayerMe; daily
     /// and main task changes to the task data).
     /// </summary>
     public class LJNetResCharInfoChange : LJCharChangeResultProtocol, LJINetResponse
@@ -31,6 +31,10 @@ namespace Cymevel.Mercenary2.Data.Net
             if (DeleteMails != null && DeleteMails.Count > 0)
             {
                 ops.Add(new LJDtPlayerMe.OPMailDel { Mail = DeleteMails });
+            }
+            if (ChangeBags != null && ChangeBags.Count > 0)
+            {
+                ops.Add(new LJDtPlayerMe.OPBagChangeRes { ChangeBags = ChangeBags });
             }
             if (CharVipChange != null)
             {

@@ -12,6 +12,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		override protected bool Initial ()
 		{
 			if (base.Initial ()) {
+				Panel.AddMsgHandler (OnPanelMsgHandler);
 				return true;
 			}
 			return false;

@@ -545,7 +545,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 delayDestroy = true;
                 return;
             }
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(DataTypePlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(DataTypePlayerMe, OnDataChange));
             playerMe = null;
             base.Destroy();
         }

@@ -115,7 +115,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					if(changeParam is LJDtAllianceBattle.OPAllianceBattleShopBuyRes)
 					{
 						LJDtAllianceBattle.OPAllianceBattleShopBuyRes param = changeParam as LJDtAllianceBattle.OPAllianceBattleShopBuyRes;
-						_alliance.AllinanceHonour = param.Honour;
+						LJUIDataAllianceBattle.Instance.AllianceHonour = param.Honour;
 						string strText = LJUIUtils.Instance.GetString("BuySucceed", new string[]{_buyNum.ToString(), LJUIUtils.Instance.GetString(LJUIDataMall.Instance.BuyName)});
 						string strYes = LJUIUtils.Instance.GetString("Yes");
 						LJUIUtils.Instance.ShowUIDialog(strText, strYes, string.Empty, DialogStyle.OK, null);
