@@ -68,10 +68,13 @@ namespace GameServer
                 return null;
             }
             string name = request.ToString();
-            if (!name.EndsWith("Cmd") || !Enum.TryParse(name.Substring(0, name.Length - 3) + "ResultCmd", out resultCode))
+            if (!name.EndsWith("Cmd"))
             {
                 return null;
             }
+            // A request with no reply of its own (read a mail, send a chat message) still reaches
+            // the groups' parts, which may push messages (Push); nothing answers it.
+            bool answered = Enum.TryParse(name.Substring(0, name.Length - 3) + "ResultCmd", out resultCode);
             string resultName = name.Substring(0, name.Length - 3) + "ResultProtocol";
             JsonObject req = string.IsNullOrEmpty(json) ? new JsonObject() : JsonNode.Parse(json) as JsonObject ?? new JsonObject();
             lock (locker)
@@ -152,8 +155,32 @@ namespace GameServer
                 }
                 JsonObject reply = Stored(resultName).DeepClone().AsObject();
                 FillCollections(reply, typeof(LJProtocolCode).Assembly.GetType(typeof(LJProtocolCode).Namespace + "." + resultName));
-                return reply;
+                // A request the server refuses (it pushed an error) gets no answer.
+                bool refused = pushes != null && pushes.Exists(p => p.Key == LJProtocolCode.LJProcessErrorCmd);
+                return answered && !refused ? reply : null;
             }
+        }
+
+        [ThreadStatic]
+        private static List<KeyValuePair<LJProtocolCode, JsonObject>> pushes;
+
+        /// <summary>
+        /// A message the server sends of its own accord after the answer, on the connection of
+        /// the request (a change push, a chat message).
+        /// </summary>
+        private static void Push(LJProtocolCode code, JsonObject message)
+        {
+            (pushes = pushes ?? new List<KeyValuePair<LJProtocolCode, JsonObject>>()).Add(new KeyValuePair<LJProtocolCode, JsonObject>(code, message));
+        }
+
+        /// <summary>
+        /// The messages the last request pushed, once.
+        /// </summary>
+        public static List<KeyValuePair<LJProtocolCode, JsonObject>> TakePushes()
+        {
+            List<KeyValuePair<LJProtocolCode, JsonObject>> taken = pushes ?? new List<KeyValuePair<LJProtocolCode, JsonObject>>();
+            pushes = null;
+            return taken;
         }
 
         partial void City(LJProtocolCode request, JsonObject req, JsonObject result);

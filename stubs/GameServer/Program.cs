@@ -416,13 +416,17 @@ namespace GameServer
                     }
                     LJProtocolCode resultCode;
                     JsonObject reply = account.Answer(request, json, settings, out resultCode);
-                    if (reply == null)
+                    List<KeyValuePair<LJProtocolCode, JsonObject>> messages = Account.TakePushes();
+                    if (reply != null)
                     {
-                        continue;
+                        messages.Insert(0, new KeyValuePair<LJProtocolCode, JsonObject>(resultCode, reply));
                     }
-                    string replyJson = reply.ToJsonString();
-                    Log(name + " -> " + resultCode + " " + replyJson);
-                    Send(stream, new ServerMessage((int)resultCode, Encoding.UTF8.GetBytes(replyJson)));
+                    foreach (KeyValuePair<LJProtocolCode, JsonObject> message in messages)
+                    {
+                        string replyJson = message.Value.ToJsonString();
+                        Log(name + " -> " + message.Key + " " + replyJson);
+                        Send(stream, new ServerMessage((int)message.Key, Encoding.UTF8.GetBytes(replyJson)));
+                    }
                 }
             }
             catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)

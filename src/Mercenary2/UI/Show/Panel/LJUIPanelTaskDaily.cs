@@ -898,6 +898,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			/// </summary>
 			public void HidePanel()
 			{
+				LJUIUtils.Instance.HidePanel(LJUIGlobal.IDUITaskDaily);
 			} 
 
 			/// <summary>

@@ -267,12 +267,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                 LJDtTaskMainTab taskTab = _cfgTask.GetTab(taskId) as LJDtTaskMainTab;
                 
-                // A task missing from the config is skipped and no wrapper is added, but its list
-                // item stays. From then on, wrapper indices no longer line up with button indices.
-                // Example: if item 1 is skipped, button 2 holds "2", yet _taskWrappers has only
-                // two entries, so index 2 is out of range.
+                // A task missing from the config keeps its (empty) wrapper, so wrapper indices stay
+                // in line with the buttons' indices.
                 if (null == taskTab)
-                {                    
+                {
+                    _taskWrappers.Add(wrapper);
                     continue;
                 }
 

@@ -72,7 +72,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelMailReward, LJUILogicMailReward>(LJUIGlobal.IdUIMailReward, true);
             Add<LJUIPanelChatMain, LJUILogicChatMain>(LJUIGlobal.IdUIChatMain, true);
             Add<LJUIPanelChatBlackList, LJUILogicChatBlackList>(LJUIGlobal.IdUIChatBlackList, true);
-            Add<LJUIPanelSingleChat, LJUILogic>(LJUIGlobal.IdUISingleChat, true);
+            Add<LJUIPanelSingleChat, LJUILogicSingleChat>(LJUIGlobal.IdUISingleChat, true);
             Add<LJUIPanelTaskDaily, LJUILogic>(LJUIGlobal.IDUITaskDaily, true);
             Add<LJUIPanelTaskMain, LJUILogic>(LJUIGlobal.IDUITaskMain, true);
             Add<LJUIPanelSign, LJUILogicSign>(LJUIGlobal.IdUISign, true);

@@ -15,11 +15,27 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
         private readonly Dictionary<string, LJUIWidget> widgets = new Dictionary<string, LJUIWidget>();
 
         /// <summary>
-        /// Replaces the rows with count copies of the template child named itemName.
+        /// Replaces the rows of the template child named itemName with count copies of it; rows
+        /// of other templates stay (a list may show rows of two templates one after the other).
         /// </summary>
         public bool CreateItems(int count, string itemName)
         {
-            ClearItem();
+            Predicate<string> isRow = name => name.Length > itemName.Length && name.StartsWith(itemName)
+                && name.Substring(itemName.Length).TrimStart('0', '1', '2', '3', '4', '5', '6', '7', '8', '9').Length == 0;
+            foreach (GameObject item in items.FindAll(go => go == null || isRow(go.name)))
+            {
+                items.Remove(item);
+                if (item != null)
+                {
+                    item.SetActive(false);
+                    UnityEngine.Object.Destroy(item);
+                }
+            }
+            foreach (string key in new List<string>(widgets.Keys).FindAll(k => isRow(k.Substring(0, k.IndexOf('/')))))
+            {
+                widgets[key].Destroy();
+                widgets.Remove(key);
+            }
             if (FindTemplate(itemName) == null)
             {
                 return false;
