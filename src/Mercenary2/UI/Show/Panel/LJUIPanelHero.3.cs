@@ -10,8 +10,6 @@ using Cymevel.Mercenary2.Resource.Internal;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.View;
-using Cymevel.Mercenary2.UI.Show.Effect;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
@@ -19,7 +17,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
     {
 
         #region 响应"LJDataQuery" 广播
-        private void OnDataQuery(Data.LJData data)
+        private void OnDataQuery(Mercenary2.Data.LJData data)
         {
             if (data is LJDtPlayerMe) _playerMe = data as LJDtPlayerMe;
             else if (data is LJDtEquipCfg) _equipCfg = data as LJDtEquipCfg;

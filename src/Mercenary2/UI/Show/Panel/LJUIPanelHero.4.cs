@@ -5,18 +5,10 @@ using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.UI.Show.Manager;
-using Cymevel.Mercenary2.UI.Show.Widget.Console;
-using Cymevel.Mercenary2.Logic.PlunderFight;
 using Cymevel.Mercenary2.Behaviour;
-using Cymevel.Mercenary2.Behaviour.FightSystem;
-using Cymevel.Mercenary2.UI.Show.Appoinment;
 using Cymevel.Mercenary2.Logic.Guide;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Logic.Login;
-using Cymevel.Mercenary2.Logic.EquipmentForge;
-using Cymevel.Mercenary2.Logic.Consortia;
-using Cymevel.Mercenary2.UI.Show.Controller;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

@@ -1,15 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Cymevel.Mercenary2.Const;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Res;
-using Cymevel.Mercenary2.UI.Control.Parse;
-using Cymevel.Mercenary2.UI.Control.Tool;
-using Cymevel.Mercenary2.UI.Control.Wrapper;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Network;
-using Cymevel.Mercenary2.UI.Network.Tool;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.MercenarySoldier2.Protocols;

@@ -1,18 +1,9 @@
 #region
-using Cymevel.Mercenary2.Config;
-using Cymevel.Mercenary2.Modules.LJData;
-using Cymevel.Mercenary2.Modules.LJData.Config;
-using Cymevel.Mercenary2.Modules.LJItem;
-using Cymevel.Mercenary2.UI.Show.Config;
-using Cymevel.Mercenary2.UI.Show.FxType;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
 #endregion
-using CostumeSystem.Config;
 
-using Cymevel.Mercenary2.UI.Enums;
-using Cymevel.Mercenary2.Modules.LJData.Message;
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
     public partial class LJUIPanelHero:LJUIPanel

@@ -7,12 +7,8 @@ using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Message.Body;
-using Cymevel.Mercenary2.Character.Component;
 using Cymevel.Mercenary2.Character.UI;
-using Cymevel.Mercenary2.Character.Attribute;
 using Cymevel.Mercenary2.UI.Show.Panel;
-using LJTimer = Cymevel.Mercenary2.LJTimer;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace Cymevel.Mercenary2.Character.UI
+{
+    /// <summary>
+    /// The model view's controller: the model that dragging on the view turns.
+    /// </summary>
+    public class LJBhvModelController : MonoBehaviour
+    {
+        public Transform ControlObject { get; private set; }
+
+        public void SetControlObject(Transform target)
+        {
+            ControlObject = target;
+        }
+    }
+}
