@@ -5,7 +5,7 @@ namespace Cymevel.Mercenary2.Message
     /// </summary>
     public class LJMsgUIDisable : LJMsgArgs
     {
-        public LJMsgUIDisable(bool enable, bool isBlackMode)
+        public LJMsgUIDisable(bool enable, bool isBlackMode = false)
         {
             Enable = enable;
             IsBlackMode = isBlackMode;

@@ -91,5 +91,38 @@ namespace Cymevel.Mercenary2.UI
             ctrl.onClose = onClose;
             ctrl.enabled = true;
         }
+
+        /// <summary>
+        /// A copy of an object beside it, at the same place and scale.
+        /// </summary>
+        public static GameObject CopyObject(GameObject go)
+        {
+            if (go == null)
+            {
+                return null;
+            }
+            GameObject copy = (GameObject)Object.Instantiate(go);
+            copy.layer = go.layer;
+            copy.transform.parent = go.transform.parent;
+            copy.transform.localPosition = go.transform.localPosition;
+            copy.transform.localScale = go.transform.localScale;
+            return copy;
+        }
+
+        /// <summary>
+        /// Turns off the colliders of a model shown in a panel, so taps reach the panel's
+        /// widgets; enable turns them on again.
+        /// </summary>
+        public static void ClearTranformCollider(Transform tran, bool enable)
+        {
+            if (tran == null)
+            {
+                return;
+            }
+            foreach (Collider collider in tran.GetComponentsInChildren<Collider>(true))
+            {
+                collider.enabled = enable;
+            }
+        }
     }
 }

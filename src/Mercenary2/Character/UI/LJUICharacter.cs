@@ -61,4 +61,20 @@ namespace Cymevel.Mercenary2.Character.UI
             entity.PlayAnim(name, 1, 1.0f, FighterAnimationLayer.Victory);
         }
     }
+
+    /// <summary>
+    /// How a model's clip starts (the mode byte of LJEntityCharacter.PlayAnim).
+    /// </summary>
+    public enum CrossFadeMode : byte
+    {
+        None = 0,
+    }
+
+    /// <summary>
+    /// How a model's clip repeats (the mode byte of LJEntityCharacter.PlayAnim).
+    /// </summary>
+    public enum AnimationPlayMode : byte
+    {
+        LOOP = 1,
+    }
 }

@@ -164,5 +164,17 @@ namespace Cymevel.Mercenary2.Logic.Guide
         public void OnShortCut()
         {
         }
+
+        public void OnCloseShortCut()
+        {
+        }
+
+        public void OnExclusiveCombingItemLevelStar()
+        {
+        }
+
+        public void onExclusiveEquipLevelUp()
+        {
+        }
     }
 }

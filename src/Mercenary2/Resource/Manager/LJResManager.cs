@@ -41,6 +41,15 @@ namespace Cymevel.Mercenary2.Resource.Manager
             {
                 ClearCache();
             }
+            else if (arg is LJMsgResLoad)
+            {
+                LJMsgResLoad load = (LJMsgResLoad)arg;
+                Load(load.Id, load.Handler);
+                if (!load.bNeedCache)
+                {
+                    cache.Remove(load.Id);
+                }
+            }
         }
 
         public void Update()

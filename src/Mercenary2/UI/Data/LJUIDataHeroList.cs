@@ -17,6 +17,14 @@ namespace Cymevel.Mercenary2.UI.Data
         /// </summary>
         public int mFourthIndex;
         public int mFifthIndex;
+        /// <summary>
+        /// The heroes the hero screen steps through with its arrows (the player's summoned
+        /// heroes, in the player data's order), the subset of the current category, and the
+        /// index of the hero shown.
+        /// </summary>
+        public List<LJDtHero> summonheros = new List<LJDtHero>();
+        public List<LJDtHero> cateSummonHeros = new List<LJDtHero>();
+        public int clickIndex;
 
         private static LJUIDataHeroList handler = null;
 

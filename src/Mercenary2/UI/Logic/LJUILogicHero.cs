@@ -52,16 +52,16 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 heroPanel = (LJUIPanelHero)Panel;
                 Panel.AddMsgHandler(OnPanelMsgHandler);
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataTable.PNumberSetting, OnDataQuery, new LJDtQueryParam[] { new LJDtPNumberSettingCfg.QPAll() }));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataTable.Equip, OnDataQuery, new LJDtQueryParam[] { new LJDtEquipCfg.QPAll() }));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataTable.Hero, OnDataQuery, new LJDtQueryParam[] { new LJDtHeroCfg.QPAll() }));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataTable.Skill, OnDataQuery, new LJDtQueryParam[] { new LJDtSkillCfg.QPAll() }));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataTable.CLanguageCn, OnDataQuery, new LJDtQueryParam[] { new LJDtCLanguageCnCfg.QPAll() }));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataTable.GameMaster, OnDataQuery, new LJDtQueryParam[] { new LJDtGameMasterCfg.QPAll() }));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataTable.HeroLevel, OnDataQuery, new LJDtQueryParam[] { new LJDtHeroLevelCfg.QPAll() }));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((byte)LJDataTable.Player, OnDataChange));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataTable.VipCfg, OnDataQuery, new LJDtQueryParam[] { new LJDtVipCfg.QPAll() }));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataTable.FunctionOpen, OnDataQuery, new LJDtQueryParam[] { new LJDtFunctionOpenCfg.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataGlobal.IdDtCfgNumber, OnDataQuery, new LJDtQueryParam[] { new LJDtPNumberSettingCfg.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataGlobal.IdDtCfgEquipment, OnDataQuery, new LJDtQueryParam[] { new LJDtEquipCfg.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataGlobal.IdDtCfgHero, OnDataQuery, new LJDtQueryParam[] { new LJDtHeroCfg.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataGlobal.IdDtCfgSkill, OnDataQuery, new LJDtQueryParam[] { new LJDtSkillCfg.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataGlobal.IdDtCfgLanguage, OnDataQuery, new LJDtQueryParam[] { new LJDtCLanguageCnCfg.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataGlobal.IdDtCfgGameMaster, OnDataQuery, new LJDtQueryParam[] { new LJDtGameMasterCfg.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataGlobal.IdDtCfgHeroLevel, OnDataQuery, new LJDtQueryParam[] { new LJDtHeroLevelCfg.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((byte)LJDataGlobal.IdDtPlayerMe, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataGlobal.IdDtCfgVip, OnDataQuery, new LJDtQueryParam[] { new LJDtVipCfg.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataGlobal.IdDtCfgFunctionOpen, OnDataQuery, new LJDtQueryParam[] { new LJDtFunctionOpenCfg.QPAll() }));
                 dataHero = LJUIDataHero.Instance;
                 return true;
             }
@@ -153,11 +153,11 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             if (message == LJUIDefine.PanelBaseMessage.PanelShow)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataTable.Player, OnDataQuery, new LJDtPlayer.QPBase()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
             }
             else if (message == LJUIDefine.PanelBaseMessage.PanelDestory)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((byte)LJDataTable.Player, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((byte)LJDataGlobal.IdDtPlayerMe, OnDataChange));
             }
             else if (message == LJUIDefine.PanelBaseMessage.PanelSwitchTop)
             {
@@ -171,7 +171,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             args.IsModel = true;
             args.IsCloseAuto = true;
             args.IsShowBlurBg = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.HeroCommentEvaluationDetail, args));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdHeroComment, args));
         }
 
         private void OnAddStoneBtnClick()
@@ -180,13 +180,13 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJMsgUIShow.MsgArg args = new LJMsgUIShow.MsgArg();
             args.IsModel = true;
             args.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.HeroGain, args));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IDUIHeroGain, args));
         }
 
         private void OnCloseBtnClick()
         {
             LJUIPanelHero panel = Panel as LJUIPanelHero;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIPanelId.Hero));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIGlobal.IdUIHeroList));
             // An activity id of 0 means the screen was opened from the deployment screen, so close
             // returns there; otherwise it goes back to that activity.
             if (panel.FromActivityID == 0)
@@ -194,7 +194,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 LJMsgUIShow.MsgArg args = new LJMsgUIShow.MsgArg();
                 args.IsModel = true;
                 args.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.BattleDepInfo, args));//返回上一界面
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdUIMain, args));//返回上一界面
             }
             else
             {
@@ -203,7 +203,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 args.IsCloseAuto = false;
                 args.IsShowBlurBg = true;
                 args.obj = panel.FromActivityID;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.ActivityMainList, args));//返回上一界面
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdUIActivityPanelMain, args));//返回上一界面
             }
         }
 
@@ -244,7 +244,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             args.IsModel = true;
             args.IsCloseAuto = false;
             args.IsShowBlurBg = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.FetterList, args));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdUIHeroContact, args));
         }
 
         private void OnUpgradeQualityBtnClick()
@@ -315,7 +315,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // maximum, can buy no more; otherwise the player is offered a VIP upgrade.
             if (LJUIDataHero.Instance.buySkillTime >= playerMe.SkillBuyLimimt)
             {
-                if (playerMe.VipLevel >= 15 || LJUIDataHero.Instance.buySkillTime >= playerMe.SkillBuyLimimtMAX)
+                if ((int)playerMe.VipLevel >= 15 || LJUIDataHero.Instance.buySkillTime >= playerMe.SkillBuyLimimtMAX)
                 {
                     LJUIUtils.Instance.ShowUIErrorInfo(26, string.Empty);
                     return;
@@ -333,7 +333,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = true;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.Vip, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdUIVip, arg));
             }
         }
 
@@ -343,7 +343,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 LJTalkingDataShareSdkScript.Instance.OnPurchase("Diamond-购买技能点", LJUIUtils.Instance.GetGameMasterTab().SkillBuyNum, LJUIDataHero.Instance.PlayerSP.buySkillCost);
                 //发送购买技能点
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataTable.Player, new LJDtPlayerMe.OPBuySkillPoint()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataGlobal.IdDtPlayerMe, new LJDtPlayerMe.OPBuySkillPoint()));
             }
         }
 
@@ -374,26 +374,26 @@ namespace Cymevel.Mercenary2.UI.Logic
                     if (equips[pos].EquipState == EquipStateEnum.CanEquip)
                     {
                         LJUIDataEquip.Instance.CanToEquip = true;
-                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.Equip, arg));
+                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdUICompose, arg));
                     }
                     else if (equips[pos].EquipState == EquipStateEnum.CanCreate)
                     {
-                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.EquipSlotNull, arg));
+                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdUIComposeInfo, arg));
                     }
                     else if (equips[pos].EquipState == EquipStateEnum.Equiped)
                     {
                         arg.IsCloseAuto = true;
-                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.EquipPurify, arg));
+                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdUIStregth, arg));
                     }
                     else if (equips[pos].EquipState == EquipStateEnum.NoEquip)
                     {
-                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.EquipSlotNull, arg));
+                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdUIComposeInfo, arg));
                     }
                     else if(equips[pos].EquipState==EquipStateEnum.ShouldEquip)
                     {
                         LJUIDataEquip.Instance.CanToEquip = false;
                         LJUIDataEquip.Instance.EquipLevel = equips[pos].Tab.EquipLevel;
-                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.Equip, arg));
+                        LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdUICompose, arg));
                     }
                 }
             }
@@ -415,12 +415,12 @@ namespace Cymevel.Mercenary2.UI.Logic
                 args.IsModel = false;
                 args.IsCloseAuto = false;//false或者没有将不会自动关闭
                 args.obj = LJUIDataDialog.Instance;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.SkillTip, args));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdUISkillTips, args));
             }
             else
             {
                 dataHero.skillTipsPanelShow = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIPanelId.SkillTip));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIGlobal.IdUISkillTips));
             }
         }
 
@@ -505,9 +505,9 @@ namespace Cymevel.Mercenary2.UI.Logic
 
                     // Slots the hero has not unlocked show the table's first-level skill for that
                     // slot.
-                    if (LJUIDataHero.Instance.heroInfo.Skills.ContainsKey(SkillTypeEnum.ActiveSkill))
+                    if (LJUIDataHero.Instance.heroInfo.Skills.ContainsKey(SkillTypeEnum.Active))
                     {
-                        skill.id = LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.ActiveSkill].Id;
+                        skill.id = LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.Active].Id;
                     }
                     else
                     {
@@ -778,6 +778,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             if (data is LJDtPlayerMe)
             {
                 playerMe = data as LJDtPlayerMe;
+                SetHeroList();
             }
             if (data is LJDtGameMasterCfg)
             {
@@ -851,7 +852,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         // plunder is open for its old quality, is given the first exclusive entry
                         // that has at least two ids; the second id becomes its exclusive
                         // equipment.
-                        if (himq.OldHero.EquipmentQuality==LJEquipmentEnum.NonSup && OpenPlunderFunction((byte)himq.OldHero.Quality) && himq.OldHero.Tab != null && himq.OldHero.Tab.ExclusiveEquipment != null)
+                        if (himq.OldHero.EquipmentQuality==LJEquipmentEnum.None && OpenPlunderFunction((byte)himq.OldHero.Quality) && himq.OldHero.Tab != null && himq.OldHero.Tab.ExclusiveEquipment != null)
                         {
                             foreach (KeyValuePair<int, List<int>> pair in himq.OldHero.Tab.ExclusiveEquipment)
                             {
@@ -1153,7 +1154,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 ushort heroId = LJUIDataHero.Instance.heroInfo.Id;
                 LJDtPlayer.OPHeroImproveStar param = new LJDtPlayer.OPHeroImproveStar();
                 param.HeroId = heroId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataTable.Player, param));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataGlobal.IdDtPlayerMe, param));
             }
         }
 
@@ -1165,7 +1166,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 args.IsModel = true;
                 args.IsCloseAuto = false;
                 args.obj = LJUIDataDialog.Instance;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.Hint, args));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdBuyDialog, args));
             }
         }
 
@@ -1219,7 +1220,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             ushort heroId = LJUIDataHero.Instance.heroInfo.Id;
             LJDtPlayer.OPHeroImproveQuality param = new LJDtPlayer.OPHeroImproveQuality();
             param.HeroId = heroId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataTable.Player, param));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataGlobal.IdDtPlayerMe, param));
         }
 
         List<AttachMagicReturnItemInfo> items = null;
@@ -1383,7 +1384,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 LJDtPlayerMe.OPSkillLevelUp param = new LJDtPlayerMe.OPSkillLevelUp();
                 param.HeroId = LJUIDataHero.Instance.heroInfo.Id;
                 param.SkillType = (LJSkillTypeEnum)type;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataTable.Player, param));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataGlobal.IdDtPlayerMe, param));
             }
         }
 
@@ -1394,7 +1395,25 @@ namespace Cymevel.Mercenary2.UI.Logic
                 LJMsgUIShow.MsgArg args = new LJMsgUIShow.MsgArg();
                 args.IsModel = true;
                 args.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIPanelId.Hint, args));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIGlobal.IdBuyDialog, args));
+            }
+        }
+
+        /// <summary>
+        /// The arrows step through the player's heroes; the screen opens on the hero chosen
+        /// before (handbook, activity, the last one shown), else on the first.
+        /// </summary>
+        private void SetHeroList()
+        {
+            LJUIDataHeroList list = LJUIDataHeroList.Instance;
+            list.summonheros = playerMe.Heros;
+            list.cateSummonHeros = playerMe.Heros;
+            LJDtHero shown = LJUIDataHero.Instance.heroInfo;
+            int index = shown != null ? list.summonheros.FindIndex(h => h.Id == shown.Id) : -1;
+            list.clickIndex = index < 0 ? 0 : index;
+            if (list.summonheros.Count > 0)
+            {
+                LJUIDataHero.Instance.heroInfo = list.summonheros[list.clickIndex];
             }
         }
 
@@ -1422,17 +1441,17 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void OnShortCutClick()
         {
-            Singleton<LJGuideEventManager>.GetSingleton.OnClickShortCut();
+            Singleton<LJGuideEventManager>.GetSingleton.OnShortCut();
             LJDtPlayerMe.OPEquipShortCut param = new LJDtPlayerMe.OPEquipShortCut();
             param.HeroId = LJUIDataHero.Instance.heroInfo.Id;
             // The sender here is the player table id rather than this logic object.
-            LJGame.Instance.SendMessage((byte)LJDataTable.Player, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataTable.Player, param));
+            LJGame.Instance.SendMessage((byte)LJDataGlobal.IdDtPlayerMe, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataGlobal.IdDtPlayerMe, param));
         }
 
         private void OnHelp()
         {
             LJUIDataHero.Instance.Help = HelpType.HeroSummon;
-            LJUIUtils.Instance.ShowPanel((byte)LJUIPanelId.HelpMsgBox, true, true, true);
+            LJUIUtils.Instance.ShowPanel((byte)LJUIGlobal.IdHelp, true, true, true);
         }
 
         private void OnImproveStarPieceClick()
@@ -1440,7 +1459,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             ushort heroId = LJUIDataHero.Instance.heroInfo.Id;
             LJDtPlayer.OPHeroImproveStarPiece param = new LJDtPlayer.OPHeroImproveStarPiece();
             param.HeroId = heroId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataTable.Player, param));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataGlobal.IdDtPlayerMe, param));
         }
 
 
@@ -1709,7 +1728,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 byte taPMaxEthos = 0;
                 byte taPRecoveryDelta = 0;
                 byte taPRecoveryPoint = 0;
-                LJDtVipTab viptab = vipCfg.GetTab(playerMe.VipLevel) as LJDtVipTab;
+                LJDtVipTab viptab = vipCfg.GetTab((int)playerMe.VipLevel) as LJDtVipTab;
                 if (viptab != null)
                 {
                     taPMaxEthos = viptab.SkillPointLimit;

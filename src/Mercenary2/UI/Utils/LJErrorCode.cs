@@ -3,7 +3,8 @@ namespace Cymevel.Mercenary2.UI.Utils
     /// <summary>
     /// Error numbers the client shows itself through LJUIUtils.ShowUIErrorInfo (text key "E_S"
     /// followed by the number), in the number space of the server's LJDataConstCode: bands by
-    /// feature (alliance 1650s, activities 1800s, resource war 2100s, mall 2200s, maze 2300s),
+    /// feature (alliance 1650s, activities 1800s, resource war 2100s, mall 2200s, maze 2300s, hero
+    /// exclusive gear 2400s),
     /// clear of the numbers the server sends and of the small numbers screens pass directly.
     /// </summary>
     public enum LJErrorCode
@@ -20,5 +21,9 @@ namespace Cymevel.Mercenary2.UI.Utils
         RESOURCE_HARVEST_SUCCESS = 2107,
         Error_MallGoodLevelLimit = 2201,
         EXPLORER_STEP_INFO_ONCE_CUR_STEP_NUMBER_LIMIT = 2301,
+        ERROR_EXCLUSIVEEQUIPMENT_NEED_QUALITYLEVEL4 = 2401,
+        ERROR_EXCLUSIVEEQUIPMENT_NEED_QUALITYLEVEL5 = 2402,
+        ERROR_ENGRAVELEVELNOTFULL = 2403,
+        ERROR_MATERIAL_NOT_ENOUGH = 2404,
     }
 }

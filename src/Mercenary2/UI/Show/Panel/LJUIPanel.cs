@@ -169,6 +169,41 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             base.Destroy();
         }
 
+        /// <summary>
+        /// Puts child under the panel's node of that name (the panel itself when there is none),
+        /// keeping its local place.
+        /// </summary>
+        public void AddChild(string nodeName, Transform child)
+        {
+            Transform node = FindChild(nodeName, cachedTransform, false);
+            if (child != null)
+            {
+                child.parent = node != null ? node : cachedTransform;
+            }
+        }
+
+        /// <summary>
+        /// Plays a clip of the Animation on the panel's child of that name.
+        /// </summary>
+        public void PlayAnimation(string childName, string clip, WrapMode mode = WrapMode.Default)
+        {
+            Transform child = FindChild(childName, cachedTransform, false);
+            Animation animation = child != null ? child.GetComponent<Animation>() : null;
+            if (animation != null)
+            {
+                animation[clip].wrapMode = mode;
+                animation.Play(clip);
+            }
+        }
+
+        /// <summary>
+        /// Children are looked up live (FindChild), so a child moved under root needs nothing
+        /// re-cached.
+        /// </summary>
+        public void ReCachechildTrans(Transform root)
+        {
+        }
+
         public void Release()
         {
             Destroy();

@@ -614,7 +614,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // OPExclusiveUpStarNotice.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                                            new LJMsgDtOperation(
-                                                               (int)LJPBOpTypeEnum.heroexclusiveupstar,
+                                                               LJDataGlobal.IdDtPlayerMe,
                                                                new LJDtOperationParam[] { op }));
         }
         private void OnEngraveReturn(object obj)
@@ -630,7 +630,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void resetCameraPosition() {
             modelCamera = FindChild_Quick("Camera");
-            UIRoot uIRoot = NGUITools.FindInParents<UIRoot>(gameObject);
+            UIRoot uIRoot = NGUITools.FindInParents<UIRoot>(cachedTransform.gameObject);
             Transform uiController = uIRoot.transform;
             // The inverse of the UIRoot scale is applied so the model camera ends up at unit world
             // scale. For example, a root scale of 0.0025 gives a local scale of 400.

@@ -129,7 +129,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // starPiece is kept one ahead of the hero's stored StarPiece value.
             starPiece = hero.StarPiece + 1;
             int level = _playerMe.Level;
-            LJDtFunctionOpenTab functionOpenTab = _funCfg.GetTab((int)(FunctionsButtonIDEnum.Button_Exclusive)) as LJDtFunctionOpenTab;
+            LJDtFunctionOpenTab functionOpenTab = _funCfg.GetTab((int)(MercenarySoldier2.Protocols.LJFunTypeEnum.ExclusiveEquipment)) as LJDtFunctionOpenTab;
             // The lock overlay changes only when both the button and the function-open config
             // exist. It hides once the player level reaches OpenLevel.
             if (cantOpenExclusiveBtn != null && functionOpenTab != null)
@@ -445,7 +445,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         item.iconImage.SetIcon(_equip.Value.Tab.IconResId);
                         item.iconImage.SetGrey(true);
                     }
-                    else if (_equip.Value.EquipState == Cymevel.Mercenary2.Data.EquipStateEnum.Normal)
+                    else if (_equip.Value.EquipState == Cymevel.Mercenary2.Data.EquipStateEnum.Equiped)
                     {
                         //正常
                         item.SetStar(_equip.Value.Tab.Quality, _equip.Value.CurMagicExp);
@@ -1072,7 +1072,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.UI, new Cymevel.Mercenary2.Message.LJMsgUIDisable(false, false));
 
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.UI, new Cymevel.Mercenary2.Message.LJMsgUIShow(Cymevel.Mercenary2.UI.Show.Panel.UIPanelEnum.LJPHeroQualityUpgradeEnd, arg));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.UI, new Cymevel.Mercenary2.Message.LJMsgUIShow(LJUIGlobal.IdUIHeroUpgradeQuality, arg));
 
         }
 
@@ -1083,7 +1083,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             arg.IsModel = true;
             arg.IsCloseAuto = true;
 
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.UI, new Cymevel.Mercenary2.Message.LJMsgUIShow(Cymevel.Mercenary2.UI.Show.Panel.UIPanelEnum.LJPHeroStarUpgradeEnd, arg));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.UI, new Cymevel.Mercenary2.Message.LJMsgUIShow(LJUIGlobal.IdUIHeroUpgradeStar, arg));
         }
 
         private void resetEquip()

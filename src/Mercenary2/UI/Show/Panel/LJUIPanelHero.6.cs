@@ -351,7 +351,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     if (showError)
                     {
-                        LJUIUtils.Instance.ShowUIErrorInfo((int)ErrorCodeEnum.ERROR_EXCLUSIVEEQUIPMENT_NEED_QUALITYLEVEL4, string.Empty);
+                        LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ERROR_EXCLUSIVEEQUIPMENT_NEED_QUALITYLEVEL4, string.Empty);
                     }
                     return false;
                 }
@@ -359,7 +359,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     if (showError)
                     {
-                        LJUIUtils.Instance.ShowUIErrorInfo((int)ErrorCodeEnum.ERROR_EXCLUSIVEEQUIPMENT_NEED_QUALITYLEVEL5, string.Empty);
+                        LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ERROR_EXCLUSIVEEQUIPMENT_NEED_QUALITYLEVEL5, string.Empty);
                     }
                     return false;
                 }
@@ -373,7 +373,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 if (showError)
                 {
-                    LJUIUtils.Instance.ShowUIErrorInfo((int)ErrorCodeEnum.ERROR_ENGRAVELEVELNOTFULL, string.Empty);
+                    LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ERROR_ENGRAVELEVELNOTFULL, string.Empty);
                 }
                 return false;
             }
@@ -402,7 +402,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			if(!requireMaterial)
 			{
 				if (showError) {
-					LJUIUtils.Instance.ShowUIErrorInfo ((int)ErrorCodeEnum.ERROR_MATERIAL_NOT_ENOUGH, string.Empty);
+					LJUIUtils.Instance.ShowUIErrorInfo ((int)LJErrorCode.ERROR_MATERIAL_NOT_ENOUGH, string.Empty);
 				}
 				return false;
 			}
@@ -422,7 +422,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             var param = new LJDtPlayerMe.OPExclusiveImprove();
             param.HeroID = hero.Id;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)PlayerMeMessageEnum.MSG_EXCLUSIVEIMPROVE, param));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, param));
         }
 
         //打开升级界面

@@ -63,6 +63,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelDialogEx, LJUILogicDialogEx>(LJUIGlobal.IdUIDialogEx, true);
 
             // heroes
+            Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
+            Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroInfo, true);
 
             // items
 

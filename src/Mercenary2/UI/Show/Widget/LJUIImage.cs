@@ -86,6 +86,19 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             }
         }
 
+        public int GetDepth()
+        {
+            return widget != null ? widget.depth : 0;
+        }
+
+        public void SetDepth(int depth)
+        {
+            if (widget != null)
+            {
+                widget.depth = depth;
+            }
+        }
+
         public override void Destroy()
         {
             widget = null;

@@ -38,9 +38,9 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             }
         }
 
-        public void SetTextByKeyWord(string key)
+        public void SetTextByKeyWord(string key, params object[] args)
         {
-            SetText(LJUIUtils.Instance.GetString(key));
+            SetText(LJUIUtils.Instance.GetString(key, args));
         }
 
         public override void Destroy()

@@ -190,6 +190,20 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             return widget as T;
         }
 
+        /// <summary>
+        /// The child named childName of the row at index (the row itself when so named); null
+        /// when there is no such row or child.
+        /// </summary>
+        public GameObject GetChild(int index, string childName)
+        {
+            if (index < 0 || index >= items.Count || items[index] == null)
+            {
+                return null;
+            }
+            Transform tran = items[index].name == childName ? items[index].transform : FindChildIn(items[index].transform, childName);
+            return tran != null ? tran.gameObject : null;
+        }
+
         public override void Destroy()
         {
             ClearItem();
