@@ -176,5 +176,9 @@ namespace Cymevel.Mercenary2.Logic.Guide
         public void onExclusiveEquipLevelUp()
         {
         }
+
+        public void OnExclusiveFragCollected()
+        {
+        }
     }
 }

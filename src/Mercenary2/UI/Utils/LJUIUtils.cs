@@ -266,6 +266,29 @@ namespace Cymevel.Mercenary2.UI.Utils
             return string.Format("{0:D2}:{1:D2}", (int)span.TotalHours, span.Minutes);
         }
 
+        /// <summary>
+        /// A countdown as minutes:seconds, with the hours in front ("01:05:09") when asked or
+        /// when an hour or more is left. Zero when time is up.
+        /// </summary>
+        public string GetCountDownTime(TimeSpan span, bool showHours = false)
+        {
+            if (span.Ticks < 0)
+            {
+                span = TimeSpan.Zero;
+            }
+            return showHours || span.TotalHours >= 1
+                ? string.Format("{0:D2}:{1:D2}:{2:D2}", (int)span.TotalHours, span.Minutes, span.Seconds)
+                : string.Format("{0:D2}:{1:D2}", span.Minutes, span.Seconds);
+        }
+
+        /// <summary>
+        /// The name of the quality frame sprite of an item of that quality.
+        /// </summary>
+        public string GetItemBIconByQuality(LJItemTypeEnum type, int quality)
+        {
+            return "UINewIconHeroQuality" + quality;
+        }
+
         #endregion
 
         #region config tables
@@ -482,11 +505,6 @@ namespace Cymevel.Mercenary2.UI.Utils
             return value.ToString("0.0");
         }
 
-        public string GetItemBIconByQuality(LJItemTypeEnum type, int quality)
-        {
-            return "UINewIconHeroQuality" + quality;
-        }
-
         public string GetHeroIconSideByQuality(QualityEnum quality)
         {
             return "UINewIconHeroQuality" + (int)quality;
@@ -519,18 +537,6 @@ namespace Cymevel.Mercenary2.UI.Utils
         public LJDtHeroStarPieceTab GetHeroStarPiece(int id)
         {
             return GetTab<LJDtHeroStarPieceTab>(LJDataGlobal.IdDtCfgHeroStarPiece, id);
-        }
-
-        /// <summary>
-        /// A countdown as hours:minutes:seconds; zero when time is up.
-        /// </summary>
-        public string GetCountDownTime(TimeSpan span)
-        {
-            if (span.Ticks < 0)
-            {
-                span = TimeSpan.Zero;
-            }
-            return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)span.TotalHours, span.Minutes, span.Seconds);
         }
 
         /// <summary>
