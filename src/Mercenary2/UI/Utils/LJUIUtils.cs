@@ -15,7 +15,7 @@ namespace Cymevel.Mercenary2.UI.Utils
     /// Config tables are asked of the data layer by Init (when the UI root loads) and kept; a
     /// getter returns null only before its table's answer (a frame after the query).
     /// </summary>
-    public class LJUIUtils
+    public partial class LJUIUtils
     {
         /// <summary>
         /// UTC offset of the server, in the unit the server sends (LJDt_Login).
@@ -56,7 +56,7 @@ namespace Cymevel.Mercenary2.UI.Utils
                 LJDataGlobal.IdDtCfgAllianceMaster, LJDataGlobal.IdDtCfgCharLevelSetting, LJDataGlobal.IdDtCfgEquipment,
                 LJDataGlobal.IdDtCfgFontSetting, LJDataGlobal.IdDtCfgFunctionOpen, LJDataGlobal.IdDtCfgHero,
                 LJDataGlobal.IdDtCfgHeroContacts, LJDataGlobal.IdDtCfgItem, LJDataGlobal.IdDtCfgMysticCastle,
-                LJDataGlobal.IdDtCfgNumber, LJDataGlobal.IdDtCfgSkill, LJDataGlobal.IdDtCfgTaskDaily, LJDataGlobal.IdDtCfgVip,
+                LJDataGlobal.IdDtCfgNumber, LJDataGlobal.IdDtCfgSkill, LJDataGlobal.IdDtCfgTaskDaily, LJDataGlobal.IdDtCfgVip, LJDataGlobal.IdDtCfgDropBag,
                 LJDataGlobal.IdDtCfgHeroStarPiece })
             {
                 Instance.GetData(dataId);
@@ -111,6 +111,14 @@ namespace Cymevel.Mercenary2.UI.Utils
         public void EnableUI()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
+        }
+
+        /// <summary>
+        /// The frame sprite of a fight drop (prop) slot of that quality; 0 is the empty slot.
+        /// </summary>
+        public string GetFightDropsCircleName(int quality)
+        {
+            return "UINewIconPropsCircle" + quality;
         }
 
         public Transform FindChild(string name, Transform parent)
@@ -467,118 +475,107 @@ namespace Cymevel.Mercenary2.UI.Utils
 
         #endregion
 
-        #region heroes and equipment
+        #region drops and icons
 
         /// <summary>
-        /// The kind of an item: equipment by the equipment table, else the item table's type.
+        /// One good of a drop list, with what a reward slot shows of it.
         /// </summary>
-        public LJItemTypeEnum GetItemTypeById(int id)
+        public class LJDropItem
         {
-            if (GetEquipTab(id) != null)
+            public LJDropDownEnum DropType;
+            public int itemId;
+            public int itemIcon;
+            public int itemMaskIcon;
+            public int itemNum;
+            public string itemQualityName = string.Empty;
+            public string param = string.Empty;
+        }
+
+        /// <summary>
+        /// A drop list "type|id|number[|param],..." (LJDropDownEnum, config id, number): items and
+        /// equipment show their own icon and quality frame, heroes their icon, money its icon.
+        /// </summary>
+        public List<LJDropItem> GetDropItems(string drops)
+        {
+            List<LJDropItem> list = new List<LJDropItem>();
+            foreach (string drop in (drops ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
-                return LJItemTypeEnum.Equip;
-            }
-            LJDtPItemTab item = GetItemTab(id);
-            return item != null ? (LJItemTypeEnum)item.Type : LJItemTypeEnum.None;
-        }
-
-        /// <summary>
-        /// What an equipment or item is made of (material id, number); empty when it is made of
-        /// nothing.
-        /// </summary>
-        public Dictionary<int, ushort> GetItemMergeFormula(int id)
-        {
-            LJDtEquipTab equip = GetEquipTab(id);
-            if (equip != null && equip.MergeFormula != null)
-            {
-                return equip.MergeFormula;
-            }
-            LJDtPItemTab item = GetItemTab(id);
-            return item != null && item.MergeFormula != null ? item.MergeFormula : new Dictionary<int, ushort>();
-        }
-
-        /// <summary>
-        /// A number with one decimal ("12.5").
-        /// </summary>
-        public string GetFloatPotOne(float value)
-        {
-            return value.ToString("0.0");
-        }
-
-        public string GetHeroIconSideByQuality(QualityEnum quality)
-        {
-            return "UINewIconHeroQuality" + (int)quality;
-        }
-
-        /// <summary>
-        /// The frame beside a hero's level shows its quality too.
-        /// </summary>
-        public void SetHeroIconFakeSideByQuality(LJUIImage image, QualityEnum quality)
-        {
-            if (image != null)
-            {
-                image.SetSpriteByName(GetHeroIconSideByQuality(quality));
-            }
-        }
-
-        /// <summary>
-        /// The colour of a hero name of that quality as an NGUI colour tag: white, green, blue,
-        /// purple, orange by the quality's band.
-        /// </summary>
-        public string GetQualityColorByQuality(QualityEnum quality)
-        {
-            if (quality >= QualityEnum.Orange) return "[ff8000]";
-            if (quality >= QualityEnum.Purple) return "[b400ff]";
-            if (quality >= QualityEnum.Blue) return "[00a8ff]";
-            if (quality >= QualityEnum.Green) return "[00ff00]";
-            return "[ffffff]";
-        }
-
-        public LJDtHeroStarPieceTab GetHeroStarPiece(int id)
-        {
-            return GetTab<LJDtHeroStarPieceTab>(LJDataGlobal.IdDtCfgHeroStarPiece, id);
-        }
-
-        /// <summary>
-        /// Where an equipment's magic enhancement stands: the number-setting row of its quality
-        /// lists, per level, the experience the level needs (EnhanceExp, first value); curExp
-        /// fills the levels in order. curLevel counts the levels reached, the unfinished one too;
-        /// curLevelExp is the experience in the unfinished level (0 when none), needExp what that
-        /// level needs, progress their ratio. False when there is no experience.
-        /// </summary>
-        public bool GetAttachMagicInfoByCurExp(byte quality, int curExp, out int curLevelExp, out byte curLevel, out float progress, out int needExp)
-        {
-            curLevelExp = 0;
-            curLevel = 0;
-            progress = 0;
-            needExp = 0;
-            LJDtPNumberSettingTab tab = GetNumberSettingTab(quality);
-            if (tab == null || tab.EnhanceExp == null || curExp <= 0)
-            {
-                return false;
-            }
-            List<int> levels = new List<int>(tab.EnhanceExp.Keys);
-            levels.Sort();
-            int exp = curExp;
-            foreach (int level in levels)
-            {
-                List<float> values = tab.EnhanceExp[level];
-                if (values == null || values.Count == 0)
+                string[] f = drop.Split('|');
+                if (f.Length < 3)
                 {
-                    break;
+                    continue;
                 }
-                needExp = (int)values[0];
-                curLevel++;
-                if (exp < needExp)
+                LJDropItem item = new LJDropItem();
+                item.DropType = (LJDropDownEnum)LJStringConverter.StringToValue<int>(f[0]);
+                item.itemId = LJStringConverter.StringToValue<int>(f[1]);
+                item.itemNum = LJStringConverter.StringToValue<int>(f[2]);
+                item.param = f.Length > 3 ? f[3] : string.Empty;
+                LJDtPItemTab itemTab = GetItemTab(item.itemId);
+                LJDtEquipTab equipTab = GetEquipTab(item.itemId);
+                LJDtHeroTab heroTab = GetHeroTab(item.itemId);
+                if ((item.DropType == LJDropDownEnum.Item || item.DropType == LJDropDownEnum.Material) && itemTab != null)
                 {
-                    curLevelExp = exp;
-                    progress = needExp > 0 ? (float)exp / needExp : 1;
-                    break;
+                    item.itemIcon = itemTab.IconResId;
+                    item.itemQualityName = GetItemBIconByQuality((LJItemTypeEnum)itemTab.Type, itemTab.Quality);
                 }
-                exp -= needExp;
-                progress = 1;
+                else if (item.DropType == LJDropDownEnum.Equipment && equipTab != null)
+                {
+                    item.itemIcon = equipTab.IconResId;
+                    item.itemQualityName = GetItemBIconByQuality(LJItemTypeEnum.Equip, equipTab.Quality);
+                }
+                else if (item.DropType == LJDropDownEnum.Hero && heroTab != null)
+                {
+                    item.itemIcon = heroTab.IconResId;
+                    item.itemQualityName = GetDropHeroSideIconSpName();
+                }
+                else
+                {
+                    item.itemIcon = GetMoneyIconIDByType(item.DropType);
+                    item.itemQualityName = GetItemBIconByQuality(LJItemTypeEnum.None, 1);
+                }
+                list.Add(item);
             }
-            return true;
+            return list;
+        }
+
+        /// <summary>
+        /// The goods of a drop bag (DropBag table, Drops column).
+        /// </summary>
+        public List<LJDropItem> GetDropItems(int dropBagId)
+        {
+            LJDtDropBagTab tab = GetTab<LJDtDropBagTab>(LJDataGlobal.IdDtCfgDropBag, dropBagId);
+            return GetDropItems(tab != null ? tab.Drops : null);
+        }
+
+        public string GetHeroIconSideByQuality(int quality)
+        {
+            return "UINewIconHeroQuality" + quality;
+        }
+
+        /// <summary>
+        /// The frame of a hero given as a drop: heroes drop at the first quality.
+        /// </summary>
+        public string GetDropHeroSideIconSpName()
+        {
+            return GetHeroIconSideByQuality(1);
+        }
+
+        /// <summary>
+        /// The sprite of a money: gold and diamonds have their own, other money is named by type.
+        /// </summary>
+        public string GetMoneyIconByType(LJDropDownEnum type)
+        {
+            return type == LJDropDownEnum.Gold ? "UINewIconMoney"
+                : type == LJDropDownEnum.Diamond || type == LJDropDownEnum.Diamond2 ? "UINewIconDiamond" : "UINewIcon" + type;
+        }
+
+        /// <summary>
+        /// The icon resource of a money: the game master's common icon.
+        /// </summary>
+        public int GetMoneyIconIDByType(LJDropDownEnum type)
+        {
+            LJDtGameMasterTab master = GetGameMasterTab();
+            return master != null ? master.CommonIconResId : 0;
         }
 
         #endregion

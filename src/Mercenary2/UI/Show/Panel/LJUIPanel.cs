@@ -402,6 +402,18 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
         }
 
+        /// <summary>
+        /// Plays the clip of the Animation on tran.
+        /// </summary>
+        public void PlayAnimation(Transform tran, string clip)
+        {
+            Animation anim = tran != null ? tran.GetComponent<Animation>() : null;
+            if (anim != null)
+            {
+                anim.Play(clip);
+            }
+        }
+
         public T AddComponent<T>() where T : Component
         {
             return cachedTransform != null ? cachedTransform.gameObject.AddComponent<T>() : null;
