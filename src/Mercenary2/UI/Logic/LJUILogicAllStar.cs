@@ -40,7 +40,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             if (data is LJDtAllianceTuitu)
             {
-                pdt = LJUIDataAllianceTuituData.Instance.TuituPdt = data as LJDtAllianceTuitu;
+                pdt = LJUIDataAllianceTuituData.Instance.TuituPdt = data as LJPDtAllianceTuitu;
             }
             if (data is LJDtHeroCfg)
             {
@@ -121,9 +121,9 @@ namespace Cymevel.Mercenary2.UI.Logic
 
             // Two independent queries go out here; OnDataQuery waits for both before filling the
             // panel.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataID.EnumDataId.AllianceTuitu, OnDataQuery, q));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceTuitu, OnDataQuery, q));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataID.EnumDataId.HeroCfg, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnDataQuery, new LJData.QPAll()));
         }
 
         void HidePanel()
@@ -154,7 +154,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             q.Ranking = LJUIDataAllianceTuituData.Instance.CheckRecordIndex;
             q.Refresh = true;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataID.EnumDataId.AllianceTuitu, OnRecordDataQuery, q));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceTuitu, OnRecordDataQuery, q));
         }
 
         void OnRecordDataQuery(LJData data)

@@ -1,14 +1,11 @@
 using System;
-using Cymevel.Log;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.Static;
 using Cymevel.Mercenary2.Data.ProtectedData;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.Module;
 using Cymevel.Mercenary2.UI.Utils;
 
 namespace Cymevel.Mercenary2.UI.Logic
@@ -34,7 +31,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
                 // Caches the player's own char id, presumably so rows can be matched to the
                 // player.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataID.EnumDataId.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
 
                 return true;
             }
@@ -70,8 +67,8 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 case LJUIDefine.PanelBaseMessage.PanelShow:
                     // The alliance panel and the PK rank panel are hidden before this one shows.
-                    LJUIUtils.Instance.HidePanel((int)LJUIDefine.EnumUIPanelId.eUIPanel_Alliance);
-                    LJUIUtils.Instance.HidePanel((int)LJUIDefine.EnumUIPanelId.EUIPanel_AllianceRankCharPK);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleDonateMain);
 
                     // Arriving from the alliance battle opens the honour tab, index 4, and clears
                     // the flag so later openings start on the level tab.
@@ -104,7 +101,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     OnTabClick();
                     break;
                 case "CloseBtnClickEvent":
-                    LJUIUtils.Instance.HidePanel((int)LJUIDefine.EnumUIPanelId.EUIPanel_AllianceCharRank);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceCharRank);
                     break;
 
             }

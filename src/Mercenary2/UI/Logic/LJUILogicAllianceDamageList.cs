@@ -1,10 +1,8 @@
 using System;
-using Cymevel.Log;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.Static;
 using Cymevel.Mercenary2.Data.ProtectedData;
 
 namespace Cymevel.Mercenary2.UI.Logic
@@ -42,7 +40,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 // Also stored on the shared data instance, so other screens read the latest
                 // result.
-                pdt = LJUIDataAllianceTuituData.Instance.TuituPdt = data as LJDtAllianceTuitu;
+                pdt = LJUIDataAllianceTuituData.Instance.TuituPdt = data as LJPDtAllianceTuitu;
             }
             // pdt stays set from an earlier result, so any later callback fills the list again.
             if (pdt != null)
@@ -89,7 +87,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             q.Refresh = true;
             q.ChapterId = LJUIDataAllianceTuituData.Instance.SelChapterId;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataID.EnumDataId.AllianceTuitu, OnDataQuery, q));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceTuitu, OnDataQuery, q));
         }
 
         void HidePanel()

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Cymevel.Log;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Data.ProtectedData;
@@ -8,9 +7,6 @@ using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.Mercenary2.Util;
-using Cymevel.Mercenary2.Module;
-using Cymevel.Mercenary2.Static;
 
 namespace Cymevel.Mercenary2.UI.Logic
 {
@@ -47,9 +43,9 @@ namespace Cymevel.Mercenary2.UI.Logic
                 Panel.AddMsgHandler(OnPanelMsgHandler);
                 resultPanel = Panel as LJUIPanelAllianceFightResult;
                 // Mission config and campaign data are queried together; showing waits for both.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataID.EnumDataId.MissionCfg, OnDataQuery, new LJData.QPAll()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMission, OnDataQuery, new LJData.QPAll()));
                 LJDtAllianceTuitu.QPAllianceTuitu allTuitu = new LJDtAllianceTuitu.QPAllianceTuitu();
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJDataID.EnumDataId.AllianceTuitu, OnDataQuery, allTuitu));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceTuitu, OnDataQuery, allTuitu));
                 return true;
             }
             return false;
@@ -121,7 +117,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // The alliance-drop panel opens only when at least one drop went to the alliance.
             if (LJUIDataAllianceTuituData.Instance.CurBattleDrops_alliance != null)
             {
-                LJUIUtils.Instance.ShowPanel((int)LJUIDefine.EnumUIPanelId.EUIPanel_AllianceFightDataResult, true, true);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceFightDrop, true, true);
             }
         }
 
@@ -226,7 +222,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         void OnDataBtnClick()
         {
-            LJUIUtils.Instance.ShowPanel((int)LJUIDefine.EnumUIPanelId.EUIPanel_FightData, true);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightData, true);
         }
 
         
@@ -238,7 +234,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             if (LJUIDataSign.Instance.TipsShow)
             {
                 LJUIDataSign.Instance.TipsShow = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIDefine.EnumUIPanelId.EUIPanel_LevelUpTeamHero));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
             }
             else
             {
@@ -247,7 +243,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 msgarg.IsModel = false;
                 msgarg.IsCloseAuto = false;
                 LJUIDataSign.Instance.ShowCanEquipHeros = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIDefine.EnumUIPanelId.EUIPanel_LevelUpTeamHero, msgarg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUISignTips, msgarg));
             }
         }
     }

@@ -1,19 +1,11 @@
 using System;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Show.Layer;
-using Cymevel.Mercenary2.UI.Logic.Controller;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Data.Table;
-using Cymevel.Mercenary2.Data.Table.Global;
 using UnityEngine;
-using Cymevel.Mercenary2.UI.Show.Window;
 using Cymevel.Mercenary2.UI.Utils;
-using LJHot;
-using Cymevel.Mercenary2.Framework.Resource;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.Logic.AllanceBattle;
 
 namespace Cymevel.Mercenary2.UI.Logic
 {
@@ -101,9 +93,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         /// </summary>
         private void Close()
         {
-            // Hides the battle centre widget type rather than a level-up type, so closing this
-            // panel goes through that widget.
-            LJUIUtils.Instance.HidePanel((byte)LJUIPanel.PanelType.WidgetAllianceBattleCenter);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceLevelUp);
         }
     }
 }

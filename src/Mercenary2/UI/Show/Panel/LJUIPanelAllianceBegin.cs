@@ -224,8 +224,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             _allianceMasterTab = LJUIUtils.Instance.GetAllianceMasterTab();
 
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDataType.PlayerMe, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDataType.Alliance, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAlliance, OnDataChange));
 
             #region find all tab widget
             FindJoinTabWrapper();
@@ -249,9 +249,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // A refreshed query is forced on every show, so the list reflects current server state
             // rather than the previous visit.
             queryJoin.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.PlayerMe, OnDataQuery, 
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, 
                 new LJDtPlayer.QPBase()));//刷新公会贡献的时间依据
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.Alliance, OnDataQuery, queryJoin));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, queryJoin));
 
             return true;
         }
@@ -272,8 +272,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // The change handlers are removed before the widgets are nulled, so no late data event
             // reaches fields that are already cleared.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataType.Alliance, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataType.PlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAlliance, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             //先销毁数据
             _trsJoin = null;
             _trsCreate = null;
@@ -644,7 +644,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 _listAllianceWrapper[i].Hide();
             }
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIType.TipInfo));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUITipsInfo));
             SendMessage(CloseBtnClickEvent);
         }
 
@@ -684,7 +684,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 _findAllianceWrapper.Hide();
             }
             // Any tab switch closes an open alliance tip.
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIType.TipInfo));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUITipsInfo));
         }
 
         //判断是否可以加入公会
@@ -725,7 +725,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             LJDtAlliance.OPAllianceJoin param = new LJDtAlliance.OPAllianceJoin();
             param.AllianceId = _findAllianceWrapper.AllianceId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataType.Alliance, param));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAlliance, param));
         }
 
         //加入公会
@@ -750,7 +750,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             LJDtAlliance.OPAllianceJoin param = new LJDtAlliance.OPAllianceJoin();
             param.AllianceId = currentJoinAllianceInfos[userData].Id;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataType.Alliance, param));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAlliance, param));
         }
 
         private void OnChangeAllianceIconBtnClick(object obj)
@@ -789,7 +789,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         private void OnSelectLanguageClick(object obj)
         {
             LJUIDataLanguage.Instance.SelectAllianceLanguage = true;
-            LJUIUtils.Instance.ShowPanel((int)LJUIType.SelectLanguage, true, true, false, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUILanuageSetting, true, true, false, null);
         }
 
         //创建工会
@@ -848,7 +848,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 param.Name = _creatAllianceWrapper.inputAllianceName.GetText();
                 param.LogoId = _NowIconId;
                 param.Language = LJUIDataLanguage.Instance.CurAllianceLanguageClickKey;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataType.Alliance, param));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAlliance, param));
                 _creatAllianceWrapper.inputAllianceName.ClearText();
             }
         }
@@ -860,7 +860,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = true;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIType.Recharge, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPanRecharge, arg));
             }
         }
 
@@ -880,7 +880,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 LJDtAlliance.OPAllianceSearch param = new LJDtAlliance.OPAllianceSearch();
                 param.AllianceId = allianceId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataType.Alliance, param));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAlliance, param));
             }
             else
             {

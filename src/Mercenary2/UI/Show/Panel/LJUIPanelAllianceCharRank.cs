@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Message.Action;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
-using Cymevel.Mercenary2.Battle.Bullet;
-using Cymevel.Mercenary2.Battle.Entity;
 using Cymevel.Mercenary2.Message;
 using Cymevel.MercenarySoldier2.Protocols;
 
@@ -292,7 +289,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
                 for (Int32 i = 0; i < changeParams.Count; i++) {
                     LJDtOperationParam p = changeParams[i];
                     if (p is LJDtAlliance.OPAllianceKickRes) {
-                        LJUIUtils.Instance.ShowUIErrorInfo((Int32)LJUIConst.ErrorCode.Alliance_Kick_Success, String.Empty);
+                        LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_KICK_SUCCESS, String.Empty);
 
                         LJDtAlliance.QPAllianceAfter param = new LJDtAlliance.QPAllianceAfter();
                         LJGame.Instance.SendMessage(this, MsgTarget.Data,

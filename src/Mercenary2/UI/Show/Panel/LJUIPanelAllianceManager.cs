@@ -2,7 +2,6 @@ using UnityEngine;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Data.ProtectedData;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Network;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
@@ -61,7 +60,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			// supplies the level used by the level-up check. Both answers arrive through
 			// OnDataQuery.
 			OnQueryData();
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataInfo.ALLIANCE_AFTER, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
 		}
 
 		public override void Destroy()
@@ -90,20 +89,20 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			// Opening the join list counts as seeing the requests, so the badge flag is cleared
 			// before switching panels.
 			LJUIDataAlliance.Instance.ShowRedApplyWipe = false;
-			LJUIUtils.Instance.HidePanel((int)LJUIPanelInfo.PanelID.ALLIANCE_MAIN);
-			LJUIUtils.Instance.ShowPanel((int)LJUIPanelInfo.PanelID.ALLIANCE_PROCESS_JOIN);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceApply);
 		}
 
 		public void OnClickBtnSetNotice(object obj)
 		{
-			LJUIUtils.Instance.HidePanel((int)LJUIPanelInfo.PanelID.ALLIANCE_MAIN);
-			LJUIUtils.Instance.ShowPanel((int)LJUIPanelInfo.PanelID.ALLIANCE_SET_NOTICE);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceSetNotice);
 		}
 
 		public void OnClickBtnSetting(object obj)
 		{
-			LJUIUtils.Instance.HidePanel((int)LJUIPanelInfo.PanelID.ALLIANCE_MAIN);
-			LJUIUtils.Instance.ShowPanel((int)LJUIPanelInfo.PanelID.ALLIANCE_SET_SETTING);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceSetting);
 		}
 
 		public void OnClickBtnDisband(object obj)
@@ -120,7 +119,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				if (LJUIDataDialog.Instance.operate == OperateType.Ok)
 				{
 					LJDtAlliance.OPAllianceDisband op = new LJDtAlliance.OPAllianceDisband();
-					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataInfo.ALLIANCE_AFTER, op));
+					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAlliance, op));
 				}
 			}
 			);
@@ -131,7 +130,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			LJDtAllianceTuitu.QPAllianceTuituGoodInfo qp = new LJDtAllianceTuitu.QPAllianceTuituGoodInfo();
 			// Refresh is set so the goods list is fetched again rather than reused.
 			qp.Refresh = true;
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataInfo.ALLIANCE_TUITU_GOOD_INFO, OnDataQuery, qp));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceTuitu, OnDataQuery, qp));
 		}
 
 		/// <summary>
@@ -176,14 +175,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			// not-enough message.
 			if (!enterAssignGood)
 			{
-				LJUIUtils.Instance.ShowUIErrorInfo((int)LJUIMsgID.ALLIANCE_GOOD_NOT_ENOUGH);
+				LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_GOOD_NOT_ENOUGH);
 				return;
 			}
-			LJUIUtils.Instance.HidePanel((int)LJUIPanelInfo.PanelID.ALLIANCE_MAIN);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
 			LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
 			arg.IsModel = true;
 			arg.IsCloseAuto = true;
-			LJMsgUIShow msg = new LJMsgUIShow((int)LJUIMsgID.ALLIANCE_ASSIGN, arg);
+			LJMsgUIShow msg = new LJMsgUIShow(LJUIGlobal.IdUIAllianceAssignList, arg);
 			LJGame.Instance.SendMessage(this, MsgTarget.UI, msg);
 		}
         private void OnClickBtnLevelUp(object obj)
@@ -195,7 +194,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_LVUP_LEVEL_MAX);
                 return;
             }
-            LJUIUtils.Instance.ShowPanel((int)LJUIPanelInfo.PanelID.ALLIANCE_LVUP,true,true,false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceLevelUp,true,true,false);
         }
 	}
 }

@@ -1,6 +1,5 @@
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Network;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
@@ -55,7 +54,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			}
 			// Guild data is queried on every show, so the view is refilled each time the panel
 			// opens.
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataInfo.ALLIANCE_AFTER, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
 			return true;
 		}
 
@@ -123,8 +122,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		{
 			LJDtAlliance.OPAllianceHandOver op = new LJDtAlliance.OPAllianceHandOver();
 			op.NewChairmanId = LJUIDataAlliance.Instance.CurSelectMember.CharId;
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataInfo.ALLIANCE_AFTER, op));
-			LJUIUtils.Instance.HidePanel((int)LJUIPanelInfo.PanelID.ALLIANCE_PROMOTE);
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAlliance, op));
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAlliancePromote);
 		}
 
 		private void OnClickBtnPresbyter(object obj)
@@ -133,7 +132,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			// through.
 			if (LJUIDataAlliance.Instance.CurSelectMember.Vocation != LJAllianceJobType.Presbyter && _dtAlliance.CheckPresbyterIsFull())
 			{
-				LJUIUtils.Instance.ShowUIErrorInfo((int)LJUIMsgID.ALLIANCE_PRESBYTER_FULL);
+				LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_PRESBYTER_FULL);
 				return;
 			}
 			LJDtAlliance.OPAlliancePresbyter op = new LJDtAlliance.OPAlliancePresbyter();
@@ -147,8 +146,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			{
 				op.OptType = LJPresbyterOptType.Set;
 			}
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataInfo.ALLIANCE_AFTER, op));
-			LJUIUtils.Instance.HidePanel((int)LJUIPanelInfo.PanelID.ALLIANCE_PROMOTE);
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAlliance, op));
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAlliancePromote);
 		}
 
 		/// <summary>
@@ -159,8 +158,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		{
 			LJDtAlliance.OPAllianceKick op = new LJDtAlliance.OPAllianceKick();
 			op.KickCharId = LJUIDataAlliance.Instance.CurSelectMember.CharId;
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataInfo.ALLIANCE_AFTER, op));
-			LJUIUtils.Instance.HidePanel((int)LJUIPanelInfo.PanelID.ALLIANCE_PROMOTE);
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAlliance, op));
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAlliancePromote);
 		}
 	}
 }

@@ -4,10 +4,8 @@ using System.Linq;
 
 using UnityEngine;
 
-using Cymevel.Mercenary2.UI.Map.EntityControl;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Control;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;

@@ -1,6 +1,5 @@
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Network;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
@@ -38,7 +37,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 			LJDtAlliance.QPAllianceAfter qp = new LJDtAlliance.QPAllianceAfter();
 			// Guild data is fetched on every show so the input starts from the current notice.
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataInfo.ALLIANCE_AFTER, OnDataQuery, qp));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, qp));
 			return true;
 		}
 
@@ -80,7 +79,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			// Only null or empty text is rejected; text made only of spaces passes this check.
 			if (string.IsNullOrEmpty(text))
 			{
-				LJUIUtils.Instance.ShowUIErrorInfo((int)LJUIMsgID.ALLIANCE_NOTICE_EMPTY);
+				LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_NOTICE_EMPTY);
 				return;
 			}
 			bool isBad = false;
@@ -89,18 +88,18 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			LJUIDataChatWorldsReplace.Instance.ReplaceBadWord(text, out isBad);
 			if (isBad)
 			{
-				LJUIUtils.Instance.ShowUIErrorInfo((int)LJUIMsgID.ALLIANCE_NOTICE_BADWORD);
+				LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_NOTICE_BADWORD);
 				return;
 			}
 			LJDtAlliance.OPAllianceSetNotice op = new LJDtAlliance.OPAllianceSetNotice();
 			// The text is read from the input again at this point, not reused from the checked
 			// value above.
 			op.NewManifesto = _input.GetText();
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataInfo.ALLIANCE_AFTER, op));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAlliance, op));
 			// After sending, this panel closes and the main guild panel is shown without waiting
 			// for the server reply.
-			LJUIUtils.Instance.HidePanel((int)LJUIPanelInfo.PanelID.ALLIANCE_SET_NOTICE);
-			LJUIUtils.Instance.ShowPanel((int)LJUIPanelInfo.PanelID.ALLIANCE_MAIN);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceSetNotice);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceMain);
 		}
 	}
 }

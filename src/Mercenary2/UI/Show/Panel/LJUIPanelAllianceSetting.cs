@@ -16,11 +16,7 @@ using DataQueryHandler = Cymevel.Mercenary2.Data.DataQueryHandler;
 using LJUIImage = Cymevel.Mercenary2.UI.Show.Widget.LJUIImage;
 using LJUILabel = Cymevel.Mercenary2.UI.Show.Widget.LJUILabel;
 using LJUIButton = Cymevel.Mercenary2.UI.Show.Widget.LJUIButton;
-using LJMsgData = Cymevel.Mercenary2.Message.LJMsgData;
-using LJUIHelperImage = Cymevel.Mercenary2.UI.LJUIHelperImage;
 using LJUIDataLanguage = Cymevel.Mercenary2.UI.Data.LJUIDataLanguage;
-using LJUINGUI = Cymevel.Mercenary2.UI.Utils.LJUINGUI;
-using LJDtGameState = Cymevel.Mercenary2.Data.LJDtGameState;
 using LJUIUtils = Cymevel.Mercenary2.UI.Utils.LJUIUtils;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel

@@ -8,11 +8,6 @@ using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.Mercenary2.UI.Configs;
-using Cymevel.Mercenary2.UI.Config;
-using Cymevel.Mercenary2.UI.Control.MessageHandler;
-using Cymevel.Mercenary2.Logic.Map;
-using Cymevel.Mercenary2.Entity.Map;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

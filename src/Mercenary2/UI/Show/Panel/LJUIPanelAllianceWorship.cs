@@ -7,21 +7,14 @@ using LJUIDataChat = Cymevel.Mercenary2.UI.Data.LJUIDataChat;
 using LJGame = Cymevel.Mercenary2.LJGame;
 using MsgTarget = Cymevel.Mercenary2.Message.MsgTarget;
 using LJDtQueryParam = Cymevel.Mercenary2.Data.LJDtQueryParam;
-using LJMsgData = Cymevel.Mercenary2.Message.LJMsgData;
 using LJMsgDtOperation = Cymevel.Mercenary2.Message.LJMsgDtOperation;
 using LJMsgUIShow = Cymevel.Mercenary2.Message.LJMsgUIShow;
 using LJMsgDtQuery = Cymevel.Mercenary2.Message.LJMsgDtQuery;
 using LJData = Cymevel.Mercenary2.Data.LJData;
-using LJDtTeam = Cymevel.Mercenary2.Data.LJDtTeam;
-using LJDtPlayerInfo = Cymevel.Mercenary2.Data.LJDtPlayerInfo;
 using LJUIImage = Cymevel.Mercenary2.UI.Show.Widget.LJUIImage;
-using LJUIDataChart = Cymevel.Mercenary2.UI.Data.LJUIDataChart;
 using LJUILabel = Cymevel.Mercenary2.UI.Show.Widget.LJUILabel;
 using LJUIButton = Cymevel.Mercenary2.UI.Show.Widget.LJUIButton;
-using LJUIDataLanguage = Cymevel.Mercenary2.UI.Data.LJUIDataLanguage;
 using LJUIUtils = Cymevel.Mercenary2.UI.Utils.LJUIUtils;
-using LJConst = Cymevel.Mercenary2.Data.LJConst;
-using LJUIHelperMessageSystem = Cymevel.Mercenary2.UI.LJUIHelperMessageSystem;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

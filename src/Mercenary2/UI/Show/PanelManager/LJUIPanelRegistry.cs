@@ -68,6 +68,17 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // social
 
             // alliance
+            Add<LJUIPanelAllianceManager, LJUILogic>(LJUIGlobal.IdUIAllianceManager, true);
+            Add<LJUIPanelAllianceSetNotice, LJUILogic>(LJUIGlobal.IdUIAllianceSetNotice, true);
+            Add<LJUIPanelAlliancePromote, LJUILogic>(LJUIGlobal.IdUIAlliancePromote, true);
+            Add<LJUIPanelAllianceWorship, LJUILogic>(LJUIGlobal.IdUIAllianceWorship, true);
+            Add<LJUIPanelAllianceWorshipReward, LJUILogic>(LJUIGlobal.IdUIAllianceWorshipReward, true);
+            Add<LJUIPanelAllianceLvUp, LJUILogicAllianceLvUp>(LJUIGlobal.IdAllianceLevelUp, true);
+            Add<LJUIPanelAllianceCharRank, LJUILogicAllianceCharRank>(LJUIGlobal.IdUIAllianceCharRank, true);
+            Add<LJUIPanelAllianceTuituList, LJUILogic>(LJUIGlobal.IdUIAllianceTuituList, true);
+            Add<LJUIPanelAllStar, LJUILogicAllStar>(LJUIGlobal.IdUIAllianceAllStar, true);
+            Add<LJUIPanelAllianceDamageList, LJUILogicAllianceDamageList>(LJUIGlobal.IdUIAllianceDamageList, true);
+            Add<LJUIPanelAllianceFightResult, LJUILogicAllianceFightResult>(LJUIGlobal.IdUIAllianceFightResult, true);
 
             // alliancebattle
 
