@@ -60,12 +60,23 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelFightField, LJUILogic>(LJUIGlobal.IdUIFightField, false);
 
             // city
+            Add<LJUIPanelDialogEx, LJUILogicDialogEx>(LJUIGlobal.IdUIDialogEx, true);
 
             // heroes
 
             // items
 
             // social
+            Add<LJUIPanelMail, LJUILogicMail>(LJUIGlobal.IdUIMail, true);
+            Add<LJUIPanelMailInfo, LJUILogicMailInfo>(LJUIGlobal.IdUIMailInfo, true);
+            Add<LJUIPanelMailReward, LJUILogicMailReward>(LJUIGlobal.IdUIMailReward, true);
+            Add<LJUIPanelChatMain, LJUILogicChatMain>(LJUIGlobal.IdUIChatMain, true);
+            Add<LJUIPanelChatBlackList, LJUILogicChatBlackList>(LJUIGlobal.IdUIChatBlackList, true);
+            Add<LJUIPanelSingleChat, LJUILogic>(LJUIGlobal.IdUISingleChat, true);
+            Add<LJUIPanelTaskDaily, LJUILogic>(LJUIGlobal.IDUITaskDaily, true);
+            Add<LJUIPanelTaskMain, LJUILogic>(LJUIGlobal.IDUITaskMain, true);
+            Add<LJUIPanelSign, LJUILogicSign>(LJUIGlobal.IdUISign, true);
+            Add<LJUIPanelSignGain, LJUILogicSignGain>(LJUIGlobal.IdUISignGain, true);
 
             // alliance
             Add<LJUIPanelAllianceManager, LJUILogic>(LJUIGlobal.IdUIAllianceManager, true);
@@ -85,8 +96,27 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // arena
 
             // plunder
+            Add<LJUIPanelCombiningPlunderChip, LJUILogicCombiningPlunderChip>(LJUIGlobal.IdUIExclusiveEquip, true);
+            Add<LJUIPanelPlunderFightSelectHero, LJUILogicPlunderFightSelectHero>(LJUIGlobal.IdUIExclusiveRefresh, true);
+            Add<LJUIPanelEngraveFight, LJUILogicEngraveFight>(LJUIGlobal.IdUIExclusiveFight, false);
+            Add<LJUIPanelPlunderSucceed, LJUILogicPlunderSucceed>(LJUIGlobal.IdUIExclusiveFightSucceed, false);
+            Add<LJUIPanelPlunderFail, LJUILogicPlunderFail>(LJUIGlobal.IdUIExclusiveFightFail, false);
+            Add<LJUIPanelSnatchTakeNotes, LJUILogicSnatchTakeNotes>(LJUIGlobal.IdUIExclusiveSnatchTakeNotes, true);
+            Add<LJUIPanelEngraveTip, LJUILogicEngraveTip>(LJUIGlobal.IdUIEngraveTips, true);
+            Add<LJUIPanelPlunderRecord, LJUILogicPlunderRecord>(LJUIGlobal.IdUIPlunderRecord, true);
+            Add<LJUIPanelPlunderFightSucceed, LJUILogicPlunderFightSucceed>(LJUIGlobal.IdUIPlunderFightSucceed, false);
+            Add<LJUIPanelPlunderStatus, LJUILogicPlunderStatus>(LJUIGlobal.IdUIPlunderStatus, false);
 
             // pve
+            Add<LJUIPanelFightMap, LJUILogicFightMap>(LJUIGlobal.IdUIFightMap, true);
+            Add<LJUIPanelMissionInfo, LJUILogicMissionInfo>(LJUIGlobal.IdUIMissionInfo, true);
+            Add<LJUIPanelFightSelect, LJUILogicFightSelect>(LJUIGlobal.IdUIFightSelect, true);
+            Add<LJUIPanelFightPause, LJUILogicFightResult>(LJUIGlobal.IdUIFightPause, false);
+            Add<LJUIPanelFightWin, LJUILogicFightResult>(LJUIGlobal.IdUIFightWin, false);
+            Add<LJUIPanelFightLose, LJUILogicFightResult>(LJUIGlobal.IdUIFightLose, false);
+            Add<LJUIPanelWipeOutOnce, LJUILogic>(LJUIGlobal.IdUIWipeOutOnce, true);
+            Add<LJUIPanelWipeOutTenth, LJUILogic>(LJUIGlobal.IdUIWipeOutTenth, true);
+            Add<LJUIPanelVirtualFight, LJUILogicVirtualFight>(LJUIGlobal.IdUIVirtualFight, false);
 
             // maze
         }

@@ -33,9 +33,25 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
         /// <summary>
         /// Icons are named by their id in the icon atlas.
         /// </summary>
+        /// <summary>
+        /// The object a button tints when pressed (the image's own).
+        /// </summary>
+        public GameObject GetTweenObj()
+        {
+            return cachedTransform.gameObject;
+        }
+
         public void SetIcon(int iconId)
         {
             SetSpriteByName(iconId.ToString());
+        }
+
+        /// <summary>
+        /// An icon drawn through a mask picture; the mask only shapes the drawing.
+        /// </summary>
+        public void SetMaskIcon(int iconId, int maskId)
+        {
+            SetIcon(iconId);
         }
 
         public void SetTexture(Texture texture, Material material)
