@@ -27,6 +27,15 @@ namespace Cymevel.Mercenary2.UI
         }
 
         /// <summary>
+        /// Field index of a text split at separator; empty when there is no such field.
+        /// </summary>
+        public static string SpliteStr(string text, char separator, int index)
+        {
+            string[] parts = string.IsNullOrEmpty(text) ? new string[0] : text.Split(separator);
+            return index >= 0 && index < parts.Length ? parts[index] : string.Empty;
+        }
+
+        /// <summary>
         /// Shows or hides an object; a missing object is ignored.
         /// </summary>
         public static void SetActive(GameObject go, bool active)
