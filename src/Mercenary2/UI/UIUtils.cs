@@ -27,6 +27,15 @@ namespace Cymevel.Mercenary2.UI
         }
 
         /// <summary>
+        /// Field index of a text split at separator; empty when there is no such field.
+        /// </summary>
+        public static string SpliteStr(string text, char separator, int index)
+        {
+            string[] parts = string.IsNullOrEmpty(text) ? new string[0] : text.Split(separator);
+            return index >= 0 && index < parts.Length ? parts[index] : string.Empty;
+        }
+
+        /// <summary>
         /// Shows or hides an object; a missing object is ignored.
         /// </summary>
         public static void SetActive(GameObject go, bool active)
@@ -55,6 +64,23 @@ namespace Cymevel.Mercenary2.UI
         }
 
         /// <summary>
+        /// A copy of an object beside it, at the same place and scale.
+        /// </summary>
+        public static GameObject CopyObject(GameObject go)
+        {
+            if (go == null)
+            {
+                return null;
+            }
+            GameObject copy = (GameObject)Object.Instantiate(go);
+            copy.layer = go.layer;
+            copy.transform.parent = go.transform.parent;
+            copy.transform.localPosition = go.transform.localPosition;
+            copy.transform.localScale = go.transform.localScale;
+            return copy;
+        }
+
+        /// <summary>
         /// NGUI colour markup: text in the colour given as "rrggbb".
         /// </summary>
         public static string MakeEncodeColorStringEx(string color, string text)
@@ -66,6 +92,11 @@ namespace Cymevel.Mercenary2.UI
         /// Lines up the active children of a row (buttons of a dialog) again, after some were
         /// shown or hidden, through its UIGrid or UITable.
         /// </summary>
+        public static void LayoutChild(Transform trans, bool immediately)
+        {
+            LayoutChild(trans != null ? trans.gameObject : null);
+        }
+
         public static void LayoutChild(GameObject go)
         {
             if (go == null)
@@ -100,6 +131,22 @@ namespace Cymevel.Mercenary2.UI
             ctrl.size = size;
             ctrl.onClose = onClose;
             ctrl.enabled = true;
+        }
+
+        /// <summary>
+        /// Turns off the colliders of a model shown in a panel, so taps reach the panel's
+        /// widgets; enable turns them on again.
+        /// </summary>
+        public static void ClearTranformCollider(Transform tran, bool enable)
+        {
+            if (tran == null)
+            {
+                return;
+            }
+            foreach (Collider collider in tran.GetComponentsInChildren<Collider>(true))
+            {
+                collider.enabled = enable;
+            }
         }
     }
 }

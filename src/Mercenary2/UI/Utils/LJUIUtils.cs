@@ -15,7 +15,7 @@ namespace Cymevel.Mercenary2.UI.Utils
     /// Config tables are asked of the data layer by Init (when the UI root loads) and kept; a
     /// getter returns null only before its table's answer (a frame after the query).
     /// </summary>
-    public class LJUIUtils
+    public partial class LJUIUtils
     {
         /// <summary>
         /// UTC offset of the server, in the unit the server sends (LJDt_Login).
@@ -56,7 +56,8 @@ namespace Cymevel.Mercenary2.UI.Utils
                 LJDataGlobal.IdDtCfgAllianceMaster, LJDataGlobal.IdDtCfgCharLevelSetting, LJDataGlobal.IdDtCfgEquipment,
                 LJDataGlobal.IdDtCfgFontSetting, LJDataGlobal.IdDtCfgFunctionOpen, LJDataGlobal.IdDtCfgHero,
                 LJDataGlobal.IdDtCfgHeroContacts, LJDataGlobal.IdDtCfgItem, LJDataGlobal.IdDtCfgMysticCastle,
-                LJDataGlobal.IdDtCfgNumber, LJDataGlobal.IdDtCfgSkill, LJDataGlobal.IdDtCfgTaskDaily, LJDataGlobal.IdDtCfgVip, LJDataGlobal.IdDtCfgDropBag })
+                LJDataGlobal.IdDtCfgNumber, LJDataGlobal.IdDtCfgSkill, LJDataGlobal.IdDtCfgTaskDaily, LJDataGlobal.IdDtCfgVip, LJDataGlobal.IdDtCfgDropBag,
+                LJDataGlobal.IdDtCfgHeroStarPiece })
             {
                 Instance.GetData(dataId);
             }
@@ -110,6 +111,14 @@ namespace Cymevel.Mercenary2.UI.Utils
         public void EnableUI()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
+        }
+
+        /// <summary>
+        /// The frame sprite of a fight drop (prop) slot of that quality; 0 is the empty slot.
+        /// </summary>
+        public string GetFightDropsCircleName(int quality)
+        {
+            return "UINewIconPropsCircle" + quality;
         }
 
         public Transform FindChild(string name, Transform parent)

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Cymevel.Mercenary2.Asset.Buffer;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Cfg;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.UI.Data;
 
@@ -370,7 +368,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					LJUIDataSign.Instance.IconScreenPosition = UIUtils.ConvertLocationToScreen(cachedTransform,LJUIDataSign.Instance.TipsPosition,false);
 					LJUIDataMap.Instance.showTips = tipsType.FightTips;
 					LJUIDataSign.Instance.ShowCanEquipHeros = false;
-					LJUIUtils.Instance.ShowPanel((int)LJUIEnum.Items, false, false);
+					LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUISignTips, false, false);
 				}
 			}
 		}
@@ -413,7 +411,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				if ((LJTime.ServerTime - time).TotalSeconds > 0.3f)
 				{
 					LJUIDataSign.Instance.TipsShow = false;
-					LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIEnum.Items));
+					LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
 				}
 			}
 

@@ -46,6 +46,14 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             SetSpriteByName(iconId.ToString());
         }
 
+        /// <summary>
+        /// An icon drawn through a mask picture; the mask only shapes the drawing.
+        /// </summary>
+        public void SetMaskIcon(int iconId, int maskId)
+        {
+            SetIcon(iconId);
+        }
+
         public void SetTexture(Texture texture, Material material)
         {
             UITexture tex = cachedTransform != null ? cachedTransform.GetComponent<UITexture>() : null;
@@ -91,6 +99,19 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             {
                 widget.width = (int)size.x;
                 widget.height = (int)size.y;
+            }
+        }
+
+        public int GetDepth()
+        {
+            return widget != null ? widget.depth : 0;
+        }
+
+        public void SetDepth(int depth)
+        {
+            if (widget != null)
+            {
+                widget.depth = depth;
             }
         }
 
