@@ -63,6 +63,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelDialogEx, LJUILogicDialogEx>(LJUIGlobal.IdUIDialogEx, true);
 
             // heroes
+            Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
+            Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroInfo, true);
 
             // items
             Add<LJUIPanelBag, LJUILogicBag>(LJUIGlobal.IdUIBag, true);
@@ -101,13 +103,24 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelMailReward, LJUILogicMailReward>(LJUIGlobal.IdUIMailReward, true);
             Add<LJUIPanelChatMain, LJUILogicChatMain>(LJUIGlobal.IdUIChatMain, true);
             Add<LJUIPanelChatBlackList, LJUILogicChatBlackList>(LJUIGlobal.IdUIChatBlackList, true);
-            Add<LJUIPanelSingleChat, LJUILogic>(LJUIGlobal.IdUISingleChat, true);
+            Add<LJUIPanelSingleChat, LJUILogicSingleChat>(LJUIGlobal.IdUISingleChat, true);
             Add<LJUIPanelTaskDaily, LJUILogic>(LJUIGlobal.IDUITaskDaily, true);
             Add<LJUIPanelTaskMain, LJUILogic>(LJUIGlobal.IDUITaskMain, true);
             Add<LJUIPanelSign, LJUILogicSign>(LJUIGlobal.IdUISign, true);
             Add<LJUIPanelSignGain, LJUILogicSignGain>(LJUIGlobal.IdUISignGain, true);
 
             // alliance
+            Add<LJUIPanelAllianceManager, LJUILogic>(LJUIGlobal.IdUIAllianceManager, true);
+            Add<LJUIPanelAllianceSetNotice, LJUILogic>(LJUIGlobal.IdUIAllianceSetNotice, true);
+            Add<LJUIPanelAlliancePromote, LJUILogic>(LJUIGlobal.IdUIAlliancePromote, true);
+            Add<LJUIPanelAllianceWorship, LJUILogic>(LJUIGlobal.IdUIAllianceWorship, true);
+            Add<LJUIPanelAllianceWorshipReward, LJUILogic>(LJUIGlobal.IdUIAllianceWorshipReward, true);
+            Add<LJUIPanelAllianceLvUp, LJUILogicAllianceLvUp>(LJUIGlobal.IdAllianceLevelUp, true);
+            Add<LJUIPanelAllianceCharRank, LJUILogicAllianceCharRank>(LJUIGlobal.IdUIAllianceCharRank, true);
+            Add<LJUIPanelAllianceTuituList, LJUILogic>(LJUIGlobal.IdUIAllianceTuituList, true);
+            Add<LJUIPanelAllStar, LJUILogicAllStar>(LJUIGlobal.IdUIAllianceAllStar, true);
+            Add<LJUIPanelAllianceDamageList, LJUILogicAllianceDamageList>(LJUIGlobal.IdUIAllianceDamageList, true);
+            Add<LJUIPanelAllianceFightResult, LJUILogicAllianceFightResult>(LJUIGlobal.IdUIAllianceFightResult, true);
 
             // alliancebattle
 
