@@ -1,7 +1,6 @@
 using UnityEngine;
 using Cymevel.Mercenary2.Data;
 using Cymevel.MercenarySoldier2.Protocols;
-using DG.Tweening.Plugins.Options;
 
 /// <summary>
 /// Empty behaviour with no start or update work.

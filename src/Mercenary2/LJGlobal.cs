@@ -89,6 +89,10 @@ namespace Cymevel.Mercenary2
         #region Guide
         public static bool IsVirBattle = false;
         public static bool isGuider = false;
+        /// <summary>
+        /// True while a full-screen panel (the game notice) covers the city.
+        /// </summary>
+        public static bool isScreen = false;
         public static GameObject guiderTargetObj = null;
         public static int GuideId = 0;
         #endregion

@@ -25,6 +25,13 @@ namespace Cymevel.Mercenary2
         }
 
         /// <summary>
+        /// Registers the device token with the game server once the main panel has loaded.
+        /// </summary>
+        public void LoadFinishRegisterGameServer()
+        {
+        }
+
+        /// <summary>
         /// Pushes come in the chosen language; called after the language changes.
         /// </summary>
         public void ChangePushLanaguage()

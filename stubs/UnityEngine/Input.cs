@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { None = 0, Escape = 27, S = 115 }
 
     /// <summary>Key and mouse state; "down"/"up" hold for the frame after the host reported the change.</summary>
     public static class Input

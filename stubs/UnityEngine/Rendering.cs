@@ -58,7 +58,11 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
+            return ViewportToScreenPoint(v);
+        }
+        public Vector3 ViewportToScreenPoint(Vector3 position)
+        {
+            return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
         }
     }
 

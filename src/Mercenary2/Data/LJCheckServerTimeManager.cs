@@ -29,7 +29,7 @@ public class LJCheckServerTimeManager
         // Refresh forces a new request, since the login data may already be Queried.
         param.Refresh = true;
         param.ClientTime = System.DateTime.Now.Ticks;
-        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataKeyEnum.Login, OnGetServerTime, param));
+        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, OnGetServerTime, param));
     }
 
     void OnGetServerTime(LJData data)

@@ -79,6 +79,21 @@ namespace Cymevel.Mercenary2.UI
         /// Makes a panel close when the player taps outside its area of the given size: the
         /// panel object gets a UIPanelCloseCtrl that calls onClose on such a tap.
         /// </summary>
+        /// <summary>
+        /// Takes away the close-on-tap-outside that AddAutoClose put on the panel.
+        /// </summary>
+        public static void CancelFullScreenCollider(Transform panelTran)
+        {
+            if (panelTran == null)
+            {
+                return;
+            }
+            foreach (UIPanelCloseCtrl ctrl in panelTran.gameObject.GetComponents<UIPanelCloseCtrl>())
+            {
+                ctrl.enabled = false;
+            }
+        }
+
         public static void AddAutoClose(Vector2 size, Transform panelTran, LJUIEventWidget.MessageListener onClose)
         {
             if (panelTran == null)

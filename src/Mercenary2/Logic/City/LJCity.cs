@@ -498,10 +498,10 @@ namespace Cymevel.Mercenary2.Logic.City
             //打开界面
             if (LJUIHelperFight.Instance.IsAllianceWorldFightAginOnCityLoad == false)
             {
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMainInfo, false);	
+                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIAssist, false);	
             }
             UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMain, false);
-            UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMainHead, false);
+            UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIHud, false);
             // Only one pending return action runs, in this priority order. Each branch clears its
             // own flag so it will not run again on the next city load. Branches that return early
             // skip the first-entry notice, guide and language checks below.
@@ -619,7 +619,7 @@ namespace Cymevel.Mercenary2.Logic.City
                 LJUIHelperFight.Instance.GoToFight(LJFightType.MazeFight, string.Empty);
 
                 UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIMain);
-                UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIMainHead);
+                UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIHud);
                 UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIMainActive);
                 return;
             }

@@ -26,6 +26,13 @@ namespace Cymevel.Mercenary2.Logic.Guide
 
         private const int ChangeNameGuideEvent = 900;
 
+        /// <summary>
+        /// True: closing the guide overlay puts back the game speed saved when it opened; false:
+        /// resetPreTimeScaleValue is used once instead.
+        /// </summary>
+        public bool resetPreTimeScale = true;
+        public float resetPreTimeScaleValue = 0f;
+
         public LJGuideEventManager()
         {
         }
@@ -162,6 +169,14 @@ namespace Cymevel.Mercenary2.Logic.Guide
         }
 
         public void OnShortCut()
+        {
+        }
+
+        public void OnFunctionOpen()
+        {
+        }
+
+        public void OnClickUI(bool isMenuOpen)
         {
         }
     }

@@ -41,7 +41,7 @@ namespace Cymevel.Mercenary2.UI.Data
         {
             if (PanelShowTimes < 5 && PanelLastShowTimeNotToday())
             {
-                LJUIUtils.Instance.ShowPanel(LJUIDefine.PanelId.NoticePush);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUINoticePush);
             }
         }
 

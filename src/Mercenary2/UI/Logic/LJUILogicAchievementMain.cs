@@ -1,11 +1,11 @@
 using System;
 using Cymevel.Mercenary2.UI.Show;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.View;
 using UI = Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.Scene;
 using Message = Cymevel.Mercenary2.Message;
 using UnityEngine;
+using Cymevel.Mercenary2.UI.Utils;
 
 namespace Cymevel.Mercenary2.UI.Logic
 {
@@ -27,9 +27,9 @@ namespace Cymevel.Mercenary2.UI.Logic
 		}
 		
 		private void OnPanelMsgHandler(System.Object obj){
-			if (obj is UI.LJUIDefine.PanelBaseMessage)
+			if (obj is LJUIDefine.PanelBaseMessage)
 			{
-				ProcessPanelBaseMessage((UI.LJUIDefine.PanelBaseMessage)obj);
+				ProcessPanelBaseMessage((LJUIDefine.PanelBaseMessage)obj);
 			}
 			if (obj is string)
 			{
@@ -38,16 +38,16 @@ namespace Cymevel.Mercenary2.UI.Logic
 			}
 		}
 		
-		private void ProcessPanelBaseMessage(UI.LJUIDefine.PanelBaseMessage message)
+		private void ProcessPanelBaseMessage(LJUIDefine.PanelBaseMessage message)
 		{
 			switch (message)
 			{
 				// 界面展示
-				case UI.LJUIDefine.PanelBaseMessage.PanelShow:
+				case LJUIDefine.PanelBaseMessage.PanelShow:
 					break;
-				case UI.LJUIDefine.PanelBaseMessage.PanelHide:
+				case LJUIDefine.PanelBaseMessage.PanelHide:
 					break;
-				case UI.LJUIDefine.PanelBaseMessage.PanelAutoHide:
+				case LJUIDefine.PanelBaseMessage.PanelAutoHide:
 					LJUIUtils.Instance.HidePanel(193);
 					break;
 			}

@@ -4,7 +4,6 @@ using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.Config;
 using Cymevel.Mercenary2.Message;
 using Cymevel.MercenarySoldier2.Protocols;
 
@@ -31,7 +30,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 Panel.AddMsgHandler(OnPanelMsgHandler);
 
                 //侦听数据变化
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)DataTable.Player, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
                 return true;
             }
 
@@ -50,7 +49,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     if (param is LJDtPlayerMe.OPDrawGiftRes)
                     {
                         LJUIDataLottery.Instance.MallBoxRewardItems = (param as LJDtPlayerMe.OPDrawGiftRes).Res.GoodsInfo;
-                        LJUIUtils.Instance.ShowPanel((int)LJUIID.MallLotteryReward, true);
+                        LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUILotteryGainMulti, true);
 						HidePanel();
                     }
                 }
@@ -108,7 +107,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJDtPlayerMe.OPDrawGift _opdrawngift = new LJDtPlayerMe.OPDrawGift();
             _opdrawngift.GiftCode = LJUIDataSetting.Instance.GiftCode;
             _opdrawngift.DrawGiftType = LJDrawGiftType.Gernaral;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)DataTable.Player, _opdrawngift));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, _opdrawngift));
         }
 
         private void OnClickCancelBtn()
@@ -119,7 +118,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         private void HidePanel()
         {
 			// Hides the MallLottery UI id, which is the panel this logic drives.
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIID.MallLottery));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMainActive));
         }
     }
 

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.GameResource.Model;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.Widget;
 using UnityEngine;
 using Cymevel.MercenarySoldier2.Protocols;
 
@@ -131,7 +129,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             if (willMaintenanceTime != null && willMaintenanceTime.Time != null )
             {
-                DateTime tpTime = willMaintenanceTime.Time.Value;
+                DateTime tpTime = willMaintenanceTime.Time;
                 // Seconds left before maintenance; negative once it has passed, and truncated
                 // toward zero by the int cast.
                 int intervalS = (int)(tpTime- LJTime.ServerTime).TotalSeconds;
@@ -172,14 +170,14 @@ namespace Cymevel.Mercenary2.UI.Logic
             }
             else
             {
-                LJUIUtils.Instance.ShowPanel((int)LJUIDefine.UIID.AssistSign, true, false, false, null);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUISign, true, false, false, null);
             }
         }
         private void OnDataQueriedAward(LJData data)
         {
             if (data is LJDtAward)
             {
-                LJUIUtils.Instance.ShowPanel((int)LJUIDefine.UIID.AssistSign, true, false, false, null);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUISign, true, false, false, null);
             }
         }
     }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.ConfigData;
 using Cymevel.Mercenary2.UI.Show;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Data;
@@ -70,7 +69,7 @@ namespace Cymevel.Mercenary2.UI.Logic {
 
 		void OnCloseBtnClick() {
 			// Hides DialogTitle, not Dialog, before running the shared callback.
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelId.DialogTitle));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIDialogTitle));
 			LJUIDataDialog uiDataDialog = LJUIDataDialog.Instance;
 			uiDataDialog.operate = OperateType.Close;
 			
@@ -78,7 +77,7 @@ namespace Cymevel.Mercenary2.UI.Logic {
 		}
 
 		void OnOkBtnClick() {
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIDefine.PanelId.DialogTitle));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIDialogTitle));
 			LJUIDataDialog uiDataDialog = LJUIDataDialog.Instance;
 			uiDataDialog.operate = OperateType.Ok;
 			SendMessage();

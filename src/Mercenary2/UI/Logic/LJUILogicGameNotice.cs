@@ -7,7 +7,6 @@ using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
-using Cymevel.Mercenary2.Network;
 
 namespace Cymevel.Mercenary2.UI.Logic
 {

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using System.Text;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Show.Panel;
-using Cymevel.MercenarySoldier2.Protocols.SocialData;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;

@@ -1,11 +1,5 @@
-using PDTBufferStream;
-using ProtoBuf;
-using Cymevel.Mercenary2.Resource.Data;
 using Cymevel.Mercenary2.Resource.Manager;
-using Cymevel.Mercenary2.Resource.Manager.Internal;
 using Cymevel.Mercenary2.UI.Show.Panel;
-using Cymevel.Mercenary2.UI.Show.ShowEffect;
-using Cymevel.Mercenary2.UI.Show.ShowEffect.Internal;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Data;
@@ -90,7 +84,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void OnAutoClose()
         {
-            LJUIUtils.Instance.HidePanel((byte)LJUIDefine.UIPanelID.LanguagePanel);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUILanuageSetting);
         }
 
         private void OnCallBackDialog(object obj)
@@ -113,7 +107,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
 				if(LJUIDataLanguage.Instance.SelectAllianceLanguage)
 				{
-					LJUIUtils.Instance.HidePanel((byte)LJUIDefine.UIPanelID.LanguagePanel);
+					LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUILanuageSetting);
 					return;
 				}
                 string strYes = LJUIUtils.Instance.GetString("Yes");
@@ -123,7 +117,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             }
             else
             {
-                LJUIUtils.Instance.HidePanel((byte)LJUIDefine.UIPanelID.LanguagePanel);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUILanuageSetting);
             }
         }
     }

@@ -51,7 +51,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     // After the new-area notice closes, the rating panel is offered only while
                     // GameRateTime is below 5 and the map data asks for it.
                     if (LJPlayerSetting.Instance.GameRateTime < 5 && LJUIDataMap.Instance.ShowEvaluatePanel)
-                        UITILS.Instance.ShowPanel((byte)LJUIDefine.PanelId.PanelEvaluate, true,false,false);
+                        UITILS.Instance.ShowPanel(LJUIGlobal.IdUIEvaluate, true,false,false);
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
                     break;

@@ -189,6 +189,14 @@ namespace Cymevel.Mercenary2.UI.Utils
         }
 
         /// <summary>
+        /// A question with a yes and a no button.
+        /// </summary>
+        public void ShowUIDialogYesNo(string text, string yesStr, string noStr, LJUIData.UICallBack callBack)
+        {
+            ShowUIDialog(text, yesStr, noStr, DialogStyle.OK_CLOSE, callBack);
+        }
+
+        /// <summary>
         /// The buy dialog shared by the energy purchase and the arena.
         /// </summary>
         public void ShowUIBuyDialog()

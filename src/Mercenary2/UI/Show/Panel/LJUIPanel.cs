@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Show.PanelManager;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
@@ -365,6 +366,46 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 tran.gameObject.SetActive(visible);
             }
+        }
+
+        /// <summary>
+        /// Plays clip on the Animation of the child named childName.
+        /// </summary>
+        public void PlayAnimation(string childName, string clip)
+        {
+            PlayAnimation(FindChild(childName), clip);
+        }
+
+        public void PlayAnimation(string childName, string clip, WrapMode mode)
+        {
+            Transform tran = FindChild(childName);
+            if (tran != null)
+            {
+                tran.gameObject.GetComponent<Animation>()[clip].wrapMode = mode;
+            }
+            PlayAnimation(tran, clip);
+        }
+
+        public void PlayAnimation(Transform tran, string clip)
+        {
+            if (tran != null)
+            {
+                tran.gameObject.GetComponent<Animation>().Play(clip);
+            }
+        }
+
+        /// <summary>
+        /// Makes the panel modal while it shows (taps on the panels below it are blocked), or
+        /// not; the blurred backdrop is not drawn here.
+        /// </summary>
+        public void SetModel(bool isModel, bool isShowBlurBg)
+        {
+            LJUIPanelManager.SetPanelModel(PanelId, isModel);
+        }
+
+        public void CanelModel()
+        {
+            SetModel(false, false);
         }
 
         public T AddComponent<T>() where T : Component

@@ -1,7 +1,6 @@
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.Server;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
 

@@ -112,7 +112,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (pdtData == null)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                            new LJMsgDtQuery((int) LJDataID.PlayerMe, OnActivityQueryOK,
+                                            new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnActivityQueryOK,
                                                              new LJDtPlayerMe.QPActivityInfo()));
             }
         }
@@ -311,7 +311,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnVipBtnClick(object obj)
         {
-            LJUIUtils.Instance.ShowPanel((int) LJUIID.Charge, true, false, false, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPanRecharge, true, false, false, null);
         }
 
         private void OnMallBoxBtnClick(object obj)
@@ -320,13 +320,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // CheckIsOpenJustRet instead.
             if (LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.ShopSpecial, true))
             {
-                LJUIUtils.Instance.ShowPanel((int) LJUIID.MallBox, true, false, false, null);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBagMallBox, true, false, false, null);
             }
         }
 
         private void OnAchievementBtnClick(object obj)
         {
-            LJUIUtils.Instance.ShowPanel((int)LJUIID.Achievement, true, true, false, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIGoogleAchevementDialog, true, true, false, null);
         }
 
         private void OnMainItentanceBtnClick(object obj)
@@ -348,7 +348,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             arg.IsCloseAuto = false;
             arg.IsShowBlurBg = true;
             LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                                        new LJMsgUIShow((int) LJUIID.Active, arg));
+                                        new LJMsgUIShow(LJUIGlobal.IdUIActivityPanelMain, arg));
         }
         
         private void OnActivityQueryOK(LJData data)

@@ -1,10 +1,8 @@
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Data.UIData.DataTable;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using UnityEngine;
 
 using Cymevel.Mercenary2.UI;
-using Cymevel.Mercenary2.DataTable;
 using Cymevel.Mercenary2.Character;
 using Cymevel.Mercenary2.UI.Logic;
 using Cymevel.Mercenary2.UI.Utils;

@@ -1,8 +1,8 @@
 using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using UnityEngine;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.Server;
 using Cymevel.Mercenary2.Sound;
 using Cymevel.Mercenary2.UI;
 

@@ -75,7 +75,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             _btnFriend.AddMsgHandler(OnFriendBtnClick);
 
 			LJGame.Instance.SendMessage(this, MsgTarget.Data,
-				new LJMsgDtAddChangeHandler((int)LJDataID.PlayerMe, OnDataChange));
+				new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
 			LJUIDataMain.Instance.Register(LJUIDataMain.NoticeType.HasNewChat, OnChatNoticeChange);
         }
         
@@ -88,13 +88,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             
             // PlayerMe and Friends replies share OnDataQuery; the recommend, reward and request
             // queries have no callback and only refresh the friends data.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataID.PlayerMe,OnDataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,OnDataQuery, new LJDtPlayer.QPBase()));
             _imgChatNotice.Visible = LJUIDataMain.Instance.GetNoticeTypeState(LJUIDataMain.NoticeType.HasNewChat);
             
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataID.Friends, OnDataQuery, new LJDtFriends.QPFriends()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataID.Friends, null, new LJDtFriends.QPRecommends()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataID.Friends, null, new LJDtFriends.QPRewards()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataID.Friends, null, new LJDtFriends.QPRequests()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtFriends, OnDataQuery, new LJDtFriends.QPFriends()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtFriends, null, new LJDtFriends.QPRecommends()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtFriends, null, new LJDtFriends.QPRewards()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtFriends, null, new LJDtFriends.QPRequests()));
             
             LJHelpshift.Instance.changeRedPipEvnet += ShowRedPipNotice;
             LJHelpshift.Instance.RefreshUnReadCount();
@@ -148,7 +148,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return;
             }
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                        new LJMsgDtDelChangeHandler((int) LJDataID.PlayerMe,
+                                        new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe,
                                                                     OnDataChange));
             _labelTeamLevel = null;
             _labelPlayerName = null;
@@ -315,7 +315,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             arg.IsCloseAuto = false;
             arg.IsShowBlurBg = true;
             LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                                        new LJMsgUIShow((int) LJUIID.FriendInfo, arg));
+                                        new LJMsgUIShow(LJUIGlobal.IdUIFriendMain, arg));
             _notiAddFriend = false;
         }
 

@@ -7,14 +7,11 @@ using Cymevel.Mercenary2.UI.Utils;
 
 using Cymevel.Mercenary2.UI.Manager;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Config;
 using Cymevel.Mercenary2.Logic;
 using Cymevel.Mercenary2.Logic.Map;
 
-using Cymevel.Mercenary2.Logic.Hero;
 
 using Cymevel.Mercenary2.Data;
-using LJGUIUtils = Cymevel.Mercenary2.Utils.GUIUtils;
 using Cymevel.Mercenary2.Behaviour;
 using Cymevel.Mercenary2.Logic.Guide;
 namespace Cymevel.Mercenary2.UI.Show.Panel
@@ -724,7 +721,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     // The money states choose which of the seven coin groups show. ShowNone hides
                     // the whole bar and clears topMenuShow, and the other states do not set
                     // topMenuShow back to true.
-                    if (topMainData.moneyPanelState == MoneyState.ShowNone)
+                    if (topMainData.moneyPanelState == MoneyState.None)
                     {
                         UIUtils.SetActive(topMenuTran.gameObject, false);
                         topMenuShow = false;

@@ -5,11 +5,8 @@ using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.UI.Event;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.MercenarySoldier2.Protocols.Codec;
 using UnityEngine;
-using Cymevel.MercenarySoldier2.Protocols.Result;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
@@ -66,7 +63,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // The rating prompt is armed only the first time a given map is announced and only
                 // for normal maps; any other case clears the flag so an earlier value does not
                 // carry over.
-                if ((LJPlayerSetting.Instance.LastOpenMap != LJUIDataMap.Instance.NewOpenMapId) && (tab.MapType == (Byte)MapType.NORMAL))
+                if ((LJPlayerSetting.Instance.LastOpenMap != LJUIDataMap.Instance.NewOpenMapId) && (tab.MapType == (Byte)LJMapTypeEnum.Common))
                 {
                     LJPlayerSetting.Instance.LastOpenMap = LJUIDataMap.Instance.NewOpenMapId;
                     LJUIDataMap.Instance.ShowEvaluatePanel = true;
@@ -82,7 +79,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         /// </summary>
         void OnTweenFinish()
         {
-            LJUIUtils.Instance.HidePanel(UIWindowType.NEW_MAP_HINT);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUINewMapHint);
         }
     }
 }

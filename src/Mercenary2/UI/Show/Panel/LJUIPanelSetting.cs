@@ -5,9 +5,7 @@ using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.Facility;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.Mercenary2.Table;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
@@ -87,20 +85,20 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 _btnNotice.Visible = false;
             // The two queries below can answer in either order; OnDataQuery fills the panel only
             // once both the level table and the player record have arrived.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataTable.P_CharLevelSettingCfg, 
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgCharLevelSetting, 
                 OnDataQuery, new LJDtPCharLevelSettingCfg.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataTable.Player_Me, 
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, 
                 OnDataQueried, new LJDtPlayerMe.QPChatInfo()));
             // This change handler is removed in Destroy; without that removal, later player
             // changes would still reach a destroyed panel.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDataTable.Player_Me, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
         }
         public override bool Show(LJMsgUIShow.MsgArg arg)
         {
             if (!base.Show(arg)) return false;
             // Each Show asks again for the player record, so the fields are refilled with current
             // values when the table is already cached.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataTable.Player_Me, OnDataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
             // The subscription is added on every Show and removed on every Hide, so Show and Hide
             // must stay paired or the handler runs more than once per change.
             LJHelpshift.Instance.changeRedPipEvnet += ShowRedPipNotice;
@@ -126,7 +124,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 delayDestroy = true;
                 return;
             }
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataTable.Player_Me, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             if (_imgPhoto != null) { _imgPhoto.Destroy(); _imgPhoto = null; }
             if (_imgSide != null) { _imgSide.Destroy(); _imgSide = null; }
             if (_imgHelpShiftNotice != null) { _imgHelpShiftNotice.Destroy(); _imgHelpShiftNotice = null; }

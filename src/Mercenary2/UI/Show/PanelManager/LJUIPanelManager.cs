@@ -199,6 +199,18 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             }
         }
 
+        /// <summary>
+        /// Changes whether a shown panel blocks taps on the panels below it.
+        /// </summary>
+        public static void SetPanelModel(int id, bool isModel)
+        {
+            PanelInfo info;
+            if (current != null && current.panels.TryGetValue(id, out info))
+            {
+                info.IsModel = isModel;
+            }
+        }
+
         public bool IsPanelShow(int id)
         {
             PanelInfo info;

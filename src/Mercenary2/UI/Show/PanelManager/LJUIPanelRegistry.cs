@@ -60,7 +60,22 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelFightField, LJUILogic>(LJUIGlobal.IdUIFightField, false);
 
             // city
+            Add<LJUIPanelMain, LJUILogicMain>(LJUIGlobal.IdUIMain, false);
+            Add<LJUIPanelHud, LJUILogicMain>(LJUIGlobal.IdUIHud, false);
+            Add<LJUIPanelAssist, LJUILogicAssist>(LJUIGlobal.IdUIAssist, false);
+            Add<LJUIPanelHead, LJUILogicHead>(LJUIGlobal.IdUIMainHead, true);
+            Add<LJUIPanelSetting, LJUILogicSetting>(LJUIGlobal.IdUIMainInfo, true);
+            Add<LJUIPanelActive, LJUILogicActive>(LJUIGlobal.IdUIMainActive, true);
+            Add<LJUIPanelGameSetting, LJUILogicGameSetting>(LJUIGlobal.IdUIGameSetting, true);
+            Add<LJUIPanelLanguage, LJUILogicLanguage>(LJUIGlobal.IdUILanuageSetting, true);
+            Add<LJUIPanelHelp, LJUILogicHelp>(LJUIGlobal.IdHelp, true);
+            Add<LJUIPanelGameNotice, LJUILogicGameNotice>(LJUIGlobal.IdUIGameNotice, true);
+            Add<LJUIPanelAchievementMain, LJUILogicAchievementMain>(LJUIGlobal.IdUIGoogleAchevementDialog, true);
+            Add<LJUIPanelEvaluate, LJUILogicEvaluate>(LJUIGlobal.IdUIEvaluate, true);
+            Add<LJUIPanelGuide, LJUILogicGuide>(LJUIGlobal.IdUIGuide, false);
             Add<LJUIPanelDialogEx, LJUILogicDialogEx>(LJUIGlobal.IdUIDialogEx, true);
+            Add<LJUIPanelDialogTitle, LJUILogicDialogTitle>(LJUIGlobal.IdUIDialogTitle, true);
+            Add<LJUIPanelNewMapHint, LJUILogicNewMapHint>(LJUIGlobal.IdUINewMapHint, false);
 
             // heroes
 

@@ -86,6 +86,14 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             }
         }
 
+        /// <summary>
+        /// Sizes the image to cover the whole screen, in the UI's design height.
+        /// </summary>
+        public void SetFullScreen()
+        {
+            SetSize(new Vector2(UICameraAdjustor.StanderHeith * Screen.width / Screen.height, UICameraAdjustor.StanderHeith));
+        }
+
         public override void Destroy()
         {
             widget = null;
