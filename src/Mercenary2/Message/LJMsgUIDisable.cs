@@ -5,10 +5,14 @@ namespace Cymevel.Mercenary2.Message
     /// </summary>
     public class LJMsgUIDisable : LJMsgArgs
     {
-        public LJMsgUIDisable(bool enable, bool isBlackMode)
+        public LJMsgUIDisable(bool enable, bool isBlackMode = false)
         {
             Enable = enable;
             IsBlackMode = isBlackMode;
+        }
+
+        public LJMsgUIDisable(bool enable) : this(enable, false)
+        {
         }
 
         public bool Enable { get; private set; }

@@ -9,11 +9,30 @@ namespace Cymevel.Mercenary2.UI
     public static class UIUtils
     {
         /// <summary>
+        /// A world position of a panel's widget as a screen position, through the UI camera
+        /// (the main camera when there is none).
+        /// </summary>
+        public static Vector3 ConvertLocationToScreen(Transform trans, Vector3 position, bool clamp = true)
+        {
+            Camera camera = UICamera.currentCamera != null ? UICamera.currentCamera : Camera.main;
+            return camera != null ? camera.WorldToScreenPoint(position) : position;
+        }
+
+        /// <summary>
         /// A world position in the local space of parent (itself when there is no parent).
         /// </summary>
         public static Vector3 InverseToLocal(Transform parent, Vector3 position)
         {
             return parent == null ? position : parent.InverseTransformPoint(position);
+        }
+
+        /// <summary>
+        /// Field index of a text split at separator; empty when there is no such field.
+        /// </summary>
+        public static string SpliteStr(string text, char separator, int index)
+        {
+            string[] parts = string.IsNullOrEmpty(text) ? new string[0] : text.Split(separator);
+            return index >= 0 && index < parts.Length ? parts[index] : string.Empty;
         }
 
         /// <summary>
@@ -45,6 +64,23 @@ namespace Cymevel.Mercenary2.UI
         }
 
         /// <summary>
+        /// A copy of an object beside it, at the same place and scale.
+        /// </summary>
+        public static GameObject CopyObject(GameObject go)
+        {
+            if (go == null)
+            {
+                return null;
+            }
+            GameObject copy = (GameObject)Object.Instantiate(go);
+            copy.layer = go.layer;
+            copy.transform.parent = go.transform.parent;
+            copy.transform.localPosition = go.transform.localPosition;
+            copy.transform.localScale = go.transform.localScale;
+            return copy;
+        }
+
+        /// <summary>
         /// NGUI colour markup: text in the colour given as "rrggbb".
         /// </summary>
         public static string MakeEncodeColorStringEx(string color, string text)
@@ -56,6 +92,11 @@ namespace Cymevel.Mercenary2.UI
         /// Lines up the active children of a row (buttons of a dialog) again, after some were
         /// shown or hidden, through its UIGrid or UITable.
         /// </summary>
+        public static void LayoutChild(Transform trans, bool immediately)
+        {
+            LayoutChild(trans != null ? trans.gameObject : null);
+        }
+
         public static void LayoutChild(GameObject go)
         {
             if (go == null)
@@ -105,6 +146,22 @@ namespace Cymevel.Mercenary2.UI
             ctrl.size = size;
             ctrl.onClose = onClose;
             ctrl.enabled = true;
+        }
+
+        /// <summary>
+        /// Turns off the colliders of a model shown in a panel, so taps reach the panel's
+        /// widgets; enable turns them on again.
+        /// </summary>
+        public static void ClearTranformCollider(Transform tran, bool enable)
+        {
+            if (tran == null)
+            {
+                return;
+            }
+            foreach (Collider collider in tran.GetComponentsInChildren<Collider>(true))
+            {
+                collider.enabled = enable;
+            }
         }
     }
 }

@@ -179,5 +179,21 @@ namespace Cymevel.Mercenary2.Logic.Guide
         public void OnClickUI(bool isMenuOpen)
         {
         }
+
+        public void OnCloseShortCut()
+        {
+        }
+
+        public void OnExclusiveCombingItemLevelStar()
+        {
+        }
+
+        public void onExclusiveEquipLevelUp()
+        {
+        }
+
+        public void OnExclusiveFragCollected()
+        {
+        }
     }
 }

@@ -15,7 +15,7 @@ namespace Cymevel.Mercenary2.UI.Utils
     /// Config tables are asked of the data layer by Init (when the UI root loads) and kept; a
     /// getter returns null only before its table's answer (a frame after the query).
     /// </summary>
-    public class LJUIUtils
+    public partial class LJUIUtils
     {
         /// <summary>
         /// UTC offset of the server, in the unit the server sends (LJDt_Login).
@@ -56,7 +56,8 @@ namespace Cymevel.Mercenary2.UI.Utils
                 LJDataGlobal.IdDtCfgAllianceMaster, LJDataGlobal.IdDtCfgCharLevelSetting, LJDataGlobal.IdDtCfgEquipment,
                 LJDataGlobal.IdDtCfgFontSetting, LJDataGlobal.IdDtCfgFunctionOpen, LJDataGlobal.IdDtCfgHero,
                 LJDataGlobal.IdDtCfgHeroContacts, LJDataGlobal.IdDtCfgItem, LJDataGlobal.IdDtCfgMysticCastle,
-                LJDataGlobal.IdDtCfgNumber, LJDataGlobal.IdDtCfgSkill, LJDataGlobal.IdDtCfgTaskDaily, LJDataGlobal.IdDtCfgVip })
+                LJDataGlobal.IdDtCfgNumber, LJDataGlobal.IdDtCfgSkill, LJDataGlobal.IdDtCfgTaskDaily, LJDataGlobal.IdDtCfgVip, LJDataGlobal.IdDtCfgDropBag,
+                LJDataGlobal.IdDtCfgHeroStarPiece })
             {
                 Instance.GetData(dataId);
             }
@@ -110,6 +111,14 @@ namespace Cymevel.Mercenary2.UI.Utils
         public void EnableUI()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
+        }
+
+        /// <summary>
+        /// The frame sprite of a fight drop (prop) slot of that quality; 0 is the empty slot.
+        /// </summary>
+        public string GetFightDropsCircleName(int quality)
+        {
+            return "UINewIconPropsCircle" + quality;
         }
 
         public Transform FindChild(string name, Transform parent)
@@ -271,6 +280,29 @@ namespace Cymevel.Mercenary2.UI.Utils
                 span = TimeSpan.Zero;
             }
             return string.Format("{0:D2}:{1:D2}", (int)span.TotalHours, span.Minutes);
+        }
+
+        /// <summary>
+        /// A countdown as minutes:seconds, with the hours in front ("01:05:09") when asked or
+        /// when an hour or more is left. Zero when time is up.
+        /// </summary>
+        public string GetCountDownTime(TimeSpan span, bool showHours = false)
+        {
+            if (span.Ticks < 0)
+            {
+                span = TimeSpan.Zero;
+            }
+            return showHours || span.TotalHours >= 1
+                ? string.Format("{0:D2}:{1:D2}:{2:D2}", (int)span.TotalHours, span.Minutes, span.Seconds)
+                : string.Format("{0:D2}:{1:D2}", span.Minutes, span.Seconds);
+        }
+
+        /// <summary>
+        /// The name of the quality frame sprite of an item of that quality.
+        /// </summary>
+        public string GetItemBIconByQuality(LJItemTypeEnum type, int quality)
+        {
+            return "UINewIconHeroQuality" + quality;
         }
 
         #endregion

@@ -170,6 +170,41 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             base.Destroy();
         }
 
+        /// <summary>
+        /// Puts child under the panel's node of that name (the panel itself when there is none),
+        /// keeping its local place.
+        /// </summary>
+        public void AddChild(string nodeName, Transform child)
+        {
+            Transform node = FindChild(nodeName, cachedTransform, false);
+            if (child != null)
+            {
+                child.parent = node != null ? node : cachedTransform;
+            }
+        }
+
+        /// <summary>
+        /// Plays a clip of the Animation on the panel's child of that name.
+        /// </summary>
+        public void PlayAnimation(string childName, string clip, WrapMode mode = WrapMode.Default)
+        {
+            Transform child = FindChild(childName, cachedTransform, false);
+            Animation animation = child != null ? child.GetComponent<Animation>() : null;
+            if (animation != null)
+            {
+                animation[clip].wrapMode = mode;
+                animation.Play(clip);
+            }
+        }
+
+        /// <summary>
+        /// Children are looked up live (FindChild), so a child moved under root needs nothing
+        /// re-cached.
+        /// </summary>
+        public void ReCachechildTrans(Transform root)
+        {
+        }
+
         public void Release()
         {
             Destroy();
@@ -369,32 +404,6 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         }
 
         /// <summary>
-        /// Plays clip on the Animation of the child named childName.
-        /// </summary>
-        public void PlayAnimation(string childName, string clip)
-        {
-            PlayAnimation(FindChild(childName), clip);
-        }
-
-        public void PlayAnimation(string childName, string clip, WrapMode mode)
-        {
-            Transform tran = FindChild(childName);
-            if (tran != null)
-            {
-                tran.gameObject.GetComponent<Animation>()[clip].wrapMode = mode;
-            }
-            PlayAnimation(tran, clip);
-        }
-
-        public void PlayAnimation(Transform tran, string clip)
-        {
-            if (tran != null)
-            {
-                tran.gameObject.GetComponent<Animation>().Play(clip);
-            }
-        }
-
-        /// <summary>
         /// Makes the panel modal while it shows (taps on the panels below it are blocked), or
         /// not; the blurred backdrop is not drawn here.
         /// </summary>
@@ -406,6 +415,18 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         public void CanelModel()
         {
             SetModel(false, false);
+        }
+
+        /// <summary>
+        /// Plays the clip of the Animation on tran.
+        /// </summary>
+        public void PlayAnimation(Transform tran, string clip)
+        {
+            Animation anim = tran != null ? tran.GetComponent<Animation>() : null;
+            if (anim != null)
+            {
+                anim.Play(clip);
+            }
         }
 
         public T AddComponent<T>() where T : Component

@@ -1,25 +1,25 @@
 using System;
 
-namespace Cymevel.Mercenary2.Logic.Map
+namespace Cymevel.Mercenary2.Behaviour
 {
     /// <summary>
-    /// Whether the story map's UI covers the screen, and since when: the main panel hides its top
-    /// bar a few seconds after the map comes up.
+    /// Whether the full-screen map UI is up, and since when: the main panel hides its top bar a
+    /// while after the map UI came up.
     /// </summary>
     public static class LJBhvMapFullBack
     {
         private static bool mapUIState = false;
         private static DateTime stateTime = DateTime.MinValue;
 
+        public static void SetMapUIState(bool show)
+        {
+            mapUIState = show;
+            stateTime = LJTime.ServerTime;
+        }
+
         public static bool GetMapUIState()
         {
             return mapUIState;
-        }
-
-        public static void SetMapUIState(bool state)
-        {
-            mapUIState = state;
-            stateTime = LJTime.ServerTime;
         }
 
         public static DateTime GetStateTime()
