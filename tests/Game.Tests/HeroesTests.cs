@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using Cymevel.Mercenary2;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.UI;
+using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Manager;
+using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.MercenarySoldier2.Protocols;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The hero screens' jobs, each in a fresh game logged in to the stand-in server (its
+    /// account as in stubs/GameServer) and standing in the city, as StartLoginTests starts it.
+    /// </summary>
+    [Collection("Started game")]
+    public class HeroesTests
+    {
+        private sealed class FreshGame : AssemblyLoadContext
+        {
+            private static readonly string[] Fresh = { "Assembly-CSharp", "UnityEngine", "Plugins", "GameServer", typeof(HeroesTests).Assembly.GetName().Name };
+            private readonly string dir;
+
+            public FreshGame(string dir)
+                : base("HeroesTests", true)
+            {
+                this.dir = dir;
+            }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                string path = Path.Combine(dir, name.Name + ".dll");
+                return Array.IndexOf(Fresh, name.Name) >= 0 && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+            }
+        }
+
+        /// <summary>
+        /// Runs job(requests) of a fresh copy of this class in a fresh game standing in the city.
+        /// </summary>
+        private static void InCity(string job)
+        {
+            Assembly self = typeof(HeroesTests).Assembly;
+            FreshGame context = new FreshGame(Path.GetDirectoryName(self.Location));
+            try
+            {
+                Type fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(HeroesTests).FullName);
+                fresh.GetMethod(nameof(RunInCity), BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { job });
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException is TargetInvocationException ? e.InnerException.InnerException : e.InnerException).Throw();
+            }
+            finally
+            {
+                context.Unload();
+            }
+        }
+
+        private static object Login(string name, params object[] args)
+        {
+            return typeof(StartLoginTests).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        }
+
+        private static bool RunUntil(Func<bool> done, double seconds)
+        {
+            return (bool)Login("RunUntil", done, seconds);
+        }
+
+        private static void Tap(string path)
+        {
+            Login("Tap", path);
+        }
+
+        private static string Last(List<string> requests, string prefix)
+        {
+            return (string)Login("Last", requests, prefix);
+        }
+
+        private static void RunInCity(string job)
+        {
+            string work = Path.Combine(Path.GetTempPath(), "HeroesTests-" + Guid.NewGuid().ToString("N"));
+            List<string> requests = new List<string>();
+            Action<LJProtocolCode, string> received = (Action<LJProtocolCode, string>)Login("StartServer", work, requests);
+            try
+            {
+                UnityEngine.Internal.PlayerLoop.PlaceholderScenes = true;
+                GameObject starter = new GameObject("Starter");
+                new GameObject("Root").transform.parent = starter.transform;
+                new GameObject("GameLogo");
+                starter.AddComponent<LJStarter>();
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 30), "no login screen");
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10), "no account panel");
+                Login("Type", "LJUIPanelLoginAccount/LJUIInputAccount", "player");
+                Login("Type", "LJUIPanelLoginAccount/LJUIInputPassword", "123456");
+                Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
+                RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is Cymevel.Mercenary2.Main.Internal.LJMSCity, 30), "city not reached");
+                RunUntil(() => false, 1);
+                typeof(HeroesTests).GetMethod(job, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { requests });
+            }
+            finally
+            {
+                GameServer.Program.Received -= received;
+                GameServer.Program.Stop();
+            }
+        }
+
+        /// <summary>
+        /// The text of the label named name on the shown panel of that class.
+        /// </summary>
+        private static string Label(string panel, string name)
+        {
+            GameObject root = (GameObject)Login("FindShown", panel);
+            Transform label = root != null ? Find(root.transform, name) : null;
+            Assert.True(label != null, "no label " + name);
+            return label.GetComponent<UILabel>().text;
+        }
+
+        private static Transform Find(Transform root, string name)
+        {
+            if (root.name == name)
+            {
+                return root;
+            }
+            for (int i = 0; i < root.childCount; i++)
+            {
+                Transform found = Find(root.GetChild(i), name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The hero screen opens on the account's first hero with its level, stars, quality,
+        /// skills and equipment from the server, and the arrows step to the next hero.
+        /// </summary>
+        [Fact]
+        public void HeroScreenShowsTheServersHeroes()
+        {
+            InCity(nameof(OpenHeroScreen));
+        }
+
+        private static void OpenHeroScreen(List<string> requests)
+        {
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIHeroList, true);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroList) && LJUIDataHero.Instance.skills != null && LJUIDataHero.Instance.skills.Count > 0, 10), "no hero screen");
+            LJDtHero hero = LJUIDataHero.Instance.heroInfo;
+            Assert.Equal(101, hero.Id);
+            Assert.Equal(StarEnum.One, hero.Star);
+            Assert.Equal(QualityEnum.Blue, hero.Quality);
+            Assert.Equal("1", Label("LJUIPanelHero", "LJUILabelHeroLevelInfo"));
+            Assert.Equal(1002, hero.Skills[SkillTypeEnum.Skill1].Id);
+            Assert.Equal(EquipStateEnum.Equiped, hero.Eqipments[EquipPosEnum.Pos1].EquipState);
+            Tap("LJUIButtonRight");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 102, 5), "the arrow does not step to the next hero");
+        }
+    }
+}
