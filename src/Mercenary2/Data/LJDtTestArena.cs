@@ -14,6 +14,10 @@ namespace Cymevel.Mercenary2.Data
         {
         }
 
+        public class OPTestArenaRecord : LJDtOperationParam
+        {
+        }
+
         protected LJArenFightInfo _arenaFightInfo = new LJArenFightInfo();
         public LJArenFightInfo ArenaFightInfo { get { return _arenaFightInfo; } }
     }

@@ -1,10 +1,6 @@
 using Cymevel.Mercenary2.Battle;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using LJMsgUIShow = Cymevel.Mercenary2.Message.LJMsgUIShow;
-using XDATA = Cymevel.Mercenary2.Config.LJTableManager;
-using LJUIHelperMessageBox = Cymevel.Mercenary2.UI.LJUIHelperMessageBox;
-using LJUIDefine = Cymevel.Mercenary2.UI.LJUIDefine;
-using LJUINGUI = Cymevel.Mercenary2.UI.Utils.LJUINGUI;
 using LJUIDataGuide = Cymevel.Mercenary2.UI.Data.LJUIDataGuide;
 using LJUIDataFight = Cymevel.Mercenary2.UI.Data.LJUIDataFight;
 namespace Cymevel.Mercenary2.UI.Logic

@@ -2,8 +2,6 @@ using Cymevel.Mercenary2.Battle;
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using LJMsgUIShow = Cymevel.Mercenary2.Message.LJMsgUIShow;
-using XDATA = Cymevel.Mercenary2.Config.LJTableManager;
-using LJUIHelperMessageBox = Cymevel.Mercenary2.UI.LJUIHelperMessageBox;
 using LJUIUtils = Cymevel.Mercenary2.UI.Utils.LJUIUtils;
 
 
@@ -52,7 +50,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
                     // Auto-hide closes this panel through the shared hide path.
-                    LJUIUtils.Instance.HidePanel((int)LJUIDefine.HideMode.PanelArenaHistoryRank);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIArenaTipsHistory);
                     break;
             }
         }

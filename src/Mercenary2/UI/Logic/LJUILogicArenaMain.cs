@@ -2,15 +2,11 @@ using Cymevel.Mercenary2.Battle;
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using LJMsgUIShow = Cymevel.Mercenary2.Message.LJMsgUIShow;
-using XDATA = Cymevel.Mercenary2.Config.LJTableManager;
-using LJUIHelperMessageBox = Cymevel.Mercenary2.UI.LJUIHelperMessageBox;
-using LJUIHelperFight = Cymevel.Mercenary2.UI.LJUIHelperFight;
-using LJUINGUI = Cymevel.Mercenary2.UI.Utils.LJUINGUI;
+using LJUIHelperFight = Cymevel.Mercenary2.LJUIHelperFight;
 using LJUIUtils = Cymevel.Mercenary2.UI.Utils.LJUIUtils;
 using LJUIDataArena = Cymevel.Mercenary2.UI.Data.LJUIDataArena;
 using LJUIDataShop = Cymevel.Mercenary2.UI.Data.LJUIDataShop;
 using LJUIDataFight = Cymevel.Mercenary2.UI.Data.LJUIDataFight;
-using LJConst = Cymevel.Mercenary2.Data.LJConst;
 using LJShopType = Cymevel.Mercenary2.Data.LJShopType;
 using LJPlayerSetting = Cymevel.Mercenary2.Data.LJPlayerSetting;
 
@@ -100,7 +96,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void OnBtnBackClick()
         {
-            LJUIUtils.Instance.HidePanel((int)LJUIDefine.HideMode.PanelArenaMain);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIArenaMain);
         }
 
         private void OnBtnRankingClick()
@@ -108,20 +104,20 @@ namespace Cymevel.Mercenary2.UI.Logic
             // Ranking and rule open in normal arena mode, so the peak arena flag is cleared before
             // showing them.
             LJUIDataArena.Instance.IsPeakedNessArena = false;
-            LJUIUtils.Instance.ShowPanel((int)LJUIDefine.ShowMode.PanelArenaRanking);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIArenaRanking);
         }
 
         private void OnBtnRecordClick()
         {
             // Opening the records counts as seeing the peak record notice, so the flag is cleared.
             LJPlayerSetting.Instance.PeakedRecordNotice = false;
-            LJUIUtils.Instance.ShowPanel((int)LJUIDefine.ShowMode.PanelArenaRecord);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIArenaRecord);
         }
 
         private void OnBtnRuleClick()
         {
             LJUIDataArena.Instance.IsPeakedNessArena = false;
-            LJUIUtils.Instance.ShowPanel((int)LJUIDefine.ShowMode.PanelArenaRule);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIArenaRule);
         }
 
         private void OnBtnShopClick()
@@ -134,7 +130,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // The same hero panel is used for both defence setup and challenge. This flag selects
             // defence setup, while the challenge path sets the fight type instead.
             LJUIDataArena.Instance.IsChangeDefendHeroMode = true;
-            LJUIUtils.Instance.ShowPanel((int)LJUIDefine.ShowMode.PanelHero, true, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightSelect, true, false);
         }
 
         /// <summary>
@@ -144,7 +140,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         private void OnBtnChallengeClick()
         {
             LJUIHelperFight.Instance.FightType = LJFightType.PvpFight;
-            LJUIUtils.Instance.ShowPanel((int)LJUIDefine.ShowMode.PanelHero, true, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightSelect, true, false);
         }
     }
 }

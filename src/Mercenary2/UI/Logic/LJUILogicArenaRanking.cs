@@ -2,8 +2,6 @@ using Cymevel.Mercenary2.Battle;
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using LJMsgUIShow = Cymevel.Mercenary2.Message.LJMsgUIShow;
-using XDATA = Cymevel.Mercenary2.Config.LJTableManager;
-using LJUIHelperMessageBox = Cymevel.Mercenary2.UI.LJUIHelperMessageBox;
 using LJUIUtils = Cymevel.Mercenary2.UI.Utils.LJUIUtils;
 
 
@@ -55,7 +53,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
                     // The panel is closed through its own hide mode when auto-hide arrives.
-                    LJUIUtils.Instance.HidePanel((int)LJUIDefine.HideMode.PanelArenaRanking);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIArenaRanking);
                     break;
             }
         }

@@ -2,10 +2,7 @@ using Cymevel.Mercenary2.Battle;
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using LJMsgUIShow = Cymevel.Mercenary2.Message.LJMsgUIShow;
-using XDATA = Cymevel.Mercenary2.Config.LJTableManager;
-using LJUIHelperMessageBox = Cymevel.Mercenary2.UI.LJUIHelperMessageBox;
 using LJUIUtils = Cymevel.Mercenary2.UI.Utils.LJUIUtils;
-using LJUINGUI = Cymevel.Mercenary2.UI.Utils.LJUINGUI;
 
 namespace Cymevel.Mercenary2.UI.Logic
 {
@@ -56,7 +53,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
 
                     // Auto-hide closes the share panel through its own hide mode.
-                    LJUIUtils.Instance.HidePanel((int)LJUIDefine.HideMode.PanelArenaShare);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIArenaShare);
                     break;
             }
         }

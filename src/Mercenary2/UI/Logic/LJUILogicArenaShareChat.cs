@@ -1,14 +1,9 @@
 using Cymevel.Mercenary2.Battle;
-using Cymevel.Mercenary2.Config;
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using LJMsgUIShow = Cymevel.Mercenary2.Message.LJMsgUIShow;
-using XDATA = Cymevel.Mercenary2.Config.LJTableManager;
-using LJUIHelperMessageBox = Cymevel.Mercenary2.UI.LJUIHelperMessageBox;
 using LJUIDataBag = Cymevel.Mercenary2.UI.Data.LJUIDataBag;
-using LJUINGUI = Cymevel.Mercenary2.UI.Utils.LJUINGUI;
 using LJUIUtils = Cymevel.Mercenary2.UI.Utils.LJUIUtils;
-using LJUIHelperItem = Cymevel.Mercenary2.UI.LJUIHelperItem;
 using LJUIDataChat = Cymevel.Mercenary2.UI.Data.LJUIDataChat;
 
 namespace Cymevel.Mercenary2.UI.Logic

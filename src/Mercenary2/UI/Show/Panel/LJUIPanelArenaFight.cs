@@ -4,6 +4,7 @@ using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.MercenarySoldier2.Protocols;
 using UnityEngine;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
@@ -365,7 +366,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             _labelLeftName.SetText(_dtArena.ArenFightInfo.RecordInfo.ChalengerName);
             _imgLeftPhoto.SetIcon(_dtArena.ArenFightInfo.RecordInfo.ChallengerIcon);
-            if ((VipLevel)_dtArena.ArenFightInfo.RecordInfo.ChallengerVip == VipLevel.None)
+            if (_dtArena.ArenFightInfo.RecordInfo.ChallengerVip == LJVipRankEnum.None)
             {
                 _imgLeftSide.SetSpriteByName("UINewIconHeroQuality1");
             }
@@ -376,7 +377,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             _labelRightName.SetText(_dtArena.ArenFightInfo.RecordInfo.DefenderName);
             _imgRightPhoto.SetIcon(_dtArena.ArenFightInfo.RecordInfo.DefenderIcon);
-            if ((VipLevel)_dtArena.ArenFightInfo.RecordInfo.DefenderVip == VipLevel.None)
+            if (_dtArena.ArenFightInfo.RecordInfo.DefenderVip == LJVipRankEnum.None)
             {
                 _imgRightSide.SetSpriteByName("UINewIconHeroQuality1");
             }
@@ -686,7 +687,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 _fightHeroWrapperList[index].StopNuqi();
             }
-            else if(skillState == LJUISkillState.Normal)
+            else if(skillState == LJUISkillState.Enable)
             {
                 _fightHeroWrapperList[index].PlayNuqi();
                 

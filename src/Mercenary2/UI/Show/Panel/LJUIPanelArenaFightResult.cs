@@ -233,12 +233,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJUIHelperFight.Instance.FightType == LJFightType.PvpReplayFight)
 			{
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery(LJDtNameDef.LJDtPlayerMe, 
+                    new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, 
                         new DataQueryHandler(OnDataQuery), 
                         new LJDtPlayer.QPHero()));
 
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery(LJDtNameDef.LJDtArena,
+                    new LJMsgDtQuery(LJDataGlobal.IdDtArena,
 								new DataQueryHandler(OnDataQuery), 
 								new LJDtArena.QPArenaBase()));
 			}
@@ -246,24 +246,24 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJUIHelperFight.Instance.FightType == LJFightType.PeakedReplayFight)
 			{
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery(LJDtNameDef.LJDtPlayerMe,
+                    new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                         new DataQueryHandler(OnDataQuery),
                         new LJDtPlayer.QPHero()));
 
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                new LJMsgDtQuery(LJDtNameDef.PeakedNessArena, 
+                                new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, 
 								new DataQueryHandler(OnDataQuery), 
 								new LJDtPeakedNessArena.QPPeakedNessArenaBase()));
 			}
 			else if (LJUIHelperFight.Instance.FightType == LJFightType.PeakedViewFight)
 			{
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery(LJDtNameDef.LJDtPlayerMe,
+                    new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                         new DataQueryHandler(OnDataQuery), 
                         new LJDtPlayer.QPHero()));
 
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery(LJDtNameDef.PeakedNessArena,
+                    new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness,
 								new DataQueryHandler(OnDataQuery), 
 								new LJDtPeakedNessArena.OPPeakedViewWarRecord()));
 			}
@@ -271,7 +271,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     LJUIHelperFight.Instance.FightType == LJFightType.PvpTestFight)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                new LJMsgDtQuery(LJDtNameDef.TestArena, 
+                                new LJMsgDtQuery(LJDataGlobal.IdDtTestArena, 
 								new DataQueryHandler(OnDataQuery),
                                 new LJDtTestArena.QPTestArena()));
             }
@@ -398,7 +398,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 //请求挑战次数
 				LJDtTestArena.OPTestArenaRecord opAreanRecord = new LJDtTestArena.OPTestArenaRecord();
-                 LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDtNameDef.TestArena, opAreanRecord));
+                 LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtTestArena, opAreanRecord));
             }
         }
 
@@ -609,7 +609,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			{
 				if (LJUIDataArena.Instance.IsShowRankUpPanel)
 				{
-					LJUIUtils.Instance.ShowPanel((int)LJUIPanelDef.LJUIPanelArenaHistoryRank, true);
+					LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaTipsHistory, true);
 				}
 			}
 		}
@@ -675,7 +675,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnBtnDataClick(object data)
         {
-            LJUIUtils.Instance.ShowPanel((int)LJUIPanelDef.LJUIPanelData, true, false);
+            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIFightData, true, false);
         }
 
 

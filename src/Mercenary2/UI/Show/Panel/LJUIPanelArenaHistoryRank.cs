@@ -35,7 +35,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				return false;
 			
 			LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, 
-				new LJMsgDtQuery(LJDtNameDef.LJDtArena, 
+				new LJMsgDtQuery(LJDataGlobal.IdDtArena, 
 								new DataQueryHandler(OnDataQuery), 
 								new LJDtArena.QPArenaBase()));
 			

@@ -81,7 +81,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         public override void OnPanelShow()
         {
             LJGame.Instance.SendMessage(this, LJMessage.MsgTarget.Data,
-                new LJMessage.LJMsgDtQuery(DataQueryEnum.ArenaPlayerInfo, OnDataQuery,
+                new LJMessage.LJMsgDtQuery(Mercenary2.Data.LJDataGlobal.IdDtArena, OnDataQuery,
                                            new Mercenary2.Data.LJDtArena.QPArenaBase(),
                                            new Mercenary2.Data.LJDtArena.QPArenaRanking()));
         }

@@ -112,23 +112,23 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 Mercenary2.Data.LJDtArena.QPArenaRanking qpArena = new Mercenary2.Data.LJDtArena.QPArenaRanking();
                 qpArena.Refresh = true;
                 LJGame.Instance.SendMessage(this, LJMessage.MsgTarget.Data,
-                    new LJMessage.LJMsgDtQuery(DataQueryEnum.ArenaPlayerInfo, OnDataQuery,
+                    new LJMessage.LJMsgDtQuery(Mercenary2.Data.LJDataGlobal.IdDtArena, OnDataQuery,
                         qpArena));
 
                 LJGame.Instance.SendMessage(this, LJMessage.MsgTarget.Data,
-                    new LJMessage.LJMsgDtQuery(DataQueryEnum.HeroInfos, OnDataQuery,
+                    new LJMessage.LJMsgDtQuery(Mercenary2.Data.LJDataGlobal.IdDtPlayerMe, OnDataQuery,
                         new Mercenary2.Data.LJDtPlayer.QPHero()));
             }
             else
             {
                 LJGame.Instance.SendMessage(this, LJMessage.MsgTarget.Data,
-                    new LJMessage.LJMsgDtQuery(DataQueryEnum.HeroInfos, OnDataQuery,
+                    new LJMessage.LJMsgDtQuery(Mercenary2.Data.LJDataGlobal.IdDtPlayerMe, OnDataQuery,
                         new Mercenary2.Data.LJDtPlayer.QPHero()));
 
                 var queryArg = new Mercenary2.Data.LJDtPeakedNessArena.QPPeakedNessArenaRanking();
                 queryArg.Refresh = true;
                 LJGame.Instance.SendMessage(this, LJMessage.MsgTarget.Data,
-                    new LJMessage.LJMsgDtQuery(DataQueryEnum.PeakedNessArenaRanking, OnDataQuery,
+                    new LJMessage.LJMsgDtQuery(Mercenary2.Data.LJDataGlobal.IdDtPeakedness, OnDataQuery,
                         queryArg));
             }
         }
@@ -284,7 +284,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // to 0.
                 LJUIHelperFight.Instance.IsViewPeakedFight = 2;
                 LJGame.Instance.SendMessage(this, LJMessage.MsgTarget.UI,
-            new LJMessage.LJMsgUIShow(UIPanelEnum.Show_Panel_SubLimitPvp, arg));
+            new LJMessage.LJMsgUIShow(LJUIGlobal.IdUIPeakednessTeamMember, arg));
             }
             else
             {
@@ -292,7 +292,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 arg.IsModel = true;
                 arg.IsCloseAuto = true;
                 LJGame.Instance.SendMessage(this, LJMessage.MsgTarget.UI,
-                    new LJMessage.LJMsgUIShow(UIPanelEnum.Show_Panel_AfkArenaMain, arg));
+                    new LJMessage.LJMsgUIShow(LJUIGlobal.IdUIArenaPlayerInfo, arg));
             }
         }
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.Config;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;

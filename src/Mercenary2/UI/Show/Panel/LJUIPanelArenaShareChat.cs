@@ -1,6 +1,5 @@
 using UnityEngine;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.Config;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;

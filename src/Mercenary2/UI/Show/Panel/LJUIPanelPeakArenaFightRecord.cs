@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.Massage;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.Show.Event;
 
 using Cymevel.Mercenary2;
 using Cymevel.Mercenary2.Sound;

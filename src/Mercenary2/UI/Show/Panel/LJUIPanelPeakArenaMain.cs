@@ -7,7 +7,6 @@ using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.LJGameCommon;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

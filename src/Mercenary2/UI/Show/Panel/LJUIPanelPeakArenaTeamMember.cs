@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.Show.Widget.Border;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.Message;
