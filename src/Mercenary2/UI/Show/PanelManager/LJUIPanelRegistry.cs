@@ -65,18 +65,87 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // heroes
 
             // items
+            Add<LJUIPanelBag, LJUILogicBag>(LJUIGlobal.IdUIBag, true);
+            Add<LJUIPanelItemInfo, LJUILogicItemInfo>(LJUIGlobal.IdUIBagInfo, true);
+            Add<LJUIPanelItemDetail, LJUILogic>(LJUIGlobal.IdUIBagItemDetail, true);
+            Add<LJUIPanelSell, LJUILogicSell>(LJUIGlobal.IdUIBagSell, true);
+            Add<LJUIPanelShop, LJUILogicShop>(LJUIGlobal.IdUIShop, true);
+            Add<LJUIPanelShopBuy, LJUILogicShopBuy>(LJUIGlobal.IdUIShopBuy, true);
+            Add<LJUIPanelShopAutoSell, LJUILogicShopAutoSell>(LJUIGlobal.IdUIShopAutoSell, true);
+            Add<LJUIPanelMall, LJUILogicMall>(LJUIGlobal.IdUIMall, true);
+            Add<LJUIPanelMallBuy, LJUILogicMallBuy>(LJUIGlobal.IdUIMallBuy, true);
+            Add<LJUIPanelMallBox, LJUILogicMallBox>(LJUIGlobal.IdUIBagMallBox, true);
+            Add<LJUIPanelBuyDialog, LJUILogicBuyDialog>(LJUIGlobal.IdBuyDialog, true);
+            Add<LJUIPanelReCharge, LJUILogicReCharge>(LJUIGlobal.IdCharge, false);
+            Add<LJUIPanelActivity, LJUILogicActivityMain>(LJUIGlobal.IdUIActivityPanelMain, true);
+            Add<LJUIPanelActivityLevelUp, LJUILogicActivityLevelUp>(LJUIGlobal.IdUIActivityLevelUp, true);
+            Add<LJUIPanelActivityPurchase, LJUILogicActivityPurchase>(LJUIGlobal.IdUIActivityPurchaseNotice, true);
+            Add<LJUIPanelActivity4Awards, LJUILogicActivity4Awards>(LJUIGlobal.IdUIActivityAward, true);
+            Add<LJUIPanelGiftPreview, LJUILogicGiftPreview>(LJUIGlobal.IdUIGiftPreview, true);
+            Add<LJUIPanelLotteryMain, LJUILogicLotteryMain>(LJUIGlobal.IdUILotteryMain, true);
+            Add<LJUIPanelLotteryShowList, LJUILogicLotteryShowList>(LJUIGlobal.IdUILotteryShowList, true);
+            Add<LJUIPanelLotteryOpen, LJUILogicLotteryOpen>(LJUIGlobal.IdUILotteryOpen, true);
+            Add<LJUIPanelLotteryGainSingle, LJUILogicLotteryGainSingle>(LJUIGlobal.IdUILotteryGainSingle, true);
+            Add<LJUIPanelLotteryGainMulti, LJUILogicLotteryGainMulti>(LJUIGlobal.IdUILotteryGainMulti, true);
+            Add<LJUIPanelBoxMain, LJUILogicBoxMain>(LJUIGlobal.IdUIBoxMain, true);
+            Add<LJUIPanelBoxGet, LJUILogicBoxGet>(LJUIGlobal.IdUIBoxGet, true);
+            Add<LJUIPanelBoxGift, LJUILogicBoxGift>(LJUIGlobal.IdUIBoxGift, true);
+            Add<LJUIPanelCityBox, LJUILogicCityBox>(LJUIGlobal.IdUICityBoxReward, true);
+            Add<LJUIPanelPropsCombine, LJUILogicPropsCombine>(LJUIGlobal.IdUIPropsCombine, true);
+            Add<LJUIPanelPropsSelect, LJUILogicPropsSelect>(LJUIGlobal.IdUIPropsSelect, true);
+            Add<LJUIPanelPropsGain, LJUILogicPropsGain>(LJUIGlobal.IdUIPropsGain, true);
 
             // social
+            Add<LJUIPanelMail, LJUILogicMail>(LJUIGlobal.IdUIMail, true);
+            Add<LJUIPanelMailInfo, LJUILogicMailInfo>(LJUIGlobal.IdUIMailInfo, true);
+            Add<LJUIPanelMailReward, LJUILogicMailReward>(LJUIGlobal.IdUIMailReward, true);
+            Add<LJUIPanelChatMain, LJUILogicChatMain>(LJUIGlobal.IdUIChatMain, true);
+            Add<LJUIPanelChatBlackList, LJUILogicChatBlackList>(LJUIGlobal.IdUIChatBlackList, true);
+            Add<LJUIPanelSingleChat, LJUILogic>(LJUIGlobal.IdUISingleChat, true);
+            Add<LJUIPanelTaskDaily, LJUILogic>(LJUIGlobal.IDUITaskDaily, true);
+            Add<LJUIPanelTaskMain, LJUILogic>(LJUIGlobal.IDUITaskMain, true);
+            Add<LJUIPanelSign, LJUILogicSign>(LJUIGlobal.IdUISign, true);
+            Add<LJUIPanelSignGain, LJUILogicSignGain>(LJUIGlobal.IdUISignGain, true);
 
             // alliance
+            Add<LJUIPanelAllianceManager, LJUILogic>(LJUIGlobal.IdUIAllianceManager, true);
+            Add<LJUIPanelAllianceSetNotice, LJUILogic>(LJUIGlobal.IdUIAllianceSetNotice, true);
+            Add<LJUIPanelAlliancePromote, LJUILogic>(LJUIGlobal.IdUIAlliancePromote, true);
+            Add<LJUIPanelAllianceWorship, LJUILogic>(LJUIGlobal.IdUIAllianceWorship, true);
+            Add<LJUIPanelAllianceWorshipReward, LJUILogic>(LJUIGlobal.IdUIAllianceWorshipReward, true);
+            Add<LJUIPanelAllianceLvUp, LJUILogicAllianceLvUp>(LJUIGlobal.IdAllianceLevelUp, true);
+            Add<LJUIPanelAllianceCharRank, LJUILogicAllianceCharRank>(LJUIGlobal.IdUIAllianceCharRank, true);
+            Add<LJUIPanelAllianceTuituList, LJUILogic>(LJUIGlobal.IdUIAllianceTuituList, true);
+            Add<LJUIPanelAllStar, LJUILogicAllStar>(LJUIGlobal.IdUIAllianceAllStar, true);
+            Add<LJUIPanelAllianceDamageList, LJUILogicAllianceDamageList>(LJUIGlobal.IdUIAllianceDamageList, true);
+            Add<LJUIPanelAllianceFightResult, LJUILogicAllianceFightResult>(LJUIGlobal.IdUIAllianceFightResult, true);
 
             // alliancebattle
 
             // arena
 
             // plunder
+            Add<LJUIPanelCombiningPlunderChip, LJUILogicCombiningPlunderChip>(LJUIGlobal.IdUIExclusiveEquip, true);
+            Add<LJUIPanelPlunderFightSelectHero, LJUILogicPlunderFightSelectHero>(LJUIGlobal.IdUIExclusiveRefresh, true);
+            Add<LJUIPanelEngraveFight, LJUILogicEngraveFight>(LJUIGlobal.IdUIExclusiveFight, false);
+            Add<LJUIPanelPlunderSucceed, LJUILogicPlunderSucceed>(LJUIGlobal.IdUIExclusiveFightSucceed, false);
+            Add<LJUIPanelPlunderFail, LJUILogicPlunderFail>(LJUIGlobal.IdUIExclusiveFightFail, false);
+            Add<LJUIPanelSnatchTakeNotes, LJUILogicSnatchTakeNotes>(LJUIGlobal.IdUIExclusiveSnatchTakeNotes, true);
+            Add<LJUIPanelEngraveTip, LJUILogicEngraveTip>(LJUIGlobal.IdUIEngraveTips, true);
+            Add<LJUIPanelPlunderRecord, LJUILogicPlunderRecord>(LJUIGlobal.IdUIPlunderRecord, true);
+            Add<LJUIPanelPlunderFightSucceed, LJUILogicPlunderFightSucceed>(LJUIGlobal.IdUIPlunderFightSucceed, false);
+            Add<LJUIPanelPlunderStatus, LJUILogicPlunderStatus>(LJUIGlobal.IdUIPlunderStatus, false);
 
             // pve
+            Add<LJUIPanelFightMap, LJUILogicFightMap>(LJUIGlobal.IdUIFightMap, true);
+            Add<LJUIPanelMissionInfo, LJUILogicMissionInfo>(LJUIGlobal.IdUIMissionInfo, true);
+            Add<LJUIPanelFightSelect, LJUILogicFightSelect>(LJUIGlobal.IdUIFightSelect, true);
+            Add<LJUIPanelFightPause, LJUILogicFightResult>(LJUIGlobal.IdUIFightPause, false);
+            Add<LJUIPanelFightWin, LJUILogicFightResult>(LJUIGlobal.IdUIFightWin, false);
+            Add<LJUIPanelFightLose, LJUILogicFightResult>(LJUIGlobal.IdUIFightLose, false);
+            Add<LJUIPanelWipeOutOnce, LJUILogic>(LJUIGlobal.IdUIWipeOutOnce, true);
+            Add<LJUIPanelWipeOutTenth, LJUILogic>(LJUIGlobal.IdUIWipeOutTenth, true);
+            Add<LJUIPanelVirtualFight, LJUILogicVirtualFight>(LJUIGlobal.IdUIVirtualFight, false);
 
             // maze
         }
