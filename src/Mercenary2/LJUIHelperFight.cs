@@ -265,11 +265,12 @@ namespace Cymevel.Mercenary2
                 }
 
 
-                // "1" opens the embattle panel and "2" the challenge list; any other value opens
-                // nothing but still returns true.
+                // "1" (the city's arena building) opens the arena home over a full back and "2"
+                // (fight again) opens it plainly; any other value opens nothing but still returns
+                // true.
                 if (param == "1")
                 {
-                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaPlayerInfo, true, false, true);
+                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaMain, true, false, true);
                 }
                 if (param == "2")
                 {

@@ -64,6 +64,19 @@ namespace Cymevel.Mercenary2.UI
         }
 
         /// <summary>
+        /// Moves child under parent, onto parent's layer.
+        /// </summary>
+        public static void AddChild(GameObject parent, GameObject child)
+        {
+            if (parent == null || child == null)
+            {
+                return;
+            }
+            child.layer = parent.layer;
+            child.transform.parent = parent.transform;
+        }
+
+        /// <summary>
         /// A copy of an object beside it, at the same place and scale.
         /// </summary>
         public static GameObject CopyObject(GameObject go)

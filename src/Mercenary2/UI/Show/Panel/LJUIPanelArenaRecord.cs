@@ -59,9 +59,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 		public override void OnPanelShow()
 		{
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((uint)LJUIEventType.QueryPlayer, 
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, 
 					OnDataQuery, new LJDtPlayer.QPHero()));
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((uint)LJUIEventType.Arena, 
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtArena, 
 					OnDataQuery, new LJDtArena.QPArenaRecord()));
 		}
 
@@ -213,7 +213,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			// Stores the row's RecordData position, not the row position, because skipped records
 			// make the two differ.
 			LJUIDataArena.Instance.RecordIndex = _recordPlayers[index].RecordIndex;
-			LJUIUtils.Instance.ShowPanel((int)LJUIPanelId.ShareRankTop3, true, true, false, null);
+			LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaShare, true, true, false, null);
 		}
 		#region RecordPlayerWrapper
 		/// <summary>

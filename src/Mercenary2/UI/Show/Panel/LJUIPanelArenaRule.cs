@@ -53,20 +53,20 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			NGUITools.SetActive(_goScrollList, false);
 			// The reward config is queried once at setup, while arena data is queried again on
 			// every show.
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((uint)LJUIEventType.QueryArenaCfg,
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgArenaReward,
 				OnDataQuery, new LJData.QPAll()));
 		}
 
 		public override void OnPanelShow()
 		{
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((uint)LJUIEventType.Arena,
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtArena,
 				OnDataQuery, new LJDtArena.QPArenaBase()));
 			// The peak arena data is asked for only when the peak mode flag is set.
 			if (LJUIDataArena.Instance.IsPeakedNessArena)
 			{
 				var qpPeaked = new LJDtPeakedNessArena.QPPeakedNessArenaBase();
 				LJGame.Instance.SendMessage(this, MsgTarget.Data,
-					new LJMsgDtQuery((uint)LJUIEventType.QueryPeakedNessArenaBase, OnDataQuery, qpPeaked));
+					new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, OnDataQuery, qpPeaked));
 			}
 		}
 
@@ -320,7 +320,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         /// </summary>
         void FillReward(LJUIImage imgReward, LJUILabel labelReward, int rewardType, int rewardKey, int rewardNum)
         {
-			if ((int)LJDropDownEnum.Exp == rewardType)
+			if ((int)LJDropDownEnum.Item == rewardType)
 			{
 				if ((int)LJHeroExp.Excellent == rewardKey)//14001
 				{
@@ -355,7 +355,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			}
 			else
 			{
-				string spriteName = LJUIUtils.Instance.GetMoneySpriteName((LJDropDownEnum)rewardType);
+				string spriteName = LJUIUtils.Instance.GetMoneyIconByType((LJDropDownEnum)rewardType);
 				imgReward.SetSpriteByName(spriteName);
 				labelReward.SetText(rewardNum.ToString());
 			}

@@ -50,7 +50,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             _btnShareToWorld.AddMsgHandler((data) => OnBtnShareToWorldClick(data as object));
             _btnShareToAlliance.AddMsgHandler((data) => OnBtnShareToAllianceClick(data as object));
 			
-			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtAddChangeHandler (LJDtPlayerMe.ID, OnDataChange));
+			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtAddChangeHandler (LJDataGlobal.IdDtPlayerMe, OnDataChange));
 		}
 		
 		/// <summary>
@@ -63,26 +63,25 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			if (!base.Show (arg))
 				return false;
 			
-			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtQuery (LJDtPlayerMe.ID, OnDataQuery, new LJDtPlayer.QPBase (), new LJDtPlayerMe.QPChatInfo ()));
+			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtQuery (LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase (), new LJDtPlayerMe.QPChatInfo ()));
             
-            if(LJUIDataArena.Instance.RankType == LJUIDataArena.LJRankType.ordinary)
+            if(LJUIDataArena.Instance.RankType == LJUIDataArena.LJRankType.Arena)
             {
-               LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtQuery (LJDtArena.ID, OnDataQuery, new LJDtArena.QPArenaBase ()));
+               LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtQuery (LJDataGlobal.IdDtArena, OnDataQuery, new LJDtArena.QPArenaBase ()));
             }
             if (LJUIDataArena.Instance.RankType == LJUIDataArena.LJRankType.Peaked)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDtPeakedNessArena.ID, OnDataQuery, new LJDtPeakedNessArena.QPPeakedNessArenaRecord()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, OnDataQuery, new LJDtPeakedNessArena.QPPeakedNessArenaRecord()));
             }
             if (LJUIDataArena.Instance.RankType == LJUIDataArena.LJRankType.ResourceWar)
             {
-                // This change handler is added on every ResourceWar show, but Destroy removes only
-                // the LJDtPlayerMe handler.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDtResourceFight.ID, OnDataChange));
+                // Destroy removes this change handler along with the LJDtPlayerMe one.
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtResourceFight, OnDataChange));
                 LJDtResourceFight.OPCharResourceGetWarInfo resouceWarInfo = new LJDtResourceFight.OPCharResourceGetWarInfo();
                 // The record id comes from LJUIDataResourceFight, not LJUIDataArena, because
                 // resource wars keep their own record index.
                 resouceWarInfo.RecodeId = LJUIDataResourceFight.Instance.RecordIndex ;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDtResourceFight.ID, resouceWarInfo));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, resouceWarInfo));
             }
 			return true;
 		}
@@ -98,7 +97,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				delayDestroy = true;
 				return;
 			}    
-			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtDelChangeHandler (LJDtPlayerMe.ID, OnDataChange));
+			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtDelChangeHandler (LJDataGlobal.IdDtPlayerMe, OnDataChange));
+			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtDelChangeHandler (LJDataGlobal.IdDtResourceFight, OnDataChange));
 			
 			_btnReplay = null;
 			_btnShareToInternet = null;
@@ -135,7 +135,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 _PeakedArena = data as LJDtPeakedNessArena;
             }
             
-            if(LJUIDataArena.Instance.RankType == LJUIDataArena.LJRankType.ordinary)
+            if(LJUIDataArena.Instance.RankType == LJUIDataArena.LJRankType.Arena)
             {
                 if (_dtArena != null && _dtPlayerMe != null)
 			      FillData ();  
@@ -173,8 +173,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         string myResString = LJUIUtils.Instance.GetString("SucceedShare");
                                 string textYes = LJUIUtils.Instance.GetString("Yes");
                                LJUIUtils.Instance.ShowUIDialog(myResString, textYes, string.Empty, DialogStyle.OK, null, false);
-                               LJUIUtils.Instance.HidePanel(ConfigUIPanelId.LJUIPanelArenaRecord);
-                               LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide( ConfigUIPanelId.LJUIPanelArenaShareChat));
+                               LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIArenaRecord);
+                               LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide( LJUIGlobal.IdUIArenaShareChat));
                     }
                 }
 			}
@@ -270,9 +270,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // that OnDataChange filled in. It does not need arena data.
             if (LJUIDataArena.Instance.RankType == LJUIDataArena.LJRankType.ResourceWar)
             {
-              LJUIUtils.Instance.HidePanel(ConfigUIPanelId.LJUIPanelShareResFight);
-              LJUIUtils.Instance.HidePanel(ConfigUIPanelId.LJUIPanelResourceLoot);
-              LJUIUtils.Instance.HidePanel(ConfigUIPanelId.LJUIPanelResourceRecordFight);
+              LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIArenaShare);
+              LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderMain);
+              LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderRecord);
               LJUIHelperFight.Instance.GoToFight(LJFightType.ResourceAutoFight, string.Empty);
                return;
             }
@@ -285,7 +285,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             
             LJDtArena.OPArenaReplayRecord param = new LJDtArena.OPArenaReplayRecord ();
             param.RecordIndex = LJUIDataArena.Instance.RecordIndex;
-            LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDtArena.ID, param));
+            LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDataGlobal.IdDtArena, param));
         }
 		
 		/// <summary>
@@ -315,7 +315,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 if (_dtPlayerMe.CheckWorldChatInCD())
                 {
-                    LJUIUtils.Instance.ShowUIErrorInfo( ConfigStringTable.LJChatCannotSend, string.Empty);
+                    LJUIUtils.Instance.ShowUIErrorInfo( (int)LJErrorCode.CHAT_SEND_TOO_FAST, string.Empty);
                 }
                 else
                 {
@@ -345,7 +345,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                                 ShowShareChatPanel();
                             }
                             else
-                                LJUIUtils.Instance.ShowUIErrorInfo(ConfigStringTable.LJDiamondNotEnough, string.Empty);
+                                LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.CHAT_DIAMOND_NOT_ENOUGH, string.Empty);
                         }
                     },
                     false
@@ -373,7 +373,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
 			arg.IsModel = true;
 			arg.IsCloseAuto = false;
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new  LJMsgUIShow(ConfigUIPanelId.LJUIPanelArenaShareChat, arg));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new  LJMsgUIShow(LJUIGlobal.IdUIArenaShareChat, arg));
         }
         #endregion
 

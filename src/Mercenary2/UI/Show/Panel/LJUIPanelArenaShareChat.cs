@@ -58,11 +58,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			if (!base.Show (arg))
 				return false;
 
-			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtQuery (LJDtPlayerMe.ID, OnDataQuery, new LJDtPlayerMe.QPChatInfo ()));
-			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtQuery (LJDtArena.ID, OnDataQuery, new LJDtArena.QPArenaBase ()));
+			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtQuery (LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayerMe.QPChatInfo ()));
+			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtQuery (LJDataGlobal.IdDtArena, OnDataQuery, new LJDtArena.QPArenaBase ()));
 			
 			if(LJHelperCheckOpen.Instance.CheckIsOpenJustRet(LJFunTypeEnum.SublimeArena))
-			    LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtQuery (LJDtPeakedNessArena.ID, OnDataQuery, new LJDtPeakedNessArena.QPPeakedNessArenaRecord ()));
+			    LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtQuery (LJDataGlobal.IdDtPeakedness, OnDataQuery, new LJDtPeakedNessArena.QPPeakedNessArenaRecord ()));
 			return true;
 		}
 		
@@ -158,7 +158,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 }
                 param.UserNameDefense = LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeroInfo.Player.CharName;
                 param.ChatContent = _input.GetText();
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDtPlayerMe.ID, param));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, param));
                 return;
             }
 			//记录消息分享
@@ -189,7 +189,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 						param.UserNameAttack = record2.ChallengerName;
 						param.UserNameDefense = record2.DefenderName;
 						param.ChatContent = _input.GetText ();
-						LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDtPlayerMe.ID, param));
+						LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDataGlobal.IdDtPlayerMe, param));
 					}
 				}
 				
@@ -205,7 +205,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 						param.UserNameAttack = record3.ChallengerName;
 						param.UserNameDefense = record3.DefenderName;
 						param.ChatContent = _input.GetText ();
-						LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDtPlayerMe.ID, param));
+						LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDataGlobal.IdDtPlayerMe, param));
 					}		
 				}
 			}
@@ -223,7 +223,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					param.UserNameAttack = record.ChalengerName;
 					param.UserNameDefense = record.DefenderName;
 					param.ChatContent = _input.GetText ();
-					LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDtPlayerMe.ID, param));	
+					LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDataGlobal.IdDtPlayerMe, param));	
 				}
 				
 				if (LJUIDataArena.Instance.ShareType == LJUIDataArena.LJShareType.Alliance) 
@@ -236,7 +236,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					param.UserNameAttack = record.ChalengerName;
 					param.UserNameDefense = record.DefenderName;
 					param.ChatContent = _input.GetText ();
-					LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDtPlayerMe.ID, param));	
+					LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDataGlobal.IdDtPlayerMe, param));	
 				}
 			}
 			// Peaked and ordinary shares close the panel right after sending. The ResourceWar path
@@ -252,7 +252,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		
 		void HidePanel()
 		{
-			LJGame.Instance.SendMessage (this, MsgTarget.UI, new LJMsgUIHide( ConfigUIPanelId.LJUIPanelArenaShareChat));
+			LJGame.Instance.SendMessage (this, MsgTarget.UI, new LJMsgUIHide( LJUIGlobal.IdUIArenaShareChat));
 		}
 		
 		#endregion

@@ -62,7 +62,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtPeakedNessArena.QPPeakedNessArenaBase queryParam = new LJDtPeakedNessArena.QPPeakedNessArenaBase();
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(EnumDataTable.PEAKEDNESS_ARENA_DATA,
+                new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness,
                                  OnDataQuery,
                                  new LJDtQueryParam[] { queryParam }));
 
@@ -137,7 +137,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return;
             //发送给服务端获取奖励的操作
             LJDtPeakedNessArena.OPPeakedGetAward operatPara = new LJDtPeakedNessArena.OPPeakedGetAward();
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(EnumDataTable.PEAKEDNESS_ARENA_DATA, operatPara));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPeakedness, operatPara));
 
             SendMessage(BtnOkEvent);  
         }

@@ -129,12 +129,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             //添加数据模型改变通知事件
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtAddChangeHandler(EnumDataTable.PEAKEDNESS_ARENA_DATA,
+                new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPeakedness,
                                             this.OnDataChange));
 
             LJDtPeakedNessArena.OPPeakedChallengers operateParam = new LJDtPeakedNessArena.OPPeakedChallengers();
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtOperation(EnumDataTable.PEAKEDNESS_ARENA_DATA,
+                new LJMsgDtOperation(LJDataGlobal.IdDtPeakedness,
                     operateParam));
 
             return true;
@@ -154,12 +154,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJUIButton buttonChallenge = base.FindWidget<LJUIButton>("LJUIButtonChallenge" + i);
                 buttonChallenge.userData = i.ToString();
                 buttonChallenge.AddMsgHandler(OnBtnChallengeHeroClick);
-				heroUnit.LabelLevel = FindWidget<LJUILabel>("LJUILabelChaHeroLevel" + i, PrefabName);
-				heroUnit.IconPhoto = FindWidget<LJUIImage>("LJUIImageChaSelectHeroIcon" + i, PrefabName);
-				heroUnit.LabelRank = FindWidget<LJUILabel>("LJUILabelRankInfo" + i, PrefabName);
-				heroUnit.LabelVictory = FindWidget<LJUILabel>("LJUILabelPowerInfo" + i, PrefabName);
-				heroUnit.LabelName = FindWidget<LJUILabel>("LJUILabelArmyName" + i, PrefabName);
-                LJUIButton ButtonPhoto = FindWidget<LJUIButton>("LJUIButtonChaHeroIcon" + i, PrefabName);
+				heroUnit.LabelLevel = FindWidget<LJUILabel>("LJUILabelChaHeroLevel" + i, FindChild(PrefabName));
+				heroUnit.IconPhoto = FindWidget<LJUIImage>("LJUIImageChaSelectHeroIcon" + i, FindChild(PrefabName));
+				heroUnit.LabelRank = FindWidget<LJUILabel>("LJUILabelRankInfo" + i, FindChild(PrefabName));
+				heroUnit.LabelVictory = FindWidget<LJUILabel>("LJUILabelPowerInfo" + i, FindChild(PrefabName));
+				heroUnit.LabelName = FindWidget<LJUILabel>("LJUILabelArmyName" + i, FindChild(PrefabName));
+                LJUIButton ButtonPhoto = FindWidget<LJUIButton>("LJUIButtonChaHeroIcon" + i, FindChild(PrefabName));
                 ButtonPhoto.userData = i.ToString();
                 ButtonPhoto.AddMsgHandler(OnBtnLookHeroInfoClick);
                 UIUtils.SetActive(heroUnit.Go, false);
@@ -288,7 +288,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             LJDtPeakedNessArena.OPPeakedChallengers operateParam = new LJDtPeakedNessArena.OPPeakedChallengers();
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtOperation(EnumDataTable.PEAKEDNESS_ARENA_DATA,
+                new LJMsgDtOperation(LJDataGlobal.IdDtPeakedness,
                     operateParam));
 
             SendMessage(BtnExchangeEvent);

@@ -114,11 +114,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             // Two data queries go out, and both answers come back through OnDataQuery in whatever
             // order they arrive.
-            LJMsgDtQuery dtQuery_Team = new LJMsgDtQuery((int)LJDataID.HPlayer,
+            LJMsgDtQuery dtQuery_Team = new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                                      OnDataQuery, new LJDtPlayer.QPBase(), new LJDtPlayer.QPHero());
             LJGame.Instance.SendMessage(this, MsgTarget.Data, dtQuery_Team);
 
-            LJMsgDtQuery dtQuery1 = new LJMsgDtQuery((int)LJDataID.PeakedNessArena,
+            LJMsgDtQuery dtQuery1 = new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness,
                 OnDataQuery, new LJDtPeakedNessArena.QPPeakedNessArenaBase());
             LJGame.Instance.SendMessage(this, MsgTarget.Data, dtQuery1);
         }
@@ -270,7 +270,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     LJUIHelperFight.Instance.FightType = LJFightType.PeakedViewFight;
 
-                    LJUIUtils.Instance.HidePanel((int)LJPanelID.PeakedHistoryMain);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakedNessFightRecord);
                     // The shared view goes straight into the fight. No data operation is sent
                     // first.
                     LJUIHelperFight.Instance.GoToFight(LJFightType.PeakedViewFight, String.Empty);
@@ -279,13 +279,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     LJUIHelperFight.Instance.FightType = LJFightType.PeakedReplayFight;
 
-                    LJUIUtils.Instance.HidePanel((int)LJPanelID.PeakedHistory);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaRecord);
                     // The replay request carries the match index, not the row. The round to play
                     // is taken from FightStageNum, which was set above.
                     LJDtPeakedNessArena.OPPeakRecordReplay op = new LJDtPeakedNessArena.OPPeakRecordReplay();
                     op.RecordIndex = LJUIDataArena.Instance.CurPeakRecordIndex;
                     LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                        new LJMsgDtOperation((int)LJDataID.PeakedNessArena, op));
+                        new LJMsgDtOperation(LJDataGlobal.IdDtPeakedness, op));
                 }
             }
         }

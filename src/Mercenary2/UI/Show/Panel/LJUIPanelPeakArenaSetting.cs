@@ -331,10 +331,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             /// is seen moving.
             /// </summary>
             private void HideCopyObjectSomthing(GameObject copyObject){
-                GameObject select = LJUIUtils.Instance.FindChild("LJUIImageSelect",copyObject.transform,false).gameObject;
+                GameObject select = LJUIUtils.Instance.FindChild("LJUIImageSelect",copyObject.transform).gameObject;
                 UIUtils.SetActive(select,false);
 
-                GameObject army = LJUIUtils.Instance.FindChild("LJUILabelArmy", copyObject.transform, false).gameObject;
+                GameObject army = LJUIUtils.Instance.FindChild("LJUILabelArmy", copyObject.transform).gameObject;
                 UIUtils.SetActive(army, false);
             }
         }
@@ -659,23 +659,23 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (IsAllianceWorld)
             {
                 LJDtAllianceBattle.QPAllianceBattleInfo param = new LJDtAllianceBattle.QPAllianceBattleInfo();
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)eDTDT.AllianceBattle,OnDataQuery, param));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle,OnDataQuery, param));
                 // The change handler is registered only in alliance mode. Destroy removes it only
                 // in alliance mode as well.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)eDTDT.AllianceBattle,OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle,OnDataChange));
             }
             else
             {
                 LJDtPeakedNessArena.QPPeakedNessArenaBase param = new LJDtPeakedNessArena.QPPeakedNessArenaBase();
                 param.Refresh = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)eDTDT.PeakedNessArena,OnDataQuery, param));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness,OnDataQuery, param));
                 // In challenge mode an extra operation asks for the defending teams of the record
                 // chosen in LJUIDataArena.
                 if (_panelstates == PanelStates.Challenge)
                 {
                     LJDtPeakedNessArena.OPPeakTeamDefendHero opr = new LJDtPeakedNessArena.OPPeakTeamDefendHero();
                     opr.RecordIndex = LJUIDataArena.Instance.CurPeakRecordIndex;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)eDTDT.PeakedNessArena, opr));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPeakedness, opr));
                 }
             }
             
@@ -786,14 +786,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 btn.userData = (i-1).ToString();
                 btn.AddMsgHandler(OnSelectDefHeroBtnClick);
 
-                fightHero.LabelLevel = this.FindWidget<LJUILabel>("LJUILabelHeroLevelArena" + i, name, true);
-                fightHero.IconPhoto = this.FindWidget<LJUIImage>("LJUIImageHeroIconArena" + i, name, true);
-                fightHero.IconQuality = this.FindWidget<LJUIImage>("LJUIImageHeroSideArena" + i, name, true);
+                fightHero.LabelLevel = this.FindWidget<LJUILabel>("LJUILabelHeroLevelArena" + i, FindChild(name), true);
+                fightHero.IconPhoto = this.FindWidget<LJUIImage>("LJUIImageHeroIconArena" + i, FindChild(name), true);
+                fightHero.IconQuality = this.FindWidget<LJUIImage>("LJUIImageHeroSideArena" + i, FindChild(name), true);
 
                 for (int j = 1; j <= 5; j++)
                 {
                     string Scornname = j + "LJUIImageArenaStar" + i;
-                    fightHero.IconStar[j - 1] = this.FindWidget<LJUIImage>(Scornname, name, true);
+                    fightHero.IconStar[j - 1] = this.FindWidget<LJUIImage>(Scornname, FindChild(name), true);
                 }
 
                 fightHero.TableName = "LJUISmallStarArena" + i;
@@ -918,14 +918,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                 fightHero.imgShare = FindWidget<LJUIImage>("LJUIImageHero"+i);
                 
-                fightHero.LabelLevel = this.FindWidget<LJUILabel>("LJUILabelHeroLevel" + i, name, true);
-                fightHero.IconPhoto = this.FindWidget<LJUIImage>("LJUIImageHeroIcon" + i, name, true);
-                fightHero.IconQuality = this.FindWidget<LJUIImage>("LJUIImageHeroSide" + i, name, true);
+                fightHero.LabelLevel = this.FindWidget<LJUILabel>("LJUILabelHeroLevel" + i, FindChild(name), true);
+                fightHero.IconPhoto = this.FindWidget<LJUIImage>("LJUIImageHeroIcon" + i, FindChild(name), true);
+                fightHero.IconQuality = this.FindWidget<LJUIImage>("LJUIImageHeroSide" + i, FindChild(name), true);
 
                 for (int j = 1; j <= 5; j++)
                 {
                     string Scornname = j + "LJUIImageEnemyStar" + i;
-                    fightHero.IconStar[j - 1] = this.FindWidget<LJUIImage>(Scornname, name, true);
+                    fightHero.IconStar[j - 1] = this.FindWidget<LJUIImage>(Scornname, FindChild(name), true);
                 }
 
 
@@ -1447,7 +1447,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             if (IsAllianceWorld)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)eDTDT.AllianceBattle,OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle,OnDataChange));
 
             }
             base.Destroy();
@@ -1629,7 +1629,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     // afterwards, without waiting for a reply.
                     LJDtPeakedNessArena.OPeakedNessTeamChange opr = new LJDtPeakedNessArena.OPeakedNessTeamChange();
                     opr.Refresh = true;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)eDTDT.PeakedNessArena, null, opr));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, null, opr));
 
                     SendMessage(BtnSaveTeamEvent);
                 }
@@ -1792,7 +1792,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     _allianceWorld.charId = _playerMe.CharId;
                     LJDtAllianceBattle.OPAllianceBattleChangeLineup opr = new LJDtAllianceBattle.OPAllianceBattleChangeLineup();
 
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)eDTDT.AllianceBattle, opr));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, opr));
                 }
                 else
                 {
@@ -1943,7 +1943,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 if(_panelstates == PanelStates.Adjust || _panelstates == PanelStates.Adjusted){
                     LJDtPeakedNessArena.OPeakedNessTeamChange opr = new LJDtPeakedNessArena.OPeakedNessTeamChange();
                     opr.Refresh = true;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)eDTDT.PeakedNessArena, null, opr));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, null, opr));
 
                     SendMessage(BtnSaveTeamEvent);
                 }
@@ -1970,7 +1970,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     _allianceWorld.charId = _playerMe.CharId;
                     LJDtAllianceBattle.OPAllianceBattleChangeLineup opr = new LJDtAllianceBattle.OPAllianceBattleChangeLineup();
 
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)eDTDT.AllianceBattle, opr));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, opr));
                 }
                 else
                 {

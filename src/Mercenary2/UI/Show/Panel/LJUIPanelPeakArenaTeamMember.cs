@@ -253,16 +253,16 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     var itemName = string.Format("{0}" + ItemName, teamIdx);
                     LJFightUint item = new LJFightUint();
                     item.Go = FindChild("LJUIButtonHeroIcon" + idx, cachedTransform).gameObject;
-                    item.LabelPlayerLevel = FindWidget<LJUILabel>("LJUILabelHeroLevel" + idx, itemName);
-                    item.ImgHeroIcon = FindWidget<LJUIImage>("LJUIImageHeroIcon" + idx, itemName);
-                    item.IconQuality = FindWidget<LJUIImage>("LJUIImageHeroSide" + idx, itemName);
-                    item.IsShareIcon = FindWidget<LJUIImage>("LJUIImageAsk" + idx, itemName);
+                    item.LabelPlayerLevel = FindWidget<LJUILabel>("LJUILabelHeroLevel" + idx, FindChild(itemName));
+                    item.ImgHeroIcon = FindWidget<LJUIImage>("LJUIImageHeroIcon" + idx, FindChild(itemName));
+                    item.IconQuality = FindWidget<LJUIImage>("LJUIImageHeroSide" + idx, FindChild(itemName));
+                    item.IsShareIcon = FindWidget<LJUIImage>("LJUIImageAsk" + idx, FindChild(itemName));
                     for (int i = 1; i <= 5; i++)
                     {
                         // Star widgets are prefixed by the star number, so star 3 of slot 7 is
                         // "3LJUIImageEnemyStar7".
                         string str = i + "LJUIImageEnemyStar" + idx;
-                        item.IconStar[i - 1] = FindWidget<LJUIImage>(str, itemName);
+                        item.IconStar[i - 1] = FindWidget<LJUIImage>(str, FindChild(itemName));
                     }
                     ++idx;
                     rp.Member.Add(item);
@@ -280,7 +280,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // the view.
             var qData = new LJDtPeakedNessArena.QPPeakedNessArenaBase();
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataQueryType.DT_PEAKEDNESSSRENA, OnDataQuery, qData));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, OnDataQuery, qData));
         }
 
         /// <summary>

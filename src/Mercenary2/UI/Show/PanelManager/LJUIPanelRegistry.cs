@@ -123,6 +123,22 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // alliancebattle
 
             // arena
+            Add<LJUIPanelArenaMain, LJUILogicArenaMain>(LJUIGlobal.IdUIArenaMain, true);
+            Add<LJUIPanelArenaPlayerInfo, LJUILogicArenaPlayerInfo>(LJUIGlobal.IdUIArenaPlayerInfo, true);
+            Add<LJUIPanelArenaRanking, LJUILogicArenaRanking>(LJUIGlobal.IdUIArenaRanking, true);
+            Add<LJUIPanelArenaRecord, LJUILogicArenaRecord>(LJUIGlobal.IdUIArenaRecord, true);
+            Add<LJUIPanelArenaRule, LJUILogicArenaRule>(LJUIGlobal.IdUIArenaRule, true);
+            Add<LJUIPanelArenaFightResult, LJUILogicArenaFightResult>(LJUIGlobal.IdUIArenaFightResult, false);
+            Add<LJUIPanelArenaShare, LJUILogicArenaShare>(LJUIGlobal.IdUIArenaShare, true);
+            Add<LJUIPanelArenaFight, LJUILogicArenaFight>(LJUIGlobal.IdUIArenaFight, false);
+            Add<LJUIPanelArenaShareChat, LJUILogicArenaShareChat>(LJUIGlobal.IdUIArenaShareChat, true);
+            Add<LJUIPanelArenaHistoryRank, LJUILogicArenaHistoryRank>(LJUIGlobal.IdUIArenaTipsHistory, true);
+            Add<LJUIPanelPeakArenaSetting, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAdjust, true);
+            Add<LJUIPanelPeakArenaChallenge, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaChallenge, true);
+            Add<LJUIPanelPeakArenaTeamMember, LJUILogic>(LJUIGlobal.IdUIPeakednessTeamMember, true);
+            Add<LJUIPanelPeakArenaAward, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAward, true);
+            Add<LJUIPanelPeakArenaRecord, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaRecord, true);
+            Add<LJUIPanelPeakArenaFightRecord, LJUILogic>(LJUIGlobal.IdUIPeakedNessFightRecord, true);
 
             // plunder
             Add<LJUIPanelCombiningPlunderChip, LJUILogicCombiningPlunderChip>(LJUIGlobal.IdUIExclusiveEquip, true);
