@@ -145,5 +145,21 @@ namespace Cymevel.Mercenary2.UI
             ctrl.onClose = onClose;
             ctrl.enabled = true;
         }
+
+        /// <summary>
+        /// Turns off the colliders of a model shown in a panel, so taps reach the panel's
+        /// widgets; enable turns them on again.
+        /// </summary>
+        public static void ClearTranformCollider(Transform tran, bool enable)
+        {
+            if (tran == null)
+            {
+                return;
+            }
+            foreach (Collider collider in tran.GetComponentsInChildren<Collider>(true))
+            {
+                collider.enabled = enable;
+            }
+        }
     }
 }

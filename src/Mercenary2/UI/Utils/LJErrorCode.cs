@@ -3,7 +3,8 @@ namespace Cymevel.Mercenary2.UI.Utils
     /// <summary>
     /// Error numbers the client shows itself through LJUIUtils.ShowUIErrorInfo (text key "E_S"
     /// followed by the number), in the number space of the server's LJDataConstCode: bands by
-    /// feature (alliance 1650s, activities 1800s, resource war 2100s, mall 2200s, maze 2300s),
+    /// feature (alliance 1650s, activities 1800s, resource war 2100s, mall 2200s, maze 2300s, hero
+    /// exclusive gear 2600s),
     /// clear of the numbers the server sends and of the small numbers screens pass directly.
     /// </summary>
     public enum LJErrorCode
@@ -38,5 +39,9 @@ namespace Cymevel.Mercenary2.UI.Utils
         ErrorMsgSoulBoxVipNone = 2402,
         FightDropSelect = 2501,
         FightDropSameQualityError = 2502,
+        ERROR_EXCLUSIVEEQUIPMENT_NEED_QUALITYLEVEL4 = 2601,
+        ERROR_EXCLUSIVEEQUIPMENT_NEED_QUALITYLEVEL5 = 2602,
+        ERROR_ENGRAVELEVELNOTFULL = 2603,
+        ERROR_MATERIAL_NOT_ENOUGH = 2604,
     }
 }

@@ -63,6 +63,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelDialogEx, LJUILogicDialogEx>(LJUIGlobal.IdUIDialogEx, true);
 
             // heroes
+            Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
+            Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroInfo, true);
 
             // items
             Add<LJUIPanelBag, LJUILogicBag>(LJUIGlobal.IdUIBag, true);
@@ -101,7 +103,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelMailReward, LJUILogicMailReward>(LJUIGlobal.IdUIMailReward, true);
             Add<LJUIPanelChatMain, LJUILogicChatMain>(LJUIGlobal.IdUIChatMain, true);
             Add<LJUIPanelChatBlackList, LJUILogicChatBlackList>(LJUIGlobal.IdUIChatBlackList, true);
-            Add<LJUIPanelSingleChat, LJUILogic>(LJUIGlobal.IdUISingleChat, true);
+            Add<LJUIPanelSingleChat, LJUILogicSingleChat>(LJUIGlobal.IdUISingleChat, true);
             Add<LJUIPanelTaskDaily, LJUILogic>(LJUIGlobal.IDUITaskDaily, true);
             Add<LJUIPanelTaskMain, LJUILogic>(LJUIGlobal.IDUITaskMain, true);
             Add<LJUIPanelSign, LJUILogicSign>(LJUIGlobal.IdUISign, true);
