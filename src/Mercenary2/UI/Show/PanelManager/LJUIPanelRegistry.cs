@@ -60,7 +60,22 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelFightField, LJUILogic>(LJUIGlobal.IdUIFightField, false);
 
             // city
+            Add<LJUIPanelMain, LJUILogicMain>(LJUIGlobal.IdUIMain, false);
+            Add<LJUIPanelHud, LJUILogicMain>(LJUIGlobal.IdUIHud, false);
+            Add<LJUIPanelAssist, LJUILogicAssist>(LJUIGlobal.IdUIAssist, false);
+            Add<LJUIPanelHead, LJUILogicHead>(LJUIGlobal.IdUIMainHead, true);
+            Add<LJUIPanelSetting, LJUILogicSetting>(LJUIGlobal.IdUIMainInfo, true);
+            Add<LJUIPanelActive, LJUILogicActive>(LJUIGlobal.IdUIMainActive, true);
+            Add<LJUIPanelGameSetting, LJUILogicGameSetting>(LJUIGlobal.IdUIGameSetting, true);
+            Add<LJUIPanelLanguage, LJUILogicLanguage>(LJUIGlobal.IdUILanuageSetting, true);
+            Add<LJUIPanelHelp, LJUILogicHelp>(LJUIGlobal.IdHelp, true);
+            Add<LJUIPanelGameNotice, LJUILogicGameNotice>(LJUIGlobal.IdUIGameNotice, true);
+            Add<LJUIPanelAchievementMain, LJUILogicAchievementMain>(LJUIGlobal.IdUIGoogleAchevementDialog, true);
+            Add<LJUIPanelEvaluate, LJUILogicEvaluate>(LJUIGlobal.IdUIEvaluate, true);
+            Add<LJUIPanelGuide, LJUILogicGuide>(LJUIGlobal.IdUIGuide, false);
             Add<LJUIPanelDialogEx, LJUILogicDialogEx>(LJUIGlobal.IdUIDialogEx, true);
+            Add<LJUIPanelDialogTitle, LJUILogicDialogTitle>(LJUIGlobal.IdUIDialogTitle, true);
+            Add<LJUIPanelNewMapHint, LJUILogicNewMapHint>(LJUIGlobal.IdUINewMapHint, false);
 
             // heroes
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
@@ -125,6 +140,22 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // alliancebattle
 
             // arena
+            Add<LJUIPanelArenaMain, LJUILogicArenaMain>(LJUIGlobal.IdUIArenaMain, true);
+            Add<LJUIPanelArenaPlayerInfo, LJUILogicArenaPlayerInfo>(LJUIGlobal.IdUIArenaPlayerInfo, true);
+            Add<LJUIPanelArenaRanking, LJUILogicArenaRanking>(LJUIGlobal.IdUIArenaRanking, true);
+            Add<LJUIPanelArenaRecord, LJUILogicArenaRecord>(LJUIGlobal.IdUIArenaRecord, true);
+            Add<LJUIPanelArenaRule, LJUILogicArenaRule>(LJUIGlobal.IdUIArenaRule, true);
+            Add<LJUIPanelArenaFightResult, LJUILogicArenaFightResult>(LJUIGlobal.IdUIArenaFightResult, false);
+            Add<LJUIPanelArenaShare, LJUILogicArenaShare>(LJUIGlobal.IdUIArenaShare, true);
+            Add<LJUIPanelArenaFight, LJUILogicArenaFight>(LJUIGlobal.IdUIArenaFight, false);
+            Add<LJUIPanelArenaShareChat, LJUILogicArenaShareChat>(LJUIGlobal.IdUIArenaShareChat, true);
+            Add<LJUIPanelArenaHistoryRank, LJUILogicArenaHistoryRank>(LJUIGlobal.IdUIArenaTipsHistory, true);
+            Add<LJUIPanelPeakArenaSetting, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAdjust, true);
+            Add<LJUIPanelPeakArenaChallenge, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaChallenge, true);
+            Add<LJUIPanelPeakArenaTeamMember, LJUILogic>(LJUIGlobal.IdUIPeakednessTeamMember, true);
+            Add<LJUIPanelPeakArenaAward, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAward, true);
+            Add<LJUIPanelPeakArenaRecord, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaRecord, true);
+            Add<LJUIPanelPeakArenaFightRecord, LJUILogic>(LJUIGlobal.IdUIPeakedNessFightRecord, true);
 
             // plunder
             Add<LJUIPanelCombiningPlunderChip, LJUILogicCombiningPlunderChip>(LJUIGlobal.IdUIExclusiveEquip, true);
