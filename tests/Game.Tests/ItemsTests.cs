@@ -1,0 +1,265 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using Cymevel.Mercenary2;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.UI;
+using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Manager;
+using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.MercenarySoldier2.Protocols;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The bag, shop and exchange jobs, each in a fresh game logged in to the stand-in server
+    /// (its account as in stubs/GameServer: 1000 gold, 100 diamonds, 60 stamina, items 20001 x3
+    /// and 20002 x10) and standing in the city, as StartLoginTests starts it.
+    /// </summary>
+    [Collection("Started game")]
+    public class ItemsTests
+    {
+        private sealed class FreshGame : AssemblyLoadContext
+        {
+            private static readonly string[] Fresh = { "Assembly-CSharp", "UnityEngine", "Plugins", "GameServer", typeof(ItemsTests).Assembly.GetName().Name };
+            private readonly string dir;
+
+            public FreshGame(string dir)
+                : base("ItemsTests", true)
+            {
+                this.dir = dir;
+            }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                string path = Path.Combine(dir, name.Name + ".dll");
+                return Array.IndexOf(Fresh, name.Name) >= 0 && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+            }
+        }
+
+        private static void InCity(string job)
+        {
+            Assembly self = typeof(ItemsTests).Assembly;
+            FreshGame context = new FreshGame(Path.GetDirectoryName(self.Location));
+            try
+            {
+                Type fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(ItemsTests).FullName);
+                fresh.GetMethod(nameof(RunInCity), BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { job });
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException is TargetInvocationException ? e.InnerException.InnerException : e.InnerException).Throw();
+            }
+            finally
+            {
+                context.Unload();
+            }
+        }
+
+        private static object Login(string name, params object[] args)
+        {
+            return typeof(StartLoginTests).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        }
+
+        private static bool RunUntil(Func<bool> done, double seconds)
+        {
+            return (bool)Login("RunUntil", done, seconds);
+        }
+
+        private static void Tap(string path)
+        {
+            Login("Tap", path);
+        }
+
+        private static int Count(List<string> requests, string prefix)
+        {
+            return (int)Login("Count", requests, prefix);
+        }
+
+        private static void RunInCity(string job)
+        {
+            string work = Path.Combine(Path.GetTempPath(), "ItemsTests-" + Guid.NewGuid().ToString("N"));
+            List<string> requests = new List<string>();
+            Action<LJProtocolCode, string> received = (Action<LJProtocolCode, string>)Login("StartServer", work, requests);
+            try
+            {
+                UnityEngine.Internal.PlayerLoop.PlaceholderScenes = true;
+                GameObject starter = new GameObject("Starter");
+                new GameObject("Root").transform.parent = starter.transform;
+                new GameObject("GameLogo");
+                starter.AddComponent<LJStarter>();
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 30), "no login screen");
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10), "no account panel");
+                Login("Type", "LJUIPanelLoginAccount/LJUIInputAccount", "player");
+                Login("Type", "LJUIPanelLoginAccount/LJUIInputPassword", "123456");
+                Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
+                RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is Cymevel.Mercenary2.Main.Internal.LJMSCity, 30), "city not reached");
+                RunUntil(() => false, 1);
+                typeof(ItemsTests).GetMethod(job, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { requests });
+            }
+            finally
+            {
+                GameServer.Program.Received -= received;
+                GameServer.Program.Stop();
+            }
+        }
+
+        /// <summary>
+        /// The player's data as the data layer keeps it.
+        /// </summary>
+        private static LJDtPlayerMe Me()
+        {
+            LJDtPlayerMe me = null;
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => me = d as LJDtPlayerMe,
+                new LJDtPlayer.QPBase(), new LJDtPlayerMe.QPBag()));
+            Assert.True(RunUntil(() => me != null, 5), "no player data");
+            return me;
+        }
+
+        private static int Held(int itemId)
+        {
+            LJDtBagItem item = Me().GetBagItem(itemId);
+            return item != null ? item.Number : 0;
+        }
+
+        /// <summary>
+        /// Opens the bag and the info panel of one item (the tap on its cell).
+        /// </summary>
+        private static void OpenItem(int itemId)
+        {
+            if (!LJUIManager.IsPanelShow(LJUIGlobal.IdUIBag))
+            {
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBag, true, false, true);
+                Assert.True(RunUntil(() => LJUIDataBag.Instance.bag.Count >= 4, 5), "the bag shows no items");
+            }
+            // The info panel of the item before closes as a tap beside it closes it.
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBagInfo);
+            GameObject bag = (GameObject)Login("FindShown", "LJUIPanelBag");
+            Assert.True(RunUntil(() => Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.IsTouchable(bag.transform), 5), "the bag stays covered");
+            Tap("LJUIPanelBag/LJUIScrollPanelHeroList/" + LJUIDataBag.Instance.GetUIItemByBagId(itemId));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBagInfo) && LJUIDataBag.Instance.curClickItem.tab != null
+                && LJUIDataBag.Instance.curClickItem.tab.Key == itemId, 5), "no item info");
+        }
+
+        /// <summary>
+        /// The bag shows the server's items; selling one raises the gold and drops the count,
+        /// using one gives its contents (500 gold) and drops the count.
+        /// </summary>
+        [Fact]
+        public void BagSellsAndUsesItems()
+        {
+            InCity(nameof(SellAndUse));
+        }
+
+        private static void SellAndUse(List<string> requests)
+        {
+            OpenItem(20002);
+            Tap("LJUIPanelItemInfo/LJUIButtonSell");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBagSell), 5), "no sell panel");
+            Tap("LJUIPanelSell/LJUIButtonSell");
+            Assert.True(RunUntil(() => Held(20002) == 9, 5), "the sold item is still held");
+            Assert.Equal(1020, Me().Gold);
+
+            OpenItem(20001);
+            Tap("LJUIPanelItemInfo/LJUIButtonUse");
+            Assert.True(RunUntil(() => Held(20001) == 2, 5), "the used item is still held");
+            Assert.Equal(1520, Me().Gold);
+        }
+
+        /// <summary>
+        /// Selling more than is held is refused: nothing leaves the bag and no gold arrives.
+        /// </summary>
+        [Fact]
+        public void SellingMoreThanHeldIsRefused()
+        {
+            InCity(nameof(SellTooMany));
+        }
+
+        private static void SellTooMany(List<string> requests)
+        {
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe,
+                new LJDtPlayerMe.OPBagSell { ItemId = 20002, Count = 11 }));
+            Assert.True(RunUntil(() => Count(requests, "LJWarehouseSellGoodsCmd") == 1, 5), "the sale was not sent");
+            RunUntil(() => false, 1);
+            Assert.Equal(10, Held(20002));
+            Assert.Equal(1000, Me().Gold);
+        }
+
+        /// <summary>
+        /// The shop from the Shop building lists the server's goods; buying takes the gold and
+        /// puts the goods in the bag, the row shows them sold out; goods the diamonds do not cover
+        /// are refused before anything is sent.
+        /// </summary>
+        [Fact]
+        public void ShopBuysWithGoldAndRefusesShortDiamonds()
+        {
+            InCity(nameof(BuyInShop));
+        }
+
+        private static void BuyInShop(List<string> requests)
+        {
+            Assert.True(LJUIDataShop.Instance.GoToShop(LJShopType.ShopGoods), "the shop is not open");
+            Assert.True(RunUntil(() => Login("FindShown", "LJUIPanelShop/LJUIScrollPanelGoods/LJUIButtonGoods1") != null, 5), "the shop lists no goods");
+            Tap("LJUIPanelShop/LJUIScrollPanelGoods/LJUIButtonGoods0");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIShopBuy), 5), "no buy panel");
+            Tap("LJUIPanelShopBuy/LJUIButtonBuy");
+            Assert.True(RunUntil(() => Held(20001) == 8, 5), "the goods are not in the bag");
+            Assert.Equal(500, Me().Gold);
+
+            Tap("LJUIPanelShop/LJUIScrollPanelGoods/LJUIButtonGoods1");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIShopBuy), 5), "no buy panel");
+            Tap("LJUIPanelShopBuy/LJUIButtonBuy");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "no refusal");
+            Assert.Equal(1, Count(requests, "LJShopBuyGoodsCmd"));
+        }
+
+        /// <summary>
+        /// A shop's goods are asked afresh only after half an hour: the first look records the
+        /// time, and the refresh is due once the server's clock has passed it by more.
+        /// </summary>
+        [Fact]
+        public void ShopRefreshIsDueAfterHalfAnHour()
+        {
+            InCity(nameof(RefreshRule));
+        }
+
+        private static void RefreshRule(List<string> requests)
+        {
+            DateTime now = LJTime.ServerTime;
+            Assert.False(LJUIDataShop.Instance.CheckRefreshShopTime(LJShopType.ShopMaze));
+            LJTime.SetServerTime(now.AddMinutes(20));
+            Assert.False(LJUIDataShop.Instance.CheckRefreshShopTime(LJShopType.ShopMaze));
+            LJTime.SetServerTime(now.AddMinutes(31));
+            Assert.True(LJUIDataShop.Instance.CheckRefreshShopTime(LJShopType.ShopMaze));
+        }
+
+        /// <summary>
+        /// Stamina bought from the top bar's dialog costs the table's diamonds (50 for the first
+        /// of the day) and adds its stamina (60).
+        /// </summary>
+        [Fact]
+        public void StaminaIsBoughtWithDiamonds()
+        {
+            InCity(nameof(BuyStamina));
+        }
+
+        private static void BuyStamina(List<string> requests)
+        {
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdBuyDialog, true);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdBuyDialog), 5), "no buy dialog");
+            RunUntil(() => false, 0.5);
+            Tap("LJUIPanelBuyDialog/LJUIButtonClose");
+            Assert.True(RunUntil(() => Me().Diamond == 50, 5), "no diamonds spent");
+            Assert.Equal(120, Me().CurStrength);
+        }
+    }
+}
