@@ -50,15 +50,15 @@ namespace GameServer
                     Claim(req, result, "LJGetMasterTasksResultProtocol", "TaskMain", "MasterTaskChanges");
                     break;
                 case LJProtocolCode.LJCharUpdateAwardCmd:
-                    // The main tasks' rewards and each month's sign-in awards, from the tables.
-                    result["MasterAward"] = new JsonObject(Rows("TaskMain").Select(r => new KeyValuePair<string, JsonNode>(r["Id"], DropBag(r["AwardId"]))));
-                    result["SignAwards"] = new JsonArray(Enumerable.Range(1, 12).SelectMany(month => Rows("Sign").Select(r => (JsonNode)new JsonObject
+                    // The main tasks' rewards and this month's sign-in awards, from the tables.
+                    result["MasterTaskAward"] = new JsonObject(Rows("TaskMain").Select(r => new KeyValuePair<string, JsonNode>(r["Id"], DropBag(r["AwardId"]))));
+                    result["SignAwards"] = new JsonArray(Rows("Sign").Select(r => (JsonNode)new JsonObject
                     {
-                        ["Month"] = month,
+                        ["Month"] = DateTime.Now.AddHours(-5).Month,
                         ["Times"] = int.Parse(r["SignTime"]),
                         ["Double"] = int.Parse(r["DoubleLevel"]),
                         ["Award"] = new JsonArray(new JsonObject { ["TypeEnum"] = int.Parse(r["AwardType"]), ["ConfigId"] = int.Parse(r["AwardID"]), ["Num"] = int.Parse(r["AwardNum"]) }),
-                    })).ToArray());
+                    }).ToArray());
                     break;
                 case LJProtocolCode.LJCharSigninCmd:
                     Sign(req, result, info);
@@ -142,7 +142,7 @@ namespace GameServer
         private void Sign(JsonObject req, JsonObject result, JsonObject info)
         {
             Func<DateTime, DateTime> day = t => t.AddHours(-5).Date;
-            DateTime last = info["LastSigninTime"] != null ? (DateTime)info["LastSigninTime"] : DateTime.MinValue;
+            DateTime last = info["LastSigninTime"] != null ? (DateTime)info["LastSigninTime"] : new DateTime(2000, 1, 1);
             int times = info["SigninTimes"] != null && day(last).Month == day(DateTime.Now).Month ? (int)info["SigninTimes"] : 0;
             int signDouble = info["SigninDouble"] != null ? (int)info["SigninDouble"] : 0;
             Dictionary<string, string> row = Rows("Sign").FirstOrDefault(r => r["SignTime"] == (day(last) == day(DateTime.Now) ? times : times + 1).ToString());

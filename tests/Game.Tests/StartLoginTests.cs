@@ -58,7 +58,7 @@ namespace Game.Tests
         /// <summary>
         /// Runs frames (real time passes, so HTTP and TCP replies arrive) until done or timeout.
         /// </summary>
-        private static bool RunUntil(Func<bool> done, double seconds)
+        internal static bool RunUntil(Func<bool> done, double seconds)
         {
             Stopwatch clock = Stopwatch.StartNew();
             while (clock.Elapsed.TotalSeconds < seconds)
@@ -83,7 +83,7 @@ namespace Game.Tests
         /// tutorial battle is done (guide 10000), and a copy of the game's resources whose game
         /// URL points at it.
         /// </summary>
-        private static Action<LJProtocolCode, string> StartServer(string work, List<string> requests)
+        internal static Action<LJProtocolCode, string> StartServer(string work, List<string> requests)
         {
             string root = RepoRoot;
             string serverDir = Path.Combine(work, "server");
@@ -143,7 +143,7 @@ namespace Game.Tests
         /// <summary>
         /// An active object already there (no blank placeholder made up for a missing one).
         /// </summary>
-        private static GameObject FindShown(string path)
+        internal static GameObject FindShown(string path)
         {
             PlayerLoop.PlaceholderScenes = false;
             try
@@ -159,7 +159,7 @@ namespace Game.Tests
         /// <summary>
         /// A tap as the host makes it: press, release and click on a shown widget.
         /// </summary>
-        private static void Tap(string path)
+        internal static void Tap(string path)
         {
             GameObject go = FindShown(path);
             Assert.True(go != null, "no button " + path);
@@ -169,7 +169,7 @@ namespace Game.Tests
             PlayerLoop.Tick(1f / 30f);
         }
 
-        private static void Type(string path, string text)
+        internal static void Type(string path, string text)
         {
             GameObject go = FindShown(path);
             UIInput input = go != null ? go.GetComponent<UIInput>() : null;
@@ -177,7 +177,7 @@ namespace Game.Tests
             input.value = text;
         }
 
-        private static int Count(List<string> requests, string prefix)
+        internal static int Count(List<string> requests, string prefix)
         {
             lock (requests)
             {
@@ -185,7 +185,7 @@ namespace Game.Tests
             }
         }
 
-        private static string Last(List<string> requests, string prefix)
+        internal static string Last(List<string> requests, string prefix)
         {
             lock (requests)
             {
@@ -197,7 +197,7 @@ namespace Game.Tests
         /// Loads the game, the engine and plug-in stand-ins, the server and these tests afresh, so
         /// the game starts from nothing whatever other test classes did with theirs.
         /// </summary>
-        private sealed class FreshGame : AssemblyLoadContext
+        internal sealed class FreshGame : AssemblyLoadContext
         {
             private static readonly string[] Fresh = { "Assembly-CSharp", "UnityEngine", "Plugins", "GameServer", typeof(StartLoginTests).Assembly.GetName().Name };
             private readonly string dir;
@@ -312,7 +312,7 @@ namespace Game.Tests
             }
         }
 
-        private static void StringAssert(string actual, string part)
+        internal static void StringAssert(string actual, string part)
         {
             Assert.True(actual != null && actual.Contains(part), "'" + part + "' not in " + actual);
         }

@@ -18,6 +18,15 @@ namespace Cymevel.Mercenary2.Data.Net
         {
             LJDtAward.OPBoxGiftRes op = new LJDtAward.OPBoxGiftRes();
             op.pNetCmd = this;
+            op.MasterAward = MasterTaskAward;
+            if (PveStarAward != null)
+            {
+                op.PveStarGift = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>();
+                foreach (var star in PveStarAward)
+                {
+                    op.PveStarGift[star.Key] = star.Value != null ? star.Value.StarAwards : null;
+                }
+            }
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtAward, op));
         }
     }

@@ -39,14 +39,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return true;
             }
             _labelNumber.SetText(chat.BlackList.Count + "/" + chat.blacklistNumber);
-            _list.CreateItems(chat.BlackList.Count, "LJUIItem");
+            _list.CreateItems(chat.BlackList.Count, "LJUIItemBlack");
             for (int i = 0; i < chat.BlackList.Count; i++)
             {
                 ChatCharInfo info = chat.BlackList[i];
-                _list.FindWidget<LJUILabel>("LJUIItem" + i, "LJUILabelName").SetText(info.CharName);
-                _list.FindWidget<LJUILabel>("LJUIItem" + i, "LJUILabelLevel").SetText(info.Level.ToString());
-                _list.FindWidget<LJUIImage>("LJUIItem" + i, "LJUIImageHeroIcon").SetIcon(info.LogoId);
-                LJUIButton remove = _list.FindWidget<LJUIButton>("LJUIItem" + i, "LJUIButtonRemove");
+                _list.FindWidget<LJUILabel>("LJUIItemBlack" + i, "LJUILabelName").SetText(info.CharName);
+                _list.FindWidget<LJUILabel>("LJUIItemBlack" + i, "LJUILabelLevel").SetText(info.Level.ToString());
+                _list.FindWidget<LJUIImage>("LJUIItemBlack" + i, "LJUIImageHeroIcon").SetIcon(info.LogoId);
+                LJUIButton remove = _list.FindWidget<LJUIButton>("LJUIItemBlack" + i, "LJUIButtonRemove");
                 remove.userData = i.ToString();
                 remove.AddMsgHandler(OnRemoveClick);
             }

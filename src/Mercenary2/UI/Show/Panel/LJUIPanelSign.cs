@@ -36,7 +36,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return false;
             }
             // The sign day rolls over at 05:00 server time, as LJUILogicSign counts it.
-            bool signedToday = sign.lastSigninTime.AddHours(-5).Date == LJTime.ServerTime.AddHours(-5).Date;
+            bool signedToday = sign.lastSigninTime.Ticks > TimeSpan.TicksPerDay && sign.lastSigninTime.AddHours(-5).Date == LJTime.ServerTime.AddHours(-5).Date;
             _labelTimes.SetText(sign.signinTimes.ToString());
             _list.CreateItems(sign.signList.Count, "LJUIItem");
             for (int i = 0; i < sign.signList.Count; i++)
