@@ -123,6 +123,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelTaskMain, LJUILogic>(LJUIGlobal.IDUITaskMain, true);
             Add<LJUIPanelSign, LJUILogicSign>(LJUIGlobal.IdUISign, true);
             Add<LJUIPanelSignGain, LJUILogicSignGain>(LJUIGlobal.IdUISignGain, true);
+            Add<LJUIPanelSignTips, LJUILogicSignTips>(LJUIGlobal.IdUISignTips, true);
 
             // alliance
             Add<LJUIPanelAllianceManager, LJUILogic>(LJUIGlobal.IdUIAllianceManager, true);
