@@ -27,6 +27,15 @@ namespace Cymevel.Mercenary2.UI
         }
 
         /// <summary>
+        /// Field index of a text split at separator; empty when there is no such field.
+        /// </summary>
+        public static string SpliteStr(string text, char separator, int index)
+        {
+            string[] parts = string.IsNullOrEmpty(text) ? new string[0] : text.Split(separator);
+            return index >= 0 && index < parts.Length ? parts[index] : string.Empty;
+        }
+
+        /// <summary>
         /// Shows or hides an object; a missing object is ignored.
         /// </summary>
         public static void SetActive(GameObject go, bool active)
@@ -52,6 +61,19 @@ namespace Cymevel.Mercenary2.UI
             child.transform.localPosition = Vector3.zero;
             child.transform.localScale = Vector3.one;
             return child;
+        }
+
+        /// <summary>
+        /// Moves child under parent, onto parent's layer.
+        /// </summary>
+        public static void AddChild(GameObject parent, GameObject child)
+        {
+            if (parent == null || child == null)
+            {
+                return;
+            }
+            child.layer = parent.layer;
+            child.transform.parent = parent.transform;
         }
 
         /// <summary>
@@ -122,6 +144,22 @@ namespace Cymevel.Mercenary2.UI
             ctrl.size = size;
             ctrl.onClose = onClose;
             ctrl.enabled = true;
+        }
+
+        /// <summary>
+        /// Turns off the colliders of a model shown in a panel, so taps reach the panel's
+        /// widgets; enable turns them on again.
+        /// </summary>
+        public static void ClearTranformCollider(Transform tran, bool enable)
+        {
+            if (tran == null)
+            {
+                return;
+            }
+            foreach (Collider collider in tran.GetComponentsInChildren<Collider>(true))
+            {
+                collider.enabled = enable;
+            }
         }
     }
 }

@@ -165,6 +165,18 @@ namespace Cymevel.Mercenary2.Logic.Guide
         {
         }
 
+        public void OnCloseShortCut()
+        {
+        }
+
+        public void OnExclusiveCombingItemLevelStar()
+        {
+        }
+
+        public void onExclusiveEquipLevelUp()
+        {
+        }
+
         public void OnExclusiveFragCollected()
         {
         }

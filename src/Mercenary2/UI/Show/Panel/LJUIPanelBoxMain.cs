@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Show.DragonPanel;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using UnityEngine;
@@ -202,7 +201,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         public override void IntialValues()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJConfID.PlayerMe, OnDataQueried, new LJDtPlayer.QPBase()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQueried, new LJDtPlayer.QPBase()));
         }
 
         private void OnDataQueried(LJData data)
@@ -452,7 +451,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         private void OnSoulLockBtnClick(object obj)
         {
             //此功能VIP未开启
-            LJUIUtils.Instance.ShowUIErrorInfo((int)LJSystemGlobalMessageEnum.ErrorMsgSoulBoxVipNone, string.Empty);
+            LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ErrorMsgSoulBoxVipNone, string.Empty);
         }
 
         private void OnCloseBtnClick(object obj)
@@ -1040,7 +1039,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             //进入只用于查看英雄卡片
             LJUIDataBook.Instance.OnlyShowHeroDesc = true;
             
-            LJUIUtils.Instance.ShowPanel((int)LJUIPanelConfID.Book, true, false, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookHeroGroup, true, false, false);
         }
 
         /// <summary>
@@ -1075,7 +1074,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIDataBook.Instance.CurCheckHeroId = (heroId);
             //进入只用于查看英雄卡片
             LJUIDataBook.Instance.OnlyShowHeroDesc = true;
-            LJUIUtils.Instance.ShowPanel((int)LJUIPanelConfID.Book, true, false, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookHeroGroup, true, false, false);
         }
 
         private void OnSoulBtnClick(object obj)
