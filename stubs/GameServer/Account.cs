@@ -479,6 +479,7 @@ namespace GameServer
                 mission["WarRank"] = Math.Max((int)mission["WarRank"], rank);
                 mission["DayWinFightCount"] = (int)mission["DayWinFightCount"] + 1;
                 mission["LastWinFightTime"] = DateTime.Now;
+                PveWin(missionId);
             }
             result["MapId"] = mapId;
             result["MissionId"] = missionId;
