@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Show.PanelManager;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
@@ -400,6 +401,20 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 tran.gameObject.SetActive(visible);
             }
+        }
+
+        /// <summary>
+        /// Makes the panel modal while it shows (taps on the panels below it are blocked), or
+        /// not; the blurred backdrop is not drawn here.
+        /// </summary>
+        public void SetModel(bool isModel, bool isShowBlurBg)
+        {
+            LJUIPanelManager.SetPanelModel(PanelId, isModel);
+        }
+
+        public void CanelModel()
+        {
+            SetModel(false, false);
         }
 
         /// <summary>
