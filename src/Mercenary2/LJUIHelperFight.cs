@@ -285,7 +285,7 @@ namespace Cymevel.Mercenary2
         bool PlunderFight(string param)
         {
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg() { IsModel = true, IsCloseAuto = false, IsShowBlurBg = true };
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveSnatchTakeNotes, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveEquip, arg));
 
             return true;
         }
@@ -309,7 +309,7 @@ namespace Cymevel.Mercenary2
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg() { IsModel = false, IsCloseAuto = false, IsShowBlurBg = false };
                 LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPlunderStatus, arg));
 
-                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderMain, false);
+                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderMap, false);
                 return true;
             }
 

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
+using Cymevel.Mercenary2;
+using Cymevel.MercenarySoldier2.Domain;
 using Cymevel.MercenarySoldier2.Protocols;
 
 namespace GameServer
@@ -158,8 +160,13 @@ namespace GameServer
                     foreach (JsonNode record in Stored("Exclusive")["RobRecords"] as JsonArray ?? new JsonArray())
                     {
                         JsonObject recode = record.DeepClone().AsObject();
+                        // A record of the account's own loss names no target: the account.
+                        if (string.IsNullOrEmpty((string)recode["TargetName"]))
+                        {
+                            recode["TargetName"] = (string)Stored("LJCharInfoResultProtocol")["Name"];
+                        }
                         recode["RobberWarInfo"] = WarInfo(RobberByName((string)record["RobberName"]));
-                        recode["VictimWarInfo"] = WarInfo(RobberByName((string)record["TargetName"]));
+                        recode["VictimWarInfo"] = WarInfo(RobberByName((string)recode["TargetName"]));
                         recodes.Add(recode);
                     }
                     result["RobRecodes"] = recodes;
@@ -211,6 +218,10 @@ namespace GameServer
             foreach (string field in new[] { "PointId", "ResourceType", "CharId", "Name", "Icon", "ExplorSpeed", "ExplorEndTime", "IsOpenSpeed", "IsDelayExplore", "IsOpenDefend", "DefendEndTime", "IsFighting", "WarEndTime", "IsBeRobbed", "WarItems" })
             {
                 info[field] = point[field]?.DeepClone();
+            }
+            if (IsMine(point))
+            {
+                info["Name"] = (string)Stored("LJCharInfoResultProtocol")["Name"];
             }
             info["IsBelong"] = point["CharId"] != null;
             info["CurrentResNum"] = Stock(point);
@@ -331,7 +342,7 @@ namespace GameServer
                 ["Icon"] = (int)point["Icon"],
                 ["VipRank"] = 0,
                 ["IsCryptonym"] = false,
-                ["WarResult"] = won ? (int)LJWarResult.Success : (int)LJWarResult.Failure,
+                ["WarResult"] = won ? (int)LJWarResult.Success : (int)LJWarResult.Fail,
                 ["RobNum"] = 0,
             });
         }
@@ -451,13 +462,13 @@ namespace GameServer
             result["DefendEndTime"] = info["DefendEndTime"]?.DeepClone() ?? DateTime.MinValue.ToString(TimeFormat);
             result["IsRobSuccess"] = false;
             result["GoodsInfos"] = new JsonArray();
-            result["FightEndResult"] = new JsonObject { ["WarResult"] = (int)LJWarResult.Failure };
+            result["FightEndResult"] = new JsonObject { ["WarResult"] = (int)LJWarResult.Fail };
             if (auto)
             {
                 int power = (Stored("LJHeroInfosResultProtocol")["HeroInfos"] as JsonArray ?? new JsonArray()).Sum(h => (int)HeroTotals(h).Values.Sum() / 10);
                 bool won = power >= (int)target["FightValue"];
                 RobEnd(index, won, true, result);
-                result["FightEndResult"] = new JsonObject { ["WarResult"] = won ? (int)LJWarResult.Success : (int)LJWarResult.Failure };
+                result["FightEndResult"] = new JsonObject { ["WarResult"] = won ? (int)LJWarResult.Success : (int)LJWarResult.Fail };
             }
         }
 
@@ -590,7 +601,7 @@ namespace GameServer
         /// </summary>
         private void PushChange(JsonObject change)
         {
-            Push(LJProtocolCode.LJCharChangeResultCmd, change);
+            //PUSH Push(LJProtocolCode.LJCharChangeResultCmd, change);
         }
 
         private int GameMasterInt(string column)
@@ -618,7 +629,7 @@ namespace GameServer
         private int Classification(int type, int index)
         {
             Dictionary<string, string> row = Row("GameMaster", 0);
-            List<int> list;
+            List<int> list = null;
             return row != null && LJStringConverter.StringToListDictionary<int, int>(row["ResPointClassification"]).TryGetValue(type, out list) && index < list.Count ? list[index] : 0;
         }
     }

@@ -278,8 +278,8 @@ namespace GameServer
 
         /// <summary>
         /// A row of a config table the client loads (Assets/Resources/Config/NAME.txt: "#" lines,
-        /// a title line, tab-separated rows keyed by the first column), by column name; null when
-        /// the table or the row is missing.
+        /// a title line, tab-separated rows keyed by the first column; GameMaster's one row is
+        /// key 0), by column name; null when the table or the row is missing.
         /// </summary>
         private Dictionary<string, string> Row(string table, int id)
         {
@@ -310,7 +310,7 @@ namespace GameServer
                     {
                         titles = cells;
                     }
-                    else if (int.TryParse(cells[0], out key))
+                    else if (int.TryParse(cells[0], out key) || table == "GameMaster")
                     {
                         rows[key] = titles.Select((t, i) => new KeyValuePair<string, string>(t, i < cells.Length ? cells[i] : string.Empty))
                             .GroupBy(p => p.Key).ToDictionary(g => g.Key, g => g.First().Value);

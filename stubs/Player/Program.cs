@@ -162,6 +162,16 @@ namespace Player
                 Console.WriteLine("no object " + name);
                 return;
             }
+            // A scene object (under no UI panel) that the 3D click listeners take is theirs.
+            bool underPanel = false;
+            for (Transform t = go.transform; t != null && !underPanel; t = t.parent)
+            {
+                underPanel = t.gameObject.GetComponents<UIPanel>().Length > 0;
+            }
+            if (!underPanel && manager != null && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
+            {
+                return;
+            }
             if (go.GetComponent<UIWidgetContainer>() != null || go.GetComponent<UIEventListener>() != null)
             {
                 go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);

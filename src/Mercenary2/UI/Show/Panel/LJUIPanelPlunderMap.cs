@@ -298,6 +298,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                                 if(i+1==index)
                                 {
                                     LJUIDataResourceFight.Instance.resourceIndex=key.ToString();
+                                    // A point panel kept from before shows the new point, as the
+                                    // slide menu's points do.
+                                    if (LJUIDataResourceFight.Instance.CurrentMainUI != null)
+                                    {
+                                        LJUIDataResourceFight.Instance.CurrentMainUI.Refresh();
+                                    }
                                     LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderMain, true, false, true,null);  
                                     LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderStatus, false, false,false,null);
                                 }
