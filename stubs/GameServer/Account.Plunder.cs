@@ -32,12 +32,17 @@ namespace GameServer
                 case LJProtocolCode.LJCharResourceIncreaseOutPutCmd:
                     if (IsMine(point) && !(bool)point["IsOpenSpeed"])
                     {
+                        if (!Pay((int)LJMoneyTypeEnum.Diamond, GameMasterList("ResPointIncreaseExpend", 1)))
+                        {
+                            Refuse(LJDataConstCode.ERR_MONEY_NOT_ENOUGH);
+                            break;
+                        }
                         // Stock explored so far stays; the speed rises by half the type's base.
                         int addSpeed = Classification((int)point["ResourceType"], 0) / 2;
                         Restart(point);
                         point["ExplorSpeed"] = (int)point["ExplorSpeed"] + addSpeed;
                         point["IsOpenSpeed"] = true;
-                        Spend(LJMoneyTypeEnum.Diamond, GameMasterList("ResPointIncreaseExpend", 1));
+                        PushChange(new JsonObject { ["Moneys"] = Moneys() });
                         result["PointId"] = pointId;
                         result["AddSpeed"] = addSpeed;
                     }
@@ -146,10 +151,10 @@ namespace GameServer
                     }
                     break;
                 case LJProtocolCode.LJExclusiveOpenDefendCmd:
-                    int shield = GameMasterInt("DefendItemId");
-                    if (BagCount(shield) > 0)
+                    JsonObject shieldBag = new JsonObject();
+                    if (ChangeBag(GameMasterInt("DefendItemId"), -1, shieldBag))
                     {
-                        AddBagItem(shield, -1);
+                        PushChange(new JsonObject { ["ChangeBags"] = shieldBag });
                         DateTime end = DateTime.Now.AddHours(8);
                         Stored("LJCharInfoResultProtocol")["DefendEndTime"] = end.ToString(TimeFormat);
                         result["DefendEndTime"] = end.ToString(TimeFormat);
@@ -541,15 +546,14 @@ namespace GameServer
         private void UseStaminaItems(int useNum)
         {
             int item = GameMasterInt("RobConsumeItemId");
-            useNum = Math.Min(useNum, BagCount(item));
-            if (useNum <= 0)
+            JsonObject changes = new JsonObject();
+            if (useNum <= 0 || !ChangeBag(item, -useNum, changes))
             {
+                Refuse(LJDataConstCode.ERR_ITEM_NOT_ENOUGH);
                 return;
             }
-            Dictionary<string, string> row = Row("PItem", item);
-            int each = row != null && row.ContainsKey("Params") ? LJStringConverter.StringToValue<int>(row["Params"]) : 0;
-            AddBagItem(item, -useNum);
-            Spend(LJMoneyTypeEnum.StaminaPoint, -each * useNum);
+            PushChange(new JsonObject { ["ChangeBags"] = changes });
+            Spend(LJMoneyTypeEnum.StaminaPoint, -LJStringConverter.StringToValue<int>(Cell("PItem", item, "Params")) * useNum);
         }
 
         private JsonObject Materials()
@@ -575,33 +579,12 @@ namespace GameServer
             PushChange(new JsonObject { ["MaterialDetail"] = new JsonObject { [id.ToString()] = new JsonObject { ["Number"] = number } } });
         }
 
-        private JsonObject BagItem(int itemId)
-        {
-            return (Stored("LJCharBagInfosResultProtocol")["Items"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(i => (int)i["ItemId"] == itemId);
-        }
-
-        private int BagCount(int itemId)
-        {
-            JsonObject item = BagItem(itemId);
-            return item != null ? (int)item["Number"] : 0;
-        }
-
-        private void AddBagItem(int itemId, int count)
-        {
-            JsonObject item = BagItem(itemId);
-            if (item != null)
-            {
-                item["Number"] = (int)item["Number"] + count;
-                PushChange(new JsonObject { ["ChangeBags"] = new JsonObject { [item["Pos"].ToString()] = item.DeepClone() } });
-            }
-        }
-
         /// <summary>
         /// The character's change (LJCharChangeResultProtocol) pushed after the answer.
         /// </summary>
         private void PushChange(JsonObject change)
         {
-            //PUSH Push(LJProtocolCode.LJCharChangeResultCmd, change);
+            Push(LJProtocolCode.LJCharChangeResultCmd, change);
         }
 
         private int GameMasterInt(string column)

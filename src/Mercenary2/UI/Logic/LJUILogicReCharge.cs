@@ -12,6 +12,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		override protected bool Initial ()
 		{
 			if (base.Initial ()) {
+				Panel.AddMsgHandler (OnPanelMsgHandler);
 				return true;
 			}
 			return false;
@@ -30,7 +31,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		{
 			if (message == LJUIDefine.PanelBaseMessage.PanelShow) {
 				// Sends a disable message with true whenever the panel is shown.
-				LJGame.Instance.SendMessage (this, Cymevel.Mercenary2.Message.MsgTarget.UI, new Cymevel.Mercenary2.Message.LJMsgUIDisable (true));
+				LJGame.Instance.SendMessage (this, Cymevel.Mercenary2.Message.MsgTarget.UI, new Cymevel.Mercenary2.Message.LJMsgUIDisable(true, false));
 			}
 		}
 	}

@@ -60,11 +60,57 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelFightField, LJUILogic>(LJUIGlobal.IdUIFightField, false);
 
             // city
+            Add<LJUIPanelMain, LJUILogicMain>(LJUIGlobal.IdUIMain, false);
+            Add<LJUIPanelHud, LJUILogicMain>(LJUIGlobal.IdUIHud, false);
+            Add<LJUIPanelAssist, LJUILogicAssist>(LJUIGlobal.IdUIAssist, false);
+            Add<LJUIPanelHead, LJUILogicHead>(LJUIGlobal.IdUIMainHead, true);
+            Add<LJUIPanelSetting, LJUILogicSetting>(LJUIGlobal.IdUIMainInfo, true);
+            Add<LJUIPanelActive, LJUILogicActive>(LJUIGlobal.IdUIMainActive, true);
+            Add<LJUIPanelGameSetting, LJUILogicGameSetting>(LJUIGlobal.IdUIGameSetting, true);
+            Add<LJUIPanelLanguage, LJUILogicLanguage>(LJUIGlobal.IdUILanuageSetting, true);
+            Add<LJUIPanelHelp, LJUILogicHelp>(LJUIGlobal.IdHelp, true);
+            Add<LJUIPanelGameNotice, LJUILogicGameNotice>(LJUIGlobal.IdUIGameNotice, true);
+            Add<LJUIPanelAchievementMain, LJUILogicAchievementMain>(LJUIGlobal.IdUIGoogleAchevementDialog, true);
+            Add<LJUIPanelEvaluate, LJUILogicEvaluate>(LJUIGlobal.IdUIEvaluate, true);
+            Add<LJUIPanelGuide, LJUILogicGuide>(LJUIGlobal.IdUIGuide, false);
             Add<LJUIPanelDialogEx, LJUILogicDialogEx>(LJUIGlobal.IdUIDialogEx, true);
+            Add<LJUIPanelDialogTitle, LJUILogicDialogTitle>(LJUIGlobal.IdUIDialogTitle, true);
+            Add<LJUIPanelNewMapHint, LJUILogicNewMapHint>(LJUIGlobal.IdUINewMapHint, false);
 
             // heroes
+            Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
+            Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroInfo, true);
 
             // items
+            Add<LJUIPanelBag, LJUILogicBag>(LJUIGlobal.IdUIBag, true);
+            Add<LJUIPanelItemInfo, LJUILogicItemInfo>(LJUIGlobal.IdUIBagInfo, true);
+            Add<LJUIPanelItemDetail, LJUILogic>(LJUIGlobal.IdUIBagItemDetail, true);
+            Add<LJUIPanelSell, LJUILogicSell>(LJUIGlobal.IdUIBagSell, true);
+            Add<LJUIPanelShop, LJUILogicShop>(LJUIGlobal.IdUIShop, true);
+            Add<LJUIPanelShopBuy, LJUILogicShopBuy>(LJUIGlobal.IdUIShopBuy, true);
+            Add<LJUIPanelShopAutoSell, LJUILogicShopAutoSell>(LJUIGlobal.IdUIShopAutoSell, true);
+            Add<LJUIPanelMall, LJUILogicMall>(LJUIGlobal.IdUIMall, true);
+            Add<LJUIPanelMallBuy, LJUILogicMallBuy>(LJUIGlobal.IdUIMallBuy, true);
+            Add<LJUIPanelMallBox, LJUILogicMallBox>(LJUIGlobal.IdUIBagMallBox, true);
+            Add<LJUIPanelBuyDialog, LJUILogicBuyDialog>(LJUIGlobal.IdBuyDialog, true);
+            Add<LJUIPanelReCharge, LJUILogicReCharge>(LJUIGlobal.IdCharge, false);
+            Add<LJUIPanelActivity, LJUILogicActivityMain>(LJUIGlobal.IdUIActivityPanelMain, true);
+            Add<LJUIPanelActivityLevelUp, LJUILogicActivityLevelUp>(LJUIGlobal.IdUIActivityLevelUp, true);
+            Add<LJUIPanelActivityPurchase, LJUILogicActivityPurchase>(LJUIGlobal.IdUIActivityPurchaseNotice, true);
+            Add<LJUIPanelActivity4Awards, LJUILogicActivity4Awards>(LJUIGlobal.IdUIActivityAward, true);
+            Add<LJUIPanelGiftPreview, LJUILogicGiftPreview>(LJUIGlobal.IdUIGiftPreview, true);
+            Add<LJUIPanelLotteryMain, LJUILogicLotteryMain>(LJUIGlobal.IdUILotteryMain, true);
+            Add<LJUIPanelLotteryShowList, LJUILogicLotteryShowList>(LJUIGlobal.IdUILotteryShowList, true);
+            Add<LJUIPanelLotteryOpen, LJUILogicLotteryOpen>(LJUIGlobal.IdUILotteryOpen, true);
+            Add<LJUIPanelLotteryGainSingle, LJUILogicLotteryGainSingle>(LJUIGlobal.IdUILotteryGainSingle, true);
+            Add<LJUIPanelLotteryGainMulti, LJUILogicLotteryGainMulti>(LJUIGlobal.IdUILotteryGainMulti, true);
+            Add<LJUIPanelBoxMain, LJUILogicBoxMain>(LJUIGlobal.IdUIBoxMain, true);
+            Add<LJUIPanelBoxGet, LJUILogicBoxGet>(LJUIGlobal.IdUIBoxGet, true);
+            Add<LJUIPanelBoxGift, LJUILogicBoxGift>(LJUIGlobal.IdUIBoxGift, true);
+            Add<LJUIPanelCityBox, LJUILogicCityBox>(LJUIGlobal.IdUICityBoxReward, true);
+            Add<LJUIPanelPropsCombine, LJUILogicPropsCombine>(LJUIGlobal.IdUIPropsCombine, true);
+            Add<LJUIPanelPropsSelect, LJUILogicPropsSelect>(LJUIGlobal.IdUIPropsSelect, true);
+            Add<LJUIPanelPropsGain, LJUILogicPropsGain>(LJUIGlobal.IdUIPropsGain, true);
 
             // social
             Add<LJUIPanelMail, LJUILogicMail>(LJUIGlobal.IdUIMail, true);
@@ -72,17 +118,45 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelMailReward, LJUILogicMailReward>(LJUIGlobal.IdUIMailReward, true);
             Add<LJUIPanelChatMain, LJUILogicChatMain>(LJUIGlobal.IdUIChatMain, true);
             Add<LJUIPanelChatBlackList, LJUILogicChatBlackList>(LJUIGlobal.IdUIChatBlackList, true);
-            Add<LJUIPanelSingleChat, LJUILogic>(LJUIGlobal.IdUISingleChat, true);
+            Add<LJUIPanelSingleChat, LJUILogicSingleChat>(LJUIGlobal.IdUISingleChat, true);
             Add<LJUIPanelTaskDaily, LJUILogic>(LJUIGlobal.IDUITaskDaily, true);
             Add<LJUIPanelTaskMain, LJUILogic>(LJUIGlobal.IDUITaskMain, true);
             Add<LJUIPanelSign, LJUILogicSign>(LJUIGlobal.IdUISign, true);
             Add<LJUIPanelSignGain, LJUILogicSignGain>(LJUIGlobal.IdUISignGain, true);
+            Add<LJUIPanelSignTips, LJUILogicSignTips>(LJUIGlobal.IdUISignTips, true);
 
             // alliance
+            Add<LJUIPanelAllianceManager, LJUILogic>(LJUIGlobal.IdUIAllianceManager, true);
+            Add<LJUIPanelAllianceSetNotice, LJUILogic>(LJUIGlobal.IdUIAllianceSetNotice, true);
+            Add<LJUIPanelAlliancePromote, LJUILogic>(LJUIGlobal.IdUIAlliancePromote, true);
+            Add<LJUIPanelAllianceWorship, LJUILogic>(LJUIGlobal.IdUIAllianceWorship, true);
+            Add<LJUIPanelAllianceWorshipReward, LJUILogic>(LJUIGlobal.IdUIAllianceWorshipReward, true);
+            Add<LJUIPanelAllianceLvUp, LJUILogicAllianceLvUp>(LJUIGlobal.IdAllianceLevelUp, true);
+            Add<LJUIPanelAllianceCharRank, LJUILogicAllianceCharRank>(LJUIGlobal.IdUIAllianceCharRank, true);
+            Add<LJUIPanelAllianceTuituList, LJUILogic>(LJUIGlobal.IdUIAllianceTuituList, true);
+            Add<LJUIPanelAllStar, LJUILogicAllStar>(LJUIGlobal.IdUIAllianceAllStar, true);
+            Add<LJUIPanelAllianceDamageList, LJUILogicAllianceDamageList>(LJUIGlobal.IdUIAllianceDamageList, true);
+            Add<LJUIPanelAllianceFightResult, LJUILogicAllianceFightResult>(LJUIGlobal.IdUIAllianceFightResult, true);
 
             // alliancebattle
 
             // arena
+            Add<LJUIPanelArenaMain, LJUILogicArenaMain>(LJUIGlobal.IdUIArenaMain, true);
+            Add<LJUIPanelArenaPlayerInfo, LJUILogicArenaPlayerInfo>(LJUIGlobal.IdUIArenaPlayerInfo, true);
+            Add<LJUIPanelArenaRanking, LJUILogicArenaRanking>(LJUIGlobal.IdUIArenaRanking, true);
+            Add<LJUIPanelArenaRecord, LJUILogicArenaRecord>(LJUIGlobal.IdUIArenaRecord, true);
+            Add<LJUIPanelArenaRule, LJUILogicArenaRule>(LJUIGlobal.IdUIArenaRule, true);
+            Add<LJUIPanelArenaFightResult, LJUILogicArenaFightResult>(LJUIGlobal.IdUIArenaFightResult, false);
+            Add<LJUIPanelArenaShare, LJUILogicArenaShare>(LJUIGlobal.IdUIArenaShare, true);
+            Add<LJUIPanelArenaFight, LJUILogicArenaFight>(LJUIGlobal.IdUIArenaFight, false);
+            Add<LJUIPanelArenaShareChat, LJUILogicArenaShareChat>(LJUIGlobal.IdUIArenaShareChat, true);
+            Add<LJUIPanelArenaHistoryRank, LJUILogicArenaHistoryRank>(LJUIGlobal.IdUIArenaTipsHistory, true);
+            Add<LJUIPanelPeakArenaSetting, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAdjust, true);
+            Add<LJUIPanelPeakArenaChallenge, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaChallenge, true);
+            Add<LJUIPanelPeakArenaTeamMember, LJUILogic>(LJUIGlobal.IdUIPeakednessTeamMember, true);
+            Add<LJUIPanelPeakArenaAward, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAward, true);
+            Add<LJUIPanelPeakArenaRecord, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaRecord, true);
+            Add<LJUIPanelPeakArenaFightRecord, LJUILogic>(LJUIGlobal.IdUIPeakedNessFightRecord, true);
 
             // plunder
             Add<LJUIPanelCombiningPlunderChip, LJUILogicCombiningPlunderChip>(LJUIGlobal.IdUIExclusiveEquip, true);
