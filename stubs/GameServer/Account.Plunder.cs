@@ -307,7 +307,9 @@ namespace GameServer
             {
                 point.Remove(field);
             }
-            point["IsOpenSpeed"] = point["IsDelayExplore"] = point["IsOpenDefend"] = false;
+            point["IsOpenSpeed"] = false;
+            point["IsDelayExplore"] = false;
+            point["IsOpenDefend"] = false;
         }
 
         /// <summary>
