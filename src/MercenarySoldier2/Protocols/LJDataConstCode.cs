@@ -12,6 +12,8 @@ namespace Cymevel.MercenarySoldier2.Protocols
         ERR_MAIL_NOT_FOUND = 1101,
         ERR_TASK_NOT_COMPLETE = 1102,
         ERR_SIGNED_TODAY = 1103,
+        ERR_SWEEP_NOT_THREE_STAR = 1201,
+        ERR_SWEEP_NOT_ENOUGH = 1202,
         ERR_ARENA_DEFFENSE_CHANGED = 1301,
         ERR_ITEM_NOT_ENOUGH = 1401,
         ERR_MONEY_NOT_ENOUGH = 1402,
