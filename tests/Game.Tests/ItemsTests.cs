@@ -261,5 +261,58 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Me().Diamond == 50, 5), "no diamonds spent");
             Assert.Equal(120, Me().CurStrength);
         }
+        /// <summary>
+        /// A silver box from the MagicBox building: the free draw shows what it gave, and picking
+        /// it up puts it in the bag.
+        /// </summary>
+        [Fact]
+        public void HeroBoxDrawShowsAndGivesItsGoods()
+        {
+            InCity(nameof(DrawBox));
+        }
+
+        private static void DrawBox(List<string> requests)
+        {
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBoxMain, true);
+            Assert.True(RunUntil(() => Count(requests, "LJCharBoxInfosCmd") > 0 && LJUIDataBox.Instance.Boxes != null && LJUIDataBox.Instance.Boxes.Count == 3, 5), "no boxes");
+            Tap("LJUIPanelBoxMain/LJUIButtonSilverOne");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBoxGet), 5), "no draw result");
+            Assert.Equal(20002, LJUIDataBox.Instance.BoxeItems[0].Id);
+            RunUntil(() => false, 2);
+            Tap(PathTo((GameObject)Login("FindShown", "LJUIPanelBoxGet"), "LJUIButtonBoxOne"));
+            Assert.True(RunUntil(() => Held(20002) == 11, 5), "the goods are not in the bag");
+        }
+
+        /// <summary>
+        /// The path from the panel's object down to its child named name.
+        /// </summary>
+        private static string PathTo(GameObject panel, string name)
+        {
+            Transform found = Find(panel.transform, name);
+            Assert.True(found != null, "no " + name);
+            string path = found.name;
+            for (Transform t = found.parent; t != null && t != panel.transform.parent; t = t.parent)
+            {
+                path = t.name + "/" + path;
+            }
+            return path;
+        }
+
+        private static Transform Find(Transform root, string name)
+        {
+            if (root.name == name)
+            {
+                return root;
+            }
+            for (int i = 0; i < root.childCount; i++)
+            {
+                Transform found = Find(root.GetChild(i), name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
     }
 }
