@@ -152,6 +152,17 @@ namespace Game.Tests
             Assert.Equal("hello **", chat.worldChatList[2].Content);
             Assert.True(Shown("LJUIItemWorldRight2"), "own message not shown");
 
+            // a private chat started from a player's profile goes to the private channel, not the world's
+            Tap("LJUIItemWorld1/LJUIButtonIcon");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUISingleChat), 5), "player profile not shown");
+            Tap("LJUIPanelSingleChat/LJUIButtonStartChat");
+            Assert.True(RunUntil(() => chat.tabIndex == 2 && Count(requests, "LJChatSubscribeChannelCmd {\"fReConnect\":4.0,\"Channel\":3") > 0, 5), "private tab not opened");
+            Type("LJUIInputAccountPrivate", "hi Scout");
+            Tap("LJUIPanelChatMain/LJUIButtonSell");
+            Assert.True(RunUntil(() => chat.privateChatList.Count == 1, 5), "private message not back");
+            Assert.Equal(3, chat.worldChatList.Count);
+            StringAssert(Last(requests, "LJChatSendMessageCmd"), "\"PrivacyCharId\":\"20003\"");
+
             // a player on the blacklist leaves the channel; taken off the list from the blacklist panel
             Tap("LJUIItemWorld0/LJUIButtonIcon");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUISingleChat), 5), "player profile not shown");

@@ -2,6 +2,7 @@ using System;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.MercenarySoldier2.Protocols;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
@@ -46,7 +47,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 item.canSign = (!signedToday && i == sign.signinTimes) || (doubleDay && sign.vipLevel >= item.DoubleLevel);
                 item.needPay = doubleDay && sign.vipLevel < item.DoubleLevel;
                 _list.FindWidget<LJUIImage>("LJUIItem" + i, "LJUIImageIcon").SetIcon(item.IconId);
-                _list.FindWidget<LJUILabel>("LJUIItem" + i, "LJUILabelName").SetText(LJUIUtils.Instance.GetString(item.AwardName) + " x" + item.AwardNum);
+                string name = item.AwardName.Length > 0 ? LJUIUtils.Instance.GetString(item.AwardName) : LJUIUtils.Instance.GetMoneyNameByType((LJDropDownEnum)item.AwardType);
+                _list.FindWidget<LJUILabel>("LJUIItem" + i, "LJUILabelName").SetText(name + " x" + item.AwardNum);
                 _list.FindWidget<LJUIImage>("LJUIItem" + i, "LJUIImageSigned").SetVisible(i < sign.signinTimes);
                 _list.FindWidget<LJUIImage>("LJUIItem" + i, "LJUIImageCanSign").SetVisible(item.canSign);
                 LJUIButton button = _list.FindWidget<LJUIButton>("LJUIItem" + i, "LJUIButtonItem");

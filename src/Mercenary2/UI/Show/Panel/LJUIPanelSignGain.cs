@@ -1,6 +1,7 @@
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.MercenarySoldier2.Protocols;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
@@ -28,7 +29,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             SignItem item = sign.signList[sign.itemIndex];
             FindWidget<LJUIImage>("LJUIImageIcon").SetIcon(item.IconId);
-            FindWidget<LJUILabel>("LJUILabelName").SetText(LJUIUtils.Instance.GetString(item.AwardName) + " x" + item.AwardNum);
+            string name = item.AwardName.Length > 0 ? LJUIUtils.Instance.GetString(item.AwardName) : LJUIUtils.Instance.GetMoneyNameByType((LJDropDownEnum)item.AwardType);
+            FindWidget<LJUILabel>("LJUILabelName").SetText(name + " x" + item.AwardNum);
         }
     }
 }
