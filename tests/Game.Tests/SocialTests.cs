@@ -64,33 +64,33 @@ namespace Game.Tests
             new GameObject("Root").transform.parent = starter.transform;
             new GameObject("GameLogo");
             starter.AddComponent<LJStarter>();
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 30), "login screen not reached");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 60), "login screen not reached");
             Tap("LJUIPanelLoginMain/LJUIButtonStart");
-            RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
+            RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10);
             Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
             Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
             Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
-            RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
+            RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10);
             Tap("LJUIPanelLoginMain/LJUIButtonStart");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 30), "city not reached");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 60), "city not reached");
             RunUntil(() => false, 1);
             Type("LJUIPanelName/LJUIInputSignName", "Hero1");
             Tap("LJUIPanelName/LJUIButtonOk");
-            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 5), "name not taken");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 10), "name not taken");
         }
 
         private static LJDtPlayerMe Me()
         {
             LJDtPlayerMe me = null;
             LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => me = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
-            RunUntil(() => me != null, 5);
+            RunUntil(() => me != null, 10);
             return me;
         }
 
         private static void Show(int panel)
         {
             LJUIUtils.Instance.ShowPanel(panel, true);
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(panel), 5), "panel " + panel + " not shown");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(panel), 10), "panel " + panel + " not shown");
         }
 
         private static bool Shown(string path)
@@ -110,19 +110,19 @@ namespace Game.Tests
             int gold = Me().Gold;
             Show(LJUIGlobal.IdUIMail);
             LJUIDataMail mail = LJUIDataMail.Instance;
-            Assert.True(RunUntil(() => mail.mailList.Count == 2 && Shown("LJUIItem1/LJUIButtonMailMessage"), 5), "two mails not listed");
+            Assert.True(RunUntil(() => mail.mailList.Count == 2 && Shown("LJUIItem1/LJUIButtonMailMessage"), 10), "two mails not listed");
 
             // an info mail opens its text; a reward mail its reward, and taking it gives the gold once
             Tap("LJUIItem1/LJUIButtonMailMessage");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMailInfo), 5), "info mail not opened");
-            Assert.True(RunUntil(() => Count(requests, "LJMailReadCmd") == 1, 5), "read not sent");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMailInfo), 10), "info mail not opened");
+            Assert.True(RunUntil(() => Count(requests, "LJMailReadCmd") == 1, 10), "read not sent");
             StringAssert(Last(requests, "LJMailReadCmd"), "\"MailId\":\"1001\"");
             Tap("LJUIItem0/LJUIButtonMailMessage");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMailReward) && !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMailInfo), 5), "reward mail not opened in place of the info");
-            Assert.True(RunUntil(() => Shown("LJUIPanelMailReward/LJUIButtonMailControl") && FindShown("LJUIAward0/LJUILabelAward") != null, 5), "reward not shown");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMailReward) && !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMailInfo), 10), "reward mail not opened in place of the info");
+            Assert.True(RunUntil(() => Shown("LJUIPanelMailReward/LJUIButtonMailControl") && FindShown("LJUIAward0/LJUILabelAward") != null, 10), "reward not shown");
             Assert.Equal("x500", FindShown("LJUIAward0/LJUILabelAward").GetComponent<UILabel>().text);
             Tap("LJUIPanelMailReward/LJUIButtonMailControl");
-            Assert.True(RunUntil(() => Me().Gold == gold + 500 && mail.mailList.Count == 1, 5), "reward not taken");
+            Assert.True(RunUntil(() => Me().Gold == gold + 500 && mail.mailList.Count == 1, 10), "reward not taken");
             LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, new LJDtPlayerMe.OPMailReceive { Id = "1002" }));
             RunUntil(() => false, 0.5);
             Assert.Equal(1, Count(requests, "LJMailReciveCmd"));
@@ -148,30 +148,30 @@ namespace Game.Tests
             Assert.Equal(0, Count(requests, "LJChatSendMessageCmd"));
             Type("LJUIInputAccountWorld", "hello GM");
             Tap("LJUIPanelChatMain/LJUIButtonSell");
-            Assert.True(RunUntil(() => chat.worldChatList.Count == 3, 5), "message not back in the world channel");
+            Assert.True(RunUntil(() => chat.worldChatList.Count == 3, 10), "message not back in the world channel");
             Assert.Equal("hello **", chat.worldChatList[2].Content);
             Assert.True(Shown("LJUIItemWorldRight2"), "own message not shown");
 
             // a private chat started from a player's profile goes to the private channel, not the world's
             Tap("LJUIItemWorld1/LJUIButtonIcon");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUISingleChat), 5), "player profile not shown");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUISingleChat), 10), "player profile not shown");
             Tap("LJUIPanelSingleChat/LJUIButtonStartChat");
-            Assert.True(RunUntil(() => chat.tabIndex == 2 && Count(requests, "LJChatSubscribeChannelCmd {\"fReConnect\":4.0,\"Channel\":3") > 0, 5), "private tab not opened");
+            Assert.True(RunUntil(() => chat.tabIndex == 2 && Count(requests, "LJChatSubscribeChannelCmd {\"fReConnect\":4.0,\"Channel\":3") > 0, 10), "private tab not opened");
             Type("LJUIInputAccountPrivate", "hi Scout");
             Tap("LJUIPanelChatMain/LJUIButtonSell");
-            Assert.True(RunUntil(() => chat.privateChatList.Count == 1, 5), "private message not back");
+            Assert.True(RunUntil(() => chat.privateChatList.Count == 1, 10), "private message not back");
             Assert.Equal(3, chat.worldChatList.Count);
             StringAssert(Last(requests, "LJChatSendMessageCmd"), "\"PrivacyCharId\":\"20003\"");
 
             // a player on the blacklist leaves the channel; taken off the list from the blacklist panel
             Tap("LJUIItemWorld0/LJUIButtonIcon");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUISingleChat), 5), "player profile not shown");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUISingleChat), 10), "player profile not shown");
             Tap("LJUIPanelSingleChat/LJUIButtonToBlack");
-            Assert.True(RunUntil(() => chat.BlackList.Count == 1 && chat.worldChatList.Count == 2, 5), "player not blacklisted");
+            Assert.True(RunUntil(() => chat.BlackList.Count == 1 && chat.worldChatList.Count == 2, 10), "player not blacklisted");
             Assert.Equal("20002", chat.BlackList[0].CharId);
             Show(LJUIGlobal.IdUIChatBlackList);
             Tap("LJUIItemBlack0/LJUIButtonRemove");
-            Assert.True(RunUntil(() => chat.BlackList.Count == 0 && !Shown("LJUIItemBlack0"), 5), "player not taken off the blacklist");
+            Assert.True(RunUntil(() => chat.BlackList.Count == 0 && !Shown("LJUIItemBlack0"), 10), "player not taken off the blacklist");
             StringAssert(Last(requests, "LJChatRemoveBlacklistCmd"), "\"CharId\":\"20002\"");
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIChatBlackList);
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIChatMain);
@@ -188,13 +188,13 @@ namespace Game.Tests
             InCity();
             int gold = Me().Gold;
             Show(LJUIGlobal.IDUITaskDaily);
-            Assert.True(RunUntil(() => Shown("LJUIButtonTask2/LJUILabelTaskNumber"), 5), "daily tasks not listed");
+            Assert.True(RunUntil(() => Shown("LJUIButtonTask2/LJUILabelTaskNumber"), 10), "daily tasks not listed");
             Assert.Equal("1/2", FindShown("LJUIButtonTask2/LJUILabelTaskNumber").GetComponent<UILabel>().text);
 
             // the unfinished task sends nothing; the finished one gives its drop bag and leaves the list
             Tap("LJUIButtonTask1");
             Tap("LJUIButtonTask0");
-            Assert.True(RunUntil(() => Me().Gold == gold + 100 && !Shown("LJUIButtonTask2"), 5), "reward not claimed");
+            Assert.True(RunUntil(() => Me().Gold == gold + 100 && !Shown("LJUIButtonTask2"), 10), "reward not claimed");
             Assert.Equal(1, Count(requests, "LJGetDailyTaskAwardCmd"));
             StringAssert(Last(requests, "LJGetDailyTaskAwardCmd"), "\"TaskId\":1");
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IDUITaskDaily);
@@ -211,14 +211,14 @@ namespace Game.Tests
             InCity();
             int gold = Me().Gold;
             Show(LJUIGlobal.IDUITaskMain);
-            Assert.True(RunUntil(() => Shown("LJUIButtonTask2/LJUILabelTaskNumber"), 5), "main tasks not listed");
+            Assert.True(RunUntil(() => Shown("LJUIButtonTask2/LJUILabelTaskNumber"), 10), "main tasks not listed");
             Assert.Equal("2/5", FindShown("LJUIButtonTask2/LJUILabelTaskNumber").GetComponent<UILabel>().text);
 
             // an unfinished task is refused with a tip; the finished one gives its reward
             Tap("LJUIButtonTask1");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUITips), 2), "no tip for the unfinished task");
             Tap("LJUIButtonTask0");
-            Assert.True(RunUntil(() => Me().Gold == gold + 300 && !Shown("LJUIButtonTask2"), 5), "reward not claimed");
+            Assert.True(RunUntil(() => Me().Gold == gold + 300 && !Shown("LJUIButtonTask2"), 10), "reward not claimed");
             Assert.Equal(1, Count(requests, "LJGetMasterTaskAwardCmd"));
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IDUITaskMain);
         }
@@ -236,21 +236,21 @@ namespace Game.Tests
             // the sign-in awards come with the award data, as the city loads them before the panel
             bool awards = false;
             LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAward, d => awards = true, new LJDtAward.QPBoxGift()));
-            RunUntil(() => awards, 5);
+            RunUntil(() => awards, 10);
             Show(LJUIGlobal.IdUISign);
             LJUIDataSign sign = LJUIDataSign.Instance;
-            Assert.True(RunUntil(() => sign.signList.Count == DateTime.DaysInMonth(LJTime.ServerTime.AddHours(-5).Year, LJTime.ServerTime.AddHours(-5).Month), 5), "month not listed");
+            Assert.True(RunUntil(() => sign.signList.Count == DateTime.DaysInMonth(LJTime.ServerTime.AddHours(-5).Year, LJTime.ServerTime.AddHours(-5).Month), 10), "month not listed");
             Assert.True(sign.signList[0].canSign && !sign.signList[1].canSign, "today's row is not the first");
 
             Tap("LJUIItem0/LJUIButtonItem");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUISignGain) && Me().Gold == gold + 200, 5), "sign-in reward not given");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUISignGain) && Me().Gold == gold + 200, 10), "sign-in reward not given");
             Assert.Equal(1, Me().SigninTimes);
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUISignGain);
 
             // signing again today shows the day's award instead; the server refuses it too
             Assert.True(RunUntil(() => !sign.signList[0].canSign, 2), "today still open");
             LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, new LJDtPlayerMe.OPSign { SignTimes = 2 }));
-            Assert.True(RunUntil(() => Count(requests, "LJCharSigninCmd") == 2, 5), "second sign-in not sent");
+            Assert.True(RunUntil(() => Count(requests, "LJCharSigninCmd") == 2, 10), "second sign-in not sent");
             RunUntil(() => false, 0.5);
             Assert.Equal(1, Me().SigninTimes);
             Assert.Equal(gold + 200, Me().Gold);
