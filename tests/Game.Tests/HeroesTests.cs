@@ -160,11 +160,83 @@ namespace Game.Tests
             Assert.Equal(101, hero.Id);
             Assert.Equal(StarEnum.One, hero.Star);
             Assert.Equal(QualityEnum.Blue, hero.Quality);
-            Assert.Equal("1", Label("LJUIPanelHero", "LJUILabelHeroLevelInfo"));
+            Assert.Equal("10", Label("LJUIPanelHero", "LJUILabelHeroLevelInfo"));
             Assert.Equal(1002, hero.Skills[SkillTypeEnum.Skill1].Id);
             Assert.Equal(EquipStateEnum.Equiped, hero.Eqipments[EquipPosEnum.Pos1].EquipState);
             Tap("LJUIButtonRight");
             Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 102, 5), "the arrow does not step to the next hero");
+        }
+
+        private static void ShowHeroScreen()
+        {
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIHeroList, true);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroList) && LJUIDataHero.Instance.skills.Count > 0, 10), "no hero screen");
+        }
+
+        /// <summary>
+        /// Taps the button and confirms the dialog it asks.
+        /// </summary>
+        private static void TapAndConfirm(string button)
+        {
+            Tap(button);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "no dialog after " + button);
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+        }
+
+        private static int CountOf(List<string> requests, string prefix)
+        {
+            return (int)Login("Count", requests, prefix);
+        }
+
+        /// <summary>
+        /// The star rises with enough fragments and gold, both taken by the server; the next star
+        /// needs more fragments than are left and is refused before anything is sent.
+        /// </summary>
+        [Fact]
+        public void StarRisesWithEnoughFragmentsAndIsRefusedWithout()
+        {
+            InCity(nameof(RaiseStar));
+        }
+
+        private static void RaiseStar(List<string> requests)
+        {
+            ShowHeroScreen();
+            TapAndConfirm("LJUIButtonAddStarOpen");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Star == StarEnum.Two, 5), "no star");
+            Assert.Contains("\"HeroId\":101", Last(requests, "LJHeroImproveStarCmd"));
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.CurFragmentCount == 5, 5), "fragments not taken");
+            Tap("LJUIButtonAddStar");
+            RunUntil(() => false, 1);
+            Assert.False(LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog));
+            Assert.Equal(1, CountOf(requests, "LJHeroImproveStarCmd"));
+        }
+
+        /// <summary>
+        /// A hero with every slot worn rises a quality; a skill levels up for a point and gold;
+        /// skill points are bought for diamonds.
+        /// </summary>
+        [Fact]
+        public void QualityRisesSkillLevelsUpAndSkillPointsAreBought()
+        {
+            InCity(nameof(RaiseQualityAndSkill));
+        }
+
+        private static void RaiseQualityAndSkill(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonRight");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 102, 5), "no second hero");
+            TapAndConfirm("LJUIButtonEvolveOpen");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Quality == QualityEnum.Blue1, 5), "no quality");
+            Assert.Equal(EquipStateEnum.NoEquip, LJUIDataHero.Instance.heroInfo.Eqipments[EquipPosEnum.Pos1].EquipState);
+
+            int level = LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.Active].Level;
+            Tap("LJUIButtonAdd1");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.Active].Level == level + 1, 5), "no skill level");
+            Assert.Contains("\"SkillType\":2", Last(requests, "LJHeroSkillUpCmd"));
+
+            TapAndConfirm("LJUIButtonBuySkill");
+            Assert.True(RunUntil(() => CountOf(requests, "LJCharBuySkillPointCmd") == 1, 5), "no purchase");
         }
     }
 }

@@ -12,6 +12,8 @@ namespace Cymevel.MercenarySoldier2.Protocols
         ERR_MAIL_NOT_FOUND = 1101,
         ERR_TASK_NOT_COMPLETE = 1102,
         ERR_SIGNED_TODAY = 1103,
+        ERR_HERO_COST_SHORT = 1201,
+        ERR_HERO_LIMIT = 1202,
         ERR_ARENA_DEFFENSE_CHANGED = 1301,
         ERR_INVALID_ALLIANCE = 1651,
         ERR_INVALID_ALLIANCE_CHANGE = 1652,
