@@ -178,6 +178,8 @@ namespace Game.Tests
         /// </summary>
         private static void TapAndConfirm(string button)
         {
+            // the effect of the last change blocks input while it plays
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
             Tap(button);
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "no dialog after " + button);
             Tap("LJUIPanelDialog/LJUIButtonOk");
@@ -227,10 +229,11 @@ namespace Game.Tests
             Tap("LJUIButtonRight");
             Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 102, 5), "no second hero");
             TapAndConfirm("LJUIButtonEvolveOpen");
-            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Quality == QualityEnum.Blue1, 5), "no quality");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Quality == QualityEnum.Blue1, 5), "no quality; " + Last(requests, "LJHeroImproveQuality") + " " + LJUIDataHero.Instance.heroInfo.Quality);
             Assert.Equal(EquipStateEnum.NoEquip, LJUIDataHero.Instance.heroInfo.Eqipments[EquipPosEnum.Pos1].EquipState);
 
             int level = LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.Active].Level;
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
             Tap("LJUIButtonAdd1");
             Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.Active].Level == level + 1, 5), "no skill level");
             Assert.Contains("\"SkillType\":2", Last(requests, "LJHeroSkillUpCmd"));

@@ -572,8 +572,9 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
         {
             LJDtPlayerMe playerMe = data as LJDtPlayerMe;
             // The check runs only after equipment has been assembled; before that there are no
-            // slots to check.
-            if (eqipments == null) return;
+            // slots to check. A recheck answered after the hero's attributes were worked out
+            // finds the tables released (CaculateAttributes) and is left to the next one.
+            if (eqipments == null || equipCfg == null) return;
             foreach (var item in eqipments)
             {
                 LJPDtEquipment equip = item.Value;

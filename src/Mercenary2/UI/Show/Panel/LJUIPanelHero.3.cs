@@ -32,7 +32,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             bool visiable = base.Show(arg);
             if (visiable)
             {
+                // SelectTab does not call the tab's handler (LJUITab), so the first tab's page
+                // is shown here.
                 leftTab.SelectTab(0);
+                OnLeftTabClick(leftTab);
                 resetCameraPosition();
 
                 // Opening from an activity passes its id in obj, and the arrows that switch
