@@ -17,6 +17,11 @@ namespace Cymevel.Mercenary2.Data.Net
         public void ProcessMessage()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtAlliance, new LJDtAlliance.OPAllianceCreateRes()));
+            // The player is now the new alliance's chairman.
+            LJDtPlayer.OPAllianceCreateRes player = new LJDtPlayer.OPAllianceCreateRes();
+            player.AllianceId = AllianceId;
+            player.AllianceName = AllianceName;
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, player));
         }
     }
 }

@@ -17,6 +17,7 @@ namespace Cymevel.Mercenary2.Data.Net
         public void ProcessMessage()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtAlliance, new LJDtAlliance.OPAllianceDisbandRes()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, new LJDtPlayer.OPAllianceDisbandRes()));
         }
     }
 }

@@ -19,6 +19,11 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtAlliance.OPAllianceJoinRes op = new LJDtAlliance.OPAllianceJoinRes();
             op.Res = this;
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtAlliance, op));
+            // A request to join leaves the player outside (the server sends alliance 0).
+            LJDtPlayer.OPAllianceJoinRes player = new LJDtPlayer.OPAllianceJoinRes();
+            player.AllianceId = AllianceId;
+            player.AllianceName = AllianceName;
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, player));
         }
     }
 }

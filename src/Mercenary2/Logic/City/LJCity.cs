@@ -1231,7 +1231,7 @@ namespace Cymevel.Mercenary2.Logic.City
                 else
                 {
                     UI.Data.LJUIDataAlliance.Instance.OpenFromChat = false;
-                    UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIAllianceApply, true);
+                    UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIAllianceBegin, true);
                 }
             }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Message;
 using Cymevel.MercenarySoldier2.Protocols;
 
 namespace Cymevel.Mercenary2.UI.Data
@@ -52,8 +53,29 @@ namespace Cymevel.Mercenary2.UI.Data
         /// Set by the alliance screen while it is open, to refresh that mark.
         /// </summary>
         public System.Action CheckMainShowRedWipeEvent;
+        /// <summary>
+        /// The emblem the picker chose, and the callback it tells (the settings screen listens).
+        /// </summary>
+        public int ChangedIconId;
+        public UICallBack ChangeIconCb;
 
         private static LJUIDataAlliance handler = null;
+
+        /// <summary>
+        /// The icon choices come from the alliance icon table, asked for as soon as the alliance
+        /// data is first used (the city touches it before it opens an alliance screen).
+        /// </summary>
+        private LJUIDataAlliance()
+        {
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgAllianceIcon, data =>
+            {
+                LJDtAllianceIconCfg cfg = data as LJDtAllianceIconCfg;
+                foreach (int id in cfg != null && IconList.Count == 0 ? cfg.GetTabKeys() : new List<int>())
+                {
+                    IconList.Add((cfg.GetTab(id) as LJDtAllianceIconTab).IconResId);
+                }
+            }, new LJData.QPAll()));
+        }
 
         /// <summary>
         /// Made afresh after ClearAllUIData disposes it.

@@ -10,6 +10,7 @@ using LJData = Cymevel.Mercenary2.Data.LJData;
 using LJGame = Cymevel.Mercenary2.LJGame;
 using MsgTarget = Cymevel.Mercenary2.Message.MsgTarget;
 using LJDtAlliance = Cymevel.Mercenary2.Data.LJDtAlliance;
+using LJDataGlobal = Cymevel.Mercenary2.Data.LJDataGlobal;
 using LJDtQueryParam = Cymevel.Mercenary2.Data.LJDtQueryParam;
 using LJDtOperationParam = Cymevel.Mercenary2.Data.LJDtOperationParam;
 using DataQueryHandler = Cymevel.Mercenary2.Data.DataQueryHandler;
@@ -123,9 +124,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtAlliance.QPAllianceAfter setting = new LJDtAlliance.QPAllianceAfter();
             LJGame.Instance.SendMessage(this,
                                     MsgTarget.Data,
-                                    new LJMsgDtQuery((int)LJData.DataType.Alliance,
+                                    new LJMsgDtQuery(LJDataGlobal.IdDtAlliance,
                                          new DataQueryHandler(OnDataQuery),
-                                         new LJDtQueryParam[] { setting })
+                                         setting)
             );
             return true;
         }
@@ -292,17 +293,17 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             LJGame.Instance.SendMessage(this,
                                         MsgTarget.Data,
-                                        new LJMsgDtOperation((int)LJData.DataType.Alliance,
-                                             new LJDtOperationParam[] { data }));
+                                        new LJMsgDtOperation(LJDataGlobal.IdDtAlliance,
+                                             data));
 
             // The screen closes right after sending, without waiting for a server reply.
-            LJUIUtils.Instance.HidePanel((int)LJUIDefine.HideMode.PanelAllianceSetting);
-            LJUIUtils.Instance.ShowPanel((int)LJUIDefine.ShowMode.PanelAllianceMain);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceSetting);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceMain);
         }
 
         private void OnClickFlag(object obj)
         {
-            LJUIUtils.Instance.ShowPanel((int)LJUIDefine.ShowMode.PanelAllianceSettingIcon);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceIcon);
         }
 
         private void OnChangeIcon(object obj)
@@ -317,7 +318,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         private void OnSelectLanguageBtn(object obj)
         {
             LJUIDataLanguage.Instance.SelectAllianceLanguage = true;
-            LJUIUtils.Instance.ShowPanel((int)LJUIDefine.ShowMode.PanelAllianceLanguageList);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUILanuageSetting);
         }
 
         #endregion

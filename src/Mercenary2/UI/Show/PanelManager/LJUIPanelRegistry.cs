@@ -55,7 +55,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // screens the UI data singletons name
             Add<LJUIPanelPlunderMap, LJUILogicPlunderMap>(LJUIGlobal.IdUIPlunderMap, true);
             Add<LJUIPanelPlunderMain, LJUILogicPlunderMain>(LJUIGlobal.IdUIPlunderMain, true);
-            Add<LJUIPanelAllianceMain, LJUILogic>(LJUIGlobal.IdUIAllianceMain, true);
+            Add<LJUIPanelAllianceMain, LJUILogicAllianceMain>(LJUIGlobal.IdUIAllianceMain, true);
             // battle
             Add<LJUIPanelFightField, LJUILogic>(LJUIGlobal.IdUIFightField, false);
 
@@ -108,6 +108,9 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelSignGain, LJUILogicSignGain>(LJUIGlobal.IdUISignGain, true);
 
             // alliance
+            Add<LJUIPanelAllianceBegin, LJUILogicAllianceBegin>(LJUIGlobal.IdUIAllianceBegin, true);
+            Add<LJUIPanelAllianceSetting, LJUILogic>(LJUIGlobal.IdUIAllianceSetting, true);
+            Add<LJUIPanelAllianceRewardList, LJUILogic>(LJUIGlobal.IdUIAllianceRewardList, true);
             Add<LJUIPanelAllianceManager, LJUILogic>(LJUIGlobal.IdUIAllianceManager, true);
             Add<LJUIPanelAllianceSetNotice, LJUILogic>(LJUIGlobal.IdUIAllianceSetNotice, true);
             Add<LJUIPanelAlliancePromote, LJUILogic>(LJUIGlobal.IdUIAlliancePromote, true);

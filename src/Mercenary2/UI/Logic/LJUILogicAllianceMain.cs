@@ -1,0 +1,34 @@
+using Cymevel.Mercenary2.UI.Show.Panel;
+using Cymevel.Mercenary2.UI.Utils;
+
+namespace Cymevel.Mercenary2.UI.Logic
+{
+    /// <summary>
+    /// The alliance screen: its close button hides it.
+    /// </summary>
+    public class LJUILogicAllianceMain : LJUILogic
+    {
+        public LJUILogicAllianceMain(byte id, LJUIPanel panel)
+            : base(id, panel)
+        {
+        }
+
+        protected override bool Initial()
+        {
+            if (base.Initial())
+            {
+                Panel.AddMsgHandler(OnPanelMsgHandler);
+                return true;
+            }
+            return false;
+        }
+
+        private void OnPanelMsgHandler(object obj)
+        {
+            if (LJUIPanel.CloseBtnClickEvent.Equals(obj))
+            {
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
+            }
+        }
+    }
+}

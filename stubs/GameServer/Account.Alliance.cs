@@ -1,0 +1,208 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Cymevel.MercenarySoldier2.Protocols;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Alliances: the list a player outside one sees (LJAllianceGetInfosResultProtocol), each
+    /// alliance's members, notice, honour and join requests (Alliances.ID), and the account's
+    /// membership (AllianceId in LJCharInfoResultProtocol). The own alliance's data is built
+    /// afresh for each query from these.
+    /// </summary>
+    public partial class Account
+    {
+        partial void Alliance(LJProtocolCode request, JsonObject req, JsonObject result)
+        {
+            JsonObject info = Stored("LJCharInfoResultProtocol");
+            JsonArray list = Stored("LJAllianceGetInfosResultProtocol")["AllianceInfos"] as JsonArray ?? new JsonArray();
+            int myId = info["AllianceId"] != null ? (int)info["AllianceId"] : 0;
+            JsonObject mine = AllianceOf(myId);
+            JsonArray members = mine != null ? (JsonArray)mine["Members"] : null;
+            string charId = (string)info["CharId"];
+            switch (request)
+            {
+                case LJProtocolCode.LJAllianceSearchCmd:
+                    JsonNode found = list.FirstOrDefault(a => (int)a["Id"] == (int)req["AllianceId"]);
+                    if (found == null)
+                    {
+                        RefuseAlliance(LJDataConstCode.ERR_INVALID_ALLIANCE);
+                    }
+                    result["AllianceInfo"] = found != null ? found.DeepClone() : null;
+                    break;
+                case LJProtocolCode.LJAllianceJoinCmd:
+                case LJProtocolCode.LJAllianceCreateCmd:
+                    JsonObject target;
+                    if (request == LJProtocolCode.LJAllianceCreateCmd)
+                    {
+                        // The diamonds the alliance table names (CreateAllianceSpend "type|count").
+                        int cost = int.Parse(AllianceMaster("CreateAllianceSpend").Split('|')[1]);
+                        if ((int)info["Diamond"] < cost)
+                        {
+                            RefuseAlliance(LJDataConstCode.ERR_INVALID_ALLIANCE);
+                            break;
+                        }
+                        info["Diamond"] = (int)info["Diamond"] - cost;
+                        int id = list.Select(a => (int)a["Id"]).DefaultIfEmpty(1000).Max() + 1;
+                        target = new JsonObject
+                        {
+                            ["Id"] = id, ["Name"] = (string)req["Name"], ["LogoId"] = req["LogoId"] != null ? (int)req["LogoId"] : 0,
+                            ["Level"] = 1, ["Number"] = 0, ["Manifesto"] = string.Empty, ["JoinLevel"] = 20,
+                            ["AllianceType"] = (int)LJAllianceSettingType.All, ["Language"] = req["Language"] != null ? (int)req["Language"] : 0, ["DaysContributionSum"] = 0,
+                        };
+                        list.Add(target);
+                        Stored("Alliances")[id.ToString()] = new JsonObject { ["Notice"] = string.Empty, ["Honour"] = 0, ["Members"] = new JsonArray(), ["Requests"] = new JsonArray() };
+                    }
+                    else
+                    {
+                        target = list.FirstOrDefault(a => (int)a["Id"] == (int)req["AllianceId"]) as JsonObject;
+                        if (target == null)
+                        {
+                            RefuseAlliance(LJDataConstCode.ERR_INVALID_ALLIANCE);
+                            break;
+                        }
+                        result["JoinType"] = (int)target["AllianceType"];
+                        if ((int)target["AllianceType"] != (int)LJAllianceSettingType.All)
+                        {
+                            // A request waits in the alliance's list; the player stays outside.
+                            ((JsonArray)AllianceOf((int)target["Id"])["Requests"]).Add(Member(info, LJAllianceJobType.None));
+                            result["AllianceId"] = 0;
+                            result["AllianceName"] = string.Empty;
+                            break;
+                        }
+                    }
+                    JsonArray joined = (JsonArray)AllianceOf((int)target["Id"])["Members"];
+                    joined.Add(Member(info, request == LJProtocolCode.LJAllianceCreateCmd ? LJAllianceJobType.Chairman : LJAllianceJobType.Leaguer));
+                    target["Number"] = joined.Count;
+                    info["AllianceId"] = (int)target["Id"];
+                    info["AllianceName"] = (string)target["Name"];
+                    result["AllianceId"] = (int)target["Id"];
+                    result["AllianceName"] = (string)target["Name"];
+                    break;
+                case LJProtocolCode.LJAllianceGetDataCmd:
+                    JsonObject row = list.FirstOrDefault(a => (int)a["Id"] == myId) as JsonObject;
+                    result["AllianceData"] = row == null ? null : new JsonObject
+                    {
+                        ["Alliance"] = myId, ["Name"] = row["Name"].DeepClone(), ["Notice"] = mine["Notice"].DeepClone(),
+                        ["LogoId"] = row["LogoId"].DeepClone(), ["JoinLevel"] = row["JoinLevel"].DeepClone(), ["JoinType"] = row["AllianceType"].DeepClone(),
+                        ["Level"] = row["Level"].DeepClone(), ["ActivityValue"] = 0, ["RemainWorshipNum"] = 0, ["Language"] = row["Language"].DeepClone(),
+                        ["CharAlliacneInfos"] = members.DeepClone(),
+                    };
+                    result["Honour"] = mine != null ? (int)mine["Honour"] : 0;
+                    break;
+                case LJProtocolCode.LJAllicanceGetRequestListCmd:
+                    result["RequestInfos"] = mine != null ? mine["Requests"].DeepClone() : new JsonArray();
+                    break;
+                case LJProtocolCode.LJAllianceManifestoReworkCmd:
+                    mine["Notice"] = (string)req["NewManifesto"];
+                    result["NewManifesto"] = (string)req["NewManifesto"];
+                    break;
+                case LJProtocolCode.LJAllianceSettingCmd:
+                    JsonObject own = list.First(a => (int)a["Id"] == myId).AsObject();
+                    own["LogoId"] = result["LogoId"] = (int)req["LogoId"];
+                    own["AllianceType"] = result["SettingType"] = EnumValue<LJAllianceSettingType>(req["SettingType"]);
+                    own["JoinLevel"] = result["MinLevelLimit"] = (int)req["MinLevelLimit"];
+                    own["Language"] = result["Language"] = (int)req["Language"];
+                    break;
+                case LJProtocolCode.LJAllianceLevelUpCmd:
+                    // The honour the alliance table asks for the next level (AllianceLevelUp,
+                    // by current level) is spent.
+                    JsonObject lvRow = list.First(a => (int)a["Id"] == myId).AsObject();
+                    int level = (int)lvRow["Level"];
+                    int need = int.Parse(AllianceMaster("AllianceLevelUp").Split(',')[level]);
+                    if ((int)mine["Honour"] >= need)
+                    {
+                        mine["Honour"] = (int)mine["Honour"] - need;
+                        lvRow["Level"] = ++level;
+                    }
+                    result["Level"] = level;
+                    result["Honour"] = (int)mine["Honour"];
+                    break;
+                case LJProtocolCode.LJAllianceKickCmd:
+                    members.Remove(members.First(m => (string)m["CharId"] == (string)req["KickCharId"]));
+                    result["KickCharId"] = (string)req["KickCharId"];
+                    break;
+                case LJProtocolCode.LJAllianceHandOverCmd:
+                    foreach (JsonNode m in members)
+                    {
+                        if ((string)m["CharId"] == charId)
+                        {
+                            m["JobType"] = (int)LJAllianceJobType.Leaguer;
+                        }
+                        else if ((string)m["CharId"] == (string)req["NewChairmanId"])
+                        {
+                            m["JobType"] = (int)LJAllianceJobType.Chairman;
+                        }
+                    }
+                    result["NewChairmanId"] = (string)req["NewChairmanId"];
+                    break;
+                case LJProtocolCode.LJAlliancePresbyterOptCmd:
+                    int opt = EnumValue<LJPresbyterOptType>(req["OptType"]);
+                    members.First(m => (string)m["CharId"] == (string)req["PresbyterId"])["JobType"] =
+                        (int)(opt == (int)LJPresbyterOptType.Set ? LJAllianceJobType.Presbyter : LJAllianceJobType.Leaguer);
+                    result["PresbyterId"] = (string)req["PresbyterId"];
+                    result["OptType"] = opt;
+                    break;
+                case LJProtocolCode.LJAllianceExitCmd:
+                case LJProtocolCode.LJAllianceDisbandCmd:
+                    // Leaving drops the membership; disbanding drops the alliance too.
+                    if (mine != null)
+                    {
+                        members.Remove(members.First(m => (string)m["CharId"] == charId));
+                        JsonNode left = list.First(a => (int)a["Id"] == myId);
+                        left["Number"] = members.Count;
+                        if (request == LJProtocolCode.LJAllianceDisbandCmd)
+                        {
+                            list.Remove(left);
+                            Stored("Alliances").Remove(myId.ToString());
+                        }
+                    }
+                    info["AllianceId"] = 0;
+                    info["AllianceName"] = string.Empty;
+                    break;
+            }
+        }
+
+        private static void RefuseAlliance(LJDataConstCode error)
+        {
+        }
+
+        /// <summary>
+        /// A cell of the alliance table's one row (Config/AllianceMaster.txt, whose first cell is
+        /// no number, so Row does not key it).
+        /// </summary>
+        private static string AllianceMaster(string column)
+        {
+            for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            {
+                string path = Path.Combine(d.FullName, "Assets", "Resources", "Config", "AllianceMaster.txt");
+                if (File.Exists(path))
+                {
+                    string[][] rows = File.ReadAllLines(path).Where(l => !l.StartsWith("#") && l.Trim().Length > 0).Select(l => l.Split('\t')).ToArray();
+                    return rows[1][Array.IndexOf(rows[0], column)];
+                }
+            }
+            return string.Empty;
+        }
+
+        private JsonObject AllianceOf(int id)
+        {
+            return Stored("Alliances")[id.ToString()] as JsonObject;
+        }
+
+        /// <summary>
+        /// The account as a member row (LJCharAlliacneInfo) or a join request (LJRequestInfo).
+        /// </summary>
+        private static JsonObject Member(JsonObject info, LJAllianceJobType job)
+        {
+            return new JsonObject
+            {
+                ["CharId"] = (string)info["CharId"], ["LogoId"] = int.TryParse((string)info["HeadIcon"], out int icon) ? icon : 0,
+                ["Name"] = (string)info["Name"], ["Level"] = (int)info["Level"], ["VipRank"] = 0, ["JobType"] = (int)job,
+                ["JoinTime"] = DateTime.Now, ["Contribution"] = 0, ["WeekContribution"] = 0, ["FightValue"] = 0, ["DaysContribution"] = 0,
+            };
+        }
+    }
+}
