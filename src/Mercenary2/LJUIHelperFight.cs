@@ -265,11 +265,12 @@ namespace Cymevel.Mercenary2
                 }
 
 
-                // "1" opens the embattle panel and "2" the challenge list; any other value opens
-                // nothing but still returns true.
+                // "1" (the city's arena building) opens the arena home over a full back and "2"
+                // (fight again) opens it plainly; any other value opens nothing but still returns
+                // true.
                 if (param == "1")
                 {
-                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaPlayerInfo, true, false, true);
+                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaMain, true, false, true);
                 }
                 if (param == "2")
                 {
@@ -285,7 +286,7 @@ namespace Cymevel.Mercenary2
         bool PlunderFight(string param)
         {
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg() { IsModel = true, IsCloseAuto = false, IsShowBlurBg = true };
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveSnatchTakeNotes, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveEquip, arg));
 
             return true;
         }
@@ -309,7 +310,7 @@ namespace Cymevel.Mercenary2
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg() { IsModel = false, IsCloseAuto = false, IsShowBlurBg = false };
                 LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPlunderStatus, arg));
 
-                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderMain, false);
+                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderMap, false);
                 return true;
             }
 

@@ -68,10 +68,13 @@ namespace GameServer
                 return null;
             }
             string name = request.ToString();
-            if (!name.EndsWith("Cmd") || !Enum.TryParse(name.Substring(0, name.Length - 3) + "ResultCmd", out resultCode))
+            if (!name.EndsWith("Cmd"))
             {
                 return null;
             }
+            // A request with no reply of its own (read a mail, send a chat message) still reaches
+            // the groups' parts, which may push messages (Push); nothing answers it.
+            bool answered = Enum.TryParse(name.Substring(0, name.Length - 3) + "ResultCmd", out resultCode);
             string resultName = name.Substring(0, name.Length - 3) + "ResultProtocol";
             JsonObject req = string.IsNullOrEmpty(json) ? new JsonObject() : JsonNode.Parse(json) as JsonObject ?? new JsonObject();
             lock (locker)
@@ -152,8 +155,32 @@ namespace GameServer
                 }
                 JsonObject reply = Stored(resultName).DeepClone().AsObject();
                 FillCollections(reply, typeof(LJProtocolCode).Assembly.GetType(typeof(LJProtocolCode).Namespace + "." + resultName));
-                return reply;
+                // A request the server refuses (it pushed an error) gets no answer.
+                bool refused = pushes != null && pushes.Exists(p => p.Key == LJProtocolCode.LJProcessErrorCmd);
+                return answered && !refused ? reply : null;
             }
+        }
+
+        [ThreadStatic]
+        private static List<KeyValuePair<LJProtocolCode, JsonObject>> pushes;
+
+        /// <summary>
+        /// A message the server sends of its own accord after the answer, on the connection of
+        /// the request (a change push, a chat message).
+        /// </summary>
+        private static void Push(LJProtocolCode code, JsonObject message)
+        {
+            (pushes = pushes ?? new List<KeyValuePair<LJProtocolCode, JsonObject>>()).Add(new KeyValuePair<LJProtocolCode, JsonObject>(code, message));
+        }
+
+        /// <summary>
+        /// The messages the last request pushed, once.
+        /// </summary>
+        public static List<KeyValuePair<LJProtocolCode, JsonObject>> TakePushes()
+        {
+            List<KeyValuePair<LJProtocolCode, JsonObject>> taken = pushes ?? new List<KeyValuePair<LJProtocolCode, JsonObject>>();
+            pushes = null;
+            return taken;
         }
 
         partial void City(LJProtocolCode request, JsonObject req, JsonObject result);
@@ -278,8 +305,8 @@ namespace GameServer
 
         /// <summary>
         /// A row of a config table the client loads (Assets/Resources/Config/NAME.txt: "#" lines,
-        /// a title line, tab-separated rows keyed by the first column), by column name; null when
-        /// the table or the row is missing.
+        /// a title line, tab-separated rows keyed by the first column; GameMaster's one row is
+        /// key 0), by column name; null when the table or the row is missing.
         /// </summary>
         private Dictionary<string, string> Row(string table, int id)
         {
@@ -310,7 +337,7 @@ namespace GameServer
                     {
                         titles = cells;
                     }
-                    else if (int.TryParse(cells[0], out key))
+                    else if (int.TryParse(cells[0], out key) || table == "GameMaster")
                     {
                         rows[key] = titles.Select((t, i) => new KeyValuePair<string, string>(t, i < cells.Length ? cells[i] : string.Empty))
                             .GroupBy(p => p.Key).ToDictionary(g => g.Key, g => g.First().Value);
@@ -452,6 +479,7 @@ namespace GameServer
                 mission["WarRank"] = Math.Max((int)mission["WarRank"], rank);
                 mission["DayWinFightCount"] = (int)mission["DayWinFightCount"] + 1;
                 mission["LastWinFightTime"] = DateTime.Now;
+                PveWin(missionId);
             }
             result["MapId"] = mapId;
             result["MissionId"] = missionId;
