@@ -28,7 +28,7 @@ namespace GameServer
                     JsonNode found = list.FirstOrDefault(a => (int)a["Id"] == (int)req["AllianceId"]);
                     if (found == null)
                     {
-                        RefuseAlliance(LJDataConstCode.ERR_INVALID_ALLIANCE);
+                        Refuse(LJDataConstCode.ERR_INVALID_ALLIANCE);
                     }
                     result["AllianceInfo"] = found != null ? found.DeepClone() : null;
                     break;
@@ -39,12 +39,12 @@ namespace GameServer
                     {
                         // The diamonds the alliance table names (CreateAllianceSpend "type|count").
                         int cost = int.Parse(AllianceMaster("CreateAllianceSpend").Split('|')[1]);
-                        if ((int)info["Diamond"] < cost)
+                        if (!Pay((int)LJMoneyTypeEnum.Diamond, cost))
                         {
-                            RefuseAlliance(LJDataConstCode.ERR_INVALID_ALLIANCE);
+                            Refuse(LJDataConstCode.ERR_INVALID_ALLIANCE);
                             break;
                         }
-                        info["Diamond"] = (int)info["Diamond"] - cost;
+                        PushChange(new JsonObject { ["Moneys"] = Moneys() });
                         int id = list.Select(a => (int)a["Id"]).DefaultIfEmpty(1000).Max() + 1;
                         target = new JsonObject
                         {
@@ -60,7 +60,7 @@ namespace GameServer
                         target = list.FirstOrDefault(a => (int)a["Id"] == (int)req["AllianceId"]) as JsonObject;
                         if (target == null)
                         {
-                            RefuseAlliance(LJDataConstCode.ERR_INVALID_ALLIANCE);
+                            Refuse(LJDataConstCode.ERR_INVALID_ALLIANCE);
                             break;
                         }
                         result["JoinType"] = (int)target["AllianceType"];
@@ -163,10 +163,6 @@ namespace GameServer
                     info["AllianceName"] = string.Empty;
                     break;
             }
-        }
-
-        private static void RefuseAlliance(LJDataConstCode error)
-        {
         }
 
         /// <summary>
