@@ -67,6 +67,8 @@ namespace UnityEngine
             s.startTime = Time.time;
             return true;
         }
+        /// <summary>Plays the clip when nothing plays; otherwise the playing clip keeps on (its end is not timed).</summary>
+        public AnimationState PlayQueued(string animation) { if (!isPlaying) Play(animation); return this[animation]; }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
         public void Stop() { foreach (AnimationState s in states.Values) s.playing = false; }

@@ -20,6 +20,8 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return false; }
         /// <summary>No axis moves (no mouse or joystick is fed).</summary>
         public static float GetAxis(string axisName) { return 0f; }
+        /// <summary>No mouse is fed: the pointer stays at the screen's corner.</summary>
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
 
         internal static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
         internal static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }

@@ -10,6 +10,9 @@ namespace UnityEngine
 
     public static class Physics
     {
+        /// <summary>Nothing is hit: there are no physics bodies.</summary>
+        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return new RaycastHit[0]; }
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
         {
             hitInfo = default(RaycastHit);

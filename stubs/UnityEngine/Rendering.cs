@@ -36,6 +36,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The ray from the camera through a screen point, along the camera's forward.</summary>
+        public Ray ScreenPointToRay(Vector3 position) { return new Ray(transform.position, transform.forward); }
+
         public void Render() { }
 
         // Camera space: x right, y up, z forward from the camera's transform.
@@ -125,6 +128,8 @@ namespace UnityEngine
             }
             return new Texture2D(fw, fh) { name = name };
         }
+        /// <summary>Pixels are kept as set; there is nothing to upload.</summary>
+        public void Apply() { }
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
         /// <summary>Reads from the active render target: nothing is drawn here, so the pixels come out black.</summary>
         public void ReadPixels(Rect source, int destX, int destY)

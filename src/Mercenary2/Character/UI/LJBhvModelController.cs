@@ -14,4 +14,11 @@ namespace Cymevel.Mercenary2.Character.UI
             ControlObject = target;
         }
     }
+
+    /// <summary>
+    /// Lets a drag on the model it is put on turn it (the new-hero popup's model).
+    /// </summary>
+    public class UIModelRotateCtrl : MonoBehaviour
+    {
+    }
 }

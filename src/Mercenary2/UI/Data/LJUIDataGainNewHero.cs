@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.UI.Utils;
 
 namespace Cymevel.Mercenary2.UI.Data
 {
@@ -22,6 +24,19 @@ namespace Cymevel.Mercenary2.UI.Data
         public GameObject CityCamera;
         public GameObject HeroHouseCamera;
         public UICallBack OnCloseCB;
+
+        /// <summary>
+        /// The gained hero's row of the hero table, and what the screen shows of it.
+        /// </summary>
+        public LJDtHeroTab HeroTab
+        {
+            get { return LJUIUtils.Instance.GetHeroTab(HeroId); }
+        }
+
+        public int ModelId { get { return HeroTab.ModelResId; } }
+        public byte Camp { get { return HeroTab.Camp; } }
+        public string Name { get { return HeroTab.Name; } }
+        public ProfessionTypeEnum HeroType { get { return (ProfessionTypeEnum)HeroTab.Profession; } }
 
         private static LJUIDataGainNewHero handler = null;
 

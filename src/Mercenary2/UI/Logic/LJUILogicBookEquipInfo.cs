@@ -2,7 +2,6 @@ using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.Show.Widgets;
 using UnityEngine;
 
 namespace Cymevel.Mercenary2.UI.Logic
@@ -54,7 +53,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 // Auto-hide closes this panel through the panel manager rather than hiding it
                 // locally.
-                LJUIUtils.Instance.HidePanel(PanelObjectType.Panel_Bookzbdetail);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBookEquipInfo);
             }
             else if(message == LJUIDefine.PanelBaseMessage.PanelShow)
             {

@@ -2,7 +2,6 @@ using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.Show.Widgets;
 using UnityEngine;
 
 namespace Cymevel.Mercenary2.UI.Logic
@@ -85,7 +84,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         /// </summary>
         private void OnClickBackBtn()
         {
-            LJUIUtils.Instance.HidePanel(PanelObjectType.Panel_Bookzbmain);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBookEquipMain);
         }
 
         /// <summary>
@@ -93,8 +92,8 @@ namespace Cymevel.Mercenary2.UI.Logic
         /// </summary>
         private void OnClickChangeBtn()
         {
-            LJUIUtils.Instance.HidePanel(PanelObjectType.Panel_Bookzbmain);
-            LJUIUtils.Instance.ShowPanel(PanelObjectType.Panel_BookNewHero, true, false, false, null);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBookEquipMain);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookHeroMainEx, true, false, false, null);
         }
 
         /// <summary>
@@ -102,9 +101,9 @@ namespace Cymevel.Mercenary2.UI.Logic
         /// </summary>
         private void OnClickSwitchToExclusive()
         {
-            LJUIUtils.Instance.HidePanel(PanelObjectType.Panel_Bookzbmain);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBookEquipMain);
             // The last argument tells the hero screen to open on its exclusive view.
-            LJUIUtils.Instance.ShowPanel(PanelObjectType.Panel_BookNewHero, true, false, false, LJUIPanelBookHeroMainEx.MainBookShowType.enum_ShowType_Exclusive);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookHeroMainEx, true, false, false, LJUIPanelBookHeroMainEx.MainBookShowType.enum_ShowType_Exclusive);
         }
         #endregion //方法区
     }

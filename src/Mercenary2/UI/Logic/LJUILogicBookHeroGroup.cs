@@ -2,7 +2,6 @@ using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.Show.Widgets;
 using UnityEngine;
 
 namespace Cymevel.Mercenary2.UI.Logic
@@ -90,12 +89,12 @@ namespace Cymevel.Mercenary2.UI.Logic
         private void OnClickBackBtn()
         {
             //关闭单位组界面
-            LJUIUtils.Instance.HidePanel(PanelObjectType.Panel_Bookhdinfo);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBookHeroGroup);
             
             //打开图鉴系统主界面
             if (!LJUIDataBook.Instance.OnlyShowHeroDesc)
             {
-                LJUIUtils.Instance.ShowPanel(PanelObjectType.Panel_BookNewHero, true, false, false, null);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookHeroMainEx, true, false, false, null);
             }
             else
             {
@@ -110,14 +109,14 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             // Hiding before showing keeps the catalogue active flag set, since the new panel's
             // show follows this panel's hide.
-            LJUIUtils.Instance.HidePanel(PanelObjectType.Panel_Bookhdinfo);
-            LJUIUtils.Instance.ShowPanel(PanelObjectType.Panel_Bookzbmain, true, false, false, null);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBookHeroGroup);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookEquipMain, true, false, false, null);
         }
 
         private void OnClickSwitchToExclusiveBtn()
         {
-            LJUIUtils.Instance.HidePanel(PanelObjectType.Panel_Bookhdinfo);
-            LJUIUtils.Instance.ShowPanel(PanelObjectType.Panel_BookNewHero, true, false, false, LJUIPanelBookHeroMainEx.MainBookShowType.enum_ShowType_Exclusive);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBookHeroGroup);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookHeroMainEx, true, false, false, LJUIPanelBookHeroMainEx.MainBookShowType.enum_ShowType_Exclusive);
         }
         #endregion //方法区
     }

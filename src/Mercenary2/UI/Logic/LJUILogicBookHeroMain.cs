@@ -2,7 +2,6 @@ using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.Show.Widgets;
 using UnityEngine;
 
 namespace Cymevel.Mercenary2.UI.Logic
@@ -83,14 +82,14 @@ namespace Cymevel.Mercenary2.UI.Logic
         private void OnClickBackBtn()
         {
             // Hiding before showing keeps the catalogue active flag set after the switch.
-            LJUIUtils.Instance.HidePanel(PanelObjectType.Panel_Bookxqhero);
-            LJUIUtils.Instance.ShowPanel(PanelObjectType.Panel_BookNewHero, true, false, false, null);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBookHeroMain);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookHeroMainEx, true, false, false, null);
         }
 
         private void OnClickChangeBtn()
         {
-            LJUIUtils.Instance.HidePanel(PanelObjectType.Panel_Bookxqhero);
-            LJUIUtils.Instance.ShowPanel(PanelObjectType.Panel_Bookzbmain, true, false, false, null);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBookHeroMain);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookEquipMain, true, false, false, null);
         }
 
         #endregion //方法区

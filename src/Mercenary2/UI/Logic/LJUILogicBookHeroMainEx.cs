@@ -2,7 +2,6 @@ using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.Show.Widgets;
 using UnityEngine;
 
 namespace Cymevel.Mercenary2.UI.Logic
@@ -86,15 +85,15 @@ namespace Cymevel.Mercenary2.UI.Logic
         private void OnClickBackBtn()
         {
             // No other panel is shown, so the hide message leaves the catalogue inactive.
-            LJUIUtils.Instance.HidePanel(PanelObjectType.Panel_BookNewHero);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBookHeroMainEx);
         }
 
         private void OnClickChangeBtn()
         {
             // Hiding before showing keeps the catalogue active flag set after the switch to
             // equipment.
-            LJUIUtils.Instance.HidePanel(PanelObjectType.Panel_BookNewHero);
-            LJUIUtils.Instance.ShowPanel(PanelObjectType.Panel_Bookzbmain, true, false, false, null);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBookHeroMainEx);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookEquipMain, true, false, false, null);
         }
 
         #endregion //方法区

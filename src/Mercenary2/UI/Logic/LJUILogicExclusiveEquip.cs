@@ -7,11 +7,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
 	using Cymevel.Mercenary2.UI.Show.Panel;
 	using Cymevel.Mercenary2.UI.Utils;
 	using Cymevel.Mercenary2.UI.Show.Widget;
-	using Cymevel.Mercenary2.UI.Resource;
 	using Cymevel.Mercenary2.Message;
-	using Cymevel.Mercenary2.ResourceManager;
-	using Cymevel.Mercenary2.SoundManager;
-	using Cymevel.Mercenary2.NotificationCenter;
 	using Cymevel.Mercenary2.UI.Show;
 
 	/// <summary>
@@ -70,7 +66,6 @@ namespace Cymevel.Mercenary2.UI.Logic{
 					
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
-                    // Auto-hide hides the resource fight window, not this one.
                     HidePanel();
                     break;
             }
@@ -101,7 +96,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
 		/// </summary>
         private void OnCloseBtnClick()
         {
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIConfig.ID.ExclusiveEquipWnd));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIGlobal.IdUIExclusiveEquip));
 			// Zero is written back to each selection field so the next opening starts with nothing
 			// chosen.
 			LJUIDataExclusiveEquip.Instance.clickHeroId = 0;//清空融合界面已选装备ID
@@ -119,7 +114,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
         
         private void HidePanel()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIConfig.ID.ResourceFightWnd));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(ID));
         }
         #endregion
     }

@@ -7,11 +7,7 @@ namespace Cymevel.Mercenary2.UI.Logic {
 	using Cymevel.Mercenary2.UI.Show.Panel;
 	using Cymevel.Mercenary2.UI.Utils;
 	using Cymevel.Mercenary2.UI.Show.Widget;
-	using Cymevel.Mercenary2.UI.Resource;
 	using Cymevel.Mercenary2.Message;
-	using Cymevel.Mercenary2.ResourceManager;
-	using Cymevel.Mercenary2.SoundManager;
-	using Cymevel.Mercenary2.NotificationCenter;
 	using Cymevel.Mercenary2.UI.Show;
 	/// <summary>
 	/// Logic for the exclusive hero-selection window; its only button event toggles the shared sign
@@ -64,7 +60,6 @@ namespace Cymevel.Mercenary2.UI.Logic {
 					
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
-                    // Auto-hide here also closes the resource fight window rather than this panel.
                     HidePanel();
                     break;
             }
@@ -82,7 +77,7 @@ namespace Cymevel.Mercenary2.UI.Logic {
 
 		private void HidePanel()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIConfig.ID.ResourceFightWnd));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(ID));
         }
 		/// <summary>
 		/// 提示按钮被点击时回调
@@ -93,7 +88,7 @@ namespace Cymevel.Mercenary2.UI.Logic {
 			// flag and closes tips opened elsewhere.
 			if (LJUIDataSign.Instance.TipsShow) {
 				LJUIDataSign.Instance.TipsShow = false;
-				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIHide((byte)LJUIConfig.ID.SignTipsWnd));
+				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIHide((byte)LJUIGlobal.IdUISignTips));
 			}
 			else {
 				LJUIDataSign.Instance.TipsShow = true;
@@ -105,7 +100,7 @@ namespace Cymevel.Mercenary2.UI.Logic {
 				// Cleared before the show message is sent, so the tips window opens without the
 				// equippable-heroes list.
 				LJUIDataSign.Instance.ShowCanEquipHeros = false;
-				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIShow((byte)LJUIConfig.ID.SignTipsWnd, msgArg));
+				LJGame.Instance.SendMessage(this, MsgTarget.UI,  new LJMsgUIShow((byte)LJUIGlobal.IdUISignTips, msgArg));
 			}
 		}
 		#endregion

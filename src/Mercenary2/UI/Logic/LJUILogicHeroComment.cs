@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Show.Panel;
-using Cymevel.MercenarySoldier2.Protocols.SocialData;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;

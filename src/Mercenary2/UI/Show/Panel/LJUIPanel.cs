@@ -198,6 +198,38 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         }
 
         /// <summary>
+        /// Plays a clip of the Animation on the panel's child of that name once the clip playing
+        /// there ends (at once when none plays).
+        /// </summary>
+        public void PlayeAnimationQueued(string childName, string clip)
+        {
+            Transform child = FindChild(childName, cachedTransform, false);
+            Animation animation = child != null ? child.GetComponent<Animation>() : null;
+            if (animation != null)
+            {
+                animation.PlayQueued(clip);
+            }
+        }
+
+        /// <summary>
+        /// Sets the size of the widget (background, frame) of tran.
+        /// </summary>
+        public void UpdatePanelSize(Transform tran, Vector2 size)
+        {
+            UIWidget widget = tran != null ? tran.GetComponent<UIWidget>() : null;
+            if (widget != null)
+            {
+                widget.width = (int)size.x;
+                widget.height = (int)size.y;
+            }
+        }
+
+        /// <summary>
+        /// The full-screen back of a panel shown over a dimmed screen; a panel has none of its own.
+        /// </summary>
+        public UIWidget fullBack;
+
+        /// <summary>
         /// Children are looked up live (FindChild), so a child moved under root needs nothing
         /// re-cached.
         /// </summary>

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
@@ -10,9 +13,42 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
     /// </summary>
     public class LJUIPanelBookEquipInfo : LJUIPanel
     {
+        private LJUILabel nameLabel;
+        private LJUILabel descLabel;
+        private LJUILabel attrLabel;
+        private LJUIImage iconImage;
+
         public LJUIPanelBookEquipInfo(int id)
             : base(id)
         {
+        }
+
+        public override void IntialValues()
+        {
+            nameLabel = FindWidget<LJUILabel>("LJUILabelEquipName");
+            descLabel = FindWidget<LJUILabel>("LJUILabelEquipDesc");
+            attrLabel = FindWidget<LJUILabel>("LJUILabelEquipAttr");
+            iconImage = FindWidget<LJUIImage>("LJUIImageEquipIcon");
+        }
+
+        /// <summary>
+        /// Shows the equipment the handbook picked last (LJUIDataBook.CurCheckEquipId).
+        /// </summary>
+        public override bool Show(LJMsgUIShow.MsgArg arg)
+        {
+            if (!base.Show(arg))
+            {
+                return false;
+            }
+            LJDtEquipTab tab = LJUIUtils.Instance.GetEquipTab(LJUIDataBook.Instance.CurCheckEquipId);
+            if (tab != null)
+            {
+                nameLabel.SetTextByKeyWord(tab.Name);
+                descLabel.SetTextByKeyWord(tab.Desc);
+                attrLabel.SetText(GetEquipAttribute(tab.Id));
+                iconImage.SetIcon(tab.IconResId);
+            }
+            return true;
         }
 
         /// <summary>

@@ -194,7 +194,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // Equip data is filled only when this config query calls back, so the book stays empty
             // until then.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataClassId.Enums.EquipCfg, OnDataQuery, new LJDtQueryParam[] {new LJData.QPAll()}));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQuery, new LJDtQueryParam[] {new LJData.QPAll()}));
             _uiCamera = GameObject.Find("UICamera").GetComponent<Camera>();
 
             _turnOverBook = true;
@@ -527,7 +527,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIButton btnWidget = data as LJUIButton;
             int leftNo = Convert.ToInt32(btnWidget.userData);
             LJUIDataBook.Instance.CurCheckEquipId = _leftEquipWrapper[leftNo].EquipId;
-            LJUIUtils.Instance.ShowPanel(PanelId.BOOK_EQUIPDETAIL);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookEquipInfo);
         }
 
         private void OnClickRightEquipPhotoBtn(object data)
@@ -535,7 +535,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIButton btnWidget = data as LJUIButton;
             int rightNo = Convert.ToInt32(btnWidget.userData);
             LJUIDataBook.Instance.CurCheckEquipId = _rightEquipWrapper[rightNo].EquipId;
-            LJUIUtils.Instance.ShowPanel(PanelId.BOOK_EQUIPDETAIL);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookEquipInfo);
         }
 
         private void OnTabChange(object obj)

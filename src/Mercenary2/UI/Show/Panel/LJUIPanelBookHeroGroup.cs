@@ -123,11 +123,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             if (!base.Show(arg)) return false;
             // All four data queries share OnDataQuery, which sorts the replies by type.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) ID.LJDtSkillCfg, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) ID.LJDtBattleSkillCfg, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) ID.LJDtSkillActionCfg, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) LJDataGlobal.IdDtCfgSkill, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) LJDataGlobal.IdDtCfgBattleSkill, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) LJDataGlobal.IdDtCfgSkillAction, OnDataQuery, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                        new LJMsgDtQuery((int) ID.LJDtPlayerMe, OnDataQuery, new LJDtPlayer.QPHero()));
+                                        new LJMsgDtQuery((int) LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPHero()));
             return true;
         }
 
@@ -153,7 +153,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     LJUIDataHero.Instance.skillTipsPanelShow = false;
                     holdBtn = false;
                     LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                                                new LJMsgUIHide((int) LJUIPanel.ID.UIPanelHeroSkillTips));
+                                                new LJMsgUIHide((int) LJUIGlobal.IdUISkillTips));
                 }
             }
         }
@@ -388,7 +388,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtHeroComment.QPHeroComment qpData = new LJDtHeroComment.QPHeroComment();
             qpData.Refresh = true;
             qpData.HeroId = LJUIDataBook.Instance.CurCheckHeroId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) LJData.ID.LJDtHeroComment, HeroCommentData, qpData));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) LJDataGlobal.IdDtHeroComment, HeroCommentData, qpData));
 
             // Only the selected tab is filled; the other two are cleared, which hides their
             // groups.
@@ -634,7 +634,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             arg.IsCloseAuto = true;
             arg.IsShowBlurBg = true;
             LJGame.Instance.SendMessage(this, MsgTarget.UI, 
-                new LJMsgUIShow(LJUIPanel.ID.UILookOverHeroComments, arg));
+                new LJMsgUIShow(LJUIGlobal.IdHeroComment, arg));
         }
 
         private void OnClickQualityBtn(object data)
@@ -652,7 +652,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIButton btn = data as LJUIButton;
             int index = Convert.ToInt32(btn.userData);
             LJUIDataBook.Instance.CurCheckEquipId = _heroEquipWrapper.Equips[index].EquipId;
-            LJUIUtils.Instance.ShowPanel((int)LJUIPanel.ID.UIPanelEquipInfo);
+            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIBookEquipInfo);
         }
 
         private DateTime time = LJTime.ServerTime;
@@ -703,7 +703,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     arg.IsCloseAuto = false;
                     arg.obj = LJUIDataDialog.Instance;
                     LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                                                new LJMsgUIShow(LJUIPanel.ID.UIPanelHeroSkillTips, arg));
+                                                new LJMsgUIShow(LJUIGlobal.IdUISkillTips, arg));
                 }
             }
         }
@@ -794,15 +794,15 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 ImgHeroType3.Visible = false;
 
                 int heroType = heroTab.Profession;
-                if (heroType == (int) Profession.TANK)
+                if (heroType == (int) ProfessionTypeEnum.Strength)
                 {
                     ImgHeroType1.Visible = true;
                 }
-                if (heroType == (int) Profession.MELEE)
+                if (heroType == (int) ProfessionTypeEnum.Agility)
                 {
                     ImgHeroType2.Visible = true;
                 }
-                if (heroType == (int) Profession.MAGIC)
+                if (heroType == (int) ProfessionTypeEnum.Intelligence)
                 {
                     ImgHeroType3.Visible = true;
                 }
@@ -928,15 +928,15 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 ImgHeroType3.Visible = false;
 
                 int heroType = heroTab.Profession;
-                if (heroType == (int) Profession.TANK)
+                if (heroType == (int) ProfessionTypeEnum.Strength)
                 {
                     ImgHeroType1.Visible = true;
                 }
-                if (heroType == (int) Profession.MELEE)
+                if (heroType == (int) ProfessionTypeEnum.Agility)
                 {
                     ImgHeroType2.Visible = true;
                 }
-                if (heroType == (int) Profession.MAGIC)
+                if (heroType == (int) ProfessionTypeEnum.Intelligence)
                 {
                     ImgHeroType3.Visible = true;
                 }
@@ -1193,15 +1193,15 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 ImgHeroType3.Visible = false;
 
                 int heroType = heroTab.Profession;
-                if (heroType == (int) Profession.TANK)
+                if (heroType == (int) ProfessionTypeEnum.Strength)
                 {
                     ImgHeroType1.Visible = true;
                 }
-                if (heroType == (int) Profession.MELEE)
+                if (heroType == (int) ProfessionTypeEnum.Agility)
                 {
                     ImgHeroType2.Visible = true;
                 }
-                if (heroType == (int) Profession.MAGIC)
+                if (heroType == (int) ProfessionTypeEnum.Intelligence)
                 {
                     ImgHeroType3.Visible = true;
                 }

@@ -7,10 +7,8 @@ using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Show;
 using Cymevel.MercenarySoldier2;
-using Cymevel.Mercenary2.Utils;
 using Cymevel.Mercenary2.Behaviour;
 using Cymevel.Mercenary2.Data;
-using ConfigTable;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
@@ -120,7 +118,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {                   
                     UpdateEquip(data as LJUIDataEquip);
                     UpdateButton(data as LJUIDataEquip);
-                    UIUtils.LayoutChild(FindChild("LJUIItem1", cachedTransform));
+                    UIUtils.LayoutChild(FindChild("LJUIItem1", cachedTransform).gameObject);
                 }
                 else if (data is LJUIDataComAnimAction && !isPlayAnim)
                 {
@@ -149,7 +147,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         /// </summary>
         void UpdateButton(LJUIDataEquip data)
         {
-            if ((ButtonText)data.BtnText == ButtonText.GainWay)
+            if ((ButtonText)data.BtnText == ButtonText.GainWays)
             {
                 composeBtn.SetText(LJUIUtils.Instance.GetString("GainWay"), string.Empty);
             }

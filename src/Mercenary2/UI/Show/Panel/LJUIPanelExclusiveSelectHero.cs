@@ -1,17 +1,10 @@
 using System;
 using UnityEngine;
 using Cymevel.Mercenary2;
-using Cymevel.Mercenary2.Db;
-using Cymevel.Mercenary2.Dbc;
-using Cymevel.Mercenary2.Dbc.Item;
-using Cymevel.Mercenary2.Dbc.Text;
-using Cymevel.Mercenary2.Dbc.Sound;
-using Cymevel.Mercenary2.Protocols;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Utility;
-using Debug = Cymevel.Utility.LJLog;
+using Debug = Cymevel.Mercenary2.LJLog;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cymevel.Mercenary2.Data.UIData.DataTable;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
@@ -8,8 +7,8 @@ using Cymevel.Mercenary2.Character;
 using Cymevel.Mercenary2.Sound;
 
 using Cymevel.Mercenary2.UI;
-using Cymevel.Mercenary2.DataTable;
 using Cymevel.Mercenary2.UI.Logic;
+using Cymevel.Mercenary2.UI.Utils;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
@@ -131,7 +130,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         void OnModelOk()
         {
             AddChild("BindPoint", modelEntity.GameObj.transform);
-            float scale = LJUIDataGainNewHero.Instance.HeroTab.ModelCardZoom;
+            float scale = LJUIDataGainNewHero.Instance.HeroTab.CityHeroZoom;
             modelEntity.GameObj.transform.localScale = new Vector3(scale, scale, scale);
             modelEntity.GameObj.transform.localPosition = Vector3.zero;
             modelEntity.GameObj.AddComponent<UIModelRotateCtrl>();
@@ -255,7 +254,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             nameLabel.SetTextByKeyWord(name);
             nameLabel.SetVisible(true);
-            dbDescLabel.SetTextByKeyWord(LJUIDataGainNewHero.Instance.HeroTab.DescCall);
+            dbDescLabel.SetTextByKeyWord(LJUIDataGainNewHero.Instance.HeroTab.Desc);
             // Shows the first InitStar icons. For example, InitStar 3 shows icons 0 to 2 and hides
             // 3 and 4.
             for (int i = 0; i < starsImage.Length; i++)

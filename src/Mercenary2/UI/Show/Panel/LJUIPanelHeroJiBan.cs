@@ -47,10 +47,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIButton closeBtn = FindWidget<LJUIButton>("LJUIButtonClose");
             closeBtn.AddMsgHandler(CloseBtnClick);
             //data
-            LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtQuery(LJDtType.PLAYER,OnDataQuery,new LJDtPlayer.QPBase()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDtType.PLAYER, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDtType.HERO_CONTACT, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDtType.HERO, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,OnDataQuery,new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHeroContacts, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnDataQuery, new LJData.QPAll()));
         }
 
         /// <summary>
@@ -263,7 +263,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtPlayerMe.OPHeroContactActive op = new LJDtPlayerMe.OPHeroContactActive();
             op.ContactId = id;
             op.heroId = LJUIDataHero.Instance.heroInfo.Id;
-            LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtOperation(LJDtType.PLAYER, op));
+            LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, op));
         }
 
         public override void Destroy()
@@ -275,7 +275,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 delayDestroy = true;
                 return;
             }
-            LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtDelChangeHandler(LJDtType.PLAYER, OnDataChange));
+            LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             foreach (Wrapper wrap in heroWrappers)
             {
                 wrap.Destory();

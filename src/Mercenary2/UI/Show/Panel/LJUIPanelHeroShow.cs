@@ -165,7 +165,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // than four remaining skills would go past the icon array.
                 foreach (KeyValuePair<SkillTypeEnum, LJDtSkill> pair in hero.Skills)
 			    {
-                    if (pair.Key == SkillTypeEnum.Invalid || pair.Key == SkillTypeEnum.Normal)
+                    if (pair.Key == SkillTypeEnum.None || pair.Key == SkillTypeEnum.Normal)
                     {
                         continue;
                     }

@@ -8,9 +8,8 @@ using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Show;
 using Cymevel.MercenarySoldier2;
 using Cymevel.Mercenary2.Behaviour;
-using Cymevel.Mercenary2.Utils;
 using Cymevel.Mercenary2.Data;
-using ConfigTable;
+using Cymevel.MercenarySoldier2.Protocols;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

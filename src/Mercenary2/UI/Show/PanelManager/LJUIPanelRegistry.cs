@@ -80,6 +80,16 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // heroes
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroInfo, true);
+            Add<LJUIPanelStrength, LJUILogic>(LJUIGlobal.IdUIStregth, true);
+            Add<LJUIPanelComInfo, LJUILogic>(LJUIGlobal.IdUIComposeInfo, true);
+            Add<LJUIPanelCompose, LJUILogic>(LJUIGlobal.IdUICompose, true);
+            Add<LJUIPanelHeroJiBan, LJUILogic>(LJUIGlobal.IdUIHeroContact, true);
+            Add<LJUIPanelGainNewHero, LJUILogic>(LJUIGlobal.IdUIGainNewHero, true);
+            Add<LJUIPanelHeroComment, LJUILogicHeroComment>(LJUIGlobal.IdHeroComment, true);
+            Add<LJUIPanelBookHeroMainEx, LJUILogicBookHeroMainEx>(LJUIGlobal.IdUIBookHeroMainEx, true);
+            Add<LJUIPanelBookHeroGroup, LJUILogicBookHeroGroup>(LJUIGlobal.IdUIBookHeroGroup, true);
+            Add<LJUIPanelBookEquipMain, LJUILogicBookEquipMain>(LJUIGlobal.IdUIBookEquipMain, true);
+            Add<LJUIPanelBookEquipInfo, LJUILogicBookEquipInfo>(LJUIGlobal.IdUIBookEquipInfo, true);
 
             // items
             Add<LJUIPanelBag, LJUILogicBag>(LJUIGlobal.IdUIBag, true);

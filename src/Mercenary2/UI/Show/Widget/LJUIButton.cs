@@ -78,6 +78,26 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             }
         }
 
+        /// <summary>
+        /// The name of the button's object.
+        /// </summary>
+        public string Name
+        {
+            get { return cachedTransform != null ? cachedTransform.name : string.Empty; }
+        }
+
+        /// <summary>
+        /// The size of the area a tap hits (the button's box collider).
+        /// </summary>
+        public void SetColliderSize(Vector2 size)
+        {
+            BoxCollider box = cachedTransform != null ? cachedTransform.GetComponent<BoxCollider>() : null;
+            if (box != null)
+            {
+                box.size = new Vector3(size.x, size.y, box.size.z);
+            }
+        }
+
         public void SetEnable(bool enable)
         {
             if (button != null)

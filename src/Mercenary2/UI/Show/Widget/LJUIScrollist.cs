@@ -51,6 +51,14 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             return true;
         }
 
+        /// <summary>
+        /// Replaces the rows with count copies of the template child named "Item".
+        /// </summary>
+        public bool CreateItems(int count)
+        {
+            return CreateItems(count, "Item");
+        }
+
         public GameObject AppendItem(string itemName)
         {
             return AppendItem(itemName, -1);
