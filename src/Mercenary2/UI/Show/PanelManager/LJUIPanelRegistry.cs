@@ -55,7 +55,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // screens the UI data singletons name
             Add<LJUIPanelPlunderMap, LJUILogicPlunderMap>(LJUIGlobal.IdUIPlunderMap, true);
             Add<LJUIPanelPlunderMain, LJUILogicPlunderMain>(LJUIGlobal.IdUIPlunderMain, true);
-            Add<LJUIPanelAllianceMain, LJUILogic>(LJUIGlobal.IdUIAllianceMain, true);
+            Add<LJUIPanelAllianceMain, LJUILogicAllianceMain>(LJUIGlobal.IdUIAllianceMain, true);
             // battle
             Add<LJUIPanelFightField, LJUILogic>(LJUIGlobal.IdUIFightField, false);
 
@@ -80,6 +80,16 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // heroes
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroInfo, true);
+            Add<LJUIPanelStrength, LJUILogic>(LJUIGlobal.IdUIStregth, true);
+            Add<LJUIPanelComInfo, LJUILogic>(LJUIGlobal.IdUIComposeInfo, true);
+            Add<LJUIPanelCompose, LJUILogic>(LJUIGlobal.IdUICompose, true);
+            Add<LJUIPanelHeroJiBan, LJUILogic>(LJUIGlobal.IdUIHeroContact, true);
+            Add<LJUIPanelGainNewHero, LJUILogic>(LJUIGlobal.IdUIGainNewHero, true);
+            Add<LJUIPanelHeroComment, LJUILogicHeroComment>(LJUIGlobal.IdHeroComment, true);
+            Add<LJUIPanelBookHeroMainEx, LJUILogicBookHeroMainEx>(LJUIGlobal.IdUIBookHeroMainEx, true);
+            Add<LJUIPanelBookHeroGroup, LJUILogicBookHeroGroup>(LJUIGlobal.IdUIBookHeroGroup, true);
+            Add<LJUIPanelBookEquipMain, LJUILogicBookEquipMain>(LJUIGlobal.IdUIBookEquipMain, true);
+            Add<LJUIPanelBookEquipInfo, LJUILogicBookEquipInfo>(LJUIGlobal.IdUIBookEquipInfo, true);
 
             // items
             Add<LJUIPanelBag, LJUILogicBag>(LJUIGlobal.IdUIBag, true);
@@ -126,6 +136,9 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelSignTips, LJUILogicSignTips>(LJUIGlobal.IdUISignTips, true);
 
             // alliance
+            Add<LJUIPanelAllianceBegin, LJUILogicAllianceBegin>(LJUIGlobal.IdUIAllianceBegin, true);
+            Add<LJUIPanelAllianceSetting, LJUILogic>(LJUIGlobal.IdUIAllianceSetting, true);
+            Add<LJUIPanelAllianceRewardList, LJUILogic>(LJUIGlobal.IdUIAllianceRewardList, true);
             Add<LJUIPanelAllianceManager, LJUILogic>(LJUIGlobal.IdUIAllianceManager, true);
             Add<LJUIPanelAllianceSetNotice, LJUILogic>(LJUIGlobal.IdUIAllianceSetNotice, true);
             Add<LJUIPanelAlliancePromote, LJUILogic>(LJUIGlobal.IdUIAlliancePromote, true);
