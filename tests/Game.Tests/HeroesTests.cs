@@ -241,5 +241,45 @@ namespace Game.Tests
             TapAndConfirm("LJUIButtonBuySkill");
             Assert.True(RunUntil(() => CountOf(requests, "LJCharBuySkillPointCmd") == 1, 5), "no purchase");
         }
+
+        /// <summary>
+        /// An equipment of the bag goes onto its slot from the slot's equipment screen, the
+        /// one-click button fills the other slots the bag holds equipment for, and a slot's
+        /// equipment is forged from its materials.
+        /// </summary>
+        [Fact]
+        public void EquipOneEquipAllAndForge()
+        {
+            InCity(nameof(EquipAndForge));
+        }
+
+        private static EquipStateEnum Slot(EquipPosEnum pos)
+        {
+            return LJUIDataHero.Instance.heroInfo.Eqipments[pos].EquipState;
+        }
+
+        private static void EquipAndForge(List<string> requests)
+        {
+            ShowHeroScreen();
+            Assert.Equal(EquipStateEnum.CanEquip, Slot(EquipPosEnum.Pos3));
+            Tap("LJUIButtonEquip3");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUICompose), 5), "no equipment screen");
+            Tap("LJUIPanelCompose/LJUIButtonCompose");
+            Assert.True(RunUntil(() => Slot(EquipPosEnum.Pos3) == EquipStateEnum.Equiped, 5), "not put on");
+            Assert.Contains("\"ItemId\":3003", Last(requests, "LJHeroPutOnEquipmentCmd"));
+
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap("LJUIButtonShortcut");
+            Assert.True(RunUntil(() => Slot(EquipPosEnum.Pos6) == EquipStateEnum.Equiped, 5), "one-click equip failed");
+            Assert.Equal(EquipStateEnum.Equiped, Slot(EquipPosEnum.Pos4));
+
+            Assert.Equal(EquipStateEnum.CanCreate, Slot(EquipPosEnum.Pos2));
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap("LJUIButtonEquip2");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIComposeInfo), 5), "no forge screen");
+            Tap("LJUIPanelComInfo/LJUIButtonCompose");
+            Assert.True(RunUntil(() => Slot(EquipPosEnum.Pos2) == EquipStateEnum.CanEquip, 5), "not forged");
+            Assert.Contains("\"EquipId\":3002", Last(requests, "LJWarehouseMergeEquipCmd"));
+        }
     }
 }

@@ -1444,8 +1444,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             Singleton<LJGuideEventManager>.GetSingleton.OnShortCut();
             LJDtPlayerMe.OPEquipShortCut param = new LJDtPlayerMe.OPEquipShortCut();
             param.HeroId = LJUIDataHero.Instance.heroInfo.Id;
-            // The sender here is the player table id rather than this logic object.
-            LJGame.Instance.SendMessage((byte)LJDataGlobal.IdDtPlayerMe, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataGlobal.IdDtPlayerMe, param));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJDataGlobal.IdDtPlayerMe, param));
         }
 
         private void OnHelp()

@@ -81,8 +81,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroInfo, true);
             Add<LJUIPanelStrength, LJUILogic>(LJUIGlobal.IdUIStregth, true);
-            Add<LJUIPanelComInfo, LJUILogic>(LJUIGlobal.IdUIComposeInfo, true);
-            Add<LJUIPanelCompose, LJUILogic>(LJUIGlobal.IdUICompose, true);
+            Add<LJUIPanelComInfo, LJUILogicComInfo>(LJUIGlobal.IdUIComposeInfo, true);
+            Add<LJUIPanelCompose, LJUILogicCompose>(LJUIGlobal.IdUICompose, true);
             Add<LJUIPanelHeroJiBan, LJUILogic>(LJUIGlobal.IdUIHeroContact, true);
             Add<LJUIPanelGainNewHero, LJUILogic>(LJUIGlobal.IdUIGainNewHero, true);
             Add<LJUIPanelHeroComment, LJUILogicHeroComment>(LJUIGlobal.IdHeroComment, true);
