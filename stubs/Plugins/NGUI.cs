@@ -97,6 +97,7 @@ public class UIPanel : UIRect
     public RenderQueue renderQueue = RenderQueue.Automatic;
     public int startingRenderQueue = 3000;
     public Vector2 clipOffset;
+    public Vector4 baseClipRegion;
     float mAlpha = 1f;
 
     public override float alpha

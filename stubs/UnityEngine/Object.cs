@@ -64,6 +64,8 @@ namespace UnityEngine
         }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
         public static Object FindObjectOfType(Type type)
         {
             foreach (GameObject go in Engine.objects.ToArray())

@@ -124,7 +124,7 @@ namespace Cymevel.Mercenary2.UI.Logic
     public void CloseSceren()
     {
       LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(196, OnDataChange));
-      LJUIUtils.Instance.HidePanel(103);
+      LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleDonateSelect);
     }
   }
 }

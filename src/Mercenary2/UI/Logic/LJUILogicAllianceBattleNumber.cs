@@ -77,7 +77,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 				case LJUIDefine.PanelBaseMessage.PanelShow:
 					// Subscribes to alliance-battle data changes on every show, so the declare
 					// reply reaches OnDataChange while the panel is open.
-					LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtAddChangeHandler ((int)LJEDataOperationType.AllianceBattleData, OnDataChange));
+					LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtAddChangeHandler (LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 					Panel.SetData (null);
 					break;
 
@@ -143,7 +143,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 				// flag stays clear, so another tap is allowed.
 				if(LJUIDataAllianceBattle.Instance.People!=0)
 				{
-					LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtOperation((int)LJEDataOperationType.AllianceBattleData, new LJDtOperationParam[] { _allianceBattleDeclare}));
+					LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, new LJDtOperationParam[] { _allianceBattleDeclare}));
 
 					// Set only after the request is sent, so a failed check leaves the button
 					// usable.
@@ -161,8 +161,8 @@ namespace Cymevel.Mercenary2.UI.Logic
 			// While a reply is pending the panel stays open; it closes once OnDataChange clears
 			// the flag.
 			if (!IsWattingServer) {
-				LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtAddChangeHandler ((int)LJEDataOperationType.AllianceBattleData, OnDataChange));
-				LJGame.Instance.SendMessage (this, MsgTarget.UI, new LJMsgUIHide((byte)LJEUIReference.AllianceBattleNumber));
+				LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtDelChangeHandler (LJDataGlobal.IdDtAllianceBattle, OnDataChange));
+				LJGame.Instance.SendMessage (this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdAllianceBattleNumber));
 			}
 
 		}

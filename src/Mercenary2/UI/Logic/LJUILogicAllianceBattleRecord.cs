@@ -88,10 +88,10 @@ namespace Cymevel.Mercenary2.UI.Logic
 				// Stops listening for data changes while another panel covers this one, and
 				// resumes when it returns to the top.
 				case LJUIDefine.PanelBaseMessage.PanelSwitchBack:
-					LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtDelChangeHandler ((int)LJEDataOperationType.AllianceBattleData, OnDataChange));
+					LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtDelChangeHandler (LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 					break;
 				case LJUIDefine.PanelBaseMessage.PanelSwitchTop:
-					LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtAddChangeHandler ((int)LJEDataOperationType.AllianceBattleData, OnDataChange));
+					LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtAddChangeHandler (LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 					break;
 					
 					// 面板隐藏
@@ -120,9 +120,9 @@ namespace Cymevel.Mercenary2.UI.Logic
 		private void GetData()
 		{
 			// 发送查询消息
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJEDataOperationType.AllianceData, OndataQuery, new LJDtQueryParam[]{new LJDtAlliance.QPAllianceAfter()}));
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJEDataOperationType.AllianceBattleData, OndataQuery, new LJDtQueryParam[]{new LJDtAllianceBattle.QPAllianceBattleAllianceRecord()}));
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJEDataOperationType.AllianceBattleData, OnDataChange));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OndataQuery, new LJDtQueryParam[]{new LJDtAlliance.QPAllianceAfter()}));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OndataQuery, new LJDtQueryParam[]{new LJDtAllianceBattle.QPAllianceBattleAllianceRecord()}));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 		}
 
 		//data变化的消息处理事件
@@ -185,7 +185,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 					if (LJUIDataAllianceBattle.Instance.BattleState==LJAllianceWorldStateTypeEnum.Fight||LJUIDataAllianceBattle.Instance.BattleState==LJAllianceWorldStateTypeEnum.Prepare) {
 						bGetCurRecord =false;
 						LJDtAllianceBattle.OPAllianceCurRecord  opAllianceCurRecord = new LJDtAllianceBattle.OPAllianceCurRecord();
-						LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtOperation((int)LJEDataOperationType.AllianceBattleData,new LJDtOperationParam[]{opAllianceCurRecord}));
+						LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle,new LJDtOperationParam[]{opAllianceCurRecord}));
 					}else{
 					
 						bGetCurRecord=true;
@@ -248,7 +248,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		/// 点击“历史信息”
 		public void OnClickAllianceRecord()
 		{
-			LJUIUtils.Instance.ShowPanel((byte)LJEUIReference.AllianceBatetleRecordInfo,true,false,true);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleAnalytics,true,false,true);
 		
 		}
 		
@@ -256,10 +256,9 @@ namespace Cymevel.Mercenary2.UI.Logic
 		public void Close()
 		{
 			// Unsubscribes before hiding so no change event reaches a closed panel.
-			LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtDelChangeHandler((int) LJEDataOperationType.AllianceBattleData,OnDataChange));
+			LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle,OnDataChange));
 
-			// Hides the battle panel itself, not only this record view.
-			LJUIUtils.Instance.HidePanel((byte)LJEUIReference.AllianceBattle);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleHistory);
 		}
 		
 		

@@ -109,10 +109,10 @@ namespace Cymevel.Mercenary2.UI.Logic
 		/// </summary>
 		private void ClosePanel()
 		{
-			LJUIUtils.Instance.HidePanel((byte)LJEUIReference.AllianceBattleSettledAccountsData);
-			LJUIUtils.Instance.HidePanel((byte)LJEUIReference.AllianceBattle_Result);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleAnalytics);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleResult);
 			// Returns to stage choice rather than the previous panel.
-			LJUIUtils.Instance.ShowPanel((byte)LJEUIReference.BattleChooseStage,true,false,false);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleMain,true,false,false);
 			
 		}
 

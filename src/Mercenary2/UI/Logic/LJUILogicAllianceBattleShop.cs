@@ -91,7 +91,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		private void GetData()
 		{
 			LJDtAllianceBattle.QPAllianceBattleShop qpAllianceBattleShop = new  LJDtAllianceBattle.QPAllianceBattleShop();
-			LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtQuery((int)LJEDataOperationType.AllianceBattleData,OnDataQuery,new LJDtQueryParam[]{qpAllianceBattleShop}));
+			LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle,OnDataQuery,new LJDtQueryParam[]{qpAllianceBattleShop}));
 
 		}
 		
@@ -123,7 +123,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		// 管理面板
 		private void OnClickAllianceDonate()
 		{
-			LJUIUtils.Instance.ShowPanel((byte)LJEUIReference.AllianceManage,true,false,true);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleDonateMain,true,false,true);
 		}
 
 		/// <summary>
@@ -134,14 +134,14 @@ namespace Cymevel.Mercenary2.UI.Logic
 			//如果此面板是由主界面进入的，则退出时，显示主界面
 			if(LJUIDataAllianceBattle.Instance.MainToshop)
 			{
-				LJUIUtils.Instance.ShowPanel((byte)LJEUIReference.Main,false,false,false);
+				LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMain,false,false,false);
 
 				// Cleared after use so a later visit from elsewhere does not reopen the main
 				// screen.
 				LJUIDataAllianceBattle.Instance.MainToshop=false;
 			}
 
-			LJUIUtils.Instance.HidePanel((byte)LJEUIReference.AllianceBattleShop);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleShop);
 		}
 
 		//进入消耗道具列表
@@ -152,7 +152,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			// The item detail panel opens as modal and closes on its own.
 			arg.IsModel = true;
 			arg.IsCloseAuto = true;
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJEUIReference.AllianceBatteleShopItemDetail, arg));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIShopBuy, arg));
 		}
 
 	}

@@ -70,7 +70,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 				case LJUIDefine.PanelBaseMessage.PanelShow:
 
 					// The in-progress screen is hidden as soon as the win screen appears.
-					LJUIUtils.Instance.HidePanel((byte)LJEUIReference.AllianceBattleInHerding);
+					LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleFight);
 					Panel.SetData(null);
 					break;
 					
@@ -110,7 +110,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		private void OnContinueBtnClick()
 		{
 			// 关闭界面
-			LJUIUtils.Instance.HidePanel((byte)LJEUIReference.Result);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleSuccessed);
 
 
 			// Stage 1 is set when the team attacks; the first continue moves to stage 2 and starts
@@ -138,7 +138,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		/// </summary>
 		private void OnDataBtnClick()
 		{
-			LJUIUtils.Instance.ShowPanel((byte)LJEUIReference.FormationAtk,true,false,false);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattlingInfo,true,false,false);
 		}
 
 	}

@@ -73,7 +73,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 				case LJUIDefine.PanelBaseMessage.PanelShow:
 
 					// The main screen is hidden while the march screen is up.
-					LJUIUtils.Instance.HidePanel((byte)LJEUIReference.Main);
+					LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMain);
 					Panel.SetData(null);
 
 					break;
@@ -118,7 +118,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			LJUIDataProps.Instance.CurSelectProp3ItemId=0;
 			LJUIDataProps.Instance.CurSelectProp4ItemId=0;
 			//联盟决战行军界面关闭
-			LJUIUtils.Instance.HidePanel((byte)LJEUIReference.BattleChooseFormation);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattlingInfo);
 		}
 		private void OnAttackBtnClick()
 		{
@@ -128,8 +128,8 @@ namespace Cymevel.Mercenary2.UI.Logic
 			// Marks formation setup as attack, not defence setup.
 			LJUIDataAllianceBattle.Instance.IsSetingAllianceWorldDefendMode = false;
 			// The formation screen is shown before this one is hidden.
-			LJUIUtils.Instance.ShowPanel((byte)LJEUIReference.BattleDesignFormation,true,false,false);
-			LJUIUtils.Instance.HidePanel((byte)LJEUIReference.BattleChooseFormation);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightSelect,true,false,false);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattlingInfo);
 		}
 	}
 }

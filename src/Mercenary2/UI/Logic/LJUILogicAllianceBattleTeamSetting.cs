@@ -68,7 +68,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 					// 面板展示
 				case LJUIDefine.PanelBaseMessage.PanelShow:
 					// Subscribes on every show to receive the join-state reply; Close removes it.
-					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJEDataOperationType.AllianceBattleData, OnDataChange));
+					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 					break;
 					// 面板隐藏
 				case LJUIDefine.PanelBaseMessage.PanelHide:
@@ -101,7 +101,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			LJDtAllianceBattle.OPAllianceBattleChangeJoinState _allianceBattle=new LJDtAllianceBattle.OPAllianceBattleChangeJoinState();
 			// Sends the member id held in shared battle UI data, chosen before this request.
 			_allianceBattle.CharId=LJUIDataAllianceBattle.Instance.ChangeCharId;
-			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation ((int)LJEDataOperationType.AllianceBattleData, new LJDtOperationParam[]{_allianceBattle}));
+			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDataGlobal.IdDtAllianceBattle, new LJDtOperationParam[]{_allianceBattle}));
 		}
 		//data变化的消息处理事件
 		public void OnDataChange(LJData data, List<LJDtOperationParam> changeParams)
@@ -125,8 +125,8 @@ namespace Cymevel.Mercenary2.UI.Logic
 		/// </summary>
 		private void Close()
 		{
-			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtDelChangeHandler ((int)LJEDataOperationType.AllianceBattleData, OnDataChange));
-			LJGame.Instance.SendMessage (this, MsgTarget.UI, new LJMsgUIHide((byte)LJEUIReference.AllianceBattleBackupPersonListDetails));
+			LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtDelChangeHandler (LJDataGlobal.IdDtAllianceBattle, OnDataChange));
+			LJGame.Instance.SendMessage (this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdAllianceBattleSingUp));
 		}
 
 	}

@@ -3,11 +3,9 @@ using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.Team;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.Mercenary2.Data.Table;
 
 using Cymevel.Mercenary2.UI.Data;
 
@@ -107,8 +105,8 @@ namespace Cymevel.Mercenary2.UI.Logic
 		private void Close()
 		{
 			// Shows the tactics screen first, then hides the upgrade dialog.
-			LJUIUtils.Instance.ShowPanel((byte)LJEUIReference.AllianceBattleTelenology,true,false,true);
-			LJUIUtils.Instance.HidePanel((byte)LJEUIReference.AllianceBattleTelenologyUpgrade);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleTelenologymain,true,false,true);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleTelenologyLvUp);
 		}
 
 	}

@@ -3,11 +3,9 @@ using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.Team;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.Mercenary2.Data.Table;
 using Cymevel.Mercenary2.UI.Data;
 
 namespace Cymevel.Mercenary2.UI.Logic
@@ -114,9 +112,9 @@ namespace Cymevel.Mercenary2.UI.Logic
 
 			// Hides both this dialog and the upgrade dialog beneath it before going back to the
 			// tactics screen.
-			LJUIUtils.Instance.HidePanel((byte)LJEUIReference.AllianceBattle_Technology_UP_OK);
-			LJUIUtils.Instance.HidePanel((byte)LJEUIReference.AllianceBattleTelenologyUpgrade);
-			LJUIUtils.Instance.ShowPanel((byte)LJEUIReference.AllianceBattleTelenology,true,false,true);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleTelenologyLvUpSucceed);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleTelenologyLvUp);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleTelenologymain,true,false,true);
 
 		}
 

@@ -1,18 +1,10 @@
 using System;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Show.Layer;
-using Cymevel.Mercenary2.UI.Logic.Controller;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Data.Table;
-using Cymevel.Mercenary2.Data.Table.Global;
 using UnityEngine;
-using Cymevel.Mercenary2.UI.Show.Window;
 using Cymevel.Mercenary2.UI.Utils;
-using LJHot;
-using Cymevel.Mercenary2.Framework.Resource;
-using Cymevel.Mercenary2.UI.Logic.AllanceBattle;
 
 namespace Cymevel.Mercenary2.UI.Logic
 {
@@ -67,7 +59,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         private void GetData()
         {
             LJDtAllianceBattle.QPAllianceBattleTechnologyInfo info = new LJDtAllianceBattle.QPAllianceBattleTechnologyInfo();
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)DataType.DATA_TYPE_ALLIANCE_BATTLE, OnDataQuery, info));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OnDataQuery, info));
         }
 
         private void OnDataQuery(LJData data)
@@ -90,9 +82,9 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void Close()
         {
-            LJUIUtils.Instance.ShowPanel((byte)LJUIPanel.PanelType.HUDClient, true, false, true, null);
-            LJUIUtils.Instance.ShowPanel((byte)LJUIPanel.PanelType.PanelChat, true, false, true, null);
-            LJUIUtils.Instance.HidePanel((byte)LJUIPanel.PanelType.WidgetAllianceBattleTelenology);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIHud, true, false, true, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIChatMain, true, false, true, null);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleTelenologymain);
         }
     }
 }

@@ -1,19 +1,10 @@
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Show.Layer;
-using Cymevel.Mercenary2.UI.Logic.Controller;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Data.Table;
-using Cymevel.Mercenary2.Data.Table.Global;
 using UnityEngine;
-using Cymevel.Mercenary2.UI.Show.Window;
 using Cymevel.Mercenary2.UI.Utils;
-using LJHot;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.Data.Player;
-using Cymevel.Mercenary2.Startup;
-using Cymevel.Mercenary2.UI.Logic.AllanceBattle;
 namespace Cymevel.Mercenary2.UI.Logic
 {
     /// <summary>
@@ -88,7 +79,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             info.recordId = LJUIDataAllianceBattle.Instance.currentAllianceBattleRecord.Id;
             // Asks the data layer to refresh this record rather than reuse what it has cached.
             info.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)DataType.DATA_TYPE_ALLIANCE_BATTLE, OndataQuery, info));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OndataQuery, info));
         }
 
         /// <summary>
@@ -109,7 +100,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         /// </summary>
         private void OnCloseBtnClick()
         {
-            LJUIUtils.Instance.HidePanel((byte)LJUIPanel.PanelType.AllianceBattleAnalytics);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleAnalytics);
         }
     }
 }

@@ -1,17 +1,9 @@
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Show.Layer;
-using Cymevel.Mercenary2.UI.Logic.Controller;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Data.Table;
-using Cymevel.Mercenary2.Data.Table.Global;
 using UnityEngine;
-using Cymevel.Mercenary2.UI.Show.Window;
 using Cymevel.Mercenary2.UI.Utils;
-using LJHot;
-using Cymevel.Mercenary2.Framework.Resource;
-using Cymevel.Mercenary2.UI.Logic.AllanceBattle;
 
 namespace Cymevel.Mercenary2.UI.Logic
 {
@@ -56,7 +48,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 break;
             case LJUIDefine.PanelBaseMessage.PanelAutoHide:
                 // An automatic hide closes the whole item selection widget.
-                LJUIUtils.Instance.HidePanel((byte)LJUIPanel.PanelType.WidgetAlliancePropSelect);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAlliancePropSelect);
                 break;
             }
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.ConfigData;
 using Cymevel.Mercenary2.UI.Show;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Data;

@@ -276,6 +276,17 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         #region depth
 
+        /// <summary>
+        /// Clips the panel's content to a width x height area around its centre.
+        /// </summary>
+        public void ReClipping(int width, int height)
+        {
+            if (nguiPanel != null)
+            {
+                nguiPanel.baseClipRegion = new Vector4(0f, 0f, width, height);
+            }
+        }
+
         public void SetPanelDepth(int depth)
         {
             PreSetPanelDepth();

@@ -184,9 +184,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			
 			// The two queries answer separately through OndataQuery. The change handler registered
 			// here is removed in Destroy.
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((ushort) DataType.Alliance, OndataQuery, new LJDtAlliance.QPAllianceAfter()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((ushort) DataType.PlayerMe, OndataQuery, new LJDtPlayer.QPBase()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((ushort) DataType.AllianceBattle, OnDataChange));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OndataQuery, new LJDtAlliance.QPAllianceAfter()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OndataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 						
             return true;
         }
@@ -834,7 +834,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			LJUIHelperFight.Instance.AllianceFightStageNum = 1;
             var opReplay = new LJDtAllianceBattle.OPAllianceBattleFightReplay();
             opReplay.Id = tempid;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((ushort)DataType.AllianceBattle, opReplay));			
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, opReplay));			
         }
         #endregion
 		
@@ -850,7 +850,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return;
             }
             
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((ushort) DataType.AllianceBattle, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 			
 			_scrollDotateMember = null;
 			_scrollMember = null;	

@@ -70,8 +70,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // The query result comes back through OnDataQuery. The change handler keeps the panel
             // updated after a join.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataEnum.AllianceBattle, OnDataQuery, new LJDtAllianceBattle.QPAllianceBattleInfo()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDataEnum.AllianceBattle, OnChageData));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OnDataQuery, new LJDtAllianceBattle.QPAllianceBattleInfo()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnChageData));
 
         }
         public void OnDataQuery(LJData data)
@@ -97,7 +97,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     // In the Prepare stage the panel hides itself before starting the fight, so
                     // nothing here shows sign-up or matching data for that stage.
-                    LJUIUtils.Instance.HidePanel((int)LJUIPackageEnum.LJUIPanelAllianceBattleBegin);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleBegin);
                     LJUIHelperFight.Instance.GoToFight(LJFightType.AllianceWorldFight, string.Empty);
 
                 }
@@ -119,7 +119,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         _allianceBattle.Enroll.IsRequest = true;
                         _allianceBattle.Enroll.RequestNum = tes.RequestNum;
                         FillData(_allianceBattle.Enroll.RequestNum, _allianceBattle.Enroll.IsRequest);
-                        LJUIUtils.Instance.ShowUIErrorInfo((int)LJUIPackageEnum.LJUITipsAllAllianceNotCondition, string.Empty);
+                        LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_BATTLE_NOT_CONDITION, string.Empty);
                     }
                 }
             }
@@ -193,7 +193,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     LJDtAllianceBattle.QPAllianceBattleInfo info = new LJDtAllianceBattle.QPAllianceBattleInfo();
                     info.Refresh = true;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataEnum.AllianceBattle, OnDataQuery, info));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OnDataQuery, info));
                 }
             }
             base.OnUpdate();
@@ -205,7 +205,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         public override void SwitchTop()
         {
             LJDtAllianceBattle.QPAllianceBattleInfo info = new LJDtAllianceBattle.QPAllianceBattleInfo();
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataEnum.AllianceBattle, OnDataQuery, info));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OnDataQuery, info));
             base.SwitchTop();
         }
         public void OnClickbtnClose(object data)
@@ -233,7 +233,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         /// </summary>
         public void OnClickbtnAllianceBattleGray(object data)
         {
-            LJUIUtils.Instance.ShowUIErrorInfo((int)LJUIPackageEnum.LJUITiptSignUpcomplete, string.Empty);
+            LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_BATTLE_SIGN_UP_COMPLETE, string.Empty);
         }
         public void OnClickbtnalliancebattle(object data)
         {
@@ -243,7 +243,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             // This removes the change handler that IntialValues added, so OnChageData stops being
             // called for this panel after it is destroyed.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataEnum.AllianceBattle, OnChageData));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnChageData));
             _allianceBattle = null;
             _btnClose = null;
             _history = null;

@@ -138,11 +138,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // waits for both the battle data and the table either way.
             GetData();
             //表格数据
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDtName.AllianceBattleDonateConfigTab, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgAllianceMaster, OnDataQuery, new LJData.QPAll()));
             //监听捐赠数据
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDtName.AllianceBattle, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
             //监听玩家数据
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDtName.PlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
         }
  
         #endregion
@@ -156,9 +156,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             // This is called again in SwitchTop, so the values are refreshed each time the panel
             // comes back to the top.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDtName.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDtName.Alliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDtName.AllianceBattle, OnDataQuery, new LJDtAllianceBattle.QPAllianceBattleDonationInfo()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OnDataQuery, new LJDtAllianceBattle.QPAllianceBattleDonationInfo()));
 
         }
 
@@ -325,7 +325,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             // NONE means the tier is not available. The greyed button then shows and reports why
             // when clicked.
-            if (MoreDonateType != LJDonationItemTypeEnum.NONE)
+            if (MoreDonateType != LJDonationItemTypeEnum.None)
             {
                 MoreNotActive.Visible = false;
                 // The tag is read by DonateRecharge to tell the two tier buttons apart.
@@ -389,7 +389,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 MoreDonate.Visible = false;
                 MoreDonateNum.Visible = false;
             }
-            if (MostDonateType != LJDonationItemTypeEnum.NONE)
+            if (MostDonateType != LJDonationItemTypeEnum.None)
             {
                 MostNotActive.Visible = false;
                 MostDonate.userData = "2";
@@ -555,7 +555,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // donation data.
             LJDtAlliance.QPAllianceAfter allianceAfter = new LJDtAlliance.QPAllianceAfter();
             allianceAfter.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDtName.Alliance, OnAllianceDonateList, allianceAfter));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnAllianceDonateList, allianceAfter));
             
         }
 
@@ -567,7 +567,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     // This flag tells the ranking panel it was opened from here.
                     LJUIDataAllianceBattle.Instance.fromAllianceBattle = true;
-                    LJUIUtils.Instance.ShowPanel((int)UIPanelType.IMMortalDonateRank, true, false, true);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceCharRank, true, false, true);
                 }
             }
         }
@@ -579,13 +579,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         public override void Destroy()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDtName.PlayerMe, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDtName.AllianceBattle, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
             // When the panel was reached from the main screen, closing it restores that screen and
             // resets the flag so it only happens once.
             if (LJUIDataAllianceBattle.Instance.MainToDonate)
             {
-                LJUIUtils.Instance.ShowPanel((int)UIPanelType.PlayerTo_Main, false, false, false);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceMain, false, false, false);
                 LJUIDataAllianceBattle.Instance.MainToDonate = false;
             }
             ClearCdTimeDonate = null;
@@ -702,7 +702,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     LJMsgUIShow.MsgArg param = new LJMsgUIShow.MsgArg();
                     param.IsModel = true;
                     param.IsCloseAuto = true;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int) UIPanelType.EXChange, param));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdAllianceBattleDonateSelect, param));
                 }
                 else
                 {
@@ -734,7 +734,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     LJMsgUIShow.MsgArg param = new LJMsgUIShow.MsgArg();
                     param.IsModel = true;
                     param.IsCloseAuto = true;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)UIPanelType.EXChange, param));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdAllianceBattleDonateSelect, param));
                 }
                 else
                 {
@@ -783,7 +783,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg _params = new LJMsgUIShow.MsgArg();
             _params.IsModel = true;
             _params.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)UIPanelType.IMMortalSign, _params));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUISignTips, _params));
         }
 
         public void HowToGet(object data)
@@ -801,12 +801,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // Each tip is placed at the neighbouring button's position, not at the button that
                 // was clicked.
                 LJUIDataPhysicalTip.Instance.tipsLocation = GetAllianceHonour.cachedTransform.position;
-                PanelId = (byte)UIPanelType.PhysicalTip;
+                PanelId = LJUIGlobal.IdUIPhysicalTips;
             }
             else if (button.userData == "AllinaceHonourDevote")
             {
                 LJUIDataPhysicalTip.Instance.tipsLocation = GetGold.cachedTransform.position;
-                PanelId = (byte)UIPanelType.PhysicalTip;
+                PanelId = LJUIGlobal.IdUIPhysicalTips;
             }
             else
                 return;
@@ -823,7 +823,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJMsgUIShow.MsgArg showParam = new LJMsgUIShow.MsgArg();
                 showParam.IsModel = false;
                 showParam.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)UIPanelType.PhysicalTip, showParam));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPhysicalTips, showParam));
             }
         }
 

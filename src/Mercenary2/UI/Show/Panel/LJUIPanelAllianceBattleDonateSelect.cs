@@ -10,8 +10,6 @@ using Cymevel.Mercenary2.UI.Utils;
 
 
 using Cymevel.MercenarySoldier2.Protocols;
-using Cymevel.Mercenary2.UI.Show.Widget.MixEquip;
-using Cymevel.Mercenary2.Res;
 
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
@@ -54,8 +52,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             DonateBtn.AddMsgHandler(OnClickDonateBtn);
             // Both config queries answer through OnDataQuery, in either order; the list is built
             // only after both have arrived.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataType.AllianceMasterCfg, OnDataQuery,new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataType.EquipCfg, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgAllianceMaster, OnDataQuery,new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQuery, new LJData.QPAll()));
         }
 
         public void OnDataQuery(LJData data)

@@ -1,10 +1,6 @@
 using UnityEngine;
-using Cymevel.Mercenary2.Res;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Cfg;
-using Cymevel.Mercenary2.UI.Menu;
-using Cymevel.Mercenary2.Protobufs.Camp;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

@@ -358,7 +358,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(184, OnDataQuery, new LJDtQueryParam[] { new LJDtPlayer.QPBase() }));
             if (LJUIHelperFight.Instance.FightType != LJFightType.AllianceWorldFight)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(204, OnDataQuery, new LJDtQueryParam[] { new LJDtAllianceBattle.QPAllianceBattleInfo() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OnDataQuery, new LJDtQueryParam[] { new LJDtAllianceBattle.QPAllianceBattleInfo() }));
             }
 
             // listen to the event

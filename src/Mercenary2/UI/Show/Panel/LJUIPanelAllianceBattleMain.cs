@@ -168,8 +168,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 						playerManor.position = playerSlot.position;
 						enemyManor.name = "LJUIGameManor2";
 						enemyManor.position = enemySlot.position;
-						UIUtils.AddChild(playerSlot, playerManor);
-						UIUtils.AddChild(enemySlot, enemyManor);
+						UIUtils.AddChild(playerSlot.gameObject, playerManor.gameObject);
+						UIUtils.AddChild(enemySlot.gameObject, enemyManor.gameObject);
 					}
 					LJUIPanelAllianceBattleMain.TeamWrapper teamWrapper = new LJUIPanelAllianceBattleMain.TeamWrapper();
 					teamWrapper.GO = base.FindChild("LJUIGameManor1", playerSlot.transform, false).gameObject;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.UI.Config;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
@@ -66,20 +65,20 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // than taken only from what is already held.
             LJDtAllianceBattle.QPAllianceBattleNum Query = new LJDtAllianceBattle.QPAllianceBattleNum();
             Query.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataType.GameCfg.LJUIDataType_AllianceBattle,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle,
                 OnDataQuery, Query));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-         new LJMsgDtQuery((int)LJDataType.MyPlayer.LJUIDataType_PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+         new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                 new LJMsgDtQuery((int)LJDataType.Alliance.LJUIDataType_Alliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
+                 new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                   new LJMsgDtQuery(12, OnDataQuery, new LJData.QPAll()));
             // Registers for player changes so the honour label follows purchases. The matching
             // removal is in Destroy.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                  new LJMsgDtAddChangeHandler((int)LJDataType.MyPlayer.LJUIDataType_PlayerMe, OnDataChange));
+                  new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                 new LJMsgDtQuery((int)LJDataType.GameCfg.LJDataType_PItemCfg, OnDataQuery, new LJData.QPAll()));
+                 new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnDataQuery, new LJData.QPAll()));
         }
         /// <summary>
         /// Only honour changes refresh the label. Money keys arrive as strings and are parsed as
@@ -99,7 +98,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         {
                             foreach (var keypair in op.ChangeMoney)
                             {
-                                if (int.Parse(keypair.Key) == LJDataType.MyPlayer.LJUIDataType_PlayerMeMoneyHonour)
+                                if (int.Parse(keypair.Key) == (int)LJMoneyTypeEnum.Honour)
                                 {
                                     Honour.SetText(_playerme.Honour.ToString());
                                 }
@@ -322,7 +321,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJUIDataShop.Instance.BuyShopItemId = sItemItemId;
                 LJUIDataShop.Instance.Buyitemname = sItemname;
                 LJUIDataShop.Instance.BuyShopItemCount = 1;
-                LJUIDataShop.Instance.BuyShopItemCostType = LJDataType.MyPlayer.LJUIDataType_PlayerMeMoneyHonour;
+                LJUIDataShop.Instance.BuyShopItemCostType = (int)LJMoneyTypeEnum.Honour;
                 LJUIDataShop.Instance.BuyShopItemCostValue = _alliancebattle.ShopUnLockItems[ItemId].Honour;
                 LJUIDataShop.Instance.BuyShopItemDiscount = 0f;
                 LJUIDataShop.Instance.BuyShopItemVipBuyLevel = 0;
@@ -332,7 +331,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 arg.IsModel = true;
                 arg.IsCloseAuto = true;
                 LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                 new LJMsgUIShow(UIPageID.UIPageID_AllianceBattleBuyItemInfo, arg));
+                 new LJMsgUIShow(LJUIGlobal.IdUIShopBuy, arg));
             }
             else
             {
@@ -340,7 +339,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // and no dialog opens.
                 if (_alliance.GetMyVocation() == LJAllianceJobType.Leaguer)
                 {
-                    LJUIUtils.Instance.ShowUIErrorInfo((int)LJAllianceConstants.AllianceBattleShopErrorCode.JobErr);
+                    LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_BATTLE_SHOP_JOB_ERR);
                 }
                 else
                 {
@@ -359,11 +358,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     }
                     if (IsInAllianceShop)
                     {
-                        LJUIDataMall.Instance.BuyCostType = LJDataType.MyPlayer.LJUIDataType_PlayerMeMoneyAllianceHonour;
+                        LJUIDataMall.Instance.BuyCostType = (int)LJMoneyTypeEnum.AllianceHonour;
                     }
                     else
                     {
-                        LJUIDataMall.Instance.BuyCostType = LJDataType.MyPlayer.LJUIDataType_PlayerMeMoneyHonour;
+                        LJUIDataMall.Instance.BuyCostType = (int)LJMoneyTypeEnum.Honour;
                     }
                     if (IsInAllianceShop)
                     {
@@ -399,7 +398,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             arg.IsModel = true;
             arg.IsCloseAuto = true;
             LJGame.Instance.SendMessage(this, MsgTarget.UI,
-             new LJMsgUIShow((byte)UIPageID.UIPageID_WordsTips, arg));
+             new LJMsgUIShow(LJUIGlobal.IdUISignTips, arg));
         }
         public void Close(object data)
         {
@@ -432,7 +431,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return;
             }
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-        new LJMsgDtDelChangeHandler((int)LJDataType.MyPlayer.LJUIDataType_PlayerMe, OnDataChange));
+        new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             base.Destroy();
         }
 
@@ -450,12 +449,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (control.userData == "HonourDevote")
             {
                 LJUIDataPhysicalTip.Instance.tipsLocation = GetAllianceHonour.cachedTransform.position;
-                eventPageId = UIPageID.Physical_Tips_Container;
+                eventPageId = LJUIGlobal.IdUIPhysicalTips;
             }
             else if (control.userData == "AllinaceHonourDevote")
             {
                 LJUIDataPhysicalTip.Instance.tipsLocation = AllianceDonate.cachedTransform.position;
-                eventPageId = UIPageID.Physical_Tips_Container;
+                eventPageId = LJUIGlobal.IdUIPhysicalTips;
             }
             else
             {

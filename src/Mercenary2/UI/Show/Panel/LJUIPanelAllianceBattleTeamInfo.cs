@@ -256,8 +256,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 		public void InitData()
 		{
-			SendMessage(MsgTarget.Data,
-				   new LJMsgDtQuery((int)LJEnumDataType.PlayerMe, OnDataQuery,
+			LJGame.Instance.SendMessage(this, MsgTarget.Data,
+				   new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,
 					   new LJDtQueryParam[] {
 					   	new LJDtPlayer.QPBase(),
 					   	new LJDtPlayerMe.QPBag(),
@@ -273,31 +273,31 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				queryParam.CharId = LJUIDataAllianceBattle.Instance.curAllianceBattleCharId;
 				queryParam.Refresh = true;
 
-				SendMessage(MsgTarget.Data,
-				new LJMsgDtQuery((int)LJEnumDataType.AllianceBattle, OnDataQuery, new LJDtQueryParam[] { queryParam }));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data,
+				new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OnDataQuery, new LJDtQueryParam[] { queryParam }));
 			}
 			else
 			{
-				SendMessage(MsgTarget.Data,
-				new LJMsgDtQuery((int)LJEnumDataType.AllianceBattle, OnDataQuery, new LJDtQueryParam[] { new LJDtAllianceBattle.QPAllianceBattleInfo() }));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data,
+				new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OnDataQuery, new LJDtQueryParam[] { new LJDtAllianceBattle.QPAllianceBattleInfo() }));
 			}
 
 			// This change handler is registered here and in SwitchTop, and removed in SwitchBack
 			// and Destroy. The panel receives replay and donation results only while it is on top.
-			SendMessage(MsgTarget.Data,
-					new LJMsgDtAddChangeHandler((int)LJEnumDataType.AllianceBattle, OnDataChange));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data,
+					new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 
-			SendMessage(MsgTarget.Data, new LJMsgDtQuery((int)LJEnumDataType.HeroCfg, OnDataQuery,
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnDataQuery,
 				new LJDtQueryParam[] { 
 					new LJData.QPAll() 
 				}));
 
-			SendMessage(MsgTarget.Data, new LJMsgDtQuery((int)LJEnumDataType.PNumberSettingCfg, OnDataQuery,
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgNumber, OnDataQuery,
 				new LJDtQueryParam[] { 
 					new LJData.QPAll() 
 				}));
 
-			SendMessage(MsgTarget.Data, new LJMsgDtQuery((int)LJEnumDataType.Alliance, OnDataQuery,
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery,
 				new LJDtQueryParam[] {
 					new LJDtAlliance.QPAllianceAfter()
 				}));
@@ -316,8 +316,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				LJUIDataAllianceBattle.Instance.fromAllianceBattle = false;
 			}
 
-			SendMessage(MsgTarget.Data,
-					new LJMsgDtDelChangeHandler((int)LJEnumDataType.AllianceBattle, OnDataChange));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data,
+					new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 
 			LJUIDataAlliancePropSelect.Instance.PrepChoosePropQuality = 0;
 			LJUIDataProps.Instance.allianceBattleDotate = false;
@@ -781,8 +781,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			LJUIHelperFight.Instance.AllianceFightStageNum = 1;
 			LJDtAllianceBattle.OPAllianceBattleFightReplay opAwakeHero = new LJDtAllianceBattle.OPAllianceBattleFightReplay();
 			opAwakeHero.Id = index;
-			SendMessage(MsgTarget.Data,
-				new LJMsgDtOperation((int)LJEnumDataType.AllianceBattle,
+			LJGame.Instance.SendMessage(this, MsgTarget.Data,
+				new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle,
 					new LJDtOperationParam[] { 
 						opAwakeHero	
 					}));
@@ -808,8 +808,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		}
 		public override void SwitchTop()
 		{
-			SendMessage(MsgTarget.Data,
-							new LJMsgDtAddChangeHandler((int)LJEnumDataType.AllianceBattle, OnDataChange));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data,
+							new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 
 			// Returning to this panel clears any quality picked on the selection panel and redraws
 			// the slots from the current data.
@@ -820,8 +820,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 		public override void SwitchBack()
 		{
-			SendMessage(MsgTarget.Data,
-					new LJMsgDtDelChangeHandler((int)LJEnumDataType.AllianceBattle, OnDataChange));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data,
+					new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
 			base.SwitchBack();
 		}
 
@@ -929,8 +929,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				// position 2.
 				opMsg.ItemId = -1;
 				opMsg.Pos = userData - 1;
-				SendMessage(MsgTarget.Data,
-				new LJMsgDtOperation((int)LJEnumDataType.AllianceBattle,
+				LJGame.Instance.SendMessage(this, MsgTarget.Data,
+				new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle,
 					new LJDtOperationParam[] { 
 						opMsg	
 					}));
@@ -1269,7 +1269,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					LJDtHeroTab heroInfo = heroCfg.GetTab(hero.Id) as LJDtHeroTab;
 					if (heroInfo != null)
 					{
-						fightHeroWrapperList[j].FillData(panel, hero.Id, heroInfo.IconResId, (int)hero.Quality, hero.Level, hero.Star);
+						fightHeroWrapperList[j].FillData(panel, hero.Id, heroInfo.IconResId, (int)hero.Quality, hero.Level, (int)hero.Star);
 					}
 				}
 			}

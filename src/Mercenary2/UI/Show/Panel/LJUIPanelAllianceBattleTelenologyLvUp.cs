@@ -3,7 +3,6 @@ using UnityEngine;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.ResourcePath;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.MercenarySoldier2.Protocols;
@@ -176,32 +175,32 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             //请求静态表数据
             if (_AllianceTechnologyCfg == null)
             {
-                LJGame.Instance.SendMessage<LJMsgDtQuery>(this, MsgTarget.Data,
-                                                          new LJMsgDtQuery(LJDataKey.DataKey_AllianceTechnologyCfg,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data,
+                                                          new LJMsgDtQuery(LJDataGlobal.IdDtAllianceTechnology,
                                                                            OnDataQuery,
                                                                            new LJData.QPAll()
                                                               ));
             }
 
             //玩家me数据
-            LJGame.Instance.SendMessage<LJMsgDtQuery>(this, MsgTarget.Data,
-                                                      new LJMsgDtQuery(LJDataKey.DataKey_Me,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data,
+                                                      new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                                                                        OnDataQuery,
                                                                        new LJDtPlayer.QPBase()
                                                           ));
 
             //同盟信息
-            LJGame.Instance.SendMessage<LJMsgDtQuery>(this, MsgTarget.Data,
-                new LJMsgDtQuery(LJDataKey.DataKey_AllianceAfter, OnDataQuery,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data,
+                new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery,
                     new LJDtAlliance.QPAllianceAfter()
                     ));
 
             //注册玩家数据监听事件
-            LJGame.Instance.SendMessage<LJMsgDtAddChangeHandler>(this, MsgTarget.Data,
-                new LJMsgDtAddChangeHandler(LJDataKey.DataKey_Me, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data,
+                new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             //注册馈赠静态表查询事件
-            LJGame.Instance.SendMessage<LJMsgDtQuery>(this, MsgTarget.Data,
-                new LJMsgDtQuery(LJDataKey.DataKey_AllianceMasterCfg, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data,
+                new LJMsgDtQuery(LJDataGlobal.IdDtCfgAllianceMaster, OnDataQuery, new LJData.QPAll()));
             
             // Creates an empty list first. SetTechnologyBookInfo builds the real rows once the
             // data arrives.
@@ -252,14 +251,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (LJUIDataPhysicalTip.Instance.physicalTipShow)
             {
                 LJUIDataPhysicalTip.Instance.physicalTipShow = false;
-                LJGame.Instance.SendMessage<LJMsgUIHide>(this, MsgTarget.UI, new LJMsgUIHide(PanelId.PanelId_PhysicalTip));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIPhysicalTips));
             }
             else
             {
                 LJMsgUIShow.MsgArg msgArg = new LJMsgUIShow.MsgArg();
                 msgArg.IsModel = false;
                 msgArg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage<LJMsgUIShow>(this, MsgTarget.UI, new LJMsgUIShow(PanelId.PanelId_PhysicalTip, msgArg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPhysicalTips, msgArg));
             }
         }
 
@@ -277,14 +276,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (LJUIDataPhysicalTip.Instance.physicalTipShow)
             {
                 LJUIDataPhysicalTip.Instance.physicalTipShow = false;
-                LJGame.Instance.SendMessage<LJMsgUIHide>(this, MsgTarget.UI, new LJMsgUIHide(PanelId.PanelId_PhysicalTip));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIPhysicalTips));
             }
             else
             {
                 LJMsgUIShow.MsgArg msgArg = new LJMsgUIShow.MsgArg();
                 msgArg.IsModel = false;
                 msgArg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage<LJMsgUIShow>(this, MsgTarget.UI, new LJMsgUIShow(PanelId.PanelId_PhysicalTip, msgArg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPhysicalTips, msgArg));
             }
         }
 
@@ -302,14 +301,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (LJUIDataPhysicalTip.Instance.physicalTipShow)
             {
                 LJUIDataPhysicalTip.Instance.physicalTipShow = false;
-                LJGame.Instance.SendMessage<LJMsgUIHide>(this, MsgTarget.UI, new LJMsgUIHide(PanelId.PanelId_PhysicalTip));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIPhysicalTips));
             }
             else
             {
                 LJMsgUIShow.MsgArg msgArg = new LJMsgUIShow.MsgArg();
                 msgArg.IsModel = false;
                 msgArg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage<LJMsgUIShow>(this, MsgTarget.UI, new LJMsgUIShow(PanelId.PanelId_PhysicalTip, msgArg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPhysicalTips, msgArg));
             }
         }
 
@@ -364,9 +363,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // Destroy removes this handler together with the player handler.
             if (data != null && data is LJUIDataAllianceBattle)
             {
-                LJGame.Instance.SendMessage<LJMsgDtAddChangeHandler>(this, MsgTarget.Data,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data,
                                                                      new LJMsgDtAddChangeHandler(
-                                                                         LJDataKey.DataKey_AllianceBattle, OnDataChange));
+                                                                         LJDataGlobal.IdDtAllianceBattle, OnDataChange));
                 FillData();
 
             }
@@ -390,8 +389,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     if (param is LJDtPlayerMe.OPBagChangeNotice)
                     {
-                        LJGame.Instance.SendMessage<LJMsgDtQuery>(this, MsgTarget.Data,
-                                                                  new LJMsgDtQuery(LJDataKey.DataKey_Me,
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data,
+                                                                  new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                                                                                    OnDataQuery,
                                                                                    new LJDtPlayer.QPBase()
                                                                       ));
@@ -480,8 +479,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJMsgUIShow.MsgArg msgArg = new LJMsgUIShow.MsgArg();
                 msgArg.IsModel = true;
                 msgArg.IsCloseAuto = true;
-                LJGame.Instance.SendMessage<LJMsgUIShow>(this, MsgTarget.UI,
-                                                  new LJMsgUIShow(PanelId.PanelId_AllianceBattleTelenologyLvUpSuccess, msgArg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI,
+                                                  new LJMsgUIShow(LJUIGlobal.IdAllianceBattleTelenologyLvUpSucceed, msgArg));
                 mClickStartTime1 = 0.0f;
             }
 
@@ -933,8 +932,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             param.Id = info.Id.ToString();
             param.ItemInfos = itemInfos;
 
-            LJGame.Instance.SendMessage<LJMsgDtOperation>(this, MsgTarget.Data,
-                                                        new LJMsgDtOperation(LJDataKey.DataKey_AllianceBattle, param));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data,
+                                                        new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, param));
         }
         public void Close(object data)
         {
@@ -950,10 +949,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         /// </summary>
         public override void Destroy()
         {
-            LJGame.Instance.SendMessage<LJMsgDtDelChangeHandler>(this, MsgTarget.Data,
- new LJMsgDtDelChangeHandler(LJDataKey.DataKey_AllianceBattle, OnDataChange));
-            LJGame.Instance.SendMessage<LJMsgDtDelChangeHandler>(this, MsgTarget.Data,
-                new LJMsgDtDelChangeHandler(LJDataKey.DataKey_Me, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data,
+ new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data,
+                new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
 
             CloseBtn = null;
             _lablename = null;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cymevel.Base;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;

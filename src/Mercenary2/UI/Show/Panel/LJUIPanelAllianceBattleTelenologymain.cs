@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Cymevel.Base;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;

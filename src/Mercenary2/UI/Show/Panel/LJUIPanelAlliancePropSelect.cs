@@ -5,12 +5,9 @@ using UnityEngine;
 
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Res.Utils;
-using Cymevel.Mercenary2.UI.CollieImage;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
-using Cymevel.Mercenary2.UI.View;
 using Cymevel.MercenarySoldier2.Protocols;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel {
@@ -178,10 +175,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
         /// </summary>
         public override void OnPanelShow() {
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int) LJDtMessageEnum.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase(),
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase(),
                     new LJDtPlayerMe.QPBag()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtAddChangeHandler((int) LJDtMessageEnum.AllianceBattle, OnDataChange));
+                new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
         }
 
         /// <summary>
@@ -227,7 +224,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
             // The change handler must be removed before the lists are cleared, or a late donate
             // result would reach a torn-down panel.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtDelChangeHandler((int) LJDtMessageEnum.AllianceBattle,
+                new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle,
                     OnDataChange));
 
             _Info = null;
@@ -475,7 +472,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
                 defendParam.Pos = LJUIDataResourceFight.Instance.PrepChoosePropIndex;
                 defendParam.WarItemId = idd;
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtOperation((int) LJDtMessageEnum.ResourceFight, defendParam));
+                    new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, defendParam));
                 LJUIDataResourceFight.Instance.PropItemFromResource = false;
             }
 
@@ -507,7 +504,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
             donateItem.ItemId = idd;
             param.item = donateItem;
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtOperation((int)LJDtMessageEnum.AllianceBattle, param));
+                new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, param));
          
 
         }

@@ -72,7 +72,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
 		public void OnClickBtnNo() {
 			// Hides first, then sets Operate, then invokes; a callback must be set beforehand or
 			// Invoke throws.
-			LJUIUtils.Instance.HidePanel(LJUIDefine.PanelId.DialogAllianceBattle);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIDialogAllaianceBattle);
 			Operate = OperateType.Close;
             CallBack.Invoke();
 		}
@@ -82,7 +82,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
 		/// </summary>
 		/// <param name="obj"></param>
 		private void OnClickBtnYes(object obj) {
-			LJUIUtils.Instance.HidePanel(LJUIDefine.PanelId.DialogAllianceBattle);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIDialogAllaianceBattle);
 			Operate = OperateType.Ok;
 			CallBack.Invoke();
 		}

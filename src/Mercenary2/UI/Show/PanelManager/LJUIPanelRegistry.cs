@@ -142,6 +142,25 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelAllianceFightResult, LJUILogicAllianceFightResult>(LJUIGlobal.IdUIAllianceFightResult, true);
 
             // alliancebattle
+            Add<LJUIPanelAllianceBattleBegin, LJUILogicAllianceBattleBegin>(LJUIGlobal.IdAllianceBattleBegin, true);
+            Add<LJUIPanelAllianceBattleNumber, LJUILogicAllianceBattleNumber>(LJUIGlobal.IdAllianceBattleNumber, true);
+            Add<LJUIPanelAllianceBattleTeamSetting, LJUILogicAllianceBattleTeamSetting>(LJUIGlobal.IdAllianceBattleSingUp, true);
+            Add<LJUIPanelAllianceBattleMain, LJUILogicAllianceBattleMain>(LJUIGlobal.IdAllianceBattleMain, true);
+            Add<LJUIPanelAllianceBattleTeamInfo, LJUILogicAllianceBattleTeamInfo>(LJUIGlobal.IdAllianceBattlingInfo, true);
+            Add<LJUIPanelAllianceBattleFight, LJUILogicAllianceBattleFight>(LJUIGlobal.IdAllianceBattleFight, false);
+            Add<LJUIPanelAllianceBattleSuccessed, LJUILogicAllianceBattleSuccessed>(LJUIGlobal.IdAllianceBattleSuccessed, true);
+            Add<LJUIPanelAllianceBattleFailed, LJUILogicAllianceBattleFailed>(LJUIGlobal.IdAllianceBattleFailed, true);
+            Add<LJUIPanelAllianceBattleResult, LJUILogicAllianceBattleResult>(LJUIGlobal.IdAllianceBattleResult, true);
+            Add<LJUIPanelAllianceBattleDonateMain, LJUILogicAllianceBattleDonateMain>(LJUIGlobal.IdAllianceBattleDonateMain, true);
+            Add<LJUIPanelAllianceBattleDonateSelect, LJUILogicAllianceBattleDonateSelect>(LJUIGlobal.IdAllianceBattleDonateSelect, true);
+            Add<LJUIPanelAllianceBattleShop, LJUILogicAllianceBattleShop>(LJUIGlobal.IdAllianceBattleShop, true);
+            Add<LJUIPanelAllianceBattleRecord, LJUILogicAllianceBattleRecord>(LJUIGlobal.IdAllianceBattleHistory, true);
+            Add<LJUIPanelAllianceBattleAnalytics, LJUILogicAlliancebattleAnalytics>(LJUIGlobal.IdAllianceBattleAnalytics, true);
+            Add<LJUIPanelAllianceBattleTelenologymain, LJUILogicAllianceBattleTelenologymain>(LJUIGlobal.IdAllianceBattleTelenologymain, true);
+            Add<LJUIPanelAllianceBattleTelenologyLvUp, LJUILogicAllianceBattleTelenologyLvUp>(LJUIGlobal.IdAllianceBattleTelenologyLvUp, true);
+            Add<LJUIPanelAllianceBattleTelenologyLvUpSucceed, LJUILogicAllianceBattleTelenologyLvUpSucceed>(LJUIGlobal.IdAllianceBattleTelenologyLvUpSucceed, true);
+            Add<LJUIPanelAlliancePropSelect, LJUILogicAlliancepropSelect>(LJUIGlobal.IdAlliancePropSelect, true);
+            Add<LJUIPanelDialogAllianceBattle, LJUILogicDialogAlliaceBattle>(LJUIGlobal.IdUIDialogAllaianceBattle, true);
 
             // arena
             Add<LJUIPanelArenaMain, LJUILogicArenaMain>(LJUIGlobal.IdUIArenaMain, true);

@@ -11,6 +11,14 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
     {
         private UIToggle toggle = null;
 
+        /// <summary>
+        /// The toggle's object name.
+        /// </summary>
+        public string Name
+        {
+            get { return cachedTransform != null ? cachedTransform.name : string.Empty; }
+        }
+
         public override void SetTransform(Transform tran)
         {
             base.SetTransform(tran);
