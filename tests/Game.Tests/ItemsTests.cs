@@ -314,5 +314,26 @@ namespace Game.Tests
             }
             return null;
         }
+        /// <summary>
+        /// The mall from the Mall building lists the server's goods; buying one takes its
+        /// diamonds and puts it in the bag.
+        /// </summary>
+        [Fact]
+        public void MallBuysGoods()
+        {
+            InCity(nameof(BuyInMall));
+        }
+
+        private static void BuyInMall(List<string> requests)
+        {
+            LJUIDataShop.Instance.GoToMall();
+            Assert.True(RunUntil(() => Login("FindShown", "LJUIPanelMall/LJUIScrollPanelGoods/LJUIButtonGoods1") != null, 5), "the mall lists no goods");
+            Tap("LJUIPanelMall/LJUIScrollPanelGoods/LJUIButtonGoods0");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMallBuy), 5), "no buy panel");
+            RunUntil(() => false, 1);
+            Tap(PathTo((GameObject)Login("FindShown", "LJUIPanelMallBuy"), "LJUIButtonSell"));
+            Assert.True(RunUntil(() => Held(20001) == 4, 5), "the goods are not in the bag");
+            Assert.Equal(80, Me().Diamond);
+        }
     }
 }
