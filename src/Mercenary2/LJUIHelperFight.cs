@@ -1325,6 +1325,8 @@ namespace Cymevel.Mercenary2
 
             LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIFightWin);
             LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFight);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIArenaFight);
+            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIArenaFightResult);
 
             LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdHelp);
             LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFightLevel);

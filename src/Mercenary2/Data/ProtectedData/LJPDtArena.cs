@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Data.Net;
+using Cymevel.Mercenary2.UI.Data;
 using Cymevel.MercenarySoldier2.Domain;
 using Cymevel.MercenarySoldier2.Protocols;
 
@@ -259,11 +260,18 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 LJPDtArena p = (LJPDtArena)this.data;
                 if (param is OPArenaFightResult)
                 {
-                    LJArenaRecordInfo record = ((OPArenaFightResult)param).Res.RecordInfo;
+                    LJNetResArenaFight res = ((OPArenaFightResult)param).Res;
+                    LJArenaRecordInfo record = res.RecordInfo;
                     if (record != null)
                     {
                         p.SetFightInfo(record);
                         p.RecordData.Add(record);
+                        // Diamonds come only with a new best rank: the result panel then shows
+                        // the rank-up tip with the ranks climbed since the last best.
+                        LJUIDataArena.Instance.IsShowRankUpPanel = res.Money > 0;
+                        LJUIDataArena.Instance.RankUpWinDiamond = res.Money;
+                        LJUIDataArena.Instance.RankUpRank = record.ChallengerRank;
+                        LJUIDataArena.Instance.RankUpNum = p.ArenaMyInfo.TopMax - record.ChallengerRank;
                     }
                     this.OnSetQueryResult();
                 }

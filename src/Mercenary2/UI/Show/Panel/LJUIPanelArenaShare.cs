@@ -286,6 +286,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtArena.OPArenaReplayRecord param = new LJDtArena.OPArenaReplayRecord ();
             param.RecordIndex = LJUIDataArena.Instance.RecordIndex;
             LJGame.Instance.SendMessage (this, MsgTarget.Data, new LJMsgDtOperation (LJDataGlobal.IdDtArena, param));
+            LJUIHelperFight.Instance.GoToFight(LJFightType.PvpReplayFight, string.Empty);
         }
 		
 		/// <summary>
