@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { None = 0, Escape = 27, S = 115 }
 
     /// <summary>Key and mouse state; "down"/"up" hold for the frame after the host reported the change.</summary>
     public static class Input
@@ -20,6 +20,8 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return false; }
         /// <summary>No axis moves (no mouse or joystick is fed).</summary>
         public static float GetAxis(string axisName) { return 0f; }
+        /// <summary>No mouse is fed: the pointer stays at the screen's corner.</summary>
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
 
         internal static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
         internal static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }

@@ -102,6 +102,14 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
             }
         }
 
+        /// <summary>
+        /// Sizes the image to cover the whole screen, in the UI's design height.
+        /// </summary>
+        public void SetFullScreen()
+        {
+            SetSize(new Vector2(UICameraAdjustor.StanderHeith * Screen.width / Screen.height, UICameraAdjustor.StanderHeith));
+        }
+
         public int GetDepth()
         {
             return widget != null ? widget.depth : 0;

@@ -1,0 +1,285 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using Cymevel.Mercenary2;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.UI;
+using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Manager;
+using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.MercenarySoldier2.Protocols;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The hero screens' jobs, each in a fresh game logged in to the stand-in server (its
+    /// account as in stubs/GameServer) and standing in the city, as StartLoginTests starts it.
+    /// </summary>
+    [Collection("Started game")]
+    public class HeroesTests
+    {
+        private sealed class FreshGame : AssemblyLoadContext
+        {
+            private static readonly string[] Fresh = { "Assembly-CSharp", "UnityEngine", "Plugins", "GameServer", typeof(HeroesTests).Assembly.GetName().Name };
+            private readonly string dir;
+
+            public FreshGame(string dir)
+                : base("HeroesTests", true)
+            {
+                this.dir = dir;
+            }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                string path = Path.Combine(dir, name.Name + ".dll");
+                return Array.IndexOf(Fresh, name.Name) >= 0 && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+            }
+        }
+
+        /// <summary>
+        /// Runs job(requests) of a fresh copy of this class in a fresh game standing in the city.
+        /// </summary>
+        private static void InCity(string job)
+        {
+            Assembly self = typeof(HeroesTests).Assembly;
+            FreshGame context = new FreshGame(Path.GetDirectoryName(self.Location));
+            try
+            {
+                Type fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(HeroesTests).FullName);
+                fresh.GetMethod(nameof(RunInCity), BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { job });
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException is TargetInvocationException ? e.InnerException.InnerException : e.InnerException).Throw();
+            }
+            finally
+            {
+                context.Unload();
+            }
+        }
+
+        private static object Login(string name, params object[] args)
+        {
+            return typeof(StartLoginTests).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        }
+
+        private static bool RunUntil(Func<bool> done, double seconds)
+        {
+            return (bool)Login("RunUntil", done, seconds);
+        }
+
+        private static void Tap(string path)
+        {
+            Login("Tap", path);
+        }
+
+        private static string Last(List<string> requests, string prefix)
+        {
+            return (string)Login("Last", requests, prefix);
+        }
+
+        private static void RunInCity(string job)
+        {
+            string work = Path.Combine(Path.GetTempPath(), "HeroesTests-" + Guid.NewGuid().ToString("N"));
+            List<string> requests = new List<string>();
+            Action<LJProtocolCode, string> received = (Action<LJProtocolCode, string>)Login("StartServer", work, requests);
+            try
+            {
+                UnityEngine.Internal.PlayerLoop.PlaceholderScenes = true;
+                GameObject starter = new GameObject("Starter");
+                new GameObject("Root").transform.parent = starter.transform;
+                new GameObject("GameLogo");
+                starter.AddComponent<LJStarter>();
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 30), "no login screen");
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10), "no account panel");
+                Login("Type", "LJUIPanelLoginAccount/LJUIInputAccount", "player");
+                Login("Type", "LJUIPanelLoginAccount/LJUIInputPassword", "123456");
+                Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
+                RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is Cymevel.Mercenary2.Main.Internal.LJMSCity, 30), "city not reached");
+                RunUntil(() => false, 1);
+                typeof(HeroesTests).GetMethod(job, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { requests });
+            }
+            finally
+            {
+                GameServer.Program.Received -= received;
+                GameServer.Program.Stop();
+            }
+        }
+
+        /// <summary>
+        /// The text of the label named name on the shown panel of that class.
+        /// </summary>
+        private static string Label(string panel, string name)
+        {
+            GameObject root = (GameObject)Login("FindShown", panel);
+            Transform label = root != null ? Find(root.transform, name) : null;
+            Assert.True(label != null, "no label " + name);
+            return label.GetComponent<UILabel>().text;
+        }
+
+        private static Transform Find(Transform root, string name)
+        {
+            if (root.name == name)
+            {
+                return root;
+            }
+            for (int i = 0; i < root.childCount; i++)
+            {
+                Transform found = Find(root.GetChild(i), name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The hero screen opens on the account's first hero with its level, stars, quality,
+        /// skills and equipment from the server, and the arrows step to the next hero.
+        /// </summary>
+        [Fact]
+        public void HeroScreenShowsTheServersHeroes()
+        {
+            InCity(nameof(OpenHeroScreen));
+        }
+
+        private static void OpenHeroScreen(List<string> requests)
+        {
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIHeroList, true);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroList) && LJUIDataHero.Instance.skills != null && LJUIDataHero.Instance.skills.Count > 0, 10), "no hero screen");
+            LJDtHero hero = LJUIDataHero.Instance.heroInfo;
+            Assert.Equal(101, hero.Id);
+            Assert.Equal(StarEnum.One, hero.Star);
+            Assert.Equal(QualityEnum.Blue, hero.Quality);
+            Assert.Equal("10", Label("LJUIPanelHero", "LJUILabelHeroLevelInfo"));
+            Assert.Equal(1002, hero.Skills[SkillTypeEnum.Skill1].Id);
+            Assert.Equal(EquipStateEnum.Equiped, hero.Eqipments[EquipPosEnum.Pos1].EquipState);
+            Tap("LJUIButtonRight");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 102, 5), "the arrow does not step to the next hero");
+        }
+
+        private static void ShowHeroScreen()
+        {
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIHeroList, true);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroList) && LJUIDataHero.Instance.skills.Count > 0, 10), "no hero screen");
+        }
+
+        /// <summary>
+        /// Taps the button and confirms the dialog it asks.
+        /// </summary>
+        private static void TapAndConfirm(string button)
+        {
+            // the effect of the last change blocks input while it plays
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap(button);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "no dialog after " + button);
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+        }
+
+        private static int CountOf(List<string> requests, string prefix)
+        {
+            return (int)Login("Count", requests, prefix);
+        }
+
+        /// <summary>
+        /// The star rises with enough fragments and gold, both taken by the server; the next star
+        /// needs more fragments than are left and is refused before anything is sent.
+        /// </summary>
+        [Fact]
+        public void StarRisesWithEnoughFragmentsAndIsRefusedWithout()
+        {
+            InCity(nameof(RaiseStar));
+        }
+
+        private static void RaiseStar(List<string> requests)
+        {
+            ShowHeroScreen();
+            TapAndConfirm("LJUIButtonAddStarOpen");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Star == StarEnum.Two, 5), "no star");
+            Assert.Contains("\"HeroId\":101", Last(requests, "LJHeroImproveStarCmd"));
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.CurFragmentCount == 5, 5), "fragments not taken");
+            Tap("LJUIButtonAddStar");
+            RunUntil(() => false, 1);
+            Assert.False(LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog));
+            Assert.Equal(1, CountOf(requests, "LJHeroImproveStarCmd"));
+        }
+
+        /// <summary>
+        /// A hero with every slot worn rises a quality; a skill levels up for a point and gold;
+        /// skill points are bought for diamonds.
+        /// </summary>
+        [Fact]
+        public void QualityRisesSkillLevelsUpAndSkillPointsAreBought()
+        {
+            InCity(nameof(RaiseQualityAndSkill));
+        }
+
+        private static void RaiseQualityAndSkill(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonRight");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 102, 5), "no second hero");
+            TapAndConfirm("LJUIButtonEvolveOpen");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Quality == QualityEnum.Blue1, 5), "no quality; " + Last(requests, "LJHeroImproveQuality") + " " + LJUIDataHero.Instance.heroInfo.Quality);
+            Assert.Equal(EquipStateEnum.NoEquip, LJUIDataHero.Instance.heroInfo.Eqipments[EquipPosEnum.Pos1].EquipState);
+
+            int level = LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.Active].Level;
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap("LJUIButtonAdd1");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.Active].Level == level + 1, 5), "no skill level");
+            Assert.Contains("\"SkillType\":2", Last(requests, "LJHeroSkillUpCmd"));
+
+            TapAndConfirm("LJUIButtonBuySkill");
+            Assert.True(RunUntil(() => CountOf(requests, "LJCharBuySkillPointCmd") == 1, 5), "no purchase");
+        }
+
+        /// <summary>
+        /// An equipment of the bag goes onto its slot from the slot's equipment screen, the
+        /// one-click button fills the other slots the bag holds equipment for, and a slot's
+        /// equipment is forged from its materials.
+        /// </summary>
+        [Fact]
+        public void EquipOneEquipAllAndForge()
+        {
+            InCity(nameof(EquipAndForge));
+        }
+
+        private static EquipStateEnum Slot(EquipPosEnum pos)
+        {
+            return LJUIDataHero.Instance.heroInfo.Eqipments[pos].EquipState;
+        }
+
+        private static void EquipAndForge(List<string> requests)
+        {
+            ShowHeroScreen();
+            Assert.Equal(EquipStateEnum.CanEquip, Slot(EquipPosEnum.Pos3));
+            Tap("LJUIButtonEquip3");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUICompose), 5), "no equipment screen");
+            Tap("LJUIPanelCompose/LJUIButtonCompose");
+            Assert.True(RunUntil(() => Slot(EquipPosEnum.Pos3) == EquipStateEnum.Equiped, 5), "not put on");
+            Assert.Contains("\"ItemId\":3003", Last(requests, "LJHeroPutOnEquipmentCmd"));
+
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap("LJUIButtonShortcut");
+            Assert.True(RunUntil(() => Slot(EquipPosEnum.Pos6) == EquipStateEnum.Equiped, 5), "one-click equip failed");
+            Assert.Equal(EquipStateEnum.Equiped, Slot(EquipPosEnum.Pos4));
+
+            Assert.Equal(EquipStateEnum.CanCreate, Slot(EquipPosEnum.Pos2));
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap("LJUIButtonEquip2");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIComposeInfo), 5), "no forge screen");
+            Tap("LJUIPanelComInfo/LJUIButtonCompose");
+            Assert.True(RunUntil(() => Slot(EquipPosEnum.Pos2) == EquipStateEnum.CanEquip, 5), "not forged");
+            Assert.Contains("\"EquipId\":3002", Last(requests, "LJWarehouseMergeEquipCmd"));
+        }
+    }
+}
