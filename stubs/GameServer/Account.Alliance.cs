@@ -28,7 +28,7 @@ namespace GameServer
                     JsonNode found = list.FirstOrDefault(a => (int)a["Id"] == (int)req["AllianceId"]);
                     if (found == null)
                     {
-                        Refuse(LJDataConstCode.ERR_INVALID_ALLIANCE);
+                        Refuse(LJDataConstCode.ERR_ALLIANCE_NOT_FOUND);
                     }
                     result["AllianceInfo"] = found != null ? found.DeepClone() : null;
                     break;
@@ -41,7 +41,7 @@ namespace GameServer
                         int cost = int.Parse(AllianceMaster("CreateAllianceSpend").Split('|')[1]);
                         if (!Pay((int)LJMoneyTypeEnum.Diamond, cost))
                         {
-                            Refuse(LJDataConstCode.ERR_INVALID_ALLIANCE);
+                            Refuse(LJDataConstCode.ERR_MONEY_NOT_ENOUGH);
                             break;
                         }
                         PushChange(new JsonObject { ["Moneys"] = Moneys() });
@@ -60,7 +60,7 @@ namespace GameServer
                         target = list.FirstOrDefault(a => (int)a["Id"] == (int)req["AllianceId"]) as JsonObject;
                         if (target == null)
                         {
-                            Refuse(LJDataConstCode.ERR_INVALID_ALLIANCE);
+                            Refuse(LJDataConstCode.ERR_ALLIANCE_NOT_FOUND);
                             break;
                         }
                         result["JoinType"] = (int)target["AllianceType"];

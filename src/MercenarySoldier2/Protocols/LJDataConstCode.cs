@@ -21,6 +21,7 @@ namespace Cymevel.MercenarySoldier2.Protocols
         ERR_HERO_LIMIT = 1501,
         ERR_INVALID_ALLIANCE = 1651,
         ERR_INVALID_ALLIANCE_CHANGE = 1652,
+        ERR_ALLIANCE_NOT_FOUND = 1653,
         ERR_ACTIVITY_FIGHT_VICTORY_TIMES_LIMIT = 1801,
         ERR_INVALID_CODE = 3500,
     }
