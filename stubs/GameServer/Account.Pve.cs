@@ -10,12 +10,17 @@ namespace GameServer
     /// Story missions: a fight costs the mission's Cost stamina and a win its CostWin, and a win
     /// gives the mission's Gold and CharExp and its BossDrop goods (into the bag); a sweep does
     /// the same for a mission won with three stars, once or ten times, within its daily fights
-    /// (FightLimitTimesEveryDay, again after each reset). The character's money, stamina and bag
+    /// (FightLimitTimesEveryDay, again after each reset), using up a sweep ticket a time
+    /// (GameMaster SweepTicketId; those missing cost SweepLowPay diamonds, none here). The character's money, stamina and bag
     /// reach the client as a change push (LJCharChangeResultCmd).
     /// </summary>
     public partial class Account
     {
         private const int SweepTimes = 10;
+        /// <summary>
+        /// GameMaster.txt's SweepTicketId (its one row has no numeric key for Row to read).
+        /// </summary>
+        private const int SweepTicketId = 1;
 
         partial void Pve(LJProtocolCode request, JsonObject req, JsonObject result)
         {
@@ -55,6 +60,9 @@ namespace GameServer
             info["CurStrength"] = (int)info["CurStrength"] - cost;
             mission["DayFightCount"] = (int)mission["DayFightCount"] + times;
             JsonObject bags = new JsonObject();
+            JsonObject tickets = AddToBag(LJItemTypeEnum.Reel, SweepTicketId, 0);
+            tickets["Number"] = Math.Max(0, (int)tickets["Number"] - times);
+            bags[((int)tickets["Pos"]).ToString()] = tickets.DeepClone();
             for (int i = 0; i < times; i++)
             {
                 result["SweepResults"].AsArray().Add(new JsonObject

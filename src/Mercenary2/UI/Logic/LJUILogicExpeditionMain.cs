@@ -1,19 +1,12 @@
 using System.Collections.Generic;
 
-using Cymevel.Mercenary2.BattleMessages;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Data.Events;
-using Cymevel.Mercenary2.DataLogic.DataEntities;
 using Cymevel.Mercenary2.Logic.Battle;
 using Cymevel.Mercenary2.Main;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Resources;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.MessageBox;
-using Cymevel.Mercenary2.UI.Resources;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.UIObject;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.MercenarySoldier2.Protocols;
 using LogicBattleTool;
@@ -43,17 +36,17 @@ namespace Cymevel.Mercenary2.UI.Logic
             if (base.Initial())
             {
                 expeditionPanel = (LJUIPanelExpeditionMain)this.Panel;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJData.LJDataEnum.LJDataHeroCfg,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero,
                         new DataQueryHandler(this.OnDataQuery), new LJData.QPAll()));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJData.LJDataEnum.LJDataPlayerMe,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                         new DataQueryHandler(this.OnDataQuery), new LJDtPlayer.QPHero()));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((byte)LJData.LJDataEnum.LJDataExpedition,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtExpediton,
                         new DataChangeHandler(this.OnDataChange)));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJData.LJDataEnum.LJDataVipCfg,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgVip,
                             new DataQueryHandler(this.OnDataQuery), new LJData.QPAll()));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((byte)LJData.LJDataEnum.LJDataPlayerMe,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe,
                             new DataChangeHandler(this.OnDataChange)));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJData.LJDataEnum.LJDataExpeditionMissionCfg,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgExpedition,
                             new DataQueryHandler(this.OnDataQuery), new LJData.QPAll()));
 
                 Panel.AddMsgHandler(this.OnPanelMsgHandler);
@@ -71,7 +64,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 {
                     LJDtExpedition.QPExpeditionInfo param = new LJDtExpedition.QPExpeditionInfo();
                     param.Refresh = true;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJData.LJDataEnum.LJDataExpedition,
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtExpediton,
                         new DataQueryHandler(this.OnDataQuery), param));
                 }
                 else if (message == LJUIDefine.PanelBaseMessage.PanelDestory)
@@ -84,9 +77,9 @@ namespace Cymevel.Mercenary2.UI.Logic
                     pdt = null;
                     dte = null;
                     expeditionCfg = null;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((byte)LJData.LJDataEnum.LJDataExpedition,
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtExpediton,
                         new DataChangeHandler(this.OnDataChange)));
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((byte)LJData.LJDataEnum.LJDataPlayerMe,
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe,
                         new DataChangeHandler(this.OnDataChange)));
                 }
             }
@@ -231,11 +224,11 @@ namespace Cymevel.Mercenary2.UI.Logic
             // when FillDatas found one.
             if (!isNoEnemy)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo(UIErrorType.ExpeditionNoEnemy, string.Empty);
+                LJUIUtils.Instance.ShowUIErrorInfo(1602, string.Empty);
                 return;
             }
 
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((byte)LJUIDefine.UIID.ExpeditionMainUI));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExpeditionMain));
             LJGame.Instance.SendMessage(this, MsgTarget.Main, new LJMsgMainChangeState() { NextState = MainStateEnum.ExpeditionBattle });
         }
 
@@ -245,7 +238,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // reset event.
             if (LJUIDataExpedition.Instance.LeftTimes == 0)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo(UIErrorType.ExpeditionAllMaxTip, string.Empty);
+                LJUIUtils.Instance.ShowUIErrorInfo(1601, string.Empty);
                 return;
             }
             string content = LJUIUtils.Instance.GetString("ExpeditionReset");
@@ -257,7 +250,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 // dialog data instead.
                 if (LJUIDataDialog.Instance.operate == OperateType.Ok)
                 {
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((byte)LJData.LJDataEnum.LJDataExpedition,
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtExpediton,
                         new LJDtExpedition.OPExpeditionReset()));
                 }
             });
@@ -281,7 +274,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         }
                         LJDtExpedition.QPExpeditionInfo param = new LJDtExpedition.QPExpeditionInfo();
                         param.Refresh = true;
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJData.LJDataEnum.LJDataExpedition,
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtExpediton,
                             new DataQueryHandler(this.OnDataQuery), param));
                         LJExpeditionBattle _userData = LJBattle.Instance as LJExpeditionBattle;
                         //重置完成后重新选中
@@ -302,7 +295,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((byte)LJUIDefine.UIID.HelpInfoUI, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdHelp, arg));
         }
 
         private void OnExchangeClick()
@@ -327,7 +320,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     {
                         LJDtExpedition.QPExpeditionInfo param = new LJDtExpedition.QPExpeditionInfo();
                         param.Refresh = true;
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJData.LJDataEnum.LJDataExpedition,
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtExpediton,
                             new DataQueryHandler(this.OnDataQuery), param));
                         isSendRefresh = true;
                     }
@@ -413,7 +406,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void CloseBtnClick()
         {
-            LJUIUtils.Instance.HidePanel((byte)LJUIDefine.UIID.ExpeditionMainUI);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExpeditionMain);
             // The flag is set before OnFightEnd so the city load it triggers can see that the
             // expedition should reopen.
             LJUIHelperFight.Instance.IsExpeditionAgainOnCityLoad = true;
@@ -423,7 +416,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             LJDtExpedition.QPExpeditionInfo param = new LJDtExpedition.QPExpeditionInfo();
             param.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((byte)LJData.LJDataEnum.LJDataExpedition,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtExpediton,
                 new DataQueryHandler(this.OnDataQuery), param));
         }
     }

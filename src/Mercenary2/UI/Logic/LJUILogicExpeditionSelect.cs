@@ -1,14 +1,9 @@
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Logic.Expedition;
 using Cymevel.Mercenary2.Main;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Resources;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.MessageBox;
-using Cymevel.Mercenary2.UI.Resources;
 using Cymevel.Mercenary2.UI.Show.Panel;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.UIObject;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.MercenarySoldier2.Protocols;
 using UnityEngine;
@@ -55,9 +50,9 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void OnBackBtnClick()
         {
-            LJUIUtils.Instance.HidePanel((byte)LJUIDefine.UIID.ExpeditionSelectUI);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExpeditionSelect);
             // Going back hides this panel first, then reopens the expedition main panel.
-            LJUIUtils.Instance.ShowPanel((byte)LJUIDefine.UIID.ExpeditionMainUI, true, false, false, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIExpeditionMain, true, false, false, null);
         }
 
         private void OnNextBtnClick()

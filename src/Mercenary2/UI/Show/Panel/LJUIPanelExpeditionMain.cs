@@ -139,7 +139,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             UIUtils.SetActive(EnemyTran.gameObject, false);
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(DataDefine.Expedition, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtExpediton, OnDataChange));
 
             
         }
@@ -607,7 +607,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 if (LJUIDataLottery.Instance.MallBoxRewardItems.Count != 0)
                 {
-                    LJUIUtils.Instance.ShowPanel(UIDataDefine.ExpeditionRandomGot, true, false, false, null);
+                    LJUIUtils.Instance.ShowPanel(UILJDataGlobal.IdDtExpeditonRandomGot, true, false, false, null);
                 }
             }
         }
@@ -668,7 +668,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // Stops here without a dialog when no resets remain.
             if (LJUIDataExpedition.Instance.LeftTimes == 0)
             {
-                LJUIUtils.Instance.ShowUIErrorInfo(LJMsgUIError.NoExpeditionTimes, string.Empty);
+                LJUIUtils.Instance.ShowUIErrorInfo(1601, string.Empty);
                 return;
             }
 
@@ -681,7 +681,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 if (LJUIDataDialog.Instance.operate == OperateType.Ok)
                 {
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(DataDefine.Expedition, new LJDtExpedition.OPExpeditionReset()));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtExpediton, new LJDtExpedition.OPExpeditionReset()));
                     // Scrolls the map back to its start at once, before the server answers the
                     // reset.
                     UIPanel panel = scrollPanelTran.GetComponent<UIPanel>();
@@ -713,7 +713,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     LJDtExpedition.OPExpeditionDrawReward opReward = new LJDtExpedition.OPExpeditionDrawReward();
                     opReward.MissionId = index;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(DataDefine.Expedition, opReward));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtExpediton, opReward));
                 }
                 else if(index >= LJUIDataExpedition.Instance.LevelIndex)
                 {
@@ -772,11 +772,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 if (LJUIDataExpedition.Instance.LevelIndex == level)
                 {
 
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(UIDataDefine.ExpeditionMapPanel));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(UILJDataGlobal.IdDtExpeditonMapPanel));
                     LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                     arg.IsModel = false;
                     arg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UIDataDefine.ExpeditionLoading, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UILJDataGlobal.IdDtExpeditonLoading, arg));
                 }
                 else if (level > LJUIDataExpedition.Instance.LevelIndex)
                 {
@@ -847,7 +847,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             // The data change handler is removed first so no data notice reaches the panel after
             // its widgets are cleared.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(DataDefine.Expedition, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtExpediton, OnDataChange));
 
             leftCountLabel = null;
 

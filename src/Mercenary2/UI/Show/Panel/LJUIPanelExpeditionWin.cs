@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Data;
-using Cymevel.Mercenary2.Lib;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
-using Cymevel.Mercenary2.UI.Show.Widget.NGUI;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
 

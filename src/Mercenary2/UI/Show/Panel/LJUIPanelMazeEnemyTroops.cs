@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Data;
-using Cymevel.Mercenary2.UI.Show.Widget.Util;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.Config;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {

@@ -106,7 +106,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 		public override void OnPanelShow()
 		{
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJMsgDictEnum.MsgDictMazeFightWin,
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtMazeLogic,
 				OnDataQuery,
 				new LJDtQueryParam[]
 				{
@@ -127,7 +127,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				if((LJTime.ServerTime - time).TotalSeconds > 0.3f)
 				{
 					LJUIDataSign.Instance.TipsShow = false;
-					LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJPanelId.TipsBox));
+					LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUISignTips));
 				}
 			}
 		}
@@ -235,7 +235,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					LJUIDataSign.Instance.IconScreenPosition = UIUtils.ConvertLocationToScreen(cachedTransform,LJUIDataSign.Instance.TipsPosition);
 					LJUIDataMap.Instance.showTips = tipsType.FightTips;
 					LJUIDataSign.Instance.ShowCanEquipHeros = false;
-					LJUIUtils.Instance.ShowPanel((int)LJPanelId.TipsBox,false, false, false, null);
+					LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUISignTips,false, false, false, null);
 				}
 			}
 		}

@@ -83,7 +83,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // Registers for maze data changes so that reset, buy-step, enter and sweep results
             // reach OnDataChange while the panel exists.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)DataRegisterID.ID_MazeLogic, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtMazeLogic, OnDataChange));
         }
 
         public override bool Show(LJMsgUIShow.MsgArg arg)
@@ -94,13 +94,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             //请求界面信息
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)DataRegisterID.ID_Player, OnDataQuery, new LJDtPlayer.QPBase()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
 
             // Refresh is set so the maze state is fetched again on every show and not only once.
             LJDtMazeLogic.QPMazeLogicInfo param = new LJDtMazeLogic.QPMazeLogicInfo();
             param.Refresh = true;
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)DataRegisterID.ID_MazeLogic, OnDataQuery, param));
+                new LJMsgDtQuery(LJDataGlobal.IdDtMazeLogic, OnDataQuery, param));
 
             return true;
         }
@@ -126,7 +126,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // Removes the change handler added in IntialValues, so OnDataChange is no longer
             // invoked for this panel.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)DataRegisterID.ID_MazeLogic, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtMazeLogic, OnDataChange));
             base.Destroy();
         }
 
@@ -180,7 +180,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         LJDtMazeLogic.QPMazeLogicInfo param = new LJDtMazeLogic.QPMazeLogicInfo();
                         param.Refresh = true;
                         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                            new LJMsgDtQuery((int)DataRegisterID.ID_MazeLogic, OnDataQuery, param));
+                            new LJMsgDtQuery(LJDataGlobal.IdDtMazeLogic, OnDataQuery, param));
                         // This uses playerMe, so it relies on the player query having returned
                         // before a reset result arrives.
                         UnityEngine.PlayerPrefs.SetString(playerMe.CharId + "MazeToggleFlag", "0");
@@ -200,7 +200,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         LJDtMazeLogic.QPMazeLogicInfo param = new LJDtMazeLogic.QPMazeLogicInfo();
                         param.Refresh = true;
                         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                            new LJMsgDtQuery((int)DataRegisterID.ID_MazeLogic, OnDataQuery, param));
+                            new LJMsgDtQuery(LJDataGlobal.IdDtMazeLogic, OnDataQuery, param));
                     }
                 }
             }
@@ -566,7 +566,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = true;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)PanelID.PanelRecharge, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPanRecharge, arg));
             }
         }
 
@@ -580,7 +580,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 LJDtMazeLogic.OPMazeLogicBuyStepInfo param = new LJDtMazeLogic.OPMazeLogicBuyStepInfo();
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtOperation((int)DataRegisterID.ID_MazeLogic, param));
+                    new LJMsgDtOperation(LJDataGlobal.IdDtMazeLogic, param));
             }
         }
 
@@ -618,7 +618,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // tiles.
             if (playerMe.Level < tab.OpenLevel)
             {//玩家等级小于进入该迷宫的等级，那么无法进入
-                LJUIUtils.Instance.ShowUIErrorInfo(LJDtResMessageTable.ErrorID.Maze_PlayerLevelLimit, tab.OpenLevel.ToString());
+                LJUIUtils.Instance.ShowUIErrorInfo(1501, tab.OpenLevel.ToString());
                 return;
             }
             //优先跳到已经进入过的最高质量
@@ -646,11 +646,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     int _remainResetNum = _playerMaxResetTad - mazeLogic.TodayResetNum;//剩余重置次数
                     if (_remainResetNum > 0)
                     {
-                        LJUIUtils.Instance.ShowUIErrorInfo(LJDtResMessageTable.ErrorID.Maze_NeedToRefresh);
+                        LJUIUtils.Instance.ShowUIErrorInfo(1502);
                         return;
                     }
                 }
-                LJUIUtils.Instance.ShowUIErrorInfo(LJDtResMessageTable.ErrorID.Maze_NoCount);
+                LJUIUtils.Instance.ShowUIErrorInfo(1503);
                 return;
             }
             else
@@ -658,7 +658,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 //别的关卡
                 if (mazeLogic.AlreadyFoundBoxNum == tab.GetBoxCount() && mazeLogic.AlreadyFoundMonsterNum == tab.GetMonsterCount())
                 {
-                    LJUIUtils.Instance.ShowUIErrorInfo(LJDtResMessageTable.ErrorID.Maze_AreadlyFinish);
+                    LJUIUtils.Instance.ShowUIErrorInfo(1504);
                     return;
                 }
             }
@@ -668,7 +668,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // The UI camera is disabled before the mission list opens, so this panel stops taking
             // input.
             UICamera.currentCamera.enabled = false;
-            LJUIUtils.Instance.ShowPanel((int)PanelID.PanelMazeMissionList, true, false, false, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazePreview, true, false, false, null);
         }
 
         /// <summary>
@@ -679,7 +679,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             if (LJUIDataDialog.Instance.operate == OperateType.Ok)
             {
-                LJUIUtils.Instance.ShowPanel((int)PanelID.PanelMazeMission, true, false, false, null);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazeWalk, true, false, false, null);
             }
         }
 
@@ -693,7 +693,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)PanelID.PanelExplain, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdHelp, arg));
         }
 
         /// <summary>
@@ -705,7 +705,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // ConfigID 0 means no maze has been entered, so there is nothing to reset.
             if (mazeLogic.ConfigID == 0)
             {//说明没进入过迷宫呢
-                LJUIUtils.Instance.ShowUIErrorInfo(LJDtResMessageTable.ErrorID.Maze_NoHistory);
+                LJUIUtils.Instance.ShowUIErrorInfo(1505);
                 return;
             }
 
@@ -726,7 +726,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (LJUIDataDialog.Instance.operate == OperateType.Ok)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtOperation((int)DataRegisterID.ID_MazeLogic, new LJDtMazeLogic.OpMazeReset()));
+                    new LJMsgDtOperation(LJDataGlobal.IdDtMazeLogic, new LJDtMazeLogic.OpMazeReset()));
             }
         }
         #endregion

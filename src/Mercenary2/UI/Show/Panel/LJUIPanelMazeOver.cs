@@ -62,10 +62,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         private void OnClickBtnQuit(object obj)
         {
             //关掉界面
-            LJUIUtils.Instance.HidePanel((int)PanelID.PanelCimmelia);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMazeWalk);
             // The fight panel is hidden first, and then the fight ends and the player stays in the
             // city.
-            LJUIUtils.Instance.HidePanel((int)PanelID.PanelSitterFight);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMazeFightFiled);
             LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.StayCity);//结束战斗
         }
 
@@ -76,7 +76,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         private void OnClickBtnGoOn(object obj)
         {
             // Continuing only hides the fight panel, and the fight itself is not ended here.
-            LJUIUtils.Instance.HidePanel((int)PanelID.PanelSitterFight);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMazeFightFiled);
         }
         #endregion
 

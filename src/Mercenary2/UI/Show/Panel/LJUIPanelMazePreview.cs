@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Cymevel.Mercenary2.Dispatcher;
 using Cymevel.Mercenary2.Message;
-using Cymevel.Mercenary2.UI.Show.Dialog;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using UnityEngine;
 using Cymevel.Mercenary2.Data;
@@ -77,15 +75,15 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // All config, player and maze queries answer through OnDataQuery. The maze query asks
             // for a refresh so that passed points are current.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataID.MysticCastleCfg, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataID.MonsterTeamCfg, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataID.MonsterCfg, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataID.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMysticCastle, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMonsterTeam, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMonster, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
             LJDtMazeLogic.QPMazeLogicInfo mazeLogic = new LJDtMazeLogic.QPMazeLogicInfo();
             mazeLogic.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataID.MazeLogic, OnDataQuery, mazeLogic));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)DataID.PlayerMe, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)DataID.MazeLogic, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtMazeLogic, OnDataQuery, mazeLogic));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtMazeLogic, OnDataChange));
         }
 
         /// <summary>
@@ -109,8 +107,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			}
             // Both change handlers are removed so that no further data changes reach this panel
             // after it is destroyed.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)DataID.PlayerMe, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)DataID.MazeLogic, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtMazeLogic, OnDataChange));
 
             if (_monsterList != null)
 			{
@@ -278,7 +276,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // is not a number.
             LJUIDataMazePrepare.Instance.CurBossId = int.Parse(info[0]);                  
             //显示
-            LJUIUtils.Instance.ShowPanel(PanelID.BossInfo);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazeEnemyTroops);
         }
 
         /// <summary>
@@ -304,11 +302,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 LJDtMazeLogic.OPMazeEnterInfo opMazeEnter = new LJDtMazeLogic.OPMazeEnterInfo();
                 opMazeEnter.Quality = (LJQualityEnum)LJUIDataMaze.Instance.selectMazeQuality;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)DataID.MazeLogic, opMazeEnter));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtMazeLogic, opMazeEnter));
             }
             else
             {
-                LJUIUtils.Instance.ShowPanel(PanelID.AssistantSelect);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazeFightPrepare);
             }
         }
 
@@ -356,7 +354,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					{
 						LJDtMazeLogic.OpMazeSweepInfo opMazeSweep = new LJDtMazeLogic.OpMazeSweepInfo();
 						opMazeSweep.MapId = mysticCastleTab.Id;
-						LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)DataID.MazeLogic, opMazeSweep));
+						LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtMazeLogic, opMazeSweep));
 					}
 				}
 				else
@@ -371,7 +369,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         public void OnClickBtnShowList(object data)
         {
-            LJUIUtils.Instance.ShowPanel(PanelID.MazeProgress,true,true);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazeEnemyTroops,true,true);
         }
 
         /// <summary>
@@ -389,7 +387,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     // _playerMe and refills the panel.
                     if (param is LJDtPlayer.OpMoney)
                     {
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataID.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
                     }
                 }
             }
@@ -435,17 +433,17 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                             arg.IsModel = true;
                             arg.IsCloseAuto = true;
-                            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)PanelID.SettlementMazewipeout, arg));
+                            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIWipeOutTenth, arg));
 
                             // The maze state is re-queried with Refresh set so that passed points,
                             // and therefore the sweep button and the costs, update after the
                             // sweep.
                             LJDtMazeLogic.QPMazeLogicInfo mazeLogic = new LJDtMazeLogic.QPMazeLogicInfo();
                             mazeLogic.Refresh = true;
-                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)DataID.MazeLogic, OnDataQuery, mazeLogic));
+                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtMazeLogic, OnDataQuery, mazeLogic));
 
                             // The maze map panel is hidden once the settlement is shown.
-                            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)PanelID.MazeMap));
+                            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMazePreview));
                         }
                     }
                 }

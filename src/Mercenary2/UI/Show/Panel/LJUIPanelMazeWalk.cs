@@ -53,8 +53,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             _tooggleAccFight = FindWidget<LJUIToggleButton>("LJUIToggleSpeed");
             _tooggleAccFight.AddMsgHandler(OnClickBtnAcc);
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(EnumLJData.MazeLogic, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(EnumLJData.PlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtMazeLogic, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
         }
 
         /// <summary>
@@ -68,8 +68,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 this.delayDestroy = true;
                 return;
             }
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(EnumLJData.MazeLogic, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(EnumLJData.PlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtMazeLogic, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
 
             _goMap = null;
             _labelMonster = null;
@@ -119,8 +119,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJBhvMiniMapTexture.Instance.SetCameraParam(_mapIsBigSize);
             SetMapSize(_mapIsBigSize);
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(EnumLJData.MazeLogic, OnDataQuery, new LJDtMazeLogic.QPMazeLogicInfo()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(EnumLJData.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtMazeLogic, OnDataQuery, new LJDtMazeLogic.QPMazeLogicInfo()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
         }
 
         /// <summary>
@@ -209,7 +209,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         if (_maze.DropGoods != null && _maze.DropGoods.Count > 0)
                         {
                             LJUIDataLottery.Instance.MallBoxRewardItems = _maze.DropGoods;
-                            LJUIUtils.Instance.ShowPanel(PanelType.PANEL_MALL_GET_BOX_ITEMS);
+                            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBagMallBox);
                         }
                     }
                     else if (cur is LJDtMazeLogic.OPMazeFlashRes)
@@ -273,7 +273,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     // filled again after a purchase.
                     if (info is LJDtPlayer.OpMoney)
                     {
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(EnumLJData.PlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
                     }
                 }
             }
@@ -350,13 +350,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnClickBtnPause(object data)
         {
-            LJUIUtils.Instance.ShowPanel(PanelType.PANEL_MAZEWALK_PAUSE);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazePause);
         }
 
         private void OnClickBtnChat(object data)
         {
             LJUIDataChat.Instance.inMaze = true;
-            LJUIUtils.Instance.ShowPanel(PanelType.PANEL_CITY_CHAT_SYSTEM, true, true);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIChatMain, true, true);
         }
 
         /// <summary>
@@ -435,7 +435,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJDtMazeLogic.OpMazeFlashInfo context = new LJDtMazeLogic.OpMazeFlashInfo();
                 context.CurrentCellId = cur;
                 context.FlashCellId = flashCellId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(EnumLJData.MazeLogic, context));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtMazeLogic, context));
                 // Input stays locked while the teleport request is pending. The wait time chosen
                 // above decides how long.
                 _isFlash = true;
@@ -636,7 +636,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnClickBtnQuit(object obj)
         {
-            LJUIUtils.Instance.HidePanel(PanelType.PANEL_MAZEWALK_PAUSE);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMazePause);
 
             // The pause panel is hidden first, then the fight ends with StayCity.
             LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.StayCity);
@@ -644,7 +644,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnClickBtnGoOn(object obj)
         {
-            LJUIUtils.Instance.HidePanel(PanelType.PANEL_MAZEWALK_PAUSE);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMazePause);
         }
 
         private void OnClickBtnVoice(object obj)

@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using Cymevel.Mercenary2;
+using Cymevel.Mercenary2.CameraManager;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Main.Internal;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.UI;
+using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Manager;
+using UnityEngine;
+using UnityEngine.Internal;
+using Xunit;
+using static Game.Tests.StartLoginTests;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The story map, its missions' fights (won and lost) and sweeps, played from the city as the
+    /// player does in one fresh game logged in to the stand-in server once for the class; then the
+    /// rules they rest on.
+    /// </summary>
+    [Collection("Started game")]
+    public class PveTests
+    {
+        private static FreshGame context;
+        private static Type fresh;
+        private static List<string> requests;
+        private static bool lineupChosen;
+
+        private static void Run(string job)
+        {
+            if (context == null)
+            {
+                Assembly self = typeof(PveTests).Assembly;
+                context = new FreshGame(Path.GetDirectoryName(self.Location));
+                fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(PveTests).FullName);
+            }
+            try
+            {
+                fresh.GetMethod(job, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+
+        private static void InCity()
+        {
+            if (requests == null)
+            {
+                requests = new List<string>();
+                StartServer(Path.Combine(Path.GetTempPath(), "PveTests-" + Guid.NewGuid().ToString("N")), requests);
+                PlayerLoop.PlaceholderScenes = true;
+                GameObject starter = new GameObject("Starter");
+                new GameObject("Root").transform.parent = starter.transform;
+                new GameObject("GameLogo");
+                starter.AddComponent<LJStarter>();
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 30), "login screen not reached");
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
+                Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
+                Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
+                Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
+                RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 30), "city not reached");
+                RunUntil(() => false, 1);
+                Type("LJUIPanelName/LJUIInputSignName", "Hero1");
+                Tap("LJUIPanelName/LJUIButtonOk");
+                Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 5), "name not taken");
+            }
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity, 30), "not in the city");
+            RunUntil(() => false, 1);
+        }
+
+        private static LJDtPlayerMe Me()
+        {
+            LJDtPlayerMe me = null;
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => me = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
+            RunUntil(() => me != null, 5);
+            return me;
+        }
+
+        /// <summary>
+        /// A widget of a shown panel by name, wherever it sits under the panel.
+        /// </summary>
+        private static GameObject Child(string panel, string name)
+        {
+            GameObject root = FindShown(panel);
+            foreach (Transform t in root != null ? root.GetComponentsInChildren<Transform>(true) : new Transform[0])
+            {
+                if (t.name == name)
+                {
+                    return t.gameObject;
+                }
+            }
+            return null;
+        }
+
+        private static void Press(GameObject go)
+        {
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            PlayerLoop.Tick(1f / 30f);
+        }
+
+        private static string Text(string path)
+        {
+            GameObject go = FindShown(path);
+            return go != null && go.GetComponent<UILabel>() != null ? go.GetComponent<UILabel>().text : null;
+        }
+
+        /// <summary>
+        /// The FightPve building's story map, a mission's node on it, its info.
+        /// </summary>
+        private static void OpenMission(int missionId)
+        {
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIFightMap);
+            RunUntil(() => false, 0.5);
+            LJMapManager.Instance.ShortcutMap(LJMapType.General);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap) && FindShown("Mission" + missionId) != null, 5), "map not shown");
+            LJCameraManager.Instance.ClickObject(FindShown("Mission" + missionId));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMissionInfo) && Text("LJUIPanelMissionInfo/LJUILabelName") == "MissionName" + missionId, 5), "mission info not shown");
+        }
+
+        /// <summary>
+        /// Mission info's fight, the two heroes chosen, the battle on to its win or lose panel.
+        /// </summary>
+        private static void Fight(int resultPanel)
+        {
+            Tap("LJUIPanelMissionInfo/LJUIButtonFight");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect) && Child("LJUIPanelFightSelect", "LJUIButtonSelectHero1") != null, 5), "fight select not shown");
+            if (!lineupChosen)
+            {
+                // the lineup is kept for the next fights
+                Press(Child("LJUIPanelFightSelect", "LJUIButtonSelectHero0"));
+                Press(Child("LJUIPanelFightSelect", "LJUIButtonSelectHero1"));
+                lineupChosen = true;
+            }
+            Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            // the fight field's auto toggle, as the player turns it on
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightField), 30), "no fight field");
+            LJUIDataFight.Instance.RaiseAutoToggleClick(true);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(resultPanel), 120), "no result panel " + resultPanel);
+        }
+
+        [Fact]
+        public void StoryMissionWonOpensTheNextAndGivesItsDrops()
+        {
+            Run(nameof(RunWin));
+        }
+
+        private static void RunWin()
+        {
+            InCity();
+            int gold = Me().Gold;
+            OpenMission(10001);
+            Assert.Equal("2001 Lv.1", Text("LJUIPanelMissionInfo/LJUILabelEnemy1"));
+            Assert.Equal("ItemName1", Text("LJUIPanelMissionInfo/LJUILabelDrop1"));
+            Fight(LJUIGlobal.IdUIFightWin);
+            Assert.True(RunUntil(() => Text("LJUIPanelFightWin/LJUILabelDrop1") == "ItemName1 x1", 5), "drops not shown");
+            StringAssert(Last(requests, "LJPVEFighteEndCmd"), "\"MissionId\":10001");
+            Assert.Equal("3", Text("LJUIPanelFightWin/LJUILabelStar"));
+
+            // back to the map: the mission's stars count, the next mission opens, gold and drop came
+            Tap("LJUIPanelFightWin/LJUIButtonAgain");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap) && Text("LJUIPanelFightMap/LJUILabelStarValue") == "3/9", 30), "map not shown again");
+            Assert.Equal(LJMapPassError.Pass, LJMapManager.Instance.CheckMissionNotPassPrompt(10002));
+            Assert.Equal(gold + 50, Me().Gold);
+            LJUIDataFight.Instance.IsBackToAlliance = false;
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIFightMap);
+        }
+
+        [Fact]
+        public void SweepNeedsThreeStarsAndGivesTheResults()
+        {
+            Run(nameof(RunSweep));
+        }
+
+        private static void RunSweep()
+        {
+            InCity();
+            if (LJMapManager.Instance.CheckMissionNotPassPrompt(10002) != LJMapPassError.Pass)
+            {
+                RunWin();
+            }
+            // the three-star mission: once, with its result and stamina spent
+            OpenMission(10001);
+            int stamina = Me().CurStrength;
+            Tap("LJUIPanelMissionInfo/LJUIButtonWipeOutOnce");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIWipeOutOnce), 5), "one sweep's result not shown");
+            Assert.Single(LJUIDataMap.Instance.sweepResults);
+            Assert.True(RunUntil(() => Me().CurStrength == stamina - 6, 5), "stamina not spent");
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIWipeOutOnce);
+            // ten sweeps cost 60 stamina, more than is left: refused before the request
+            Tap("LJUIPanelMissionInfo/LJUIButtonWipeOutTenth");
+            RunUntil(() => false, 1);
+            Assert.Equal(1, Count(requests, "LJSweepCmd"));
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIMissionInfo);
+            // a mission without three stars: the server refuses, no result panel
+            LJMapManager.Instance.SetMissionId(10003);
+            LJUIUtils().ShowPanel(LJUIGlobal.IdUIMissionInfo, true);
+            Assert.True(RunUntil(() => Text("LJUIPanelMissionInfo/LJUILabelName") == "MissionName10003", 5), "mission info not shown");
+            Tap("LJUIPanelMissionInfo/LJUIButtonWipeOutOnce");
+            Assert.True(RunUntil(() => Count(requests, "LJSweepCmd") == 2, 5), "sweep not sent");
+            Assert.False(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIWipeOutOnce), 2), "sweep of a mission without three stars answered");
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIMissionInfo);
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIFightMap);
+            LJMapManager.Instance.SetMissionId(10001);
+        }
+
+        [Fact]
+        public void HarderMissionLostShowsTheLosePanelAndItsWayBack()
+        {
+            Run(nameof(RunLose));
+        }
+
+        private static void RunLose()
+        {
+            InCity();
+            if (LJMapManager.Instance.CheckMissionNotPassPrompt(10002) != LJMapPassError.Pass)
+            {
+                RunWin();
+            }
+            if (LJMapManager.Instance.CheckMissionNotPassPrompt(10004) != LJMapPassError.Pass)
+            {
+                OpenMission(10002);
+                Fight(LJUIGlobal.IdUIFightWin);
+                Tap("LJUIPanelFightWin/LJUIButtonQuit");
+                InCity();
+            }
+            OpenMission(10004);
+            Fight(LJUIGlobal.IdUIFightLose);
+            StringAssert(Last(requests, "LJPVEFighteEndCmd"), "\"WarResult\":2");
+            Tap("LJUIPanelFightLose/LJUIButtonQuit");
+            InCity();
+            Assert.Equal(LJMapPassError.NormalNotPass, LJMapManager.Instance.CheckMissionNotPassPrompt(10003));
+        }
+
+        private static Cymevel.Mercenary2.UI.Utils.LJUIUtils LJUIUtils()
+        {
+            return Cymevel.Mercenary2.UI.Utils.LJUIUtils.Instance;
+        }
+    }
+}
