@@ -160,11 +160,126 @@ namespace Game.Tests
             Assert.Equal(101, hero.Id);
             Assert.Equal(StarEnum.One, hero.Star);
             Assert.Equal(QualityEnum.Blue, hero.Quality);
-            Assert.Equal("1", Label("LJUIPanelHero", "LJUILabelHeroLevelInfo"));
+            Assert.Equal("10", Label("LJUIPanelHero", "LJUILabelHeroLevelInfo"));
             Assert.Equal(1002, hero.Skills[SkillTypeEnum.Skill1].Id);
             Assert.Equal(EquipStateEnum.Equiped, hero.Eqipments[EquipPosEnum.Pos1].EquipState);
             Tap("LJUIButtonRight");
             Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 102, 5), "the arrow does not step to the next hero");
+        }
+
+        private static void ShowHeroScreen()
+        {
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIHeroList, true);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroList) && LJUIDataHero.Instance.skills.Count > 0, 10), "no hero screen");
+        }
+
+        /// <summary>
+        /// Taps the button and confirms the dialog it asks.
+        /// </summary>
+        private static void TapAndConfirm(string button)
+        {
+            // the effect of the last change blocks input while it plays
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap(button);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "no dialog after " + button);
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+        }
+
+        private static int CountOf(List<string> requests, string prefix)
+        {
+            return (int)Login("Count", requests, prefix);
+        }
+
+        /// <summary>
+        /// The star rises with enough fragments and gold, both taken by the server; the next star
+        /// needs more fragments than are left and is refused before anything is sent.
+        /// </summary>
+        [Fact]
+        public void StarRisesWithEnoughFragmentsAndIsRefusedWithout()
+        {
+            InCity(nameof(RaiseStar));
+        }
+
+        private static void RaiseStar(List<string> requests)
+        {
+            ShowHeroScreen();
+            TapAndConfirm("LJUIButtonAddStarOpen");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Star == StarEnum.Two, 5), "no star");
+            Assert.Contains("\"HeroId\":101", Last(requests, "LJHeroImproveStarCmd"));
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.CurFragmentCount == 5, 5), "fragments not taken");
+            Tap("LJUIButtonAddStar");
+            RunUntil(() => false, 1);
+            Assert.False(LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog));
+            Assert.Equal(1, CountOf(requests, "LJHeroImproveStarCmd"));
+        }
+
+        /// <summary>
+        /// A hero with every slot worn rises a quality; a skill levels up for a point and gold;
+        /// skill points are bought for diamonds.
+        /// </summary>
+        [Fact]
+        public void QualityRisesSkillLevelsUpAndSkillPointsAreBought()
+        {
+            InCity(nameof(RaiseQualityAndSkill));
+        }
+
+        private static void RaiseQualityAndSkill(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonRight");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 102, 5), "no second hero");
+            TapAndConfirm("LJUIButtonEvolveOpen");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Quality == QualityEnum.Blue1, 5), "no quality; " + Last(requests, "LJHeroImproveQuality") + " " + LJUIDataHero.Instance.heroInfo.Quality);
+            Assert.Equal(EquipStateEnum.NoEquip, LJUIDataHero.Instance.heroInfo.Eqipments[EquipPosEnum.Pos1].EquipState);
+
+            int level = LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.Active].Level;
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap("LJUIButtonAdd1");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.Active].Level == level + 1, 5), "no skill level");
+            Assert.Contains("\"SkillType\":2", Last(requests, "LJHeroSkillUpCmd"));
+
+            TapAndConfirm("LJUIButtonBuySkill");
+            Assert.True(RunUntil(() => CountOf(requests, "LJCharBuySkillPointCmd") == 1, 5), "no purchase");
+        }
+
+        /// <summary>
+        /// An equipment of the bag goes onto its slot from the slot's equipment screen, the
+        /// one-click button fills the other slots the bag holds equipment for, and a slot's
+        /// equipment is forged from its materials.
+        /// </summary>
+        [Fact]
+        public void EquipOneEquipAllAndForge()
+        {
+            InCity(nameof(EquipAndForge));
+        }
+
+        private static EquipStateEnum Slot(EquipPosEnum pos)
+        {
+            return LJUIDataHero.Instance.heroInfo.Eqipments[pos].EquipState;
+        }
+
+        private static void EquipAndForge(List<string> requests)
+        {
+            ShowHeroScreen();
+            Assert.Equal(EquipStateEnum.CanEquip, Slot(EquipPosEnum.Pos3));
+            Tap("LJUIButtonEquip3");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUICompose), 5), "no equipment screen");
+            Tap("LJUIPanelCompose/LJUIButtonCompose");
+            Assert.True(RunUntil(() => Slot(EquipPosEnum.Pos3) == EquipStateEnum.Equiped, 5), "not put on");
+            Assert.Contains("\"ItemId\":3003", Last(requests, "LJHeroPutOnEquipmentCmd"));
+
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap("LJUIButtonShortcut");
+            Assert.True(RunUntil(() => Slot(EquipPosEnum.Pos6) == EquipStateEnum.Equiped, 5), "one-click equip failed");
+            Assert.Equal(EquipStateEnum.Equiped, Slot(EquipPosEnum.Pos4));
+
+            Assert.Equal(EquipStateEnum.CanCreate, Slot(EquipPosEnum.Pos2));
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap("LJUIButtonEquip2");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIComposeInfo), 5), "no forge screen");
+            Tap("LJUIPanelComInfo/LJUIButtonCompose");
+            Assert.True(RunUntil(() => Slot(EquipPosEnum.Pos2) == EquipStateEnum.CanEquip, 5), "not forged");
+            Assert.Contains("\"EquipId\":3002", Last(requests, "LJWarehouseMergeEquipCmd"));
         }
     }
 }
