@@ -71,9 +71,12 @@ namespace GameServer
                     }
                     break;
                 case LJProtocolCode.LJCharResourceGrabCheckCmd:
+                    // Under attack by another until its war ends; else the lineup is chosen within
+                    // ResPointChoiceCountDown seconds.
+                    bool occupied = point != null && (bool)point["IsFighting"] && Time(point, "WarEndTime") > DateTime.Now && !IsFighter(point);
                     result["PointId"] = pointId;
-                    result["IsOccupy"] = point != null && (bool)point["IsFighting"] && Time(point, "WarEndTime") > DateTime.Now;
-                    result["OccupyEndTime"] = point != null ? point["WarEndTime"]?.DeepClone() : null;
+                    result["IsOccupy"] = occupied;
+                    result["OccupyEndTime"] = occupied ? point["WarEndTime"].DeepClone() : DateTime.Now.AddSeconds(GameMasterInt("ResPointChoiceCountDown")).ToString(TimeFormat);
                     break;
                 case LJProtocolCode.LJCharResourceGrabCmd:
                     if (point != null)
@@ -89,6 +92,10 @@ namespace GameServer
                         result["DefenderIcon"] = (int)point["Icon"];
                         result["PrepareResultBase"] = prepare;
                         point["Lineup"] = req["LineupHeroIds"]?.DeepClone() ?? new JsonArray();
+                        point["IsFighting"] = true;
+                        point["FighterId"] = (string)info["CharId"];
+                        point["FighterName"] = (string)info["Name"];
+                        point["WarEndTime"] = DateTime.Now.AddMinutes(GameMasterInt("ResPointBattleCountDown")).ToString(TimeFormat);
                     }
                     break;
                 case LJProtocolCode.LJCharResourceGrabEndCmd:
@@ -96,6 +103,7 @@ namespace GameServer
                     if (point != null)
                     {
                         bool won = EnumValue<LJWarResult>(req["FighteEndBase"]?["WarResult"]) == (int)LJWarResult.Success;
+                        point["IsFighting"] = false;
                         AddWarRecord(point, won);
                         if (won)
                         {
@@ -220,7 +228,7 @@ namespace GameServer
         private JsonObject PointInfo(JsonObject point)
         {
             JsonObject info = new JsonObject();
-            foreach (string field in new[] { "PointId", "ResourceType", "CharId", "Name", "Icon", "ExplorSpeed", "ExplorEndTime", "IsOpenSpeed", "IsDelayExplore", "IsOpenDefend", "DefendEndTime", "IsFighting", "WarEndTime", "IsBeRobbed", "WarItems" })
+            foreach (string field in new[] { "PointId", "ResourceType", "CharId", "Name", "Icon", "ExplorSpeed", "ExplorEndTime", "IsOpenSpeed", "IsDelayExplore", "IsOpenDefend", "DefendEndTime", "IsFighting", "FighterId", "FighterName", "WarEndTime", "IsBeRobbed", "WarItems" })
             {
                 info[field] = point[field]?.DeepClone();
             }
@@ -301,6 +309,11 @@ namespace GameServer
             return point != null && (string)point["CharId"] == (string)Stored("LJCharInfoResultProtocol")["CharId"];
         }
 
+        private bool IsFighter(JsonObject point)
+        {
+            return (string)point["FighterId"] == (string)Stored("LJCharInfoResultProtocol")["CharId"];
+        }
+
         private static void Free(JsonObject point)
         {
             foreach (string field in new[] { "CharId", "Name", "Heroes", "Banked", "StartTime", "ExplorEndTime", "DefendEndTime", "Level", "FightValue" })
@@ -313,8 +326,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A point won: its new owner explores it from now for ResPointChoiceCountDown minutes at
-        /// the type's base speed, defended by the heroes that won it.
+        /// A point won: its new owner explores it from now for its type's explore minutes at the
+        /// type's base speed (ResPointClassification: speed, minutes, icon), defended by the heroes
+        /// that won it.
         /// </summary>
         private void Occupy(JsonObject point, string charId, string name, JsonArray heroes)
         {
@@ -324,7 +338,7 @@ namespace GameServer
             point["Heroes"] = heroes?.DeepClone() ?? new JsonArray();
             point["ExplorSpeed"] = Classification((int)point["ResourceType"], 0);
             point["StartTime"] = DateTime.Now.ToString(TimeFormat);
-            point["ExplorEndTime"] = DateTime.Now.AddMinutes(Math.Max(1, GameMasterInt("ResPointChoiceCountDown"))).ToString(TimeFormat);
+            point["ExplorEndTime"] = DateTime.Now.AddMinutes(Classification((int)point["ResourceType"], 1)).ToString(TimeFormat);
         }
 
         private void AddWarRecord(JsonObject point, bool won)

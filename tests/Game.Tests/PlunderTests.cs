@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using Cymevel.Mercenary2;
+using Cymevel.Mercenary2.CameraManager;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.UI;
+using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Manager;
+using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.MercenarySoldier2.Protocols;
+using UnityEngine;
+using UnityEngine.Internal;
+using Xunit;
+using static Game.Tests.StartLoginTests;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The resource war and the exclusive chips, each played as from the city's buildings
+    /// (LJCity.OnClickResource, OnClickPlunderEnd) in one fresh game logged in to the stand-in
+    /// server once for the class.
+    /// </summary>
+    [Collection("Started game")]
+    public class PlunderTests
+    {
+        private static FreshGame context;
+        private static Type fresh;
+        private static List<string> requests;
+
+        private static void Run(string job)
+        {
+            if (context == null)
+            {
+                Assembly self = typeof(PlunderTests).Assembly;
+                context = new FreshGame(Path.GetDirectoryName(self.Location));
+                fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(PlunderTests).FullName);
+            }
+            try
+            {
+                fresh.GetMethod(job, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+
+        private static void InCity()
+        {
+            if (requests != null)
+            {
+                return;
+            }
+            requests = new List<string>();
+            StartServer(Path.Combine(Path.GetTempPath(), "PlunderTests-" + Guid.NewGuid().ToString("N")), requests);
+            PlayerLoop.PlaceholderScenes = true;
+            GameObject starter = new GameObject("Starter");
+            new GameObject("Root").transform.parent = starter.transform;
+            new GameObject("GameLogo");
+            starter.AddComponent<LJStarter>();
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 30), "login screen not reached");
+            Tap("LJUIPanelLoginMain/LJUIButtonStart");
+            RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
+            Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
+            Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
+            Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
+            RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
+            Tap("LJUIPanelLoginMain/LJUIButtonStart");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 30), "city not reached");
+            RunUntil(() => false, 1);
+            Type("LJUIPanelName/LJUIInputSignName", "Hero1");
+            Tap("LJUIPanelName/LJUIButtonOk");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 5), "name not taken");
+        }
+
+        private static LJDtPlayerMe Me()
+        {
+            LJDtPlayerMe me = null;
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => me = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
+            RunUntil(() => me != null, 5);
+            return me;
+        }
+
+        private static string Text(string path)
+        {
+            GameObject go = FindShown(path);
+            return go != null ? go.GetComponent<UILabel>().text : null;
+        }
+
+        private static int Chips(int id)
+        {
+            LJMaterialDetail detail;
+            return Me().MaterialDetails.TryGetValue(id.ToString(), out detail) ? detail.Number : 0;
+        }
+
+        /// <summary>
+        /// The map as the ResourceFight building opens it.
+        /// </summary>
+        private static void OpenMap()
+        {
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExclusiveEquip);
+            if (!LJUIManager.IsPanelShow(LJUIGlobal.IdUIPlunderMap))
+            {
+                LJUIDataResourceFight.Instance.CurrentPage = 0;
+                LJUIHelperFight.Instance.GoToFight(LJFightType.ResourceFight, string.Empty);
+            }
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIPlunderMap) && Text("LJUIPanelPlunderMap/LJUILabelPageNumber") == "1/2", 5), "map not on its first page");
+        }
+
+        /// <summary>
+        /// A tap on a point's mine model, as the map's camera takes it.
+        /// </summary>
+        private static void OpenPoint(string mine)
+        {
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderMain);
+            Assert.True(LJCameraManager.Instance.ClickObject(FindShown(mine)), "mine not taken by the map");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIPlunderMain) && Text("LJUIPanelPlunderMain/LJUILabelFightTitle") != null, 5), "point not opened");
+            RunUntil(() => false, 0.5);
+        }
+
+        [Fact]
+        public void ResourceMapShowsPointsAndPages()
+        {
+            Run(nameof(RunMap));
+        }
+
+        private static void RunMap()
+        {
+            InCity();
+            OpenMap();
+            Assert.Equal("Rival1", Text("LJUIPanelPlunderMap/LJUILabelOreName3"));
+            Assert.Equal("[fffa00]Hero1", Text("LJUIPanelPlunderMap/LJUILabelOreName1"));
+            Tap("LJUIPanelPlunderMap/LJUIButtonRight");
+            Assert.True(RunUntil(() => Text("LJUIPanelPlunderMap/LJUILabelPageNumber") == "2/2", 5), "next page not shown");
+            Assert.Equal("Rival1", Text("LJUIPanelPlunderMap/LJUILabelOreName2"));
+            StringAssert(Last(requests, "LJCharResourceInfoCmd"), "\"Page\":2");
+            Tap("LJUIPanelPlunderMap/LJUIButtonLeft");
+            Assert.True(RunUntil(() => Text("LJUIPanelPlunderMap/LJUILabelPageNumber") == "1/2", 5), "first page not back");
+        }
+
+        [Fact]
+        public void OwnPointIncreaseHarvestAbandon()
+        {
+            Run(nameof(RunOwnPoint));
+        }
+
+        private static void RunOwnPoint()
+        {
+            InCity();
+            OpenMap();
+            int diamond = Me().Diamond;
+            OpenPoint("ResourcePoint1/ZY_kuang_Big_Light(Clone)");
+            Tap("LJUIPanelPlunderMain/LJUIButtonEnhance");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "no cost asked");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => Text("LJUIPanelPlunderMain/LJUILabelSubjoin") == "+50" && Me().Diamond == diamond - 20, 5), "output not increased");
+
+            // the explored point gives its stock (150 an hour for two hours) and is free again
+            OpenPoint("ResourcePoint2/ZY_kuang_Middle_light(Clone)");
+            Tap("LJUIPanelPlunderMain/LJUIButtonHarvest");
+            Assert.True(RunUntil(() => Me().ResourceCoin == 300 && Text("LJUIPanelPlunderStatus/LJUILabelPlunder") == "1", 5), "harvest not taken");
+
+            // abandoning keeps the guaranteed half of the stock
+            OpenPoint("ResourcePoint1/ZY_kuang_Big_Light(Clone)");
+            Tap("LJUIPanelPlunderMain/LJUIButtonAbandon");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "abandon not asked");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => Text("LJUIPanelPlunderStatus/LJUILabelPlunder") == "0", 5), "point not abandoned");
+            Assert.InRange(Me().ResourceCoin, 350, 360);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderMain);
+        }
+
+        /// <summary>
+        /// The combine screen as the QiangDuo building opens it; a chip of its material robbed from
+        /// the robot target (index 1) in an automatic fight.
+        /// </summary>
+        private static void Rob(string chipButton)
+        {
+            Tap(chipButton);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveRefresh) && FindShown("LJUISelectEnemy1/LJUIButtonRankReset") != null, 5), "targets not listed");
+            if (!LJUIDataExclusiveEquip.Instance.IsAutoWar)
+            {
+                Tap("LJUIPanelPlunderFightSelectHero/LJUIToggleHandMovement");
+            }
+            Tap("LJUISelectEnemy1/LJUIButtonRankReset");
+        }
+
+        /// <summary>
+        /// The fight select's start for a rob (LJUILogicFightSelect: begin the fight) with the
+        /// two heroes; the automatic fight's result screen.
+        /// </summary>
+        private static void StartRob()
+        {
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect), 5), "fight select not shown");
+            LJPlayerSetting.Instance.SaveFightHeroId(101, 102, -1, -1, -1);
+            LJUIHelperFight.Instance.OnFightBegin();
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveFightSucceed), 5), "rob not won");
+            Tap("LJUIPanelPlunderSucceed/LJUIButtonContinue");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightSelect);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExclusiveRefresh);
+        }
+
+        [Fact]
+        public void RobChipsWithStaminaThenCombine()
+        {
+            Run(nameof(RunRobAndCombine));
+        }
+
+        private static void RunRobAndCombine()
+        {
+            InCity();
+            LJUIDataExclusiveEquip.Instance.openInCity = true;
+            LJUIHelperFight.Instance.GoToFight(LJFightType.PlunderFight, string.Empty);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveEquip) && Text("LJUIPanelCombiningPlunderChip/LJUILabelMovementThree1") == "1", 5), "combine screen not shown");
+
+            Rob("LJUIPanelCombiningPlunderChip/LJUIButtonCombiningMovementThree2");
+            StartRob();
+            Assert.True(RunUntil(() => Chips(34002) == 1 && Me().StaminaPoint == 0, 5), "chip not taken for the stamina");
+
+            // a chip still missing: combining is refused before anything is sent
+            Tap("LJUIPanelCombiningPlunderChip/LJUIButtonEvolveOpen");
+            RunUntil(() => false, 0.5);
+            Assert.Equal(0, Count(requests, "LJExclusiveComposeCmd"));
+
+            // without stamina the rob asks for the stamina item, which refills it
+            Rob("LJUIPanelCombiningPlunderChip/LJUIButtonCombiningMovementThree3");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog) && !LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect), 5), "no stamina item offered");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => Me().StaminaPoint == 10, 5), "stamina not refilled");
+            Tap("LJUISelectEnemy1/LJUIButtonRankReset");
+            StartRob();
+            Assert.True(RunUntil(() => Chips(34003) == 1 && Me().StaminaPoint == 8, 5), "second chip not taken for the stamina");
+
+            Tap("LJUIPanelCombiningPlunderChip/LJUIButtonEvolveOpen");
+            Assert.True(RunUntil(() => Chips(33001) == 1, 5), "material not combined");
+            Assert.Equal(0, Chips(34001) + Chips(34002) + Chips(34003));
+        }
+
+        [Fact]
+        public void RobRecordsListed()
+        {
+            Run(nameof(RunRecords));
+        }
+
+        private static void RunRecords()
+        {
+            InCity();
+            LJUIDataExclusiveEquip.Instance.openInCity = true;
+            LJUIHelperFight.Instance.GoToFight(LJFightType.PlunderFight, string.Empty);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveEquip), 5), "combine screen not shown");
+            Tap("LJUIPanelCombiningPlunderChip/LJUIButtonSnatchRecord");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveSnatchTakeNotes) && Text("LJUISnatchPickMan1/LJUILabelDrivingRobName") != null, 5), "records not listed");
+            // newest first; the seeded robbers whatever this game robbed since
+            List<string> robbers = new List<string>();
+            for (int i = 0; FindShown("LJUISnatchPickMan" + i + "/LJUILabelDrivingRobName") != null; i++)
+            {
+                robbers.Add(Text("LJUISnatchPickMan" + i + "/LJUILabelDrivingRobName"));
+            }
+            Assert.Equal(new[] { "Rival2", "Rival1" }, robbers.GetRange(robbers.Count - 2, 2));
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExclusiveSnatchTakeNotes);
+        }
+    }
+}
