@@ -110,7 +110,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BeginListsSearchesJoinsAndQuits()
+        public void BeginListsSearchesJoinsLevelsUpAndQuits()
         {
             Run(nameof(RunJoin));
         }
@@ -139,8 +139,20 @@ namespace Game.Tests
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIAllianceMain) && Me().AllianceId == 1001, 10), "not joined");
             Assert.True(RunUntil(() => Shown("LJUIPanelAllianceMain/LJUILabelAllianceDecInfo") && FindShown("LJUIPanelAllianceMain/LJUILabelAllianceDecInfo").GetComponent<UILabel>().text == "Welcome, wolves", 10), "alliance not shown");
 
+            // the alliance's 800 honour buys level 2 (500); the 300 left do not buy level 3
+            Show(LJUIGlobal.IdAllianceLevelUp);
+            Assert.True(RunUntil(() => Shown("LJUIPanelAllianceLvUp/LJUILabelLevel1") && FindShown("LJUIPanelAllianceLvUp/LJUILabelLevel1").GetComponent<UILabel>().text == "LV1", 10), "level not shown");
+            Tap("LJUIPanelAllianceLvUp/LJUIButtonRefresh");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceLvUp/LJUILabelLevel1").GetComponent<UILabel>().text == "LV2" && !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "not levelled up");
+            Tap("LJUIPanelAllianceLvUp/LJUIButtonRefresh");
+            RunUntil(() => false, 0.5);
+            Assert.Equal(1, Count(requests, "LJAllianceLevelUpCmd"));
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceLevelUp);
+            RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdAllianceLevelUp), 10);
+
             // quitting drops the membership
             Tap("LJUIPanelAllianceMain/4LJUIButtonExit");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 10), "quit not asked ");
             Tap("LJUIPanelDialog/LJUIButtonOk");
             Assert.True(RunUntil(() => Me().AllianceId == 0 && LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 10), "not quit");
             Tap("LJUIPanelDialog/LJUIButtonOk");
