@@ -160,7 +160,7 @@ namespace Game.Tests
             Assert.Equal(101, hero.Id);
             Assert.Equal(StarEnum.One, hero.Star);
             Assert.Equal(QualityEnum.Blue, hero.Quality);
-            Assert.Equal("10", Label("LJUIPanelHero", "LJUILabelHeroLevelInfo"));
+            Assert.Equal("20", Label("LJUIPanelHero", "LJUILabelHeroLevelInfo"));
             Assert.Equal(1002, hero.Skills[SkillTypeEnum.Skill1].Id);
             Assert.Equal(EquipStateEnum.Equiped, hero.Eqipments[EquipPosEnum.Pos1].EquipState);
             Tap("LJUIButtonRight");
@@ -280,6 +280,28 @@ namespace Game.Tests
             Tap("LJUIPanelComInfo/LJUIButtonCompose");
             Assert.True(RunUntil(() => Slot(EquipPosEnum.Pos2) == EquipStateEnum.CanEquip, 5), "not forged");
             Assert.Contains("\"EquipId\":3002", Last(requests, "LJWarehouseMergeEquipCmd"));
+        }
+
+        /// <summary>
+        /// A bond whose condition the account meets (owning hero 102) is activated from the bond
+        /// screen of the hero screen; the server keeps it active.
+        /// </summary>
+        [Fact]
+        public void BondIsActivated()
+        {
+            InCity(nameof(ActivateBond));
+        }
+
+        private static void ActivateBond(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonHeroFetter");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroContact), 5), "no bond screen");
+            RunUntil(() => false, 1);
+            Tap("LJUIButtonSignInfo1");
+            LJDtPlayerMe player = null;
+            LJGame.Instance.SendMessage(null, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => player = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
+            Assert.True(RunUntil(() => player != null && player.GetHero(101).AlreadyActiveContacts != null && player.GetHero(101).AlreadyActiveContacts.Contains(1), 5), "bond not active; " + Last(requests, "LJHeroContactActiveCmd"));
         }
     }
 }

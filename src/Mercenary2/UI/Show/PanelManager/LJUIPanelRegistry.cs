@@ -83,7 +83,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelStrength, LJUILogic>(LJUIGlobal.IdUIStregth, true);
             Add<LJUIPanelComInfo, LJUILogicComInfo>(LJUIGlobal.IdUIComposeInfo, true);
             Add<LJUIPanelCompose, LJUILogicCompose>(LJUIGlobal.IdUICompose, true);
-            Add<LJUIPanelHeroJiBan, LJUILogic>(LJUIGlobal.IdUIHeroContact, true);
+            Add<LJUIPanelHeroJiBan, LJUILogicHeroJiBan>(LJUIGlobal.IdUIHeroContact, true);
             Add<LJUIPanelGainNewHero, LJUILogic>(LJUIGlobal.IdUIGainNewHero, true);
             Add<LJUIPanelHeroComment, LJUILogicHeroComment>(LJUIGlobal.IdHeroComment, true);
             Add<LJUIPanelBookHeroMainEx, LJUILogicBookHeroMainEx>(LJUIGlobal.IdUIBookHeroMainEx, true);
