@@ -410,6 +410,44 @@ namespace Cymevel.Mercenary2.UI.Utils
             return GetTab<LJDtPItemTab>(LJDataGlobal.IdDtCfgItem, id);
         }
 
+        /// <summary>
+        /// The mazes of the maze home: of each maze (MysticCastle rows of one name) the row of
+        /// its lowest quality, by id; null until the table is there.
+        /// </summary>
+        public List<int> GetMazeFirstQualityId()
+        {
+            LJDtMysticCastleCfg cfg = GetMysticCastleCfg();
+            if (cfg == null)
+            {
+                return null;
+            }
+            Dictionary<string, LJDtMysticCastleTab> first = new Dictionary<string, LJDtMysticCastleTab>();
+            foreach (int key in cfg.GetTabKeys())
+            {
+                LJDtMysticCastleTab tab = cfg.GetTab(key) as LJDtMysticCastleTab;
+                LJDtMysticCastleTab known;
+                if (tab != null && (!first.TryGetValue(tab.MazeName, out known) || tab.Quality < known.Quality))
+                {
+                    first[tab.MazeName] = tab;
+                }
+            }
+            List<int> ids = new List<int>();
+            foreach (LJDtMysticCastleTab tab in first.Values)
+            {
+                ids.Add(tab.Id);
+            }
+            ids.Sort();
+            return ids;
+        }
+
+        /// <summary>
+        /// The frame sprite of a maze tile of that quality side.
+        /// </summary>
+        public string GetMazeMissionQualitySideName(int qualitySide)
+        {
+            return "UINewIconMazeQuality" + qualitySide;
+        }
+
         public LJDtMysticCastleCfg GetMysticCastleCfg()
         {
             return GetData(LJDataGlobal.IdDtCfgMysticCastle) as LJDtMysticCastleCfg;

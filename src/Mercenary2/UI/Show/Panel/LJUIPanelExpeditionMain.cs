@@ -125,13 +125,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             resetBtn.AddMsgHandler(OnResetBtnClick);
             closeBtn.AddMsgHandler(OnCloseBtnClick);
 
-            _imgEnemyPhoto = FindWidget<LJUIImage>("LJUIImageHeroIcon", "LJUIEnemy");
-            _labelEnemyName = FindWidget<LJUILabel>("LJUILabelName", "LJUIEnemy");
-            _processLabel = FindWidget<LJUILabel>("LJUILabelProgress", "LJUIEnemy");
-            _imgEnemySide = FindWidget<LJUIImage>("LJUIImageQualitySide", "LJUIEnemy");
-            _labelEnemyAlliance = FindWidget<LJUILabel>("LJUILabelAlliance", "LJUIEnemy");
-            _labelEnemyLevel = FindWidget<LJUILabel>("LJUILabelHerohostilityLevel", "LJUIEnemy");
-            _fightPowerLabel = FindWidget<LJUILabel>("LJUILabelEnemyPowerInfo", "LJUIEnemy");
+            _imgEnemyPhoto = FindWidget<LJUIImage>("LJUIImageHeroIcon", EnemyTran);
+            _labelEnemyName = FindWidget<LJUILabel>("LJUILabelName", EnemyTran);
+            _processLabel = FindWidget<LJUILabel>("LJUILabelProgress", EnemyTran);
+            _imgEnemySide = FindWidget<LJUIImage>("LJUIImageQualitySide", EnemyTran);
+            _labelEnemyAlliance = FindWidget<LJUILabel>("LJUILabelAlliance", EnemyTran);
+            _labelEnemyLevel = FindWidget<LJUILabel>("LJUILabelHerohostilityLevel", EnemyTran);
+            _fightPowerLabel = FindWidget<LJUILabel>("LJUILabelEnemyPowerInfo", EnemyTran);
             _GrayBgMapBtn = FindWidget<LJUIButton>("LJUIImageGrayBgMap");
             _GrayBgMapBtn.AddMsgHandler(OnCloseGrayBgMap);
 
@@ -607,7 +607,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 if (LJUIDataLottery.Instance.MallBoxRewardItems.Count != 0)
                 {
-                    LJUIUtils.Instance.ShowPanel(UILJDataGlobal.IdDtExpeditonRandomGot, true, false, false, null);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBagMallBox, true, false, false, null);
                 }
             }
         }
@@ -747,7 +747,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                           var innerTranLogin =  FindChild("LJUITips", tipsTran);
             
-                    UIUtils.LayoutChild(innerTranLogin);
+                    UIUtils.LayoutChild(innerTranLogin.gameObject);
                 }
             }
 
@@ -772,11 +772,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 if (LJUIDataExpedition.Instance.LevelIndex == level)
                 {
 
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(UILJDataGlobal.IdDtExpeditonMapPanel));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExpeditionMain));
                     LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                     arg.IsModel = false;
                     arg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UILJDataGlobal.IdDtExpeditonLoading, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUILevelLoading, arg));
                 }
                 else if (level > LJUIDataExpedition.Instance.LevelIndex)
                 {

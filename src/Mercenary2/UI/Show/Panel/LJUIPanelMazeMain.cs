@@ -188,7 +188,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     else if (p is LJDtMazeLogic.OPMazeLogicBuyStepInfoRes)
                     {//增加购买步数
                         // The colored step string is built here but never displayed.
-                        string _tempStepTotal = UIUtils.MakeEncodeColorString("00ff00", mazeLogic.DiammandStepTotal.ToString());
+                        string _tempStepTotal = UIUtils.MakeEncodeColorStringEx("00ff00", mazeLogic.DiammandStepTotal.ToString());
                     }
                     else if (p is LJDtMazeLogic.OPMazeEnterInfoRes)
                     {//进入迷宫，开始战斗
@@ -252,7 +252,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 labelReset.SetText("（" + _remainResetNum + "/" + _playerMaxResetTad + "）");
             }
             //购买步数
-            string _remainStepTotal = UIUtils.MakeEncodeColorString("00ff00", mazeLogic.DiammandStepTotal.ToString());
+            string _remainStepTotal = UIUtils.MakeEncodeColorStringEx("00ff00", mazeLogic.DiammandStepTotal.ToString());
             //免费步数
             int _remainFreeStepTotal = mazeLogic.RemainFreeStepTotal;
             if (_remainFreeStepTotal < 0)

@@ -215,6 +215,14 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelVirtualFight, LJUILogicVirtualFight>(LJUIGlobal.IdUIVirtualFight, false);
 
             // maze
+            Add<LJUIPanelMazeMain, LJUILogic>(LJUIGlobal.IdUIMazeMain, true);
+            Add<LJUIPanelMazePreview, LJUILogic>(LJUIGlobal.IdUIMazePreview, true);
+            Add<LJUIPanelMazeEnemyTroops, LJUILogic>(LJUIGlobal.IdUIMazeEnemyTroops, true);
+            Add<LJUIPanelMazeFightWin, LJUILogic>(LJUIGlobal.IdUIMazeFightWin, false);
+            Add<LJUIPanelMazeOver, LJUILogic>(LJUIGlobal.IdUIMazeOver, false);
+            Add<LJUIPanelExpeditionMain, LJUILogicExpeditionMain>(LJUIGlobal.IdUIExpeditionMain, true);
+            Add<LJUIPanelExpeditionSelect, LJUILogicExpeditionSelect>(LJUIGlobal.IdUIExpeditionSelect, true);
+            Add<LJUIPanelExpeditionWin, LJUILogic>(LJUIGlobal.IdUIExpeditionWin, false);
         }
 
         private static void Add<TPanel, TLogic>(int id, bool backCloses)
