@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
@@ -123,6 +124,15 @@ namespace Game.Tests
             Transform label = root != null ? Find(root.transform, name) : null;
             Assert.True(label != null, "no label " + name);
             return label.GetComponent<UILabel>().text;
+        }
+
+        /// <summary>
+        /// The texts of the comment screen's labels of that name (its best comment and its list).
+        /// </summary>
+        private static List<string> Texts(string name)
+        {
+            GameObject panel = (GameObject)Login("FindShown", "LJUIPanelHeroComment");
+            return new List<UILabel>(panel.GetComponentsInChildren<UILabel>(true)).FindAll(l => l.name == name && !string.IsNullOrEmpty(l.text)).ConvertAll(l => l.text);
         }
 
         private static Transform Find(Transform root, string name)
@@ -302,6 +312,26 @@ namespace Game.Tests
             LJDtPlayerMe player = null;
             LJGame.Instance.SendMessage(null, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => player = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
             Assert.True(RunUntil(() => player != null && player.GetHero(101).AlreadyActiveContacts != null && player.GetHero(101).AlreadyActiveContacts.Contains(1), 5), "bond not active; " + Last(requests, "LJHeroContactActiveCmd"));
+        }
+
+        /// <summary>
+        /// The hero's comments come from the server and an upvote raises one; a hero below
+        /// quality 7 may not post one.
+        /// </summary>
+        [Fact]
+        public void CommentsAreReadAndUpvoted()
+        {
+            InCity(nameof(ReadComments));
+        }
+
+        private static void ReadComments(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonAppraise");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdHeroComment), 5), "no comment screen");
+            Assert.True(RunUntil(() => Texts("LJUILabelTime").Contains("A solid front line.") && Texts("LJUILabelTime").Contains("Raise its stars early."), 5), "no comments; " + Last(requests, "LJHeroGetCommentInfoCmd"));
+            Tap("LJUIButtonAssist");
+            Assert.True(RunUntil(() => Texts("LJUILabelAssist").Sum(int.Parse) == 5, 5), "no upvote; " + Last(requests, "LJHeroCommentAssistCmd"));
         }
     }
 }

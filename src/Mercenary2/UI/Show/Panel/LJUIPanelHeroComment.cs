@@ -104,7 +104,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // once both have arrived, whatever their order.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                 new LJMsgDtQuery(208, OnDataQuery,
-                new LJDtHeroComment.QPHeroComment()));
+                new LJDtHeroComment.QPHeroComment() { HeroId = LJUIDataHero.Instance.HeroId }));
             LJGame.Instance.SendMessage(this,MsgTarget.Data,
                 new LJMsgDtQuery(184,OnDataQuery,new LJDtPlayer.QPBase()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
