@@ -252,6 +252,9 @@ namespace GameServer
                     Log("crash log: " + exception);
                     reply = string.Empty;
                     break;
+                case "/Notice":
+                    reply = "Welcome to the stand-in server. No maintenance is planned.";
+                    break;
                 case "/Resource/ResUpdateList.txt":
                     // Version line, a column line, no entries: nothing to download.
                     reply = "version\t1\nindex\tpath\tloadpoint\tver\tpriority\tforce_update\tsize\tmd5\n";
@@ -290,7 +293,8 @@ namespace GameServer
                 ["GameServerInfos"] = ServerList(),
                 ["GameServerTeams"] = new JsonArray(),
                 ["NeedForceUpdate"] = 0,
-                ["NoticeState"] = 0,
+                ["NoticeState"] = 2,
+                ["NoticeUrl"] = BaseUrl + "/Notice",
                 ["UpdateState"] = 0,
                 ["MaintenanceNoticeState"] = 0,
                 ["MaintenanceWillNoticeState"] = 0,

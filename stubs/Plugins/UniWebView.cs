@@ -1,4 +1,4 @@
-// Stand-in for the UniWebView plug-in: no web view is available; loading prints the page address and reports the load as failed.
+// Stand-in for the UniWebView plug-in: loading fetches the page and prints its address and text (the stand-in renderer); a page that cannot be fetched reports the load as failed.
 using UnityEngine;
 
 public class UniWebViewEdgeInsets
@@ -29,10 +29,22 @@ public class UniWebView : MonoBehaviour
 
     public void Load()
     {
-        Debug.Log("UniWebView: " + url);
+        string text = null, error = null;
+        try
+        {
+            using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
+            {
+                text = client.GetStringAsync(url).Result;
+            }
+        }
+        catch (System.Exception e)
+        {
+            error = e.GetBaseException().Message;
+        }
+        Debug.Log("UniWebView: " + url + "\n" + (text ?? error));
         if (OnLoadComplete != null)
         {
-            OnLoadComplete(this, false, "web view not available");
+            OnLoadComplete(this, text != null, error);
         }
     }
 

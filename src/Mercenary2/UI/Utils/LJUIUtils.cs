@@ -52,7 +52,7 @@ namespace Cymevel.Mercenary2.UI.Utils
         /// </summary>
         public static void Init()
         {
-            foreach (int dataId in new int[] { LJDataGlobal.IdDtCfgGameMaster, LJDataGlobal.IdDtCfgLanguage,
+            foreach (int dataId in new int[] { LJDataGlobal.IdDtCfgGameMaster, LJDataGlobal.IdDtCfgLanguage, LJDataGlobal.IdDtCfgLanguageEN,
                 LJDataGlobal.IdDtCfgAllianceMaster, LJDataGlobal.IdDtCfgCharLevelSetting, LJDataGlobal.IdDtCfgEquipment,
                 LJDataGlobal.IdDtCfgFontSetting, LJDataGlobal.IdDtCfgFunctionOpen, LJDataGlobal.IdDtCfgHero,
                 LJDataGlobal.IdDtCfgHeroContacts, LJDataGlobal.IdDtCfgItem, LJDataGlobal.IdDtCfgMysticCastle,
@@ -168,7 +168,8 @@ namespace Cymevel.Mercenary2.UI.Utils
 
         public LJDtCLanguageCnTab GetLanTab(string key)
         {
-            LJDtConfig cfg = GetData(LJDataGlobal.IdDtCfgLanguage) as LJDtConfig;
+            // The text table of the chosen language: English (1) has a table of its own.
+            LJDtConfig cfg = GetData(LJLanguageSetting.Instance.GetLanguage() == 1 ? LJDataGlobal.IdDtCfgLanguageEN : LJDataGlobal.IdDtCfgLanguage) as LJDtConfig;
             return cfg != null && key != null ? cfg.GetTab(key.GetHashCode()) as LJDtCLanguageCnTab : null;
         }
 

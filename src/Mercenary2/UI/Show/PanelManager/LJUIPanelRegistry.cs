@@ -76,6 +76,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelDialogEx, LJUILogicDialogEx>(LJUIGlobal.IdUIDialogEx, true);
             Add<LJUIPanelDialogTitle, LJUILogicDialogTitle>(LJUIGlobal.IdUIDialogTitle, true);
             Add<LJUIPanelNewMapHint, LJUILogicNewMapHint>(LJUIGlobal.IdUINewMapHint, false);
+            Add<LJUIPanelPhysicalTip, LJUILogicPhysicalTip>(LJUIGlobal.IdUIPhysicalTips, true);
+            Add<LJUIPanelGainTips, LJUILogicGainTips>(LJUIGlobal.IdUIPanelGainTips, true);
 
             // heroes
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
