@@ -162,7 +162,8 @@ namespace Player
                 Console.WriteLine("no object " + name);
                 return;
             }
-            if (go.GetComponent<UIWidgetContainer>() != null || go.GetComponent<UIEventListener>() != null)
+            // GetComponents: a blank placeholder (a city building) gets no widget made up for it
+            if (go.GetComponents<UIWidgetContainer>().Length > 0 || go.GetComponents<UIEventListener>().Length > 0)
             {
                 go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
                 go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);

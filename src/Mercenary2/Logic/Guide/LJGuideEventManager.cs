@@ -1,4 +1,5 @@
 using UnityEngine;
+using Cymevel.Mercenary2.Behaviour;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Data.ProtectedData;
 using Cymevel.Mercenary2.Message;
@@ -144,8 +145,46 @@ namespace Cymevel.Mercenary2.Logic.Guide
             return IsInGuideState();
         }
 
+        /// <summary>
+        /// Starts guide step guideId. The guide data is loaded (it takes steps only then) and the
+        /// guide panel (75) opens first, so that its logic listens when the guide data announces
+        /// the step a few frames later.
+        /// </summary>
+        public void StartGuide(int guideId)
+        {
+            nowGuideEvent = guideId;
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtGuide, null, new LJData.QPAll()));
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIGuide);
+            LJBhvDelaySystem.Instance.DelayFrame(() => ShowStep(guideId), 3);
+        }
+
+        /// <summary>
+        /// -1 hides the guide panel.
+        /// </summary>
+        private void ShowStep(int guideId)
+        {
+            if (guideId > 0)
+            {
+                LJGlobal.GuideId = guideId;
+            }
+            LJDtGuide.OPGuide op = new LJDtGuide.OPGuide();
+            op.guideId = guideId;
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtGuide, op));
+        }
+
+        /// <summary>
+        /// A tap on the object the step points at moves on to the step's next id, or ends the
+        /// guide; taps on anything else leave the step as it is.
+        /// </summary>
         public void OnClick(GameObject clickObj)
         {
+            if (!IsInGuideState() || clickObj == null || clickObj != LJGlobal.guiderTargetObj)
+            {
+                return;
+            }
+            LJDtGuideTriggerTab tab = LJUIUtils.Instance.GetGuideTriggerTab(nowGuideEvent);
+            nowGuideEvent = tab != null && tab.NextId > 0 ? tab.NextId : 0;
+            ShowStep(nowGuideEvent > 0 ? nowGuideEvent : -1);
         }
 
         public void OnHeroAdd()

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Logic.Guide;
 using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.UI.Utils;
 
 namespace Cymevel.Mercenary2.UI.Guide
 {
@@ -16,6 +18,11 @@ namespace Cymevel.Mercenary2.UI.Guide
         private LJDtFunctionOpenCfg functionOpenCfg = null;
         private bool inited = false;
         private List<int> finishedIds = new List<int>();
+        /// <summary>
+        /// Triggers that came while another guide ran (the new role's naming); they are tried
+        /// again once it has ended.
+        /// </summary>
+        private List<LJMsgGuideTrigger> waiting = new List<LJMsgGuideTrigger>();
 
         public static LJUIGuideManager Instance
         {
@@ -55,23 +62,68 @@ namespace Cymevel.Mercenary2.UI.Guide
             {
                 functionOpenCfg = cfg;
             }
+
         }
 
         public void Update()
         {
+            if (waiting.Count > 0 && !LJGuideEventManager.GetSingleton.IsInGuideState())
+            {
+                foreach (LJMsgGuideTrigger trigger in waiting)
+                {
+                    HandleMsg(this, trigger);
+                }
+                waiting.Clear();
+            }
         }
 
         /// <summary>
-        /// Triggers and fight ends drive guide steps of the guide-trigger table; only a finished
-        /// guide is recorded here.
+        /// A trigger may start a guide of the guide-trigger table; a finished guide is recorded.
         /// </summary>
         public void HandleMsg(object sender, LJMsgArgs arg)
         {
+            LJMsgGuideTrigger trigger = arg as LJMsgGuideTrigger;
+            if (trigger != null)
+            {
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, data => OnTrigger(trigger, data as LJDtPlayerMe), new LJDtPlayer.QPBase()));
+                return;
+            }
             LJMsgGuideFinish finish = arg as LJMsgGuideFinish;
             if (finish != null && finish.GuideId > 0)
             {
                 finishedIds.Add(finish.GuideId);
                 LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnPlayerMeQueried, new LJDtPlayer.QPBase()));
+            }
+        }
+
+        /// <summary>
+        /// The first start step of the table for this trigger (TriggerInfo the trigger type,
+        /// ActiveInfo its parameter, or empty for any) that the player has not finished starts;
+        /// while a guide runs, the trigger waits.
+        /// </summary>
+        private void OnTrigger(LJMsgGuideTrigger trigger, LJDtPlayerMe me)
+        {
+            LJDtGuideTriggerCfg triggerCfg = LJUIUtils.Instance.GetGuideTriggerCfg();
+            if (me == null || triggerCfg == null)
+            {
+                return;
+            }
+            if (LJGuideEventManager.GetSingleton.IsInGuideState())
+            {
+                waiting.Add(trigger);
+                return;
+            }
+            List<int> finished = LJStringConverter.StringToList<int>(me.GuideFinishList, '|');
+            foreach (int key in triggerCfg.GetTabKeys())
+            {
+                LJDtGuideTriggerTab tab = triggerCfg.GetTab(key) as LJDtGuideTriggerTab;
+                if (tab != null && tab.isStartId && tab.TriggerId == (int)trigger.TriggerType
+                    && (string.IsNullOrEmpty(tab.ActiveInfo) || tab.ActiveInfo == trigger.Param)
+                    && !finished.Contains(tab.Id) && !finishedIds.Contains(tab.Id))
+                {
+                    LJGuideEventManager.GetSingleton.StartGuide(tab.Id);
+                    return;
+                }
             }
         }
 

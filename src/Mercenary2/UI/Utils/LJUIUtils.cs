@@ -57,7 +57,7 @@ namespace Cymevel.Mercenary2.UI.Utils
                 LJDataGlobal.IdDtCfgFontSetting, LJDataGlobal.IdDtCfgFunctionOpen, LJDataGlobal.IdDtCfgHero,
                 LJDataGlobal.IdDtCfgHeroContacts, LJDataGlobal.IdDtCfgItem, LJDataGlobal.IdDtCfgMysticCastle,
                 LJDataGlobal.IdDtCfgNumber, LJDataGlobal.IdDtCfgSkill, LJDataGlobal.IdDtCfgTaskDaily, LJDataGlobal.IdDtCfgVip, LJDataGlobal.IdDtCfgDropBag,
-                LJDataGlobal.IdDtCfgHeroStarPiece })
+                LJDataGlobal.IdDtCfgHeroStarPiece, LJDataGlobal.IdDtCfgGuideTrigger })
             {
                 Instance.GetData(dataId);
             }
@@ -370,6 +370,16 @@ namespace Cymevel.Mercenary2.UI.Utils
         public LJDtEquipTab GetEquipTab(int id)
         {
             return GetTab<LJDtEquipTab>(LJDataGlobal.IdDtCfgEquipment, id);
+        }
+
+        public LJDtGuideTriggerCfg GetGuideTriggerCfg()
+        {
+            return GetData(LJDataGlobal.IdDtCfgGuideTrigger) as LJDtGuideTriggerCfg;
+        }
+
+        public LJDtGuideTriggerTab GetGuideTriggerTab(int id)
+        {
+            return GetTab<LJDtGuideTriggerTab>(LJDataGlobal.IdDtCfgGuideTrigger, id);
         }
 
         public LJDtFunctionOpenTab GetFunctionOpenCfg(int id)

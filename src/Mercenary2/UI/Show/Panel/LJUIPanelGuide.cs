@@ -1,5 +1,7 @@
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
+using Cymevel.Mercenary2.UI.Utils;
+using UnityEngine;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
@@ -34,9 +36,38 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIDataGuide guide = data as LJUIDataGuide;
             if (guide != null)
             {
-                labelContent.SetText(guide.content);
+                labelContent.SetText(LJUIUtils.Instance.GetString(guide.content));
+                LJGlobal.guiderTargetObj = FindTarget(guide.panelOrScreenName, guide.targetWigetName);
             }
             return true;
+        }
+
+        /// <summary>
+        /// The object the step points at: the widget of that name on the shown panel of that
+        /// name, or else the scene object of that name (a city building).
+        /// </summary>
+        private static GameObject FindTarget(string panelName, string targetName)
+        {
+            GameObject panel = string.IsNullOrEmpty(panelName) ? null : GameObject.Find(panelName);
+            Transform target = panel != null ? FindChild(panel.transform, targetName) : null;
+            return target != null ? target.gameObject : GameObject.Find(targetName);
+        }
+
+        private static Transform FindChild(Transform root, string name)
+        {
+            if (root.name == name)
+            {
+                return root;
+            }
+            foreach (Transform child in root)
+            {
+                Transform found = FindChild(child, name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
 
         private void OnClick(object obj)
