@@ -48,6 +48,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     // reward screen, which is shown before this panel is hidden.
                     if (param is LJDtPlayerMe.OPDrawGiftRes)
                     {
+                        LJUIDataSetting.Instance.EnableGiftPanel();
                         LJUIDataLottery.Instance.MallBoxRewardItems = (param as LJDtPlayerMe.OPDrawGiftRes).Res.GoodsInfo;
                         LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUILotteryGainMulti, true);
 						HidePanel();
