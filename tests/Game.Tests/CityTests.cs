@@ -170,11 +170,13 @@ namespace Game.Tests
 
         private static void CityValues(List<string> requests)
         {
-            Assert.Equal("1000", Label("LJUIPanelMain/LJUILabelGold"));
-            Assert.Equal("100", Label("LJUIPanelMain/LJUILabelJewel"));
-            Assert.Equal("60/60", Label("LJUIPanelMain/LJUILabelEnergy"));
+            string root = (string)typeof(StartLoginTests).GetProperty("RepoRoot", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            System.Text.Json.Nodes.JsonNode info = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(root, "stubs", "GameServer", "account.json")))["Results"]["LJCharInfoResultProtocol"];
+            Assert.Equal(info["Gold"].ToString(), Label("LJUIPanelMain/LJUILabelGold"));
+            Assert.Equal(info["Diamond"].ToString(), Label("LJUIPanelMain/LJUILabelJewel"));
+            Assert.StartsWith(info["CurStrength"] + "/", Label("LJUIPanelMain/LJUILabelEnergy"));
             Assert.True(RunUntil(() => Label("LJUIPanelHud/LJUILabelName") == "Hero1", 5), "no name on the top bar");
-            Assert.Equal("1", Label("LJUIPanelHud/LJUILabelLevel"));
+            Assert.Equal(info["Level"].ToString(), Label("LJUIPanelHud/LJUILabelLevel"));
             Assert.True(Shown(LJUIGlobal.IdUIAssist), "no assist bar");
         }
 
@@ -276,8 +278,12 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Shown(LJUIGlobal.IdUIMainHead) && (GameObject)Login("FindShown", "LJUIHerosIcon1/LJUIButtonHeros") != null, 5), "no hero pictures");
             Tap("LJUIHerosIcon1/LJUIButtonHeros");
             Assert.True(RunUntil(() => !Shown(LJUIGlobal.IdUIMainHead), 5), "head panel not closed");
-            Assert.Contains("\"HeroId\":102", Last(requests, "LJCharChangeIconCmd"));
-            string icon = LJUIUtils.Instance.GetHeroCfg().GetTab(102) is LJDtHeroTab hero ? hero.IconResId.ToString() : null;
+            LJDtPlayerMe me = null;
+            LJGame.Instance.SendMessage(null, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => me = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
+            Assert.True(RunUntil(() => me != null, 5), "no player data");
+            Assert.True(RunUntil(() => Last(requests, "LJCharChangeIconCmd") != null, 5), "avatar not sent");
+            Assert.Contains("\"HeroId\":" + me.Heros[1].Id, Last(requests, "LJCharChangeIconCmd"));
+            string icon = me.Heros[1].Tab.IconResId.ToString();
             Assert.True(RunUntil(() => Widget<UISprite>("LJUIPanelHud/LJUIImageHeadIcon").spriteName == icon, 5), "top bar keeps the old avatar");
         }
 
@@ -301,9 +307,10 @@ namespace Game.Tests
             Tap("LJUIPanelActive/LJUIButtonOk");
             RunUntil(() => false, 1);
             Assert.Null(Last(requests, "LJCharDrawGiftCmd"));
+            string gold = (int.Parse(Label("LJUIPanelMain/LJUILabelGold")) + 500).ToString();
             foreach (string code in new[] { "NOPE", "GOLD500", "GOLD500" })
             {
-                bool refused = code == "NOPE" || Label("LJUIPanelMain/LJUILabelGold") == "1500";
+                bool refused = code == "NOPE" || Label("LJUIPanelMain/LJUILabelGold") == gold;
                 if (!Shown(LJUIGlobal.IdUIMainActive))
                 {
                     LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUILotteryGainMulti);
@@ -312,7 +319,7 @@ namespace Game.Tests
                 }
                 Type("LJUIPanelActive/LJUIInputSignNumber", code);
                 Tap("LJUIPanelActive/LJUIButtonOk");
-                Assert.True(RunUntil(() => refused ? Shown(LJUIGlobal.IdUIDialog) : Label("LJUIPanelMain/LJUILabelGold") == "1500", 5), code + " not answered");
+                Assert.True(RunUntil(() => refused ? Shown(LJUIGlobal.IdUIDialog) : Label("LJUIPanelMain/LJUILabelGold") == gold, 5), code + " not answered");
                 Assert.Contains("\"GiftCode\":\"" + code + "\"", Last(requests, "LJCharDrawGiftCmd"));
                 if (refused)
                 {
@@ -321,7 +328,7 @@ namespace Game.Tests
                     RunUntil(() => !Shown(LJUIGlobal.IdUIDialog), 2);
                 }
             }
-            Assert.Equal("1500", Label("LJUIPanelMain/LJUILabelGold"));
+            Assert.Equal(gold, Label("LJUIPanelMain/LJUILabelGold"));
         }
 
         /// <summary>

@@ -55,7 +55,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // screens the UI data singletons name
             Add<LJUIPanelPlunderMap, LJUILogicPlunderMap>(LJUIGlobal.IdUIPlunderMap, true);
             Add<LJUIPanelPlunderMain, LJUILogicPlunderMain>(LJUIGlobal.IdUIPlunderMain, true);
-            Add<LJUIPanelAllianceMain, LJUILogic>(LJUIGlobal.IdUIAllianceMain, true);
+            Add<LJUIPanelAllianceMain, LJUILogicAllianceMain>(LJUIGlobal.IdUIAllianceMain, true);
             // battle
             Add<LJUIPanelFightField, LJUILogic>(LJUIGlobal.IdUIFightField, false);
 
@@ -82,6 +82,16 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // heroes
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroInfo, true);
+            Add<LJUIPanelStrength, LJUILogic>(LJUIGlobal.IdUIStregth, true);
+            Add<LJUIPanelComInfo, LJUILogicComInfo>(LJUIGlobal.IdUIComposeInfo, true);
+            Add<LJUIPanelCompose, LJUILogicCompose>(LJUIGlobal.IdUICompose, true);
+            Add<LJUIPanelHeroJiBan, LJUILogic>(LJUIGlobal.IdUIHeroContact, true);
+            Add<LJUIPanelGainNewHero, LJUILogic>(LJUIGlobal.IdUIGainNewHero, true);
+            Add<LJUIPanelHeroComment, LJUILogicHeroComment>(LJUIGlobal.IdHeroComment, true);
+            Add<LJUIPanelBookHeroMainEx, LJUILogicBookHeroMainEx>(LJUIGlobal.IdUIBookHeroMainEx, true);
+            Add<LJUIPanelBookHeroGroup, LJUILogicBookHeroGroup>(LJUIGlobal.IdUIBookHeroGroup, true);
+            Add<LJUIPanelBookEquipMain, LJUILogicBookEquipMain>(LJUIGlobal.IdUIBookEquipMain, true);
+            Add<LJUIPanelBookEquipInfo, LJUILogicBookEquipInfo>(LJUIGlobal.IdUIBookEquipInfo, true);
 
             // items
             Add<LJUIPanelBag, LJUILogicBag>(LJUIGlobal.IdUIBag, true);
@@ -125,8 +135,12 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelTaskMain, LJUILogic>(LJUIGlobal.IDUITaskMain, true);
             Add<LJUIPanelSign, LJUILogicSign>(LJUIGlobal.IdUISign, true);
             Add<LJUIPanelSignGain, LJUILogicSignGain>(LJUIGlobal.IdUISignGain, true);
+            Add<LJUIPanelSignTips, LJUILogicSignTips>(LJUIGlobal.IdUISignTips, true);
 
             // alliance
+            Add<LJUIPanelAllianceBegin, LJUILogicAllianceBegin>(LJUIGlobal.IdUIAllianceBegin, true);
+            Add<LJUIPanelAllianceSetting, LJUILogic>(LJUIGlobal.IdUIAllianceSetting, true);
+            Add<LJUIPanelAllianceRewardList, LJUILogic>(LJUIGlobal.IdUIAllianceRewardList, true);
             Add<LJUIPanelAllianceManager, LJUILogic>(LJUIGlobal.IdUIAllianceManager, true);
             Add<LJUIPanelAllianceSetNotice, LJUILogic>(LJUIGlobal.IdUIAllianceSetNotice, true);
             Add<LJUIPanelAlliancePromote, LJUILogic>(LJUIGlobal.IdUIAlliancePromote, true);
@@ -140,6 +154,25 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelAllianceFightResult, LJUILogicAllianceFightResult>(LJUIGlobal.IdUIAllianceFightResult, true);
 
             // alliancebattle
+            Add<LJUIPanelAllianceBattleBegin, LJUILogicAllianceBattleBegin>(LJUIGlobal.IdAllianceBattleBegin, true);
+            Add<LJUIPanelAllianceBattleNumber, LJUILogicAllianceBattleNumber>(LJUIGlobal.IdAllianceBattleNumber, true);
+            Add<LJUIPanelAllianceBattleTeamSetting, LJUILogicAllianceBattleTeamSetting>(LJUIGlobal.IdAllianceBattleSingUp, true);
+            Add<LJUIPanelAllianceBattleMain, LJUILogicAllianceBattleMain>(LJUIGlobal.IdAllianceBattleMain, true);
+            Add<LJUIPanelAllianceBattleTeamInfo, LJUILogicAllianceBattleTeamInfo>(LJUIGlobal.IdAllianceBattlingInfo, true);
+            Add<LJUIPanelAllianceBattleFight, LJUILogicAllianceBattleFight>(LJUIGlobal.IdAllianceBattleFight, false);
+            Add<LJUIPanelAllianceBattleSuccessed, LJUILogicAllianceBattleSuccessed>(LJUIGlobal.IdAllianceBattleSuccessed, true);
+            Add<LJUIPanelAllianceBattleFailed, LJUILogicAllianceBattleFailed>(LJUIGlobal.IdAllianceBattleFailed, true);
+            Add<LJUIPanelAllianceBattleResult, LJUILogicAllianceBattleResult>(LJUIGlobal.IdAllianceBattleResult, true);
+            Add<LJUIPanelAllianceBattleDonateMain, LJUILogicAllianceBattleDonateMain>(LJUIGlobal.IdAllianceBattleDonateMain, true);
+            Add<LJUIPanelAllianceBattleDonateSelect, LJUILogicAllianceBattleDonateSelect>(LJUIGlobal.IdAllianceBattleDonateSelect, true);
+            Add<LJUIPanelAllianceBattleShop, LJUILogicAllianceBattleShop>(LJUIGlobal.IdAllianceBattleShop, true);
+            Add<LJUIPanelAllianceBattleRecord, LJUILogicAllianceBattleRecord>(LJUIGlobal.IdAllianceBattleHistory, true);
+            Add<LJUIPanelAllianceBattleAnalytics, LJUILogicAlliancebattleAnalytics>(LJUIGlobal.IdAllianceBattleAnalytics, true);
+            Add<LJUIPanelAllianceBattleTelenologymain, LJUILogicAllianceBattleTelenologymain>(LJUIGlobal.IdAllianceBattleTelenologymain, true);
+            Add<LJUIPanelAllianceBattleTelenologyLvUp, LJUILogicAllianceBattleTelenologyLvUp>(LJUIGlobal.IdAllianceBattleTelenologyLvUp, true);
+            Add<LJUIPanelAllianceBattleTelenologyLvUpSucceed, LJUILogicAllianceBattleTelenologyLvUpSucceed>(LJUIGlobal.IdAllianceBattleTelenologyLvUpSucceed, true);
+            Add<LJUIPanelAlliancePropSelect, LJUILogicAlliancepropSelect>(LJUIGlobal.IdAlliancePropSelect, true);
+            Add<LJUIPanelDialogAllianceBattle, LJUILogicDialogAlliaceBattle>(LJUIGlobal.IdUIDialogAllaianceBattle, true);
 
             // arena
             Add<LJUIPanelArenaMain, LJUILogicArenaMain>(LJUIGlobal.IdUIArenaMain, true);
@@ -152,6 +185,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelArenaFight, LJUILogicArenaFight>(LJUIGlobal.IdUIArenaFight, false);
             Add<LJUIPanelArenaShareChat, LJUILogicArenaShareChat>(LJUIGlobal.IdUIArenaShareChat, true);
             Add<LJUIPanelArenaHistoryRank, LJUILogicArenaHistoryRank>(LJUIGlobal.IdUIArenaTipsHistory, true);
+            Add<LJUIPanelPeakArenaMain, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaMain, true);
             Add<LJUIPanelPeakArenaSetting, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAdjust, true);
             Add<LJUIPanelPeakArenaChallenge, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaChallenge, true);
             Add<LJUIPanelPeakArenaTeamMember, LJUILogic>(LJUIGlobal.IdUIPeakednessTeamMember, true);
