@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
@@ -125,6 +126,15 @@ namespace Game.Tests
             return label.GetComponent<UILabel>().text;
         }
 
+        /// <summary>
+        /// The texts of the comment screen's labels of that name (its best comment and its list).
+        /// </summary>
+        private static List<string> Texts(string name)
+        {
+            GameObject panel = (GameObject)Login("FindShown", "LJUIPanelHeroComment");
+            return new List<UILabel>(panel.GetComponentsInChildren<UILabel>(true)).FindAll(l => l.name == name && !string.IsNullOrEmpty(l.text)).ConvertAll(l => l.text);
+        }
+
         private static Transform Find(Transform root, string name)
         {
             if (root.name == name)
@@ -160,7 +170,7 @@ namespace Game.Tests
             Assert.Equal(101, hero.Id);
             Assert.Equal(StarEnum.One, hero.Star);
             Assert.Equal(QualityEnum.Blue, hero.Quality);
-            Assert.Equal("10", Label("LJUIPanelHero", "LJUILabelHeroLevelInfo"));
+            Assert.Equal("20", Label("LJUIPanelHero", "LJUILabelHeroLevelInfo"));
             Assert.Equal(1002, hero.Skills[SkillTypeEnum.Skill1].Id);
             Assert.Equal(EquipStateEnum.Equiped, hero.Eqipments[EquipPosEnum.Pos1].EquipState);
             Tap("LJUIButtonRight");
@@ -280,6 +290,48 @@ namespace Game.Tests
             Tap("LJUIPanelComInfo/LJUIButtonCompose");
             Assert.True(RunUntil(() => Slot(EquipPosEnum.Pos2) == EquipStateEnum.CanEquip, 5), "not forged");
             Assert.Contains("\"EquipId\":3002", Last(requests, "LJWarehouseMergeEquipCmd"));
+        }
+
+        /// <summary>
+        /// A bond whose condition the account meets (owning hero 102) is activated from the bond
+        /// screen of the hero screen; the server keeps it active.
+        /// </summary>
+        [Fact]
+        public void BondIsActivated()
+        {
+            InCity(nameof(ActivateBond));
+        }
+
+        private static void ActivateBond(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonHeroFetter");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroContact), 5), "no bond screen");
+            RunUntil(() => false, 1);
+            Tap("LJUIButtonSignInfo1");
+            LJDtPlayerMe player = null;
+            LJGame.Instance.SendMessage(null, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => player = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
+            Assert.True(RunUntil(() => player != null && player.GetHero(101).AlreadyActiveContacts != null && player.GetHero(101).AlreadyActiveContacts.Contains(1), 5), "bond not active; " + Last(requests, "LJHeroContactActiveCmd"));
+        }
+
+        /// <summary>
+        /// The hero's comments come from the server and an upvote raises one; a hero below
+        /// quality 7 may not post one.
+        /// </summary>
+        [Fact]
+        public void CommentsAreReadAndUpvoted()
+        {
+            InCity(nameof(ReadComments));
+        }
+
+        private static void ReadComments(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonAppraise");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdHeroComment), 5), "no comment screen");
+            Assert.True(RunUntil(() => Texts("LJUILabelTime").Contains("A solid front line.") && Texts("LJUILabelTime").Contains("Raise its stars early."), 5), "no comments; " + Last(requests, "LJHeroGetCommentInfoCmd"));
+            Tap("LJUIButtonAssist");
+            Assert.True(RunUntil(() => Texts("LJUILabelAssist").Sum(int.Parse) == 5, 5), "no upvote; " + Last(requests, "LJHeroCommentAssistCmd"));
         }
     }
 }

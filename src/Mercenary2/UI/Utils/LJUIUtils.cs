@@ -52,12 +52,12 @@ namespace Cymevel.Mercenary2.UI.Utils
         /// </summary>
         public static void Init()
         {
-            foreach (int dataId in new int[] { LJDataGlobal.IdDtCfgGameMaster, LJDataGlobal.IdDtCfgLanguage,
+            foreach (int dataId in new int[] { LJDataGlobal.IdDtCfgGameMaster, LJDataGlobal.IdDtCfgLanguage, LJDataGlobal.IdDtCfgLanguageEN,
                 LJDataGlobal.IdDtCfgAllianceMaster, LJDataGlobal.IdDtCfgCharLevelSetting, LJDataGlobal.IdDtCfgEquipment,
                 LJDataGlobal.IdDtCfgFontSetting, LJDataGlobal.IdDtCfgFunctionOpen, LJDataGlobal.IdDtCfgHero,
                 LJDataGlobal.IdDtCfgHeroContacts, LJDataGlobal.IdDtCfgItem, LJDataGlobal.IdDtCfgMysticCastle,
                 LJDataGlobal.IdDtCfgNumber, LJDataGlobal.IdDtCfgSkill, LJDataGlobal.IdDtCfgTaskDaily, LJDataGlobal.IdDtCfgVip, LJDataGlobal.IdDtCfgDropBag,
-                LJDataGlobal.IdDtCfgHeroStarPiece })
+                LJDataGlobal.IdDtCfgHeroStarPiece, LJDataGlobal.IdDtCfgGuideTrigger })
             {
                 Instance.GetData(dataId);
             }
@@ -168,7 +168,8 @@ namespace Cymevel.Mercenary2.UI.Utils
 
         public LJDtCLanguageCnTab GetLanTab(string key)
         {
-            LJDtConfig cfg = GetData(LJDataGlobal.IdDtCfgLanguage) as LJDtConfig;
+            // The text table of the chosen language: English (1) has a table of its own.
+            LJDtConfig cfg = GetData(LJLanguageSetting.Instance.GetLanguage() == 1 ? LJDataGlobal.IdDtCfgLanguageEN : LJDataGlobal.IdDtCfgLanguage) as LJDtConfig;
             return cfg != null && key != null ? cfg.GetTab(key.GetHashCode()) as LJDtCLanguageCnTab : null;
         }
 
@@ -371,6 +372,16 @@ namespace Cymevel.Mercenary2.UI.Utils
             return GetTab<LJDtEquipTab>(LJDataGlobal.IdDtCfgEquipment, id);
         }
 
+        public LJDtGuideTriggerCfg GetGuideTriggerCfg()
+        {
+            return GetData(LJDataGlobal.IdDtCfgGuideTrigger) as LJDtGuideTriggerCfg;
+        }
+
+        public LJDtGuideTriggerTab GetGuideTriggerTab(int id)
+        {
+            return GetTab<LJDtGuideTriggerTab>(LJDataGlobal.IdDtCfgGuideTrigger, id);
+        }
+
         public LJDtFunctionOpenTab GetFunctionOpenCfg(int id)
         {
             return GetTab<LJDtFunctionOpenTab>(LJDataGlobal.IdDtCfgFunctionOpen, id);
@@ -408,6 +419,44 @@ namespace Cymevel.Mercenary2.UI.Utils
         public LJDtPItemTab GetItemTab(int id)
         {
             return GetTab<LJDtPItemTab>(LJDataGlobal.IdDtCfgItem, id);
+        }
+
+        /// <summary>
+        /// The mazes of the maze home: of each maze (MysticCastle rows of one name) the row of
+        /// its lowest quality, by id; null until the table is there.
+        /// </summary>
+        public List<int> GetMazeFirstQualityId()
+        {
+            LJDtMysticCastleCfg cfg = GetMysticCastleCfg();
+            if (cfg == null)
+            {
+                return null;
+            }
+            Dictionary<string, LJDtMysticCastleTab> first = new Dictionary<string, LJDtMysticCastleTab>();
+            foreach (int key in cfg.GetTabKeys())
+            {
+                LJDtMysticCastleTab tab = cfg.GetTab(key) as LJDtMysticCastleTab;
+                LJDtMysticCastleTab known;
+                if (tab != null && (!first.TryGetValue(tab.MazeName, out known) || tab.Quality < known.Quality))
+                {
+                    first[tab.MazeName] = tab;
+                }
+            }
+            List<int> ids = new List<int>();
+            foreach (LJDtMysticCastleTab tab in first.Values)
+            {
+                ids.Add(tab.Id);
+            }
+            ids.Sort();
+            return ids;
+        }
+
+        /// <summary>
+        /// The frame sprite of a maze tile of that quality side.
+        /// </summary>
+        public string GetMazeMissionQualitySideName(int qualitySide)
+        {
+            return "UINewIconMazeQuality" + qualitySide;
         }
 
         public LJDtMysticCastleCfg GetMysticCastleCfg()

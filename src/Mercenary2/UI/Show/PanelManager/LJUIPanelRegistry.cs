@@ -76,6 +76,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelDialogEx, LJUILogicDialogEx>(LJUIGlobal.IdUIDialogEx, true);
             Add<LJUIPanelDialogTitle, LJUILogicDialogTitle>(LJUIGlobal.IdUIDialogTitle, true);
             Add<LJUIPanelNewMapHint, LJUILogicNewMapHint>(LJUIGlobal.IdUINewMapHint, false);
+            Add<LJUIPanelPhysicalTip, LJUILogicPhysicalTip>(LJUIGlobal.IdUIPhysicalTips, true);
+            Add<LJUIPanelGainTips, LJUILogicGainTips>(LJUIGlobal.IdUIPanelGainTips, true);
 
             // heroes
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
@@ -83,7 +85,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelStrength, LJUILogic>(LJUIGlobal.IdUIStregth, true);
             Add<LJUIPanelComInfo, LJUILogicComInfo>(LJUIGlobal.IdUIComposeInfo, true);
             Add<LJUIPanelCompose, LJUILogicCompose>(LJUIGlobal.IdUICompose, true);
-            Add<LJUIPanelHeroJiBan, LJUILogic>(LJUIGlobal.IdUIHeroContact, true);
+            Add<LJUIPanelHeroJiBan, LJUILogicHeroJiBan>(LJUIGlobal.IdUIHeroContact, true);
             Add<LJUIPanelGainNewHero, LJUILogic>(LJUIGlobal.IdUIGainNewHero, true);
             Add<LJUIPanelHeroComment, LJUILogicHeroComment>(LJUIGlobal.IdHeroComment, true);
             Add<LJUIPanelBookHeroMainEx, LJUILogicBookHeroMainEx>(LJUIGlobal.IdUIBookHeroMainEx, true);
@@ -215,6 +217,14 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelVirtualFight, LJUILogicVirtualFight>(LJUIGlobal.IdUIVirtualFight, false);
 
             // maze
+            Add<LJUIPanelMazeMain, LJUILogic>(LJUIGlobal.IdUIMazeMain, true);
+            Add<LJUIPanelMazePreview, LJUILogic>(LJUIGlobal.IdUIMazePreview, true);
+            Add<LJUIPanelMazeEnemyTroops, LJUILogic>(LJUIGlobal.IdUIMazeEnemyTroops, true);
+            Add<LJUIPanelMazeFightWin, LJUILogic>(LJUIGlobal.IdUIMazeFightWin, false);
+            Add<LJUIPanelMazeOver, LJUILogic>(LJUIGlobal.IdUIMazeOver, false);
+            Add<LJUIPanelExpeditionMain, LJUILogicExpeditionMain>(LJUIGlobal.IdUIExpeditionMain, true);
+            Add<LJUIPanelExpeditionSelect, LJUILogicExpeditionSelect>(LJUIGlobal.IdUIExpeditionSelect, true);
+            Add<LJUIPanelExpeditionWin, LJUILogic>(LJUIGlobal.IdUIExpeditionWin, false);
         }
 
         private static void Add<TPanel, TLogic>(int id, bool backCloses)
