@@ -1,4 +1,4 @@
-// Stand-in for the Unibill in-app billing plug-in: no store is reachable, so the catalogue is empty and every purchase fails, unless a test supplies products and turns purchases on.
+// Stand-in for the Unibill in-app billing plug-in: no store is reachable, so the catalogue is the game's inventory resource and every purchase fails, unless a test turns purchases on.
 using System;
 using System.Collections.Generic;
 using Unibill;
@@ -108,6 +108,18 @@ public static class Unibiller
         {
             items.AddRange(products);
         }
+        else
+        {
+            // Without a list, the products of the game's inventory resource: [{"id", "name", "price", "currency"}].
+            UnityEngine.TextAsset inventory = UnityEngine.Resources.Load("unibillInventory.json") as UnityEngine.TextAsset;
+            if (inventory != null)
+            {
+                foreach (Newtonsoft.Json.Linq.JToken p in Newtonsoft.Json.Linq.JArray.Parse(inventory.text))
+                {
+                    items.Add(new PurchasableItem((string)p["id"], (string)p["name"], (decimal)p["price"], (string)p["currency"]));
+                }
+            }
+        }
         Initialised = items.Count > 0;
         if (onBillerReady != null)
         {
@@ -122,6 +134,32 @@ public static class Unibiller
     }
 
     public static void initiatePurchase(PurchasableItem item, string developerPayload)
+    {
+        // A store answers half a second later, never inside the call.
+        if (answerer == null)
+        {
+            UnityEngine.GameObject go = new UnityEngine.GameObject("Unibill");
+            UnityEngine.Object.DontDestroyOnLoad(go);
+            answerer = go.AddComponent<Answerer>();
+        }
+        answers.Enqueue(new KeyValuePair<float, Action>(UnityEngine.Time.time + 0.5f, delegate { Answer(item); }));
+    }
+
+    static readonly Queue<KeyValuePair<float, Action>> answers = new Queue<KeyValuePair<float, Action>>();
+    static Answerer answerer;
+
+    class Answerer : UnityEngine.MonoBehaviour
+    {
+        void Update()
+        {
+            while (answers.Count > 0 && answers.Peek().Key <= UnityEngine.Time.time)
+            {
+                answers.Dequeue().Value();
+            }
+        }
+    }
+
+    static void Answer(PurchasableItem item)
     {
         if (!Initialised || !PurchasesSucceed || item == null)
         {

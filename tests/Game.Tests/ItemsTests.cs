@@ -335,5 +335,27 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Held(20001) == 4, 5), "the goods are not in the bag");
             Assert.Equal(80, Me().Diamond);
         }
+
+        /// <summary>
+        /// The jewel button lists the pay products; ordering one reaches the store stand-in,
+        /// which answers unpaid: the progress panel closes, nothing is validated or added.
+        /// </summary>
+        [Fact]
+        public void UnpaidPurchaseAddsNothing()
+        {
+            InCity(nameof(BuyUnpaid));
+        }
+
+        private static void BuyUnpaid(List<string> requests)
+        {
+            Tap("LJUIPanelMain/LJUIButtonJewel");
+            Assert.True(RunUntil(() => Login("FindShown", "LJUIPanelPanRecharge/LJUIScrollPanelPay/LJUIButtonSelect1") != null, 5), "the pay list is empty");
+            Tap("LJUIPanelPanRecharge/LJUIScrollPanelPay/LJUIButtonSelect0");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdCharge), 2), "the order did not reach the store");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdCharge), 5), "the unpaid answer did not close the progress panel");
+            RunUntil(() => false, 1);
+            Assert.Equal(0, Count(requests, "LJRechargeVaild"));
+            Assert.Equal(100, Me().Diamond);
+        }
     }
 }

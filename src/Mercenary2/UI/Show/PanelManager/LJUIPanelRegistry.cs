@@ -106,6 +106,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelMallBox, LJUILogicMallBox>(LJUIGlobal.IdUIBagMallBox, true);
             Add<LJUIPanelBuyDialog, LJUILogicBuyDialog>(LJUIGlobal.IdBuyDialog, true);
             Add<LJUIPanelReCharge, LJUILogicReCharge>(LJUIGlobal.IdCharge, false);
+            Add<LJUIPanelPanRecharge, LJUILogicPanRecharge>(LJUIGlobal.IdUIPanRecharge, true);
             Add<LJUIPanelActivity, LJUILogicActivityMain>(LJUIGlobal.IdUIActivityPanelMain, true);
             Add<LJUIPanelActivityLevelUp, LJUILogicActivityLevelUp>(LJUIGlobal.IdUIActivityLevelUp, true);
             Add<LJUIPanelActivityPurchase, LJUILogicActivityPurchase>(LJUIGlobal.IdUIActivityPurchaseNotice, true);
