@@ -39,6 +39,11 @@ namespace Cymevel.Mercenary2.UI.Utils
                 if (instance == null)
                 {
                     instance = new LJUIUtils();
+                    // A relogin drops the instance: the fresh one asks for the tables again.
+                    if (LJGame.Instance.inited)
+                    {
+                        Init();
+                    }
                 }
                 return instance;
             }
