@@ -107,8 +107,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIDataMain.Instance.Register(LJUIDataMain.NoticeType.MallBox, OnMallBoxNoticeChange);
             LJUIDataMain.Instance.Register(LJUIDataMain.NoticeType.ActivityChange, OnActivityChanged);
             
-            // The activity red dot depends on pdtData, so player data is queried once;
-            // CheckActivityRedDotState reads pdtData without a null check.
+            // The activity red dot depends on pdtData, so player data is queried once.
             if (pdtData == null)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
@@ -364,12 +363,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         
         /// <summary>
         /// Shows the dot if any non-null activity asks for one. The dot is hidden when the list is
-        /// null or no activity asks. pdtData must already be set.
+        /// null or no activity asks, or while pdtData is not set yet.
         /// </summary>
         public void CheckActivityRedDotState()
         {
             bool show = false;
-            if (pdtData.OperatingActivities != null)
+            if (pdtData != null && pdtData.OperatingActivities != null)
             {
                 foreach (LJOperatingActivity item in pdtData.OperatingActivities)
                 {
