@@ -417,11 +417,11 @@ namespace Cymevel.Mercenary2
                 {
                     case LJAllianceWorldStateTypeEnum.Enroll:
                     case LJAllianceWorldStateTypeEnum.Match:
-                        LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdAllianceBattleMain, true, false, true);
+                        LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdAllianceBattleBegin, true, false, true);
                         break;
                     case LJAllianceWorldStateTypeEnum.Prepare:
                     case LJAllianceWorldStateTypeEnum.Fight:
-                        LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdAllianceBattleFight, true);
+                        LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdAllianceBattleMain, true);
                         break;
                 }
                 return true;

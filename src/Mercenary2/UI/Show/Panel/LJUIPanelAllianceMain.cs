@@ -714,7 +714,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         void OnClickAllianceFight(object obj)
         {
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceBegin);
-            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleMain, true, false, true);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleBegin, true, false, true);
         }
 
         void OnClickAllianceDonate(object obj)

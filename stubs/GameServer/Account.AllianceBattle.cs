@@ -1,0 +1,65 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Cymevel.MercenarySoldier2.Protocols;
+
+namespace GameServer
+{
+    /// <summary>
+    /// The account's alliance's battle (AllianceBattle): its state, the sign-ups (the other
+    /// members' count and whether the account asked), the declared number of fighters and the
+    /// time the match is made.
+    /// </summary>
+    public partial class Account
+    {
+        partial void AllianceBattle(LJProtocolCode request, JsonObject req, JsonObject result)
+        {
+            JsonObject battle = Stored("AllianceBattle");
+            string charId = (string)Stored("LJCharInfoResultProtocol")["CharId"];
+            JsonArray joined = battle["Joined"] as JsonArray ?? (JsonArray)(battle["Joined"] = new JsonArray());
+            switch (request)
+            {
+                case LJProtocolCode.LJAllianceWorldRequestCmd:
+                    if (!joined.Any(j => (string)j == charId))
+                    {
+                        joined.Add(charId);
+                    }
+                    result["RequestNum"] = (int)battle["SignUps"] + joined.Count;
+                    break;
+                case LJProtocolCode.LJAllianceWorldDeclareCmd:
+                    // 10, 20, 30 or 40 fighters, no more than have signed up.
+                    int num = req["FighterNum"] != null ? (int)req["FighterNum"] : 0;
+                    if ((int)battle["State"] != (int)LJAllianceWorldStateTypeEnum.Enroll || num < 10 || num > 40 || num % 10 != 0
+                        || num > (int)battle["SignUps"] + joined.Count)
+                    {
+                        Refuse(LJDataConstCode.ERR_INVALID_ALLIANCE_CHANGE);
+                        break;
+                    }
+                    battle["State"] = (int)LJAllianceWorldStateTypeEnum.Match;
+                    battle["FighterNum"] = num;
+                    battle["MatchTime"] = DateTime.Now.AddSeconds((int)battle["MatchSeconds"]);
+                    BattleInfo(battle, charId, result);
+                    break;
+                case LJProtocolCode.LJAllianceWorldInfoCmd:
+                    BattleInfo(battle, charId, result);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The battle as LJAllianceWorldInfoResultProtocol.
+        /// </summary>
+        private void BattleInfo(JsonObject battle, string charId, JsonObject result)
+        {
+            JsonArray joined = (JsonArray)battle["Joined"];
+            int signUps = (int)battle["SignUps"] + joined.Count;
+            result["State"] = (int)battle["State"];
+            result["Enroll"] = new JsonObject { ["IsRequest"] = joined.Any(j => (string)j == charId), ["RequestNum"] = signUps, ["EnrollNum"] = signUps };
+            result["Match"] = new JsonObject
+            {
+                ["FightNum"] = battle["FighterNum"] != null ? (int)battle["FighterNum"] : 0,
+                ["MatchTime"] = battle["MatchTime"] != null ? battle["MatchTime"].DeepClone() : DateTime.Now, ["MatchTimes"] = 0,
+            };
+        }
+    }
+}
