@@ -40,6 +40,11 @@ namespace GameServer
                     battle["MatchTime"] = DateTime.Now.AddSeconds((int)battle["MatchSeconds"]);
                     BattleInfo(battle, charId, result);
                     break;
+                case LJProtocolCode.LJAllianceExitCmd:
+                case LJProtocolCode.LJAllianceDisbandCmd:
+                    // Leaving the alliance drops the account's sign-up.
+                    joined.Remove(joined.FirstOrDefault(j => (string)j == charId));
+                    break;
                 case LJProtocolCode.LJAllianceWorldInfoCmd:
                     BattleInfo(battle, charId, result);
                     break;

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using Cymevel.Mercenary2;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.UI;
+using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.UI.Manager;
+using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.MercenarySoldier2.Protocols;
+using UnityEngine;
+using UnityEngine.Internal;
+using Xunit;
+using static Game.Tests.StartLoginTests;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The alliance battle's jobs, opened from the alliance's main panel as a player does, in one
+    /// fresh game logged in to the stand-in server once for the class.
+    /// </summary>
+    [Collection("Started game")]
+    public class AllianceBattleTests
+    {
+        private static FreshGame context;
+        private static Type fresh;
+        private static List<string> requests;
+
+        private static void Run(string job)
+        {
+            if (context == null)
+            {
+                Assembly self = typeof(AllianceBattleTests).Assembly;
+                context = new FreshGame(Path.GetDirectoryName(self.Location));
+                fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(AllianceBattleTests).FullName);
+            }
+            try
+            {
+                fresh.GetMethod(job, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+
+        /// <summary>
+        /// In the city with the activity board closed, a member of the alliance named (joined from
+        /// the begin screen's list, or created as its chairman).
+        /// </summary>
+        internal static List<string> Requests { get { return requests; } }
+
+        internal static void InAlliance(string create)
+        {
+            if (requests == null)
+            {
+                requests = new List<string>();
+                StartServer(Path.Combine(Path.GetTempPath(), "AllianceBattleTests-" + Guid.NewGuid().ToString("N")), requests);
+                PlayerLoop.PlaceholderScenes = true;
+                GameObject starter = new GameObject("Starter");
+                new GameObject("Root").transform.parent = starter.transform;
+                new GameObject("GameLogo");
+                starter.AddComponent<LJStarter>();
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 60), "login screen not reached");
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10);
+                Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
+                Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
+                Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
+                RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10);
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 60), "city not reached");
+                RunUntil(() => false, 1);
+                Type("LJUIPanelName/LJUIInputSignName", "Hero1");
+                Tap("LJUIPanelName/LJUIButtonOk");
+                Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 10), "name not taken");
+                RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityPanelMain), 3);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIActivityPanelMain);
+            }
+            LJUIDataAlliance.Instance.OpenFromChat = false;
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceBegin, true);
+            Assert.True(RunUntil(() => FindShown("Item1/LJUILabelArmyName") != null, 10), "alliances not listed");
+            if (create == null)
+            {
+                Tap("LJUIButtonJoin");
+            }
+            else
+            {
+                FindShown("LJUIPanelAllianceBegin").transform.Find("LJUICreate").gameObject.SetActive(true);
+                Type("LJUICreate/LJUIInputAllianceID", create);
+                Tap("LJUICreate/LJUIButtonCreate");
+                Tap("LJUIPanelDialog/LJUIButtonOk");
+            }
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceMain/LJUILabelAllianceName") != null
+                && FindShown("LJUIPanelAllianceMain/LJUILabelAllianceName").GetComponent<UILabel>().text == (create ?? "Iron Wolves"), 10), "alliance not shown");
+        }
+
+        [Fact]
+        public void MemberSignsUp()
+        {
+            Run(nameof(RunSignUp));
+        }
+
+        private static void RunSignUp()
+        {
+            InAlliance(null);
+            Tap("LJUIPanelAllianceMain/LJUIButtonControl1");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleBegin/LJUILabelAllianceFight") != null, 10), "begin screen not shown");
+            RunUntil(() => false, 0.5);
+            Tap("LJUIPanelAllianceBattleBegin/LJUIButtonAlliance");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleBegin/LJUIButtonAllianceGray") != null, 10), "not signed up");
+            Assert.Equal(1, Count(requests, "LJAllianceWorldRequestCmd"));
+            Tap("LJUIPanelAllianceBattleBegin/LJUIButtonClose");
+        }
+    }
+
+    /// <summary>
+    /// The chairman's declaring, in a fresh game of its own (a player who left an alliance waits
+    /// a day before founding one).
+    /// </summary>
+    [Collection("Started game")]
+    public class AllianceBattleDeclareTests
+    {
+        private static FreshGame context;
+        private static Type fresh;
+
+        [Fact]
+        public void ChairmanDeclaresANumber()
+        {
+            if (context == null)
+            {
+                Assembly self = typeof(AllianceBattleDeclareTests).Assembly;
+                context = new FreshGame(Path.GetDirectoryName(self.Location));
+                fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(AllianceBattleDeclareTests).FullName);
+            }
+            try
+            {
+                fresh.GetMethod(nameof(RunDeclare), BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+
+        /// <summary>
+        /// The 11 signed up allow 10 fighters: no number chosen is refused, 20 is not offered.
+        /// </summary>
+        private static void RunDeclare()
+        {
+            AllianceBattleTests.InAlliance("Bears");
+            List<string> requests = AllianceBattleTests.Requests;
+            Tap("LJUIPanelAllianceMain/LJUIButtonControl1");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleBegin/LJUILabelAllianceFight") != null, 10), "begin screen not shown");
+            RunUntil(() => false, 0.5);
+            Tap("LJUIPanelAllianceBattleBegin/LJUIButtonAlliance");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdAllianceBattleNumber), 10), "declare not offered");
+            Assert.Null(FindShown("LJUIPanelAllianceBattleNumber/LJUIToggleGetStrength2"));
+            Tap("LJUIPanelAllianceBattleNumber/LJUIButtonAllianceYes");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUITips), 5), "no number not refused");
+            Assert.Equal(0, Count(requests, "LJAllianceWorldDeclareCmd"));
+            Tap("LJUIPanelAllianceBattleNumber/LJUIToggleGetStrength1");
+            Tap("LJUIPanelAllianceBattleNumber/LJUIButtonAllianceYes");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdAllianceBattleNumber) && LJUIDataAllianceBattle.Instance.BattleState == LJAllianceWorldStateTypeEnum.Match, 10), "not declared");
+            Assert.Contains("\"FighterNum\":10", requests.Find(r => r.StartsWith("LJAllianceWorldDeclareCmd")));
+        }
+    }
+}
