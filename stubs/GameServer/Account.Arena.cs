@@ -47,6 +47,14 @@ namespace GameServer
                 case LJProtocolCode.LJArenaChallengeCmd:
                     ArenaChallenge(arena, me, req, result);
                     break;
+                case LJProtocolCode.LJSublimeArenaGetInfoCmd:
+                case LJProtocolCode.LJSublimeArenaChangeLineupCmd:
+                case LJProtocolCode.LJSublimeArenaGetChallengersCmd:
+                case LJProtocolCode.LJSublimeArenaChallengeCmd:
+                case LJProtocolCode.LJSublimeArenaGetAwardCmd:
+                case LJProtocolCode.LJSublimeArenaGetWarRecodeCmd:
+                    Peak(request, req, result, Stored("PeakArena"));
+                    break;
                 case LJProtocolCode.LJShareBattleCmd:
                     ShareBattle(req);
                     break;
@@ -121,6 +129,120 @@ namespace GameServer
             ((JsonArray)arena["Records"]).Add(record.DeepClone());
             result["Money"] = money;
             result["RecordInfo"] = record;
+        }
+
+        /// <summary>
+        /// Peak arena (Results.PeakArena): the account's rank, challenges left, coins to claim and
+        /// three defence teams (no hero in two teams), the challengers with their three teams,
+        /// and the fight records. A challenge is three bouts, team against team, each won by the
+        /// greater power; two won bouts take the challenger's better rank.
+        /// </summary>
+        private void Peak(LJProtocolCode request, JsonObject req, JsonObject result, JsonObject peak)
+        {
+            JsonArray teams = (JsonArray)peak["Teams"];
+            switch (request)
+            {
+                case LJProtocolCode.LJSublimeArenaChangeLineupCmd:
+                    List<int> ids = Enumerable.Range(0, 3).SelectMany(i => (req["Defenders" + i] as JsonArray ?? new JsonArray()).Select(n => (int)n)).ToList();
+                    if (ids.Count != ids.Distinct().Count())
+                    {
+                        Refuse(LJDataConstCode.ERR_PEAK_HERO_IN_TWO_TEAMS);
+                        return;
+                    }
+                    for (int i = 0; i < 3; i++)
+                    {
+                        teams[i] = req["Defenders" + i] != null ? req["Defenders" + i].DeepClone() : new JsonArray();
+                    }
+                    break;
+                case LJProtocolCode.LJSublimeArenaGetAwardCmd:
+                    result["AwardCoinNum"] = (int)peak["SublimeCoinNum"];
+                    peak["SublimeCoinNum"] = 0;
+                    break;
+                case LJProtocolCode.LJSublimeArenaGetChallengersCmd:
+                    result["ChallengerInfos"] = new JsonArray(((JsonArray)peak["Challengers"]).OfType<JsonObject>().Select((c, i) => (JsonNode)new JsonObject
+                    {
+                        ["Vip"] = 0, ["Rank"] = (int)c["Rank"], ["Icon"] = (int)c["Icon"], ["Level"] = (int)c["Level"], ["Name"] = (string)c["Name"],
+                        ["CharId"] = (string)c["CharId"], ["IsFighting"] = false, ["Index"] = i, ["WinTimes"] = (int)c["WinTimes"], ["AllianceName"] = string.Empty,
+                        ["Defenders"] = new JsonArray(Enumerable.Range(0, 3).Select(t => (JsonNode)ArenaWar(PeakTeam(c, t))).ToArray()),
+                    }).ToArray());
+                    break;
+                case LJProtocolCode.LJSublimeArenaChallengeCmd:
+                    PeakChallenge(req, result, peak);
+                    break;
+                case LJProtocolCode.LJSublimeArenaGetWarRecodeCmd:
+                    result["WarRecodeInfos"] = peak["Records"].DeepClone();
+                    break;
+            }
+            result["SublimeInfo"] = new JsonObject
+            {
+                ["MyRank"] = (int)peak["MyRank"], ["SublimeCoinNum"] = (int)peak["SublimeCoinNum"], ["RemainNum"] = (int)peak["RemainNum"],
+                ["CoolDownTime"] = DateTime.MinValue, ["BuyTicketTimes"] = 0,
+            };
+            for (int i = 0; i < 3; i++)
+            {
+                result["Defenders" + i] = teams[i].DeepClone();
+            }
+        }
+
+        /// <summary>
+        /// One team of a peak-arena player as an arena player (its heroes only).
+        /// </summary>
+        private JsonObject PeakTeam(JsonObject player, int team)
+        {
+            JsonObject one = (JsonObject)player.DeepClone();
+            one["Heroes"] = ((JsonArray)player["Teams"])[team].DeepClone();
+            return one;
+        }
+
+        private void PeakChallenge(JsonObject req, JsonObject result, JsonObject peak)
+        {
+            JsonArray challengers = (JsonArray)peak["Challengers"];
+            int index = req["Index"] != null ? (int)req["Index"] : -1;
+            if ((int)peak["RemainNum"] <= 0 || index < 0 || index >= challengers.Count)
+            {
+                Refuse(LJDataConstCode.ERR_ARENA_NO_CHALLENGE_TIMES);
+                return;
+            }
+            JsonObject enemy = (JsonObject)challengers[index];
+            JsonObject me = ArenaMe(Stored("Arena"));
+            JsonArray all = Stored("LJHeroInfosResultProtocol")["HeroInfos"] as JsonArray ?? new JsonArray();
+            JsonArray results = new JsonArray();
+            int won = 0;
+            for (int t = 0; t < 3; t++)
+            {
+                JsonArray ids = req["Challenge" + t] as JsonArray ?? new JsonArray();
+                JsonObject mine = (JsonObject)me.DeepClone();
+                mine["Heroes"] = new JsonArray(all.Where(h => ids.Any(n => (int)n == (int)h["HeroId"])).Select(h => h.DeepClone()).ToArray());
+                JsonObject theirs = PeakTeam(enemy, t);
+                bool win = ((JsonArray)mine["Heroes"]).Count > 0 && ArenaPower(mine) >= ArenaPower(theirs);
+                won += win ? 1 : 0;
+                results.Add(new JsonObject
+                {
+                    ["Challenger"] = ArenaWar(mine), ["Defender"] = ArenaWar(theirs), ["RandomSeed"] = new Random().Next(),
+                    ["FightEndResult"] = new JsonObject { ["WarResult"] = win ? (int)LJWarResult.Success : (int)LJWarResult.Fail },
+                });
+            }
+            int myRank = (int)peak["MyRank"];
+            int enemyRank = (int)enemy["Rank"];
+            bool victory = won >= 2;
+            if (victory && enemyRank < myRank)
+            {
+                peak["MyRank"] = enemyRank;
+                enemy["Rank"] = myRank;
+            }
+            peak["RemainNum"] = (int)peak["RemainNum"] - 1;
+            ((JsonArray)peak["Records"]).Add(new JsonObject
+            {
+                ["RecodeId"] = Guid.NewGuid().ToString("N"), ["WarTime"] = DateTime.Now,
+                ["ChallengerRank"] = (int)peak["MyRank"], ["DefenderRank"] = (int)enemy["Rank"],
+                ["WinnerId"] = victory ? (string)me["CharId"] : (string)enemy["CharId"],
+                ["ChallengerId"] = (string)me["CharId"], ["DefenderId"] = (string)enemy["CharId"],
+                ["ChallengerName"] = (string)me["Name"], ["DefenderName"] = (string)enemy["Name"],
+                ["ChallengerLevel"] = (int)me["Level"], ["DefenderLevel"] = (int)enemy["Level"],
+                ["ChallengerIcon"] = (int)me["Icon"], ["DefenderIcon"] = (int)enemy["Icon"],
+                ["ChallengerVip"] = 0, ["DefenderVip"] = 0, ["WarResults"] = results.DeepClone(),
+            });
+            result["WarResults"] = results;
         }
 
         /// <summary>

@@ -16,6 +16,7 @@ namespace Cymevel.MercenarySoldier2.Protocols
         ERR_SWEEP_NOT_ENOUGH = 1202,
         ERR_ARENA_DEFFENSE_CHANGED = 1301,
         ERR_ARENA_NO_CHALLENGE_TIMES = 1302,
+        ERR_PEAK_HERO_IN_TWO_TEAMS = 1303,
         ERR_ITEM_NOT_ENOUGH = 1401,
         ERR_MONEY_NOT_ENOUGH = 1402,
         ERR_SHOP_SOLD_OUT = 1403,
