@@ -185,7 +185,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelArenaFight, LJUILogicArenaFight>(LJUIGlobal.IdUIArenaFight, false);
             Add<LJUIPanelArenaShareChat, LJUILogicArenaShareChat>(LJUIGlobal.IdUIArenaShareChat, true);
             Add<LJUIPanelArenaHistoryRank, LJUILogicArenaHistoryRank>(LJUIGlobal.IdUIArenaTipsHistory, true);
-            Add<LJUIPanelPeakArenaMain, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaMain, true);
+            Add<LJUIPanelPeakArenaMain, LJUILogicPeakArenaMain>(LJUIGlobal.IdUIPeakednessArenaMain, true);
             Add<LJUIPanelPeakArenaSetting, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAdjust, true);
             Add<LJUIPanelPeakArenaChallenge, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaChallenge, true);
             Add<LJUIPanelPeakArenaTeamMember, LJUILogic>(LJUIGlobal.IdUIPeakednessTeamMember, true);
