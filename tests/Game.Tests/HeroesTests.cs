@@ -293,6 +293,30 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The worn equipment of slot 1 is enhanced from its enhance screen with its copy in the
+        /// bag; the answer raises its enhance experience. A second try, the copy used up, is
+        /// refused before anything is sent.
+        /// </summary>
+        [Fact]
+        public void EquipmentIsEnhancedAndRefusedWithoutMaterial()
+        {
+            InCity(nameof(Enhance));
+        }
+
+        private static void Enhance(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonEquip1");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIStregth), 5), "no enhance screen");
+            Tap("LJUIPanelStrength/LJUIButtonSumUp");
+            Assert.True(RunUntil(() => LJUIDataEquip.Instance.equip.CurMagicExp == 100, 5), "not enhanced");
+            Assert.Contains("\"EnhanceStuff\":{\"3001\":1}", Last(requests, "LJHeroEquipEnhanceCmd"));
+            Tap("LJUIPanelStrength/LJUIButtonSumUp");
+            RunUntil(() => false, 1);
+            Assert.Equal(1, (int)Login("Count", requests, "LJHeroEquipEnhanceCmd"));
+        }
+
+        /// <summary>
         /// A bond whose condition the account meets (owning hero 102) is activated from the bond
         /// screen of the hero screen; the server keeps it active.
         /// </summary>

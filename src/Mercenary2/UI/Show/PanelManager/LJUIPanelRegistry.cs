@@ -82,7 +82,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // heroes
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroInfo, true);
-            Add<LJUIPanelStrength, LJUILogic>(LJUIGlobal.IdUIStregth, true);
+            Add<LJUIPanelStrength, LJUILogicStrength>(LJUIGlobal.IdUIStregth, true);
             Add<LJUIPanelComInfo, LJUILogicComInfo>(LJUIGlobal.IdUIComposeInfo, true);
             Add<LJUIPanelCompose, LJUILogicCompose>(LJUIGlobal.IdUICompose, true);
             Add<LJUIPanelHeroJiBan, LJUILogicHeroJiBan>(LJUIGlobal.IdUIHeroContact, true);
