@@ -132,7 +132,7 @@ namespace Game.Tests
         /// <summary>
         /// Mission info's fight, the two heroes chosen, the battle on to its win or lose panel.
         /// </summary>
-        private static void Fight(int resultPanel)
+        private static void Fight(int resultPanel, bool pause = false)
         {
             Tap("LJUIPanelMissionInfo/LJUIButtonFight");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect) && Child("LJUIPanelFightSelect", "LJUIButtonSelectHero1") != null, 5), "fight select not shown");
@@ -147,6 +147,16 @@ namespace Game.Tests
             // the fight field's auto toggle, as the player turns it on
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightField), 30), "no fight field");
             LJUIDataFight.Instance.RaiseAutoToggleClick(true);
+            if (pause)
+            {
+                // the pause panel stops the battle's clock until it is continued
+                Tap("LJUIPanelFightField/LJUIButtonPause");
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightPause), 5), "no pause panel");
+                Assert.Equal(0f, Time.timeScale);
+                Tap("LJUIPanelFightPause/LJUIButtonContinue");
+                Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightPause), 5), "pause panel not closed");
+                Assert.Equal(1f, Time.timeScale);
+            }
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(resultPanel), 120), "no result panel " + resultPanel);
         }
 
@@ -216,7 +226,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HarderMissionLostShowsTheLosePanelAndItsWayBack()
+        public void HarderMissionPausedAndLostShowsTheLosePanelAndItsWayBack()
         {
             Run(nameof(RunLose));
         }
@@ -236,7 +246,7 @@ namespace Game.Tests
                 InCity();
             }
             OpenMission(10004);
-            Fight(LJUIGlobal.IdUIFightLose);
+            Fight(LJUIGlobal.IdUIFightLose, true);
             StringAssert(Last(requests, "LJPVEFighteEndCmd"), "\"WarResult\":2");
             Tap("LJUIPanelFightLose/LJUIButtonQuit");
             InCity();

@@ -31,23 +31,21 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             if (obj is LJUIDefine.PanelBaseMessage)
             {
-                LJUIDefine.PanelBaseMessage message = (LJUIDefine.PanelBaseMessage)obj;
-                if (Panel is LJUIPanelFightPause && message == LJUIDefine.PanelBaseMessage.PanelShow)
+                // the battle's clock stands while the pause panel is up
+                if (Panel is LJUIPanelFightPause && (LJUIDefine.PanelBaseMessage)obj == LJUIDefine.PanelBaseMessage.PanelShow)
                 {
                     Time.timeScale = 0f;
-                }
-                else if (Panel is LJUIPanelFightPause && (message == LJUIDefine.PanelBaseMessage.PanelHide || message == LJUIDefine.PanelBaseMessage.PanelDestory))
-                {
-                    Time.timeScale = 1f;
                 }
                 return;
             }
             switch (obj as string)
             {
                 case LJUIPanelFightPause.ContinueBtnEvent:
+                    Time.timeScale = 1f;
                     LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightPause);
                     break;
                 case LJUIPanelFightLose.QuitBtnEvent:
+                    Time.timeScale = 1f;
                     LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightPause);
                     LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.StayCity);
                     break;

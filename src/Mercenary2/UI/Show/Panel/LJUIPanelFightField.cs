@@ -3,11 +3,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
     using Cymevel.Mercenary2.Message;
     using Cymevel.Mercenary2.UI.Data;
     using Cymevel.Mercenary2.UI.Show.Widget;
+    using Cymevel.Mercenary2.UI.Utils;
 
     /// <summary>
     /// The in-battle HUD of a PvE battle (panel 21): fight time, each hero's health and energy with
-    /// its final-skill button, the two battle items, the auto toggle, and the Go button that starts
-    /// the next wave. It talks to the battle only through LJUIDataFight.
+    /// its final-skill button, the two battle items, the auto toggle, the Go button that starts
+    /// the next wave, and the pause button (the pause panel, 22). It talks to the battle only through LJUIDataFight.
     /// </summary>
     public class LJUIPanelFightField : LJUIPanel
     {
@@ -33,6 +34,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             _toggleAuto = FindWidget<LJUIToggleButton>("LJUIToggleAuto");
             _btnGo.AddMsgHandler(OnClickGo);
             _toggleAuto.AddMsgHandler(OnClickAuto);
+            FindWidget<LJUIButton>("LJUIButtonPause").AddMsgHandler(OnClickPause);
             for (int i = 0; i < HeroCount; i++)
             {
                 _barHp[i] = FindWidget<LJUIProgressBar>("LJUIProgressHeroHp" + i);
@@ -96,6 +98,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             _btnGo.SetVisible(false);
             LJUIDataFight.Instance.RaiseGoButtonClick();
+        }
+
+        private void OnClickPause(object obj)
+        {
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightPause, true);
         }
 
         private void OnClickAuto(object obj)
