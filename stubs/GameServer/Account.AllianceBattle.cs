@@ -45,10 +45,46 @@ namespace GameServer
                     // Leaving the alliance drops the account's sign-up.
                     joined.Remove(joined.FirstOrDefault(j => (string)j == charId));
                     break;
+                case LJProtocolCode.LJAllianceWorldDonationInfoCmd:
+                    Donation(battle, result);
+                    break;
+                case LJProtocolCode.LJAllianceWorldDonateCmd:
+                    // One donation a cool-down; the gold the alliance table asks is paid.
+                    JsonObject donation = (JsonObject)battle["Donation"];
+                    int gold;
+                    int.TryParse(AllianceMaster("DonateGold"), out gold);
+                    if ((bool)donation["IsLimit"] && (DateTime)donation["CoolDownTime"] > DateTime.Now || !Pay((int)LJMoneyTypeEnum.Gold, gold))
+                    {
+                        Refuse(LJDataConstCode.ERR_MONEY_NOT_ENOUGH);
+                        break;
+                    }
+                    donation["IsLimit"] = true;
+                    donation["CoolDownTime"] = DateTime.Now.AddSeconds((int)battle["DonateSeconds"]);
+                    Donation(battle, result);
+                    break;
+                case LJProtocolCode.LJAllianceWorldClearCDCmd:
+                    battle["Donation"]["IsLimit"] = false;
+                    battle["Donation"]["CoolDownTime"] = DateTime.Now;
+                    result["IsLimit"] = false;
+                    result["CoolDownTime"] = battle["Donation"]["CoolDownTime"].DeepClone();
+                    break;
                 case LJProtocolCode.LJAllianceWorldInfoCmd:
                     BattleInfo(battle, charId, result);
                     break;
             }
+        }
+
+        /// <summary>
+        /// The account's donations (LJAllianceWorldDonationInfoResultProtocol) with its alliance's honour.
+        /// </summary>
+        private void Donation(JsonObject battle, JsonObject result)
+        {
+            foreach (System.Collections.Generic.KeyValuePair<string, JsonNode> field in (JsonObject)battle["Donation"])
+            {
+                result[field.Key] = field.Value.DeepClone();
+            }
+            JsonObject mine = AllianceOf(Stored("LJCharInfoResultProtocol")["AllianceId"] != null ? (int)Stored("LJCharInfoResultProtocol")["AllianceId"] : 0);
+            result["Honour"] = mine != null ? (int)mine["Honour"] : 0;
         }
 
         /// <summary>

@@ -106,7 +106,7 @@ namespace Game.Tests
 
         private static void RunSignUp()
         {
-            InAlliance(null);
+            Member();
             Tap("LJUIPanelAllianceMain/LJUIButtonControl1");
             Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleBegin/LJUILabelAllianceFight") != null, 10), "begin screen not shown");
             RunUntil(() => false, 0.5);
@@ -114,6 +114,43 @@ namespace Game.Tests
             Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleBegin/LJUIButtonAllianceGray") != null, 10), "not signed up");
             Assert.Equal(1, Count(requests, "LJAllianceWorldRequestCmd"));
             Tap("LJUIPanelAllianceBattleBegin/LJUIButtonClose");
+        }
+
+        private static bool member;
+
+        private static void Member()
+        {
+            if (!member)
+            {
+                InAlliance(null);
+                member = true;
+            }
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceMain, true);
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceMain/LJUIButtonControl1") != null, 10), "alliance main not shown");
+        }
+
+        [Fact]
+        public void DonatesOnceACoolDownAndClearsIt()
+        {
+            Run(nameof(RunDonate));
+        }
+
+        private static void RunDonate()
+        {
+            Member();
+            Tap("LJUIPanelAllianceMain/LJUIButtonControl7");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleDonateMain/LJUILabelJewel2") != null
+                && FindShown("LJUIPanelAllianceBattleDonateMain/LJUILabelJewel2").GetComponent<UILabel>().text == "800", 10), "alliance honour not shown");
+            RunUntil(() => false, 1.5);
+            Tap("LJUIPanelAllianceBattleDonateMain/LJUIButtonPlainDonate");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleDonateMain/LJUILabelTimeCD") != null, 10), "cool-down not shown");
+            RunUntil(() => false, 1.5);
+            Tap("LJUIPanelAllianceBattleDonateMain/LJUIButtonPlainDonate");
+            RunUntil(() => false, 0.5);
+            Assert.Equal(1, Count(requests, "LJAllianceWorldDonateCmd"));
+            Tap("LJUIPanelAllianceBattleDonateMain/LJUIButtonEliminate");
+            Assert.True(RunUntil(() => Count(requests, "LJAllianceWorldClearCDCmd") == 1, 10), "cool-down not cleared");
+            Tap("LJUIPanelAllianceBattleDonateMain/LJUIButtonClose");
         }
     }
 
