@@ -243,7 +243,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIArenaShareChat), 10), "no share message");
             Type("LJUIPanelArenaShareChat/LJUIInputShare", "look");
             Tap("LJUIPanelArenaShareChat/LJUIButtonOk");
-            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIArenaShareChat), 10), "not shared");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIArenaShareChat) && Last(requests, "LJShareBattleCmd") != null, 10), "not shared");
             Assert.Contains("\"Id\":\"" + id + "\"", Last(requests, "LJShareBattleCmd"));
 
             // A fight after the record would be the newest; the shared record is replayed.
