@@ -120,6 +120,21 @@ namespace GameServer
                     result["Level"] = level;
                     result["Honour"] = (int)mine["Honour"];
                     break;
+                case LJProtocolCode.LJAllianceRequestOperateCmd:
+                    // The request leaves the list; an accepted one joins as a plain member.
+                    JsonArray requests = (JsonArray)mine["Requests"];
+                    JsonNode asked = requests.First(r => (string)r["CharId"] == (string)req["RequestId"]);
+                    requests.Remove(asked);
+                    int answer = EnumValue<LJRequestType>(req["RequestType"]);
+                    if (answer == (int)LJRequestType.OK)
+                    {
+                        JsonObject joiner = Member(new JsonObject { ["CharId"] = (string)asked["CharId"], ["HeadIcon"] = asked["LogoId"].ToString(), ["Name"] = (string)asked["Name"], ["Level"] = (int)asked["Level"] }, LJAllianceJobType.Leaguer);
+                        members.Add(joiner);
+                        list.First(a => (int)a["Id"] == myId)["Number"] = members.Count;
+                    }
+                    result["RequestId"] = (string)req["RequestId"];
+                    result["RequestType"] = answer;
+                    break;
                 case LJProtocolCode.LJAllianceKickCmd:
                     members.Remove(members.First(m => (string)m["CharId"] == (string)req["KickCharId"]));
                     result["KickCharId"] = (string)req["KickCharId"];

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Text.Json.Nodes;
 using Cymevel.Mercenary2;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Message;
@@ -27,7 +28,7 @@ namespace Game.Tests
     {
         private static FreshGame context;
         private static Type fresh;
-        private static List<string> requests;
+        internal static List<string> requests;
 
         /// <summary>
         /// Runs a job of this class inside the fresh game (loaded and logged in by the first job).
@@ -51,16 +52,25 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// In the city with the activity board (shown once after login) closed.
+        /// In the city with the activity board (shown once after login) closed; seed, when given,
+        /// changes the account the server starts from (account.json).
         /// </summary>
-        private static void InCity()
+        internal static void InCity(Func<JsonNode, JsonNode> seed = null)
         {
             if (requests != null)
             {
                 return;
             }
             requests = new List<string>();
-            StartServer(Path.Combine(Path.GetTempPath(), "AllianceTests-" + Guid.NewGuid().ToString("N")), requests);
+            string work = Path.Combine(Path.GetTempPath(), "AllianceTests-" + Guid.NewGuid().ToString("N"));
+            StartServer(work, requests);
+            if (seed != null)
+            {
+                string account = Path.Combine(work, "server", "account.json");
+                GameServer.Program.Stop();
+                File.WriteAllText(account, seed(JsonNode.Parse(File.ReadAllText(account))).ToJsonString());
+                GameServer.Program.Start(Path.GetDirectoryName(account));
+            }
             PlayerLoop.PlaceholderScenes = true;
             GameObject starter = new GameObject("Starter");
             new GameObject("Root").transform.parent = starter.transform;
@@ -82,7 +92,7 @@ namespace Game.Tests
             RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityPanelMain), 3);
         }
 
-        private static LJDtPlayerMe Me()
+        internal static LJDtPlayerMe Me()
         {
             LJDtPlayerMe me = null;
             LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => me = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
@@ -90,13 +100,13 @@ namespace Game.Tests
             return me;
         }
 
-        private static void Show(int panel)
+        internal static void Show(int panel)
         {
             LJUIUtils.Instance.ShowPanel(panel, true);
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(panel), 10), "panel " + panel + " not shown");
         }
 
-        private static bool Shown(string path)
+        internal static bool Shown(string path)
         {
             return FindShown(path) != null;
         }
@@ -292,6 +302,106 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Me().AllianceId == 0 && LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 10), "not disbanded");
             Tap("LJUIPanelDialog/LJUIButtonOk");
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceManager);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
+        }
+    }
+
+    /// <summary>
+    /// Managing members as the chairman of Iron Wolves (the account is seeded so, with its members
+    /// and Fenrir's join request), in a fresh game of its own.
+    /// </summary>
+    [Collection("Started game")]
+    public class AllianceManageTests
+    {
+        private static FreshGame context;
+        private static Type fresh;
+
+        [Fact]
+        public void ChairmanAcceptsPromotesExpelsAndHandsOver()
+        {
+            if (context == null)
+            {
+                Assembly self = typeof(AllianceManageTests).Assembly;
+                context = new FreshGame(Path.GetDirectoryName(self.Location));
+                fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(AllianceManageTests).FullName);
+            }
+            try
+            {
+                fresh.GetMethod(nameof(RunManage), BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+
+        private static string Limit(string name)
+        {
+            UILabel[] labels = FindShown("LJUIPanelAllianceMain").GetComponentsInChildren<UILabel>();
+            int row = Array.FindIndex(labels, l => l.name == "LJUILabelArmyName" && l.text == name);
+            return row < 0 ? null : Array.Find(labels, l => l.name == "LJUILabelLimit" && Array.IndexOf(labels, l) > row).text;
+        }
+
+        /// <summary>
+        /// Taps are taken again once an opening panel's animation is over.
+        /// </summary>
+        private static void Settle()
+        {
+            RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10);
+        }
+
+        private static void RunManage()
+        {
+            AllianceTests.InCity(account =>
+            {
+                JsonNode results = account["Results"];
+                results["LJCharInfoResultProtocol"]["AllianceId"] = 1001;
+                JsonArray members = results["Alliances"]["1001"]["Members"].AsArray();
+                members[0]["JobType"] = (int)LJAllianceJobType.Leaguer;
+                JsonNode me = members[0].DeepClone();
+                me["CharId"] = results["LJCharInfoResultProtocol"]["CharId"].DeepClone();
+                me["JobType"] = (int)LJAllianceJobType.Chairman;
+                me["Name"] = "Hero1";
+                members.Insert(0, me);
+                return account;
+            });
+            List<string> requests = AllianceTests.requests;
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIActivityPanelMain);
+            AllianceTests.Show(LJUIGlobal.IdUIAllianceMain);
+            Assert.True(RunUntil(() => AllianceTests.Shown("LJUIPanelAllianceMain/LJUILabelAllianceNumValue") && Limit("Garm") == "Member", 10), "own alliance not shown");
+
+            // the join request list: Fenrir is accepted and joins
+            Tap("LJUIPanelAllianceMain/LJUIButtonControl");
+            Settle();
+            Tap("LJUIPanelAllianceManager/LJUIButtonApply");
+            Assert.True(RunUntil(() => AllianceTests.Shown("Item10/LJUIButtonAgree"), 10), "request not listed");
+            Settle();
+            Tap("Item10/LJUIButtonAgree");
+            Assert.True(RunUntil(() => !AllianceTests.Shown("Item10/LJUIButtonAgree"), 10), "request not answered");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceApply);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceManager);
+            AllianceTests.Show(LJUIGlobal.IdUIAllianceMain);
+            Assert.True(RunUntil(() => Limit("Fenrir") == "Member", 10), "accepted member not shown");
+
+            // Garm (row 1) is made an elder, Hati (row 3) expelled, Skoll (row 2) made chairman
+            Tap("Item11/LJUIButtonAlliance");
+            Settle();
+            Tap("LJUIPanelAlliancePromote/LJUIButtonPromote2");
+            Assert.True(RunUntil(() => Limit("Garm") == "Old Man", 10), "not promoted");
+            Tap("Item13/LJUIButtonAlliance");
+            Settle();
+            Tap("LJUIPanelAlliancePromote/LJUIButtonQuit");
+            Assert.True(RunUntil(() => Limit("Hati") == null && Limit("Fenrir") != null, 10), "not expelled");
+            Tap("Item12/LJUIButtonAlliance");
+            Settle();
+            Tap("LJUIPanelAlliancePromote/LJUIButtonPromote1");
+            Assert.True(RunUntil(() => Limit("Skoll") == "Chairman" && Limit("Hero1") == "Member", 10), "not handed over");
+
+            // a plain member opens no promote panel
+            Tap("Item11/LJUIButtonAlliance");
+            RunUntil(() => false, 0.5);
+            Assert.False(LJUIManager.IsPanelShow(LJUIGlobal.IdUIAlliancePromote), "member may promote");
+            Assert.Equal(1, Count(requests, "LJAllianceHandOverCmd"));
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
         }
     }
