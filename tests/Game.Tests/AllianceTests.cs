@@ -62,15 +62,8 @@ namespace Game.Tests
                 return;
             }
             requests = new List<string>();
-            string work = Path.Combine(Path.GetTempPath(), "AllianceTests-" + Guid.NewGuid().ToString("N"));
-            StartServer(work, requests);
-            if (seed != null)
-            {
-                string account = Path.Combine(work, "server", "account.json");
-                GameServer.Program.Stop();
-                File.WriteAllText(account, seed(JsonNode.Parse(File.ReadAllText(account))).ToJsonString());
-                GameServer.Program.Start(Path.GetDirectoryName(account));
-            }
+            AccountSeed = seed == null ? null : account => seed(JsonNode.Parse(account)).ToJsonString();
+            StartServer(Path.Combine(Path.GetTempPath(), "AllianceTests-" + Guid.NewGuid().ToString("N")), requests);
             PlayerLoop.PlaceholderScenes = true;
             GameObject starter = new GameObject("Starter");
             new GameObject("Root").transform.parent = starter.transform;
