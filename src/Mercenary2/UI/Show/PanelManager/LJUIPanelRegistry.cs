@@ -82,7 +82,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // heroes
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroInfo, true);
-            Add<LJUIPanelStrength, LJUILogic>(LJUIGlobal.IdUIStregth, true);
+            Add<LJUIPanelStrength, LJUILogicStrength>(LJUIGlobal.IdUIStregth, true);
             Add<LJUIPanelComInfo, LJUILogicComInfo>(LJUIGlobal.IdUIComposeInfo, true);
             Add<LJUIPanelCompose, LJUILogicCompose>(LJUIGlobal.IdUICompose, true);
             Add<LJUIPanelHeroJiBan, LJUILogicHeroJiBan>(LJUIGlobal.IdUIHeroContact, true);
@@ -186,7 +186,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelArenaFight, LJUILogicArenaFight>(LJUIGlobal.IdUIArenaFight, false);
             Add<LJUIPanelArenaShareChat, LJUILogicArenaShareChat>(LJUIGlobal.IdUIArenaShareChat, true);
             Add<LJUIPanelArenaHistoryRank, LJUILogicArenaHistoryRank>(LJUIGlobal.IdUIArenaTipsHistory, true);
-            Add<LJUIPanelPeakArenaMain, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaMain, true);
+            Add<LJUIPanelPeakArenaMain, LJUILogicPeakArenaMain>(LJUIGlobal.IdUIPeakednessArenaMain, true);
             Add<LJUIPanelPeakArenaSetting, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAdjust, true);
             Add<LJUIPanelPeakArenaChallenge, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaChallenge, true);
             Add<LJUIPanelPeakArenaTeamMember, LJUILogic>(LJUIGlobal.IdUIPeakednessTeamMember, true);
