@@ -53,7 +53,9 @@ namespace GameServer
                             ["AllianceType"] = (int)LJAllianceSettingType.All, ["Language"] = req["Language"] != null ? (int)req["Language"] : 0, ["DaysContributionSum"] = 0,
                         };
                         list.Add(target);
-                        Stored("Alliances")[id.ToString()] = new JsonObject { ["Notice"] = string.Empty, ["Honour"] = 0, ["Members"] = new JsonArray(), ["Requests"] = new JsonArray() };
+                        // It starts from the seeded founding: the players who gather to it (a member, a
+                        // join request) and its honour.
+                        Stored("Alliances")[id.ToString()] = Stored("AllianceFounding").DeepClone();
                     }
                     else
                     {
@@ -101,10 +103,10 @@ namespace GameServer
                     break;
                 case LJProtocolCode.LJAllianceSettingCmd:
                     JsonObject own = list.First(a => (int)a["Id"] == myId).AsObject();
-                    own["LogoId"] = result["LogoId"] = (int)req["LogoId"];
-                    own["AllianceType"] = result["SettingType"] = EnumValue<LJAllianceSettingType>(req["SettingType"]);
-                    own["JoinLevel"] = result["MinLevelLimit"] = (int)req["MinLevelLimit"];
-                    own["Language"] = result["Language"] = (int)req["Language"];
+                    own["LogoId"] = (int)(result["LogoId"] = (int)req["LogoId"]);
+                    own["AllianceType"] = (int)(result["SettingType"] = EnumValue<LJAllianceSettingType>(req["SettingType"]));
+                    own["JoinLevel"] = (int)(result["MinLevelLimit"] = (int)req["MinLevelLimit"]);
+                    own["Language"] = (int)(result["Language"] = (int)req["Language"]);
                     break;
                 case LJProtocolCode.LJAllianceLevelUpCmd:
                     // The honour the alliance table asks for the next level (AllianceLevelUp,

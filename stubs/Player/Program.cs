@@ -147,11 +147,17 @@ namespace Player
             if (go == null && manager != null)
             {
                 go = GameObject.Find(name);
-                if (go != null && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
+                // A part made on demand inside a panel's placeholder (a prefab part it lacks, such as a
+                // tab of a tab row) takes no tap itself: the tap lands on the object it was made under.
+                if (go != null && UnderPanel(go))
+                {
+                    go = go.transform.parent.gameObject;
+                }
+                else if (go != null && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
                 {
                     return;
                 }
-                if (go != null)
+                else if (go != null)
                 {
                     UnityEngine.Object.Destroy(go);
                     go = null;
@@ -163,12 +169,7 @@ namespace Player
                 return;
             }
             // A scene object (under no UI panel) that the 3D click listeners take is theirs.
-            bool underPanel = false;
-            for (Transform t = go.transform; t != null && !underPanel; t = t.parent)
-            {
-                underPanel = t.gameObject.GetComponents<UIPanel>().Length > 0;
-            }
-            if (!underPanel && manager != null && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
+            if (!UnderPanel(go) && manager != null && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
             {
                 return;
             }
@@ -184,6 +185,18 @@ namespace Player
             {
                 go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             }
+        }
+
+        private static bool UnderPanel(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                if (t.gameObject.GetComponents<UIPanel>().Length > 0)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>

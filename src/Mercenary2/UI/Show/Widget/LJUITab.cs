@@ -26,6 +26,24 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
                     toggles[0].AddMessageListener(this, sender => OnTabClick(index));
                 }
             }
+            // A blank placeholder row (its prefab is missing) has no toggles: a tap on it, from a
+            // child made under it on demand, makes that newest child its next tab and selects it.
+            if (tabs.Count == 0)
+            {
+                GetNGUI<UIWidgetContainer>()?.AddMessageListener(this, sender => AddTab(tran));
+            }
+        }
+
+        private void AddTab(Transform tran)
+        {
+            if (tran.childCount > tabs.Count)
+            {
+                int index = tabs.Count;
+                UIToggle toggle = tran.GetChild(tran.childCount - 1).GetComponent<UIToggle>();
+                tabs.Add(toggle);
+                toggle.AddMessageListener(this, sender => OnTabClick(index));
+                OnTabClick(index);
+            }
         }
 
         private void OnTabClick(int index)
