@@ -329,7 +329,8 @@ namespace Cymevel.Mercenary2
             UpsightSDK.Instance.StopSession();
 			//Story
 			story.Relogin();
-			//Data全部销毁
+			//Data全部销毁 (what the old session still has queued, e.g. the language change, is handled first)
+			msg.Update();
 			data.DestroyData();
             //充值离开
             if (recharge != null)

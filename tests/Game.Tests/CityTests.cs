@@ -237,8 +237,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Choosing the other language goes back to login with the other text table, kept for the
-        /// next login.
+        /// Choosing the other language tells the server and goes back to login with the other text
+        /// table, kept for the next login.
         /// </summary>
         [Fact]
         public void LanguageChangeUsesTheOtherTable()
@@ -259,6 +259,7 @@ namespace Game.Tests
             Tap("LJUIPanelDialog/LJUIButtonOk");
             Assert.True(RunUntil(() => Shown(LJUIGlobal.IdUILoginMain) && !InCityState(), 15), "no new login");
             Assert.Equal(0, LJLanguageSetting.Instance.GetLanguage());
+            Assert.Contains("\"Language\":0", Last(requests, "LJCharChangeLanguageCmd"));
             Assert.True(RunUntil(() => LJUIUtils.Instance.GetString("Yes") == "是", 5), "the first table is still used");
         }
 
