@@ -72,7 +72,7 @@ namespace UnityEngine
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
         public void Stop() { foreach (AnimationState s in states.Values) s.playing = false; }
-        public AnimationClip GetClip(string name) { return states.TryGetValue(name, out AnimationState s) ? s.clip : null; }
+        public AnimationClip GetClip(string name) { return name == null ? null : this[name].clip; }
         public IEnumerator GetEnumerator() { return new List<AnimationState>(states.Values).GetEnumerator(); }
         internal override Component CloneComponent()
         {

@@ -357,5 +357,37 @@ namespace Game.Tests
             Assert.Equal(0, Count(requests, "LJRechargeVaild"));
             Assert.Equal(100, Me().Diamond);
         }
+        /// <summary>
+        /// The assist bar's chest button opens the chest screen with the server's chests and
+        /// keys; one opening and then ten each show what they gave and spend a chest and a key a
+        /// time (the chest's list: 300 gold, two of 20002, 10 diamonds, in turn).
+        /// </summary>
+        [Fact]
+        public void ChestsOpenOnceAndTenTimes()
+        {
+            InCity(nameof(OpenChests));
+        }
+
+        private static void OpenChests(List<string> requests)
+        {
+            Tap("LJUIPanelAssist/LJUIButtonOpen");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILotteryMain), 5), "no chest screen");
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelLotteryMain/LJUIButtonOpen");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILotteryOpen), 5), "no opening panel");
+            Tap("LJUIPanelLotteryOpen/LJUIButtonSell");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILotteryGainMulti), 5), "no gains shown");
+            Assert.Single(LJUIDataLottery.Instance.MallBoxRewardItems);
+            Assert.Equal(11, Held(21001));
+
+            Tap("LJUIPanelLotteryGainMulti/LJUIButtonEnsure");
+            Tap("LJUIPanelLotteryMain/LJUIButtonOpen");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILotteryOpen), 5), "no opening panel");
+            Tap("LJUIPanelLotteryOpen/LJUIButtonAddDouble");
+            Tap("LJUIPanelLotteryOpen/LJUIButtonSell");
+            Assert.True(RunUntil(() => LJUIDataLottery.Instance.MallBoxRewardItems.Count == 10, 5), "ten openings not shown");
+            Assert.Equal(1, Held(21002));
+            Assert.Equal(2200, Me().Gold);
+        }
     }
 }

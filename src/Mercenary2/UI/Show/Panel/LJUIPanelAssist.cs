@@ -319,7 +319,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // CheckIsOpenJustRet instead.
             if (LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.ShopSpecial, true))
             {
-                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBagMallBox, true, false, false, null);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUILotteryMain, true, false, false, null);
             }
         }
 
