@@ -357,5 +357,30 @@ namespace Game.Tests
             Tap("LJUIButtonAssist");
             Assert.True(RunUntil(() => Texts("LJUILabelAssist").Sum(int.Parse) == 5, 5), "no upvote; " + Last(requests, "LJHeroCommentAssistCmd"));
         }
+            /// <summary>
+        /// A hero of quality 7 (hero 103) takes a comment: an empty one is refused before
+        /// anything is sent, a written one reaches the server and shows on the screen.
+        /// </summary>
+        [Fact]
+        public void CommentIsPostedOnAQualitySevenHero()
+        {
+            InCity(nameof(PostComment));
+        }
+
+        private static void PostComment(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonRight");
+            Tap("LJUIButtonRight");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 103, 5), "no third hero");
+            Tap("LJUIButtonAppraise");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdHeroComment), 5), "no comment screen");
+            Tap("LJUIPanelHeroComment/LJUIButtonSell");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUITips), 5), "an empty comment is not refused");
+            Login("Type", "LJUIPanelHeroComment/LJUIInputAccountAlliance", "Great healer");
+            Tap("LJUIPanelHeroComment/LJUIButtonSell");
+            Assert.True(RunUntil(() => Texts("LJUILabelTime").Contains("Great healer"), 5), "comment not shown; " + Last(requests, "LJHeroCommentCommentCmd"));
+            Assert.Equal(1, CountOf(requests, "LJHeroCommentCommentCmd"));
+        }
     }
 }
