@@ -21,6 +21,8 @@ namespace Cymevel.MercenarySoldier2.Protocols
         ERR_MONEY_NOT_ENOUGH = 1402,
         ERR_SHOP_SOLD_OUT = 1403,
         ERR_HERO_LIMIT = 1501,
+        ERR_MAZE_NO_COUNT = 1503,
+        ERR_MAZE_NOT_NEIGHBOUR = 1506,
         ERR_INVALID_ALLIANCE = 1651,
         ERR_INVALID_ALLIANCE_CHANGE = 1652,
         ERR_ALLIANCE_NOT_FOUND = 1653,

@@ -427,8 +427,8 @@ namespace Cymevel.Mercenary2.UI.Utils
         }
 
         /// <summary>
-        /// The mazes of the maze home: of each maze (MysticCastle rows of one name) the row of
-        /// its lowest quality, by id; null until the table is there.
+        /// The mazes of the maze home, one a quality (a maze is entered by its quality): of each
+        /// quality the MysticCastle row of the lowest id; null until the table is there.
         /// </summary>
         public List<int> GetMazeFirstQualityId()
         {
@@ -437,14 +437,14 @@ namespace Cymevel.Mercenary2.UI.Utils
             {
                 return null;
             }
-            Dictionary<string, LJDtMysticCastleTab> first = new Dictionary<string, LJDtMysticCastleTab>();
+            Dictionary<byte, LJDtMysticCastleTab> first = new Dictionary<byte, LJDtMysticCastleTab>();
             foreach (int key in cfg.GetTabKeys())
             {
                 LJDtMysticCastleTab tab = cfg.GetTab(key) as LJDtMysticCastleTab;
                 LJDtMysticCastleTab known;
-                if (tab != null && (!first.TryGetValue(tab.MazeName, out known) || tab.Quality < known.Quality))
+                if (tab != null && (!first.TryGetValue(tab.Quality, out known) || tab.Id < known.Id))
                 {
-                    first[tab.MazeName] = tab;
+                    first[tab.Quality] = tab;
                 }
             }
             List<int> ids = new List<int>();

@@ -187,8 +187,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     }
                     else if (p is LJDtMazeLogic.OPMazeLogicBuyStepInfoRes)
                     {//增加购买步数
-                        // The colored step string is built here but never displayed.
                         string _tempStepTotal = UIUtils.MakeEncodeColorStringEx("00ff00", mazeLogic.DiammandStepTotal.ToString());
+                        labelBuyStep.SetText(_tempStepTotal);
                     }
                     else if (p is LJDtMazeLogic.OPMazeEnterInfoRes)
                     {//进入迷宫，开始战斗
@@ -259,6 +259,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 _remainFreeStepTotal = 0;
             }
+            labelStep.SetText(_remainFreeStepTotal.ToString());
+            labelBuyStep.SetText(_remainStepTotal);
 
             //已进入迷宫的质量
             LJDtMysticCastleCfg _cfg = LJUIUtils.Instance.GetMysticCastleCfg();

@@ -219,9 +219,9 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelVirtualFight, LJUILogicVirtualFight>(LJUIGlobal.IdUIVirtualFight, false);
 
             // maze
-            Add<LJUIPanelMazeMain, LJUILogic>(LJUIGlobal.IdUIMazeMain, true);
-            Add<LJUIPanelMazePreview, LJUILogic>(LJUIGlobal.IdUIMazePreview, true);
-            Add<LJUIPanelMazeEnemyTroops, LJUILogic>(LJUIGlobal.IdUIMazeEnemyTroops, true);
+            Add<LJUIPanelMazeMain, LJUILogicMaze>(LJUIGlobal.IdUIMazeMain, true);
+            Add<LJUIPanelMazePreview, LJUILogicMaze>(LJUIGlobal.IdUIMazePreview, true);
+            Add<LJUIPanelMazeEnemyTroops, LJUILogicMaze>(LJUIGlobal.IdUIMazeEnemyTroops, true);
             Add<LJUIPanelMazeFightWin, LJUILogic>(LJUIGlobal.IdUIMazeFightWin, false);
             Add<LJUIPanelMazeOver, LJUILogic>(LJUIGlobal.IdUIMazeOver, false);
             Add<LJUIPanelExpeditionMain, LJUILogicExpeditionMain>(LJUIGlobal.IdUIExpeditionMain, true);

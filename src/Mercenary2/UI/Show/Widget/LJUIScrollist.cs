@@ -28,6 +28,8 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
                 if (item != null)
                 {
                     item.SetActive(false);
+                    // Off the list at once: rows made anew under the same names are the ones found.
+                    item.transform.parent = null;
                     UnityEngine.Object.Destroy(item);
                 }
             }
@@ -103,6 +105,8 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
                 if (item != null)
                 {
                     item.SetActive(false);
+                    // Off the list at once: rows made anew under the same names are the ones found.
+                    item.transform.parent = null;
                     UnityEngine.Object.Destroy(item);
                 }
             }

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using Cymevel.Mercenary2;
+using Cymevel.Mercenary2.CameraManager;
+using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Main.Internal;
+using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.UI;
+using Cymevel.Mercenary2.UI.Manager;
+using Cymevel.Mercenary2.UI.Utils;
+using UnityEngine;
+using UnityEngine.Internal;
+using Xunit;
+using static Game.Tests.StartLoginTests;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The maze and the expedition, opened from the city's buildings as the player does, in one
+    /// fresh game logged in to the stand-in server once for the class; then the rules they rest on.
+    /// </summary>
+    [Collection("Started game")]
+    public class MazeTests
+    {
+        private static FreshGame context;
+        private static Type fresh;
+        private static List<string> requests;
+
+        private static void Run(string job)
+        {
+            if (context == null)
+            {
+                Assembly self = typeof(MazeTests).Assembly;
+                context = new FreshGame(Path.GetDirectoryName(self.Location));
+                fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(MazeTests).FullName);
+            }
+            try
+            {
+                fresh.GetMethod(job, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+
+        private static void InCity()
+        {
+            if (requests == null)
+            {
+                requests = new List<string>();
+                StartServer(Path.Combine(Path.GetTempPath(), "MazeTests-" + Guid.NewGuid().ToString("N")), requests);
+                PlayerLoop.PlaceholderScenes = true;
+                GameObject starter = new GameObject("Starter");
+                new GameObject("Root").transform.parent = starter.transform;
+                new GameObject("GameLogo");
+                starter.AddComponent<LJStarter>();
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 60), "login screen not reached");
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10);
+                Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
+                Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
+                Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
+                RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10);
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 60), "city not reached");
+                RunUntil(() => false, 1);
+                Type("LJUIPanelName/LJUIInputSignName", "Hero1");
+                Tap("LJUIPanelName/LJUIButtonOk");
+                Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 10), "name not taken");
+                RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityPanelMain), 3);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIActivityPanelMain);
+            }
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity, 30), "not in the city");
+            RunUntil(() => false, 1);
+        }
+
+        private static string Text(string path)
+        {
+            GameObject go = FindShown(path);
+            return go != null && go.GetComponent<UILabel>() != null ? go.GetComponent<UILabel>().text : null;
+        }
+
+        private static LJDtPlayerMe Me()
+        {
+            LJDtPlayerMe me = null;
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => me = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
+            RunUntil(() => me != null, 5);
+            return me;
+        }
+
+        [Fact]
+        public void MazeHomeBuysStepsPreviewsAndResets()
+        {
+            Run(nameof(RunMazeHome));
+        }
+
+        private static void RunMazeHome()
+        {
+            InCity();
+            LJCameraManager.Instance.ClickObject(GameObject.Find("Maze"));
+            Assert.True(RunUntil(() => Text("LJUIPanelMazeMain/LJUILabelStep") == "20", 10), "maze home not shown");
+            Assert.Equal("（2/2）", Text("LJUIPanelMazeMain/LJUILabelFiqure"));
+            int diamonds = Me().Diamond;
+
+            // buy steps: 20 diamonds for 10 steps
+            Tap("LJUIPanelMazeMain/LJUIButtonBuyStep");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => Text("LJUIPanelMazeMain/LJUILabelBuyStep") == "[00ff00]10[-]", 10), "steps not bought");
+            Assert.True(RunUntil(() => Me().Diamond == diamonds - 20, 5), "diamonds not paid");
+
+            // the maze being explored: its preview
+            Tap("LJUIEquip0/LJUIButtonSelectEquip");
+            Assert.True(RunUntil(() => Text("LJUIPanelMazePreview/LJUILabelFightInfo") == "MazeDesc1", 10), "preview not shown");
+            Tap("LJUIPanelMazePreview/LJUIButtonClose");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMazePreview), 5), "preview not closed");
+
+            // reset: the maze is left, one reset fewer; a second one has no maze to reset
+            Tap("LJUIPanelMazeMain/LJUIButtonQive");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => Text("LJUIPanelMazeMain/LJUILabelFiqure") == "（1/2）", 10), "not reset");
+            Tap("LJUIPanelMazeMain/LJUIButtonQive");
+            RunUntil(() => false, 1);
+            Assert.Equal(1, Count(requests, "LJCharLabyrinthResetCmd"));
+            Tap("LJUIPanelMazeMain/LJUIButtonClose");
+        }
+    }
+}
