@@ -389,5 +389,36 @@ namespace Game.Tests
             Assert.Equal(1, Held(21002));
             Assert.Equal(2200, Me().Gold);
         }
+        /// <summary>
+        /// With the store stand-in set to paid (this test's own call), an order from the pay list
+        /// is validated with the server: its diamonds (60) and VIP points arrive; the same order
+        /// sent again is refused and adds nothing.
+        /// </summary>
+        [Fact]
+        public void PaidPurchaseAddsDiamondsOnce()
+        {
+            InCity(nameof(BuyPaid));
+        }
+
+        private static void BuyPaid(List<string> requests)
+        {
+            Unibiller.PurchasesSucceed = true;
+            Tap("LJUIPanelMain/LJUIButtonJewel");
+            Assert.True(RunUntil(() => Login("FindShown", "LJUIPanelPanRecharge/LJUIScrollPanelPay/LJUIButtonSelect1") != null, 5), "the pay list is empty");
+            Tap("LJUIPanelPanRecharge/LJUIScrollPanelPay/LJUIButtonSelect0");
+            Assert.True(RunUntil(() => Me().Diamond == 160, 10), "no diamonds arrived");
+            Assert.Equal(60, Me().VipExp);
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdCharge), 5), "the progress panel stays");
+
+            string sent = (string)Login("Last", requests, "LJRechargeVaildCmd");
+            string data = (string)System.Text.Json.Nodes.JsonNode.Parse(sent.Substring(sent.IndexOf(' ') + 1))["Data"];
+            System.Text.Json.Nodes.JsonNode payment = System.Text.Json.Nodes.JsonNode.Parse(data);
+            LJDtVipPay.RechargeVaildNotice again = null;
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtVipPay, d => again = ((LJDtVipPay)d).rechargeVaildNotice,
+                new LJDtVipPay.QPRechargeVaildReq { orderId = (string)payment["orderId"], receipt = (string)payment["receipt"], productid = (string)payment["productid"], Refresh = true }));
+            Assert.True(RunUntil(() => again != null, 5), "no answer to the order sent again");
+            Assert.Equal(0, again.result);
+            Assert.Equal(160, Me().Diamond);
+        }
     }
 }
