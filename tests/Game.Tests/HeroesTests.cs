@@ -382,5 +382,57 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Texts("LJUILabelTime").Contains("Great healer"), 5), "comment not shown; " + Last(requests, "LJHeroCommentCommentCmd"));
             Assert.Equal(1, CountOf(requests, "LJHeroCommentCommentCmd"));
         }
+            /// <summary>
+        /// The handbook lists every hero of the hero table; a hero's photo opens its group page
+        /// with the hero's name, and the change button opens the equipment book.
+        /// </summary>
+        [Fact]
+        public void HandbookShowsHeroesTheirGroupAndTheEquipment()
+        {
+            InCity(nameof(ReadHandbook));
+        }
+
+        private static void ReadHandbook(List<string> requests)
+        {
+            Tap("LJUIPanelMain/LJUIButton5");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBookHeroMainEx) && Label("LJUIPanelBookHeroMainEx", "LJUILabelPageQuantity") == "1/1", 10), "no hero pages");
+            Tap("LJUIPanelBookHeroMainEx/LJUIButtonFightHero1");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBookHeroGroup) && Label("LJUIPanelBookHeroGroup", "LJUILabelHeroInfoName1") == "HeroName101", 5), "no group page");
+            Assert.Equal("1/4", Label("LJUIPanelBookHeroGroup", "LJUILabelPageQuantity"));
+            Tap("LJUIPanelBookHeroGroup/LJUIButtonClose");
+            Tap("LJUIPanelBookHeroMainEx/LJUIButtonChange");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBookEquipMain) && LJUIDataBook.Instance.AllEquips.Count == 12, 5), "no equipment book");
+        }
+
+        /// <summary>
+        /// A hero drawn from a box shows the new-hero popup, and picking it up adds the hero to
+        /// the account's heroes.
+        /// </summary>
+        [Fact]
+        public void HeroFromABoxShowsTheNewHeroPopup()
+        {
+            InCity(nameof(GainHero));
+        }
+
+        private static void GainHero(List<string> requests)
+        {
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBoxMain, true);
+            Assert.True(RunUntil(() => LJUIDataBox.Instance.Boxes != null && LJUIDataBox.Instance.Boxes.Count == 3, 5), "no boxes");
+            Tap("LJUIPanelBoxMain/LJUIButtonSilverOne");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBoxGet), 5), "no draw result");
+            RunUntil(() => false, 2);
+            Tap("LJUIPanelBoxGet/LJUIButtonBoxOne");
+            RunUntil(() => false, 2);
+            Tap("LJUIPanelBoxGet/LJUIButtonAgainOne");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIGainNewHero), 5), "no new-hero popup; " + Last(requests, "LJCharBoxDrawCmd"));
+            Assert.Equal(104, LJUIDataGainNewHero.Instance.HeroId);
+            Tap("LJUIPanelBoxGet/LJUIButtonBoxOne");
+            LJDtPlayerMe player = null;
+            Assert.True(RunUntil(() =>
+            {
+                LJGame.Instance.SendMessage(null, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => player = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
+                return player != null && player.GetHero(104) != null;
+            }, 5), "the hero does not join");
+        }
     }
 }

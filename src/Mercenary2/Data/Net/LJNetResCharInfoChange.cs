@@ -8,7 +8,7 @@ namespace Cymevel.Mercenary2.Data.Net
     /// <summary>
     /// The server's push of what changed on the character: each part it carries goes to the data
     /// that keeps it as a change result (money, bag slots, mails added and deleted, exclusive
-    /// materials, VIP to PlayerMe; daily and main task changes to the task data).
+    /// materials, heroes gained, VIP to PlayerMe; daily and main task changes to the task data).
     /// </summary>
     public class LJNetResCharInfoChange : LJCharChangeResultProtocol, LJINetResponse
     {
@@ -39,6 +39,10 @@ namespace Cymevel.Mercenary2.Data.Net
             if (MaterialDetail != null && MaterialDetail.Count > 0)
             {
                 ops.Add(new LJDtPlayerMe.OPExclusiveMaterialDetail { MaterialDetail = MaterialDetail });
+            }
+            if (HeroAllInfos != null && HeroAllInfos.Count > 0)
+            {
+                ops.Add(new LJDtPlayerMe.OPHeroChangeNotice { Res = HeroAllInfos });
             }
             if (CharVipChange != null)
             {

@@ -446,6 +446,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (data is LJDtHeroCfg)
             {
                 heroCfg = data as LJDtHeroCfg;
+                // The hero table may come after Show: the hero pages are filled once it has.
+                LJUIDataBook.Instance.InitHeroData(heroCfg);
+                if (m_CurShowType == MainBookShowType.enum_ShowType_Hero)
+                {
+                    PrepareData();
+                    FillData();
+                }
             }
         }
 
