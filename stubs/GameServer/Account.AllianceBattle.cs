@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Cymevel.MercenarySoldier2.Protocols;
@@ -8,7 +9,12 @@ namespace GameServer
     /// <summary>
     /// The account's alliance's battle (AllianceBattle): its state, the sign-ups (the other
     /// members' count and whether the account asked), the declared number of fighters and the
-    /// time the match is made.
+    /// time the match is made. Each phase after the declaring lasts its seconds (MatchSeconds,
+    /// PrepareSeconds, FightSeconds) and the battle is in the next one when asked after its end
+    /// (the client asks again when its countdown runs out): Match, then Prepare (the enemy
+    /// alliance met, defence lineups set), then Fight, then Enroll again. The sides are the
+    /// account with its Allies against as many Enemies; an attack is two bouts, team against team
+    /// (QPAllianceBattleFightPrepare, then two QPAllianceBattleFightEnd), a star a bout won.
     /// </summary>
     public partial class Account
     {
@@ -17,6 +23,7 @@ namespace GameServer
             JsonObject battle = Stored("AllianceBattle");
             string charId = (string)Stored("LJCharInfoResultProtocol")["CharId"];
             JsonArray joined = battle["Joined"] as JsonArray ?? (JsonArray)(battle["Joined"] = new JsonArray());
+            Advance(battle);
             switch (request)
             {
                 case LJProtocolCode.LJAllianceWorldRequestCmd:
@@ -30,7 +37,7 @@ namespace GameServer
                     // 10, 20, 30 or 40 fighters, no more than have signed up.
                     int num = req["FighterNum"] != null ? (int)req["FighterNum"] : 0;
                     if ((int)battle["State"] != (int)LJAllianceWorldStateTypeEnum.Enroll || num < 10 || num > 40 || num % 10 != 0
-                        || num > (int)battle["SignUps"] + joined.Count)
+                        || num > (int)battle["SignUps"] + Enrolled(battle).Count)
                     {
                         Refuse(LJDataConstCode.ERR_INVALID_ALLIANCE_CHANGE);
                         break;
@@ -71,7 +78,218 @@ namespace GameServer
                 case LJProtocolCode.LJAllianceWorldInfoCmd:
                     BattleInfo(battle, charId, result);
                     break;
+                case LJProtocolCode.LJAllianceWorldEnrollInfoCmd:
+                    // The members in the team (Enroll), those who asked to be (CancelEnroll) and
+                    // the others (UnEnroll).
+                    result["EnrollInfo"] = new JsonObject();
+                    foreach (JsonNode member in AllianceOf((int)Stored("LJCharInfoResultProtocol")["AllianceId"])["Members"].AsArray())
+                    {
+                        string id = (string)member["CharId"];
+                        result["EnrollInfo"][id] = (int)(Enrolled(battle).Any(j => (string)j == id) ? LJAllianceWorldEnrollStateTypeEnum.Enroll
+                            : joined.Any(j => (string)j == id) ? LJAllianceWorldEnrollStateTypeEnum.CancelEnroll : LJAllianceWorldEnrollStateTypeEnum.UnEnroll);
+                    }
+                    break;
+                case LJProtocolCode.LJAllianceWorldChangeStateCmd:
+                    // While enrolling, a member in the team leaves it and one who asked joins it.
+                    string changed = (string)req["CharId"];
+                    JsonNode inTeam = Enrolled(battle).FirstOrDefault(j => (string)j == changed);
+                    if ((int)battle["State"] != (int)LJAllianceWorldStateTypeEnum.Enroll || inTeam == null && !joined.Any(j => (string)j == changed))
+                    {
+                        Refuse(LJDataConstCode.ERR_INVALID_ALLIANCE_CHANGE);
+                        break;
+                    }
+                    if (inTeam != null)
+                    {
+                        Enrolled(battle).Remove(inTeam);
+                    }
+                    else
+                    {
+                        Enrolled(battle).Add(changed);
+                    }
+                    result["CharId"] = changed;
+                    result["EnrollState"] = (int)(inTeam != null ? LJAllianceWorldEnrollStateTypeEnum.CancelEnroll : LJAllianceWorldEnrollStateTypeEnum.Enroll);
+                    result["EnrollNum"] = (int)battle["SignUps"] + Enrolled(battle).Count;
+                    break;
+                case LJProtocolCode.LJAllianceWorldPlayerStateInfoCmd:
+                    result["StateInfo"] = new JsonArray(Side(battle, false).Select(p => PlayerInfo(battle, p)["StateInfo"].DeepClone()).ToArray());
+                    result["EnemyStateInfo"] = new JsonArray(Side(battle, true).Select(p => PlayerInfo(battle, p)["StateInfo"].DeepClone()).ToArray());
+                    break;
+                case LJProtocolCode.LJAllianceWorldChangeLineupCmd:
+                    battle["Lineup1"] = req["Lineup1"] != null ? req["Lineup1"].DeepClone() : new JsonArray();
+                    battle["Lineup2"] = req["Lineup2"] != null ? req["Lineup2"].DeepClone() : new JsonArray();
+                    result["WarCharInfo1"] = War(Side(battle, false)[0], (JsonArray)battle["Lineup1"]);
+                    result["WarCharInfo2"] = War(Side(battle, false)[0], (JsonArray)battle["Lineup2"]);
+                    break;
+                case LJProtocolCode.LJAllianceWorldPrepareCmd:
+                    // Refused outside the fight or against a member who is not an enemy.
+                    JsonObject defender = Side(battle, true).FirstOrDefault(p => (string)p["CharId"] == (string)req["CharId"]);
+                    if ((int)battle["State"] != (int)LJAllianceWorldStateTypeEnum.Fight || defender == null)
+                    {
+                        Refuse(LJDataConstCode.ERR_INVALID_ALLIANCE_CHANGE);
+                        break;
+                    }
+                    battle["Attack"] = new JsonObject { ["CharId"] = (string)defender["CharId"], ["Lineup2"] = req["LineupHeroIds2"] != null ? req["LineupHeroIds2"].DeepClone() : new JsonArray(), ["Stage"] = 1, ["Wins"] = 0 };
+                    result["Challenger"] = War(Side(battle, false)[0], req["LineupHeroIds"] as JsonArray);
+                    result["Accepter"] = War(defender, defender["Team1"] as JsonArray);
+                    result["RandomSpeed"] = new Random().Next();
+                    result["FightItems"] = new JsonArray();
+                    break;
+                case LJProtocolCode.LJAllianceWorldFightEndCmd:
+                    FightEnd(battle, req, result);
+                    break;
+                case LJProtocolCode.LJAllianceWorldFightRecordsCmd:
+                    // A member's fights (CharId), or all the fights of a war (Id).
+                    string who = (string)req["CharId"];
+                    result["FightRecords"] = new JsonArray(Records(battle).Where(r => string.IsNullOrEmpty(who) || (string)r["CharId"] == who || (string)r["DefenderId"] == who).Select(r => r.DeepClone()).ToArray());
+                    break;
             }
+        }
+
+        /// <summary>
+        /// The phase the battle is in now (see the class summary).
+        /// </summary>
+        private void Advance(JsonObject battle)
+        {
+            DateTime now = DateTime.Now;
+            LJAllianceWorldStateTypeEnum state = (LJAllianceWorldStateTypeEnum)(int)battle["State"];
+            if (state == LJAllianceWorldStateTypeEnum.Match && now >= (DateTime)battle["MatchTime"])
+            {
+                battle["State"] = (int)LJAllianceWorldStateTypeEnum.Prepare;
+                battle["EndTime"] = now.AddSeconds((int)battle["PrepareSeconds"]);
+                battle["States"] = new JsonObject();
+            }
+            else if (state == LJAllianceWorldStateTypeEnum.Prepare && now >= (DateTime)battle["EndTime"])
+            {
+                battle["State"] = (int)LJAllianceWorldStateTypeEnum.Fight;
+                battle["EndTime"] = now.AddSeconds((int)battle["FightSeconds"]);
+            }
+            else if (state == LJAllianceWorldStateTypeEnum.Fight && now >= (DateTime)battle["EndTime"])
+            {
+                battle["State"] = (int)LJAllianceWorldStateTypeEnum.Enroll;
+                battle["Joined"] = new JsonArray();
+                battle["Enrolled"] = new JsonArray();
+            }
+        }
+
+        /// <summary>
+        /// The account (first) with its allies, or the enemies, as many on each side.
+        /// </summary>
+        private List<JsonObject> Side(JsonObject battle, bool enemy)
+        {
+            JsonArray allies = (JsonArray)battle["Allies"];
+            JsonArray enemies = (JsonArray)battle["Enemy"]["Players"];
+            int count = Math.Min(allies.Count + 1, enemies.Count);
+            if (enemy)
+            {
+                return enemies.OfType<JsonObject>().Take(count).ToList();
+            }
+            JsonObject info = Stored("LJCharInfoResultProtocol");
+            JsonObject me = new JsonObject
+            {
+                ["CharId"] = (string)info["CharId"], ["Name"] = (string)info["Name"], ["Level"] = (int)info["Level"],
+                ["Icon"] = int.TryParse((string)info["HeadIcon"], out int icon) ? icon : 0, ["Vip"] = (int)info["VipLevel"], ["Heroes"] = Stored("LJHeroInfosResultProtocol")["HeroInfos"].DeepClone(),
+            };
+            me["Team1"] = battle["Lineup1"] != null ? battle["Lineup1"].DeepClone() : null;
+            me["Team2"] = battle["Lineup2"] != null ? battle["Lineup2"].DeepClone() : null;
+            return new[] { me }.Concat(allies.OfType<JsonObject>()).Take(count).ToList();
+        }
+
+        /// <summary>
+        /// A player's team (all its heroes when the team is not set) as the client parses it, with
+        /// the player's VIP rank.
+        /// </summary>
+        private string War(JsonObject player, JsonArray ids)
+        {
+            JsonObject team = player.DeepClone().AsObject();
+            if (ids != null && ids.Count > 0)
+            {
+                team["Heroes"] = new JsonArray(((JsonArray)player["Heroes"]).Where(h => ids.Any(i => (int)i == (int)h["HeroId"])).Select(h => h.DeepClone()).ToArray());
+            }
+            string[] parts = ArenaWar(team).Split('#');
+            string[] character = parts[2].Split('|');
+            character[5] = player["Vip"] != null ? ((int)player["Vip"]).ToString() : "0";
+            parts[2] = string.Join("|", character);
+            return string.Join("#", parts);
+        }
+
+        /// <summary>
+        /// A member of a side as LJPlayerInfo: its two teams, its stars lost and fights.
+        /// </summary>
+        private JsonObject PlayerInfo(JsonObject battle, JsonObject player)
+        {
+            string id = (string)player["CharId"];
+            JsonObject state = battle["States"]?[id] as JsonObject ?? new JsonObject { ["Star"] = 0, ["FightTimes"] = 0, ["AttackerCharId"] = string.Empty };
+            return new JsonObject
+            {
+                ["CharId"] = id, ["CharName"] = (string)player["Name"], ["Reward"] = 0, ["Stars"] = (int)state["Star"],
+                ["FightValue"] = (int)ArenaPower(player), ["FightValue10"] = (int)ArenaPower(player),
+                ["StateInfo"] = new JsonObject
+                {
+                    ["CharId"] = id, ["Star"] = (int)state["Star"], ["IsFighting"] = false,
+                    ["AttackerCharId"] = (string)state["AttackerCharId"], ["FightTimes"] = (int)state["FightTimes"],
+                },
+                ["WarCharInfos"] = new JsonArray(War(player, player["Team1"] as JsonArray), War(player, player["Team2"] as JsonArray)),
+                ["Items"] = battle["Items"]?[id] != null ? battle["Items"][id].DeepClone() : new JsonObject(),
+            };
+        }
+
+        private static JsonArray Enrolled(JsonObject battle)
+        {
+            return battle["Enrolled"] as JsonArray ?? (JsonArray)(battle["Enrolled"] = new JsonArray());
+        }
+
+        private static JsonArray Records(JsonObject battle)
+        {
+            return battle["Records"] as JsonArray ?? (JsonArray)(battle["Records"] = new JsonArray());
+        }
+
+        /// <summary>
+        /// A bout ends: won when the client ranks it (all enemies down). After the first the
+        /// second teams meet; after the second the defender has lost the stars won, the alliance
+        /// gains 10 honour a star and the attack is recorded.
+        /// </summary>
+        private void FightEnd(JsonObject battle, JsonObject req, JsonObject result)
+        {
+            JsonObject attack = battle["Attack"] as JsonObject;
+            JsonObject defender = attack == null ? null : Side(battle, true).FirstOrDefault(p => (string)p["CharId"] == (string)attack["CharId"]);
+            if (defender == null)
+            {
+                Refuse(LJDataConstCode.ERR_INVALID_ALLIANCE_CHANGE);
+                return;
+            }
+            bool win = EnumValue<LJWarRankEnum>(req["WarRank"]) == (int)LJWarRankEnum.Three;
+            int wins = (int)attack["Wins"] + (win ? 1 : 0);
+            attack["Wins"] = wins;
+            JsonObject me = Side(battle, false)[0];
+            result["WarResult"] = (int)(win ? LJWarResult.Success : LJWarResult.Fail);
+            result["WinStar"] = wins;
+            result["Honour"] = wins * 10;
+            if ((int)attack["Stage"] == 1)
+            {
+                attack["Stage"] = 2;
+                result["ChallengerStr"] = War(me, attack["Lineup2"] as JsonArray);
+                result["AccepterStr"] = War(defender, defender["Team2"] as JsonArray);
+                return;
+            }
+            JsonObject states = battle["States"] as JsonObject ?? (JsonObject)(battle["States"] = new JsonObject());
+            JsonObject state = states[(string)defender["CharId"]] as JsonObject ?? new JsonObject { ["Star"] = 0, ["FightTimes"] = 0 };
+            state["Star"] = Math.Max((int)state["Star"], wins);
+            state["FightTimes"] = (int)state["FightTimes"] + 1;
+            state["AttackerCharId"] = (string)me["CharId"];
+            states[(string)defender["CharId"]] = state;
+            JsonObject mine = AllianceOf(Stored("LJCharInfoResultProtocol")["AllianceId"] != null ? (int)Stored("LJCharInfoResultProtocol")["AllianceId"] : 0);
+            if (mine != null)
+            {
+                mine["Honour"] = (int)mine["Honour"] + wins * 10;
+            }
+            Records(battle).Add(new JsonObject
+            {
+                ["Id"] = Guid.NewGuid().ToString("N"), ["CharId"] = (string)me["CharId"], ["CharName"] = (string)me["Name"], ["CharRank"] = (int)me["Level"],
+                ["IsAttack"] = true, ["JobType"] = (int)LJAllianceJobType.Chairman, ["DefenderId"] = (string)defender["CharId"],
+                ["DefenderName"] = (string)defender["Name"], ["DefenderRank"] = (int)defender["Level"], ["AttackTime"] = DateTime.Now,
+                ["CenterAttackTime"] = DateTime.Now, ["Star"] = wins, ["Honour"] = wins * 10,
+            });
+            battle.Remove("Attack");
         }
 
         /// <summary>
@@ -93,14 +311,31 @@ namespace GameServer
         private void BattleInfo(JsonObject battle, string charId, JsonObject result)
         {
             JsonArray joined = (JsonArray)battle["Joined"];
-            int signUps = (int)battle["SignUps"] + joined.Count;
             result["State"] = (int)battle["State"];
-            result["Enroll"] = new JsonObject { ["IsRequest"] = joined.Any(j => (string)j == charId), ["RequestNum"] = signUps, ["EnrollNum"] = signUps };
+            result["Enroll"] = new JsonObject
+            {
+                ["IsRequest"] = joined.Any(j => (string)j == charId), ["RequestNum"] = (int)battle["SignUps"] + joined.Count,
+                ["EnrollNum"] = (int)battle["SignUps"] + Enrolled(battle).Count,
+            };
             result["Match"] = new JsonObject
             {
                 ["FightNum"] = battle["FighterNum"] != null ? (int)battle["FighterNum"] : 0,
                 ["MatchTime"] = battle["MatchTime"] != null ? battle["MatchTime"].DeepClone() : DateTime.Now, ["MatchTimes"] = 0,
             };
+            if ((int)battle["State"] > (int)LJAllianceWorldStateTypeEnum.Match)
+            {
+                result["Fight"] = new JsonObject
+                {
+                    ["EndTime"] = battle["EndTime"].DeepClone(), ["AllianceName"] = battle["Enemy"]["AllianceName"].DeepClone(),
+                    ["AllianceLogo"] = battle["Enemy"]["AllianceLogo"].DeepClone(),
+                    ["PlayerInfos"] = new JsonArray(Side(battle, false).Select(p => (JsonNode)PlayerInfo(battle, p)).ToArray()),
+                    ["EnemyPlayerInfos"] = new JsonArray(Side(battle, true).Select(p => (JsonNode)PlayerInfo(battle, p)).ToArray()),
+                };
+            }
+            else
+            {
+                result.Remove("Fight");
+            }
         }
     }
 }

@@ -155,8 +155,8 @@ namespace Game.Tests
     }
 
     /// <summary>
-    /// The chairman's declaring, in a fresh game of its own (a player who left an alliance waits
-    /// a day before founding one).
+    /// The chairman's jobs, in a fresh game of its own (a player who left an alliance waits a day
+    /// before founding one): declaring, then the war the declaring leads to.
     /// </summary>
     [Collection("Started game")]
     public class AllianceBattleDeclareTests
@@ -164,8 +164,7 @@ namespace Game.Tests
         private static FreshGame context;
         private static Type fresh;
 
-        [Fact]
-        public void ChairmanDeclaresANumber()
+        private static void Run(string job)
         {
             if (context == null)
             {
@@ -175,7 +174,7 @@ namespace Game.Tests
             }
             try
             {
-                fresh.GetMethod(nameof(RunDeclare), BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                fresh.GetMethod(job, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             }
             catch (TargetInvocationException e)
             {
@@ -183,11 +182,24 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ChairmanDeclaresANumber()
+        {
+            Run(nameof(RunDeclare));
+        }
+
+        private static bool declared;
+
         /// <summary>
         /// The 11 signed up allow 10 fighters: no number chosen is refused, 20 is not offered.
         /// </summary>
         private static void RunDeclare()
         {
+            if (declared)
+            {
+                return;
+            }
+            declared = true;
             AllianceBattleTests.InAlliance("Bears");
             List<string> requests = AllianceBattleTests.Requests;
             Tap("LJUIPanelAllianceMain/LJUIButtonControl1");
@@ -203,6 +215,43 @@ namespace Game.Tests
             Tap("LJUIPanelAllianceBattleNumber/LJUIButtonAllianceYes");
             Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdAllianceBattleNumber) && LJUIDataAllianceBattle.Instance.BattleState == LJAllianceWorldStateTypeEnum.Match, 10), "not declared");
             Assert.Contains("\"FighterNum\":10", requests.Find(r => r.StartsWith("LJAllianceWorldDeclareCmd")));
+        }
+
+        [Fact]
+        public void DeclaredBattleIsMatchedAndFought()
+        {
+            Run(nameof(RunWar));
+        }
+
+        /// <summary>
+        /// The declared battle is matched (the begin screen's countdown runs out), prepared and
+        /// fought on the war map; an enemy is inspected and attacked with two teams (an empty
+        /// second team is refused).
+        /// </summary>
+        private static void RunWar()
+        {
+            RunDeclare();
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleMain/LJUILabelEnemyName") != null
+                && FindShown("LJUIPanelAllianceBattleMain/LJUILabelEnemyName").GetComponent<UILabel>().text == "Red Hawks", 20), "war map not shown");
+            Assert.True(RunUntil(() => LJUIDataAllianceBattle.Instance.BattleState == LJAllianceWorldStateTypeEnum.Fight, 30), "fight not begun");
+            RunUntil(() => false, 1);
+            Tap("40b_01/LJUIGameManor2/LJUIButtonPosition1");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleTeamInfo/LJUILabelHeroName1") != null
+                && FindShown("LJUIPanelAllianceBattleTeamInfo/LJUILabelHeroName1").GetComponent<UILabel>().text == "1.Talon", 10), "enemy not shown");
+            Tap("LJUIPanelAllianceBattleTeamInfo/LJUIButtonFightFoe");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaAdjust), 10), "teams not offered");
+            RunUntil(() => false, 1);
+            Tap("LJUIButtonSelectHero0");
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelPeakArenaSetting/LJUIButtonAdjust");
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelPeakArenaSetting/LJUIButtonAdjust");
+            RunUntil(() => false, 1);
+            Assert.False(LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), "empty team not refused");
+            Tap("LJUIButtonSelectHero1");
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelPeakArenaSetting/LJUIButtonAdjust");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "teams not taken");
         }
     }
 }

@@ -271,7 +271,6 @@ namespace Cymevel.Mercenary2.UI
 		public const byte IdAllianceBattlingInfo = 205;  //联盟战战况面板
 		public const byte IdAllianceBattleDonateMain = 206; //联盟战献祭面板
 		public const byte IdAllianceBattleDonateSelect = 207; //联盟战献祭道具选择
-		public const byte IdAllianceBattleSuccessed = 208; //联盟战战斗胜利
 		public const byte IdAllianceBattleFailed = 211; //联盟战战斗失败
 		/// <summary>
 		/// This id is in both AllExistPanels and CityPanels, so code that walks the sets can meet

@@ -110,7 +110,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		private void ClosePanel()
 		{
 			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleAnalytics);
-			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleResult);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceResult);
 			// Returns to stage choice rather than the previous panel.
 			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleMain,true,false,false);
 			

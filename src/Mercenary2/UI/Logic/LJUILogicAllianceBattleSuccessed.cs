@@ -110,7 +110,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		private void OnContinueBtnClick()
 		{
 			// 关闭界面
-			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleSuccessed);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleResult);
 
 
 			// Stage 1 is set when the team attacks; the first continue moves to stage 2 and starts

@@ -128,7 +128,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			// Marks formation setup as attack, not defence setup.
 			LJUIDataAllianceBattle.Instance.IsSetingAllianceWorldDefendMode = false;
 			// The formation screen is shown before this one is hidden.
-			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightSelect,true,false,false);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPeakednessArenaAdjust,true,false,false);
 			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattlingInfo);
 		}
 	}

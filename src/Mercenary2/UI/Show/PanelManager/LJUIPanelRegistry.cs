@@ -162,9 +162,9 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelAllianceBattleMain, LJUILogicAllianceBattleMain>(LJUIGlobal.IdAllianceBattleMain, true);
             Add<LJUIPanelAllianceBattleTeamInfo, LJUILogicAllianceBattleTeamInfo>(LJUIGlobal.IdAllianceBattlingInfo, true);
             Add<LJUIPanelAllianceBattleFight, LJUILogicAllianceBattleFight>(LJUIGlobal.IdAllianceBattleFight, false);
-            Add<LJUIPanelAllianceBattleSuccessed, LJUILogicAllianceBattleSuccessed>(LJUIGlobal.IdAllianceBattleSuccessed, true);
+            Add<LJUIPanelAllianceBattleSuccessed, LJUILogicAllianceBattleSuccessed>(LJUIGlobal.IdAllianceBattleResult, true);
             Add<LJUIPanelAllianceBattleFailed, LJUILogicAllianceBattleFailed>(LJUIGlobal.IdAllianceBattleFailed, true);
-            Add<LJUIPanelAllianceBattleResult, LJUILogicAllianceBattleResult>(LJUIGlobal.IdAllianceBattleResult, true);
+            Add<LJUIPanelAllianceBattleResult, LJUILogicAllianceBattleResult>(LJUIGlobal.IdAllianceResult, true);
             Add<LJUIPanelAllianceBattleDonateMain, LJUILogicAllianceBattleDonateMain>(LJUIGlobal.IdAllianceBattleDonateMain, true);
             Add<LJUIPanelAllianceBattleDonateSelect, LJUILogicAllianceBattleDonateSelect>(LJUIGlobal.IdAllianceBattleDonateSelect, true);
             Add<LJUIPanelAllianceBattleShop, LJUILogicAllianceBattleShop>(LJUIGlobal.IdAllianceBattleShop, true);
