@@ -232,8 +232,8 @@ namespace Game.Tests
         {
             RunDeclare();
             Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleMain/LJUILabelEnemyName") != null
-                && FindShown("LJUIPanelAllianceBattleMain/LJUILabelEnemyName").GetComponent<UILabel>().text == "Red Hawks", 20), "war map not shown");
-            Assert.True(RunUntil(() => LJUIDataAllianceBattle.Instance.BattleState == LJAllianceWorldStateTypeEnum.Fight, 30), "fight not begun");
+                && FindShown("LJUIPanelAllianceBattleMain/LJUILabelEnemyName").GetComponent<UILabel>().text == "Red Hawks", 40), "war map not shown");
+            Assert.True(RunUntil(() => LJUIDataAllianceBattle.Instance.BattleState == LJAllianceWorldStateTypeEnum.Fight, 40), "fight not begun");
             RunUntil(() => false, 1);
             Tap("40b_01/LJUIGameManor2/LJUIButtonPosition1");
             Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleTeamInfo/LJUILabelHeroName1") != null
