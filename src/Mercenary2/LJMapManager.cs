@@ -234,6 +234,14 @@ namespace Cymevel.Mercenary2
             }
         }
 
+        /// <summary>
+        /// The map scene built last; null when none is there.
+        /// </summary>
+        public LJMap GetCurMap()
+        {
+            return mapRoot != null ? new LJMap(missionNodes) : null;
+        }
+
         public void Release()
         {
             missionNodes.Clear();

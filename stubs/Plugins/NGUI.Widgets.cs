@@ -290,4 +290,17 @@ public class UIProgressBar : UIWidgetContainer
             current = previous;
         }
     }
+
+    /// <summary>The bar's fade: the alpha of its foreground widget.</summary>
+    public float alpha
+    {
+        get { return foregroundWidget != null ? foregroundWidget.alpha : 1f; }
+        set
+        {
+            if (foregroundWidget != null)
+            {
+                foregroundWidget.alpha = value;
+            }
+        }
+    }
 }

@@ -67,6 +67,10 @@ namespace UnityEngine
         {
             return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
         }
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            return ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
+        }
     }
 
     public class Shader : Object

@@ -8,6 +8,8 @@ using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.MercenarySoldier2.Protocols;
+using Cymevel.Mercenary2.Logic.Map;
+using Cymevel.Mercenary2.Entity.Map;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
