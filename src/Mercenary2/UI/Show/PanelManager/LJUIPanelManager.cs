@@ -61,7 +61,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             }
             LJMsgUIShow.MsgArg arg = msg.Arg ?? new LJMsgUIShow.MsgArg();
             PanelInfo top = GetTop();
-            if (top != null && top != info)
+            if (top != null && top != info && msg.Id != LJUIGlobal.IdUITips)
             {
                 top.Panel.SwitchBack();
             }
@@ -170,9 +170,20 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             return info;
         }
 
+        /// <summary>
+        /// The tips toast draws over every panel and never hides itself, so it is never the top
+        /// panel: the back key and the switch to the next top panel go past it.
+        /// </summary>
         private PanelInfo GetTop()
         {
-            return shown.Count > 0 ? shown[shown.Count - 1] : null;
+            for (int i = shown.Count - 1; i >= 0; --i)
+            {
+                if (shown[i].Entry.Id != LJUIGlobal.IdUITips)
+                {
+                    return shown[i];
+                }
+            }
+            return null;
         }
 
         #endregion
