@@ -56,15 +56,32 @@ namespace GameServer
                     Donation(battle, result);
                     break;
                 case LJProtocolCode.LJAllianceWorldDonateCmd:
-                    // One donation a cool-down; the gold the alliance table asks is paid.
+                    // One donation a cool-down. A plain one pays the gold the alliance table asks,
+                    // a better or best one what its kind asks (diamonds, the stone named, or the
+                    // items chosen); each gives the player and the alliance the table's honour.
                     JsonObject donation = (JsonObject)battle["Donation"];
-                    int gold;
-                    int.TryParse(AllianceMaster("DonateGold"), out gold);
-                    if ((bool)donation["IsLimit"] && (DateTime)donation["CoolDownTime"] > DateTime.Now || !Pay((int)LJMoneyTypeEnum.Gold, gold))
+                    int type = EnumValue<LJDonationTypeEnum>(req["DonationType"]);
+                    string tier = type == (int)LJDonationTypeEnum.MostDonation ? "Most" : "More";
+                    int kind = type == (int)LJDonationTypeEnum.Donation ? 0 : EnumValue<LJDonationItemTypeEnum>(donation[tier + "Donation"]);
+                    JsonObject bagChanges = new JsonObject();
+                    bool paid = !((bool)donation["IsLimit"] && (DateTime)donation["CoolDownTime"] > DateTime.Now)
+                        && (kind == 0 ? Pay((int)LJMoneyTypeEnum.Gold, Master("DonateGold"))
+                        : kind == (int)LJDonationItemTypeEnum.Diamond ? Pay((int)LJMoneyTypeEnum.Diamond, Master("DonateDiamond"))
+                        : kind == (int)LJDonationItemTypeEnum.Stone ? ChangeBag((int)donation[tier + "StoneId"], -1, bagChanges)
+                        : (req["Items"] as JsonObject ?? new JsonObject()).All(i => ChangeBag(int.Parse(i.Key), -(int)i.Value, bagChanges)));
+                    if (!paid)
                     {
                         Refuse(LJDataConstCode.ERR_MONEY_NOT_ENOUGH);
                         break;
                     }
+                    JsonObject me = Stored("LJCharInfoResultProtocol");
+                    me["Honour"] = (me["Honour"] != null ? (int)me["Honour"] : 0) + Master(kind == 0 ? "DonateHonour" : tier + "Honour");
+                    JsonObject mine = AllianceOf(me["AllianceId"] != null ? (int)me["AllianceId"] : 0);
+                    if (mine != null)
+                    {
+                        mine["Honour"] = (int)mine["Honour"] + Master(kind == 0 ? "AllianceHonour" : tier + "Alliance");
+                    }
+                    Push(LJProtocolCode.LJCharChangeResultCmd, new JsonObject { ["Moneys"] = HonourMoneys(), ["ChangeBags"] = bagChanges });
                     donation["IsLimit"] = true;
                     donation["CoolDownTime"] = DateTime.Now.AddSeconds((int)battle["DonateSeconds"]);
                     Donation(battle, result);
@@ -77,6 +94,16 @@ namespace GameServer
                     break;
                 case LJProtocolCode.LJAllianceWorldInfoCmd:
                     BattleInfo(battle, charId, result);
+                    break;
+                case LJProtocolCode.LJAllianceWorldShopCmd:
+                    result["Items"] = battle["Shop"].DeepClone();
+                    result["PlayerItems"] = battle["ShopStock"].DeepClone();
+                    break;
+                case LJProtocolCode.LJAllianceWorldShopInfoCmd:
+                    result["Items"] = battle["ShopStock"].DeepClone();
+                    break;
+                case LJProtocolCode.LJAllianceWorldShopBuyCmd:
+                    ShopBuy(battle, req, result);
                     break;
                 case LJProtocolCode.LJAllianceWorldEnrollInfoCmd:
                     // The members in the team (Enroll), those who asked to be (CancelEnroll) and
@@ -143,6 +170,67 @@ namespace GameServer
                     result["FightRecords"] = new JsonArray(Records(battle).Where(r => string.IsNullOrEmpty(who) || (string)r["CharId"] == who || (string)r["DefenderId"] == who).Select(r => r.DeepClone()).ToArray());
                     break;
             }
+        }
+
+        /// <summary>
+        /// The honour shop (Shop: the goods with their prices; ShopStock: how many of each the
+        /// alliance has bought for its members). An officer buys goods into the stock with the
+        /// alliance's honour; a member buys one of the stock with the player's honour, into the bag.
+        /// </summary>
+        private void ShopBuy(JsonObject battle, JsonObject req, JsonObject result)
+        {
+            string id = (string)req["ItemId"] ?? string.Empty;
+            int num = req["Num"] != null ? (int)req["Num"] : 0;
+            JsonObject goods = battle["Shop"][id] as JsonObject;
+            JsonObject stock = (JsonObject)battle["ShopStock"];
+            int left = stock[id] != null ? (int)stock[id] : 0;
+            JsonObject me = Stored("LJCharInfoResultProtocol");
+            JsonObject mine = AllianceOf(me["AllianceId"] != null ? (int)me["AllianceId"] : 0);
+            int honour = me["Honour"] != null ? (int)me["Honour"] : 0;
+            bool forAlliance = req["IsAllianceShop"] != null && (bool)req["IsAllianceShop"];
+            if (goods == null || num <= 0 || mine == null
+                || (forAlliance ? (int)mine["Honour"] < (int)goods["AllianceHonour"] * num : left < num || honour < (int)goods["Honour"] * num))
+            {
+                Refuse(LJDataConstCode.ERR_MONEY_NOT_ENOUGH);
+                return;
+            }
+            if (forAlliance)
+            {
+                mine["Honour"] = (int)mine["Honour"] - (int)goods["AllianceHonour"] * num;
+                stock[id] = left + num;
+                result["Honour"] = (int)mine["Honour"];
+            }
+            else
+            {
+                me["Honour"] = honour - (int)goods["Honour"] * num;
+                stock[id] = left - num;
+                JsonObject bagChanges = new JsonObject();
+                ChangeBag((int)goods["ItemId"], num, bagChanges);
+                Push(LJProtocolCode.LJCharChangeResultCmd, new JsonObject { ["Moneys"] = HonourMoneys(), ["ChangeBags"] = bagChanges });
+                result["Honour"] = (int)me["Honour"];
+            }
+            result["items"] = new JsonObject { [id] = (int)stock[id] };
+        }
+
+        /// <summary>
+        /// The change push's moneys with the player's honour.
+        /// </summary>
+        private JsonObject HonourMoneys()
+        {
+            JsonObject moneys = Moneys();
+            JsonNode honour = Stored("LJCharInfoResultProtocol")["Honour"];
+            moneys[((int)LJMoneyTypeEnum.Honour).ToString()] = honour != null ? (int)honour : 0;
+            return moneys;
+        }
+
+        /// <summary>
+        /// A number of the alliance table (0 when it gives none).
+        /// </summary>
+        private static int Master(string column)
+        {
+            int value;
+            int.TryParse(AllianceMaster(column), out value);
+            return value;
         }
 
         /// <summary>

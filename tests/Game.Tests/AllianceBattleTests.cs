@@ -150,7 +150,42 @@ namespace Game.Tests
             Assert.Equal(1, Count(requests, "LJAllianceWorldDonateCmd"));
             Tap("LJUIPanelAllianceBattleDonateMain/LJUIButtonEliminate");
             Assert.True(RunUntil(() => Count(requests, "LJAllianceWorldClearCDCmd") == 1, 10), "cool-down not cleared");
+            RunUntil(() => false, 0.5);
+            Tap("LJUIPanelAllianceBattleDonateMain/LJUIButtonBetterDonate");
+            Assert.True(RunUntil(() => requests.Exists(r => r.StartsWith("LJAllianceWorldDonateCmd") && r.Contains("\"DonationType\":2")), 10), "better donation not sent");
             Tap("LJUIPanelAllianceBattleDonateMain/LJUIButtonClose");
+        }
+
+        [Fact]
+        public void BuysInTheHonourShop()
+        {
+            Run(nameof(RunShop));
+        }
+
+        /// <summary>
+        /// The personal shop lists what the alliance stocked; one bought costs its honour (50 to
+        /// 30); one dearer than the honour left is refused.
+        /// </summary>
+        private static void RunShop()
+        {
+            Member();
+            Tap("LJUIPanelAllianceMain/LJUIButtonControl6");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleShop/LJUILabelJewel1") != null
+                && FindShown("LJUIPanelAllianceBattleShop/LJUILabelJewel1").GetComponent<UILabel>().text == "50", 10), "honour not shown");
+            Tap("LJUIPanelAllianceBattleShop/2LJUIToggleSelect");
+            Tap("LJUIButtonSelectGoods1");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelShopBuy/LJUIButtonBuy") != null, 10), "buying not offered");
+            Tap("LJUIPanelShopBuy/LJUIButtonBuy");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleShop/LJUILabelJewel1").GetComponent<UILabel>().text == "30", 10), "not bought");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            RunUntil(() => false, 0.5);
+            Tap("LJUIButtonSelectGoods2");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelShopBuy/LJUIButtonBuy") != null, 10), "buying not offered");
+            Tap("LJUIPanelShopBuy/LJUIButtonBuy");
+            RunUntil(() => false, 1);
+            Assert.Equal(1, Count(requests, "LJAllianceWorldShopBuyCmd"));
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIShopBuy);
+            Tap("LJUIPanelAllianceBattleShop/LJUIButtonClose");
         }
     }
 
