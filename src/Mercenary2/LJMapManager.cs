@@ -198,6 +198,11 @@ namespace Cymevel.Mercenary2
         public void Prepare()
         {
             InitOnCityLoad();
+            if (shortcutChapter != 0)
+            {
+                curMapId = shortcutChapter;
+                shortcutChapter = 0;
+            }
             LJDtMapTab tab = GetMapTab(curMapId);
             if (tab == null || tab.MapType != (byte)_mapType)
             {

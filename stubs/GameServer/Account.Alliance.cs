@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -162,6 +163,50 @@ namespace GameServer
                     result["PresbyterId"] = (string)req["PresbyterId"];
                     result["OptType"] = opt;
                     break;
+                case LJProtocolCode.LJAllianceWarInfoCmd:
+                    // The campaign: the alliance's opened chapters (War), the account's attempts
+                    // by chapter.
+                    result["AllianceWarInfos"] = Campaign(mine, "War", new JsonArray()).DeepClone();
+                    result["ChallengeTimes"] = Campaign(mine, "Attempts", new JsonObject()).DeepClone();
+                    break;
+                case LJProtocolCode.LJAllianceWarOpenCmd:
+                case LJProtocolCode.LJAllianceWarResetCmd:
+                    // Opening (and resetting) a chapter starts it afresh at its map's first
+                    // mission for the honour its row of the chapter table names.
+                    int chapter = (int)req["ChapterId"];
+                    Dictionary<string, string> chapterRow = Row("AllianceTuitu", chapter);
+                    int price = int.Parse(chapterRow[request == LJProtocolCode.LJAllianceWarOpenCmd ? "OpenCost" : "ResetCost"]);
+                    if ((int)mine["Honour"] < price)
+                    {
+                        Refuse(LJDataConstCode.ERR_MONEY_NOT_ENOUGH);
+                        break;
+                    }
+                    mine["Honour"] = (int)mine["Honour"] - price;
+                    JsonArray war = Campaign(mine, "War", new JsonArray());
+                    JsonNode old = war.FirstOrDefault(w => (int)w["ChapterId"] == chapter);
+                    if (old != null)
+                    {
+                        war.Remove(old);
+                    }
+                    JsonObject opened = new JsonObject
+                    {
+                        ["ChapterId"] = chapter, ["OpenTime"] = DateTime.Now, ["CurMissionId"] = int.Parse(Row("Map", chapter)["MissionId"].Split(',')[0]),
+                        ["CurFrag"] = 0, ["CurFragRemainHp"] = 0, ["IsPass"] = false,
+                    };
+                    war.Add(opened);
+                    Campaign(mine, "Damage", new JsonObject()).Remove(chapter.ToString());
+                    result["AllianceWarInfo"] = opened.DeepClone();
+                    result["Contribution"] = price;
+                    break;
+                case LJProtocolCode.LJAllianceFightEnterCmd:
+                    result["FirstTime"] = DateTime.Now;
+                    break;
+                case LJProtocolCode.LJAllianceWarDamageRankingCmd:
+                case LJProtocolCode.LJAllianceWarDamageListCmd:
+                    result["ChapterId"] = (int)req["ChapterId"];
+                    result["MissionId"] = req["MissionId"] != null ? (int)req["MissionId"] : 0;
+                    result["FighterDamageInfos"] = (Campaign(mine, "Damage", new JsonObject())[req["ChapterId"].ToString()] ?? new JsonArray()).DeepClone();
+                    break;
                 case LJProtocolCode.LJAllianceExitCmd:
                 case LJProtocolCode.LJAllianceDisbandCmd:
                     // Leaving drops the membership; disbanding drops the alliance too.
@@ -198,6 +243,18 @@ namespace GameServer
                 }
             }
             return string.Empty;
+        }
+
+        /// <summary>
+        /// A part of the alliance's campaign, made empty the first time.
+        /// </summary>
+        private static T Campaign<T>(JsonObject alliance, string name, T empty) where T : JsonNode
+        {
+            if (alliance[name] == null)
+            {
+                alliance[name] = empty;
+            }
+            return (T)alliance[name];
         }
 
         private JsonObject AllianceOf(int id)

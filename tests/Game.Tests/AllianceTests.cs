@@ -336,4 +336,45 @@ namespace Game.Tests
             AllianceTests.Quit();
         }
     }
+
+    /// <summary>
+    /// The campaign of an alliance the account creates, in a fresh game of its own.
+    /// </summary>
+    [Collection("Started game")]
+    public class AllianceCampaignTests
+    {
+        private static FreshGame context;
+
+        private static string Label(string path)
+        {
+            GameObject go = FindShown(path);
+            return go != null ? go.GetComponent<UILabel>().text : null;
+        }
+
+        [Fact]
+        public void ChapterOpensAndItsMapShows()
+        {
+            AllianceTests.Run(typeof(AllianceCampaignTests), ref context, nameof(RunCampaign));
+        }
+
+        private static void RunCampaign()
+        {
+            AllianceCreateTests.Create("Sharks");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
+
+            // the daily task's way in: the chapter panel, with the list of the server's chapters
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceTuitu, true, false, true);
+            Assert.True(RunUntil(() => Label("Item10/LJUILabelArmyName") == "The Sunken Gate" && AllianceTests.Shown("Item10/LJUIButtonTranscript1"), 10), "chapters not listed");
+            Assert.Equal("100", Label("Item10/LJUILabelCount"));
+            AllianceTests.Settle();
+
+            // the chairman opens the first chapter for its honour, then goes to its map
+            Tap("Item10/LJUIButtonTranscript1");
+            Assert.True(RunUntil(() => Label("Item10/LJUIProgressGain") == "0%" && AllianceTests.Shown("Item10/LJUIButtonTranscript2"), 10), "chapter not opened");
+            Assert.Equal(1, Count(AllianceTests.requests, "LJAllianceWarOpenCmd"));
+            Tap("Item10/LJUIButtonTranscript2");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap) && FindShown("Mission20001") != null, 10), "chapter map not shown");
+            Assert.Equal("3/3", Label("LJUIPanelAllianceTuitu/LJUILabelTime2"));
+        }
+    }
 }

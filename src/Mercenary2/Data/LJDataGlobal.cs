@@ -56,6 +56,7 @@ namespace Cymevel.Mercenary2.Data
         public const byte IdDtCfgExpedition = 39;
         public const byte IdDtCfgShopSpecial = 40;
         public const byte IdDtCfgStory = 41;
+        public const byte IdDtCfgAllianceTuitu = 42;
         public const byte IdDtCfgAllianceMaster = 43;
         public const byte IdDtCfgAllianceIcon = 44;
         public const byte IdDtCfgModel = 45;

@@ -601,6 +601,10 @@ namespace Cymevel.Mercenary2.Data.Manager
             {
                 data = new LJPDtPan();
             }
+			else if (dataId == 42)
+			{
+				data = new LJPDtAllianceTuituCfg();
+			}
 			else if (dataId == 43)
 			{
 				data = new LJPDtAllianceMasterCfg();

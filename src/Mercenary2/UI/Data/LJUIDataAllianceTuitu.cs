@@ -1,5 +1,6 @@
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Data.ProtectedData;
+using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Logic;
 using Cymevel.MercenarySoldier2.Protocols;
 using System;
@@ -201,6 +202,15 @@ namespace Cymevel.Mercenary2.UI.Data
     public class LJUIDataAllianceTuituData : LJUIData
     {
         private static LJUIDataAllianceTuituData handler = null;
+
+        /// <summary>
+        /// The own alliance is asked as soon as the campaign's data is first used: the chapter
+        /// panel reads the member's rank from it when it opens.
+        /// </summary>
+        private LJUIDataAllianceTuituData()
+        {
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, data => AlliancePdt = data as LJPDtAlliance, new LJDtAlliance.QPAllianceAfter()));
+        }
         public static LJUIDataAllianceTuituData Instance
         {
             get
@@ -324,6 +334,86 @@ namespace Cymevel.Mercenary2.UI.Data
         /// </summary>
         public bool IsAllianceTuituFight { get; set; }
 
+
+        /// <summary>
+        /// Asks the own alliance (AlliancePdt), its campaign (TuituPdt, afresh each time) and the
+        /// chapter, map and mission tables, fills AllianceTuituInfos from them, then calls done.
+        /// </summary>
+        public void Query(Action done)
+        {
+            LJDtAllianceTuituCfg chapterCfg = null;
+            LJDtMapCfg mapCfg = null;
+            LJDtMissionCfg missionCfg = null;
+            TuituPdt = null;
+            bool allianceAnswered = false;
+            DataQueryHandler answered = data =>
+            {
+                if (data is LJDtAllianceTuituCfg) chapterCfg = (LJDtAllianceTuituCfg)data;
+                else if (data is LJDtMapCfg) mapCfg = (LJDtMapCfg)data;
+                else if (data is LJDtMissionCfg) missionCfg = (LJDtMissionCfg)data;
+                else if (data is LJPDtAllianceTuitu) TuituPdt = (LJPDtAllianceTuitu)data;
+                else if (data is LJPDtAlliance) { AlliancePdt = (LJPDtAlliance)data; allianceAnswered = true; }
+                if (chapterCfg != null && mapCfg != null && missionCfg != null && TuituPdt != null && allianceAnswered)
+                {
+                    Fill(chapterCfg, mapCfg, missionCfg);
+                    done();
+                }
+            };
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgAllianceTuitu, answered, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMap, answered, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMission, answered, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, answered, new LJDtAlliance.QPAllianceAfter()));
+            LJDtAllianceTuitu.QPAllianceTuitu query = new LJDtAllianceTuitu.QPAllianceTuitu();
+            query.Refresh = true;
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceTuitu, answered, query));
+        }
+
+        /// <summary>
+        /// One info a chapter of the table, in chapter order: the server's war info for it (none
+        /// while it is not open), the attempts used, the mission reached and how far (waves beaten
+        /// of the mission's waves). A chapter can be opened once the one before it is passed.
+        /// </summary>
+        private void Fill(LJDtAllianceTuituCfg chapterCfg, LJDtMapCfg mapCfg, LJDtMissionCfg missionCfg)
+        {
+            AllianceTuituInfos = new Dictionary<int, AllianceTuituInfo>();
+            List<int> ids = new List<int>(chapterCfg.GetTabKeys());
+            ids.Sort();
+            for (int i = 0; i < ids.Count; i++)
+            {
+                LJDtAllianceTuituTab tab = (LJDtAllianceTuituTab)chapterCfg.GetTab(ids[i]);
+                LJDtMapTab map = mapCfg.GetTab(tab.Id) as LJDtMapTab;
+                LJAllianceWarInfo war = TuituPdt.AllianceWarInfos == null ? null : TuituPdt.AllianceWarInfos.Find(w => w.ChapterId == tab.Id);
+                AllianceTuituInfo info = new AllianceTuituInfo();
+                info.AllianceInfo = war;
+                info.IsOpen = war != null;
+                info.IsPass = war != null && war.IsPass;
+                info.CanOpen = war == null && (i == 0 || (AllianceTuituInfos[ids[i - 1]].IsPass));
+                int used;
+                info.ChallengeTimes = TuituPdt.ChallengeTimes != null && TuituPdt.ChallengeTimes.TryGetValue(tab.Id, out used) ? used : 0;
+                info.MaxChallTimes = tab.ChallengeTimes;
+                info.OpenCost = tab.OpenCost;
+                info.ResetCost = tab.ResetCost;
+                info.RewardPass7 = tab.RewardPass7;
+                info.TuituUI = new TuituUIData { BossIcon = tab.BossIcon, Name = map != null ? map.MapName : string.Empty };
+                info.PreMap = i > 0 ? ids[i - 1] : tab.Id;
+                info.NextMap = i + 1 < ids.Count ? ids[i + 1] : tab.Id;
+                if (war != null && map != null && map.MissionId.Count > 0)
+                {
+                    info.OpenTime = war.OpenTime;
+                    info.CurMissionId = war.CurMissionId;
+                    info.CurRound = war.CurFrag;
+                    LJDtMissionTab mission = missionCfg.GetTab(war.CurMissionId) as LJDtMissionTab;
+                    info.CurMissionProgress = war.IsPass ? 1 : mission != null && mission.MonsterGroupID.Count > 0 ? (float)war.CurFrag / mission.MonsterGroupID.Count : 0;
+                    int place = Math.Max(0, map.MissionId.IndexOf(war.CurMissionId));
+                    info.TotalProcess = war.IsPass ? 1 : (place + info.CurMissionProgress) / map.MissionId.Count;
+                }
+                AllianceTuituInfos[tab.Id] = info;
+            }
+            if (!AllianceTuituInfos.ContainsKey(SelChapterId) && ids.Count > 0)
+            {
+                SelChapterId = ids[0];
+            }
+        }
 
         /// <summary>
         /// 得到下一章节Id

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Cymevel.Mercenary2.UI.Data;
+using Cymevel.Mercenary2.Data.ProtectedData;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using UnityEngine;
 using Cymevel.Mercenary2.Message;
@@ -317,6 +318,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 _dtAlliance = data as LJDtAlliance;
                 LJUIDataAlliance.Instance.AllianceDt = _dtAlliance;
+                LJUIDataAllianceTuituData.Instance.AlliancePdt = data as LJPDtAlliance;
                 // The member count is stored in the shared battle data every time the alliance
                 // reloads.
                 LJUIDataAllianceBattle.Instance.AlliancePeople = _dtAlliance.AllianceData.CharAlliacneInfos.Count;//刷新联盟人数处理神像用

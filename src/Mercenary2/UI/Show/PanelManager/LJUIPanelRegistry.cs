@@ -150,7 +150,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelAllianceWorshipReward, LJUILogic>(LJUIGlobal.IdUIAllianceWorshipReward, true);
             Add<LJUIPanelAllianceLvUp, LJUILogicAllianceLvUp>(LJUIGlobal.IdAllianceLevelUp, true);
             Add<LJUIPanelAllianceCharRank, LJUILogicAllianceCharRank>(LJUIGlobal.IdUIAllianceCharRank, true);
-            Add<LJUIPanelAllianceTuituList, LJUILogic>(LJUIGlobal.IdUIAllianceTuituList, true);
+            Add<LJUIPanelAllianceTuituList, LJUILogicAllianceTuituList>(LJUIGlobal.IdUIAllianceTuituList, true);
+            Add<LJUIPanelAllianceTuitu, LJUILogicAllianceTuitu>(LJUIGlobal.IdUIAllianceTuitu, true);
             Add<LJUIPanelAllStar, LJUILogicAllStar>(LJUIGlobal.IdUIAllianceAllStar, true);
             Add<LJUIPanelAllianceDamageList, LJUILogicAllianceDamageList>(LJUIGlobal.IdUIAllianceDamageList, true);
             Add<LJUIPanelAllianceFightResult, LJUILogicAllianceFightResult>(LJUIGlobal.IdUIAllianceFightResult, true);

@@ -1,0 +1,6 @@
+namespace Cymevel.Mercenary2.Data
+{
+    public abstract class LJDtAllianceTuituCfg : LJDtTabCfg<LJDtAllianceTuituTab>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Cymevel.Mercenary2.Data.ProtectedData
+{
+    public class LJPDtAllianceTuituCfg : LJDtAllianceTuituCfg
+    {
+    }
+}
