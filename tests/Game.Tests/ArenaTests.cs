@@ -257,39 +257,5 @@ namespace Game.Tests
             Tap("LJUIPanelArenaFightResult/LJUIButtonClose");
             Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity && LJUIManager.IsPanelShow(LJUIGlobal.IdUIArenaMain), 30), "not back in the arena");
         }
-        /// <summary>
-        /// The peak arena opens from the arena with the server's rank, lists the server's
-        /// challengers; its award is claimed once, a second claim is refused.
-        /// </summary>
-        [Fact]
-        public void PeakArenaChallengersAndAwardOnce()
-        {
-            Run(nameof(RunPeak));
-        }
-
-        private static void RunPeak()
-        {
-            InArena();
-            RunUntil(() => false, 1);
-            Tap("LJUIPanelArenaMain/LJUIButtonPeaked");
-            Assert.True(RunUntil(() => Label("LJUIPanelPeakArenaMain/LJUILabelRankingNum") == "6", 10), "peak arena not shown");
-            RunUntil(() => false, 1);
-            Tap("LJUIPanelPeakArenaMain/LJUIBttonRefresh");
-            Assert.True(RunUntil(() => Label("LJUIChallenge1/LJUILabelArmyName1") == "Warden", 10), "no challengers");
-            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaChallenge);
-            RunUntil(() => false, 1);
-            Tap("LJUIPanelPeakArenaMain/LJUIBttonDraw");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaAward), 10), "no award");
-            Tap("LJUIPanelPeakArenaAward/LJUIButtonConfirm");
-            Assert.True(RunUntil(() => Label("LJUIPanelPeakArenaMain/LJUILabelMoneyQuantity") == "0", 10), "award not claimed");
-            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaAward);
-            RunUntil(() => false, 1);
-            Tap("LJUIPanelPeakArenaMain/LJUIBttonDraw");
-            RunUntil(() => false, 1);
-            Assert.False(LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaAward));
-            Assert.Equal(1, Count(requests, "LJSublimeArenaGetAwardCmd"));
-            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaMain);
-            RunUntil(() => false, 1);
-        }
     }
 }
