@@ -143,7 +143,9 @@ namespace GameServer
             switch (request)
             {
                 case LJProtocolCode.LJSublimeArenaChangeLineupCmd:
-                    List<int> ids = Enumerable.Range(0, 3).SelectMany(i => (req["Defenders" + i] as JsonArray ?? new JsonArray()).Select(n => (int)n)).ToList();
+                    // The client sends each team's five seats, an empty seat as -1.
+                    List<int>[] sent = Enumerable.Range(0, 3).Select(i => (req["Defenders" + i] as JsonArray ?? new JsonArray()).Select(n => (int)n).Where(n => n > 0).ToList()).ToArray();
+                    List<int> ids = sent.SelectMany(t => t).ToList();
                     if (ids.Count != ids.Distinct().Count())
                     {
                         Refuse(LJDataConstCode.ERR_PEAK_HERO_IN_TWO_TEAMS);
@@ -151,7 +153,7 @@ namespace GameServer
                     }
                     for (int i = 0; i < 3; i++)
                     {
-                        teams[i] = req["Defenders" + i] != null ? req["Defenders" + i].DeepClone() : new JsonArray();
+                        teams[i] = new JsonArray(sent[i].Select(n => (JsonNode)n).ToArray());
                     }
                     break;
                 case LJProtocolCode.LJSublimeArenaGetAwardCmd:

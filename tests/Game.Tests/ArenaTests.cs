@@ -257,5 +257,114 @@ namespace Game.Tests
             Tap("LJUIPanelArenaFightResult/LJUIButtonClose");
             Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity && LJUIManager.IsPanelShow(LJUIGlobal.IdUIArenaMain), 30), "not back in the arena");
         }
+
+        /// <summary>
+        /// The peak arena: three challenge teams set against a challenger, the three-bout fight
+        /// plays bout by bout and the peak arena shows its result and the rank won; the fight is
+        /// in the records with its bouts; the award is claimed once.
+        /// </summary>
+        [Fact]
+        public void PeakArenaTeamsFightRecordAndAwardOnce()
+        {
+            Run(nameof(RunPeak));
+        }
+
+        private static void RunPeak()
+        {
+            InArena();
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelArenaMain/LJUIButtonPeaked");
+            Assert.True(RunUntil(() => Label("LJUIPanelPeakArenaMain/LJUILabelRankingNum") == "6", 10), "peak arena not shown");
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelPeakArenaMain/LJUIBttonRefresh");
+            Assert.True(RunUntil(() => Label("LJUIChallenge1/LJUILabelArmyName1") == "Warden", 10), "no challengers");
+            Tap("LJUIPanelPeakArenaChallenge/LJUIButtonChallenge1");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaAdjust) && FindShown("LJUIButtonSelectHero2") != null, 10), "no team setting");
+            RunUntil(() => false, 1);
+            for (int team = 0; team < 3; team++)
+            {
+                Tap("LJUIButtonSelectHero" + team);
+                Tap("LJUIPanelPeakArenaSetting/LJUIButtonAdjust");
+            }
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "teams not taken");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => Last(requests, "LJSublimeArenaChallengeCmd") != null, 10), "no fight");
+            Assert.Contains("\"Challenge0\":[101],\"Challenge1\":[102],\"Challenge2\":[103]", Last(requests, "LJSublimeArenaChallengeCmd"));
+            for (int bout = 1; bout <= 2; bout++)
+            {
+                // Each bout won (the server's results) counts once.
+                Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSPvpBattle && LJUIManager.IsPanelShow(LJUIGlobal.IdUIArenaFightResult)
+                    && LJUIHelperFight.Instance.PeakedFightVictoryNum == bout, 120), "bout " + bout + " not played");
+                RunUntil(() => false, 1);
+                Assert.Equal(bout, LJUIHelperFight.Instance.FightStageNum);
+                Assert.Equal(bout, LJUIHelperFight.Instance.PeakedFightVictoryNum);
+                Tap("LJUIPanelArenaFightResult/LJUIButtonClose");
+                RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIArenaFightResult), 10);
+            }
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity && Label("LJUIPanelPeakArenaMain/LJUILabelRankingNum") == "3", 30), "no result in the peak arena");
+            Assert.NotNull(FindShown("LJUIPanelPeakArenaMain/LJUIButtonWin"));
+            Assert.Null(FindShown("LJUIPanelPeakArenaMain/LJUIButtonLose"));
+
+            Tap("LJUIPanelPeakArenaMain/LJUIButtonRecord");
+            Assert.True(RunUntil(() => Label("LJUIButtonRecordList0/LJUILabelArmyName") == "Warden", 10), "record not listed");
+            Tap("LJUIButtonRecordList0/LJUIButtonRepeat");
+            Assert.True(RunUntil(() => Label("LJUIPlayerHero12/LJUILabelHeroName2") == "Warden", 10), "bouts not shown");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakedNessFightRecord);
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelPeakArenaRecord/LJUIButtonClose");
+
+            Assert.True(RunUntil(() => Label("LJUIPanelPeakArenaMain/LJUILabelMoneyQuantity") == "30", 10), "no award");
+            Tap("LJUIPanelPeakArenaMain/LJUIBttonDraw");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaAward), 10), "no award panel");
+            Tap("LJUIPanelPeakArenaAward/LJUIButtonConfirm");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaAward) && Label("LJUIPanelPeakArenaMain/LJUILabelMoneyQuantity") == "0", 10), "award not claimed");
+            Tap("LJUIPanelPeakArenaMain/LJUIBttonDraw");
+            RunUntil(() => false, 1);
+            Assert.False(LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaAward));
+            Assert.Equal(1, Count(requests, "LJSublimeArenaGetAwardCmd"));
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaMain);
+            RunUntil(() => false, 1);
+        }
+
+        /// <summary>
+        /// A hero is in one defence team only: taken into another team it leaves its own (after
+        /// the player agrees); a team left empty is refused and nothing is sent.
+        /// </summary>
+        [Fact]
+        public void PeakTeamsKeepEachHeroInOneTeam()
+        {
+            Run(nameof(RunPeakTeams));
+        }
+
+        private static void RunPeakTeams()
+        {
+            InArena();
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelArenaMain/LJUIButtonPeaked");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaMain), 10), "peak arena not shown");
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelPeakArenaMain/LJUIButtonAdjust");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaAdjust) && FindShown("LJUIButtonSelectHero2") != null, 10), "no team setting");
+            RunUntil(() => false, 1);
+            LJDtPeakedNessArena peak = null;
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, d => peak = d as LJDtPeakedNessArena, new LJDtPeakedNessArena.QPPeakedNessArenaBase()));
+            Assert.True(RunUntil(() => peak != null && peak.DefendTeam2.Contains(103), 5), "no defence teams");
+            Tap("LJUIButtonSelectHero2");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "not asked");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => peak.DefendTeam0.Contains(103), 5), "not taken into team 1");
+            Assert.False(peak.DefendTeam2.Contains(103));
+            int sent = Count(requests, "LJSublimeArenaChangeLineupCmd");
+            for (int team = 0; team < 3; team++)
+            {
+                Tap("LJUIPanelPeakArenaSetting/LJUIButtonAdjust");
+            }
+            RunUntil(() => false, 1);
+            Assert.True(LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaAdjust));
+            Assert.Equal(sent, Count(requests, "LJSublimeArenaChangeLineupCmd"));
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaAdjust);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaMain);
+            RunUntil(() => false, 1);
+        }
     }
 }

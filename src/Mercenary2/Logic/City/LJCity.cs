@@ -534,7 +534,7 @@ namespace Cymevel.Mercenary2.Logic.City
             else if (LJUIHelperFight.Instance.IsPvpPeakedOpenMainPanel == true)
             {
                 LJUIHelperFight.Instance.IsPvpPeakedOpenMainPanel = false;
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIGameSetting, true);
+                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPeakednessArenaMain, true);
             }
 
             if (LJUIHelperFight.Instance.IsPvpFightAgainOnCityLoad == true)

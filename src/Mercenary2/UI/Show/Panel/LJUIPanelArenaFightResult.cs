@@ -225,6 +225,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		{
 			if (!base.Show(arg))
 				return false;
+			// The panel stays between the bouts of a peak fight: each result screen fills once,
+			// when this showing's answers are in.
+			_dtPlayerMe = null;
+			_dtPeakedArena = null;
 
 			// Each fight type requests the data it needs. The answers come back through
 			// OnDataQuery in any order, and filling waits until every piece for that type has

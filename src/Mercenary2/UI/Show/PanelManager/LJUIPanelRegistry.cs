@@ -188,11 +188,11 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelArenaShareChat, LJUILogicArenaShareChat>(LJUIGlobal.IdUIArenaShareChat, true);
             Add<LJUIPanelArenaHistoryRank, LJUILogicArenaHistoryRank>(LJUIGlobal.IdUIArenaTipsHistory, true);
             Add<LJUIPanelPeakArenaMain, LJUILogicPeakArenaMain>(LJUIGlobal.IdUIPeakednessArenaMain, true);
-            Add<LJUIPanelPeakArenaSetting, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAdjust, true);
-            Add<LJUIPanelPeakArenaChallenge, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaChallenge, true);
+            Add<LJUIPanelPeakArenaSetting, LJUILogicPeakArenaSetting>(LJUIGlobal.IdUIPeakednessArenaAdjust, true);
+            Add<LJUIPanelPeakArenaChallenge, LJUILogicPeakArenaChallenge>(LJUIGlobal.IdUIPeakednessArenaChallenge, true);
             Add<LJUIPanelPeakArenaTeamMember, LJUILogic>(LJUIGlobal.IdUIPeakednessTeamMember, true);
-            Add<LJUIPanelPeakArenaAward, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAward, true);
-            Add<LJUIPanelPeakArenaRecord, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaRecord, true);
+            Add<LJUIPanelPeakArenaAward, LJUILogicPeakArenaAward>(LJUIGlobal.IdUIPeakednessArenaAward, true);
+            Add<LJUIPanelPeakArenaRecord, LJUILogicPeakArenaRecord>(LJUIGlobal.IdUIPeakednessArenaRecord, true);
             Add<LJUIPanelPeakArenaFightRecord, LJUILogic>(LJUIGlobal.IdUIPeakedNessFightRecord, true);
 
             // plunder

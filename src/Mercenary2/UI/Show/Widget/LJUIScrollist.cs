@@ -28,6 +28,8 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
                 if (item != null)
                 {
                     item.SetActive(false);
+                    // Out of the list at once: rows made again this frame take the same names.
+                    item.transform.parent = null;
                     UnityEngine.Object.Destroy(item);
                 }
             }
@@ -103,6 +105,7 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
                 if (item != null)
                 {
                     item.SetActive(false);
+                    item.transform.parent = null;
                     UnityEngine.Object.Destroy(item);
                 }
             }
