@@ -289,7 +289,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "teams not taken");
             Tap("LJUIPanelDialog/LJUIButtonOk");
             Assert.True(RunUntil(() => Last(requests, "LJSublimeArenaChallengeCmd") != null, 10), "no fight");
-            Assert.Contains("\"Challenge0\":[101],\"Challenge1\":[102],\"Challenge2\":[103]", Last(requests, "LJSublimeArenaChallengeCmd"));
+            Assert.Contains("\"Challenge0\":[103],\"Challenge1\":[101],\"Challenge2\":[102]", Last(requests, "LJSublimeArenaChallengeCmd"));
             for (int bout = 1; bout <= 2; bout++)
             {
                 // Each bout won (the server's results) counts once.
@@ -349,7 +349,8 @@ namespace Game.Tests
             LJDtPeakedNessArena peak = null;
             LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, d => peak = d as LJDtPeakedNessArena, new LJDtPeakedNessArena.QPPeakedNessArenaBase()));
             Assert.True(RunUntil(() => peak != null && peak.DefendTeam2.Contains(103), 5), "no defence teams");
-            Tap("LJUIButtonSelectHero2");
+            // The heroes by level: 103, 101, 102.
+            Tap("LJUIButtonSelectHero0");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "not asked");
             Tap("LJUIPanelDialog/LJUIButtonOk");
             Assert.True(RunUntil(() => peak.DefendTeam0.Contains(103), 5), "not taken into team 1");

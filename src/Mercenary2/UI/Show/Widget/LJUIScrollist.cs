@@ -28,7 +28,7 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
                 if (item != null)
                 {
                     item.SetActive(false);
-                    // Out of the list at once: rows made again this frame take the same names.
+                    // Off the list at once: rows made anew under the same names are the ones found.
                     item.transform.parent = null;
                     UnityEngine.Object.Destroy(item);
                 }
@@ -105,6 +105,7 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
                 if (item != null)
                 {
                     item.SetActive(false);
+                    // Off the list at once: rows made anew under the same names are the ones found.
                     item.transform.parent = null;
                     UnityEngine.Object.Destroy(item);
                 }
