@@ -261,7 +261,7 @@ namespace Game.Tests
         /// <summary>
         /// The peak arena: three challenge teams set against a challenger, the three-bout fight
         /// plays bout by bout and the peak arena shows its result and the rank won; the fight is
-        /// in the records with its bouts; the award is claimed once.
+        /// in the records with its bouts, a bout replays; the award is claimed once.
         /// </summary>
         [Fact]
         public void PeakArenaTeamsFightRecordAndAwardOnce()
@@ -309,9 +309,14 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Label("LJUIButtonRecordList0/LJUILabelArmyName") == "Warden", 10), "record not listed");
             Tap("LJUIButtonRecordList0/LJUIButtonRepeat");
             Assert.True(RunUntil(() => Label("LJUIPlayerHero12/LJUILabelHeroName2") == "Warden", 10), "bouts not shown");
-            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakedNessFightRecord);
+            // The second bout replays from its record.
+            Tap("LJUIPlayerHero11/LJUIButtonRepeat");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSPvpBattle && LJUIManager.IsPanelShow(LJUIGlobal.IdUIArenaFightResult), 120), "no replay");
+            Assert.Equal(LJFightType.PeakedReplayFight, LJUIHelperFight.Instance.FightType);
+            Assert.Equal(2, LJUIHelperFight.Instance.FightStageNum);
+            Tap("LJUIPanelArenaFightResult/LJUIButtonClose");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity && LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaMain), 30), "not back in the peak arena");
             RunUntil(() => false, 1);
-            Tap("LJUIPanelPeakArenaRecord/LJUIButtonClose");
 
             Assert.True(RunUntil(() => Label("LJUIPanelPeakArenaMain/LJUILabelMoneyQuantity") == "30", 10), "no award");
             Tap("LJUIPanelPeakArenaMain/LJUIBttonDraw");

@@ -155,8 +155,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
                 
 
-            // Handlers are added on every successful Show. Destroy removes them, so a Show with no
-            // Destroy in between would subscribe them twice.
+            // Handlers are added on every successful Show and Destroy removes them; the panel is
+            // shown again for each bout of a peak fight, so any earlier subscription goes first.
+            LJUIDataFight.Instance.OnFightTimeChange -= OnFightTimeChange;
+            LJUIDataFight.Instance.OnHeroHpChange -= OnHeroHpChange;
+            LJUIDataFight.Instance.OnHeroMpChange -= OnHeroMpChange;
+            LJUIDataFight.Instance.OnSkillStateChange -= OnSkillStateChange;
+            LJUIDataFight.Instance.OnSkillRelease -= OnSkillRelease;
+            LJUIDataFight.Instance.OnHeroDead -= OnHeroDead;
             LJUIDataFight.Instance.OnFightTimeChange += OnFightTimeChange;
             LJUIDataFight.Instance.OnHeroHpChange += OnHeroHpChange;
             LJUIDataFight.Instance.OnHeroMpChange += OnHeroMpChange;
