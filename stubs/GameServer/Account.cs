@@ -103,6 +103,7 @@ namespace GameServer
                         // next one after the server time it was sent.
                         DateTime reset = DateTime.Today.AddHours(5);
                         Stored(resultName)["NextResetTime"] = (reset > DateTime.Now ? reset : reset.AddDays(1)).ToString("yyyy-MM-ddTHH:mm:ss");
+                        Items(request, req, Stored(resultName));
                         break;
                     case LJProtocolCode.LJCaldalioClientLoginCmd:
                         // A device without an account: the same device keeps its guid, which

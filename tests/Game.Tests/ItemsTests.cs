@@ -86,6 +86,7 @@ namespace Game.Tests
         {
             string work = Path.Combine(Path.GetTempPath(), "ItemsTests-" + Guid.NewGuid().ToString("N"));
             List<string> requests = new List<string>();
+            StartLoginTests.AccountSeed = job == nameof(BuyLevelGift) ? OfferLevelGift : null;
             Action<LJProtocolCode, string> received = (Action<LJProtocolCode, string>)Login("StartServer", work, requests);
             try
             {
@@ -419,6 +420,46 @@ namespace Game.Tests
             Assert.True(RunUntil(() => again != null, 5), "no answer to the order sent again");
             Assert.Equal(0, again.result);
             Assert.Equal(160, Me().Diamond);
+        }
+        /// <summary>
+        /// The account with a level-up gift on offer: 500 gold, 50 diamonds and three of 20002
+        /// for the store product levelup_gift, 20 VIP points.
+        /// </summary>
+        private static string OfferLevelGift(string account)
+        {
+            System.Text.Json.Nodes.JsonNode seeded = System.Text.Json.Nodes.JsonNode.Parse(account);
+            seeded["Results"]["LevelActivity"] = new System.Text.Json.Nodes.JsonObject
+            {
+                ["Id"] = 7, ["TypeEnum"] = (int)LJOperatingActivityTypeEnum.UPLevelDiscount, ["Title"] = "LevelGift",
+                ["Content"] = "{\"GoodId\":\"levelup_gift\",\"Name\":\"LevelGift\",\"Content\":\"\",\"USD\":199,\"Discount\":40,\"VipExp\":20,\"Rewards\":\"1|0|500,2|0|50,11|20002|3\"}",
+            };
+            return seeded.ToJsonString();
+        }
+
+        /// <summary>
+        /// The level-up gift the city offers (186, then 187 with its rewards and VIP points),
+        /// bought with the store stand-in set to paid by this test: its rewards show (190) and
+        /// arrive.
+        /// </summary>
+        [Fact]
+        public void LevelUpGiftIsBoughtAndItsRewardsShow()
+        {
+            InCity(nameof(BuyLevelGift));
+        }
+
+        private static void BuyLevelGift(List<string> requests)
+        {
+            Unibiller.PurchasesSucceed = true;
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityPanelMain), 5), "no activity panel");
+            Tap("LJUIPanelActivity/LJUIButtonLevelUp");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityLevelUp), 5), "no level-up gift");
+            RunUntil(() => false, 1);
+            Assert.Equal("20", ((GameObject)Login("FindShown", "LJUIPanelActivityLevelUp/LJUILabelVIPExp")).GetComponent<UILabel>().text);
+            Tap("LJUIPanelActivityLevelUp/LJUIButtonBuy");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityAward), 10), "no rewards shown");
+            Assert.Equal(1500, Me().Gold);
+            Assert.Equal(150, Me().Diamond);
+            Assert.Equal(13, Held(20002));
         }
     }
 }

@@ -8,7 +8,8 @@ namespace Cymevel.Mercenary2.Data.Net
     /// <summary>
     /// The server's push of what changed on the character: each part it carries goes to the data
     /// that keeps it as a change result (money, bag slots, mails added and deleted, exclusive
-    /// materials, heroes gained, VIP to PlayerMe; daily and main task changes to the task data).
+    /// materials, heroes gained, the level-up gift and its rewards, VIP to PlayerMe; daily and
+    /// main task changes to the task data).
     /// </summary>
     public class LJNetResCharInfoChange : LJCharChangeResultProtocol, LJINetResponse
     {
@@ -43,6 +44,14 @@ namespace Cymevel.Mercenary2.Data.Net
             if (HeroAllInfos != null && HeroAllInfos.Count > 0)
             {
                 ops.Add(new LJDtPlayerMe.OPHeroChangeNotice { Res = HeroAllInfos });
+            }
+            if (LevelOperatingActivity != null)
+            {
+                ops.Add(new LJDtPlayerMe.OPOperatingActivity { LevelOperatingActivity = LevelOperatingActivity });
+            }
+            if (LevelOperatingActivityReward != null && LevelOperatingActivityReward.Count > 0)
+            {
+                ops.Add(new LJDtPlayerMe.OPOperatingActivityReward { LevelOperatingActivityReward = LevelOperatingActivityReward });
             }
             if (CharVipChange != null)
             {
