@@ -171,6 +171,9 @@ namespace Game.Tests
             InCity();
             int gold = Me().Gold;
             OpenMission(10001);
+            // the map's stars: three more for the first win
+            int stars = int.Parse(Text("LJUIPanelFightMap/LJUILabelStarValue").Split('/')[0]);
+            stars += LJMapManager.Instance.CheckMissionNotPassPrompt(10002) != LJMapPassError.Pass ? 3 : 0;
             Assert.Equal("2001 Lv.1", Text("LJUIPanelMissionInfo/LJUILabelEnemy1"));
             Assert.Equal("ItemName1", Text("LJUIPanelMissionInfo/LJUILabelDrop1"));
             Fight(LJUIGlobal.IdUIFightWin);
@@ -180,7 +183,7 @@ namespace Game.Tests
 
             // back to the map: the mission's stars count, the next mission opens, gold and drop came
             Tap("LJUIPanelFightWin/LJUIButtonAgain");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap) && Text("LJUIPanelFightMap/LJUILabelStarValue") == "3/9", 30), "map not shown again");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap) && Text("LJUIPanelFightMap/LJUILabelStarValue") == stars + "/9", 30), "map not shown again");
             Assert.Equal(LJMapPassError.Pass, LJMapManager.Instance.CheckMissionNotPassPrompt(10002));
             Assert.Equal(gold + 50, Me().Gold);
             LJUIDataFight.Instance.IsBackToAlliance = false;
@@ -200,6 +203,10 @@ namespace Game.Tests
             {
                 RunWin();
             }
+            if (LJMapManager.Instance.CheckMissionNotPassPrompt(10004) != LJMapPassError.Pass)
+            {
+                WinSecond();
+            }
             // the three-star mission: once, with its result and stamina spent
             OpenMission(10001);
             int stamina = Me().CurStrength;
@@ -207,18 +214,29 @@ namespace Game.Tests
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIWipeOutOnce), 5), "one sweep's result not shown");
             Assert.Single(LJUIDataMap.Instance.sweepResults);
             Assert.True(RunUntil(() => Me().CurStrength == stamina - 6, 5), "stamina not spent");
+            Assert.True(RunUntil(() => LJUIDataMap.Instance.canHide, 5), "result panel still locked");
             LJUIUtils().HidePanel(LJUIGlobal.IdUIWipeOutOnce);
             // ten sweeps cost 60 stamina, more than is left: refused before the request
             Tap("LJUIPanelMissionInfo/LJUIButtonWipeOutTenth");
             RunUntil(() => false, 1);
             Assert.Equal(1, Count(requests, "LJSweepCmd"));
             LJUIUtils().HidePanel(LJUIGlobal.IdUIMissionInfo);
+            // ten sweeps of the cheaper three-star mission, the missing tickets paid for
+            OpenMission(10002);
+            stamina = Me().CurStrength;
+            Tap("LJUIPanelMissionInfo/LJUIButtonWipeOutTenth");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "no ticket dialog");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => System.Linq.Enumerable.Count(FindShown("LJUIPanelWipeOutTenth")?.GetComponentsInChildren<UILabel>() ?? new UILabel[0], l => l.name == "LJUILabelGold1" && l.text == "+100") == 10, 15), "ten sweeps' results not shown");
+            Assert.True(RunUntil(() => Me().CurStrength == stamina - 20 && LJUIDataMap.Instance.canHide, 10), "stamina not spent");
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIWipeOutTenth);
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIMissionInfo);
             // a mission without three stars: the server refuses, no result panel
             LJMapManager.Instance.SetMissionId(10003);
             LJUIUtils().ShowPanel(LJUIGlobal.IdUIMissionInfo, true);
             Assert.True(RunUntil(() => Text("LJUIPanelMissionInfo/LJUILabelName") == "MissionName10003", 5), "mission info not shown");
             Tap("LJUIPanelMissionInfo/LJUIButtonWipeOutOnce");
-            Assert.True(RunUntil(() => Count(requests, "LJSweepCmd") == 2, 5), "sweep not sent");
+            Assert.True(RunUntil(() => Count(requests, "LJSweepCmd") == 3, 5), "sweep not sent");
             Assert.False(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIWipeOutOnce), 2), "sweep of a mission without three stars answered");
             LJUIUtils().HidePanel(LJUIGlobal.IdUIMissionInfo);
             LJUIUtils().HidePanel(LJUIGlobal.IdUIFightMap);
@@ -240,10 +258,7 @@ namespace Game.Tests
             }
             if (LJMapManager.Instance.CheckMissionNotPassPrompt(10004) != LJMapPassError.Pass)
             {
-                OpenMission(10002);
-                Fight(LJUIGlobal.IdUIFightWin);
-                Tap("LJUIPanelFightWin/LJUIButtonQuit");
-                InCity();
+                WinSecond();
             }
             OpenMission(10004);
             Fight(LJUIGlobal.IdUIFightLose, true);
@@ -251,6 +266,14 @@ namespace Game.Tests
             Tap("LJUIPanelFightLose/LJUIButtonQuit");
             InCity();
             Assert.Equal(LJMapPassError.NormalNotPass, LJMapManager.Instance.CheckMissionNotPassPrompt(10003));
+        }
+
+        private static void WinSecond()
+        {
+            OpenMission(10002);
+            Fight(LJUIGlobal.IdUIFightWin);
+            Tap("LJUIPanelFightWin/LJUIButtonQuit");
+            InCity();
         }
 
         private static Cymevel.Mercenary2.UI.Utils.LJUIUtils LJUIUtils()

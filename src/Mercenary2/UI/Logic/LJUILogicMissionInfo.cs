@@ -553,6 +553,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                                 LJMsgUIShow.MsgArg showarg = new LJMsgUIShow.MsgArg();
                                 showarg.IsModel = true;
                                 showarg.IsCloseAuto = true;
+                                showarg.obj = LJUIDataMap.Instance;
                                 LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIWipeOutOnce, showarg));
                             }
                             else
@@ -568,6 +569,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                                 LJMsgUIShow.MsgArg showarg = new LJMsgUIShow.MsgArg();
                                 showarg.IsModel = true;
                                 showarg.IsCloseAuto = true;
+                                showarg.obj = LJUIDataMap.Instance;
                                 LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIWipeOutTenth, showarg));
                             }
                         }

@@ -54,9 +54,17 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
 
         public void ShowPanel(LJMsgUIShow msg)
         {
+            bool created = !panels.ContainsKey(msg.Id);
             PanelInfo info = GetOrCreate(msg.Id);
             if (info == null)
             {
+                return;
+            }
+            // A panel made just now has asked for its tables as it started (IntialValues); one
+            // without a logic of its own is shown with its data after those answers (next frame).
+            if (created && info.Logic.GetType() == typeof(LJUILogic) && msg.Arg != null && msg.Arg.obj is LJUIData)
+            {
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, msg);
                 return;
             }
             LJMsgUIShow.MsgArg arg = msg.Arg ?? new LJMsgUIShow.MsgArg();
