@@ -30,6 +30,12 @@ namespace GameServer
                 case LJProtocolCode.LJSweepCmd:
                     Sweep(missionId, EnumValue<LJSweepType>(req["SweepType"]) == (int)LJSweepType.Times ? SweepTimes : 1, result);
                     break;
+                case LJProtocolCode.LJActivityFightPrepareCmd:
+                    ActivityPrepare(req, result);
+                    break;
+                case LJProtocolCode.LJActivityFightEndCmd:
+                    ActivityEnd(req, result);
+                    break;
                 case LJProtocolCode.LJPVEResetMissionCmd:
                     JsonObject mission = MissionRecord(MissionMap(missionId), missionId);
                     mission["ResetNumber"] = (int)mission["ResetNumber"] + 1;
@@ -74,6 +80,76 @@ namespace GameServer
                 });
             }
             Push(LJProtocolCode.LJCharChangeResultCmd, CharChange(bags));
+        }
+
+        /// <summary>
+        /// A daily activity's fight of a level (ActivityMission MissionOpen1: level, open team
+        /// level, mission) starts as a story fight of that mission, while wins are left today
+        /// (DailyLimit by VIP level).
+        /// </summary>
+        private void ActivityPrepare(JsonObject req, JsonObject result)
+        {
+            int type = (int)req["ActivityType"];
+            if ((int)Activity(type)["UsedTimes"] >= ActivityDailyLimit(type))
+            {
+                Refuse(LJDataConstCode.ERR_ACTIVITY_FIGHT_VICTORY_TIMES_LIMIT);
+                return;
+            }
+            req["MissionId"] = ActivityMission(type, (int)req["HardLevel"]);
+            PvePrepare(req, result);
+            result["ActivityType"] = type;
+        }
+
+        /// <summary>
+        /// A won activity fight uses one of today's wins, passes its level and gives the mission's
+        /// gold, exp and drops; the reply carries the activity as it now stands.
+        /// </summary>
+        private void ActivityEnd(JsonObject req, JsonObject result)
+        {
+            int type = (int)req["ActivityType"];
+            int level = (int)req["HardLevel"];
+            JsonObject activity = Activity(type);
+            result["Type"] = type;
+            result["WarResult"] = EnumValue<LJWarResult>(req["WarResult"]);
+            if ((int)result["WarResult"] == (int)LJWarResult.Success)
+            {
+                activity["UsedTimes"] = (int)activity["UsedTimes"] + 1;
+                JsonArray passed = activity["PassList"] as JsonArray ?? new JsonArray();
+                if (!passed.Any(n => (int)n == level))
+                {
+                    passed.Add(level);
+                }
+                activity["PassList"] = passed.DeepClone();
+                JsonObject bags = new JsonObject();
+                MissionWin(ActivityMission(type, level), bags);
+                Push(LJProtocolCode.LJCharChangeResultCmd, CharChange(bags));
+            }
+            result["ActivityInfo"] = activity.DeepClone();
+        }
+
+        private JsonObject Activity(int type)
+        {
+            return StoredArray("LJActivityInfosResultProtocol", "ActivityInfos").OfType<JsonObject>().First(a => (int)a["Type"] == type);
+        }
+
+        private int ActivityDailyLimit(int type)
+        {
+            string[] limits = Cell("ActivityMission", type, "DailyLimit").Split(',');
+            int vip = (int)Stored("LJCharInfoResultProtocol")["VipLevel"];
+            return int.Parse(limits[Math.Min(vip, limits.Length - 1)]);
+        }
+
+        private int ActivityMission(int type, int level)
+        {
+            foreach (string entry in Cell("ActivityMission", type, "MissionOpen1").Split('|'))
+            {
+                string[] cells = entry.Split(',');
+                if (cells.Length > 2 && int.Parse(cells[0]) == level)
+                {
+                    return int.Parse(cells[2]);
+                }
+            }
+            return 0;
         }
 
         /// <summary>

@@ -268,6 +268,52 @@ namespace Game.Tests
             Assert.Equal(LJMapPassError.NormalNotPass, LJMapManager.Instance.CheckMissionNotPassPrompt(10003));
         }
 
+        [Fact]
+        public void DailyActivityFightFromTheFuBenBuildingUsesUpItsWins()
+        {
+            Run(nameof(RunActivity));
+        }
+
+        private static void RunActivity()
+        {
+            InCity();
+            int gold = Me().Gold;
+            // the FightFuBen building's call (LJCity.OnClickFightFuBenEnd)
+            LJUIHelperFight.Instance.GoToFight(LJFightType.ActivityFgiht, string.Empty);
+            Assert.True(RunUntil(() => Text("LJUIPanelEveryDayFightLevel/LJUILabelName2") == "ActivityName2", 10), "activities not shown");
+            Assert.Equal("1", Text("LJUIPanelEveryDayFightLevel/LJUILabelTimes2"));
+            // level 2 opens at team level 50, above the account's
+            Tap("LJUIPanelEveryDayFightLevel/LJUIButtonLevel22");
+            Assert.False(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect), 1), "a level above the team's opened");
+            Tap("LJUIPanelEveryDayFightLevel/LJUIButtonLevel21");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect) && Child("LJUIPanelFightSelect", "LJUIButtonSelectHero1") != null, 5), "fight select not shown");
+            if (LJPlayerSetting.Instance.GetFightHeros().Count == 0)
+            {
+                Press(Child("LJUIPanelFightSelect", "LJUIButtonSelectHero0"));
+                Press(Child("LJUIPanelFightSelect", "LJUIButtonSelectHero1"));
+            }
+            Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightWin), 120), "no win panel");
+            StringAssert(Last(requests, "LJActivityFightPrepareCmd"), "\"ActivityType\":2,\"HardLevel\":1");
+            StringAssert(Last(requests, "LJActivityFightEndCmd"), "\"WarResult\":1");
+            Tap("LJUIPanelFightWin/LJUIButtonQuit");
+            InCity();
+            Assert.Equal(gold + 80, Me().Gold);
+
+            // the activity's last win is used: shown, and its next fight refused by the server
+            LJUIHelperFight.Instance.GoToFight(LJFightType.ActivityFgiht, string.Empty);
+            Assert.True(RunUntil(() => Text("LJUIPanelEveryDayFightLevel/LJUILabelTimes2") == "0", 10), "wins left not shown");
+            Tap("LJUIPanelEveryDayFightLevel/LJUIButtonLevel21");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect), 5), "fight select not shown");
+            Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            Assert.True(RunUntil(() => Count(requests, "LJActivityFightPrepareCmd") == 2, 5), "fight not asked for");
+            Assert.False(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightField), 3), "a fight without wins left started");
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIFightSelect);
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIEveryDayFightLevel);
+            // the refused fight's query may be asked again once its interval is past
+            RunUntil(() => false, 6);
+        }
+
         private static void WinSecond()
         {
             OpenMission(10002);

@@ -217,6 +217,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelWipeOutOnce, LJUILogic>(LJUIGlobal.IdUIWipeOutOnce, true);
             Add<LJUIPanelWipeOutTenth, LJUILogic>(LJUIGlobal.IdUIWipeOutTenth, true);
             Add<LJUIPanelVirtualFight, LJUILogicVirtualFight>(LJUIGlobal.IdUIVirtualFight, false);
+            Add<LJUIPanelEveryDayFightLevel, LJUILogic>(LJUIGlobal.IdUIEveryDayFightLevel, true);
 
             // maze
             Add<LJUIPanelMazeMain, LJUILogic>(LJUIGlobal.IdUIMazeMain, true);
