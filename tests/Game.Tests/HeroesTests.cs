@@ -434,5 +434,36 @@ namespace Game.Tests
                 return player != null && player.GetHero(104) != null;
             }, 5), "the hero does not join");
         }
+            /// <summary>
+        /// The exclusive gear of hero 103 (the hero screen's fourth tab, open at level 35): it
+        /// may not improve before every star is lit; a star is raised for the gold and chips
+        /// its row names, and then it improves to the next gear.
+        /// </summary>
+        [Fact]
+        public void ExclusiveGearRisesAStarAndImproves()
+        {
+            InCity(nameof(RaiseExclusiveGear));
+        }
+
+        private static void RaiseExclusiveGear(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonRight");
+            Tap("LJUIButtonRight");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 103, 5), "no third hero");
+            Tap("LJUITabGroup/Tab4");
+            Assert.True(RunUntil(() => Label("LJUIPanelHero", "LJUILabelEngraveName") == "EquipName3101", 5), "no exclusive gear");
+            Tap("LJUIButtonEngraveUpgrade");
+            Tap("LJUIButtonUpgradeStar");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUITips), 5), "improving with a star unlit is not refused");
+            Tap("LJUIButtonEngraveRiseStar");
+            Tap("LJUIButtonHighest");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.EngraveLevel == 2, 5), "no star; " + Last(requests, "LJExclusiveUpStarCmd"));
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap("LJUIButtonEngraveUpgrade");
+            Tap("LJUIButtonUpgradeStar");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.ExclusiveEquipID == 3102, 5), "not improved; " + Last(requests, "LJExclusiveImproveCmd"));
+            Assert.Equal(1, CountOf(requests, "LJExclusiveImproveCmd"));
+        }
     }
 }

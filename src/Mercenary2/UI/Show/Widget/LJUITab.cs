@@ -21,11 +21,29 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
                 UIToggle[] toggles = tran.GetChild(i).gameObject.GetComponents<UIToggle>();
                 if (toggles.Length > 0)
                 {
-                    int index = tabs.Count;
-                    tabs.Add(toggles[0]);
-                    toggles[0].AddMessageListener(this, sender => OnTabClick(index));
+                    AddTab(toggles[0]);
                 }
             }
+            // A row of no children stands for a blank placeholder prefab: its tabs are the
+            // children Tab1 ... Tab5, made as they are looked up.
+            int blankTabs = tran.childCount == 0 ? BlankRowTabs : 0;
+            for (int i = 1; i <= blankTabs; ++i)
+            {
+                Transform tab = tran.Find("Tab" + i);
+                if (tab != null)
+                {
+                    AddTab(tab.gameObject.GetComponent<UIToggle>());
+                }
+            }
+        }
+
+        private const int BlankRowTabs = 5;
+
+        private void AddTab(UIToggle toggle)
+        {
+            int index = tabs.Count;
+            tabs.Add(toggle);
+            toggle.AddMessageListener(this, sender => OnTabClick(index));
         }
 
         private void OnTabClick(int index)
