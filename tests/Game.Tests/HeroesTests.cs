@@ -405,8 +405,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A hero drawn from a box shows the new-hero popup, and picking it up adds the hero to
-        /// the account's heroes.
+        /// A hero drawn from a box shows the new-hero popup, which its OK button closes, and
+        /// picking the hero up adds it to the account's heroes.
         /// </summary>
         [Fact]
         public void HeroFromABoxShowsTheNewHeroPopup()
@@ -426,6 +426,8 @@ namespace Game.Tests
             Tap("LJUIPanelBoxGet/LJUIButtonAgainOne");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIGainNewHero), 5), "no new-hero popup; " + Last(requests, "LJCharBoxDrawCmd"));
             Assert.Equal(104, LJUIDataGainNewHero.Instance.HeroId);
+            Tap("LJUIPanelGainNewHero/LJUIButtonOk");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIGainNewHero), 5), "the popup does not close");
             Tap("LJUIPanelBoxGet/LJUIButtonBoxOne");
             LJDtPlayerMe player = null;
             Assert.True(RunUntil(() =>
@@ -451,7 +453,15 @@ namespace Game.Tests
             Tap("LJUIButtonRight");
             Tap("LJUIButtonRight");
             Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 103, 5), "no third hero");
-            Tap("LJUITabGroup/Tab4");
+            // The tab row is drawn as the host draws it: a tap on the row from a child made under
+            // it makes that child the next tab (skills, attributes, stars, exclusive gear).
+            Transform row = Find(((GameObject)Login("FindShown", "LJUIPanelHero")).transform, "LJUITabGroup");
+            for (int i = 1; i <= 4; i++)
+            {
+                row.Find("Tab" + i);
+                row.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                RunUntil(() => false, 1);
+            }
             Assert.True(RunUntil(() => Label("LJUIPanelHero", "LJUILabelEngraveName") == "EquipName3101", 5), "no exclusive gear");
             Tap("LJUIButtonEngraveUpgrade");
             Tap("LJUIButtonUpgradeStar");

@@ -21,29 +21,29 @@ namespace Cymevel.Mercenary2.UI.Show.Widget
                 UIToggle[] toggles = tran.GetChild(i).gameObject.GetComponents<UIToggle>();
                 if (toggles.Length > 0)
                 {
-                    AddTab(toggles[0]);
+                    int index = tabs.Count;
+                    tabs.Add(toggles[0]);
+                    toggles[0].AddMessageListener(this, sender => OnTabClick(index));
                 }
             }
-            // A row of no children stands for a blank placeholder prefab: its tabs are the
-            // children Tab1 ... Tab5, made as they are looked up.
-            int blankTabs = tran.childCount == 0 ? BlankRowTabs : 0;
-            for (int i = 1; i <= blankTabs; ++i)
+            // A blank placeholder row (its prefab is missing) has no toggles: a tap on it, from a
+            // child made under it on demand, makes that newest child its next tab and selects it.
+            if (tabs.Count == 0)
             {
-                Transform tab = tran.Find("Tab" + i);
-                if (tab != null)
-                {
-                    AddTab(tab.gameObject.GetComponent<UIToggle>());
-                }
+                GetNGUI<UIWidgetContainer>()?.AddMessageListener(this, sender => AddTab(tran));
             }
         }
 
-        private const int BlankRowTabs = 5;
-
-        private void AddTab(UIToggle toggle)
+        private void AddTab(Transform tran)
         {
-            int index = tabs.Count;
-            tabs.Add(toggle);
-            toggle.AddMessageListener(this, sender => OnTabClick(index));
+            if (tran.childCount > tabs.Count)
+            {
+                int index = tabs.Count;
+                UIToggle toggle = tran.GetChild(tran.childCount - 1).GetComponent<UIToggle>();
+                tabs.Add(toggle);
+                toggle.AddMessageListener(this, sender => OnTabClick(index));
+                OnTabClick(index);
+            }
         }
 
         private void OnTabClick(int index)
