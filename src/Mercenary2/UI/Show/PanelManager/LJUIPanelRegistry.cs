@@ -86,7 +86,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelComInfo, LJUILogicComInfo>(LJUIGlobal.IdUIComposeInfo, true);
             Add<LJUIPanelCompose, LJUILogicCompose>(LJUIGlobal.IdUICompose, true);
             Add<LJUIPanelHeroJiBan, LJUILogicHeroJiBan>(LJUIGlobal.IdUIHeroContact, true);
-            Add<LJUIPanelGainNewHero, LJUILogic>(LJUIGlobal.IdUIGainNewHero, true);
+            Add<LJUIPanelGainNewHero, LJUILogicGainNewHero>(LJUIGlobal.IdUIGainNewHero, true);
             Add<LJUIPanelHeroComment, LJUILogicHeroComment>(LJUIGlobal.IdHeroComment, true);
             Add<LJUIPanelBookHeroMainEx, LJUILogicBookHeroMainEx>(LJUIGlobal.IdUIBookHeroMainEx, true);
             Add<LJUIPanelBookHeroGroup, LJUILogicBookHeroGroup>(LJUIGlobal.IdUIBookHeroGroup, true);
@@ -188,11 +188,11 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelArenaShareChat, LJUILogicArenaShareChat>(LJUIGlobal.IdUIArenaShareChat, true);
             Add<LJUIPanelArenaHistoryRank, LJUILogicArenaHistoryRank>(LJUIGlobal.IdUIArenaTipsHistory, true);
             Add<LJUIPanelPeakArenaMain, LJUILogicPeakArenaMain>(LJUIGlobal.IdUIPeakednessArenaMain, true);
-            Add<LJUIPanelPeakArenaSetting, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAdjust, true);
-            Add<LJUIPanelPeakArenaChallenge, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaChallenge, true);
+            Add<LJUIPanelPeakArenaSetting, LJUILogicPeakArenaSetting>(LJUIGlobal.IdUIPeakednessArenaAdjust, true);
+            Add<LJUIPanelPeakArenaChallenge, LJUILogicPeakArenaChallenge>(LJUIGlobal.IdUIPeakednessArenaChallenge, true);
             Add<LJUIPanelPeakArenaTeamMember, LJUILogic>(LJUIGlobal.IdUIPeakednessTeamMember, true);
-            Add<LJUIPanelPeakArenaAward, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaAward, true);
-            Add<LJUIPanelPeakArenaRecord, LJUILogic>(LJUIGlobal.IdUIPeakednessArenaRecord, true);
+            Add<LJUIPanelPeakArenaAward, LJUILogicPeakArenaAward>(LJUIGlobal.IdUIPeakednessArenaAward, true);
+            Add<LJUIPanelPeakArenaRecord, LJUILogicPeakArenaRecord>(LJUIGlobal.IdUIPeakednessArenaRecord, true);
             Add<LJUIPanelPeakArenaFightRecord, LJUILogic>(LJUIGlobal.IdUIPeakedNessFightRecord, true);
 
             // plunder
@@ -217,6 +217,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelWipeOutOnce, LJUILogic>(LJUIGlobal.IdUIWipeOutOnce, true);
             Add<LJUIPanelWipeOutTenth, LJUILogic>(LJUIGlobal.IdUIWipeOutTenth, true);
             Add<LJUIPanelVirtualFight, LJUILogicVirtualFight>(LJUIGlobal.IdUIVirtualFight, false);
+            Add<LJUIPanelEveryDayFightLevel, LJUILogic>(LJUIGlobal.IdUIEveryDayFightLevel, true);
 
             // maze
             Add<LJUIPanelMazeMain, LJUILogicMaze>(LJUIGlobal.IdUIMazeMain, true);
