@@ -373,7 +373,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Label("Item10/LJUIProgressGain") == "0%" && AllianceTests.Shown("Item10/LJUIButtonTranscript2"), 10), "chapter not opened");
             Assert.Equal(1, Count(AllianceTests.requests, "LJAllianceWarOpenCmd"));
             Tap("Item10/LJUIButtonTranscript2");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap) && FindShown("Mission20001") != null, 10), "chapter map not shown");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap) && FindShown("Mission30001") != null, 10), "chapter map not shown");
             Assert.Equal("3/3", Label("LJUIPanelAllianceTuitu/LJUILabelTime2"));
         }
     }
