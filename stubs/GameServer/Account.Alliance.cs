@@ -80,6 +80,12 @@ namespace GameServer
                     joined.Add(Member(info, request == LJProtocolCode.LJAllianceCreateCmd ? LJAllianceJobType.Chairman : LJAllianceJobType.Leaguer));
                     target["Number"] = joined.Count;
                     info["AllianceId"] = (int)target["Id"];
+                    // A member has the alliance map's daily task (TaskDaily 4).
+                    JsonArray daily = Stored("LJGetDailyTasksResultProtocol")["TaskInfos"] as JsonArray;
+                    if (daily != null && !daily.Any(t => (int)t["TaskId"] == 4))
+                    {
+                        daily.Add(new JsonObject { ["TaskId"] = 4, ["CurrentValue"] = 0, ["IsComplete"] = false, ["IsAward"] = false, ["BeginTime"] = DateTime.Now });
+                    }
                     info["AllianceName"] = (string)target["Name"];
                     result["AllianceId"] = (int)target["Id"];
                     result["AllianceName"] = (string)target["Name"];
