@@ -165,9 +165,32 @@ namespace GameServer
                     FightEnd(battle, req, result);
                     break;
                 case LJProtocolCode.LJAllianceWorldFightRecordsCmd:
-                    // A member's fights (CharId), or all the fights of a war (Id).
+                    // A member's fights in this war (CharId), or all the fights of a war (Id).
                     string who = (string)req["CharId"];
-                    result["FightRecords"] = new JsonArray(Records(battle).Where(r => string.IsNullOrEmpty(who) || (string)r["CharId"] == who || (string)r["DefenderId"] == who).Select(r => r.DeepClone()).ToArray());
+                    JsonObject war = WorldRecords(battle).FirstOrDefault(w => (string)w["Id"] == (string)req["Id"]);
+                    JsonArray fights = war != null && war["Fights"] != null ? (JsonArray)war["Fights"] : Records(battle);
+                    result["FightRecords"] = new JsonArray(fights.Where(r => string.IsNullOrEmpty(who) || (string)r["CharId"] == who || (string)r["DefenderId"] == who).Select(r => r.DeepClone()).ToArray());
+                    break;
+                case LJProtocolCode.LJAllianceWorldRecordsCmd:
+                case LJProtocolCode.LJAllianceWorldCurRecordCmd:
+                    // The wars fought (History, the last first) after the one under way; the
+                    // current record is that one alone.
+                    List<JsonObject> wars = WorldRecords(battle);
+                    result["WorldRecords"] = new JsonArray((request == LJProtocolCode.LJAllianceWorldCurRecordCmd ? wars.Take(1) : wars).Select(w =>
+                    {
+                        JsonObject sent = w.DeepClone().AsObject();
+                        sent.Remove("Fights");
+                        return (JsonNode)sent;
+                    }).ToArray());
+                    break;
+                case LJProtocolCode.LJAllianceWorldFightInfoCmd:
+                    // The last war's result (the one just over, once the fight phase has ended).
+                    JsonObject last = WorldRecords(battle).FirstOrDefault();
+                    result["IsWin"] = last != null && (bool)last["IsWin"];
+                    result["Star"] = last != null ? (int)last["Statics"]["Stars"] : 0;
+                    result["EnemyStar"] = last != null ? (int)last["EnemyStatics"]["Stars"] : 0;
+                    result["Honour"] = last != null ? (int)last["Statics"]["Stars"] * 10 : 0;
+                    result["AllianceHonour"] = result["Honour"].DeepClone();
                     break;
             }
         }
@@ -253,6 +276,8 @@ namespace GameServer
             }
             else if (state == LJAllianceWorldStateTypeEnum.Fight && now >= (DateTime)battle["EndTime"])
             {
+                ((JsonArray)battle["History"]).Insert(0, WorldRecords(battle)[0]);
+                battle["Records"] = new JsonArray();
                 battle["State"] = (int)LJAllianceWorldStateTypeEnum.Enroll;
                 battle["Joined"] = new JsonArray();
                 battle["Enrolled"] = new JsonArray();
@@ -319,6 +344,32 @@ namespace GameServer
                 ["WarCharInfos"] = new JsonArray(War(player, player["Team1"] as JsonArray), War(player, player["Team2"] as JsonArray)),
                 ["Items"] = battle["Items"]?[id] != null ? battle["Items"][id].DeepClone() : new JsonObject(),
             };
+        }
+
+        /// <summary>
+        /// The war under way (while prepared or fought: the stars each side took, its fights)
+        /// before the wars fought.
+        /// </summary>
+        private List<JsonObject> WorldRecords(JsonObject battle)
+        {
+            List<JsonObject> wars = ((JsonArray)battle["History"]).OfType<JsonObject>().ToList();
+            if ((int)battle["State"] >= (int)LJAllianceWorldStateTypeEnum.Prepare)
+            {
+                JsonArray fights = Records(battle);
+                int stars = Side(battle, true).Sum(p => battle["States"]?[(string)p["CharId"]] != null ? (int)battle["States"][(string)p["CharId"]]["Star"] : 0);
+                Func<int, JsonObject> statics = s => new JsonObject
+                {
+                    ["Stars"] = s, ["OneStarNum"] = fights.Count(f => (int)f["Star"] == 1), ["TwoStarNum"] = fights.Count(f => (int)f["Star"] == 2), ["FightTimes"] = fights.Count,
+                };
+                wars.Insert(0, new JsonObject
+                {
+                    ["Id"] = "war" + wars.Count, ["FighterNum"] = Side(battle, false).Count, ["IsWin"] = stars > 0, ["EndTime"] = battle["EndTime"].DeepClone(),
+                    ["AllianceName"] = battle["Enemy"]["AllianceName"].DeepClone(), ["AllianceLogo"] = battle["Enemy"]["AllianceLogo"].DeepClone(),
+                    ["Statics"] = statics(stars), ["EnemyStatics"] = new JsonObject { ["Stars"] = 0, ["OneStarNum"] = 0, ["TwoStarNum"] = 0, ["FightTimes"] = 0 },
+                    ["DonateItems"] = new JsonObject(), ["Fights"] = fights.DeepClone(),
+                });
+            }
+            return wars;
         }
 
         private static JsonArray Enrolled(JsonObject battle)

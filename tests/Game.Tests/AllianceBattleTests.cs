@@ -157,6 +157,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RecordsAndAnalyticsShowTheWars()
+        {
+            Run(nameof(RunRecords));
+        }
+
+        /// <summary>
+        /// The wars fought are listed, the last first; a war's analytics count its fights.
+        /// </summary>
+        private static void RunRecords()
+        {
+            Member();
+            Tap("LJUIPanelAllianceMain/LJUIButtonControl1");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleBegin/LJUIButtonHistory") != null, 10), "begin screen not shown");
+            Tap("LJUIPanelAllianceBattleBegin/LJUIButtonHistory");
+            Assert.True(RunUntil(() => FindShown("LJUILabelEnemyName") != null
+                && FindShown("LJUILabelEnemyName").GetComponent<UILabel>().text == "Storm Crows", 10), "wars not listed");
+            Tap("LJUIButtonParticular");
+            Assert.True(RunUntil(() => FindShown("LJUILabelNmStatistics1") != null
+                && FindShown("LJUILabelNmStatistics1").GetComponent<UILabel>().text == "2", 10), "fights not counted");
+            Assert.Contains(requests, r => r.StartsWith("LJAllianceWorldFightRecordsCmd") && r.Contains("\"Id\":\"w2\""));
+            Tap("LJUIPanelAllianceBattleAnalytics/LJUIButtonClose");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleHistory);
+            Tap("LJUIPanelAllianceBattleBegin/LJUIButtonClose");
+        }
+
+        [Fact]
         public void BuysInTheHonourShop()
         {
             Run(nameof(RunShop));
