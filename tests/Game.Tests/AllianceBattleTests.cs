@@ -287,7 +287,8 @@ namespace Game.Tests
         /// <summary>
         /// The declared battle is matched (the begin screen's countdown runs out), prepared and
         /// fought on the war map; an enemy is inspected and attacked with two teams (an empty
-        /// second team is refused).
+        /// second team is refused): two bouts on auto, the second's result with its honour, then
+        /// the war map with the attack counted.
         /// </summary>
         private static void RunWar()
         {
@@ -313,6 +314,19 @@ namespace Game.Tests
             RunUntil(() => false, 1);
             Tap("LJUIPanelPeakArenaSetting/LJUIButtonAdjust");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "teams not taken");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdAllianceBattleFight), 30), "fight not begun");
+            Console.WriteLine("HUD");
+            RunUntil(() => FindShown("LJUIToggleAuto") != null, 10);
+            Tap("LJUIToggleAuto");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdAllianceBattleResult), 90), "first bout not ended");
+            Assert.True(RunUntil(() => Count(AllianceBattleTests.Requests, "LJAllianceWorldFightEndCmd") == 2
+                && FindShown("LJUIPanelAllianceBattleSuccessed/LJUILabelHonourQuantity") != null
+                && FindShown("LJUIPanelAllianceBattleSuccessed/LJUILabelHonourQuantity").GetComponent<UILabel>().text != string.Empty, 90), "second bout not ended");
+            Assert.Equal("20", FindShown("LJUIPanelAllianceBattleSuccessed/LJUILabelHonourQuantity").GetComponent<UILabel>().text);
+            Tap("LJUIPanelAllianceBattleSuccessed/LJUIButtonClose");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleMain/LJUILabelPowerRound2") != null
+                && FindShown("LJUIPanelAllianceBattleMain/LJUILabelPowerRound2").GetComponent<UILabel>().text == "1/4", 30), "attack not on the war map");
         }
     }
 }

@@ -46,6 +46,11 @@ namespace Cymevel.Mercenary2.UI.Logic
                     LJUIHelperFight.Instance.PeakedFightVictoryNum = 0;
                     LJUIHelperFight.Instance.OnFightBegin();
                     break;
+                case LJUIPanelPeakArenaSetting.BtnNextAllianceWorldTeamEvent:
+                    // The alliance battle's two teams against the enemy chosen on its war map.
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaAdjust);
+                    LJUIHelperFight.Instance.OnFightBegin();
+                    break;
             }
         }
     }
