@@ -405,8 +405,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A hero drawn from a box shows the new-hero popup, and picking it up adds the hero to
-        /// the account's heroes.
+        /// A hero drawn from a box shows the new-hero popup, which its OK button closes, and
+        /// picking the hero up adds it to the account's heroes.
         /// </summary>
         [Fact]
         public void HeroFromABoxShowsTheNewHeroPopup()
@@ -426,6 +426,8 @@ namespace Game.Tests
             Tap("LJUIPanelBoxGet/LJUIButtonAgainOne");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIGainNewHero), 5), "no new-hero popup; " + Last(requests, "LJCharBoxDrawCmd"));
             Assert.Equal(104, LJUIDataGainNewHero.Instance.HeroId);
+            Tap("LJUIPanelGainNewHero/LJUIButtonOk");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIGainNewHero), 5), "the popup does not close");
             Tap("LJUIPanelBoxGet/LJUIButtonBoxOne");
             LJDtPlayerMe player = null;
             Assert.True(RunUntil(() =>
@@ -433,6 +435,45 @@ namespace Game.Tests
                 LJGame.Instance.SendMessage(null, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => player = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
                 return player != null && player.GetHero(104) != null;
             }, 5), "the hero does not join");
+        }
+            /// <summary>
+        /// The exclusive gear of hero 103 (the hero screen's fourth tab, open at level 35): it
+        /// may not improve before every star is lit; a star is raised for the gold and chips
+        /// its row names, and then it improves to the next gear.
+        /// </summary>
+        [Fact]
+        public void ExclusiveGearRisesAStarAndImproves()
+        {
+            InCity(nameof(RaiseExclusiveGear));
+        }
+
+        private static void RaiseExclusiveGear(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonRight");
+            Tap("LJUIButtonRight");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 103, 5), "no third hero");
+            // The tab row is drawn as the host draws it: a tap on the row from a child made under
+            // it makes that child the next tab (skills, attributes, stars, exclusive gear).
+            Transform row = Find(((GameObject)Login("FindShown", "LJUIPanelHero")).transform, "LJUITabGroup");
+            for (int i = 1; i <= 4; i++)
+            {
+                row.Find("Tab" + i);
+                row.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                RunUntil(() => false, 1);
+            }
+            Assert.True(RunUntil(() => Label("LJUIPanelHero", "LJUILabelEngraveName") == "EquipName3101", 5), "no exclusive gear");
+            Tap("LJUIButtonEngraveUpgrade");
+            Tap("LJUIButtonUpgradeStar");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUITips), 5), "improving with a star unlit is not refused");
+            Tap("LJUIButtonEngraveRiseStar");
+            Tap("LJUIButtonHighest");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.EngraveLevel == 2, 5), "no star; " + Last(requests, "LJExclusiveUpStarCmd"));
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap("LJUIButtonEngraveUpgrade");
+            Tap("LJUIButtonUpgradeStar");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.ExclusiveEquipID == 3102, 5), "not improved; " + Last(requests, "LJExclusiveImproveCmd"));
+            Assert.Equal(1, CountOf(requests, "LJExclusiveImproveCmd"));
         }
     }
 }
