@@ -105,6 +105,12 @@ namespace GameServer
                 case LJProtocolCode.LJAllianceWorldShopBuyCmd:
                     ShopBuy(battle, req, result);
                     break;
+                case LJProtocolCode.LJAllianceTechnologyInfoCmd:
+                    result["TechnologyInfos"] = battle["Technology"].DeepClone();
+                    break;
+                case LJProtocolCode.LJAllianceTechnologyAddExpCmd:
+                    TechnologyAddExp(battle, req, result);
+                    break;
                 case LJProtocolCode.LJAllianceWorldEnrollInfoCmd:
                     // The members in the team (Enroll), those who asked to be (CancelEnroll) and
                     // the others (UnEnroll).
@@ -233,6 +239,46 @@ namespace GameServer
                 result["Honour"] = (int)me["Honour"];
             }
             result["items"] = new JsonObject { [id] = (int)stock[id] };
+        }
+
+        /// <summary>
+        /// Books (their Params in exp each) go into a technology: each star of a level takes the
+        /// exp its row asks (AllianceTechnology Exp1..5, five stars a level); refused without the
+        /// books or past the alliance's level.
+        /// </summary>
+        private void TechnologyAddExp(JsonObject battle, JsonObject req, JsonObject result)
+        {
+            JsonObject tech = battle["Technology"][(string)req["Id"] ?? string.Empty] as JsonObject;
+            Dictionary<string, string> row = tech != null ? Row("AllianceTechnology", int.Parse((string)tech["Id"])) : null;
+            JsonObject me = Stored("LJCharInfoResultProtocol");
+            JsonObject alliance = ((JsonArray)Stored("LJAllianceGetInfosResultProtocol")["AllianceInfos"]).OfType<JsonObject>()
+                .FirstOrDefault(a => me["AllianceId"] != null && (int)a["Id"] == (int)me["AllianceId"]);
+            JsonObject bagChanges = new JsonObject();
+            int exp = 0;
+            if (row == null || alliance == null || (int)tech["Stars"] / 5 >= (int)alliance["Level"]
+                || !(req["Items"] as JsonObject ?? new JsonObject()).All(i => ChangeBag(int.Parse(i.Key), -(int)i.Value, bagChanges)))
+            {
+                Refuse(LJDataConstCode.ERR_ITEM_NOT_ENOUGH);
+                return;
+            }
+            foreach (KeyValuePair<string, JsonNode> book in (JsonObject)req["Items"])
+            {
+                exp += Master("AllianceTechnologyBookId") == int.Parse(book.Key) ? int.Parse(Row("PItem", int.Parse(book.Key))["Params"]) * (int)book.Value : 0;
+            }
+            int stars = (int)tech["Stars"];
+            exp += (int)tech["Exp"];
+            for (int need; stars < 25 && exp >= (need = int.Parse(row["Exp" + (stars / 5 + 1)].Split(',')[stars % 5])); stars++)
+            {
+                exp -= need;
+            }
+            tech["Stars"] = stars;
+            tech["Exp"] = exp;
+            string[] values = string.Join(",", Enumerable.Range(1, 5).Select(l => row["AttrValue" + l])).Split(',');
+            result["Id"] = (string)tech["Id"];
+            result["Stars"] = stars;
+            result["Exp"] = exp;
+            result["AttrValue"] = int.Parse(values[Math.Min(stars, values.Length - 1)]);
+            Push(LJProtocolCode.LJCharChangeResultCmd, new JsonObject { ["ChangeBags"] = bagChanges });
         }
 
         /// <summary>

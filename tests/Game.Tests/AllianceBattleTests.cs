@@ -183,6 +183,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TechnologyLevelsUpToTheAllianceLevel()
+        {
+            Run(nameof(RunTechnology));
+        }
+
+        /// <summary>
+        /// Books raise a technology's stars (4 stars and 5 exp, a book 10 exp, 30 the fifth star):
+        /// three books reach its first level; a level past the alliance's (1) is refused.
+        /// </summary>
+        private static void RunTechnology()
+        {
+            Member();
+            Tap("LJUIPanelAllianceMain/LJUIButtonControl5");
+            Assert.True(RunUntil(() => FindShown("Item1/LJUIButtonSelectGoods1") != null, 10), "technologies not listed");
+            RunUntil(() => false, 0.5);
+            Tap("Item1/LJUIButtonSelectGoods1");
+            Assert.True(RunUntil(() => FindShown("LJUIButtonSelectEquip") != null, 10), "books not offered");
+            for (int book = 1; book <= 3; book++)
+            {
+                Tap("LJUIButtonSelectEquip");
+                Assert.True(RunUntil(() => Count(requests, "LJAllianceTechnologyAddExpCmd") == book, 5), "book not used");
+                RunUntil(() => false, 3);
+            }
+            Assert.Contains(requests, r => r.StartsWith("LJAllianceTechnologyAddExpCmd") && r.Contains("\"Id\":\"2\""));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdAllianceBattleTelenologyLvUpSucceed), 5), "level not reached");
+            Tap("LJUIButtonSelectEquip");
+            RunUntil(() => false, 1);
+            Assert.Equal(3, Count(requests, "LJAllianceTechnologyAddExpCmd"));
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleTelenologyLvUpSucceed);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleTelenologyLvUp);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleTelenologymain);
+        }
+
+        [Fact]
         public void BuysInTheHonourShop()
         {
             Run(nameof(RunShop));
