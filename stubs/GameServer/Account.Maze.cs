@@ -51,7 +51,128 @@ namespace GameServer
                 case LJProtocolCode.LJCharLabyrinthSweepCmd:
                     MazeSweep(maze, Int(req, "MapId"), result);
                     break;
+                case LJProtocolCode.LJExpeditionInfoCmd:
+                case LJProtocolCode.LJExpeditionResetCmd:
+                case LJProtocolCode.LJExpeditionFightPrepareCmd:
+                case LJProtocolCode.LJExpeditionFightEndCmd:
+                case LJProtocolCode.LJExpeditionDrawRewardCmd:
+                    Expedition(request, req, result, Stored("LJExpeditionInfoResultProtocol"));
+                    break;
             }
+        }
+
+        /// <summary>
+        /// The expedition: 15 stages, stage n against the seeded enemy (n - 1) modulo their count
+        /// ("Expedition" Enemies, players as the arena's). The heroes' and the enemies' health
+        /// (HeroInfos, EnemyHealth by stage) carries from fight to fight; a won stage's box waits
+        /// in Rewards until claimed, once; a reset (Vip ExpeditionResetTimes a day) starts over.
+        /// </summary>
+        private void Expedition(LJProtocolCode request, JsonObject req, JsonObject result, JsonObject exp)
+        {
+            JsonArray enemies = Stored("Expedition")["Enemies"] as JsonArray ?? new JsonArray();
+            Func<int, JsonObject> enemy = n => (JsonObject)enemies[(n - 1) % enemies.Count];
+            JsonObject health = Stored("Expedition")["EnemyHealth"] as JsonObject ?? (JsonObject)(Stored("Expedition")["EnemyHealth"] = new JsonObject());
+            int stage = Int(exp, "CurrentMission");
+            switch (request)
+            {
+                case LJProtocolCode.LJExpeditionResetCmd:
+                    if (Int(exp, "ResetTimes") >= Int(Row("Vip", Int(Stored("LJCharInfoResultProtocol"), "VipLevel")) ?? new Dictionary<string, string>(), "ExpeditionResetTimes"))
+                    {
+                        Refuse(LJDataConstCode.ERR_EXPEDITION_NO_RESET);
+                        return;
+                    }
+                    exp["ResetTimes"] = Int(exp, "ResetTimes") + 1;
+                    exp["CurrentMission"] = stage = 1;
+                    exp["Rewards"] = new JsonArray();
+                    exp["HeroInfos"] = new JsonArray();
+                    health.Clear();
+                    break;
+                case LJProtocolCode.LJExpeditionFightPrepareCmd:
+                    PvePrepare(req, result);
+                    result["Challenger"] = WithHealth((string)result["Challenger"], exp["HeroInfos"] as JsonArray);
+                    result["Accepter"] = WithHealth(ArenaWar(enemy(stage)), health[stage.ToString()] as JsonArray);
+                    result["FightItems"] = new JsonArray();
+                    return;
+                case LJProtocolCode.LJExpeditionFightEndCmd:
+                    JsonArray mine = exp["HeroInfos"] as JsonArray ?? (JsonArray)(exp["HeroInfos"] = new JsonArray());
+                    foreach (JsonObject hero in (req["Challenger"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                    {
+                        JsonNode old = mine.FirstOrDefault(h => (int)h["Id"] == (int)hero["Id"]);
+                        mine.Remove(old);
+                        mine.Add(hero.DeepClone());
+                    }
+                    int fought = stage;
+                    health[fought.ToString()] = (req["Accepter"] ?? new JsonArray()).DeepClone();
+                    // the expedition's end names no result: won when no enemy is left standing
+                    bool won = stage > 0 && (req["Accepter"] as JsonArray ?? new JsonArray()).All(h => (int)h["CurHealth"] <= 0);
+                    if (won)
+                    {
+                        (exp["Rewards"] as JsonArray ?? (JsonArray)(exp["Rewards"] = new JsonArray())).Add(stage);
+                        exp["CurrentMission"] = stage = stage < ExpeditionStages ? stage + 1 : 0;
+                    }
+                    result["WarResult"] = (int)(won ? LJWarResult.Success : LJWarResult.Fail);
+                    result["CurrentMission"] = stage;
+                    result["Challenger"] = mine.DeepClone();
+                    result["Accepter"] = health[fought.ToString()].DeepClone();
+                    result["CurEnemyCharInfo"] = stage > 0 ? WithHealth(ArenaWar(enemy(stage)), null) : string.Empty;
+                    result["EnemyCharInfo"] = new JsonObject { [stage.ToString()] = (string)result["CurEnemyCharInfo"] };
+                    result["CurEnemyIcon"] = stage > 0 ? (int)enemy(stage)["Icon"] : 0;
+                    result["CurEnemyVip"] = 0;
+                    return;
+                case LJProtocolCode.LJExpeditionDrawRewardCmd:
+                    JsonArray rewards = exp["Rewards"] as JsonArray ?? new JsonArray();
+                    int mission = Int(req, "MissionId");
+                    JsonNode box = rewards.FirstOrDefault(r => (int)r == mission);
+                    if (box == null)
+                    {
+                        Refuse(LJDataConstCode.ERR_EXPEDITION_NO_BOX);
+                        return;
+                    }
+                    rewards.Remove(box);
+                    Dictionary<string, string> tab = Row("ExpeditionMission", mission) ?? new Dictionary<string, string>();
+                    JsonObject info = Stored("LJCharInfoResultProtocol");
+                    int gold = Int(tab, "GoldNumber") * Int(info, "Level");
+                    info["Gold"] = Int(info, "Gold") + gold;
+                    result["DrownItems"] = new JsonArray(new JsonObject { ["TypeEnum"] = (int)LJDropDownEnum.Gold, ["ConfigId"] = 0, ["Num"] = gold });
+                    Push(LJProtocolCode.LJCharChangeResultCmd, new JsonObject { ["Moneys"] = Moneys() });
+                    return;
+            }
+            exp["EnemyBaseInfos"] = new JsonArray(Enumerable.Range(1, ExpeditionStages).Select(n => (JsonNode)Cell("Hero", (int)enemy(n)["Heroes"][0]["HeroId"], "IconResId")).ToArray());
+            exp["EnemyCharInfos"] = new JsonObject(Enumerable.Range(1, stage > 0 ? stage : ExpeditionStages)
+                .Select(n => new KeyValuePair<string, JsonNode>(n.ToString(), WithHealth(ArenaWar(enemy(n)), health[n.ToString()] as JsonArray))));
+            exp["CurEnemyIcon"] = stage > 0 ? (int)enemy(stage)["Icon"] : 0;
+            exp["CurEnemyVip"] = 0;
+            foreach (KeyValuePair<string, JsonNode> field in exp)
+            {
+                result[field.Key] = field.Value?.DeepClone();
+            }
+        }
+
+        private const int ExpeditionStages = 15;
+
+        /// <summary>
+        /// A fighting side ("5#1#char#heroes#details#") with the health and energy its heroes have
+        /// left (LJFighterInfo Id, CurHealth, CurEnergy); heroes not listed are fresh.
+        /// </summary>
+        private static string WithHealth(string war, JsonArray left)
+        {
+            string[] parts = war.Split('#');
+            if (left == null || parts.Length < 4)
+            {
+                return war;
+            }
+            parts[3] = string.Join("&", parts[3].Split('&').Select(h =>
+            {
+                string[] f = h.Split('|');
+                JsonNode info = left.FirstOrDefault(i => i["Id"] != null && ((int)i["Id"]).ToString() == f[0]);
+                if (info != null && f.Length > 5)
+                {
+                    f[4] = ((int)info["CurHealth"]).ToString();
+                    f[5] = ((int)info["CurEnergy"]).ToString();
+                }
+                return string.Join("|", f);
+            }));
+            return string.Join("#", parts);
         }
 
         /// <summary>

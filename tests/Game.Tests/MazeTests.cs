@@ -9,6 +9,7 @@ using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Main.Internal;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI;
+using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Manager;
 using Cymevel.Mercenary2.UI.Utils;
 using UnityEngine;
@@ -126,6 +127,58 @@ namespace Game.Tests
             RunUntil(() => false, 1);
             Assert.Equal(1, Count(requests, "LJCharLabyrinthResetCmd"));
             Tap("LJUIPanelMazeMain/LJUIButtonClose");
+        }
+
+        [Fact]
+        public void ExpeditionStageIsFoughtWonItsBoxClaimedOnceAndReset()
+        {
+            Run(nameof(RunExpedition));
+        }
+
+        private static void RunExpedition()
+        {
+            InCity();
+            LJCameraManager.Instance.ClickObject(GameObject.Find("FightExpedition"));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExpeditionMain) && FindShown("LJUIButtonCase1") != null, 30), "expedition map not shown");
+            Tap("LJUIButtonCase1");
+            Assert.True(RunUntil(() => Text("LJUIPanelExpeditionSelect/LJUILabelHero0") == "HeroName101 Lv.20 100%", 10), "stage not selected");
+            Assert.Equal("HeroName101 Lv.1", Text("LJUIPanelExpeditionSelect/LJUILabelEnemy1"));
+
+            // no hero chosen: no fight; two chosen: the fight, won
+            Tap("LJUIPanelExpeditionSelect/LJUIButtonFight");
+            RunUntil(() => false, 0.5);
+            Assert.Equal(0, Count(requests, "LJExpeditionFightPrepareCmd"));
+            Tap("LJUIPanelExpeditionSelect/LJUIButtonSelectHero0");
+            Tap("LJUIPanelExpeditionSelect/LJUIButtonSelectHero1");
+            Tap("LJUIPanelExpeditionSelect/LJUIButtonFight");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExpeditionWin), 120), "not won");
+            StringAssert(Last(requests, "LJExpeditionFightPrepareCmd"), "\"LineupHeroIds\":[101,102]");
+
+            // on to the map: stage 1's box is claimed once, stage 2 is next
+            Tap("LJUIPanelExpeditionWin/LJUIButtonFight");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExpeditionMain) && LJUIDataExpedition.Instance.LevelIndex == 2, 30), "map not shown again");
+            int gold = Me().Gold;
+            Tap("LJUIButtonCaseBox1");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBagMallBox), 10), "box not claimed");
+            Assert.True(RunUntil(() => Me().Gold == gold + 100 * 40, 5), "box gold not given");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBagMallBox);
+            RunUntil(() => false, 0.5);
+            Tap("LJUIButtonCaseBox1");
+            RunUntil(() => false, 0.5);
+            Assert.Equal(1, Count(requests, "LJExpeditionDrawRewardCmd"));
+
+            // reset: back to stage 1, no reset left
+            Tap("LJUIPanelExpeditionMain/LJUIButtonReset");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => LJUIDataExpedition.Instance.LevelIndex == 1 && LJUIDataExpedition.Instance.LeftTimes == 0, 10), "not reset");
+            Tap("LJUIPanelExpeditionMain/LJUIButtonReset");
+            RunUntil(() => false, 0.5);
+            Assert.Equal(1, Count(requests, "LJExpeditionResetCmd"));
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUITips);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBagMallBox);
+            RunUntil(() => false, 0.5);
+            Tap("LJUIPanelExpeditionMain/LJUIButtonClose");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity, 30), "not back in the city");
         }
     }
 }

@@ -419,8 +419,8 @@ namespace Cymevel.Mercenary2.Logic.Battle
                         UnityEngine.Object.Destroy(grayEffect);
                     }
                 }
-                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIFightField, true, false);
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIFightData));
+                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIExpeditionMain, true, false);
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIFightField));
                 bLoadEnemy = false;
                 LJUIHelperFight.Instance.BackToSelectFighter = false;
                 GameObject cameraObj = GameObject.Find("BattleCamera");
@@ -647,7 +647,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 LJMsgUIShow.MsgArg param=new LJMsgUIShow.MsgArg();
                 param.IsModel = false;
                 param.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIFightData,param));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIFightField,param));
                 for (int i = 0; i < Instance.teams[0].Fighters.Count; ++i)
                 {
                     // Attribute 11 of the base attributes is used as the HP maximum here.

@@ -767,8 +767,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     return;
                 }
                 int level = int.Parse(btn.userData);
-                // Clicking the current stage opens battle loading; a later stage previews its
-                // enemy; earlier stages do nothing.
+                // Clicking the current stage opens its enemy (select); a later stage previews
+                // its enemy; earlier stages do nothing.
                 if (LJUIDataExpedition.Instance.LevelIndex == level)
                 {
 
@@ -776,7 +776,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                     arg.IsModel = false;
                     arg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUILevelLoading, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExpeditionSelect, arg));
                 }
                 else if (level > LJUIDataExpedition.Instance.LevelIndex)
                 {

@@ -226,7 +226,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelMazeOver, LJUILogic>(LJUIGlobal.IdUIMazeOver, false);
             Add<LJUIPanelExpeditionMain, LJUILogicExpeditionMain>(LJUIGlobal.IdUIExpeditionMain, true);
             Add<LJUIPanelExpeditionSelect, LJUILogicExpeditionSelect>(LJUIGlobal.IdUIExpeditionSelect, true);
-            Add<LJUIPanelExpeditionWin, LJUILogic>(LJUIGlobal.IdUIExpeditionWin, false);
+            Add<LJUIPanelExpeditionWin, LJUILogicExpeditionWin>(LJUIGlobal.IdUIExpeditionWin, false);
         }
 
         private static void Add<TPanel, TLogic>(int id, bool backCloses)
