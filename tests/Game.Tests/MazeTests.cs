@@ -167,6 +167,20 @@ namespace Game.Tests
             RunUntil(() => false, 0.5);
             Assert.Equal(1, Count(requests, "LJExpeditionDrawRewardCmd"));
 
+            // stage 2: the heroes have the health the fight left them
+            Tap("LJUIButtonCase2");
+            Assert.True(RunUntil(() => Text("LJUIPanelExpeditionSelect/LJUILabelEnemy1") == "HeroName102 Lv.1", 10), "stage 2 not selected");
+            string end = Last(requests, "LJExpeditionFightEndCmd");
+            System.Text.Json.Nodes.JsonNode left = System.Text.Json.Nodes.JsonNode.Parse(end.Substring(end.IndexOf(' ') + 1))["Challenger"][0];
+            Assert.Equal(101, (int)left["Id"]);
+            float total = LJUIDataExpedition.Instance.Hero.Find(h => h.Hero.Id == 101).Hero.HealthTotal;
+            Assert.Equal("HeroName101 Lv.20 " + (int)((int)left["CurHealth"] / total * 100) + "% *", Text("LJUIPanelExpeditionSelect/LJUILabelHero0"));
+            Tap("LJUIPanelExpeditionSelect/LJUIButtonClose");
+            // the map shows the claimed box's goods again as it comes back
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExpeditionMain) && LJUIManager.IsPanelShow(LJUIGlobal.IdUIBagMallBox), 10), "map not shown after stage 2");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBagMallBox);
+            RunUntil(() => false, 0.5);
+
             // reset: back to stage 1, no reset left
             Tap("LJUIPanelExpeditionMain/LJUIButtonReset");
             Tap("LJUIPanelDialog/LJUIButtonOk");
