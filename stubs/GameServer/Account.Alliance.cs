@@ -207,6 +207,72 @@ namespace GameServer
                 case LJProtocolCode.LJAllianceFightEnterCmd:
                     result["FirstTime"] = DateTime.Now;
                     break;
+                case LJProtocolCode.LJAllianceFightPrepareCmd:
+                    // A boss fight of an opened chapter, one of the attempts its row allows: the
+                    // lineup as a story fight's, against the chapter's mission at the wave reached
+                    // (an NPC "5#2#mission|wave#" with the wave's wounded monsters, slot|hp|energy).
+                    string fought = req["ChapterId"].ToString();
+                    JsonObject attempts = Campaign(mine, "Attempts", new JsonObject());
+                    JsonObject at = Campaign(mine, "War", new JsonArray()).FirstOrDefault(w => w["ChapterId"].ToString() == fought) as JsonObject;
+                    int usedAttempts = attempts[fought] != null ? (int)attempts[fought] : 0;
+                    if (at == null || (bool)at["IsPass"] || usedAttempts >= int.Parse(Row("AllianceTuitu", (int)req["ChapterId"])["ChallengeTimes"]))
+                    {
+                        Refuse(LJDataConstCode.ERR_ARENA_NO_CHALLENGE_TIMES);
+                        break;
+                    }
+                    attempts[fought] = usedAttempts + 1;
+                    JsonObject lineup = req.DeepClone().AsObject();
+                    lineup["MissionId"] = (int)at["CurMissionId"];
+                    PvePrepare(lineup, result);
+                    string wounded = string.Join("&", (Campaign(at, "Monsters", new JsonArray())).Select(m => (int)m["Index"] + "|" + (int)m["CurHealth"] + "|" + (int)m["CurEnergy"]));
+                    result["Accepter"] = string.Join("#", 5, (int)LJCharType.Npc, (int)at["CurMissionId"] + "|" + (int)at["CurFrag"], wounded);
+                    result["PlayerDropItems"] = new JsonArray();
+                    result["GuildDropItems"] = new JsonArray();
+                    break;
+                case LJProtocolCode.LJAllianceFightEndCmd:
+                    // A won fight passes the chapter's mission (the next one, or the chapter); a
+                    // lost one keeps the wave reached and its wounded. The heroes' damage adds to
+                    // the member's line of the chapter's damage ranks.
+                    string ended = req["ChapterId"].ToString();
+                    JsonObject end = Campaign(mine, "War", new JsonArray()).FirstOrDefault(w => w["ChapterId"].ToString() == ended) as JsonObject;
+                    bool won = EnumValue<LJWarResult>(req["WarResult"]) == (int)LJWarResult.Success;
+                    int damage = (req["Challenger"] as JsonArray ?? new JsonArray()).Sum(c => c["AttackDemage"] != null ? (int)c["AttackDemage"] : 0);
+                    if (end != null && won)
+                    {
+                        string[] missions = Row("Map", (int)req["ChapterId"])["MissionId"].Split(',');
+                        int next = Array.IndexOf(missions, end["CurMissionId"].ToString()) + 1;
+                        end["IsPass"] = next >= missions.Length;
+                        end["CurMissionId"] = int.Parse(missions[Math.Min(next, missions.Length - 1)]);
+                        end["CurFrag"] = 0;
+                        end["Monsters"] = new JsonArray();
+                    }
+                    else if (end != null)
+                    {
+                        end["CurFrag"] = (int)(short)(int)(req["CurAccepterIndex"] ?? 0);
+                        end["Monsters"] = new JsonArray((req["Accepter"] as JsonArray ?? new JsonArray()).Select(m => (JsonNode)new JsonObject
+                        {
+                            ["Index"] = (int)m["Index"], ["CurHealth"] = (int)m["CurHealth"], ["CurEnergy"] = m["CurEnergy"] != null ? (int)m["CurEnergy"] : 0,
+                        }).ToArray());
+                    }
+                    JsonObject ranks = Campaign(mine, "Damage", new JsonObject());
+                    JsonArray rank = ranks[ended] as JsonArray ?? (JsonArray)(ranks[ended] = new JsonArray());
+                    JsonObject line = rank.FirstOrDefault(r => (string)r["FighterInfo"]["CharId"] == charId) as JsonObject;
+                    if (line == null)
+                    {
+                        line = new JsonObject
+                        {
+                            ["FighterInfo"] = new JsonObject { ["CharId"] = charId, ["CharName"] = (string)info["Name"], ["CharLevel"] = (int)info["Level"], ["VipRank"] = 0 },
+                            ["DamageValue"] = 0, ["LineupHeros"] = string.Empty,
+                        };
+                        rank.Add(line);
+                    }
+                    line["DamageValue"] = (int)line["DamageValue"] + damage;
+                    line["DamageTime"] = DateTime.Now;
+                    result["WarResult"] = won ? (int)LJWarResult.Success : (int)LJWarResult.Fail;
+                    result["DamageValue"] = damage;
+                    result["Gold"] = 0;
+                    result["Accepter"] = string.Empty;
+                    break;
                 case LJProtocolCode.LJAllianceWarDamageRankingCmd:
                 case LJProtocolCode.LJAllianceWarDamageListCmd:
                     result["ChapterId"] = (int)req["ChapterId"];

@@ -375,6 +375,38 @@ namespace Game.Tests
             Tap("Item10/LJUIButtonTranscript2");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap) && FindShown("Mission30001") != null, 10), "chapter map not shown");
             Assert.Equal("3/3", Label("LJUIPanelAllianceTuitu/LJUILabelTime2"));
+
+            // the boss: its info, the lineup, the campaign's fight on auto to its result
+            Cymevel.Mercenary2.CameraManager.LJCameraManager.Instance.ClickObject(FindShown("Mission30001"));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIAllianceBossMissionInfo), 5), "boss info not shown");
+            Tap("LJUIPanelMissionInfo/LJUIButtonFight");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect) && AllianceTests.Shown("LJUIButtonSelectHero1"), 10), "fight select not shown");
+            Tap("LJUIButtonSelectHero0");
+            Tap("LJUIButtonSelectHero1");
+            Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            // a boss fights on the boss's own field, on auto
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIVirtualFight), 30), "no boss fight");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIAllianceFightResult), 120), "no result");
+            Assert.True(RunUntil(() => Label("LJUIPanelAllianceFightResult/LJUILabelDamage") != null, 5), "damage not shown");
+            string damage = Label("LJUIPanelAllianceFightResult/LJUILabelDamage");
+            Assert.True(int.Parse(damage) > 0, "no damage");
+            StringAssert(Last(AllianceTests.requests, "LJAllianceFightEndCmd"), "\"ChapterId\":101");
+
+            // back on the chapter's map (from the city, with the all-star ranks), one attempt
+            // spent; its damage ranks: the member with the fight's damage
+            Tap("LJUIPanelAllianceFightResult/LJUIButtonClose");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap) && LJUIManager.IsPanelShow(LJUIGlobal.IdUIAllianceAllStar), 30), "chapter map not shown again");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceAllStar);
+            AllianceTests.Settle();
+            Tap("LJUIPanelFightMap/LJUIButtonClose");
+            Assert.True(RunUntil(() => Label("LJUIPanelAllianceTuitu/LJUILabelTime2") == "2/3" && Label("Item10/LJUIProgressGain") == "100%", 10), "attempt or pass not shown");
+            AllianceTests.Settle();
+            Tap("Item10/LJUIButtonTranscript2");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIAllianceTuituList), 10), "chapter not gone to");
+            AllianceTests.Settle();
+            Tap("LJUIPanelAllianceTuitu/LJUIButtonRanking");
+            Assert.True(RunUntil(() => Label("Item0/LJUILabelName") == "Hero1", 10), "damage ranks not shown");
+            Assert.Equal(damage, Label("Item0/LJUILabelDamage"));
         }
     }
 }

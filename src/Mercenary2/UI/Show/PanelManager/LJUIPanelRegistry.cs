@@ -152,6 +152,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelAllianceCharRank, LJUILogicAllianceCharRank>(LJUIGlobal.IdUIAllianceCharRank, true);
             Add<LJUIPanelAllianceTuituList, LJUILogicAllianceTuituList>(LJUIGlobal.IdUIAllianceTuituList, true);
             Add<LJUIPanelAllianceTuitu, LJUILogicAllianceTuitu>(LJUIGlobal.IdUIAllianceTuitu, true);
+            Add<LJUIPanelMissionInfo, LJUILogicMissionInfo>(LJUIGlobal.IdUIAllianceBossMissionInfo, true);
             Add<LJUIPanelAllStar, LJUILogicAllStar>(LJUIGlobal.IdUIAllianceAllStar, true);
             Add<LJUIPanelAllianceDamageList, LJUILogicAllianceDamageList>(LJUIGlobal.IdUIAllianceDamageList, true);
             Add<LJUIPanelAllianceFightResult, LJUILogicAllianceFightResult>(LJUIGlobal.IdUIAllianceFightResult, true);
