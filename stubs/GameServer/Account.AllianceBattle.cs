@@ -167,6 +167,26 @@ namespace GameServer
                     result["RandomSpeed"] = new Random().Next();
                     result["FightItems"] = new JsonArray();
                     break;
+                case LJProtocolCode.LJAllianceWorldDonateItemCmd:
+                    // A battle prop from the bag into a member's slot (Pos "0".."3"); -1 empties it.
+                    int propId = req["ItemId"] != null ? (int)req["ItemId"] : 0;
+                    JsonObject changes = new JsonObject();
+                    JsonObject items = (JsonObject)battle["Items"];
+                    string holder = (string)req["CharId"] ?? string.Empty;
+                    JsonObject slots = items[holder] as JsonObject ?? (JsonObject)(items[holder] = new JsonObject());
+                    if (propId != -1 && !ChangeBag(propId, -1, changes))
+                    {
+                        Refuse(LJDataConstCode.ERR_ITEM_NOT_ENOUGH);
+                        break;
+                    }
+                    slots.Remove((string)req["Pos"] ?? string.Empty);
+                    if (propId != -1)
+                    {
+                        int.TryParse(Row("PItem", propId)?["Params"], out int reward);
+                        slots[(string)req["Pos"]] = new JsonObject { ["ItemId"] = propId, ["CharId"] = charId, ["Honour"] = reward };
+                    }
+                    Push(LJProtocolCode.LJCharChangeResultCmd, new JsonObject { ["ChangeBags"] = changes });
+                    break;
                 case LJProtocolCode.LJAllianceWorldFightEndCmd:
                     FightEnd(battle, req, result);
                     break;

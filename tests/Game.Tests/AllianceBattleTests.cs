@@ -319,8 +319,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The declared battle is matched (the begin screen's countdown runs out), prepared and
-        /// fought on the war map; an enemy is inspected and attacked with two teams (an empty
+        /// The declared battle is matched (the begin screen's countdown runs out), prepared (an
+        /// ally given a battle prop) and fought on the war map; an enemy is inspected and attacked with two teams (an empty
         /// second team is refused): two bouts on auto, the second's result with its honour, then
         /// the war map with the attack counted.
         /// </summary>
@@ -329,7 +329,22 @@ namespace Game.Tests
             RunDeclare();
             Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleMain/LJUILabelEnemyName") != null
                 && FindShown("LJUIPanelAllianceBattleMain/LJUILabelEnemyName").GetComponent<UILabel>().text == "Red Hawks", 40), "war map not shown");
-            Assert.True(RunUntil(() => LJUIDataAllianceBattle.Instance.BattleState == LJAllianceWorldStateTypeEnum.Fight, 40), "fight not begun");
+            // While prepared, an ally's first prop is replaced by a better one (an equal one refused).
+            Tap("40a_02/LJUIGameManor1/LJUIButtonPosition1");
+            Assert.True(RunUntil(() => FindShown("1LJUIButtonProp1") != null, 10), "ally not shown");
+            RunUntil(() => false, 1);
+            Tap("1LJUIButtonProp1");
+            Assert.True(RunUntil(() => FindShown("LJRankList01/LJUIButtonTouch") != null, 10), "props not offered");
+            Tap("LJRankList00/LJUIButtonTouch");
+            Tap("LJRankList01/LJUIButtonTouch");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdAlliancePropSelect), 10), "prop not taken");
+            Assert.Equal(1, Count(AllianceBattleTests.Requests, "LJAllianceWorldDonateItemCmd"));
+            Assert.Contains("\"ItemId\":31002", AllianceBattleTests.Requests.Find(r => r.StartsWith("LJAllianceWorldDonateItemCmd")));
+            Tap("LJUIPanelAllianceBattleTeamInfo/LJUIButtonClose");
+            // The team info lays itself out for the phase once, when made (the panel manager keeps
+            // hidden panels).
+            LJUIManager.ReleasePanel(LJUIGlobal.IdAllianceBattlingInfo);
+            Assert.True(RunUntil(() => LJUIDataAllianceBattle.Instance.BattleState == LJAllianceWorldStateTypeEnum.Fight, 60), "fight not begun");
             RunUntil(() => false, 1);
             Tap("40b_01/LJUIGameManor2/LJUIButtonPosition1");
             Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleTeamInfo/LJUILabelHeroName1") != null
