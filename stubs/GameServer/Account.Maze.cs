@@ -48,6 +48,19 @@ namespace GameServer
                     result["ConfigId"] = 0;
                     result["TodayResetNum"] = maze["TodayResetNum"].DeepClone();
                     break;
+                case LJProtocolCode.LJCharLabyrinthEnterCmd:
+                    // the maze of that quality (its first row); one already under way goes on
+                    int quality = EnumValue<LJQualityEnum>(req["Quality"]);
+                    int configId = Rows("MysticCastle").Where(r => Int(r, "Quality") == quality).Select(r => Int(r, "Id")).DefaultIfEmpty(0).Min();
+                    if (Int(maze, "ConfigId") != configId)
+                    {
+                        LeaveMaze(maze, configId);
+                    }
+                    result["ConfigId"] = configId;
+                    result["PointId"] = Int(maze, "CurrentPointId");
+                    result["FriendHeroInfo"] = string.Empty;
+                    result["HeroInfos"] = string.Empty;
+                    break;
                 case LJProtocolCode.LJCharLabyrinthSweepCmd:
                     MazeSweep(maze, Int(req, "MapId"), result);
                     break;
