@@ -88,6 +88,8 @@ namespace GameServer
             if (req["LineupHeroIds"] is JsonArray lineup && lineup.Count > 0)
             {
                 me["Lineup"] = lineup.DeepClone();
+                // the challenger fights with the lineup it sent, not every hero it has
+                me["Heroes"] = new JsonArray(((JsonArray)me["Heroes"]).Where(h => lineup.Any(n => (int)n == (int)h["HeroId"])).Select(h => h.DeepClone()).ToArray());
             }
             string challengerWar = ArenaWar(me);
             string defenderWar = ArenaWar(defender);

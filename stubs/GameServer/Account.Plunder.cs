@@ -11,7 +11,7 @@ namespace GameServer
 {
     /// <summary>
     /// The resource war and the exclusive chips. The map's points (Results.ResourceWar.Points, by
-    /// point id) have an owner (CharId, Name) or none, an output speed per hour and explore,
+    /// point id) have an owner (CharId, Name) or none (then its guards hold it), an output speed per hour and explore,
     /// defence and start times (seeded as minutes from the server's start); a point's stock is its
     /// speed times the hours explored. The chips the account holds are the material details; the
     /// players that can be robbed and the rob records are Results.Exclusive.
@@ -84,7 +84,8 @@ namespace GameServer
                         JsonObject info = Stored("LJCharInfoResultProtocol");
                         JsonObject prepare = new JsonObject();
                         PvePrepare(req, prepare);
-                        prepare["Accepter"] = point["CharId"] != null ? WarInfo(point) : string.Empty;
+                        // a free point is held by the war's guards (ResourceWar.Guards)
+                        prepare["Accepter"] = WarInfo(point["CharId"] != null ? point : Stored("ResourceWar")["Guards"] as JsonObject);
                         prepare.Remove("FightItems");
                         result["ChallengerName"] = (string)info["Name"];
                         result["ChallengerIcon"] = int.Parse((string)info["HeadIcon"] ?? "0");
@@ -102,7 +103,8 @@ namespace GameServer
                     result["PointId"] = pointId;
                     if (point != null)
                     {
-                        bool won = EnumValue<LJWarResult>(req["FighteEndBase"]?["WarResult"]) == (int)LJWarResult.Success;
+                        // the client reports a won fight by its rank (LJResourceBattle.OnEndBattle)
+                        bool won = EnumValue<LJWarRankEnum>(req["FighteEndBase"]?["WarRank"]) >= (int)LJWarRankEnum.One;
                         point["IsFighting"] = false;
                         AddWarRecord(point, won);
                         if (won)

@@ -149,6 +149,11 @@ namespace Game.Tests
             LJArenaPlayerInfo enemy = ChallengeNext(arena);
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect), 10), "no lineup");
             Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            // with five heroes or more and fewer seated, the game asks first (LJUIPanelFightSelect.OnNextBtnClick)
+            if (RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialogEx), 1))
+            {
+                Tap("LJUIPanelDialogEx/LJUIButtonOk");
+            }
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIArenaFightResult), 120), "no result");
             bool won = arena.ArenFightInfo.RecordInfo.WinerId == arena.ArenFightInfo.RecordInfo.ChalengerId;
             Tap("LJUIPanelArenaFightResult/LJUIButtonClose");

@@ -144,6 +144,11 @@ namespace Game.Tests
                 lineupChosen = true;
             }
             Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            // with five heroes or more and fewer seated, the game asks first (LJUIPanelFightSelect.OnNextBtnClick)
+            if (RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialogEx), 1))
+            {
+                Tap("LJUIPanelDialogEx/LJUIButtonOk");
+            }
             // the fight field's auto toggle, as the player turns it on
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightField), 30), "no fight field");
             LJUIDataFight.Instance.RaiseAutoToggleClick(true);
