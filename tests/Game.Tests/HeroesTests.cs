@@ -357,5 +357,123 @@ namespace Game.Tests
             Tap("LJUIButtonAssist");
             Assert.True(RunUntil(() => Texts("LJUILabelAssist").Sum(int.Parse) == 5, 5), "no upvote; " + Last(requests, "LJHeroCommentAssistCmd"));
         }
+            /// <summary>
+        /// A hero of quality 7 (hero 103) takes a comment: an empty one is refused before
+        /// anything is sent, a written one reaches the server and shows on the screen.
+        /// </summary>
+        [Fact]
+        public void CommentIsPostedOnAQualitySevenHero()
+        {
+            InCity(nameof(PostComment));
+        }
+
+        private static void PostComment(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonRight");
+            Tap("LJUIButtonRight");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 103, 5), "no third hero");
+            Tap("LJUIButtonAppraise");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdHeroComment), 5), "no comment screen");
+            Tap("LJUIPanelHeroComment/LJUIButtonSell");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUITips), 5), "an empty comment is not refused");
+            Login("Type", "LJUIPanelHeroComment/LJUIInputAccountAlliance", "Great healer");
+            Tap("LJUIPanelHeroComment/LJUIButtonSell");
+            Assert.True(RunUntil(() => Texts("LJUILabelTime").Contains("Great healer"), 5), "comment not shown; " + Last(requests, "LJHeroCommentCommentCmd"));
+            Assert.Equal(1, CountOf(requests, "LJHeroCommentCommentCmd"));
+        }
+            /// <summary>
+        /// The handbook lists every hero of the hero table; a hero's photo opens its group page
+        /// with the hero's name, and the change button opens the equipment book.
+        /// </summary>
+        [Fact]
+        public void HandbookShowsHeroesTheirGroupAndTheEquipment()
+        {
+            InCity(nameof(ReadHandbook));
+        }
+
+        private static void ReadHandbook(List<string> requests)
+        {
+            Tap("LJUIPanelMain/LJUIButton5");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBookHeroMainEx) && Label("LJUIPanelBookHeroMainEx", "LJUILabelPageQuantity") == "1/1", 10), "no hero pages");
+            Tap("LJUIPanelBookHeroMainEx/LJUIButtonFightHero1");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBookHeroGroup) && Label("LJUIPanelBookHeroGroup", "LJUILabelHeroInfoName1") == "HeroName101", 5), "no group page");
+            Assert.Equal("1/4", Label("LJUIPanelBookHeroGroup", "LJUILabelPageQuantity"));
+            Tap("LJUIPanelBookHeroGroup/LJUIButtonClose");
+            Tap("LJUIPanelBookHeroMainEx/LJUIButtonChange");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBookEquipMain) && LJUIDataBook.Instance.AllEquips.Count == 12, 5), "no equipment book");
+        }
+
+        /// <summary>
+        /// A hero drawn from a box shows the new-hero popup, which its OK button closes, and
+        /// picking the hero up adds it to the account's heroes.
+        /// </summary>
+        [Fact]
+        public void HeroFromABoxShowsTheNewHeroPopup()
+        {
+            InCity(nameof(GainHero));
+        }
+
+        private static void GainHero(List<string> requests)
+        {
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBoxMain, true);
+            Assert.True(RunUntil(() => LJUIDataBox.Instance.Boxes != null && LJUIDataBox.Instance.Boxes.Count == 3, 5), "no boxes");
+            Tap("LJUIPanelBoxMain/LJUIButtonSilverOne");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBoxGet), 5), "no draw result");
+            RunUntil(() => false, 2);
+            Tap("LJUIPanelBoxGet/LJUIButtonBoxOne");
+            RunUntil(() => false, 2);
+            Tap("LJUIPanelBoxGet/LJUIButtonAgainOne");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIGainNewHero), 5), "no new-hero popup; " + Last(requests, "LJCharBoxDrawCmd"));
+            Assert.Equal(104, LJUIDataGainNewHero.Instance.HeroId);
+            Tap("LJUIPanelGainNewHero/LJUIButtonOk");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIGainNewHero), 5), "the popup does not close");
+            Tap("LJUIPanelBoxGet/LJUIButtonBoxOne");
+            LJDtPlayerMe player = null;
+            Assert.True(RunUntil(() =>
+            {
+                LJGame.Instance.SendMessage(null, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => player = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
+                return player != null && player.GetHero(104) != null;
+            }, 5), "the hero does not join");
+        }
+            /// <summary>
+        /// The exclusive gear of hero 103 (the hero screen's fourth tab, open at level 35): it
+        /// may not improve before every star is lit; a star is raised for the gold and chips
+        /// its row names, and then it improves to the next gear.
+        /// </summary>
+        [Fact]
+        public void ExclusiveGearRisesAStarAndImproves()
+        {
+            InCity(nameof(RaiseExclusiveGear));
+        }
+
+        private static void RaiseExclusiveGear(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonRight");
+            Tap("LJUIButtonRight");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 103, 5), "no third hero");
+            // The tab row is drawn as the host draws it: a tap on the row from a child made under
+            // it makes that child the next tab (skills, attributes, stars, exclusive gear).
+            Transform row = Find(((GameObject)Login("FindShown", "LJUIPanelHero")).transform, "LJUITabGroup");
+            for (int i = 1; i <= 4; i++)
+            {
+                row.Find("Tab" + i);
+                row.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                RunUntil(() => false, 1);
+            }
+            Assert.True(RunUntil(() => Label("LJUIPanelHero", "LJUILabelEngraveName") == "EquipName3101", 5), "no exclusive gear");
+            Tap("LJUIButtonEngraveUpgrade");
+            Tap("LJUIButtonUpgradeStar");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUITips), 5), "improving with a star unlit is not refused");
+            Tap("LJUIButtonEngraveRiseStar");
+            Tap("LJUIButtonHighest");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.EngraveLevel == 2, 5), "no star; " + Last(requests, "LJExclusiveUpStarCmd"));
+            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Tap("LJUIButtonEngraveUpgrade");
+            Tap("LJUIButtonUpgradeStar");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.ExclusiveEquipID == 3102, 5), "not improved; " + Last(requests, "LJExclusiveImproveCmd"));
+            Assert.Equal(1, CountOf(requests, "LJExclusiveImproveCmd"));
+        }
     }
 }
