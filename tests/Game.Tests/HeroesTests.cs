@@ -398,7 +398,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBookHeroMainEx) && Label("LJUIPanelBookHeroMainEx", "LJUILabelPageQuantity") == "1/1", 10), "no hero pages");
             Tap("LJUIPanelBookHeroMainEx/LJUIButtonFightHero1");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBookHeroGroup) && Label("LJUIPanelBookHeroGroup", "LJUILabelHeroInfoName1") == "HeroName101", 5), "no group page");
-            Assert.Equal("1/4", Label("LJUIPanelBookHeroGroup", "LJUILabelPageQuantity"));
+            Assert.Equal("1/7", Label("LJUIPanelBookHeroGroup", "LJUILabelPageQuantity"));
             Tap("LJUIPanelBookHeroGroup/LJUIButtonClose");
             Tap("LJUIPanelBookHeroMainEx/LJUIButtonChange");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBookEquipMain) && LJUIDataBook.Instance.AllEquips.Count == 12, 5), "no equipment book");

@@ -130,6 +130,19 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The fight select's start; with five heroes or more and fewer seated, the game asks
+        /// first (LJUIPanelFightSelect.OnNextBtnClick).
+        /// </summary>
+        private static void StartFight()
+        {
+            Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            if (RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialogEx), 1))
+            {
+                Tap("LJUIPanelDialogEx/LJUIButtonOk");
+            }
+        }
+
+        /// <summary>
         /// Mission info's fight, the two heroes chosen, the battle on to its win or lose panel.
         /// </summary>
         private static void Fight(int resultPanel, bool pause = false)
@@ -143,12 +156,7 @@ namespace Game.Tests
                 Press(Child("LJUIPanelFightSelect", "LJUIButtonSelectHero1"));
                 lineupChosen = true;
             }
-            Tap("LJUIPanelFightSelect/LJUIButtonStart");
-            // with five heroes or more and fewer seated, the game asks first (LJUIPanelFightSelect.OnNextBtnClick)
-            if (RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialogEx), 1))
-            {
-                Tap("LJUIPanelDialogEx/LJUIButtonOk");
-            }
+            StartFight();
             // the fight field's auto toggle, as the player turns it on
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightField), 30), "no fight field");
             LJUIDataFight.Instance.RaiseAutoToggleClick(true);
@@ -297,7 +305,7 @@ namespace Game.Tests
                 Press(Child("LJUIPanelFightSelect", "LJUIButtonSelectHero0"));
                 Press(Child("LJUIPanelFightSelect", "LJUIButtonSelectHero1"));
             }
-            Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            StartFight();
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightWin), 120), "no win panel");
             StringAssert(Last(requests, "LJActivityFightPrepareCmd"), "\"ActivityType\":2,\"HardLevel\":1");
             StringAssert(Last(requests, "LJActivityFightEndCmd"), "\"WarResult\":1");
@@ -310,7 +318,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Text("LJUIPanelEveryDayFightLevel/LJUILabelTimes2") == "0", 10), "wins left not shown");
             Tap("LJUIPanelEveryDayFightLevel/LJUIButtonLevel21");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect), 5), "fight select not shown");
-            Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            StartFight();
             Assert.True(RunUntil(() => Count(requests, "LJActivityFightPrepareCmd") == 2, 5), "fight not asked for");
             Assert.False(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightField), 3), "a fight without wins left started");
             LJUIUtils().HidePanel(LJUIGlobal.IdUIFightSelect);
