@@ -86,6 +86,7 @@ namespace Game.Tests
         {
             string work = Path.Combine(Path.GetTempPath(), "ItemsTests-" + Guid.NewGuid().ToString("N"));
             List<string> requests = new List<string>();
+            StartLoginTests.AccountSeed = job == nameof(BuyLevelGift) ? OfferLevelGift : null;
             Action<LJProtocolCode, string> received = (Action<LJProtocolCode, string>)Login("StartServer", work, requests);
             try
             {
@@ -419,6 +420,77 @@ namespace Game.Tests
             Assert.True(RunUntil(() => again != null, 5), "no answer to the order sent again");
             Assert.Equal(0, again.result);
             Assert.Equal(160, Me().Diamond);
+        }
+        /// <summary>
+        /// The account with a level-up gift on offer: 500 gold, 50 diamonds and three of 20002
+        /// for the store product levelup_gift, 20 VIP points.
+        /// </summary>
+        private static string OfferLevelGift(string account)
+        {
+            System.Text.Json.Nodes.JsonNode seeded = System.Text.Json.Nodes.JsonNode.Parse(account);
+            seeded["Results"]["LevelActivity"] = new System.Text.Json.Nodes.JsonObject
+            {
+                ["Id"] = 7, ["TypeEnum"] = (int)LJOperatingActivityTypeEnum.UPLevelDiscount, ["Title"] = "LevelGift",
+                ["Content"] = "{\"GoodId\":\"levelup_gift\",\"Name\":\"LevelGift\",\"Content\":\"\",\"USD\":199,\"Discount\":40,\"VipExp\":20,\"Rewards\":\"1|0|500,2|0|50,11|20002|3\"}",
+            };
+            return seeded.ToJsonString();
+        }
+
+        /// <summary>
+        /// The level-up gift the city offers (186, then 187 with its rewards and VIP points),
+        /// bought with the store stand-in set to paid by this test: its rewards show (190) and
+        /// arrive.
+        /// </summary>
+        [Fact]
+        public void LevelUpGiftIsBoughtAndItsRewardsShow()
+        {
+            InCity(nameof(BuyLevelGift));
+        }
+
+        private static void BuyLevelGift(List<string> requests)
+        {
+            Unibiller.PurchasesSucceed = true;
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityPanelMain), 5), "no activity panel");
+            Tap("LJUIPanelActivity/LJUIButtonLevelUp");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityLevelUp), 5), "no level-up gift");
+            RunUntil(() => false, 1);
+            Assert.Equal("20", ((GameObject)Login("FindShown", "LJUIPanelActivityLevelUp/LJUILabelVIPExp")).GetComponent<UILabel>().text);
+            Tap("LJUIPanelActivityLevelUp/LJUIButtonBuy");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityAward), 10), "no rewards shown");
+            Assert.Equal(1500, Me().Gold);
+            Assert.Equal(150, Me().Diamond);
+            Assert.Equal(13, Held(20002));
+        }
+        /// <summary>
+        /// The story map's chest button lists the map's star chests from the server; claiming
+        /// the first gives its goods (100 gold) and marks it claimed; the same chest again is
+        /// refused and gives nothing.
+        /// </summary>
+        [Fact]
+        public void StarChestIsClaimedOnce()
+        {
+            InCity(nameof(ClaimStarChest));
+        }
+
+        private static void ClaimStarChest(List<string> requests)
+        {
+            LJMapManager.Instance.ShortcutMap(LJMapType.General);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap), 5), "no story map");
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelFightMap/LJUIButtonCase");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBoxGift), 5), "no star chests");
+            RunUntil(() => false, 1);
+            GameObject chests = (GameObject)Login("FindShown", "LJUIPanelBoxGift");
+            string get = PathTo(chests, "LJUIButtonGet1");
+            Tap(get);
+            Assert.True(RunUntil(() => Me().Gold == 1100, 5), "the chest gave nothing");
+            Assert.True(RunUntil(() => Login("FindShown", get) == null, 5), "the chest is still to claim");
+
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe,
+                new LJDtPlayerMe.OPStarGiftGet { MapId = 1, GiftIndex = 1 }));
+            Assert.True(RunUntil(() => Count(requests, "LJPVEGetMapStarAwardCmd") == 2, 5), "the claim was not sent again");
+            RunUntil(() => false, 1);
+            Assert.Equal(1100, Me().Gold);
         }
     }
 }
