@@ -6,6 +6,7 @@ using System.Runtime.ExceptionServices;
 using Cymevel.Mercenary2;
 using Cymevel.Mercenary2.CameraManager;
 using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Main.Internal;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Data;
@@ -32,6 +33,14 @@ namespace Game.Tests
         private static List<string> requests;
 
         private static void Run(string job)
+        {
+            Run(job, ref context, ref fresh);
+        }
+
+        /// <summary>
+        /// A job of this class in the fresh game of the given context (made on first use).
+        /// </summary>
+        internal static void Run(string job, ref FreshGame context, ref Type fresh)
         {
             if (context == null)
             {
@@ -103,7 +112,7 @@ namespace Game.Tests
         private static void OpenMap()
         {
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExclusiveEquip);
-            if (!LJUIManager.IsPanelShow(LJUIGlobal.IdUIPlunderMap))
+            if (!LJUIManager.IsPanelShow(LJUIGlobal.IdUIPlunderMap) || LJUIHelperFight.Instance.FightType != LJFightType.ResourceFight)
             {
                 LJUIDataResourceFight.Instance.CurrentPage = 0;
                 LJUIHelperFight.Instance.GoToFight(LJFightType.ResourceFight, string.Empty);
@@ -142,18 +151,58 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Text("LJUIPanelPlunderMap/LJUILabelPageNumber") == "1/2", 5), "first page not back");
         }
 
-        [Fact]
-        public void OwnPointIncreaseHarvestAbandon()
+        /// <summary>
+        /// A point taken in a fight as its panel starts it (the fight select's grab, with the five
+        /// heroes 103-107 that defend no point): the fight is won, the way back leads to the city.
+        /// </summary>
+        private static void Occupy(string mine)
         {
-            Run(nameof(RunOwnPoint));
+            OpenPoint(mine);
+            Tap("LJUIPanelPlunderMain/LJUIButtonStart");
+            // the five free heroes listed, seated as the player taps them (unless the last lineup is still free)
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect) && FindShown("LJUIButtonSelectHero4") != null, 5), "five heroes not listed");
+            RunUntil(() => false, 1);
+            for (int i = Text("LJUILabelPowerInfo") == "0" ? 0 : 5; i < 5; i++)
+            {
+                Tap("LJUIButtonSelectHero" + i);
+            }
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightWin), 60), "fight not won");
+            StringAssert(Last(requests, "LJCharResourceGrabEndCmd"), "\"WarRank\":12");
+            Tap("LJUIPanelFightWin/LJUIButtonQuit");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity, 30), "not back in the city");
+            RunUntil(() => false, 1);
+            OpenMap();
         }
 
-        private static void RunOwnPoint()
+        private static void Abandon(string mine)
+        {
+            OpenPoint(mine);
+            Tap("LJUIPanelPlunderMain/LJUIButtonAbandon");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "abandon not asked");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            // after the first abandon of the day, its diamond cost is asked too
+            if (RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 1))
+            {
+                Tap("LJUIPanelDialog/LJUIButtonOk");
+            }
+        }
+
+        private static int Owned()
+        {
+            return int.Parse(Text("LJUIPanelPlunderStatus/LJUILabelPlunder"));
+        }
+
+        internal static void RunOwnPoint()
         {
             InCity();
             OpenMap();
-            int diamond = Me().Diamond;
-            OpenPoint("ResourcePoint1/ZY_kuang_Big_Light(Clone)");
+            int owned = Owned(), diamond = Me().Diamond, coin = Me().ResourceCoin;
+            // a free point is held by guards: won, it is the account's
+            Occupy("ResourcePoint4/ZY_kuang_Big_Light(Clone)");
+            Assert.True(RunUntil(() => Text("LJUIPanelPlunderMap/LJUILabelOreName4") == "[fffa00]Hero1" && Owned() == owned + 1, 5), "point not taken");
+            OpenPoint("ResourcePoint4/ZY_kuang_Big_Light(Clone)");
             Tap("LJUIPanelPlunderMain/LJUIButtonEnhance");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "no cost asked");
             Tap("LJUIPanelDialog/LJUIButtonOk");
@@ -162,15 +211,31 @@ namespace Game.Tests
             // the explored point gives its stock (150 an hour for two hours) and is free again
             OpenPoint("ResourcePoint2/ZY_kuang_Middle_light(Clone)");
             Tap("LJUIPanelPlunderMain/LJUIButtonHarvest");
-            Assert.True(RunUntil(() => Me().ResourceCoin == 300 && Text("LJUIPanelPlunderStatus/LJUILabelPlunder") == "1", 5), "harvest not taken");
+            Assert.True(RunUntil(() => Me().ResourceCoin == coin + 300 && Owned() == owned, 5), "harvest not taken");
 
-            // abandoning keeps the guaranteed half of the stock
-            OpenPoint("ResourcePoint1/ZY_kuang_Big_Light(Clone)");
-            Tap("LJUIPanelPlunderMain/LJUIButtonAbandon");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "abandon not asked");
-            Tap("LJUIPanelDialog/LJUIButtonOk");
-            Assert.True(RunUntil(() => Text("LJUIPanelPlunderStatus/LJUILabelPlunder") == "0", 5), "point not abandoned");
-            Assert.InRange(Me().ResourceCoin, 350, 360);
+            // abandoning keeps the guaranteed half of the stock (none yet on the new point)
+            Abandon("ResourcePoint1/ZY_kuang_Big_Light(Clone)");
+            Assert.True(RunUntil(() => Owned() == owned - 1, 5), "point not abandoned");
+            Assert.InRange(Me().ResourceCoin, coin + 350, coin + 360);
+            Abandon("ResourcePoint4/ZY_kuang_Big_Light(Clone)");
+            Assert.True(RunUntil(() => Owned() == owned - 2, 5), "new point not abandoned");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderMain);
+        }
+
+        internal static void RunGrab()
+        {
+            InCity();
+            OpenMap();
+            int owned = Owned();
+            Occupy("ResourcePoint3/ZY_kuang_Small_Light(Clone)");
+            Assert.True(RunUntil(() => Text("LJUIPanelPlunderMap/LJUILabelOreName3") == "[fffa00]Hero1" && Owned() == owned + 1, 5), "point not taken");
+            Tap("LJUIPanelPlunderMap/LJUIButtonReset");
+            Assert.True(RunUntil(() => Text("LJUIButtonRecordList0/LJUILabelRob") == "PlunderWinAttack", 5), "war not recorded");
+            Assert.Equal("Rival1", Text("LJUIButtonRecordList0/LJUILabelArmyName"));
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderRecord);
+            // its defenders are free again for the other fights
+            Abandon("ResourcePoint3/ZY_kuang_Small_Light(Clone)");
+            Assert.True(RunUntil(() => Owned() == owned, 5), "point not abandoned");
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderMain);
         }
 
@@ -262,6 +327,29 @@ namespace Game.Tests
             }
             Assert.Equal(new[] { "Rival2", "Rival1" }, robbers.GetRange(robbers.Count - 2, 2));
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExclusiveSnatchTakeNotes);
+        }
+    }
+
+    /// <summary>
+    /// The point fights (taking a free point, grabbing an enemy's) in a game of their own: after
+    /// the exclusive chips' rob in the same game the point panel's start is not taken.
+    /// </summary>
+    [Collection("Started game")]
+    public class PlunderPointTests
+    {
+        private static FreshGame context;
+        private static Type fresh;
+
+        [Fact]
+        public void FreePointTakenIncreasedHarvestedAbandoned()
+        {
+            PlunderTests.Run(nameof(PlunderTests.RunOwnPoint), ref context, ref fresh);
+        }
+
+        [Fact]
+        public void EnemyPointGrabbedChangesHandsAndIsRecorded()
+        {
+            PlunderTests.Run(nameof(PlunderTests.RunGrab), ref context, ref fresh);
         }
     }
 }
