@@ -12,8 +12,6 @@ namespace UnityEngine
         internal bool activeSelfValue = true;
         /// <summary>A blank stand-in for content the project does not have (a prefab, a scene object).</summary>
         internal bool placeholder;
-        /// <summary>A placeholder scene object: it carries the engine's parts, not the game's own behaviours.</summary>
-        internal bool sceneObject;
         /// <summary>A prefab asset: outside the scene, its behaviours do not run.</summary>
         internal bool isAsset;
         internal bool keepOnLoad;
@@ -76,10 +74,9 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c)) return c;
             return placeholder && CanAdd(type) ? AddComponent(type) : null;
         }
-        internal bool CanAdd(Type type)
+        internal static bool CanAdd(Type type)
         {
-            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract
-                && !(sceneObject && type.Assembly.GetName().Name == "Assembly-CSharp");
+            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract;
         }
         public T[] GetComponents<T>()
         {
@@ -170,7 +167,7 @@ namespace UnityEngine
                 if (!go.destroyed && go.name == parts[0] && go.activeInHierarchy && (!absolute || go.tr.parentTr == null)) { root = go; break; }
             if (root == null)
             {
-                root = new GameObject(parts[0], false, true) { sceneObject = true };
+                root = new GameObject(parts[0], false, true);
                 Debug.Log("[placeholder] scene object " + parts[0]);
             }
             if (parts.Length == 1) return root;

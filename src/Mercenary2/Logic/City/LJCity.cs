@@ -390,15 +390,6 @@ namespace Cymevel.Mercenary2.Logic.City
             mSceneObjClickInfos[(int)SCENE_OBJECT.SCENE_OBJ_PLUNDER].mSound.Load((int)LJAudioIDPvr.CityUI_Build_Consume, null);
 
             _heroModelParentObj = GameObject.Find("JiTanHeroModel");
-            // The scene's city box spawner (LJCityBoxManager) and the box it copies, which opens
-            // and then removes itself (goSelf); a scene without them gets them here.
-            GameObject cityBoxObj = GameObject.Find("CityBoxManager");
-            if (cityBoxObj != null && cityBoxObj.GetComponent<LJCityBoxManager>() == null)
-            {
-                LJCityBoxManager cityBoxes = cityBoxObj.AddComponent<LJCityBoxManager>();
-                cityBoxes.goBox = GameObject.Find("CityBox");
-                cityBoxes.goBox.AddComponent<LJCityBox>().goSelf = cityBoxes.goBox;
-            }
             // Update turns this light to -30 degrees of yaw while the bag or character panel is
             // open and back to -180 otherwise.
             _mainLight = GameObject.Find("Directional light").transform;
