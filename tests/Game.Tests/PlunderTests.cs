@@ -170,6 +170,7 @@ namespace Game.Tests
             Tap("LJUIPanelFightSelect/LJUIButtonStart");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightWin), 60), "fight not won");
             StringAssert(Last(requests, "LJCharResourceGrabEndCmd"), "\"WarRank\":12");
+            Assert.Null(Last(requests, "LJPVEFighteEndCmd"));
             Tap("LJUIPanelFightWin/LJUIButtonQuit");
             Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity, 30), "not back in the city");
             RunUntil(() => false, 1);

@@ -55,7 +55,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 _winSound.Play();
             }
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPVEFight, OnDataQuery, new LJDtPVEFight.QPEnd()));
+            // A resource fight has no PvE end: asking for one would send it.
+            if (LJUIHelperFight.Instance.FightType != LJFightType.ResourceFight)
+            {
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPVEFight, OnDataQuery, new LJDtPVEFight.QPEnd()));
+            }
             return true;
         }
 
