@@ -384,6 +384,10 @@ namespace Game.Tests
             Tap("LJUIButtonSelectHero0");
             Tap("LJUIButtonSelectHero1");
             Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            if (RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialogEx), 1))
+            {
+                Tap("LJUIPanelDialogEx/LJUIButtonOk");
+            }
             // a boss fights on the boss's own field, on auto
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIVirtualFight), 30), "no boss fight");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIAllianceFightResult), 120), "no result");
