@@ -144,6 +144,7 @@ namespace Game.Tests
             RunUntil(() => false, 1.5);
             Tap("LJUIPanelAllianceBattleDonateMain/LJUIButtonPlainDonate");
             Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleDonateMain/LJUILabelTimeCD") != null, 10), "cool-down not shown");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceBattleDonateMain/LJUILabelJewel2").GetComponent<UILabel>().text == "810", 10), "the donation gave the alliance no honour");
             RunUntil(() => false, 1.5);
             Tap("LJUIPanelAllianceBattleDonateMain/LJUIButtonPlainDonate");
             RunUntil(() => false, 0.5);
