@@ -379,7 +379,7 @@ namespace Game.Tests
             Tap("LJUIPanelLotteryOpen/LJUIButtonSell");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILotteryGainMulti), 5), "no gains shown");
             Assert.Single(LJUIDataLottery.Instance.MallBoxRewardItems);
-            Assert.Equal(11, Held(21001));
+            Assert.True(RunUntil(() => Held(21001) == 11, 5), "the key is not used");
 
             Tap("LJUIPanelLotteryGainMulti/LJUIButtonEnsure");
             Tap("LJUIPanelLotteryMain/LJUIButtonOpen");
@@ -387,8 +387,7 @@ namespace Game.Tests
             Tap("LJUIPanelLotteryOpen/LJUIButtonAddDouble");
             Tap("LJUIPanelLotteryOpen/LJUIButtonSell");
             Assert.True(RunUntil(() => LJUIDataLottery.Instance.MallBoxRewardItems.Count == 10, 5), "ten openings not shown");
-            Assert.Equal(1, Held(21002));
-            Assert.Equal(2200, Me().Gold);
+            Assert.True(RunUntil(() => Held(21002) == 1 && Me().Gold == 2200, 5), "the ten openings' chests or gains not in hand");
         }
         /// <summary>
         /// With the store stand-in set to paid (this test's own call), an order from the pay list
