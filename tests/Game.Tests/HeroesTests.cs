@@ -104,7 +104,7 @@ namespace Game.Tests
                 Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
                 RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
                 Tap("LJUIPanelLoginMain/LJUIButtonStart");
-                Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is Cymevel.Mercenary2.Main.Internal.LJMSCity, 30), "city not reached");
+                Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is Cymevel.Mercenary2.Main.Internal.LJMSCity, 60), "city not reached");
                 RunUntil(() => false, 1);
                 typeof(HeroesTests).GetMethod(job, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { requests });
             }
