@@ -64,6 +64,47 @@ namespace GameServer
                 case LJProtocolCode.LJCharLabyrinthSweepCmd:
                     MazeSweep(maze, Int(req, "MapId"), result);
                     break;
+                case LJProtocolCode.LJCharLabyrinthRemoveCmd:
+                    MazeMove(maze, req, result);
+                    break;
+                case LJProtocolCode.LJCharLabyrinthFlashCmd:
+                    // a flash to the entrance or a cell passed only
+                    int flash = Int(req, "FlashPoint");
+                    if (flash != 0 && !(maze["AlreadyPassPoints"] as JsonArray ?? new JsonArray()).Any(p => (int)p == flash))
+                    {
+                        Refuse(LJDataConstCode.ERR_MAZE_NOT_NEIGHBOUR);
+                        return;
+                    }
+                    maze["CurrentPointId"] = flash;
+                    result["CurrentPoint"] = flash;
+                    break;
+                case LJProtocolCode.LJCharLabyrinthWarEndCmd:
+                    // the monsters of the cell stood on beaten: the cell is cleared, its coins given
+                    int[] fought = MazeCells(Int(maze, "ConfigId")).FirstOrDefault(c => c[0] == Int(req, "PointId") && c[1] == 2 && c[0] == Int(maze, "CurrentPointId"));
+                    bool won = req["FighteEndBase"] is JsonObject end && EnumValue<LJWarResult>(end["WarResult"]) == (int)LJWarResult.Success;
+                    if (won && fought != null && !(maze["AlreadyPassPoints"] as JsonArray ?? new JsonArray()).Any(p => (int)p == fought[0]))
+                    {
+                        MazeClear(maze, fought);
+                        JsonObject me = Stored("LJCharInfoResultProtocol");
+                        me["MysticCastleCoin"] = Int(me, "MysticCastleCoin") + MazeCoins;
+                    }
+                    result["FightEndResult"] = new JsonObject { ["WarResult"] = (int)(won && fought != null ? LJWarResult.Success : LJWarResult.Fail) };
+                    break;
+                case LJProtocolCode.LJCharLabyrinthGetPassAwardCmd:
+                    // every cell cleared: the maze is finished (it can be swept)
+                    int map = Int(maze, "ConfigId");
+                    if (MazeCells(map).Any(c => c[1] != 0 && !(maze["AlreadyPassPoints"] as JsonArray ?? new JsonArray()).Any(p => (int)p == c[0])))
+                    {
+                        Refuse(LJDataConstCode.ERR_MAZE_NO_COUNT);
+                        return;
+                    }
+                    JsonArray maps = maze["AlreadyPassMaps"] as JsonArray ?? (JsonArray)(maze["AlreadyPassMaps"] = new JsonArray());
+                    if (!maps.Any(m => (int)m == map))
+                    {
+                        maps.Add(map);
+                    }
+                    result["GoodsInfos"] = new JsonArray();
+                    break;
                 case LJProtocolCode.LJExpeditionInfoCmd:
                 case LJProtocolCode.LJExpeditionResetCmd:
                 case LJProtocolCode.LJExpeditionFightPrepareCmd:
@@ -254,6 +295,62 @@ namespace GameServer
             result["GoodsInfos"] = results;
             result["PassInfos"] = new JsonArray();
             Push(LJProtocolCode.LJCharChangeResultCmd, new JsonObject { ["Moneys"] = Moneys(), ["ChangeBags"] = bags });
+        }
+
+        /// <summary>
+        /// A step to a neighbouring cell (one apart on x or y) only. A cell not yet passed takes a
+        /// step (the free ones first, then the bought ones) and its stamina, refused when short;
+        /// its box gives its item, its monster team a fight: the fight's start as a PvE fight's,
+        /// for the lineup asked, and the coins it gives when won (LJCharLabyrinthWarEndCmd).
+        /// </summary>
+        private void MazeMove(JsonObject maze, JsonObject req, JsonObject result)
+        {
+            List<int[]> cells = MazeCells(Int(maze, "ConfigId"));
+            int[] from = cells.FirstOrDefault(c => c[0] == Int(maze, "CurrentPointId"));
+            int[] to = cells.FirstOrDefault(c => c[0] == Int(req, "PointId"));
+            if (from == null || to == null || Math.Abs(from[2] - to[2]) + Math.Abs(from[3] - to[3]) != 1)
+            {
+                Refuse(LJDataConstCode.ERR_MAZE_NOT_NEIGHBOUR);
+                return;
+            }
+            JsonObject info = Stored("LJCharInfoResultProtocol");
+            bool passed = (maze["AlreadyPassPoints"] as JsonArray ?? new JsonArray()).Any(p => (int)p == to[0]);
+            string steps = Int(maze, "RemainFreeStepNum") > 0 ? "RemainFreeStepNum" : "DiamandStepTotal";
+            if (!passed && (Int(maze, steps) <= 0 || Int(info, "CurStrength") < to[4]))
+            {
+                Refuse(LJDataConstCode.ERR_MAZE_NO_COUNT);
+                return;
+            }
+            JsonArray goods = new JsonArray();
+            JsonObject bags = new JsonObject();
+            result["FightePrepareResult"] = null;
+            if (!passed)
+            {
+                maze[steps] = Int(maze, steps) - 1;
+                info["CurStrength"] = Int(info, "CurStrength") - to[4];
+                if (to[1] == 2)
+                {
+                    JsonObject fight = new JsonObject();
+                    PvePrepare(req["FightPrepareBase"] as JsonObject ?? new JsonObject(), fight);
+                    result["FightePrepareResult"] = fight;
+                    goods.Add(new JsonObject { ["TypeEnum"] = (int)LJDropDownEnum.MysticCastleCoin, ["ConfigId"] = 0, ["Num"] = MazeCoins });
+                }
+                else if (to[1] == 1)
+                {
+                    ChangeBag(to[5], 1, bags);
+                    goods.Add(new JsonObject { ["TypeEnum"] = (int)LJDropDownEnum.Item, ["ConfigId"] = to[5], ["Num"] = 1 });
+                    MazeClear(maze, to);
+                }
+                else
+                {
+                    (maze["AlreadyPassPoints"] as JsonArray ?? (JsonArray)(maze["AlreadyPassPoints"] = new JsonArray())).Add(to[0]);
+                }
+                Push(LJProtocolCode.LJCharChangeResultCmd, new JsonObject { ["Moneys"] = Moneys(), ["ChangeBags"] = bags });
+            }
+            maze["CurrentPointId"] = to[0];
+            result["RemainFreeStepNum"] = Int(maze, "RemainFreeStepNum");
+            result["DiamandStepTotal"] = Int(maze, "DiamandStepTotal");
+            result["GoodsInfos"] = goods;
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 // Stands in for the Unity player: builds the start scene, runs the frame loop and turns lines on standard input into taps, typing and waits; prints the visible UI as text.
 using System;
 using System.Collections.Concurrent;
@@ -168,6 +169,25 @@ namespace Player
                 Console.WriteLine("no object " + name);
                 return;
             }
+            // A scene object with a collider is seen through the UI object last tapped that is
+            // still shown (a map drawn by a camera): the tap lands there again, and a ray through
+            // the pointer hits the object.
+            GameObject lastTapped = tapped.FindLast(t => t.activeInHierarchy);
+            if (!UnderPanel(go) && go.GetComponent<Collider>() != null && lastTapped != null)
+            {
+                Physics.Pointed = go.GetComponent<Collider>();
+                try
+                {
+                    lastTapped.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                    lastTapped.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                    lastTapped.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                }
+                finally
+                {
+                    Physics.Pointed = null;
+                }
+                return;
+            }
             // A scene object (under no UI panel) that the 3D click listeners take is theirs.
             if (!UnderPanel(go) && manager != null && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
             {
@@ -175,6 +195,8 @@ namespace Player
             }
             if (go.GetComponent<UIWidgetContainer>() != null || go.GetComponent<UIEventListener>() != null)
             {
+                tapped.Remove(go);
+                tapped.Add(go);
                 go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
                 go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -186,6 +208,8 @@ namespace Player
                 go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             }
         }
+
+        private static readonly List<GameObject> tapped = new List<GameObject>();
 
         private static bool UnderPanel(GameObject go)
         {

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine part: physics (colliders, raycasts); there is no physical world, so rays hit nothing.
+// Stands in for the Unity engine part: physics (colliders, raycasts); there is no physical world, so rays hit nothing but what the pointer is on.
 namespace UnityEngine
 {
     public struct RaycastHit
@@ -10,6 +10,15 @@ namespace UnityEngine
 
     public static class Physics
     {
+        /// <summary>The collider under the pointer (the host puts it there when it taps a scene object seen through a UI map); null for none.</summary>
+        public static Collider Pointed;
+
+        /// <summary>A ray through the pointer hits the collider under it, if any.</summary>
+        public static RaycastHit[] RaycastAll(Ray ray)
+        {
+            return Pointed != null ? new[] { new RaycastHit { collider = Pointed, point = Pointed.transform.position } } : new RaycastHit[0];
+        }
+
         /// <summary>Nothing is hit: there are no physics bodies.</summary>
         public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return new RaycastHit[0]; }
 

@@ -103,7 +103,9 @@ namespace Game.Tests
         {
             InCity();
             LJCameraManager.Instance.ClickObject(GameObject.Find("Maze"));
-            Assert.True(RunUntil(() => Text("LJUIPanelMazeMain/LJUILabelStep") == "20", 10), "maze home not shown");
+            // 20 free steps, one of them taken when the walk's test ran first
+            string steps = Count(requests, "LJCharLabyrinthRemoveCmd") > 0 ? "19" : "20";
+            Assert.True(RunUntil(() => Text("LJUIPanelMazeMain/LJUILabelStep") == steps, 10), "maze home not shown");
             Assert.Equal("（2/2）", Text("LJUIPanelMazeMain/LJUILabelFiqure"));
             int diamonds = Me().Diamond;
 
@@ -126,6 +128,53 @@ namespace Game.Tests
             Tap("LJUIPanelMazeMain/LJUIButtonQive");
             RunUntil(() => false, 1);
             Assert.Equal(1, Count(requests, "LJCharLabyrinthResetCmd"));
+            Tap("LJUIPanelMazeMain/LJUIButtonClose");
+        }
+
+        [Fact]
+        public void MazeWalkStepsToACellPickedOnTheMapAndOpensItsBox()
+        {
+            Run(nameof(RunMazeWalk));
+        }
+
+        private static void RunMazeWalk()
+        {
+            InCity();
+            LJCameraManager.Instance.ClickObject(GameObject.Find("Maze"));
+            Assert.True(RunUntil(() => FindShown("LJUIEquip0/LJUIButtonSelectEquip") != null, 10), "maze home not shown");
+            RunUntil(() => false, 1);
+            Tap("LJUIEquip0/LJUIButtonSelectEquip");
+            Assert.True(RunUntil(() => Text("LJUIPanelMazePreview/LJUILabelFightInfo") == "MazeDesc1", 10), "preview not shown");
+            Tap("LJUIPanelMazePreview/LJUIButtonStart");
+            Assert.True(RunUntil(() => Text("LJUIPanelMazeWalk/LJUILabelCase") != null && Text("LJUIPanelMazeWalk/LJUILabelCase").EndsWith("/3"), 30), "walk not shown " + string.Join(",", Array.FindAll(LJUIGlobal.FightPanels, p => LJUIManager.IsPanelShow(p))) + " " + Last(requests, "LJCharLabyrinth"));
+            string monsters = Text("LJUIPanelMazeWalk/LJUILabelMonster");
+            int boxes = int.Parse(Text("LJUIPanelMazeWalk/LJUILabelCase").Split('/')[0]);
+
+            // the box cell next to the entrance, picked on the big map: a step there (a flash to
+            // the entrance first when the team stands elsewhere), its box opened
+            RunUntil(() => false, 2.5);
+            Tap("LJUIPanelMazeWalk/LJUIButtonMap");
+            Physics.Pointed = GameObject.Find("MiniCell6").GetComponent<Collider>();
+            Tap("LJUIPanelMazeWalk/LJUIButtonMap");
+            Physics.Pointed = null;
+            Assert.True(RunUntil(() => Text("LJUIPanelMazeWalk/LJUILabelCase") == (boxes + 1) + "/3", 20), "box not found");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBagMallBox), 5), "box goods not shown");
+            StringAssert(Last(requests, "LJCharLabyrinthRemoveCmd"), "\"PointId\":6");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBagMallBox);
+
+            // the server takes a step to a neighbouring cell only
+            LJDtMazeLogic.OPMazeLogicMoveInfo far = new LJDtMazeLogic.OPMazeLogicMoveInfo();
+            far.PointId = 5;
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtMazeLogic, far));
+            Assert.True(RunUntil(() => Text("LJUIPanelDialog/LJUILabelInfo") == "Only a neighbouring cell can be reached", 10), "far cell not refused");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.Equal(monsters, Text("LJUIPanelMazeWalk/LJUILabelMonster"));
+
+            // paused and left: back in the city on the maze home
+            Tap("LJUIPanelMazeWalk/LJUIButtonFightStop");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelMazeWalkPause/LJUIButtonBack") != null, 5), "pause not shown");
+            Tap("LJUIPanelMazeWalkPause/LJUIButtonBack");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity && FindShown("LJUIPanelMazeMain/LJUIButtonClose") != null, 60), "maze not left");
             Tap("LJUIPanelMazeMain/LJUIButtonClose");
         }
 

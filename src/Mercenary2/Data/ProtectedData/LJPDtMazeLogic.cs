@@ -200,6 +200,11 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                         p.FightItems = info.FightePrepareResult.FightItems;
                         p.Challenger = info.FightePrepareResult.Challenger;
                     }
+                    else if (info.GoodsInfos != null && info.GoodsInfos.Count > 0)
+                    {
+                        // a box opened: its goods are shown
+                        opList.Add(new OPDataChangeNotice());
+                    }
                 }
                 else if (param is OPMazeLogicBuyStepInfoRes)
                 {

@@ -227,6 +227,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelMazeEnemyTroops, LJUILogicMaze>(LJUIGlobal.IdUIMazeEnemyTroops, true);
             Add<LJUIPanelMazeFightWin, LJUILogic>(LJUIGlobal.IdUIMazeFightWin, false);
             Add<LJUIPanelMazeOver, LJUILogic>(LJUIGlobal.IdUIMazeOver, false);
+            Add<LJUIPanelMazeWalk, LJUILogic>(LJUIGlobal.IdUIMazeWalk, false);
+            Add<LJUIPanelMazeWalkPause, LJUILogic>(LJUIGlobal.IdUIMazePause, false);
             Add<LJUIPanelExpeditionMain, LJUILogicExpeditionMain>(LJUIGlobal.IdUIExpeditionMain, true);
             Add<LJUIPanelExpeditionSelect, LJUILogicExpeditionSelect>(LJUIGlobal.IdUIExpeditionSelect, true);
             Add<LJUIPanelExpeditionWin, LJUILogicExpeditionWin>(LJUIGlobal.IdUIExpeditionWin, false);
