@@ -148,12 +148,13 @@ namespace Player
             {
                 go = GameObject.Find(name);
                 // A part made on demand inside a panel's placeholder (a prefab part it lacks, such as a
-                // tab of a tab row) takes no tap itself: the tap lands on the object it was made under.
-                if (go != null && UnderPanel(go))
+                // tab of a tab row) takes no tap itself: the tap lands on the object it was made under,
+                // when that object listens for taps; any other made-up part is no object.
+                if (go != null && UnderPanel(go) && go.transform.parent.gameObject.GetComponents<UIWidgetContainer>().Length > 0)
                 {
                     go = go.transform.parent.gameObject;
                 }
-                else if (go != null && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
+                else if (go != null && !UnderPanel(go) && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
                 {
                     return;
                 }

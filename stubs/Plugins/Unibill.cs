@@ -98,26 +98,18 @@ public static class Unibiller
     }
 
     /// <summary>
-    /// Takes the catalogue (none without a store, so normally empty) and reports the biller ready,
-    /// or failed when there is nothing to sell.
+    /// Takes the products of the game's inventory resource ([{"id", "name", "price", "currency"}])
+    /// and reports the biller ready, or failed when there is nothing to sell. The game passes no list.
     /// </summary>
     public static void Initialise(List<PurchasableItem> products = null)
     {
         items.Clear();
-        if (products != null)
+        UnityEngine.TextAsset inventory = UnityEngine.Resources.Load("unibillInventory.json") as UnityEngine.TextAsset;
+        if (inventory != null)
         {
-            items.AddRange(products);
-        }
-        else
-        {
-            // Without a list, the products of the game's inventory resource: [{"id", "name", "price", "currency"}].
-            UnityEngine.TextAsset inventory = UnityEngine.Resources.Load("unibillInventory.json") as UnityEngine.TextAsset;
-            if (inventory != null)
+            foreach (Newtonsoft.Json.Linq.JToken p in Newtonsoft.Json.Linq.JArray.Parse(inventory.text))
             {
-                foreach (Newtonsoft.Json.Linq.JToken p in Newtonsoft.Json.Linq.JArray.Parse(inventory.text))
-                {
-                    items.Add(new PurchasableItem((string)p["id"], (string)p["name"], (decimal)p["price"], (string)p["currency"]));
-                }
+                items.Add(new PurchasableItem((string)p["id"], (string)p["name"], (decimal)p["price"], (string)p["currency"]));
             }
         }
         Initialised = items.Count > 0;

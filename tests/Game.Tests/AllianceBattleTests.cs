@@ -59,23 +59,8 @@ namespace Game.Tests
             {
                 requests = new List<string>();
                 StartServer(Path.Combine(Path.GetTempPath(), "AllianceBattleTests-" + Guid.NewGuid().ToString("N")), requests);
-                PlayerLoop.PlaceholderScenes = true;
-                GameObject starter = new GameObject("Starter");
-                new GameObject("Root").transform.parent = starter.transform;
-                new GameObject("GameLogo");
-                starter.AddComponent<LJStarter>();
-                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 60), "login screen not reached");
-                Tap("LJUIPanelLoginMain/LJUIButtonStart");
-                RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10);
-                Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
-                Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
-                Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
-                RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10);
-                Tap("LJUIPanelLoginMain/LJUIButtonStart");
-                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 60), "city not reached");
-                RunUntil(() => false, 1);
-                Type("LJUIPanelName/LJUIInputSignName", "Hero1");
-                Tap("LJUIPanelName/LJUIButtonOk");
+                StartAndLogIn(requests);
+                NameNewPlayer();
                 Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 10), "name not taken");
                 RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityPanelMain), 3);
                 LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIActivityPanelMain);

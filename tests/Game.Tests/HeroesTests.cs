@@ -91,20 +91,7 @@ namespace Game.Tests
             Action<LJProtocolCode, string> received = (Action<LJProtocolCode, string>)Login("StartServer", work, requests);
             try
             {
-                UnityEngine.Internal.PlayerLoop.PlaceholderScenes = true;
-                GameObject starter = new GameObject("Starter");
-                new GameObject("Root").transform.parent = starter.transform;
-                new GameObject("GameLogo");
-                starter.AddComponent<LJStarter>();
-                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 30), "no login screen");
-                Tap("LJUIPanelLoginMain/LJUIButtonStart");
-                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10), "no account panel");
-                Login("Type", "LJUIPanelLoginAccount/LJUIInputAccount", "player");
-                Login("Type", "LJUIPanelLoginAccount/LJUIInputPassword", "123456");
-                Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
-                RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
-                Tap("LJUIPanelLoginMain/LJUIButtonStart");
-                Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is Cymevel.Mercenary2.Main.Internal.LJMSCity, 60), "city not reached");
+                StartLoginTests.StartAndLogIn(requests);
                 RunUntil(() => false, 1);
                 typeof(HeroesTests).GetMethod(job, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { requests });
             }

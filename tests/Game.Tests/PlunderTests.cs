@@ -66,23 +66,8 @@ namespace Game.Tests
             }
             requests = new List<string>();
             StartServer(Path.Combine(Path.GetTempPath(), "PlunderTests-" + Guid.NewGuid().ToString("N")), requests);
-            PlayerLoop.PlaceholderScenes = true;
-            GameObject starter = new GameObject("Starter");
-            new GameObject("Root").transform.parent = starter.transform;
-            new GameObject("GameLogo");
-            starter.AddComponent<LJStarter>();
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 30), "login screen not reached");
-            Tap("LJUIPanelLoginMain/LJUIButtonStart");
-            RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
-            Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
-            Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
-            Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
-            RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5);
-            Tap("LJUIPanelLoginMain/LJUIButtonStart");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 30), "city not reached");
-            RunUntil(() => false, 1);
-            Type("LJUIPanelName/LJUIInputSignName", "Hero1");
-            Tap("LJUIPanelName/LJUIButtonOk");
+            StartAndLogIn(requests);
+            NameNewPlayer();
             Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 5), "name not taken");
         }
 

@@ -162,6 +162,40 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Starts the game as the player does and logs the server's account in from the login
+        /// screen (Start, account and password, Start again), until the city is entered.
+        /// </summary>
+        internal static void StartAndLogIn(List<string> requests)
+        {
+            PlayerLoop.PlaceholderScenes = true;
+            GameObject starter = new GameObject("Starter");
+            new GameObject("Root").transform.parent = starter.transform;
+            new GameObject("GameLogo");
+            starter.AddComponent<LJStarter>();
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 60), "login screen not reached");
+            Tap("LJUIPanelLoginMain/LJUIButtonStart");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10), "no account panel");
+            Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
+            Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
+            Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10), "account panel not closed");
+            Tap("LJUIPanelLoginMain/LJUIButtonStart");
+            Assert.True(RunUntil(() => RunState is LJMSCity, 60), "city not reached; state " + (RunState != null ? RunState.GetType().Name : "none")
+                + ", login screen shown " + LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain) + ", logins sent " + Count(requests, "LJClientLoginCmd"));
+        }
+
+        /// <summary>
+        /// Names the new player Hero1 when the city asks for a name.
+        /// </summary>
+        internal static void NameNewPlayer()
+        {
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 60), "no name panel");
+            RunUntil(() => false, 1);
+            Type("LJUIPanelName/LJUIInputSignName", "Hero1");
+            Tap("LJUIPanelName/LJUIButtonOk");
+        }
+
+        /// <summary>
         /// A tap as the host makes it: press, release and click on a shown widget.
         /// </summary>
         internal static void Tap(string path)
