@@ -64,11 +64,12 @@ namespace GameServer
                     string tier = type == (int)LJDonationTypeEnum.MostDonation ? "Most" : "More";
                     int kind = type == (int)LJDonationTypeEnum.Donation ? 0 : EnumValue<LJDonationItemTypeEnum>(donation[tier + "Donation"]);
                     JsonObject bagChanges = new JsonObject();
+                    JsonObject given = req["Items"] as JsonObject ?? new JsonObject();
                     bool paid = !((bool)donation["IsLimit"] && (DateTime)donation["CoolDownTime"] > DateTime.Now)
                         && (kind == 0 ? Pay((int)LJMoneyTypeEnum.Gold, Master("DonateGold"))
                         : kind == (int)LJDonationItemTypeEnum.Diamond ? Pay((int)LJMoneyTypeEnum.Diamond, Master("DonateDiamond"))
                         : kind == (int)LJDonationItemTypeEnum.Stone ? ChangeBag((int)donation[tier + "StoneId"], -1, bagChanges)
-                        : (req["Items"] as JsonObject ?? new JsonObject()).All(i => ChangeBag(int.Parse(i.Key), -(int)i.Value, bagChanges)));
+                        : given.All(i => Held(int.Parse(i.Key)) >= (int)i.Value) && given.All(i => ChangeBag(int.Parse(i.Key), -(int)i.Value, bagChanges)));
                     if (!paid)
                     {
                         Refuse(LJDataConstCode.ERR_MONEY_NOT_ENOUGH);
@@ -274,16 +275,18 @@ namespace GameServer
             JsonObject alliance = ((JsonArray)Stored("LJAllianceGetInfosResultProtocol")["AllianceInfos"]).OfType<JsonObject>()
                 .FirstOrDefault(a => me["AllianceId"] != null && (int)a["Id"] == (int)me["AllianceId"]);
             JsonObject bagChanges = new JsonObject();
+            JsonObject books = req["Items"] as JsonObject ?? new JsonObject();
             int exp = 0;
             if (row == null || alliance == null || (int)tech["Stars"] / 5 >= (int)alliance["Level"]
-                || !(req["Items"] as JsonObject ?? new JsonObject()).All(i => ChangeBag(int.Parse(i.Key), -(int)i.Value, bagChanges)))
+                || !books.All(i => int.Parse(i.Key) == Master("AllianceTechnologyBookId") && Held(int.Parse(i.Key)) >= (int)i.Value)
+                || !books.All(i => ChangeBag(int.Parse(i.Key), -(int)i.Value, bagChanges)))
             {
                 Refuse(LJDataConstCode.ERR_ITEM_NOT_ENOUGH);
                 return;
             }
-            foreach (KeyValuePair<string, JsonNode> book in (JsonObject)req["Items"])
+            foreach (KeyValuePair<string, JsonNode> book in books)
             {
-                exp += Master("AllianceTechnologyBookId") == int.Parse(book.Key) ? int.Parse(Row("PItem", int.Parse(book.Key))["Params"]) * (int)book.Value : 0;
+                exp += int.Parse(Row("PItem", int.Parse(book.Key))["Params"]) * (int)book.Value;
             }
             int stars = (int)tech["Stars"];
             exp += (int)tech["Exp"];

@@ -160,6 +160,7 @@ namespace GameServer
                     break;
                 case LJProtocolCode.LJSublimeArenaGetAwardCmd:
                     result["AwardCoinNum"] = (int)peak["SublimeCoinNum"];
+                    Spend(LJMoneyTypeEnum.SublimeCoin, -(int)peak["SublimeCoinNum"]);
                     peak["SublimeCoinNum"] = 0;
                     break;
                 case LJProtocolCode.LJSublimeArenaGetChallengersCmd:

@@ -32,7 +32,7 @@ namespace GameServer
                     string drops = (string)codes[code];
                     codes.Remove(code);
                     result["GoodsInfo"] = new JsonArray(Drops(drops).Select(d => (JsonNode)new JsonObject { ["TypeEnum"] = d[0], ["ConfigId"] = d[1], ["Num"] = d[2] }).ToArray());
-                    Push(LJProtocolCode.LJCharChangeResultCmd, Give(drops));
+                    Push(LJProtocolCode.LJCharChangeResultCmd, GiveGoods(drops, new JsonObject()));
                     break;
             }
         }

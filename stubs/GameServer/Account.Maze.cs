@@ -116,8 +116,8 @@ namespace GameServer
                     }
                     int fought = stage;
                     health[fought.ToString()] = (req["Accepter"] ?? new JsonArray()).DeepClone();
-                    // the expedition's end names no result: won when no enemy is left standing
-                    bool won = stage > 0 && (req["Accepter"] as JsonArray ?? new JsonArray()).All(h => (int)h["CurHealth"] <= 0);
+                    // the client reports a won fight by its rank (LJExpeditionBattle.OnEndBattle)
+                    bool won = stage > 0 && EnumValue<LJWarRankEnum>(req["WarRank"]) >= (int)LJWarRankEnum.One;
                     if (won)
                     {
                         (exp["Rewards"] as JsonArray ?? (JsonArray)(exp["Rewards"] = new JsonArray())).Add(stage);
@@ -253,6 +253,7 @@ namespace GameServer
             result["MapId"] = mapId;
             result["GoodsInfos"] = results;
             result["PassInfos"] = new JsonArray();
+            Spend(LJMoneyTypeEnum.MysticCastleCoin, -MazeCoins * cells.Count(c => c[1] != 1));
             Push(LJProtocolCode.LJCharChangeResultCmd, new JsonObject { ["Moneys"] = Moneys(), ["ChangeBags"] = bags });
         }
 
