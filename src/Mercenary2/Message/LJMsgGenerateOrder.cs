@@ -10,7 +10,7 @@ namespace Cymevel.Mercenary2.Message
         public int productCount;
         public int total;
         public float totalDollar;
-        public bool showChargePanel = true;
+        public bool showChargePanel;
         public OnRechargeFail rechargeFailCB;
         public string spendInfo;
         public string uuid;

@@ -337,31 +337,26 @@ namespace Cymevel.Mercenary2.UI.Data
 
         /// <summary>
         /// Asks the own alliance (AlliancePdt), its campaign (TuituPdt, afresh each time) and the
-        /// chapter, map and mission tables, fills AllianceTuituInfos from them, then calls done.
+        /// chapter table, fills AllianceTuituInfos from them and LJMapManager's map and mission
+        /// tables (asked when the city loaded), then calls done.
         /// </summary>
         public void Query(Action done)
         {
             LJDtAllianceTuituCfg chapterCfg = null;
-            LJDtMapCfg mapCfg = null;
-            LJDtMissionCfg missionCfg = null;
             TuituPdt = null;
             bool allianceAnswered = false;
             DataQueryHandler answered = data =>
             {
                 if (data is LJDtAllianceTuituCfg) chapterCfg = (LJDtAllianceTuituCfg)data;
-                else if (data is LJDtMapCfg) mapCfg = (LJDtMapCfg)data;
-                else if (data is LJDtMissionCfg) missionCfg = (LJDtMissionCfg)data;
                 else if (data is LJPDtAllianceTuitu) TuituPdt = (LJPDtAllianceTuitu)data;
                 else if (data is LJPDtAlliance) { AlliancePdt = (LJPDtAlliance)data; allianceAnswered = true; }
-                if (chapterCfg != null && mapCfg != null && missionCfg != null && TuituPdt != null && allianceAnswered)
+                if (chapterCfg != null && TuituPdt != null && allianceAnswered)
                 {
-                    Fill(chapterCfg, mapCfg, missionCfg);
+                    Fill(chapterCfg);
                     done();
                 }
             };
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgAllianceTuitu, answered, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMap, answered, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMission, answered, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, answered, new LJDtAlliance.QPAllianceAfter()));
             LJDtAllianceTuitu.QPAllianceTuitu query = new LJDtAllianceTuitu.QPAllianceTuitu();
             query.Refresh = true;
@@ -373,7 +368,7 @@ namespace Cymevel.Mercenary2.UI.Data
         /// while it is not open), the attempts used, the mission reached and how far (waves beaten
         /// of the mission's waves). A chapter can be opened once the one before it is passed.
         /// </summary>
-        private void Fill(LJDtAllianceTuituCfg chapterCfg, LJDtMapCfg mapCfg, LJDtMissionCfg missionCfg)
+        private void Fill(LJDtAllianceTuituCfg chapterCfg)
         {
             AllianceTuituInfos = new Dictionary<int, AllianceTuituInfo>();
             List<int> ids = new List<int>(chapterCfg.GetTabKeys());
@@ -381,7 +376,7 @@ namespace Cymevel.Mercenary2.UI.Data
             for (int i = 0; i < ids.Count; i++)
             {
                 LJDtAllianceTuituTab tab = (LJDtAllianceTuituTab)chapterCfg.GetTab(ids[i]);
-                LJDtMapTab map = mapCfg.GetTab(tab.Id) as LJDtMapTab;
+                LJDtMapTab map = LJMapManager.Instance.GetMapTab(tab.Id);
                 LJAllianceWarInfo war = TuituPdt.AllianceWarInfos == null ? null : TuituPdt.AllianceWarInfos.Find(w => w.ChapterId == tab.Id);
                 AllianceTuituInfo info = new AllianceTuituInfo();
                 info.AllianceInfo = war;
@@ -402,7 +397,7 @@ namespace Cymevel.Mercenary2.UI.Data
                     info.OpenTime = war.OpenTime;
                     info.CurMissionId = war.CurMissionId;
                     info.CurRound = war.CurFrag;
-                    LJDtMissionTab mission = missionCfg.GetTab(war.CurMissionId) as LJDtMissionTab;
+                    LJDtMissionTab mission = LJMapManager.Instance.GetMissionTab(war.CurMissionId);
                     info.CurMissionProgress = war.IsPass ? 1 : mission != null && mission.MonsterGroupID.Count > 0 ? (float)war.CurFrag / mission.MonsterGroupID.Count : 0;
                     int place = Math.Max(0, map.MissionId.IndexOf(war.CurMissionId));
                     info.TotalProcess = war.IsPass ? 1 : (place + info.CurMissionProgress) / map.MissionId.Count;

@@ -67,11 +67,9 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             foreach (LJDtOperationParam param in changeParams)
             {
-                LJDtPlayer.OPEquipStrengthNotice notice = param as LJDtPlayer.OPEquipStrengthNotice;
-                LJDtEquipment equip = LJUIDataEquip.Instance.equip;
-                if (notice != null && equip != null && notice.NewHero.Eqipments.TryGetValue(equip.Position, out equip))
+                // LJUILogicHero (registered first) has already reloaded LJUIDataEquip.equip.
+                if (param is LJDtPlayer.OPEquipStrengthNotice)
                 {
-                    LJUIDataEquip.Instance.equip = equip;
                     ShowEquip();
                 }
             }

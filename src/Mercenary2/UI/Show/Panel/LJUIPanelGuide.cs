@@ -49,25 +49,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         private static GameObject FindTarget(string panelName, string targetName)
         {
             GameObject panel = string.IsNullOrEmpty(panelName) ? null : GameObject.Find(panelName);
-            Transform target = panel != null ? FindChild(panel.transform, targetName) : null;
+            Transform target = panel != null ? LJUIWidget.FindChildIn(panel.transform, targetName) : null;
             return target != null ? target.gameObject : GameObject.Find(targetName);
-        }
-
-        private static Transform FindChild(Transform root, string name)
-        {
-            if (root.name == name)
-            {
-                return root;
-            }
-            foreach (Transform child in root)
-            {
-                Transform found = FindChild(child, name);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
         }
 
         private void OnClick(object obj)

@@ -466,9 +466,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 
         /// <summary>
-        /// The event values are strings handled by whoever listens to this panel.
+        /// The event values are strings handled by whoever listens to this panel. The constant
+        /// names do not always match their values.
         /// </summary>
-        public const string BtnNextTeamEvent = "BtnNextTeamEvent";
+        public const string BtnNextTeamEvent = "BtnChallgneTeamEvent";
         public const string BtnNextAllianceWorldTeamEvent = "BtnNextAllianceWorldTeamEvent";
         public const string BtnSaveTeamEvent = "BtnSaveTeamEvent";
         public const string BtnSaveAllianceTeamEvent = "BtnSaveAllianceTeamEvent";

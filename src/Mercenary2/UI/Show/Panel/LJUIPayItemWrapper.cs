@@ -643,6 +643,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             arg.uuid = LJUIDataLoginAccount.Instance.account;
             // The device id and the account are sent with every order.
             arg.deviceId = UnityEngine.SystemInfo.deviceUniqueIdentifier;
+            arg.showChargePanel = true;
             LJMsgGenerateOrder msg = new LJMsgGenerateOrder(arg);
             LJGame.Instance.SendMessage(this, MsgTarget.Regcharge, msg);
         }
