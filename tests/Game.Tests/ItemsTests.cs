@@ -96,6 +96,7 @@ namespace Game.Tests
             }
             finally
             {
+                StartLoginTests.AccountSeed = null;
                 GameServer.Program.Received -= received;
                 GameServer.Program.Stop();
             }

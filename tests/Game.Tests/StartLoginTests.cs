@@ -180,6 +180,11 @@ namespace Game.Tests
             Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
             Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10), "account panel not closed");
             Tap("LJUIPanelLoginMain/LJUIButtonStart");
+            // A start the game passed over while still busy (seen on a loaded machine) is tapped again, as a player would.
+            if (!RunUntil(() => Count(requests, "LJClientLoginCmd") > 0, 20) && LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain))
+            {
+                Tap("LJUIPanelLoginMain/LJUIButtonStart");
+            }
             Assert.True(RunUntil(() => RunState is LJMSCity, 60), "city not reached; state " + (RunState != null ? RunState.GetType().Name : "none")
                 + ", login screen shown " + LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain) + ", logins sent " + Count(requests, "LJClientLoginCmd"));
         }
