@@ -1,7 +1,7 @@
-using System.Collections.Generic;
 // Stands in for the Unity player: builds the start scene, runs the frame loop and turns lines on standard input into taps, typing and waits; prints the visible UI as text.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 using System.Threading;
@@ -149,12 +149,13 @@ namespace Player
             {
                 go = GameObject.Find(name);
                 // A part made on demand inside a panel's placeholder (a prefab part it lacks, such as a
-                // tab of a tab row) takes no tap itself: the tap lands on the object it was made under.
-                if (go != null && UnderPanel(go))
+                // tab of a tab row) takes no tap itself: the tap lands on the object it was made under,
+                // when that object listens for taps; any other made-up part is no object.
+                if (go != null && UnderPanel(go) && go.transform.parent.gameObject.GetComponents<UIWidgetContainer>().Length > 0)
                 {
                     go = go.transform.parent.gameObject;
                 }
-                else if (go != null && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
+                else if (go != null && !UnderPanel(go) && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
                 {
                     return;
                 }
