@@ -22,6 +22,7 @@ namespace Cymevel.MercenarySoldier2.Protocols
         ERR_SHOP_SOLD_OUT = 1403,
         ERR_HERO_LIMIT = 1501,
         ERR_MAZE_NO_COUNT = 1503,
+        ERR_MAZE_NOT_NEIGHBOUR = 1506,
         ERR_EXPEDITION_NO_RESET = 1601,
         ERR_EXPEDITION_NO_BOX = 1603,
         ERR_INVALID_ALLIANCE = 1651,
