@@ -199,7 +199,6 @@ namespace Game.Tests
                 { "LJUIPanelMain/LJUIButtonBag", LJUIGlobal.IdUIBag },
                 { "LJUIPanelMain/LJUIButtonTask", LJUIGlobal.IDUITaskMain },
                 { "LJUIPanelMain/LJUIButtonDaily", LJUIGlobal.IDUITaskDaily },
-                { "LJUIPanelMain/LJUIButtonGold", LJUIGlobal.IdBuyDialog },
                 { "LJUIPanelMain/LJUIButtonJewel", LJUIGlobal.IdUIPanRecharge },
                 { "LJUIPanelMain/LJUIButtonCoin3", LJUIGlobal.IdUIPhysicalTips },
             };

@@ -262,6 +262,23 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Me().Diamond == 50, 5), "no diamonds spent");
             Assert.Equal(120, Me().CurStrength);
         }
+
+        /// <summary>
+        /// The top bar's gold button buys gold with diamonds: the day's first exchange costs 10
+        /// diamonds and gives 1000 gold (PNumberSetting's ExchangeGold).
+        /// </summary>
+        [Fact]
+        public void GoldIsBoughtWithDiamondsFromTheTopBar()
+        {
+            InCity(nameof(BuyGold));
+        }
+
+        private static void BuyGold(List<string> requests)
+        {
+            Tap("LJUIPanelMain/LJUIButtonGold");
+            Assert.True(RunUntil(() => Me().Gold == 2000, 5), "no gold bought");
+            Assert.Equal(90, Me().Diamond);
+        }
         /// <summary>
         /// A silver box from the MagicBox building: the free draw shows what it gave, and picking
         /// it up puts it in the bag.

@@ -90,7 +90,9 @@ namespace Cymevel.Mercenary2.UI.Logic
                     LJUIUtils.Instance.ShowPanel(LJUIGlobal.IDUITaskDaily, true);
                     break;
                 case LJUIPanelMain.BuyGoldBtnClickEvent:
-                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdBuyDialog, true);
+                    // Diamonds for gold (the gold wheel, panel 98, is not in the project).
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe,
+                        new LJDtPlayerMe.OPExchangeMoney { type = MercenarySoldier2.Protocols.LJExchangeMoneyTypeEnum.Diamond2Gold, Times = 1 }));
                     break;
                 case LJUIPanelMain.BuyEnergyBtnClickEvent:
                     LJUIDataBuyPhysical.Instance.BuyPhysical();
