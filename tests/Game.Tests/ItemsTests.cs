@@ -508,5 +508,30 @@ namespace Game.Tests
             RunUntil(() => false, 1);
             Assert.Equal(1100, Me().Gold);
         }
+
+        /// <summary>
+        /// The activity panel from the assist bar lists the server's activity entries; only the
+        /// reached one can be claimed: its goods (500 gold) arrive and show (190), and it can no
+        /// longer be claimed.
+        /// </summary>
+        [Fact]
+        public void ActivityRewardIsClaimedOnce()
+        {
+            InCity(nameof(ClaimActivity));
+        }
+
+        private static void ClaimActivity(List<string> requests)
+        {
+            Tap("LJUIPanelAssist/LJUIButtonActivity");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityPanelMain), 5), "no activity panel");
+            RunUntil(() => false, 1);
+            GameObject panel = (GameObject)Login("FindShown", "LJUIPanelActivity");
+            string reached = PathTo(panel, "LJUIItem0") + "/LJUIButtonGet";
+            Assert.Null(Login("FindShown", PathTo(panel, "LJUIItem1") + "/LJUIButtonGet"));
+            Tap(reached);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityAward), 5), "no goods shown");
+            Assert.True(RunUntil(() => Me().Gold == 1500, 5), "the claim gave nothing");
+            Assert.True(RunUntil(() => Login("FindShown", reached) == null, 5), "the entry is still to claim");
+        }
     }
 }

@@ -48,7 +48,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             return true;
         }
 
-        private static string GetRewardName(LJUIUtils.LJDropItem item)
+        internal static string GetRewardName(LJUIUtils.LJDropItem item)
         {
             if (item.DropType == LJDropDownEnum.Item || item.DropType == LJDropDownEnum.Material)
             {
