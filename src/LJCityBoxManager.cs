@@ -43,7 +43,8 @@ public class LJCityBoxManager : MonoBehaviour
 
     void ClickBox(GameObject go)
     { 
-        LJCityBox box = go.GetComponent<LJCityBox>();
+        // Only a box this manager placed carries one: the lookup adds none to a tapped building.
+        LJCityBox box = System.Linq.Enumerable.FirstOrDefault(go.GetComponents<LJCityBox>());
         if (box != null)
         {
             // The key is freed before opening, so a later InsertBox may reuse this spot and refill

@@ -533,5 +533,25 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Me().Gold == 1500, 5), "the claim gave nothing");
             Assert.True(RunUntil(() => Login("FindShown", reached) == null, 5), "the entry is still to claim");
         }
+
+        /// <summary>
+        /// The city shows the server's two city boxes; tapping one opens it: its goods (200 gold
+        /// and one 20002) arrive and show (131); the Shop building's tap opens no box.
+        /// </summary>
+        [Fact]
+        public void CityBoxOpensAndShowsItsGoods()
+        {
+            InCity(nameof(OpenCityBox));
+        }
+
+        private static void OpenCityBox(List<string> requests)
+        {
+            Cymevel.Mercenary2.CameraManager.LJCameraManager.Instance.ClickObject(GameObject.Find("Shop"));
+            Cymevel.Mercenary2.CameraManager.LJCameraManager.Instance.ClickObject(GameObject.Find("CityBox(Clone)"));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUICityBoxReward), 5), "no city box goods shown");
+            Assert.True(RunUntil(() => Me().Gold == 1200, 5), "the box gave nothing");
+            Assert.Equal(11, Held(20002));
+            Assert.Equal(1, Count(requests, "LJCharPickCityBoxCmd"));
+        }
     }
 }

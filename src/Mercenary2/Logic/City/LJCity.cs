@@ -390,6 +390,14 @@ namespace Cymevel.Mercenary2.Logic.City
             mSceneObjClickInfos[(int)SCENE_OBJECT.SCENE_OBJ_PLUNDER].mSound.Load((int)LJAudioIDPvr.CityUI_Build_Consume, null);
 
             _heroModelParentObj = GameObject.Find("JiTanHeroModel");
+            // The scene's city box spawner and the box it copies, which removes itself (goSelf)
+            // once opened; a scene that has not wired them gets them here.
+            LJCityBoxManager cityBoxes = GameObject.Find("CityBoxManager").GetComponent<LJCityBoxManager>();
+            if (cityBoxes.goBox == null)
+            {
+                cityBoxes.goBox = GameObject.Find("CityBox");
+                cityBoxes.goBox.GetComponent<LJCityBox>().goSelf = cityBoxes.goBox;
+            }
             // Update turns this light to -30 degrees of yaw while the bag or character panel is
             // open and back to -180 otherwise.
             _mainLight = GameObject.Find("Directional light").transform;
