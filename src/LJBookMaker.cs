@@ -313,6 +313,8 @@ public class LJBookMaker : MonoBehaviour
             }
         }
 
-        return null;
+        // A part missing here is not found by Find either; under the engine stand-in's blank
+        // placeholder book, Find makes it.
+        return retTran != null ? retTran.Find(name) : null;
     }
 }

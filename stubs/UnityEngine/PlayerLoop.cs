@@ -34,7 +34,8 @@ namespace UnityEngine.Internal
 
         /// <summary>
         /// One frame: advance Time, Start new behaviours, Update, resume coroutines,
-        /// LateUpdate, OnGUI, end-of-frame coroutines, pending destroys, then a requested scene load.
+        /// LateUpdate, OnPostRender (the cameras have drawn), OnGUI, end-of-frame coroutines,
+        /// pending destroys, then a requested scene load.
         /// </summary>
         public static void Tick(float deltaTime)
         {
@@ -46,6 +47,7 @@ namespace UnityEngine.Internal
             Engine.Broadcast("Update", true);
             Engine.RunCoroutines(false);
             Engine.Broadcast("LateUpdate", true);
+            Engine.Broadcast("OnPostRender", true);
             Engine.Broadcast("OnGUI", true);
             Engine.RunCoroutines(true);
             Engine.FlushDestroys();

@@ -197,7 +197,7 @@ namespace UnityEngine
         public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
-    /// <summary>A renderer keeps its materials; on a placeholder object a blank material is there from the start.</summary>
+    /// <summary>A renderer keeps its materials; on a placeholder object two blank material slots are there from the start.</summary>
     public class Renderer : Component
     {
         Material[] mats = new Material[0];
@@ -208,8 +208,7 @@ namespace UnityEngine
         {
             get
             {
-                if (mats.Length == 0 && go != null && go.placeholder) mats = new[] { new Material(Shader.Find("Placeholder")) };
-                return mats.Length > 0 ? mats[0] : null;
+                return Blank().Length > 0 ? mats[0] : null;
             }
             set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
         }
@@ -229,7 +228,12 @@ namespace UnityEngine
             set { ownMaterial = value; sharedMaterial = value; }
         }
         Material ownMaterial;
-        public Material[] sharedMaterials { get { return (Material[])mats.Clone(); } set { mats = value ?? new Material[0]; } }
+        Material[] Blank()
+        {
+            if (mats.Length == 0 && go != null && go.placeholder) mats = new[] { new Material(Shader.Find("Placeholder")), new Material(Shader.Find("Placeholder")) };
+            return mats;
+        }
+        public Material[] sharedMaterials { get { return (Material[])Blank().Clone(); } set { mats = value ?? new Material[0]; } }
         public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
         internal override Component CloneComponent()
         {

@@ -384,7 +384,8 @@ namespace Game.Tests
         }
             /// <summary>
         /// The handbook lists every hero of the hero table; a hero's photo opens its group page
-        /// with the hero's name, and the change button opens the equipment book.
+        /// with the hero's name, its pages turn to the next hero and back, and the change button
+        /// opens the equipment book.
         /// </summary>
         [Fact]
         public void HandbookShowsHeroesTheirGroupAndTheEquipment()
@@ -399,6 +400,12 @@ namespace Game.Tests
             Tap("LJUIPanelBookHeroMainEx/LJUIButtonFightHero1");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBookHeroGroup) && Label("LJUIPanelBookHeroGroup", "LJUILabelHeroInfoName1") == "HeroName101", 5), "no group page");
             Assert.Equal("1/7", Label("LJUIPanelBookHeroGroup", "LJUILabelPageQuantity"));
+            Tap("LJUIPanelBookHeroGroup/LJUIButtonRight");
+            // The page buttons are off while the page turns and on again once it is over.
+            UIButton left = Find(((GameObject)Login("FindShown", "LJUIPanelBookHeroGroup")).transform, "LJUIButtonLeft").GetComponent<UIButton>();
+            Assert.True(RunUntil(() => Label("LJUIPanelBookHeroGroup", "LJUILabelPageQuantity") == "2/7" && Label("LJUIPanelBookHeroGroup", "LJUILabelHeroInfoName1") == "HeroName102" && left.isEnabled, 5), "the page does not turn");
+            Tap("LJUIPanelBookHeroGroup/LJUIButtonLeft");
+            Assert.True(RunUntil(() => Label("LJUIPanelBookHeroGroup", "LJUILabelHeroInfoName1") == "HeroName101", 5), "the page does not turn back");
             Tap("LJUIPanelBookHeroGroup/LJUIButtonClose");
             Tap("LJUIPanelBookHeroMainEx/LJUIButtonChange");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBookEquipMain) && LJUIDataBook.Instance.AllEquips.Count == 12, 5), "no equipment book");

@@ -344,6 +344,8 @@ namespace Cymevel.Mercenary2.UI.Data
         public void OnBookOpen()
         {
             IsActive = true;
+            // The page turn's 3D book (LJBookMaker.Instance) is an object of the scene.
+            GameObject.Find("Book")?.GetComponent<LJBookMaker>();
         }
 
         /// <summary>
