@@ -362,8 +362,14 @@ namespace Game.Tests
             AllianceCreateTests.Create("Sharks");
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
 
-            // the daily task's way in: the chapter panel, with the list of the server's chapters
-            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceTuitu, true, false, true);
+            // the daily task's way in (the member's alliance map task), with the campaign's data
+            // new as after a login: the chapter panel, with the list of the server's chapters
+            LJUIDataAllianceTuituData.Instance.Dispose();
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtTask, null, new LJDtTask.QPTaskDailyInfo { Refresh = true }));
+            AllianceTests.Show(LJUIGlobal.IDUITaskDaily);
+            Assert.True(RunUntil(() => AllianceTests.Shown("LJUIButtonTask3/LJUIButtonGo"), 10), "daily tasks not listed");
+            AllianceTests.Settle();
+            Tap("LJUIButtonTask3/LJUIButtonGo");
             Assert.True(RunUntil(() => Label("Item10/LJUILabelArmyName") == "The Sunken Gate" && AllianceTests.Shown("Item10/LJUIButtonTranscript1"), 10), "chapters not listed");
             Assert.Equal("100", Label("Item10/LJUILabelCount"));
             AllianceTests.Settle();

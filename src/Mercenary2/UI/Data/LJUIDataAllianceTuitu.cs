@@ -202,15 +202,6 @@ namespace Cymevel.Mercenary2.UI.Data
     public class LJUIDataAllianceTuituData : LJUIData
     {
         private static LJUIDataAllianceTuituData handler = null;
-
-        /// <summary>
-        /// The own alliance is asked as soon as the campaign's data is first used: the chapter
-        /// panel reads the member's rank from it when it opens.
-        /// </summary>
-        private LJUIDataAllianceTuituData()
-        {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, data => AlliancePdt = data as LJPDtAlliance, new LJDtAlliance.QPAllianceAfter()));
-        }
         public static LJUIDataAllianceTuituData Instance
         {
             get

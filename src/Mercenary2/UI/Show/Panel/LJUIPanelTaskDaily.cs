@@ -873,7 +873,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					if (_playerMe.AllianceId > 0)
 					{
 						HidePanel();
-						LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceTuitu, true, false, true);
+						// The chapter panel reads the member's rank from the own alliance as it is made.
+						LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, data =>
+						{
+							LJUIDataAllianceTuituData.Instance.AlliancePdt = data as Cymevel.Mercenary2.Data.ProtectedData.LJPDtAlliance;
+							LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceTuitu, true, false, true);
+						}, new LJDtAlliance.QPAllianceAfter()));
 					}
 					else
 					{
