@@ -250,6 +250,23 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Me().Diamond == 50, 5), "no diamonds spent");
             Assert.Equal(120, Me().CurStrength);
         }
+
+        /// <summary>
+        /// The top bar's gold button buys gold with diamonds: the day's first exchange costs 10
+        /// diamonds and gives 1000 gold (PNumberSetting's ExchangeGold).
+        /// </summary>
+        [Fact]
+        public void GoldIsBoughtWithDiamondsFromTheTopBar()
+        {
+            InCity(nameof(BuyGold));
+        }
+
+        private static void BuyGold(List<string> requests)
+        {
+            Tap("LJUIPanelMain/LJUIButtonGold");
+            Assert.True(RunUntil(() => Me().Gold == 2000, 5), "no gold bought");
+            Assert.Equal(90, Me().Diamond);
+        }
         /// <summary>
         /// A silver box from the MagicBox building: the free draw shows what it gave, and picking
         /// it up puts it in the bag.
@@ -478,6 +495,51 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Count(requests, "LJPVEGetMapStarAwardCmd") == 2, 5), "the claim was not sent again");
             RunUntil(() => false, 1);
             Assert.Equal(1100, Me().Gold);
+        }
+
+        /// <summary>
+        /// The activity panel from the assist bar lists the server's activity entries; only the
+        /// reached one can be claimed: its goods (500 gold) arrive and show (190), and it can no
+        /// longer be claimed.
+        /// </summary>
+        [Fact]
+        public void ActivityRewardIsClaimedOnce()
+        {
+            InCity(nameof(ClaimActivity));
+        }
+
+        private static void ClaimActivity(List<string> requests)
+        {
+            Tap("LJUIPanelAssist/LJUIButtonActivity");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityPanelMain), 5), "no activity panel");
+            RunUntil(() => false, 1);
+            GameObject panel = (GameObject)Login("FindShown", "LJUIPanelActivity");
+            string reached = PathTo(panel, "LJUIItem0") + "/LJUIButtonGet";
+            Assert.Null(Login("FindShown", PathTo(panel, "LJUIItem1") + "/LJUIButtonGet"));
+            Tap(reached);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityAward), 5), "no goods shown");
+            Assert.True(RunUntil(() => Me().Gold == 1500, 5), "the claim gave nothing");
+            Assert.True(RunUntil(() => Login("FindShown", reached) == null, 5), "the entry is still to claim");
+        }
+
+        /// <summary>
+        /// The city shows the server's two city boxes; tapping one opens it: its goods (200 gold
+        /// and one 20002) arrive and show (131); the Shop building's tap opens no box.
+        /// </summary>
+        [Fact]
+        public void CityBoxOpensAndShowsItsGoods()
+        {
+            InCity(nameof(OpenCityBox));
+        }
+
+        private static void OpenCityBox(List<string> requests)
+        {
+            Cymevel.Mercenary2.CameraManager.LJCameraManager.Instance.ClickObject(GameObject.Find("Shop"));
+            Cymevel.Mercenary2.CameraManager.LJCameraManager.Instance.ClickObject(GameObject.Find("CityBox(Clone)"));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUICityBoxReward), 5), "no city box goods shown");
+            Assert.True(RunUntil(() => Me().Gold == 1200, 5), "the box gave nothing");
+            Assert.Equal(11, Held(20002));
+            Assert.Equal(1, Count(requests, "LJCharPickCityBoxCmd"));
         }
     }
 }
