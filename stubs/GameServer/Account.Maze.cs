@@ -11,8 +11,8 @@ namespace GameServer
     /// maze entered, ConfigId, a MysticCastle row, 0 for none; the cell stood on; the cells
     /// cleared and the boxes and monster teams found; free and bought steps, the purchases and
     /// resets of today; the mazes finished). A maze's cells are its row's ExtraInfo
-    /// ("id,kind,x,y,stamina,team or item|...": kind 0 nothing, 1 a box of that item, 2 that
-    /// monster team); two cells are neighbours one step apart on x or y. Buying steps costs the
+    /// ("id,kind,x,y,stamina,mission or item|...": kind 0 nothing, 1 a box of that item, 2 the
+    /// monsters of that mission); two cells are neighbours one step apart on x or y. Buying steps costs the
     /// PNumberSetting LabyrinthSpend diamonds of that purchase and gives GameMaster DimandStepNum
     /// steps; a reset (GameMaster LabyrinthResetNum a day) leaves the maze.
     /// </summary>
@@ -230,7 +230,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The maze's cells: id, kind, x, y, stamina, team or item.
+        /// The maze's cells: id, kind, x, y, stamina, mission or item.
         /// </summary>
         private List<int[]> MazeCells(int configId)
         {

@@ -32,7 +32,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
             levelLoading = new LJLevelLoading();
         }
 
-        public static LJBattle Instance { get; private set; }
+        public static LJBattle Instance { get; protected set; }
 
         protected LogicBattleTool.Math.Random random;
 

@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using Cymevel.Mercenary2.CameraManager;
 using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Load;
 using Cymevel.Mercenary2.Scene;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI;
+using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.MercenarySoldier2.Domain;
 using Cymevel.MercenarySoldier2.Protocols;
 using UnityEngine;
 
@@ -32,6 +35,49 @@ namespace Cymevel.Mercenary2.Logic.Battle
         /// </summary>
         private int curPointId;
 
+        /// <summary>
+        /// The maze walked (LJMSDungeonsBattle's battle).
+        /// </summary>
+        public LJDungeonsBattle()
+        {
+        }
+
+        /// <summary>
+        /// A cell's fight, fought from the walk as a PvE battle of the cell's mission with the
+        /// start the server gave the step; the walk goes on when it is over.
+        /// </summary>
+        private LJDungeonsBattle(LJDungeonsBattle walk, int missionId, LJFightePrepareResultProtocol prepare)
+        {
+            this.walk = walk;
+            this.fightMissionId = missionId;
+            this.fightPrepare = prepare;
+        }
+
+        private LJDungeonsBattle walk;
+        private LJDungeonsBattle cellFight;
+        private int fightMissionId;
+        private LJFightePrepareResultProtocol fightPrepare;
+
+        public override void Update()
+        {
+            if (cellFight != null)
+            {
+                cellFight.Update();
+                return;
+            }
+            base.Update();
+        }
+
+        public override void DestroyResource()
+        {
+            if (cellFight != null)
+            {
+                cellFight.Unload();
+                cellFight = null;
+            }
+            base.DestroyResource();
+        }
+
         public LJMazeLogic GetMazeLogic()
         {
             return mazeLogic;
@@ -54,6 +100,11 @@ namespace Cymevel.Mercenary2.Logic.Battle
         protected override void OnLoadTabData()
         {
             base.OnLoadTabData();
+            if (walk != null)
+            {
+                BeginCellFight();
+                return;
+            }
             if (dtMazeLogic != null)
             {
                 return;
@@ -81,7 +132,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
         private void OnMazeSceneLoaded()
         {
             Camera.main.gameObject.AddComponent<LJCameraManager>();
-            LJDtMysticCastleTab tab = LJUIUtils.Instance.GetMysticCastleCfg().GetTab(dtMazeLogic.ConfigID) as LJDtMysticCastleTab;
+            LJDtMysticCastleTab tab = MazeTab();
             GameObject root = new GameObject("Maze");
             mazeLogic.mBuild.BuildCells(tab.ExtraInfo, dtMazeLogic.AlreadyPassPoint, root.transform);
             foreach (GameCellInfo cell in mazeLogic.mBuild.GameCellInfos)
@@ -94,6 +145,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
             new GameObject("MiniMapCamera").AddComponent<LJBhvMiniMapTexture>();
             levelLoading.SetProgress(1f);
             LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazeWalk);
+            CheckMazeOver();
         }
 
         /// <summary>
@@ -110,6 +162,63 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 ReLoadPlayer();
                 mazeLogic.SetBBvis(true);
             }
+        }
+
+        /// <summary>
+        /// A cell's fight set up as the PvE battle's start: its mission's monsters and scene, the
+        /// server's random seed, drops and the heroes of the lineup, in their places.
+        /// </summary>
+        private void BeginCellFight()
+        {
+            if (sceneIdToLoad != 0 || battleHeros.Count > 0)
+            {
+                return;
+            }
+            missionId = fightMissionId;
+            random = new LogicBattleTool.Math.Random(fightPrepare.RandomSpeed);
+            if (fightPrepare.FightItems != null)
+            {
+                foreach (List<LJFightDropItem> items in fightPrepare.FightItems)
+                {
+                    battleItemDrops.Add(GetBattleDropData(items));
+                }
+            }
+            LJPlayerWarCharacter war = LJStringConvertToWarCharacter.ConvertWarCharacter(fightPrepare.Challenger, LJMapTypeEnum.None) as LJPlayerWarCharacter;
+            foreach (var hero in war.Heroes)
+            {
+                battleHeros.Add((LJDtHero)hero);
+            }
+            battleHeros.Sort((a, b) => a.StandPosition.CompareTo(b.StandPosition));
+            sceneIdToLoad = (ushort)(missionCfg.GetTab(missionId) as LJDtMissionTab).SceneId;
+        }
+
+        /// <summary>
+        /// The cell's fight over (won or lost): reported for the cell the team stands on.
+        /// </summary>
+        public void OnCellFightEnd(LJWarResult result)
+        {
+            LJDtMazeLogic.OpMazeLogicBattleEndInfo op = new LJDtMazeLogic.OpMazeLogicBattleEndInfo();
+            op.PointId = walk.curPointId;
+            op.FighteEndBase = new LJFighteEndBase();
+            op.FighteEndBase.WarResult = result;
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtMazeLogic, op));
+        }
+
+        /// <summary>
+        /// After the fight's win screen: the fight is left and the walk goes on in the maze's
+        /// scene.
+        /// </summary>
+        private void OnMazeFightGoOn(int state)
+        {
+            LJUIDataFight.Instance.OnMazeFightResult -= OnMazeFightGoOn;
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMazeFightWin);
+            cellFight.Unload();
+            cellFight = null;
+            Instance = this;
+            BattleStateBase.Instance = this;
+            isCellFight = false;
+            mazeLogic = new LJMazeLogic();
+            scene.Load(LJSceneGlobal.IdMigongDay, OnMazeSceneLoaded);
         }
 
         /// <summary>
@@ -169,23 +278,50 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     GameCellInfo cell = System.Array.Find(mazeLogic.mBuild.GameCellInfos, c => c.CellID == dtMazeLogic.CurrentPointID);
                     bool found = !cell.IsPassed;
                     StandOn(cell);
-                    if (found && info.FightePrepareResult == null && info.GoodsInfos != null && info.GoodsInfos.Count > 0)
+                    if (found && info.FightePrepareResult != null)
+                    {
+                        dtMazeLogic.BattleMoster();
+                        isCellFight = true;
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMazeWalk);
+                        List<int> cellInfo = MazeTab().ExtraInfo.Find(c => c.Count > 5 && c[0] == cell.CellID);
+                        cellFight = new LJDungeonsBattle(this, cellInfo[5], info.FightePrepareResult);
+                        cellFight.Load();
+                    }
+                    else if (found && info.GoodsInfos != null && info.GoodsInfos.Count > 0)
                     {
                         dtMazeLogic.GetBox(cell.CellID);
                         CheckMazeOver();
                     }
                 }
+                else if (param is LJDtMazeLogic.OPMazeLogicBattleEndInfoRes)
+                {
+                    // won: the cell's monsters are counted, the win screen shows the step's goods
+                    LJCharLabyrinthWarEndResultProtocol info = ((LJDtMazeLogic.OPMazeLogicBattleEndInfoRes)param).info;
+                    if (info.FightEndResult != null && info.FightEndResult.WarResult == LJWarResult.Success)
+                    {
+                        dtMazeLogic.KillMoster(curPointId);
+                    }
+                    LJUIDataFight.Instance.OnMazeFightResult += OnMazeFightGoOn;
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazeFightWin);
+                }
             }
         }
 
         /// <summary>
-        /// With every monster and box of the maze found, the maze is over.
+        /// With every monster and box of the maze found, the maze is over: its pass is asked of
+        /// the server.
         /// </summary>
+        private LJDtMysticCastleTab MazeTab()
+        {
+            return LJUIUtils.Instance.GetMysticCastleCfg().GetTab(dtMazeLogic.ConfigID) as LJDtMysticCastleTab;
+        }
+
         private void CheckMazeOver()
         {
-            LJDtMysticCastleTab tab = LJUIUtils.Instance.GetMysticCastleCfg().GetTab(dtMazeLogic.ConfigID) as LJDtMysticCastleTab;
+            LJDtMysticCastleTab tab = MazeTab();
             if (dtMazeLogic.AlreadyFoundMonsterNum >= tab.GetMonsterCount() && dtMazeLogic.AlreadyFoundBoxNum >= tab.GetBoxCount())
             {
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtMazeLogic, new LJDtMazeLogic.OpMazeGetPassAward()));
                 LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazeOver);
             }
         }

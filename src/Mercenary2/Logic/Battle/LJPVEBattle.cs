@@ -885,6 +885,10 @@ namespace Cymevel.Mercenary2.Logic.Battle
                         // The tutorial reports nothing; it goes on to the city.
                         LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.StayCity);
                     }
+                    else if (LJUIHelperFight.Instance.FightType == LJFightType.MazeFight)
+                    {
+                        ((LJDungeonsBattle)Instance).OnCellFightEnd(LJWarResult.Success);
+                    }
                 }
                 else
                 {
@@ -1003,6 +1007,10 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 else if (LJUIHelperFight.Instance.FightType == LJFightType.VirtualFight)
                 {
                     LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.StayCity);
+                }
+                else if (LJUIHelperFight.Instance.FightType == LJFightType.MazeFight)
+                {
+                    ((LJDungeonsBattle)Instance).OnCellFightEnd(LJWarResult.Fail);
                 }
             }
 
@@ -1140,13 +1148,13 @@ namespace Cymevel.Mercenary2.Logic.Battle
         private LJPVEBattle.BattleStateBase battleState = new LJPVEBattle.BattleStateLoading();
         private List<Transform> battlePoint = new List<Transform>();
         private List<List<Vector3>> battlePlayerPoint = new List<List<Vector3>>();
-        private List<LJDtHero> battleHeros = new List<LJDtHero>();
+        protected List<LJDtHero> battleHeros = new List<LJDtHero>();
         /// <summary>
         /// The mission's scene, loaded (in Update) once every battle hero has its attributes: the
         /// heroes read from the server's side string work them out from the config tables a few
         /// frames later, and OnSceneLoaded builds the fighters from them. 0 when none waits.
         /// </summary>
-        private ushort sceneIdToLoad;
+        protected ushort sceneIdToLoad;
         private LJPlayerWarCharacter playerWarCharacter;
         /// <summary>
         /// 掉落的icon 和对应的战斗index和fighter index
@@ -1164,7 +1172,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
         /// BOSS掉落
         /// </summary>
         private List<LJRewardBoxIcon> bossDropIcons = new List<LJRewardBoxIcon>();
-        private List<List<LogicBattleTool.DropItemDate>> battleItemDrops = new List<List<LogicBattleTool.DropItemDate>>();
+        protected List<List<LogicBattleTool.DropItemDate>> battleItemDrops = new List<List<LogicBattleTool.DropItemDate>>();
         private List<LogicBattleTool.DropItemDate> allianceBossDrop = new List<LogicBattleTool.DropItemDate>();
         private bool FreeTestVip = false;
         private List<Int32> heroDemage = new List<int>();
