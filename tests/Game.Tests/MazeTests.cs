@@ -6,6 +6,7 @@ using System.Runtime.ExceptionServices;
 using Cymevel.Mercenary2;
 using Cymevel.Mercenary2.CameraManager;
 using Cymevel.Mercenary2.Data;
+using Cymevel.Mercenary2.Logic.Battle;
 using Cymevel.Mercenary2.Main.Internal;
 using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI;
@@ -78,8 +79,16 @@ namespace Game.Tests
             return me;
         }
 
+        private static LJDtMazeLogic Maze()
+        {
+            LJDtMazeLogic maze = null;
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtMazeLogic, d => maze = d as LJDtMazeLogic, new LJDtMazeLogic.QPMazeLogicInfo()));
+            RunUntil(() => maze != null, 5);
+            return maze;
+        }
+
         [Fact]
-        public void MazeHomeBuysStepsPreviewsAndResets()
+        public void MazeHomeBuysStepsAndPreviews()
         {
             Run(nameof(RunMazeHome));
         }
@@ -88,10 +97,9 @@ namespace Game.Tests
         {
             InCity();
             LJCameraManager.Instance.ClickObject(GameObject.Find("Maze"));
-            // 20 free steps, one of them taken when the walk's test ran first
-            string steps = Count(requests, "LJCharLabyrinthRemoveCmd") > 0 ? "19" : "20";
-            Assert.True(RunUntil(() => Text("LJUIPanelMazeMain/LJUILabelStep") == steps, 10), "maze home not shown");
-            Assert.Equal("（2/2）", Text("LJUIPanelMazeMain/LJUILabelFiqure"));
+            // the free steps left (20, fewer when the walk's test ran first)
+            Assert.True(RunUntil(() => Text("LJUIPanelMazeMain/LJUILabelStep") != null && Text("LJUIPanelMazeMain/LJUILabelStep") == Maze().RemainFreeStepTotal.ToString(), 10), "maze home not shown");
+            Assert.Equal("（" + (2 - Maze().TodayResetNum) + "/2）", Text("LJUIPanelMazeMain/LJUILabelFiqure"));
             int diamonds = Me().Diamond;
 
             // buy steps: 20 diamonds for 10 steps
@@ -105,23 +113,19 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Text("LJUIPanelMazePreview/LJUILabelFightInfo") == "MazeDesc1", 10), "preview not shown");
             Tap("LJUIPanelMazePreview/LJUIButtonClose");
             Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIMazePreview), 5), "preview not closed");
-
-            // reset: the maze is left, one reset fewer; a second one has no maze to reset
-            Tap("LJUIPanelMazeMain/LJUIButtonQive");
-            Tap("LJUIPanelDialog/LJUIButtonOk");
-            Assert.True(RunUntil(() => Text("LJUIPanelMazeMain/LJUILabelFiqure") == "（1/2）", 10), "not reset");
-            Tap("LJUIPanelMazeMain/LJUIButtonQive");
-            RunUntil(() => false, 1);
-            Assert.Equal(1, Count(requests, "LJCharLabyrinthResetCmd"));
             Tap("LJUIPanelMazeMain/LJUIButtonClose");
         }
 
         [Fact]
-        public void MazeWalkStepsToACellPickedOnTheMapAndOpensItsBox()
+        public void MazeIsWalkedCellByCellToItsEndAndReset()
         {
             Run(nameof(RunMazeWalk));
         }
 
+        /// <summary>
+        /// Jobs 2 and 3: the maze entered from the maze home, each cell not yet passed picked on
+        /// the map (nearest the entrance first) until the maze is over, then left and reset.
+        /// </summary>
         private static void RunMazeWalk()
         {
             InCity();
@@ -131,23 +135,12 @@ namespace Game.Tests
             Tap("LJUIEquip0/LJUIButtonSelectEquip");
             Assert.True(RunUntil(() => Text("LJUIPanelMazePreview/LJUILabelFightInfo") == "MazeDesc1", 10), "preview not shown");
             Tap("LJUIPanelMazePreview/LJUIButtonStart");
-            Assert.True(RunUntil(() => Text("LJUIPanelMazeWalk/LJUILabelCase") != null && Text("LJUIPanelMazeWalk/LJUILabelCase").EndsWith("/3"), 30), "walk not shown " + string.Join(",", Array.FindAll(LJUIGlobal.FightPanels, p => LJUIManager.IsPanelShow(p))) + " " + Last(requests, "LJCharLabyrinth"));
-            string monsters = Text("LJUIPanelMazeWalk/LJUILabelMonster");
-            int boxes = int.Parse(Text("LJUIPanelMazeWalk/LJUILabelCase").Split('/')[0]);
-
-            // the box cell next to the entrance, picked on the big map: a step there (a flash to
-            // the entrance first when the team stands elsewhere), its box opened
-            RunUntil(() => false, 2.5);
-            Tap("LJUIPanelMazeWalk/LJUIButtonMap");
-            Physics.Pointed = GameObject.Find("MiniCell6").GetComponent<Collider>();
-            Tap("LJUIPanelMazeWalk/LJUIButtonMap");
-            Physics.Pointed = null;
-            Assert.True(RunUntil(() => Text("LJUIPanelMazeWalk/LJUILabelCase") == (boxes + 1) + "/3", 20), "box not found");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBagMallBox), 5), "box goods not shown");
-            StringAssert(Last(requests, "LJCharLabyrinthRemoveCmd"), "\"PointId\":6");
-            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBagMallBox);
+            Assert.True(RunUntil(() => Text("LJUIPanelMazeWalk/LJUILabelCase") != null && Text("LJUIPanelMazeWalk/LJUILabelCase").EndsWith("/3"), 30), "walk not shown");
+            LJDungeonsBattle battle = (LJDungeonsBattle)LJBattle.Instance;
+            Tap("LJUIPanelMazeWalk/LJUIToggleSpeed");
 
             // the server takes a step to a neighbouring cell only
+            string monsters = Text("LJUIPanelMazeWalk/LJUILabelMonster");
             LJDtMazeLogic.OPMazeLogicMoveInfo far = new LJDtMazeLogic.OPMazeLogicMoveInfo();
             far.PointId = 5;
             LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtMazeLogic, far));
@@ -155,11 +148,65 @@ namespace Game.Tests
             Tap("LJUIPanelDialog/LJUIButtonOk");
             Assert.Equal(monsters, Text("LJUIPanelMazeWalk/LJUILabelMonster"));
 
-            // paused and left: back in the city on the maze home
-            Tap("LJUIPanelMazeWalk/LJUIButtonFightStop");
-            Assert.True(RunUntil(() => FindShown("LJUIPanelMazeWalkPause/LJUIButtonBack") != null, 5), "pause not shown");
-            Tap("LJUIPanelMazeWalkPause/LJUIButtonBack");
-            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity && FindShown("LJUIPanelMazeMain/LJUIButtonClose") != null, 60), "maze not left");
+            Tap("LJUIPanelMazeWalk/LJUIButtonMap");
+            List<GameCellInfo> cells = new List<GameCellInfo>(battle.GetMazeLogic().mBuild.GameCellInfos);
+            Func<GameCellInfo, int> depth = null;
+            depth = c => c.Parent == null ? 0 : 1 + depth(c.Parent);
+            cells.Sort((x, y) => depth(x).CompareTo(depth(y)));
+            foreach (GameCellInfo cell in cells)
+            {
+                string boxes = Text("LJUIPanelMazeWalk/LJUILabelCase");
+                monsters = Text("LJUIPanelMazeWalk/LJUILabelMonster");
+                if (Array.Find(battle.GetMazeLogic().mBuild.GameCellInfos, c => c.CellID == cell.CellID).IsPassed)
+                {
+                    continue;
+                }
+                // picked on the big map (a tap the map takes once its last step is done)
+                RunUntil(() => false, 4.5);
+                Physics.Pointed = GameObject.Find("MiniCell" + cell.CellID).GetComponent<Collider>();
+                Tap("LJUIPanelMazeWalk/LJUIButtonMap");
+                Physics.Pointed = null;
+                Func<bool> fight = () => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightField) || LJUIManager.IsPanelShow(LJUIGlobal.IdUIMazeFightWin);
+                Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBagMallBox) || fight(), 20), "no step to cell " + cell.CellID);
+                if (fight())
+                {
+                    // its monsters fought: the win screen with the coins, then the walk again
+                    if (LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightField) && !LJUIDataFight.Instance.GetAutoToggleState())
+                    {
+                        Tap("LJUIPanelFightField/LJUIToggleAuto");
+                    }
+                    Assert.True(RunUntil(() => Text("LJUIPanelMazeFightWin/LJUILabelMoney") == "10", 120), "cell " + cell.CellID + " not won");
+                    Tap("LJUIPanelMazeFightWin/LJUIButtonFight");
+                    Assert.True(RunUntil(() => Text("LJUIPanelMazeWalk/LJUILabelMonster") != null && Text("LJUIPanelMazeWalk/LJUILabelMonster") != monsters, 30), "walk not shown again");
+                    battle = (LJDungeonsBattle)LJBattle.Instance;
+                    Tap("LJUIPanelMazeWalk/LJUIButtonMap");
+                }
+                else
+                {
+                    // its box opened, its goods shown
+                    Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBagMallBox), 5), "box goods not shown");
+                    Assert.Equal(int.Parse(boxes.Split('/')[0]) + 1 + "/3", Text("LJUIPanelMazeWalk/LJUILabelCase"));
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBagMallBox);
+                }
+            }
+
+            // every monster and box found: the maze is over, its pass asked; left for the maze home
+            Assert.Equal("3/3", Text("LJUIPanelMazeWalk/LJUILabelMonster"));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMazeOver), 5), "maze not over");
+            Assert.True(RunUntil(() => Count(requests, "LJCharLabyrinthGetPassAwardCmd") == 1, 5), "pass not asked");
+            Tap("LJUIPanelMazeOver/LJUIButtonClose");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity && Text("LJUIPanelMazeMain/LJUILabelFiqure") != null, 60), "maze not left");
+
+            // reset: the maze is left, one reset fewer; a second one has no maze to reset
+            RunUntil(() => false, 1);
+            string resets = Text("LJUIPanelMazeMain/LJUILabelFiqure");
+            Tap("LJUIPanelMazeMain/LJUIButtonQive");
+            Assert.True(RunUntil(() => FindShown("LJUIPanelDialog/LJUIButtonOk") != null, 5), "reset not asked " + Text("LJUIPanelDialog/LJUILabelInfo"));
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => Text("LJUIPanelMazeMain/LJUILabelFiqure") == "（" + (2 - Maze().TodayResetNum) + "/2）" && Text("LJUIPanelMazeMain/LJUILabelFiqure") != resets, 10), "not reset");
+            Tap("LJUIPanelMazeMain/LJUIButtonQive");
+            RunUntil(() => false, 1);
+            Assert.Equal(1, Count(requests, "LJCharLabyrinthResetCmd"));
             Tap("LJUIPanelMazeMain/LJUIButtonClose");
         }
 
