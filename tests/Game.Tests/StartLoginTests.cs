@@ -194,7 +194,8 @@ namespace Game.Tests
         /// </summary>
         internal static void NameNewPlayer()
         {
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 60), "no name panel");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMainName), 60), "no name panel; top panel " + LJUIManager.GetTopPanelId()
+                + ", guide " + Cymevel.Mercenary2.Logic.Guide.LJGuideEventManager.GetSingleton.IsInGuideState() + ", state " + (RunState != null ? RunState.GetType().Name : "none"));
             RunUntil(() => false, 1);
             Type("LJUIPanelName/LJUIInputSignName", "Hero1");
             Tap("LJUIPanelName/LJUIButtonOk");

@@ -99,7 +99,7 @@ namespace Cymevel.Mercenary2.UI.Guide
         /// <summary>
         /// The first start step of the table for this trigger (TriggerInfo the trigger type,
         /// ActiveInfo its parameter, or empty for any) that the player has not finished starts;
-        /// while a guide runs, the trigger waits.
+        /// while a guide runs, or the role has no name yet (the change-name guide comes first), the trigger waits.
         /// </summary>
         private void OnTrigger(LJMsgGuideTrigger trigger, LJDtPlayerMe me)
         {
@@ -108,7 +108,7 @@ namespace Cymevel.Mercenary2.UI.Guide
             {
                 return;
             }
-            if (LJGuideEventManager.GetSingleton.IsInGuideState())
+            if (LJGuideEventManager.GetSingleton.IsInGuideState() || string.IsNullOrEmpty(me.Name))
             {
                 waiting.Add(trigger);
                 return;
