@@ -435,7 +435,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The account itself (by its name) or a listed player.
+        /// The account itself (by its name, defending with its first five heroes) or a listed player.
         /// </summary>
         private JsonObject RobberByName(string name)
         {
@@ -443,7 +443,7 @@ namespace GameServer
             if (name == (string)info["Name"])
             {
                 JsonObject me = new JsonObject { ["CharId"] = (string)info["CharId"], ["Name"] = name };
-                me["Heroes"] = new JsonArray((Stored("LJHeroInfosResultProtocol")["HeroInfos"] as JsonArray ?? new JsonArray()).Select(h => (JsonNode)(int)h["HeroId"]).ToArray());
+                me["Heroes"] = new JsonArray((Stored("LJHeroInfosResultProtocol")["HeroInfos"] as JsonArray ?? new JsonArray()).Select(h => (JsonNode)(int)h["HeroId"]).Take(5).ToArray());
                 return me;
             }
             return Robbers().FirstOrDefault(r => (string)r["Name"] == name);

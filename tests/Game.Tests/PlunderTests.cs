@@ -307,7 +307,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RobRecordsListed()
+        public void RobRecordsListedAndReplayed()
         {
             Run(nameof(RunRecords));
         }
@@ -327,7 +327,13 @@ namespace Game.Tests
                 robbers.Add(Text("LJUISnatchPickMan" + i + "/LJUILabelDrivingRobName"));
             }
             Assert.Equal(new[] { "Rival2", "Rival1" }, robbers.GetRange(robbers.Count - 2, 2));
-            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExclusiveSnatchTakeNotes);
+
+            // Rival1's rob of this account played back in the rob fight, its result, the city again
+            Tap("LJUISnatchPickMan" + (robbers.Count - 1) + "/LJUIButtonRankPlayback");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSPlunderBattle && Text("LJUIPanelEngraveFight/LJUILabelLeft") == "Rival1", 30), "replay not started");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveFightSucceed) || LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveFightFail), 60), "replay not ended");
+            Tap(LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveFightFail) ? "LJUIPanelPlunderFail/LJUIButtonContinue" : "LJUIPanelPlunderSucceed/LJUIButtonContinue");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity && LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveEquip), 30), "not back in the city");
         }
     }
 
