@@ -172,7 +172,8 @@ namespace Game.Tests
             new GameObject("Root").transform.parent = starter.transform;
             new GameObject("GameLogo");
             starter.AddComponent<LJStarter>();
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 60), "login screen not reached");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain), 60), "login screen not reached; state "
+                + (RunState != null ? RunState.GetType().Name : "none") + ", game info " + LJGame.Instance.GetInformationState);
             Tap("LJUIPanelLoginMain/LJUIButtonStart");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10), "no account panel");
             Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
