@@ -75,6 +75,10 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 cellFight.Unload();
                 cellFight = null;
             }
+            if (walk == null)
+            {
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtMazeLogic, OnMazeChange));
+            }
             base.DestroyResource();
         }
 
@@ -278,7 +282,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     GameCellInfo cell = System.Array.Find(mazeLogic.mBuild.GameCellInfos, c => c.CellID == dtMazeLogic.CurrentPointID);
                     bool found = !cell.IsPassed;
                     StandOn(cell);
-                    if (found && info.FightePrepareResult != null)
+                    if (info.FightePrepareResult != null)
                     {
                         dtMazeLogic.BattleMoster();
                         isCellFight = true;
@@ -295,14 +299,19 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 }
                 else if (param is LJDtMazeLogic.OPMazeLogicBattleEndInfoRes)
                 {
-                    // won: the cell's monsters are counted, the win screen shows the step's goods
+                    // won: the cell's monsters are counted, the win screen shows the step's goods;
+                    // lost: back to the walk, the cell's monsters still there
                     LJCharLabyrinthWarEndResultProtocol info = ((LJDtMazeLogic.OPMazeLogicBattleEndInfoRes)param).info;
                     if (info.FightEndResult != null && info.FightEndResult.WarResult == LJWarResult.Success)
                     {
                         dtMazeLogic.KillMoster(curPointId);
+                        LJUIDataFight.Instance.OnMazeFightResult += OnMazeFightGoOn;
+                        LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazeFightWin);
                     }
-                    LJUIDataFight.Instance.OnMazeFightResult += OnMazeFightGoOn;
-                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazeFightWin);
+                    else
+                    {
+                        OnMazeFightGoOn(0);
+                    }
                 }
             }
         }
