@@ -150,7 +150,8 @@ namespace GameServer
                     Rob(req, result);
                     break;
                 case LJProtocolCode.LJExclusiveRobFightEndCmd:
-                    bool robWon = EnumValue<LJWarResult>(req["FighteEndBase"]?["WarResult"]) == (int)LJWarResult.Success;
+                    // the client reports a won fight by its rank (LJPlunderBattle.OnEndBattle)
+                    bool robWon = EnumValue<LJWarRankEnum>(req["FighteEndBase"]?["WarRank"]) >= (int)LJWarRankEnum.One;
                     RobEnd(Stored("Exclusive")["RobIndex"] != null ? (int)Stored("Exclusive")["RobIndex"] : 0, robWon, false, result);
                     break;
                 case LJProtocolCode.LJExclusiveComposeCmd:
