@@ -120,8 +120,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
         }
 
         /// <summary>
-        /// The maze's scene loaded: builds the maze's cells, shows the cells passed and their neighbours, puts the team on
-        /// the cell it stands on and opens the walk screen with the mini-map's camera.
+        /// The server's maze: the maze's scene is loaded.
         /// </summary>
         private void OnMazeQueried(LJData data)
         {
@@ -133,6 +132,11 @@ namespace Cymevel.Mercenary2.Logic.Battle
             scene.Load(LJSceneGlobal.IdMigongDay, OnMazeSceneLoaded);
         }
 
+        /// <summary>
+        /// The maze's scene loaded: builds the maze's cells, shows the cells passed and their
+        /// neighbours, puts the team on the cell it stands on and opens the walk screen with the
+        /// mini-map's camera.
+        /// </summary>
         private void OnMazeSceneLoaded()
         {
             Camera.main.gameObject.AddComponent<LJCameraManager>();
