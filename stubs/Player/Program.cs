@@ -170,13 +170,14 @@ namespace Player
                 Console.WriteLine("no object " + name);
                 return;
             }
-            // A scene object with a collider is seen through the UI object last tapped that is
-            // still shown (a map drawn by a camera): the tap lands there again, and a ray through
-            // the pointer hits the object.
+            // A scene object with a collider (one it was given, not one a placeholder makes up when
+            // looked up) is seen through the UI object last tapped that is still shown (a map drawn
+            // by a camera): the tap lands there again, and a ray through the pointer hits the object.
             GameObject lastTapped = tapped.FindLast(t => t.activeInHierarchy);
-            if (!UnderPanel(go) && go.GetComponent<Collider>() != null && lastTapped != null)
+            Collider[] colliders = go.GetComponents<Collider>();
+            if (!UnderPanel(go) && colliders.Length > 0 && lastTapped != null)
             {
-                Physics.Pointed = go.GetComponent<Collider>();
+                Physics.Pointed = colliders[0];
                 try
                 {
                     lastTapped.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
