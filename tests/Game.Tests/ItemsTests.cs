@@ -141,7 +141,7 @@ namespace Game.Tests
 
         /// <summary>
         /// The bag shows the server's items; selling one raises the gold and drops the count,
-        /// using one gives its contents (500 gold) and drops the count.
+        /// using one gives its contents (500 gold), shows them (190) and drops the count.
         /// </summary>
         [Fact]
         public void BagSellsAndUsesItems()
@@ -160,6 +160,7 @@ namespace Game.Tests
 
             OpenItem(20001);
             Tap("LJUIPanelItemInfo/LJUIButtonUse");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityAward), 5), "no goods shown");
             Assert.True(RunUntil(() => Held(20001) == 2, 5), "the used item is still held");
             Assert.Equal(1520, Me().Gold);
         }

@@ -7,7 +7,7 @@ using Cymevel.MercenarySoldier2.Protocols;
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
     /// <summary>
-    /// The rewards of a level activity (the goods list the city passes in the show argument),
+    /// Goods gained (the list a level activity's rewards or a used box pass in the show argument),
     /// one row each: icon and "name xcount".
     /// </summary>
     public class LJUIPanelActivity4Awards : LJUIPanel

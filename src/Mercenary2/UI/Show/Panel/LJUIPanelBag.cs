@@ -633,7 +633,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                                 arg.IsShowBlurBg = false;
                                 arg.obj = itemList;
                                 LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                                    new LJMsgUIShow(LJUIGlobal.IdUIPanelGainTips, arg));
+                                    new LJMsgUIShow(LJUIGlobal.IdUIActivityAward, arg));
                             }
                         }
                     }
