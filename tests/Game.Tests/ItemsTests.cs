@@ -185,8 +185,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The shop from the Shop building lists the server's goods; buying takes the gold and
-        /// puts the goods in the bag, the row shows them sold out; goods the diamonds do not cover
+        /// The shop from the Shop building lists the server's goods; buying a row (x5) takes its
+        /// price once (100 gold) and puts the five in the bag; goods the diamonds do not cover
         /// are refused before anything is sent.
         /// </summary>
         [Fact]
@@ -203,7 +203,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIShopBuy), 5), "no buy panel");
             Tap("LJUIPanelShopBuy/LJUIButtonBuy");
             Assert.True(RunUntil(() => Held(20001) == 8, 5), "the goods are not in the bag");
-            Assert.Equal(500, Me().Gold);
+            Assert.Equal(900, Me().Gold);
 
             Tap("LJUIPanelShop/LJUIScrollPanelGoods/LJUIButtonGoods1");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIShopBuy), 5), "no buy panel");
