@@ -213,6 +213,27 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// After the Shop building's shop, the maze's shop asks the server for its own goods and
+        /// lists them.
+        /// </summary>
+        [Fact]
+        public void EachShopTypeListsItsOwnGoods()
+        {
+            InCity(nameof(OpenTwoShops));
+        }
+
+        private static void OpenTwoShops(List<string> requests)
+        {
+            Assert.True(LJUIDataShop.Instance.GoToShop(LJShopType.ShopGoods), "the shop is not open");
+            Assert.True(RunUntil(() => Login("FindShown", "LJUIPanelShop/LJUIScrollPanelGoods/LJUIButtonGoods1") != null, 5), "the shop lists no goods");
+            Tap("LJUIPanelShop/LJUIButtonClose");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIShop), 5), "the shop stays open");
+            Assert.True(LJUIDataShop.Instance.GoToShop(LJShopType.ShopMaze), "the maze shop is not open");
+            Assert.True(RunUntil(() => Count(requests, "LJShopInfoCmd") == 2, 5), "the maze shop's goods were not asked");
+            Assert.True(RunUntil(() => Login("FindShown", "LJUIPanelShop/LJUIScrollPanelGoods/LJUIButtonGoods1") != null, 5), "the maze shop lists no goods");
+        }
+
+        /// <summary>
         /// A shop's goods are asked afresh only after half an hour: the first look records the
         /// time, and the refresh is due once the server's clock has passed it by more.
         /// </summary>

@@ -48,6 +48,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtShop.QPShopStore query = new LJDtShop.QPShopStore();
             query.ShopType = LJUIDataShop.Instance.CurShopType;
             query.IsPlayerRefreshShopStore = refresh;
+            // One data part holds every shop type's goods: asked afresh, so another type's come too.
+            query.Refresh = true;
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtShop, OnDataQuery, query));
         }
 
