@@ -254,8 +254,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Stamina bought from the top bar's dialog costs the table's diamonds (50 for the first
-        /// of the day) and adds its stamina (60).
+        /// Stamina bought from the top bar's button (below the game master's GetTaskPhyicese) and
+        /// its dialog costs the table's diamonds (50 for the first of the day) and adds its stamina (60).
         /// </summary>
         [Fact]
         public void StaminaIsBoughtWithDiamonds()
@@ -265,7 +265,7 @@ namespace Game.Tests
 
         private static void BuyStamina(List<string> requests)
         {
-            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdBuyDialog, true);
+            Tap("LJUIPanelMain/LJUIButtonEnergy");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdBuyDialog), 5), "no buy dialog");
             RunUntil(() => false, 0.5);
             Tap("LJUIPanelBuyDialog/LJUIButtonClose");
