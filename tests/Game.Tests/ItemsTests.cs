@@ -141,7 +141,7 @@ namespace Game.Tests
 
         /// <summary>
         /// The bag shows the server's items; selling one raises the gold and drops the count,
-        /// using one gives its contents (500 gold) and drops the count.
+        /// using one gives its contents (500 gold), shows them (190) and drops the count.
         /// </summary>
         [Fact]
         public void BagSellsAndUsesItems()
@@ -160,6 +160,7 @@ namespace Game.Tests
 
             OpenItem(20001);
             Tap("LJUIPanelItemInfo/LJUIButtonUse");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIActivityAward), 5), "no goods shown");
             Assert.True(RunUntil(() => Held(20001) == 2, 5), "the used item is still held");
             Assert.Equal(1520, Me().Gold);
         }
@@ -184,8 +185,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The shop from the Shop building lists the server's goods; buying takes the gold and
-        /// puts the goods in the bag, the row shows them sold out; goods the diamonds do not cover
+        /// The shop from the Shop building lists the server's goods; buying a row (x5) takes its
+        /// price once (100 gold) and puts the five in the bag; goods the diamonds do not cover
         /// are refused before anything is sent.
         /// </summary>
         [Fact]
@@ -202,13 +203,34 @@ namespace Game.Tests
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIShopBuy), 5), "no buy panel");
             Tap("LJUIPanelShopBuy/LJUIButtonBuy");
             Assert.True(RunUntil(() => Held(20001) == 8, 5), "the goods are not in the bag");
-            Assert.Equal(500, Me().Gold);
+            Assert.Equal(900, Me().Gold);
 
             Tap("LJUIPanelShop/LJUIScrollPanelGoods/LJUIButtonGoods1");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIShopBuy), 5), "no buy panel");
             Tap("LJUIPanelShopBuy/LJUIButtonBuy");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "no refusal");
             Assert.Equal(1, Count(requests, "LJShopBuyGoodsCmd"));
+        }
+
+        /// <summary>
+        /// After the Shop building's shop, the maze's shop asks the server for its own goods and
+        /// lists them.
+        /// </summary>
+        [Fact]
+        public void EachShopTypeListsItsOwnGoods()
+        {
+            InCity(nameof(OpenTwoShops));
+        }
+
+        private static void OpenTwoShops(List<string> requests)
+        {
+            Assert.True(LJUIDataShop.Instance.GoToShop(LJShopType.ShopGoods), "the shop is not open");
+            Assert.True(RunUntil(() => Login("FindShown", "LJUIPanelShop/LJUIScrollPanelGoods/LJUIButtonGoods1") != null, 5), "the shop lists no goods");
+            Tap("LJUIPanelShop/LJUIButtonClose");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIShop), 5), "the shop stays open");
+            Assert.True(LJUIDataShop.Instance.GoToShop(LJShopType.ShopMaze), "the maze shop is not open");
+            Assert.True(RunUntil(() => Count(requests, "LJShopInfoCmd") == 2, 5), "the maze shop's goods were not asked");
+            Assert.True(RunUntil(() => Login("FindShown", "LJUIPanelShop/LJUIScrollPanelGoods/LJUIButtonGoods1") != null, 5), "the maze shop lists no goods");
         }
 
         /// <summary>
@@ -232,8 +254,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Stamina bought from the top bar's dialog costs the table's diamonds (50 for the first
-        /// of the day) and adds its stamina (60).
+        /// Stamina bought from the top bar's button (below the game master's GetTaskPhyicese) and
+        /// its dialog costs the table's diamonds (50 for the first of the day) and adds its stamina (60).
         /// </summary>
         [Fact]
         public void StaminaIsBoughtWithDiamonds()
@@ -243,7 +265,7 @@ namespace Game.Tests
 
         private static void BuyStamina(List<string> requests)
         {
-            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdBuyDialog, true);
+            Tap("LJUIPanelMain/LJUIButtonEnergy");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdBuyDialog), 5), "no buy dialog");
             RunUntil(() => false, 0.5);
             Tap("LJUIPanelBuyDialog/LJUIButtonClose");
