@@ -11,19 +11,28 @@ using Cymevel.MercenarySoldier2.Protocols;
 namespace GameServer
 {
     /// <summary>
-    /// The one account the stand-in serves, seeded from account.json and kept in memory. Each
+    /// The account the stand-in serves, seeded from account.json and kept in memory. Each
     /// request is answered with its result protocol (XCmd -> XResultCmd), whose fields come from
     /// the account's stored result of that name (Results.LJXResultProtocol) and from the request.
     /// Requests that change the account change the stored results.
     /// </summary>
     public partial class Account
     {
-        private readonly JsonObject state;
+        private JsonObject state;
         private readonly object locker = new object();
+        private readonly string seed;
+
+        /// <summary>
+        /// The accounts by name: the seeded one and each new one a login made; state is the one
+        /// logged in last.
+        /// </summary>
+        private readonly Dictionary<string, JsonObject> accounts = new Dictionary<string, JsonObject>();
 
         public Account(string path)
         {
-            state = JsonNode.Parse(File.ReadAllText(path)).AsObject();
+            seed = File.ReadAllText(path);
+            state = JsonNode.Parse(seed).AsObject();
+            accounts[(string)state["Account"]] = state;
             LastServerId = string.Empty;
         }
 
@@ -499,17 +508,34 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Login key "1|Account|Password|..." (account login) or "1|type|id|..."; the account
-        /// name is kept, and the session gets fresh validate and fast keys.
+        /// Login key "1|Account|Password|..." (account login, channel "0") or "1|type|id|...";
+        /// the session gets fresh validate and fast keys.
         /// </summary>
         private void Login(JsonObject req, Settings settings)
         {
             string key = (string)req["LoginKey"] ?? string.Empty;
             string[] parts = key.Split('|');
-            // "2|UserId|ValidateKey" is a reconnect of the same session: the account stays.
-            if (parts[0] != "2" && parts.Length > 1 && !string.IsNullOrEmpty(parts[1]))
+            // "2|UserId|ValidateKey" is a reconnect of the same session: the account stays. An
+            // account login takes the account of that name, refused on a wrong password; a name
+            // the server does not hold is a new account of that password, its role (from the
+            // seed) at level 1 with no name and no guide finished.
+            if (parts[0] != "2" && (string)req["ChannelId"] == "0")
             {
-                state["Account"] = parts[1];
+                if (!accounts.TryGetValue(parts[1], out state))
+                {
+                    state = JsonNode.Parse(seed).AsObject();
+                    state["Account"] = parts[1];
+                    state["Password"] = parts[2];
+                    JsonObject role = Stored("LJCharInfoResultProtocol");
+                    role["Level"] = 1;
+                    role["Name"] = string.Empty;
+                    role["GuideFinishList"] = string.Empty;
+                    accounts[parts[1]] = state;
+                }
+                if ((string)state["Password"] != parts[2])
+                {
+                    Refuse(LJDataConstCode.ERR_PLATFORM_VERIFY_FAILED);
+                }
             }
             JsonObject login = Stored("LJClientLoginResultProtocol");
             login["ValidateKey"] = Guid.NewGuid().ToString("N");

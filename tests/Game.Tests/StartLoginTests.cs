@@ -162,10 +162,11 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Starts the game as the player does and logs the server's account in from the login
-        /// screen (Start, account and password, Start again), until the city is entered.
+        /// Starts the game as the player does and logs the server's account (or a new one of that
+        /// name) in from the login screen (Start, account and password, Start again), until the
+        /// city or the tutorial battle is entered.
         /// </summary>
-        internal static void StartAndLogIn(List<string> requests)
+        internal static void StartAndLogIn(List<string> requests, string account = "player")
         {
             PlayerLoop.PlaceholderScenes = true;
             GameObject starter = new GameObject("Starter");
@@ -176,7 +177,7 @@ namespace Game.Tests
                 + (RunState != null ? RunState.GetType().Name : "none") + ", game info " + LJGame.Instance.GetInformationState);
             Tap("LJUIPanelLoginMain/LJUIButtonStart");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10), "no account panel");
-            Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
+            Type("LJUIPanelLoginAccount/LJUIInputAccount", account);
             Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
             Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
             Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10), "account panel not closed");
@@ -186,7 +187,7 @@ namespace Game.Tests
             {
                 Tap("LJUIPanelLoginMain/LJUIButtonStart");
             }
-            Assert.True(RunUntil(() => RunState is LJMSCity, 60), "city not reached; state " + (RunState != null ? RunState.GetType().Name : "none")
+            Assert.True(RunUntil(() => RunState is LJMSCity || RunState is LJMSVirtaulBattle, 60), "city not reached; state " + (RunState != null ? RunState.GetType().Name : "none")
                 + ", login screen shown " + LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginMain) + ", logins sent " + Count(requests, "LJClientLoginCmd"));
         }
 
@@ -269,12 +270,43 @@ namespace Game.Tests
         [Fact]
         public void StartLogInNameAndReconnect()
         {
+            Fresh(nameof(RunStartLogin));
+        }
+
+        /// <summary>
+        /// An account name the server does not hold is a new role at level 1: its login plays the
+        /// tutorial battle.
+        /// </summary>
+        [Fact]
+        public void NewAccountPlaysTheTutorial()
+        {
+            Fresh(nameof(RunNewAccount));
+        }
+
+        private static void RunNewAccount()
+        {
+            List<string> requests = new List<string>();
+            Action<LJProtocolCode, string> received = StartServer(Path.Combine(Path.GetTempPath(), "StartLoginTests-" + Guid.NewGuid().ToString("N")), requests);
+            try
+            {
+                StartAndLogIn(requests, "newbie");
+                Assert.IsType<LJMSVirtaulBattle>(RunState);
+            }
+            finally
+            {
+                GameServer.Program.Received -= received;
+                GameServer.Program.Stop();
+            }
+        }
+
+        private static void Fresh(string job)
+        {
             Assembly self = typeof(StartLoginTests).Assembly;
             FreshGame context = new FreshGame(Path.GetDirectoryName(self.Location));
             try
             {
                 Type fresh = context.LoadFromAssemblyPath(self.Location).GetType(typeof(StartLoginTests).FullName);
-                fresh.GetMethod(nameof(RunStartLogin), BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                fresh.GetMethod(job, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             }
             catch (TargetInvocationException e)
             {
@@ -310,11 +342,22 @@ namespace Game.Tests
                 RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount) || RunState is LJMSCity, 10);
                 if (LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount))
                 {
+                    // a wrong password is refused with the game's dialog; logged out, Start asks again
+                    Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
+                    Type("LJUIPanelLoginAccount/LJUIInputPassword", "999999");
+                    Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
+                    Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                    Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 10), "wrong password not refused; state " + RunState.GetType().Name);
+                    Tap("LJUIPanelDialog/LJUIButtonOk");
+                    Assert.True(RunUntil(() => FindShown("LJUIPanelLoginMain/LJUIButtonLoginControl") != null, 10), "login screen not shown again");
+                    Tap("LJUIPanelLoginMain/LJUIButtonLoginControl");
+                    Tap("LJUIPanelLoginMain/LJUIButtonStart");
+                    Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 10), "account not asked again");
                     Type("LJUIPanelLoginAccount/LJUIInputAccount", "player");
                     Type("LJUIPanelLoginAccount/LJUIInputPassword", "123456");
                     Tap("LJUIPanelLoginAccount/LJUIButtonLogin");
                     Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUILoginAccount), 5), "account panel not closed");
-                    Assert.Equal(0, Count(requests, "LJClientLoginCmd"));
+                    Assert.Equal(1, Count(requests, "LJClientLoginCmd"));
                     Tap("LJUIPanelLoginMain/LJUIButtonStart");
                 }
                 Assert.True(RunUntil(() => RunState is LJMSCity, 30), "city not reached; state " + RunState.GetType().Name);
