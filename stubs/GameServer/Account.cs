@@ -515,11 +515,11 @@ namespace GameServer
         {
             string key = (string)req["LoginKey"] ?? string.Empty;
             string[] parts = key.Split('|');
-            // "2|UserId|ValidateKey" is a reconnect of the same session: the account stays. An
-            // account login takes the account of that name, refused on a wrong password; a name
-            // the server does not hold is a new account of that password, its role (from the
-            // seed) at level 1 with no name and no guide finished.
-            if (parts[0] != "2" && (string)req["ChannelId"] == "0")
+            // "2|UserId|ValidateKey" (a reconnect of the same session) and the chat port's fast
+            // key keep the account. An account login takes the account of that name, refused on a
+            // wrong password; a name the server does not hold is a new account of that password,
+            // its role (from the seed) at level 1 with no name and no guide finished.
+            if (parts[0] == "1" && (string)req["ChannelId"] == "0")
             {
                 if (!accounts.TryGetValue(parts[1], out state))
                 {
