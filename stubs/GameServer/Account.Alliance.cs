@@ -80,11 +80,13 @@ namespace GameServer
                     joined.Add(Member(info, request == LJProtocolCode.LJAllianceCreateCmd ? LJAllianceJobType.Chairman : LJAllianceJobType.Leaguer));
                     target["Number"] = joined.Count;
                     info["AllianceId"] = (int)target["Id"];
-                    // A member has the alliance map's daily task (TaskDaily 4).
+                    // A member has the alliance map's daily task (TaskDaily 4), pushed as a task change.
                     JsonArray daily = Stored("LJGetDailyTasksResultProtocol")["TaskInfos"] as JsonArray;
                     if (daily != null && !daily.Any(t => (int)t["TaskId"] == 4))
                     {
-                        daily.Add(new JsonObject { ["TaskId"] = 4, ["CurrentValue"] = 0, ["IsComplete"] = false, ["IsAward"] = false, ["BeginTime"] = DateTime.Now });
+                        JsonObject task = new JsonObject { ["TaskId"] = 4, ["CurrentValue"] = 0, ["IsComplete"] = false, ["IsAward"] = false, ["BeginTime"] = DateTime.Now };
+                        daily.Add(task);
+                        PushChange(new JsonObject { ["DailyTaskChanges"] = new JsonObject { ["4"] = task.DeepClone() } });
                     }
                     info["AllianceName"] = (string)target["Name"];
                     result["AllianceId"] = (int)target["Id"];

@@ -347,10 +347,9 @@ namespace Game.Tests
             AllianceCreateTests.Create("Sharks");
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
 
-            // the daily task's way in (the member's alliance map task), with the campaign's data
-            // new as after a login: the chapter panel, with the list of the server's chapters
+            // the daily task's way in (the member's alliance map task, pushed on creating), with the
+            // campaign's data new as after a login: the chapter panel, with the list of the server's chapters
             LJUIDataAllianceTuituData.Instance.Dispose();
-            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtTask, null, new LJDtTask.QPTaskDailyInfo { Refresh = true }));
             AllianceTests.Show(LJUIGlobal.IDUITaskDaily);
             Assert.True(RunUntil(() => AllianceTests.Shown("LJUIButtonTask3/LJUIButtonGo"), 10), "daily tasks not listed");
             AllianceTests.Settle();
