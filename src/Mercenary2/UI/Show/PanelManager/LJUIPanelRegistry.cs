@@ -82,6 +82,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // heroes
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroList, true);
             Add<LJUIPanelHero, LJUILogicHero>(LJUIGlobal.IdUIHeroInfo, true);
+            Add<LJUIPanelHeroUpgradeStar, LJUILogic>(LJUIGlobal.IdUIHeroUpgradeStar, true);
+            Add<LJUIPanelHeroUpgradeQuality, LJUILogic>(LJUIGlobal.IdUIHeroUpgradeQuality, true);
             Add<LJUIPanelStrength, LJUILogicStrength>(LJUIGlobal.IdUIStregth, true);
             Add<LJUIPanelComInfo, LJUILogicComInfo>(LJUIGlobal.IdUIComposeInfo, true);
             Add<LJUIPanelCompose, LJUILogicCompose>(LJUIGlobal.IdUICompose, true);
