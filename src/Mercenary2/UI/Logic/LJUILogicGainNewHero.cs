@@ -5,7 +5,8 @@ using Cymevel.Mercenary2.UI.Utils;
 namespace Cymevel.Mercenary2.UI.Logic
 {
     /// <summary>
-    /// The new-hero popup (109): its OK button closes it and then tells whoever opened it
+    /// The new-hero popup (109): each show fills it with the gained hero (LJUIDataGainNewHero);
+    /// its OK button closes it and then tells whoever opened it
     /// (LJUIDataGainNewHero.OnCloseCB: the box screen, or the hero data showing the next gained
     /// hero).
     /// </summary>
@@ -28,7 +29,11 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void OnPanelMsgHandler(object obj)
         {
-            if (LJUIPanel.CloseBtnClickEvent.Equals(obj))
+            if (LJUIDefine.PanelBaseMessage.PanelShow.Equals(obj))
+            {
+                Panel.SetData(LJUIDataGainNewHero.Instance);
+            }
+            else if (LJUIPanel.CloseBtnClickEvent.Equals(obj))
             {
                 LJUIUtils.Instance.HidePanel(ID);
                 if (LJUIDataGainNewHero.Instance.OnCloseCB != null)
