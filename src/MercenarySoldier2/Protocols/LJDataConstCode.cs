@@ -20,7 +20,6 @@ namespace Cymevel.MercenarySoldier2.Protocols
         ERR_ITEM_NOT_ENOUGH = 1401,
         ERR_MONEY_NOT_ENOUGH = 1402,
         ERR_SHOP_SOLD_OUT = 1403,
-        ERR_HERO_LIMIT = 1501,
         ERR_MAZE_NO_COUNT = 1503,
         ERR_MAZE_NOT_NEIGHBOUR = 1506,
         ERR_EXPEDITION_NO_RESET = 1601,
@@ -29,6 +28,7 @@ namespace Cymevel.MercenarySoldier2.Protocols
         ERR_INVALID_ALLIANCE_CHANGE = 1652,
         ERR_ALLIANCE_NOT_FOUND = 1653,
         ERR_ACTIVITY_FIGHT_VICTORY_TIMES_LIMIT = 1801,
+        ERR_HERO_LIMIT = 2701,
         ERR_INVALID_CODE = 3500,
     }
 }
