@@ -188,8 +188,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The star rises with enough fragments and gold, both taken by the server; the next star
-        /// needs more fragments than are left and is refused before anything is sent.
+        /// The star rises with enough fragments and gold, both taken by the server, and its screen
+        /// shows the new star; the next star needs more fragments than are left and is refused
+        /// before anything is sent.
         /// </summary>
         [Fact]
         public void StarRisesWithEnoughFragmentsAndIsRefusedWithout()
@@ -204,6 +205,8 @@ namespace Game.Tests
             Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Star == StarEnum.Two, 5), "no star");
             Assert.Contains("\"HeroId\":101", Last(requests, "LJHeroImproveStarCmd"));
             Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.CurFragmentCount == 5, 5), "fragments not taken");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroUpgradeStar) && Label("LJUIPanelHeroUpgradeStar", "LJUILabelStar") == "2", 10), "no star-up screen");
+            Tap("LJUIPanelHeroUpgradeStar/LJUIButtonClose");
             Tap("LJUIButtonAddStar");
             RunUntil(() => false, 1);
             Assert.False(LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog));
@@ -212,7 +215,7 @@ namespace Game.Tests
 
         /// <summary>
         /// A hero with every slot worn rises a quality; a skill levels up for a point and gold;
-        /// skill points are bought for diamonds.
+        /// skill points are bought for diamonds, and the next purchase costs its band's price.
         /// </summary>
         [Fact]
         public void QualityRisesSkillLevelsUpAndSkillPointsAreBought()
@@ -230,13 +233,15 @@ namespace Game.Tests
             Assert.Equal(EquipStateEnum.NoEquip, LJUIDataHero.Instance.heroInfo.Eqipments[EquipPosEnum.Pos1].EquipState);
 
             int level = LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.Active].Level;
-            Assert.True(RunUntil(() => !Cymevel.Mercenary2.UI.Show.PanelManager.LJUIPanelManager.InputDisabled, 10), "input stays blocked");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroUpgradeQuality), 10), "no quality-up screen");
+            Tap("LJUIPanelHeroUpgradeQuality/LJUIButtonClose");
             Tap("LJUIButtonAdd1");
             Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Skills[SkillTypeEnum.Active].Level == level + 1, 5), "no skill level");
             Assert.Contains("\"SkillType\":2", Last(requests, "LJHeroSkillUpCmd"));
 
             TapAndConfirm("LJUIButtonBuySkill");
             Assert.True(RunUntil(() => CountOf(requests, "LJCharBuySkillPointCmd") == 1, 5), "no purchase");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.PlayerSP.buySkillCost == 20, 5), "the second purchase is not priced from its SkillBuy band");
         }
 
         /// <summary>
@@ -305,7 +310,8 @@ namespace Game.Tests
 
         /// <summary>
         /// A bond whose condition the account meets (owning hero 102) is activated from the bond
-        /// screen of the hero screen; the server keeps it active.
+        /// screen of the hero screen; the server keeps it active and refuses a second tap sent
+        /// before the answer, with the hero refusal's text.
         /// </summary>
         [Fact]
         public void BondIsActivated()
@@ -320,9 +326,11 @@ namespace Game.Tests
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroContact), 5), "no bond screen");
             RunUntil(() => false, 1);
             Tap("LJUIButtonSignInfo1");
+            Tap("LJUIButtonSignInfo1");
             LJDtPlayerMe player = null;
             LJGame.Instance.SendMessage(null, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, d => player = d as LJDtPlayerMe, new LJDtPlayer.QPBase()));
             Assert.True(RunUntil(() => player != null && player.GetHero(101).AlreadyActiveContacts != null && player.GetHero(101).AlreadyActiveContacts.Contains(1), 5), "bond not active; " + Last(requests, "LJHeroContactActiveCmd"));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog) && Label("LJUIPanelDialog", "LJUILabelInfo") == "This hero cannot do that now", 5), "the second tap's refusal does not say the hero's text");
         }
 
         /// <summary>
@@ -399,8 +407,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A hero drawn from a box shows the new-hero popup, which its OK button closes, and
-        /// picking the hero up adds it to the account's heroes.
+        /// A hero drawn from a box shows the new-hero popup with its name, which its OK button
+        /// closes, and picking the hero up adds it to the account's heroes.
         /// </summary>
         [Fact]
         public void HeroFromABoxShowsTheNewHeroPopup()
@@ -420,6 +428,7 @@ namespace Game.Tests
             Tap("LJUIPanelBoxGet/LJUIButtonAgainOne");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIGainNewHero), 5), "no new-hero popup; " + Last(requests, "LJCharBoxDrawCmd"));
             Assert.Equal(104, LJUIDataGainNewHero.Instance.HeroId);
+            Assert.True(RunUntil(() => Label("LJUIPanelGainNewHero", "LJUILabelHeroName") == "HeroName104", 5), "the popup is not filled");
             Tap("LJUIPanelGainNewHero/LJUIButtonOk");
             Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIGainNewHero), 5), "the popup does not close");
             Tap("LJUIPanelBoxGet/LJUIButtonBoxOne");
