@@ -86,7 +86,6 @@ namespace Game.Tests
         {
             string work = Path.Combine(Path.GetTempPath(), "ItemsTests-" + Guid.NewGuid().ToString("N"));
             List<string> requests = new List<string>();
-            StartLoginTests.AccountSeed = job == nameof(BuyLevelGift) ? OfferLevelGift : null;
             Action<LJProtocolCode, string> received = (Action<LJProtocolCode, string>)Login("StartServer", work, requests);
             try
             {
@@ -96,7 +95,6 @@ namespace Game.Tests
             }
             finally
             {
-                StartLoginTests.AccountSeed = null;
                 GameServer.Program.Received -= received;
                 GameServer.Program.Stop();
             }
@@ -425,21 +423,6 @@ namespace Game.Tests
             Assert.Equal(0, again.result);
             Assert.Equal(160, Me().Diamond);
         }
-        /// <summary>
-        /// The account with a level-up gift on offer: 500 gold, 50 diamonds and three of 20002
-        /// for the store product levelup_gift, 20 VIP points.
-        /// </summary>
-        private static string OfferLevelGift(string account)
-        {
-            System.Text.Json.Nodes.JsonNode seeded = System.Text.Json.Nodes.JsonNode.Parse(account);
-            seeded["Results"]["LevelActivity"] = new System.Text.Json.Nodes.JsonObject
-            {
-                ["Id"] = 7, ["TypeEnum"] = (int)LJOperatingActivityTypeEnum.UPLevelDiscount, ["Title"] = "LevelGift",
-                ["Content"] = "{\"GoodId\":\"levelup_gift\",\"Name\":\"LevelGift\",\"Content\":\"\",\"USD\":199,\"Discount\":40,\"VipExp\":20,\"Rewards\":\"1|0|500,2|0|50,11|20002|3\"}",
-            };
-            return seeded.ToJsonString();
-        }
-
         /// <summary>
         /// The level-up gift the city offers (186, then 187 with its rewards and VIP points),
         /// bought with the store stand-in set to paid by this test: its rewards show (190) and

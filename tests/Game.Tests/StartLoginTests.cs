@@ -83,11 +83,6 @@ namespace Game.Tests
         /// tutorial battle is done (guide 10000), and a copy of the game's resources whose game
         /// URL points at it.
         /// </summary>
-        /// <summary>
-        /// Changes the account's text before the server starts from it (set by a test of a fresh game).
-        /// </summary>
-        internal static Func<string, string> AccountSeed { get; set; }
-
         internal static Action<LJProtocolCode, string> StartServer(string work, List<string> requests)
         {
             string root = RepoRoot;
@@ -101,7 +96,7 @@ namespace Game.Tests
             File.WriteAllText(Path.Combine(serverDir, "settings.json"), settings);
             string account = File.ReadAllText(Path.Combine(root, "stubs", "GameServer", "account.json"));
             account = Regex.Replace(account, "\"GuideFinishList\":\\s*\"[^\"]*\"", "\"GuideFinishList\": \"10000\"");
-            File.WriteAllText(Path.Combine(serverDir, "account.json"), AccountSeed != null ? AccountSeed(account) : account);
+            File.WriteAllText(Path.Combine(serverDir, "account.json"), account);
 
             string resources = Path.Combine(work, "Resources");
             CopyTree(Path.Combine(root, "Assets", "Resources"), resources);
