@@ -332,6 +332,7 @@ namespace Game.Tests
         {
             LJUIDataShop.Instance.GoToMall();
             Assert.True(RunUntil(() => Login("FindShown", "LJUIPanelMall/LJUIScrollPanelGoods/LJUIButtonGoods1") != null, 5), "the mall lists no goods");
+            Assert.Equal("20 Diamond", ((GameObject)Login("FindShown", PathTo((GameObject)Login("FindShown", "LJUIPanelMall"), "LJUILabelPrice"))).GetComponent<UILabel>().text);
             Tap("LJUIPanelMall/LJUIScrollPanelGoods/LJUIButtonGoods0");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMallBuy), 5), "no buy panel");
             RunUntil(() => false, 1);

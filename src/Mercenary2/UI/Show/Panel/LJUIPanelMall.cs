@@ -4,6 +4,7 @@ using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Show.Widget;
 using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.MercenarySoldier2.Protocols;
 
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
@@ -62,8 +63,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 LJDtShopSpecialTab tab = cfg.GetTab(shop.Mall.Goods[i].GoodsId) as LJDtShopSpecialTab;
                 string row = RowName + i;
+                string[] price = tab != null ? tab.BuyMoney.Split('|') : null;
                 list.FindWidget<LJUILabel>(row, "LJUILabelName").SetText(tab != null ? LJUIUtils.Instance.GetString(tab.Name) : string.Empty);
-                list.FindWidget<LJUILabel>(row, "LJUILabelPrice").SetText(tab != null ? tab.BuyMoney : string.Empty);
+                list.FindWidget<LJUILabel>(row, "LJUILabelPrice").SetText(tab != null ? string.Format("{0} {1}", price[1], (LJMoneyTypeEnum)Convert.ToInt32(price[0])) : string.Empty);
                 LJUIButton btn = list.FindWidget<LJUIButton>(row, row);
                 btn.userData = i.ToString();
                 btn.AddMsgHandler(OnItemClick);
