@@ -232,6 +232,11 @@ namespace Cymevel.Mercenary2
                     node.transform.parent = mapRoot.transform;
                     missionNodes[node] = missionId;
                 }
+                // the map's star chests: the stars each needs (LJUIDataMap.IsCanGetGift)
+                for (int i = 0; i < tab.GiftStar.Count; i++)
+                {
+                    UI.Data.LJUIDataMap.Instance.GetStarGiftTab(i + 1).GiftStar = tab.GiftStar[i];
+                }
             }
             if (loadedHandler != null)
             {

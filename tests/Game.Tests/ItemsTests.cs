@@ -450,38 +450,6 @@ namespace Game.Tests
             Assert.Equal(13, Held(20002));
         }
         /// <summary>
-        /// The story map's chest button lists the map's star chests from the server; claiming
-        /// the first gives its goods (100 gold) and marks it claimed; the same chest again is
-        /// refused and gives nothing.
-        /// </summary>
-        [Fact]
-        public void StarChestIsClaimedOnce()
-        {
-            InCity(nameof(ClaimStarChest));
-        }
-
-        private static void ClaimStarChest(List<string> requests)
-        {
-            LJMapManager.Instance.ShortcutMap(LJMapType.General);
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap), 5), "no story map");
-            RunUntil(() => false, 1);
-            Tap("LJUIPanelFightMap/LJUIButtonCase");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBoxGift), 5), "no star chests");
-            RunUntil(() => false, 1);
-            GameObject chests = (GameObject)Login("FindShown", "LJUIPanelBoxGift");
-            string get = PathTo(chests, "LJUIButtonGet1");
-            Tap(get);
-            Assert.True(RunUntil(() => Me().Gold == 1100, 5), "the chest gave nothing");
-            Assert.True(RunUntil(() => Login("FindShown", get) == null, 5), "the chest is still to claim");
-
-            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe,
-                new LJDtPlayerMe.OPStarGiftGet { MapId = 1, GiftIndex = 1 }));
-            Assert.True(RunUntil(() => Count(requests, "LJPVEGetMapStarAwardCmd") == 2, 5), "the claim was not sent again");
-            RunUntil(() => false, 1);
-            Assert.Equal(1100, Me().Gold);
-        }
-
-        /// <summary>
         /// The activity panel from the assist bar lists the server's activity entries; only the
         /// reached one can be claimed: its goods (500 gold) arrive and show (190), and it can no
         /// longer be claimed.

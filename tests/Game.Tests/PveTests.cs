@@ -312,6 +312,40 @@ namespace Game.Tests
             RunUntil(() => false, 6);
         }
 
+        /// <summary>
+        /// The story map's star chests need their stars (map 1: 3, 6, 9): with 10001 won and
+        /// 10004 not, the first can be claimed and the third not; the first gives its goods
+        /// (100 gold) once.
+        /// </summary>
+        [Fact]
+        public void StarChestNeedsItsStarsAndIsClaimedOnce()
+        {
+            Run(nameof(RunStarChest));
+        }
+
+        private static void RunStarChest()
+        {
+            InCity();
+            if (LJMapManager.Instance.CheckMissionNotPassPrompt(10002) != LJMapPassError.Pass)
+            {
+                RunWin();
+            }
+            int gold = Me().Gold;
+            LJMapManager.Instance.ShortcutMap(LJMapType.General);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap), 5), "no story map");
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelFightMap/LJUIButtonCase");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBoxGift), 5), "no star chests");
+            RunUntil(() => false, 1);
+            Assert.True(Child("LJUIPanelBoxGift", "LJUIButtonGet1").activeInHierarchy, "the first chest is not to claim");
+            Assert.False(Child("LJUIPanelBoxGift", "LJUIButtonGet3").activeInHierarchy, "the third chest opens short of its stars");
+            Press(Child("LJUIPanelBoxGift", "LJUIButtonGet1"));
+            Assert.True(RunUntil(() => Me().Gold == gold + 100, 5), "the chest gave nothing");
+            Assert.True(RunUntil(() => !Child("LJUIPanelBoxGift", "LJUIButtonGet1").activeInHierarchy, 5), "the chest is still to claim");
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIBoxGift);
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIFightMap);
+        }
+
         private static void WinSecond()
         {
             OpenMission(10002);

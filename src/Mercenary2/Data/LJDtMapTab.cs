@@ -43,6 +43,12 @@ namespace Cymevel.Mercenary2.Data
             protected set;
         }
 
+        public List<int> GiftStar
+        {
+            get;
+            protected set;
+        }
+
         /// <summary>
         /// Slot order follows the properties above; a missing header leaves -1.
         /// </summary>
@@ -58,6 +64,7 @@ namespace Cymevel.Mercenary2.Data
             titleIndex.Add(titleNamesList.IndexOf("MapName"));
             titleIndex.Add(titleNamesList.IndexOf("MapType"));
             titleIndex.Add(titleNamesList.IndexOf("MissionId"));
+            titleIndex.Add(titleNamesList.IndexOf("GiftStar"));
             return true;
         }
 
@@ -90,6 +97,11 @@ namespace Cymevel.Mercenary2.Data
             if (titleIndex[3] > -1)
             {
                 reader.MissionId = LJStringConverter.StringToList<int>(segments[titleIndex[3]]);
+            }
+
+            if (titleIndex[4] > -1)
+            {
+                reader.GiftStar = LJStringConverter.StringToList<int>(segments[titleIndex[4]]);
             }
 
             return reader;
