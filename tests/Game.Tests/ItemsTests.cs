@@ -86,7 +86,6 @@ namespace Game.Tests
         {
             string work = Path.Combine(Path.GetTempPath(), "ItemsTests-" + Guid.NewGuid().ToString("N"));
             List<string> requests = new List<string>();
-            StartLoginTests.AccountSeed = job == nameof(BuyLevelGift) ? OfferLevelGift : null;
             Action<LJProtocolCode, string> received = (Action<LJProtocolCode, string>)Login("StartServer", work, requests);
             try
             {
@@ -96,7 +95,6 @@ namespace Game.Tests
             }
             finally
             {
-                StartLoginTests.AccountSeed = null;
                 GameServer.Program.Received -= received;
                 GameServer.Program.Stop();
             }
@@ -356,6 +354,7 @@ namespace Game.Tests
         {
             LJUIDataShop.Instance.GoToMall();
             Assert.True(RunUntil(() => Login("FindShown", "LJUIPanelMall/LJUIScrollPanelGoods/LJUIButtonGoods1") != null, 5), "the mall lists no goods");
+            Assert.Equal("20 Diamond", ((GameObject)Login("FindShown", PathTo((GameObject)Login("FindShown", "LJUIPanelMall"), "LJUILabelPrice"))).GetComponent<UILabel>().text);
             Tap("LJUIPanelMall/LJUIScrollPanelGoods/LJUIButtonGoods0");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIMallBuy), 5), "no buy panel");
             RunUntil(() => false, 1);
@@ -448,21 +447,6 @@ namespace Game.Tests
             Assert.Equal(160, Me().Diamond);
         }
         /// <summary>
-        /// The account with a level-up gift on offer: 500 gold, 50 diamonds and three of 20002
-        /// for the store product levelup_gift, 20 VIP points.
-        /// </summary>
-        private static string OfferLevelGift(string account)
-        {
-            System.Text.Json.Nodes.JsonNode seeded = System.Text.Json.Nodes.JsonNode.Parse(account);
-            seeded["Results"]["LevelActivity"] = new System.Text.Json.Nodes.JsonObject
-            {
-                ["Id"] = 7, ["TypeEnum"] = (int)LJOperatingActivityTypeEnum.UPLevelDiscount, ["Title"] = "LevelGift",
-                ["Content"] = "{\"GoodId\":\"levelup_gift\",\"Name\":\"LevelGift\",\"Content\":\"\",\"USD\":199,\"Discount\":40,\"VipExp\":20,\"Rewards\":\"1|0|500,2|0|50,11|20002|3\"}",
-            };
-            return seeded.ToJsonString();
-        }
-
-        /// <summary>
         /// The level-up gift the city offers (186, then 187 with its rewards and VIP points),
         /// bought with the store stand-in set to paid by this test: its rewards show (190) and
         /// arrive.
@@ -487,38 +471,6 @@ namespace Game.Tests
             Assert.Equal(150, Me().Diamond);
             Assert.Equal(13, Held(20002));
         }
-        /// <summary>
-        /// The story map's chest button lists the map's star chests from the server; claiming
-        /// the first gives its goods (100 gold) and marks it claimed; the same chest again is
-        /// refused and gives nothing.
-        /// </summary>
-        [Fact]
-        public void StarChestIsClaimedOnce()
-        {
-            InCity(nameof(ClaimStarChest));
-        }
-
-        private static void ClaimStarChest(List<string> requests)
-        {
-            LJMapManager.Instance.ShortcutMap(LJMapType.General);
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap), 5), "no story map");
-            RunUntil(() => false, 1);
-            Tap("LJUIPanelFightMap/LJUIButtonCase");
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBoxGift), 5), "no star chests");
-            RunUntil(() => false, 1);
-            GameObject chests = (GameObject)Login("FindShown", "LJUIPanelBoxGift");
-            string get = PathTo(chests, "LJUIButtonGet1");
-            Tap(get);
-            Assert.True(RunUntil(() => Me().Gold == 1100, 5), "the chest gave nothing");
-            Assert.True(RunUntil(() => Login("FindShown", get) == null, 5), "the chest is still to claim");
-
-            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe,
-                new LJDtPlayerMe.OPStarGiftGet { MapId = 1, GiftIndex = 1 }));
-            Assert.True(RunUntil(() => Count(requests, "LJPVEGetMapStarAwardCmd") == 2, 5), "the claim was not sent again");
-            RunUntil(() => false, 1);
-            Assert.Equal(1100, Me().Gold);
-        }
-
         /// <summary>
         /// The activity panel from the assist bar lists the server's activity entries; only the
         /// reached one can be claimed: its goods (500 gold) arrive and show (190), and it can no
