@@ -15,6 +15,7 @@ namespace Player
         private const string StarterType = "Cymevel.Mercenary2.LJStarter, Assembly-CSharp";
         private const string GlobalType = "Cymevel.Mercenary2.LJGlobal, Assembly-CSharp";
         private const string CameraManagerType = "Cymevel.Mercenary2.CameraManager.LJCameraManager, Assembly-CSharp";
+        private const string GameType = "Cymevel.Mercenary2.LJGame, Assembly-CSharp";
 
         private static readonly BlockingCollection<string> commands = new BlockingCollection<string>();
 
@@ -137,8 +138,8 @@ namespace Player
 
         /// <summary>
         /// A UI object gets OnClick (NGUI's click); a scene object goes to the 3D click listeners.
-        /// A name no active object has is, while the game listens for 3D clicks, the placeholder
-        /// scene object of that name (a building of the placeholder city).
+        /// A name no active object has is, while the city is shown, the placeholder scene object of
+        /// that name (a building of the placeholder city); elsewhere it is no object.
         /// </summary>
         private static void Tap(string name)
         {
@@ -155,7 +156,7 @@ namespace Player
                 {
                     go = go.transform.parent.gameObject;
                 }
-                else if (go != null && !UnderPanel(go) && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
+                else if (go != null && !UnderPanel(go) && CityShown() && (bool)cameraManager.GetMethod("ClickObject").Invoke(manager, new object[] { go }))
                 {
                     return;
                 }
@@ -212,6 +213,17 @@ namespace Player
         }
 
         private static readonly List<GameObject> tapped = new List<GameObject>();
+
+        /// <summary>
+        /// Whether the game's main state is the city's (a battle's scene has no buildings).
+        /// </summary>
+        private static bool CityShown()
+        {
+            object game = System.Type.GetType(GameType, true).GetProperty("Instance").GetValue(null);
+            object main = game.GetType().GetMethod("GetMain").Invoke(game, null);
+            object state = main != null ? main.GetType().GetMethod("GetRunState").Invoke(main, null) : null;
+            return state != null && state.GetType().Name == "LJMSCity";
+        }
 
         private static bool UnderPanel(GameObject go)
         {
