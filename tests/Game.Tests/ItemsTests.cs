@@ -284,6 +284,8 @@ namespace Game.Tests
             Tap("LJUIPanelBoxMain/LJUIButtonSilverOne");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIBoxGet), 5), "no draw result");
             Assert.Equal(20002, LJUIDataBox.Instance.BoxeItems[0].Id);
+            // the price of drawing again, from the player the screen asked for as it was made
+            Assert.Equal("100", Find(((GameObject)Login("FindShown", "LJUIPanelBoxGet")).transform, "LJUILabelAgainOneNum").GetComponent<UILabel>().text);
             RunUntil(() => false, 2);
             Tap(PathTo((GameObject)Login("FindShown", "LJUIPanelBoxGet"), "LJUIButtonBoxOne"));
             Assert.True(RunUntil(() => Held(20002) == 11, 5), "the goods are not in the bag");

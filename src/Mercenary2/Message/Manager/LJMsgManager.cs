@@ -14,6 +14,13 @@ namespace Cymevel.Mercenary2.Message.Manager
         private Queue<LJMsgItem> queue;
         private bool inited;
 
+        /// <summary>
+        /// While set, a message to the data layer is handed over at once, so a query of loaded data
+        /// is answered before SendMessage returns (the panel manager sets it while it makes and
+        /// shows a panel, whose code reads what it asked for right after asking).
+        /// </summary>
+        public static bool DataAtOnce { get; set; }
+
         public bool Initialize()
         {
             if (inited)
@@ -47,12 +54,19 @@ namespace Cymevel.Mercenary2.Message.Manager
             {
                 return;
             }
+            IMsgHandler handler;
+            if (DataAtOnce && target == MsgTarget.Data && handlers.TryGetValue(target, out handler))
+            {
+                handler.HandleMsg(sender, args);
+                return;
+            }
             queue.Enqueue(new LJMsgItem { Sender = sender, Target = target, Args = args });
         }
 
         /// <summary>
         /// Dispatches every message queued before this call; messages sent while dispatching wait
-        /// for the next frame. A message for a target without a handler is dropped.
+        /// for the next frame (but see DataAtOnce). A message for a target without a handler is
+        /// dropped.
         /// </summary>
         public void Update()
         {

@@ -220,9 +220,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             cachedTransform.localPosition = oldPos = Vector3.zero;
             UIUtils.SetActive(tipsTran.gameObject, false);
 
-            // playerMe is filled in later by OnDataQuery, not during this call. GetBagItem and the
-            // activity cost use it, so they need this reply to have arrived before UpdateInfo
-            // runs.
+            // The player is loaded, so OnDataQuery fills playerMe during this call, before
+            // UpdateInfo (GetBagItem and the activity cost) reads it.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                 new LJMsgDtQuery(184, OnDataQuery,
                                  new LJDtPlayer.QPBase()));

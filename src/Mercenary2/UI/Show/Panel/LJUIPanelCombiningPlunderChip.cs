@@ -81,8 +81,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             IntialCombiningValues();
 
-            // These queries answer asynchronously through OnDataQuery. The controls are collected
-            // first, by IntialCombiningValues, so the callbacks find them ready.
+            // These queries answer through OnDataQuery, at once for loaded data. The controls are
+            // collected first, by IntialCombiningValues, so the callbacks find them ready.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQuery, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnDataQuery, new LJData.QPAll()));

@@ -262,8 +262,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             goCoin7.SetActive(false);
 
 
-            // The player record arrives asynchronously through OnDataQuery; until then playerMe
-            // stays null.
+            // The player is loaded, so OnDataQuery sets playerMe during this call.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(184, OnDataQuery, new LJDtPlayer.QPBase()));
             //初始化helpShift，添加FAQ入口
             LJHelpshift.Instance.Init(NGUITools.GetHierarchy(cachedTransform.gameObject));
@@ -614,8 +613,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnBuyEnergyBtnClick(object obj)
         {
-            // playerMe is set only by the asynchronous query from Show, so this handler reads it
-            // before that query has answered.
+            // playerMe was set by the query from Show.
             int curTili = playerMe.CurStrength;
             LJDtGameMasterTab gameMasterTab = LJUIUtils.Instance.GetGameMasterTab();
 

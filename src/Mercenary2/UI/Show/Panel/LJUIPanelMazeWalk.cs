@@ -124,8 +124,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         }
 
         /// <summary>
-        /// Assumes _maze and _playerMe are already set by OnDataQuery. Before the first query
-        /// answer arrives they are null.
+        /// Assumes _maze and _playerMe are already set by OnDataQuery; both are loaded, so the
+        /// queries of OnPanelShow answer at once.
         /// </summary>
         public override void OnUpdate()
         {

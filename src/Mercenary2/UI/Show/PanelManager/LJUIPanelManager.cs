@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.Message.Manager;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Logic;
 using Cymevel.Mercenary2.UI.Show.Panel;
@@ -52,7 +53,24 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
 
         #region show, hide, release
 
+        /// <summary>
+        /// The panel's queries of loaded data, as it is made and shown, are answered at once: its
+        /// show and updates read them right after asking.
+        /// </summary>
         public void ShowPanel(LJMsgUIShow msg)
+        {
+            LJMsgManager.DataAtOnce = true;
+            try
+            {
+                Show(msg);
+            }
+            finally
+            {
+                LJMsgManager.DataAtOnce = false;
+            }
+        }
+
+        private void Show(LJMsgUIShow msg)
         {
             bool created = !panels.ContainsKey(msg.Id);
             PanelInfo info = GetOrCreate(msg.Id);
