@@ -299,6 +299,7 @@ namespace GameServer
                 ["MaintenanceNoticeState"] = 0,
                 ["MaintenanceWillNoticeState"] = 0,
                 ["LowSpeedValue"] = 0,
+                ["MfaceResVersion"] = 1,
                 ["CaldaLioIdentifyServerUrl"] = BaseUrl + "/Identify",
                 ["ChangeCaldaLioIdentifyServerUrl"] = BaseUrl + "/ChangeServer",
                 ["ChangeCaldaLioIdentifyUrl"] = BaseUrl + "/ChangeServer",
