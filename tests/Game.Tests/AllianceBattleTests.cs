@@ -327,9 +327,6 @@ namespace Game.Tests
             Assert.Equal(1, Count(AllianceBattleTests.Requests, "LJAllianceWorldDonateItemCmd"));
             Assert.Contains("\"ItemId\":31002", AllianceBattleTests.Requests.Find(r => r.StartsWith("LJAllianceWorldDonateItemCmd")));
             Tap("LJUIPanelAllianceBattleTeamInfo/LJUIButtonClose");
-            // The team info lays itself out for the phase once, when made (the panel manager keeps
-            // hidden panels).
-            LJUIManager.ReleasePanel(LJUIGlobal.IdAllianceBattlingInfo);
             Assert.True(RunUntil(() => LJUIDataAllianceBattle.Instance.BattleState == LJAllianceWorldStateTypeEnum.Fight, 60), "fight not begun");
             RunUntil(() => false, 1);
             Tap("40b_01/LJUIGameManor2/LJUIButtonPosition1");

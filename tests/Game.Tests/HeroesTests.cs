@@ -344,6 +344,32 @@ namespace Game.Tests
             Tap("LJUIButtonAssist");
             Assert.True(RunUntil(() => Texts("LJUILabelAssist").Sum(int.Parse) == 5, 5), "no upvote; " + Last(requests, "LJHeroCommentAssistCmd"));
         }
+
+        /// <summary>
+        /// The comment screen is made for each show: closed, it turns the model camera on again,
+        /// and the next hero's comments are that hero's (hero 102 has none).
+        /// </summary>
+        [Fact]
+        public void CommentsOfTheNextHeroAreItsOwn()
+        {
+            InCity(nameof(NextHerosComments));
+        }
+
+        private static void NextHerosComments(List<string> requests)
+        {
+            ShowHeroScreen();
+            Tap("LJUIButtonAppraise");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdHeroComment) && Texts("LJUILabelTime").Contains("A solid front line."), 5), "no comments");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdHeroComment);
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdHeroComment), 5), "comments not closed");
+            Assert.True(Login("FindShown", "ModelCamera") != null, "model camera left off");
+            Tap("LJUIButtonRight");
+            Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.Id == 102, 5), "no second hero");
+            Tap("LJUIButtonAppraise");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdHeroComment) && CountOf(requests, "LJHeroGetCommentInfoCmd") == 2, 5), "no comment screen");
+            RunUntil(() => false, 1);
+            Assert.DoesNotContain("A solid front line.", Texts("LJUILabelTime"));
+        }
             /// <summary>
         /// A hero of quality 7 (hero 103) takes a comment: an empty one is refused before
         /// anything is sent, a written one reaches the server and shows on the screen.

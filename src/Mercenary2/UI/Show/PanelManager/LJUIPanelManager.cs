@@ -11,7 +11,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
 {
     /// <summary>
     /// Makes, shows, hides and frees the panels. A panel is made from LJUIPanelRegistry on its
-    /// first show (prefab under the UI root, then its logic) and kept, hidden, until released.
+    /// first show (prefab under the UI root, then its logic) and kept, hidden, until released
+    /// (one the registry marks freed on hide is released as it hides).
     /// Shown panels form a stack in show order: the last is the top panel, a modal panel blocks
     /// taps on the panels below it, and the back key hides the top panel.
     /// </summary>
@@ -123,6 +124,10 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             info.IsShow = false;
             shown.Remove(info);
             info.Panel.Hide();
+            if (info.Entry.FreedOnHide)
+            {
+                ReleasePanel((byte)msg.Id);
+            }
             PanelInfo top = GetTop();
             if (wasTop && top != null)
             {

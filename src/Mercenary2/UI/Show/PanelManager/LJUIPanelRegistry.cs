@@ -24,6 +24,11 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             /// False for the screens the back key must not close (base screens, resident panels).
             /// </summary>
             public bool BackCloses;
+            /// <summary>
+            /// True for a panel that lays itself out and loads its data only as it is made
+            /// (IntialValues) and undoes it in Destroy: hiding frees it, so each show makes it afresh.
+            /// </summary>
+            public bool FreedOnHide;
 
             public string Name
             {
@@ -87,7 +92,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelCompose, LJUILogicCompose>(LJUIGlobal.IdUICompose, true);
             Add<LJUIPanelHeroJiBan, LJUILogicHeroJiBan>(LJUIGlobal.IdUIHeroContact, true);
             Add<LJUIPanelGainNewHero, LJUILogicGainNewHero>(LJUIGlobal.IdUIGainNewHero, true);
-            Add<LJUIPanelHeroComment, LJUILogicHeroComment>(LJUIGlobal.IdHeroComment, true);
+            Add<LJUIPanelHeroComment, LJUILogicHeroComment>(LJUIGlobal.IdHeroComment, true, true);
             Add<LJUIPanelBookHeroMainEx, LJUILogicBookHeroMainEx>(LJUIGlobal.IdUIBookHeroMainEx, true);
             Add<LJUIPanelBookHeroGroup, LJUILogicBookHeroGroup>(LJUIGlobal.IdUIBookHeroGroup, true);
             Add<LJUIPanelBookEquipMain, LJUILogicBookEquipMain>(LJUIGlobal.IdUIBookEquipMain, true);
@@ -162,7 +167,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelAllianceBattleNumber, LJUILogicAllianceBattleNumber>(LJUIGlobal.IdAllianceBattleNumber, true);
             Add<LJUIPanelAllianceBattleTeamSetting, LJUILogicAllianceBattleTeamSetting>(LJUIGlobal.IdAllianceBattleSingUp, true);
             Add<LJUIPanelAllianceBattleMain, LJUILogicAllianceBattleMain>(LJUIGlobal.IdAllianceBattleMain, true);
-            Add<LJUIPanelAllianceBattleTeamInfo, LJUILogicAllianceBattleTeamInfo>(LJUIGlobal.IdAllianceBattlingInfo, true);
+            Add<LJUIPanelAllianceBattleTeamInfo, LJUILogicAllianceBattleTeamInfo>(LJUIGlobal.IdAllianceBattlingInfo, true, true);
             Add<LJUIPanelAllianceBattleFight, LJUILogicAllianceBattleFight>(LJUIGlobal.IdAllianceBattleFight, false);
             Add<LJUIPanelAllianceBattleSuccessed, LJUILogicAllianceBattleSuccessed>(LJUIGlobal.IdAllianceBattleResult, true);
             Add<LJUIPanelAllianceBattleFailed, LJUILogicAllianceBattleFailed>(LJUIGlobal.IdAllianceBattleFailed, true);
@@ -234,11 +239,11 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             Add<LJUIPanelExpeditionWin, LJUILogicExpeditionWin>(LJUIGlobal.IdUIExpeditionWin, false);
         }
 
-        private static void Add<TPanel, TLogic>(int id, bool backCloses)
+        private static void Add<TPanel, TLogic>(int id, bool backCloses, bool freedOnHide = false)
             where TPanel : LJUIPanel
             where TLogic : LJUILogic
         {
-            entries[id] = new Entry { Id = id, PanelType = typeof(TPanel), LogicType = typeof(TLogic), BackCloses = backCloses };
+            entries[id] = new Entry { Id = id, PanelType = typeof(TPanel), LogicType = typeof(TLogic), BackCloses = backCloses, FreedOnHide = freedOnHide };
         }
 
         public static Entry Get(int id)
