@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Cymevel.Mercenary2.Message;
+using Cymevel.Mercenary2.Message.Manager;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Logic;
 using Cymevel.Mercenary2.UI.Show.Panel;
@@ -10,7 +11,8 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
 {
     /// <summary>
     /// Makes, shows, hides and frees the panels. A panel is made from LJUIPanelRegistry on its
-    /// first show (prefab under the UI root, then its logic) and kept, hidden, until released.
+    /// first show (prefab under the UI root, then its logic) and kept, hidden, until released
+    /// (one the registry marks freed on hide is released as it hides).
     /// Shown panels form a stack in show order: the last is the top panel, a modal panel blocks
     /// taps on the panels below it, and the back key hides the top panel.
     /// </summary>
@@ -52,7 +54,24 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
 
         #region show, hide, release
 
+        /// <summary>
+        /// The panel's queries of loaded data, as it is made and shown, are answered at once: its
+        /// show and updates read them right after asking.
+        /// </summary>
         public void ShowPanel(LJMsgUIShow msg)
+        {
+            LJMsgManager.DataAtOnce = true;
+            try
+            {
+                Show(msg);
+            }
+            finally
+            {
+                LJMsgManager.DataAtOnce = false;
+            }
+        }
+
+        private void Show(LJMsgUIShow msg)
         {
             bool created = !panels.ContainsKey(msg.Id);
             PanelInfo info = GetOrCreate(msg.Id);
@@ -105,6 +124,10 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             info.IsShow = false;
             shown.Remove(info);
             info.Panel.Hide();
+            if (info.Entry.FreedOnHide)
+            {
+                ReleasePanel((byte)msg.Id);
+            }
             PanelInfo top = GetTop();
             if (wasTop && top != null)
             {
