@@ -36,7 +36,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceBegin);
                     break;
                 case LJUIPanelAllianceBegin.ChangeAllianceIconEvent:
-                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceIcon, true, true);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceIcon, true, true, false, Panel);
                     break;
             }
         }

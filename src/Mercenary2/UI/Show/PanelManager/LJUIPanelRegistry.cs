@@ -141,6 +141,7 @@ namespace Cymevel.Mercenary2.UI.Show.PanelManager
             // alliance
             Add<LJUIPanelAllianceBegin, LJUILogicAllianceBegin>(LJUIGlobal.IdUIAllianceBegin, true);
             Add<LJUIPanelAllianceSetting, LJUILogic>(LJUIGlobal.IdUIAllianceSetting, true);
+            Add<LJUIPanelAllianceIcon, LJUILogic>(LJUIGlobal.IdUIAllianceIcon, true);
             Add<LJUIPanelAllianceRewardList, LJUILogic>(LJUIGlobal.IdUIAllianceRewardList, true);
             Add<LJUIPanelAllianceManager, LJUILogic>(LJUIGlobal.IdUIAllianceManager, true);
             Add<LJUIPanelAllianceSetNotice, LJUILogic>(LJUIGlobal.IdUIAllianceSetNotice, true);
