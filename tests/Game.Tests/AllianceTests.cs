@@ -189,7 +189,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => AllianceTests.Shown("LJUIPanelAllianceMain/LJUILabelAllianceName") && FindShown("LJUIPanelAllianceMain/LJUILabelAllianceName").GetComponent<UILabel>().text == name, 10), "own alliance not shown");
         }
 
-        private static string Label(string path)
+        internal static string Label(string path)
         {
             GameObject go = FindShown(path);
             return go != null ? go.GetComponent<UILabel>().text : null;
@@ -255,7 +255,56 @@ namespace Game.Tests
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceManager);
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
         }
+    }
 
+    /// <summary>
+    /// The alliance icon picker, in a fresh game of its own (after a disband the account waits
+    /// before it may create again).
+    /// </summary>
+    [Collection("Started game")]
+    public class AllianceIconTests
+    {
+        private static FreshGame context;
+
+        [Fact]
+        public void IconPickerChoosesTheCreatedAndTheSetIcon()
+        {
+            AllianceTests.Run(typeof(AllianceIconTests), ref context, nameof(RunIcon));
+        }
+
+        /// <summary>
+        /// Opens the icon picker (107) from opener and taps the icon of that row; the picker closes.
+        /// </summary>
+        private static void PickIcon(string opener, int row)
+        {
+            Tap(opener);
+            Assert.True(RunUntil(() => AllianceTests.Shown("LJUIItemIcon1/LJUIButtonIcon"), 10), "icons not listed");
+            AllianceTests.Settle();
+            Tap("LJUIItemIcon" + row + "/LJUIButtonIcon");
+            Assert.False(LJUIManager.IsPanelShow(LJUIGlobal.IdUIAllianceIcon), "picker not closed");
+        }
+
+        /// <summary>
+        /// The icon picked from the create tab and from the settings goes with their request.
+        /// </summary>
+        private static void RunIcon()
+        {
+            AllianceTests.InCity();
+            AllianceTests.ShowBegin();
+            Tap("LJUIAlliance/LJUIToggleCreate");
+            PickIcon("LJUICreate/LJUIButtonSelectSign", 1);
+            Type("LJUICreate/LJUIInputAllianceID", "Owls");
+            Tap("LJUICreate/LJUIButtonCreate");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => AllianceCreateTests.Label("LJUIPanelAllianceMain/LJUILabelAllianceName") == "Owls", 10), "not created");
+            StringAssert(Last(AllianceTests.requests, "LJAllianceCreateCmd"), "\"LogoId\":180002");
+
+            AllianceTests.Show(LJUIGlobal.IdUIAllianceSetting);
+            AllianceTests.Settle();
+            PickIcon("LJUIPanelAllianceSetting/LJUIButtonAlterIcon", 0);
+            Tap("LJUIPanelAllianceSetting/LJUIButtonOk");
+            Assert.True(RunUntil(() => LJUIDataAlliance.Instance.AllianceDt.AllianceData.LogoId == 180001, 10), "set icon not kept");
+        }
     }
 
     /// <summary>
@@ -330,7 +379,7 @@ namespace Game.Tests
     {
         private static FreshGame context;
 
-        private static string Label(string path)
+        internal static string Label(string path)
         {
             GameObject go = FindShown(path);
             return go != null ? go.GetComponent<UILabel>().text : null;
