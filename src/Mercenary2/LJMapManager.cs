@@ -151,7 +151,8 @@ namespace Cymevel.Mercenary2
         }
 
         /// <summary>
-        /// After a won mission, the last one of its map moves the player on to the next map.
+        /// After a won mission, the last one of its map moves the player on to the next map, which
+        /// that win opened (NewOpenMapId).
         /// </summary>
         public void CheckIsGoToNextMap()
         {
@@ -160,9 +161,9 @@ namespace Cymevel.Mercenary2
             {
                 return;
             }
-            if (tab.MissionId[tab.MissionId.Count - 1] == curMissionId && GetMapTab(curMapId + 1) != null)
+            if (tab.MissionId[tab.MissionId.Count - 1] == curMissionId && IsMapOpen(curMapId + 1))
             {
-                curMapId++;
+                NewOpenMapId = ++curMapId;
             }
         }
 

@@ -258,12 +258,48 @@ namespace Game.Tests
             {
                 WinSecond();
             }
-            OpenMission(10004);
+            if (LJMapManager.Instance.CheckMissionNotPassPrompt(10003) != LJMapPassError.Pass)
+            {
+                RunNewMap();
+            }
+            LJMapManager.Instance.SetMissionId(10003);
+            OpenMission(10003);
             Fight(LJUIGlobal.IdUIFightLose, true);
             StringAssert(Last(requests, "LJPVEFighteEndCmd"), "\"WarResult\":2");
             Tap("LJUIPanelFightLose/LJUIButtonQuit");
             InCity();
-            Assert.Equal(LJMapPassError.NormalNotPass, LJMapManager.Instance.CheckMissionNotPassPrompt(10003));
+            Assert.Equal(LJMapPassError.NormalNotPass, LJMapManager.Instance.CheckMissionNotPassPrompt(10005));
+        }
+
+        [Fact]
+        public void LastMissionOfAMapWonShowsTheNewMapAndTheRating()
+        {
+            Run(nameof(RunNewMap));
+        }
+
+        /// <summary>
+        /// The last mission of map 1 won: back on the map, the new-map hint names map 2 and, once
+        /// it has faded, the rating screen asks.
+        /// </summary>
+        private static void RunNewMap()
+        {
+            InCity();
+            if (LJMapManager.Instance.CheckMissionNotPassPrompt(10002) != LJMapPassError.Pass)
+            {
+                RunWin();
+            }
+            if (LJMapManager.Instance.CheckMissionNotPassPrompt(10004) != LJMapPassError.Pass)
+            {
+                WinSecond();
+            }
+            OpenMission(10004);
+            Fight(LJUIGlobal.IdUIFightWin);
+            Tap("LJUIPanelFightWin/LJUIButtonAgain");
+            Assert.True(RunUntil(() => Text("LJUIPanelNewMapHint/LJUILabelName") == "MapName2", 30), "new map not shown");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIEvaluate), 10), "rating not asked");
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIEvaluate);
+            LJUIDataFight.Instance.IsBackToAlliance = false;
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIFightMap);
         }
 
         [Fact]

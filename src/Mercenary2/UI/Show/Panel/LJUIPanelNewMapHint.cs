@@ -63,7 +63,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // The rating prompt is armed only the first time a given map is announced and only
                 // for normal maps; any other case clears the flag so an earlier value does not
                 // carry over.
-                if ((LJPlayerSetting.Instance.LastOpenMap != LJUIDataMap.Instance.NewOpenMapId) && (tab.MapType == (Byte)LJMapTypeEnum.Common))
+                if ((LJPlayerSetting.Instance.LastOpenMap != LJUIDataMap.Instance.NewOpenMapId) && (tab.MapType == (Byte)LJMapType.General))
                 {
                     LJPlayerSetting.Instance.LastOpenMap = LJUIDataMap.Instance.NewOpenMapId;
                     LJUIDataMap.Instance.ShowEvaluatePanel = true;
