@@ -116,20 +116,20 @@ namespace Cymevel.Mercenary2.UI.Logic
                             {
                                 // PlayerPrefs.GetInt returns 0 for a missing key, so the first new
                                 // map always passes this check.
-                                int tempGetEquipPiecesId = PlayerPrefs.GetInt(notEnoughLevelFlag + "_" + LJPlayerSetting.Instance.GetCharId());
+                                int tempGetEquipPiecesId = PlayerPrefs.GetInt(notEnoughLevelFlag + "_" + playerMe.CharId);
                                 if (tempGetEquipPiecesId < LJUIDataMap.Instance.NewOpenMapId)
                                 {
                                     LJUIUtils.Instance.ShowUIErrorInfo(0, conditionPassId.ToString());
-                                    PlayerPrefs.SetInt(notEnoughLevelFlag + "_" + LJPlayerSetting.Instance.GetCharId(), LJUIDataMap.Instance.NewOpenMapId);
+                                    PlayerPrefs.SetInt(notEnoughLevelFlag + "_" + playerMe.CharId, LJUIDataMap.Instance.NewOpenMapId);
                                     PlayerPrefs.Save();
                                 }
                             }
                             else
                             {
-                                int tempGetEquipPiecesId = PlayerPrefs.GetInt(newMapFlag + "_" + LJPlayerSetting.Instance.GetCharId());
+                                int tempGetEquipPiecesId = PlayerPrefs.GetInt(newMapFlag + "_" + playerMe.CharId);
                                 if (tempGetEquipPiecesId < LJUIDataMap.Instance.NewOpenMapId)
                                 {
-                                    PlayerPrefs.SetInt(newMapFlag + "_" + LJPlayerSetting.Instance.GetCharId(), LJUIDataMap.Instance.NewOpenMapId);
+                                    PlayerPrefs.SetInt(newMapFlag + "_" + playerMe.CharId, LJUIDataMap.Instance.NewOpenMapId);
                                     PlayerPrefs.Save();
                                     LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUINewMapHint);
                                 }
