@@ -185,7 +185,13 @@ namespace Game.Tests
             Assert.Equal(LJMapPassError.Pass, LJMapManager.Instance.CheckMissionNotPassPrompt(10002));
             Assert.Equal(gold + 50, Me().Gold);
             LJUIDataFight.Instance.IsBackToAlliance = false;
-            LJUIUtils().HidePanel(LJUIGlobal.IdUIFightMap);
+
+            // the map's close leaves it for the city, whose buildings take taps again
+            Tap("LJUIPanelFightMap/LJUIButtonClose");
+            Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap), 5), "map not closed");
+            LJCameraManager.Instance.ClickObject(GameObject.Find("Shop"));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIShop), 5), "city not back");
+            LJUIUtils().HidePanel(LJUIGlobal.IdUIShop);
         }
 
         [Fact]

@@ -141,6 +141,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     {
                         SetTopMenuState(true);
                         LJCameraManager.Instance.SetVisible("MapCamera", false);
+                        LJCameraManager.Instance.SetVisible("CityMainCamera", true);
                         LJCameraManager.Instance.UnRegister3DUIClickEvent("MapCamera", Singleton<LJGuideEventManager>.GetSingleton.OnClick);
                         LJCameraManager.Instance.UnRegister3DUIClickEvent("MapCamera", OnClick);
                         break;
@@ -266,6 +267,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         /// </summary>
         void OnClickBackBtn()
         {
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightMap);
             if (LJUIDataFight.Instance.IsBackToAlliance)
             {
                 LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceTuitu, true, false, true);
