@@ -6,8 +6,9 @@ using Cymevel.Mercenary2.UI.Utils;
 namespace Cymevel.Mercenary2.UI.Show.Panel
 {
     /// <summary>
-    /// The quality-up result (32), shown by the hero screen once a quality is raised: the hero and
-    /// the quality it has now (LJUIDataHero.heroInfo); the close button hides it.
+    /// The quality-up result (32), shown by the hero screen once a quality is raised: the hero's
+    /// name in the colour of the quality it has now with its " +grade", as the hero screen shows it
+    /// (LJUIDataHero.heroInfo); the close button hides it.
     /// </summary>
     public class LJUIPanelHeroUpgradeQuality : LJUIPanel
     {
@@ -23,8 +24,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         public override void OnPanelShow()
         {
             LJDtHero hero = LJUIDataHero.Instance.heroInfo;
-            FindWidget<LJUILabel>("LJUILabelName").SetTextByKeyWord(hero.Tab.Name);
-            FindWidget<LJUILabel>("LJUILabelQuality").SetText(hero.Quality.ToString());
+            byte grade = LJUIDataHero.Instance.GetGradeByQuality(hero.Quality);
+            FindWidget<LJUILabel>("LJUILabelName").SetTextByKeyWord(hero.Tab.Name, grade == 0 ? string.Empty : " +" + grade,
+                LJUIUtils.Instance.GetQualityColorByQuality(hero.Quality));
         }
     }
 }
