@@ -120,7 +120,9 @@ namespace GameServer
             http.Start();
             Log("http " + prefix);
             HttpListener serving = http;
-            Task.Run(() => ServeHttp(serving));
+            // Each blocking loop (HTTP, accepting, one a connection) has a thread of its own: on
+            // the pool's threads they would starve the clients' asynchronous sockets and fetches.
+            Task.Factory.StartNew(() => ServeHttp(serving), TaskCreationOptions.LongRunning);
 
             StartTcp(settings.GamePort, "game");
             StartTcp(settings.ChatPort, "chat");
@@ -363,7 +365,7 @@ namespace GameServer
                 listeners.Add(listener);
             }
             Log(name + " tcp " + settings.Host + ":" + port);
-            Task.Run(() =>
+            Task.Factory.StartNew(() =>
             {
                 while (true)
                 {
@@ -381,9 +383,9 @@ namespace GameServer
                         clients.Add(client);
                     }
                     Log(name + " connection");
-                    Task.Run(() => ServeClient(client, name));
+                    Task.Factory.StartNew(() => ServeClient(client, name), TaskCreationOptions.LongRunning);
                 }
-            });
+            }, TaskCreationOptions.LongRunning);
         }
 
         private static void ServeClient(TcpClient client, string name)
