@@ -95,6 +95,7 @@ namespace Game.Tests
         {
             HideActivity();
             Show(LJUIGlobal.IdUIAllianceBegin);
+            Loaded(new LJDtAlliance.QPAllianceBefor());
             Assert.True(RunUntil(() => Shown("Item1/LJUILabelArmyName"), 10), "two alliances not listed");
             Settle();
             Transform row = FindShown("LJUIPanelAllianceBegin/LJUIAlliance").transform;
@@ -103,6 +104,18 @@ namespace Game.Tests
                 row.Find(toggle);
                 Tap("LJUIPanelAllianceBegin/LJUIAlliance");
             }
+        }
+
+        /// <summary>
+        /// Runs until the alliance data a screen asked for afresh as it showed has come: a screen
+        /// shown again still shows the data it had, and the game drops a change (create, promote)
+        /// sent while its part is asked for.
+        /// </summary>
+        internal static void Loaded(LJDtQueryParam query)
+        {
+            bool loaded = false;
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, d => loaded = true, query));
+            Assert.True(RunUntil(() => loaded, 10), "alliance data not loaded");
         }
 
         /// <summary>
@@ -297,6 +310,7 @@ namespace Game.Tests
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceApply);
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceManager);
             AllianceTests.Show(LJUIGlobal.IdUIAllianceMain);
+            AllianceTests.Loaded(new LJDtAlliance.QPAllianceAfter());
             Assert.True(RunUntil(() => Limit("Sigrid") == "Member", 10), "accepted member not shown");
 
             // Ulf (row 1) is made an elder, Bjorn (row 2) expelled, Ulf made chairman
