@@ -95,7 +95,7 @@ namespace Game.Tests
         {
             HideActivity();
             Show(LJUIGlobal.IdUIAllianceBegin);
-            Loaded(new LJDtAlliance.QPAllianceBefor());
+            Loaded(LJDataGlobal.IdDtAlliance, new LJDtAlliance.QPAllianceBefor());
             Assert.True(RunUntil(() => Shown("Item1/LJUILabelArmyName"), 10), "two alliances not listed");
             Settle();
             Transform row = FindShown("LJUIPanelAllianceBegin/LJUIAlliance").transform;
@@ -107,15 +107,15 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Runs until the alliance data a screen asked for afresh as it showed has come: a screen
-        /// shown again still shows the data it had, and the game drops a change (create, promote)
-        /// sent while its part is asked for.
+        /// Runs until the data a screen asked for afresh as it showed has come: a screen shown
+        /// again still shows the data it had, and the game drops a change (create, promote, a
+        /// boss fight's enter) sent while its part is asked for.
         /// </summary>
-        internal static void Loaded(LJDtQueryParam query)
+        internal static void Loaded(byte data, LJDtQueryParam query)
         {
             bool loaded = false;
-            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, d => loaded = true, query));
-            Assert.True(RunUntil(() => loaded, 10), "alliance data not loaded");
+            LJGame.Instance.SendMessage(null, MsgTarget.Data, new LJMsgDtQuery(data, d => loaded = true, query));
+            Assert.True(RunUntil(() => loaded, 10), "data " + data + " not loaded");
         }
 
         /// <summary>
@@ -310,7 +310,7 @@ namespace Game.Tests
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceApply);
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceManager);
             AllianceTests.Show(LJUIGlobal.IdUIAllianceMain);
-            AllianceTests.Loaded(new LJDtAlliance.QPAllianceAfter());
+            AllianceTests.Loaded(LJDataGlobal.IdDtAlliance, new LJDtAlliance.QPAllianceAfter());
             Assert.True(RunUntil(() => Limit("Sigrid") == "Member", 10), "accepted member not shown");
 
             // Ulf (row 1) is made an elder, Bjorn (row 2) expelled, Ulf made chairman
@@ -378,6 +378,7 @@ namespace Game.Tests
             Assert.Equal(1, Count(AllianceTests.requests, "LJAllianceWarOpenCmd"));
             Tap("Item10/LJUIButtonTranscript2");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap) && FindShown("Mission30001") != null, 10), "chapter map not shown");
+            AllianceTests.Loaded(LJDataGlobal.IdDtAllianceTuitu, new LJDtAllianceTuitu.QPAllianceTuitu());
             Assert.Equal("3/3", Label("LJUIPanelAllianceTuitu/LJUILabelTime2"));
 
             // the boss: its info, the lineup, the campaign's fight on auto to its result
