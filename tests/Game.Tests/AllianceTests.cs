@@ -393,7 +393,7 @@ namespace Game.Tests
     {
         private static FreshGame context;
 
-        internal static string Label(string path)
+        private static string Label(string path)
         {
             GameObject go = FindShown(path);
             return go != null ? go.GetComponent<UILabel>().text : null;
