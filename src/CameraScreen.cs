@@ -46,6 +46,7 @@ public class CameraScreen : MonoBehaviour {
 
             //Write data to disk
             byte[] bytes = screenShot.EncodeToPNG();
+            Destroy(screenShot);
             // The path is relative to the working directory and each key press overwrites the same
             // file.
             File.WriteAllBytes(FileName, bytes);
