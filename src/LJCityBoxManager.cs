@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Cymevel.Mercenary2;
 using Cymevel.Mercenary2.CameraManager;
 using Cymevel.Mercenary2.Message;
@@ -138,16 +139,16 @@ public class LJCityBoxManager : MonoBehaviour
                         {
                             LJUIDataCityBox.BoxData temp1 = new LJUIDataCityBox.BoxData();
                             // Three-field entries leave rot and scale at their defaults.
-                            temp1.pos = new Vector3(float.Parse(str2[0]), float.Parse(str2[1]), float.Parse(str2[2]));
+                            temp1.pos = new Vector3(float.Parse(str2[0], CultureInfo.InvariantCulture), float.Parse(str2[1], CultureInfo.InvariantCulture), float.Parse(str2[2], CultureInfo.InvariantCulture));
                             dataBox.allCityBoxPos.Add(n, temp1);
                             n++;
                         }
                         else if (str2.Length == 7)
                         {
                             LJUIDataCityBox.BoxData temp2 = new LJUIDataCityBox.BoxData();
-                            temp2.pos = new Vector3(float.Parse(str2[0]), float.Parse(str2[1]), float.Parse(str2[2]));
-                            temp2.rot = new Vector3(float.Parse(str2[3]), float.Parse(str2[4]), float.Parse(str2[5]));
-                            temp2.scale = float.Parse(str2[6]);
+                            temp2.pos = new Vector3(float.Parse(str2[0], CultureInfo.InvariantCulture), float.Parse(str2[1], CultureInfo.InvariantCulture), float.Parse(str2[2], CultureInfo.InvariantCulture));
+                            temp2.rot = new Vector3(float.Parse(str2[3], CultureInfo.InvariantCulture), float.Parse(str2[4], CultureInfo.InvariantCulture), float.Parse(str2[5], CultureInfo.InvariantCulture));
+                            temp2.scale = float.Parse(str2[6], CultureInfo.InvariantCulture);
                             dataBox.allCityBoxPos.Add(n, temp2);
                             n++;
                         }
@@ -180,6 +181,7 @@ public class LJCityBoxManager : MonoBehaviour
                         // list are skipped.
                         return;
                     }
+                    this.playerMe = player;
                     InsertBox();
                     continue;
                 }
