@@ -218,7 +218,7 @@ public class LJSkillAction
 
         // Runs until EndTime has elapsed. For example, startTime 2.0 and EndTime 1.5 give true
         // until ActionTime reaches 3.5.
-        return Attacker.LogicFighterDate.ActionTime - startTime < actionTab.EndTime;
+        return actionTab != null && Attacker.LogicFighterDate.ActionTime - startTime < actionTab.EndTime;
     }
 
     /// <summary>
@@ -288,8 +288,8 @@ public class LJSkillAction
     /// <returns></returns>
     public bool IsPlaying()
     {
-        // A missing attacker counts as not playing.
-        if (Attacker == null)
+        // A missing attacker or table counts as not playing.
+        if (Attacker == null || actionTab == null)
             return false;
 
         if (ActionType == ActionTypeEnum.Skill)
