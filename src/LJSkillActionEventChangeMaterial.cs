@@ -29,9 +29,13 @@ public class LJSkillActionEventChangeMaterial : LJSkillActionEventBase
     public override void OnStartEvent()
     {
         base.OnStartEvent();
+        if (eventTab.TargetIndex >= parentAction.Targets.Count || parentAction.Targets[eventTab.TargetIndex] == null)
+        {
+            return;
+        }
         if (eventTab.EventArguments.ContainsKey("time"))
         {
-            changeTime = float.Parse(eventTab.EventArguments["time"].Arg2);
+            changeTime = float.Parse(eventTab.EventArguments["time"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         // Only the first of shader, float, color and texture present in the arguments is applied.
@@ -44,15 +48,15 @@ public class LJSkillActionEventChangeMaterial : LJSkillActionEventBase
             // The float argument is "value" or "value|rise|hold|fall", e.g. "1|0.2|0.5|0.3".
             string str = eventTab.EventArguments["float"].Arg2;
             string[] rst = str.Split(new char[] { '|' });
-            argValue = float.Parse(rst[0]);
+            argValue = float.Parse(rst[0], System.Globalization.CultureInfo.InvariantCulture);
 
             // Ramp times are only taken when all four parts exist; otherwise the value just stays
             // set.
             if (rst.Length >= 4)
             {
-                chTime = float.Parse(rst[1]);
-                lastTime = float.Parse(rst[2]);
-                revertTime = float.Parse(rst[3]);
+                chTime = float.Parse(rst[1], System.Globalization.CultureInfo.InvariantCulture);
+                lastTime = float.Parse(rst[2], System.Globalization.CultureInfo.InvariantCulture);
+                revertTime = float.Parse(rst[3], System.Globalization.CultureInfo.InvariantCulture);
             }
             id = parentAction.Targets[eventTab.TargetIndex].SetFloat(eventTab.EventArguments["float"].Arg1, argValue);
         }
@@ -66,7 +70,7 @@ public class LJSkillActionEventChangeMaterial : LJSkillActionEventBase
             // ResName is parsed as an integer id for the texture, and a non-numeric name throws.
             tex.Load(int.Parse(eventTab.ResName), () =>
             {
-                this.parentAction.Targets[this.eventTab.TargetIndex].SetTexture(eventTab.EventArguments["texture"].Arg1, tex.texture);
+                this.id = this.parentAction.Targets[this.eventTab.TargetIndex].SetTexture(eventTab.EventArguments["texture"].Arg1, tex.texture);
             }
             , false);
         }
@@ -76,6 +80,10 @@ public class LJSkillActionEventChangeMaterial : LJSkillActionEventBase
     public override void OnUpdateEvent()
     { 
         base.OnUpdateEvent();
+        if (eventTab.TargetIndex >= parentAction.Targets.Count || parentAction.Targets[eventTab.TargetIndex] == null)
+        {
+            return;
+        }
         // Without "time", changeTime is float.MaxValue and this comparison is never true, so the
         // material stays changed until the event ends.
         if (parentAction.Targets[eventTab.TargetIndex].LogicFighterDate.ActionTime > (FightNumber)(changeTime + eventStartTime))
