@@ -26,9 +26,9 @@ public class LJSkillActionEventPlayAnimation : LJSkillActionEventBase
         {
             // The stop time is absolute: the attacker's current action time plus the "stoptime"
             // offset, e.g. 3.0 + 0.5 gives 3.5.
-            stopTime = (float)(parentAction.Attacker.LogicFighterDate.ActionTime + (FightNumber)float.Parse(eventTab.EventArguments["stoptime"].Arg2));
+            stopTime = (float)(parentAction.Attacker.LogicFighterDate.ActionTime + (FightNumber)float.Parse(eventTab.EventArguments["stoptime"].Arg2, System.Globalization.CultureInfo.InvariantCulture));
         }
-        if (parentAction.Targets[eventTab.TargetIndex] != null)
+        if (parentAction.Targets != null && eventTab.TargetIndex < parentAction.Targets.Count && parentAction.Targets[eventTab.TargetIndex] != null)
         {
             // Playback speed is the inverse of ActionSpeed, e.g. an ActionSpeed of 2 plays at 0.5.
             parentAction.Targets[eventTab.TargetIndex].PlayAnimation(eventTab.ResName,
@@ -45,7 +45,7 @@ public class LJSkillActionEventPlayAnimation : LJSkillActionEventBase
         if (!isStop && parentAction.Attacker.LogicFighterDate.ActionTime > (FightNumber)stopTime)
         {
             isStop = true;
-            if (parentAction.Targets[eventTab.TargetIndex] != null)
+            if (eventTab.TargetIndex < parentAction.Targets.Count && parentAction.Targets[eventTab.TargetIndex] != null)
             {
                 parentAction.Targets[eventTab.TargetIndex].StopAnimation(eventTab.ResName);
             }
@@ -56,7 +56,7 @@ public class LJSkillActionEventPlayAnimation : LJSkillActionEventBase
         base.OnEndEvent();
         // Only buff actions stop the animation when the event ends; skill animations are left to
         // finish on their own.
-        if (parentAction.Targets[eventTab.TargetIndex] != null && parentAction.ActionType == LJSkillAction.ActionTypeEnum.Buff)
+        if (eventTab.TargetIndex < parentAction.Targets.Count && parentAction.Targets[eventTab.TargetIndex] != null && parentAction.ActionType == LJSkillAction.ActionTypeEnum.Buff)
         {
             parentAction.Targets[eventTab.TargetIndex].StopAnimation(eventTab.ResName);
         }
