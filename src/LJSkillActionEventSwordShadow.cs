@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Cymevel.Mercenary2.Tool;
 using Cymevel.Mercenary2.Effect;
@@ -25,19 +26,19 @@ public class LJSkillActionEventSwordShadow : LJSkillActionEventBase
         base.OnStartEvent();
         if (eventTab.EventArguments.ContainsKey("offset"))
         {
-            offset = float.Parse(eventTab.EventArguments["offset"].Arg2);
+            offset = float.Parse(eventTab.EventArguments["offset"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("length"))
         {
-            length = float.Parse(eventTab.EventArguments["length"].Arg2);
+            length = float.Parse(eventTab.EventArguments["length"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("lefttime"))
         {
-            leftTime = float.Parse(eventTab.EventArguments["lefttime"].Arg2);
+            leftTime = float.Parse(eventTab.EventArguments["lefttime"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("endtime"))
         {
-            endTime = float.Parse(eventTab.EventArguments["endtime"].Arg2);
+            endTime = float.Parse(eventTab.EventArguments["endtime"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         effect = new LJBattleEffect();
         effect.Load(eventTab.ResName, OnEffectLoad, true);
@@ -48,7 +49,9 @@ public class LJSkillActionEventSwordShadow : LJSkillActionEventBase
     {
         if (effect == null)
             return;
-        if (effect.entity == null || parentAction.Targets[eventTab.TargetIndex].entity == null)
+        var targets = parentAction.Targets;
+        var target = targets == null ? null : targets.ElementAtOrDefault(eventTab.TargetIndex);
+        if (effect.entity == null || target == null || target.entity == null)
         {
             effect.Unload();
             return;
