@@ -66,6 +66,7 @@ public class LJSkillActionPlayer
         // An id with no action table entry leaves any current action untouched.
         if (action.actionTab != null)
         {
+            EndAction();
             curAction = action;
         }
     }
