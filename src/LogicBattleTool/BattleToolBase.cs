@@ -325,9 +325,9 @@ namespace LogicBattleTool
         public HpDropItem(int id, int hp)
         {
             Item = LogicBattle.BattleTool.LoadBattleItem(id);
-            // hp / 100 is integer division done before the conversion, so the fraction is lost:
-            // 250 gives 2.
-            Hp = (FightNumber)(hp / 100);
+            // hp is scaled by 0.01 in FightNumber units, so the fraction is kept:
+            // 250 gives 2.5.
+            Hp = hp * FightNumber.float0_0_1;
         }
     }
 }
