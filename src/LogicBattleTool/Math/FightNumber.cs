@@ -41,7 +41,7 @@ namespace LogicBattleTool.Math
             }
             else if (s.IndexOf('.') >= 0)
             {
-                return float.Parse(s);
+                return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
