@@ -44,6 +44,10 @@ namespace LogicBattleTool.Math
         public static FightNumber Sqrt(FightNumber f)
         {
             FightNumber y = f;
+            while (y / 2 > f / y)
+            {
+                y = y / 2;
+            }
             for (int i = 0; i < 10; i++)
             {
                 y = (y + f / y) / 2;
