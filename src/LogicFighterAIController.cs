@@ -830,11 +830,15 @@ public class LogicFighterAIController
         }
         changeSkillCount = 0;
         finalSkill = baseFinalSkill;
-        // This restores by position. Entries inserted by AddSkill shift the list, so restored
-        // slots follow baseSkillList order.
+        // This restores by position. Entries inserted by AddSkill sit in front of the base
+        // entries, so restored slots are aligned from the end of the list.
+        int offset = skillList.Count - baseSkillList.Count;
         for (int i = 0; i < baseSkillList.Count; i++)
         {
-            skillList[i] = baseSkillList[i];
+            if (i + offset >= 0)
+            {
+                skillList[i + offset] = baseSkillList[i];
+            }
         }
 
         ReFindSkill();
@@ -848,11 +852,12 @@ public class LogicFighterAIController
         {
             finalSkill = baseFinalSkill;
         }
+        int offset = skillList.Count - baseSkillList.Count;
         for (int i = 0; i < baseSkillList.Count; i++)
         {
-            if (baseSkillList[i] != null && baseSkillList[i].Id == skill1)
+            if (baseSkillList[i] != null && baseSkillList[i].Id == skill1 && i + offset >= 0)
             {
-                skillList[i] = baseSkillList[i];
+                skillList[i + offset] = baseSkillList[i];
             }
         }
 
