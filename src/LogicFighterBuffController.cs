@@ -74,6 +74,7 @@ public class LogicFighterBuffController
                 // when the buff goes live.
                 buffDic[iter.Key] = addBuffDic[iter.Key];
                 buffDic[iter.Key].OnAddBuff();
+                deleteKey.RemoveAll(k => k == iter.Key);
             }
             addBuffDic.Clear();
         }
@@ -412,11 +413,12 @@ public class LogicFighterBuffController
             fighter.AttributeFinal[(int)i] = fighter.AttributeBase[(int)i];
         }
 
-        // Applies factors to every buffed attribute, including primaries already scaled above, so
-        // those get the factor twice. A factor at or below MinAttribute is replaced by
-        // MinAttribute.
+        // Applies factors to every buffed attribute except primaries, which were scaled above. A
+        // factor at or below MinAttribute is replaced by MinAttribute.
         foreach (KeyValuePair<int, FightNumber> pair in tempPersentAttribute)
         {
+            if (pair.Key >= (int)FighterAttribute.Strength && pair.Key < (int)FighterAttribute.FIRST_MAX)
+                continue;
             if (tempPersentAttribute[pair.Key] > LogicBattle.BattleTool.MinAttribute)
             {
                 fighter.AttributeFinal[pair.Key] *= tempPersentAttribute[pair.Key];
@@ -428,7 +430,8 @@ public class LogicFighterBuffController
         }
         foreach (KeyValuePair<int, FightNumber> pair in tempAttribute)
         {
-            fighter.AttributeFinal[pair.Key] += tempAttribute[pair.Key];
+            if (pair.Key < (int)FighterAttribute.Strength || pair.Key >= (int)FighterAttribute.FIRST_MAX)
+                fighter.AttributeFinal[pair.Key] += tempAttribute[pair.Key];
             // Flat bonuses can push any attribute except EnergyExtra below zero; those are clamped to 0.
             if (fighter.AttributeFinal[pair.Key] < 0 && pair.Key != (int)FighterAttribute.EnergyExtra)
             {
