@@ -730,7 +730,7 @@ namespace Cymevel.Mercenary2.Character.Mercenary.Fighter
 
             bool moveSpeedChanged = LJMathf.Abs(BattleMoveSpeed - lastMoveSpeed) > 0.01f;
             bool actionSpeedChanged = LJMathf.Abs(ActionSpeed - lastActionSpeed) > 0.01f;
-            bool deltaTimeChanged = LJMathf.Abs((int)((FightNumber)lastDeltaTime - LogicFighterDate.DeltaTime)) > 0.01f;
+            bool deltaTimeChanged = LJMathf.Abs((float)((FightNumber)lastDeltaTime - LogicFighterDate.DeltaTime)) > 0.01f;
 
             lastDeltaTime = (float)LogicFighterDate.DeltaTime;
             lastMoveSpeed = BattleMoveSpeed;
@@ -1857,6 +1857,23 @@ namespace Cymevel.Mercenary2.Character.Mercenary.Fighter
             return 1;
         }
 
+        Texture GetShaderTexture(string name)
+        {
+            if (entity.GameObj != null)
+            {
+                Renderer[] re = entity.GameObj.transform.GetComponentsInChildren<Renderer>();
+
+                for (int i = 0; i < re.Length; ++i)
+                {
+                    if (re[i] != null && re[i].sharedMaterial != null && re[i].sharedMaterial.shader.name.StartsWith("Cymevel/LJNoLightColor"))
+                    {
+                        return re[i].sharedMaterial.GetTexture(name);
+                    }
+                }
+            }
+            return null;
+        }
+
         Color GetShaderColor(string name)
         {
             if (entity.GameObj != null)
@@ -2351,12 +2368,23 @@ namespace Cymevel.Mercenary2.Character.Mercenary.Fighter
         }
 
         /// <summary>
-        /// Textures bypass the override stack: no id is returned and the change cannot be undone
-        /// through ReChangeMaterial.
+        /// Pushes a texture override on one shader property and returns its undo id. The baseline
+        /// is read from the first matching material, or null if none matches.
         /// </summary>
-        public void SetTexture(string name, Texture tex)
+        public int SetTexture(string name, Texture tex)
         {
-            SetShaderTexture(name, tex);
+            changeShaderId++;
+
+            if (!changeMaterialInfoDate.ContainsKey(name))
+            {
+                changeMaterialInfoDate.Add(name, new List<FighterMaterialInfo>());
+                changeMaterialInfoDate[name].Add(new FighterMaterialInfo(0, GetShaderTexture(name)));
+            }
+            changeMaterialInfoDate[name].Add(new FighterMaterialInfo(changeShaderId, tex));
+            changeKeyDate[changeShaderId] = name;
+
+            RefreshShaderTexture(name);
+            return changeShaderId;
         }
 
         /// <summary>
@@ -2380,7 +2408,7 @@ namespace Cymevel.Mercenary2.Character.Mercenary.Fighter
         }
 
         /// <summary>
-        /// Undoes one override made by ChangeShader, SetColor or SetFloat, using the id they
+        /// Undoes one override made by ChangeShader, SetColor, SetFloat or SetTexture, using the id they
         /// returned. Unknown or already-removed ids are ignored. Each name keeps a stack whose
         /// entry 0 is the baseline captured when that name was first overridden. The top entry is
         /// what is applied, so removing an override from the middle leaves the current look alone,
@@ -2415,6 +2443,10 @@ namespace Cymevel.Mercenary2.Character.Mercenary.Fighter
                     {
                         RefreshShader();
                     }
+                    else
+                    {
+                        RefreshShaderTexture(name);
+                    }
                     break;
                 }
             }
@@ -2445,6 +2477,16 @@ namespace Cymevel.Mercenary2.Character.Mercenary.Fighter
             }
             Color cc = (Color)changeMaterialInfoDate[name][changeMaterialInfoDate[name].Count - 1].obj;
             SetShaderColor(name, cc);
+        }
+
+        void RefreshShaderTexture(string name)
+        {
+            if (!changeMaterialInfoDate.ContainsKey(name))
+            {
+                return;
+            }
+            Texture tex = (Texture)changeMaterialInfoDate[name][changeMaterialInfoDate[name].Count - 1].obj;
+            SetShaderTexture(name, tex);
         }
 
         void RefreshShader()
