@@ -462,22 +462,31 @@ namespace Cymevel.Mercenary2.Data
             protected LJEntityConfig entity = null;
             protected override void QueryImp(LJDtQueryParam param)
             {
-                this.entity = new LJEntityConfig();
+                LJEntityConfig loading = new LJEntityConfig();
+                this.entity = loading;
                 // Loading is asynchronous; OnEntityLoaded passes the text through SetQueryResult,
                 // so a second result is dropped.
-                this.entity.Load((data as LJDtConfig).resId, OnEntityLoaded, false);
+                loading.Load((data as LJDtConfig).resId, () => OnEntityLoaded(loading), false);
             }
 
             protected void OnEntityLoaded()
             {
-                string content = this.entity.GetText();
+                OnEntityLoaded(this.entity);
+            }
+
+            private void OnEntityLoaded(LJEntityConfig loaded)
+            {
+                string content = loaded.GetText();
 
                 OPSetResult pr = new OPSetResult();
                 pr.Content = content;
                 this.SetQueryResult(pr);
 
-                this.entity.Unload();
-                this.entity = null;
+                loaded.Unload();
+                if (this.entity == loaded)
+                {
+                    this.entity = null;
+                }
             }
 
             protected override void SetQueryResultImp(LJDtOperationParam param)
