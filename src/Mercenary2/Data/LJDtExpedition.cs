@@ -231,7 +231,7 @@ namespace Cymevel.Mercenary2.Data
             /// <param name="curMp">当前蓝量</param>
             public void UpdateHeroHpMp(int heroId, float curHp, float curMp)
             {
-                for (int i = 0; i < this._player.Heroes.Count; i++)
+                for (int i = 0; this._player != null && i < this._player.Heroes.Count; i++)
                 {
                     if (_player.Heroes[i].Id == heroId)
                     {
