@@ -53,8 +53,8 @@ namespace Cymevel.Mercenary2.Data
         private static string _keyCaldalioLastServerId = "_keyCaldalioLastServerId";
         /// <summary>
         /// Rewrites the per-character keys in place by prefixing "serverId+charId+". Each call
-        /// prefixes the current value, so a second call stacks another prefix, e.g.
-        /// "3+c1+3+c1+PveFightHero".
+        /// prefixes the base key name, so a second call replaces the earlier prefix, e.g.
+        /// "3+c1+PveFightHero".
         /// </summary>
         public void InitOnLogin(string charId)
         {
@@ -71,28 +71,28 @@ namespace Cymevel.Mercenary2.Data
             // The hint, pan-animation, arena-record and fight-hero keys become per server and
             // character. The voice, first-login and Stren3 hint keys, among others, stay
             // device-wide.
-            _keyToggleGetStren1Hint = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyToggleGetStren1Hint);
-            _keyToggleGetStren2Hint = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyToggleGetStren2Hint);
-            _keyToggleGetShop1Hint  = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyToggleGetShop1Hint);
-            _keyToggleGetShop2Hint  = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyToggleGetShop2Hint);
-            _keyToggleSkillHint     = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyToggleSkillHint);
-            _keyToggleStrengthHint  = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyToggleStrengthHint);
+            _keyToggleGetStren1Hint = string.Format("{0}+{1}+{2}", _serverId, _charId, "ToggleGetStren1Hint");
+            _keyToggleGetStren2Hint = string.Format("{0}+{1}+{2}", _serverId, _charId, "ToggleGetStren2Hint");
+            _keyToggleGetShop1Hint  = string.Format("{0}+{1}+{2}", _serverId, _charId, "ToggleGetShop1Hint");
+            _keyToggleGetShop2Hint  = string.Format("{0}+{1}+{2}", _serverId, _charId, "ToggleGetShop2Hint");
+            _keyToggleSkillHint     = string.Format("{0}+{1}+{2}", _serverId, _charId, "ToggleSkillHint");
+            _keyToggleStrengthHint  = string.Format("{0}+{1}+{2}", _serverId, _charId, "ToggleStrengthHint");
 
-            _keyTogglePanAnimationSkip = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyTogglePanAnimationSkip);
+            _keyTogglePanAnimationSkip = string.Format("{0}+{1}+{2}", _serverId, _charId, "TogglePanAnimationSkip");
 
-            _keyArenaRecordNotice = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyArenaRecordNotice);
-            _keyArenaRecordId = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyArenaRecordId);
+            _keyArenaRecordNotice = string.Format("{0}+{1}+{2}", _serverId, _charId, "ArenaRecordNotice");
+            _keyArenaRecordId = string.Format("{0}+{1}+{2}", _serverId, _charId, "ArenaRecordId");
 
             // The Peaked and AllianceTuitu fight-hero keys are not rewritten here, so they stay
             // shared by every server and character.
-            _keyPveFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyPveFightHero);
-            _keyPvpFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyPvpFightHero);
-            _keyActivityFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyActivityFightHero);
-            _keyExpeditionFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyExpeditionFightHero);
-            _keyMazeMainFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyMazeMainFightHero);
-            _keyMazeSubFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyMazeSubFightHero);
-            _keyPlunderFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyPlunderFightHero);
-            _keyResourceFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, _keyResourceFightHero);
+            _keyPveFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, "PveFightHero");
+            _keyPvpFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, "PvpFightHero");
+            _keyActivityFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, "ActivityFightHero");
+            _keyExpeditionFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, "ExpeditionFightHero");
+            _keyMazeMainFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, "MazeMainFightHero");
+            _keyMazeSubFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, "MazeSubFightHero");
+            _keyPlunderFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, "PlunderFightHero");
+            _keyResourceFightHero = string.Format("{0}+{1}+{2}", _serverId, _charId, "ResourceFightHero");
         }
 
         public string GetCharId()
