@@ -706,7 +706,10 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                     // old list object, so any other holder of that list also sees it emptied.
                     if(pdtAllianceBattle.isPlayerFightRecord)
                     {
-					    pdtAllianceBattle.fightRecord.Clear();
+					    if (pdtAllianceBattle.fightRecord != null)
+					    {
+					        pdtAllianceBattle.fightRecord.Clear();
+					    }
                         pdtAllianceBattle.fightRecord = paramTrue.FightRecords;
                     }
                     else
