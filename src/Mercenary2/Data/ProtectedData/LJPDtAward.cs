@@ -69,8 +69,8 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                             for (int nIndex = 0; nIndex < boxGift.pNetCmd.SignAwards[i].Award.Count; nIndex++)
                             {
                                 LJDtSignTab pNewDtSignTab = new LJDtSignTab();
-                                // SignID is the key of the month's dictionary, so two awards with
-                                // the same Times in one month make Add throw.
+                                // SignID is the key of the month's dictionary, so a later award with
+                                // the same Times in one month replaces the earlier one.
                                 pNewDtSignTab.SignID = nSign;
                                 // The casts to ushort drop the high bits of values above 65535,
                                 // e.g. 70000 becomes 4464.
@@ -79,12 +79,11 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                                 pNewDtSignTab.AwardID = (ushort)boxGift.pNetCmd.SignAwards[i].Award[nIndex].ConfigId;
                                 pNewDtSignTab.AwardNum = (ushort)boxGift.pNetCmd.SignAwards[i].Award[nIndex].Num;
                                 pNewDtSignTab.AwardType = (ushort)boxGift.pNetCmd.SignAwards[i].Award[nIndex].TypeEnum;
-                                pNewMonthAward.orgSignData.Add(pNewDtSignTab.SignID, pNewDtSignTab);
+                                pNewMonthAward.orgSignData[pNewDtSignTab.SignID] = pNewDtSignTab;
                             }
                         }
 
-                        // The flag is set only after every month is filled; if an Add throws, the
-                        // next result rebuilds from scratch.
+                        // The flag is set only after every month is filled.
                         LJUIDataSign.Instance.IsInitalized = true;
                     }
                 }
