@@ -362,8 +362,13 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                     // here.
                     lplt.RemainRewardNum = op.Res.RemainAwardXdlNum;
                     lplt.Rewards = op.Res.AwardInfos;
-                    // The null guard is on Requests, not on Rewards, so a null AwardInfos stays
-                    // null.
+                    // A null AwardInfos is replaced with an empty list. Requests is also made
+                    // non-null here.
+                    if (lplt.Rewards == null)
+                    {
+                        lplt.Rewards = new List<LJFriendAwardInfo>();
+                    }
+
                     if (lplt.Requests == null)
                     {
                         lplt.Requests = new List<LJFriendRequestInfo>();
