@@ -155,6 +155,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             // the hero info is kept because the table callbacks read it later.
             this.info = info;
             this.handler = handler;
+            preparedFlag = 0;
 
             // Scalar fields are copied right away, so they are usable before the asynchronous
             // table queries return; the combat power values stay 0 until CaculateAttributes runs.
@@ -264,7 +265,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             Tab = UI.Utils.LJUIUtils.Instance.GetHeroTab(Id);
 
             skills = new Dictionary<SkillTypeEnum, LJPDtSkill>();
-            if (info.SkillInfos.Count > 0)
+            if (info.SkillInfos != null && info.SkillInfos.Count > 0)
             {
                 foreach (var item in info.SkillInfos)
                 {
