@@ -194,7 +194,8 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             
             if (index1 >= 0&&index1<index2)
             {
-                localContent = content.Substring(index1, index2 - index1);
+                int start = index1 + AccMail.ToString().Length;
+                localContent = content.Substring(start, index2 - start);
                 List<string> items = LJStringConverter.StringToList<string>(localContent, ',');
                 AttachmentDesc = ParseMail(items);
                 // If there is no '#', index3 is -1 and the whole content is returned.
