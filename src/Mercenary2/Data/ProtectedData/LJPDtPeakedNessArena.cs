@@ -695,8 +695,8 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                     LJDtPeakedNessArena.OPPeakedNessTeamChangeResult opeakedBase = param as LJDtPeakedNessArena.OPPeakedNessTeamChangeResult;
 
                     
-                    // Only Defenders0 is checked for null. When it is present, Defenders1 and
-                    // Defenders2 are read without checks. When it is null, all three local teams
+                    // When Defenders0 is present, all three teams are replaced, and a null Defenders1
+                    // or Defenders2 leaves that team empty. When it is null, all three local teams
                     // are left as they were.
                     if (null != opeakedBase.Res.Defenders0)
                     {
@@ -711,7 +711,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                         }
                         pData.DefendTeam1.Clear();
-                        for (int i = 0; i < opeakedBase.Res.Defenders1.Count; i++)
+                        for (int i = 0; null != opeakedBase.Res.Defenders1 && i < opeakedBase.Res.Defenders1.Count; i++)
                         {
 
                             pData.DefendTeam1.Add(opeakedBase.Res.Defenders1[i]);
@@ -720,7 +720,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                         }
 
                         pData.DefendTeam2.Clear();
-                        for (int i = 0; i < opeakedBase.Res.Defenders2.Count; i++)
+                        for (int i = 0; null != opeakedBase.Res.Defenders2 && i < opeakedBase.Res.Defenders2.Count; i++)
                         {
 
                             pData.DefendTeam2.Add(opeakedBase.Res.Defenders2[i]);
