@@ -627,9 +627,8 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                 if (param is OPGetCityBoxInfo)
                 {
-                    // The city box count is lowered before the server replies; OPGetCityBoxInfoRes
-                    // lowers it again in SetChangeResultImp.
-                    pdt.cityBoxNum -= 1;
+                    // The city box count is lowered when the server replies; OPGetCityBoxInfoRes
+                    // lowers it in SetChangeResultImp.
                     Cymevel.Mercenary2.Data.Net.LJNetReqCityBox msg = new Cymevel.Mercenary2.Data.Net.LJNetReqCityBox () { fReConnect = 2 };
                     pdt.netMgr.SendRequest ( msg );
                 }
@@ -999,8 +998,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                 else if ( param is OPGetCityBoxInfoRes )
                 {
-                    // This runs in addition to the decrement made when the request was sent, so
-                    // one request lowers the count twice.
+                    // The count is lowered once here, when the server confirms the request.
                     pdt.cityBoxNum -= 1;
                     changeParams.Add ( param );
                 }
@@ -1557,9 +1555,9 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                         LJPDtHero oldHero = null;
                         if (pdt.heros.TryGetValue((ushort)heroInfo.HeroId, out oldHero))
                         {
-                            // Stops at the first hero already owned; heroes later in the same
-                            // notice are not added and OnHeroAdd is not raised.
-                            return;
+                            // A hero already owned is skipped; later heroes in the same notice
+                            // are still added.
+                            continue;
                         }
 
                         UpsightSDK.Instance.HeroSummons(heroInfo.HeroId, (int)heroInfo.Star, pdt.Level);
@@ -1663,12 +1661,11 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                         byte pos = byte.Parse(item.Key);
                         EquipPosEnum realPos = (EquipPosEnum)pos;
                         LJDtEquipment equipment = null;
-                        // A position unknown to the old hero stops processing before the notice is
-                        // queued, even though the hero has already been replaced in the
-                        // dictionary.
+                        // A position unknown to the old hero is skipped; the rest are still
+                        // applied and the notice is queued.
                         if(!oldHero.Eqipments.TryGetValue(realPos,out equipment)) 
                         {
-                            return;
+                            continue;
                         }
 
                         // Slots in the Equiped or NoEquip state are left unchanged; only other
