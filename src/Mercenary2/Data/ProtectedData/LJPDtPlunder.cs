@@ -201,11 +201,13 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                     // Needs ChallengerHeroInfo set first; a null parse here throws before any hero
                     // list is built.
                     LJUIDataExclusiveEquip.Instance.CharId = od.PlunderMyInfo.ChallengerHeroInfo.Player.CharId;
-                    od.PlunderMyInfo.ChallengerHeros.Clear();
+                    if (od.PlunderMyInfo.ChallengerHeros != null)
+                        od.PlunderMyInfo.ChallengerHeros.Clear();
                     // Takes null when the challenger record is incomplete, so readers must allow
                     // for a null list.
                     od.PlunderMyInfo.ChallengerHeros = od.ConvertRecordHero(od.PlunderMyInfo.ChallengerHeroInfo);
-                    od.PlunderMyInfo.DefendHeros.Clear();
+                    if (od.PlunderMyInfo.DefendHeros != null)
+                        od.PlunderMyInfo.DefendHeros.Clear();
                     od.PlunderMyInfo.DefendHeros = od.ConvertRecordHero(od.PlunderMyInfo.DefendHeroInfo);
                     od.IsRobSuccess = op.Res.IsRobSuccess;
                     od.GoodsInfos = op.Res.GoodsInfos;
