@@ -418,11 +418,11 @@ public class LJPDtResourceFight : LJDtResourceFight, LJIPDtNet, LJIProtectedData
                     // CharId comes from the challenger side, which is always the player who
                     // started the rob.
                     LJUIDataResourceFight.Instance.CharId=LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeroInfo.Player.CharId;
-                    LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros.Clear();
+                    if (LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros != null) LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros.Clear();
                     // The list cleared above is then replaced by a new list, or by null when
                     // ConvertRecordHero rejects the player.
                     LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros = pLJPDtResourceFight.ConvertRecordHero(LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeroInfo);
-                    LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros.Clear();
+                    if (LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros != null) LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros.Clear();
                     LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros = pLJPDtResourceFight.ConvertRecordHero(LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeroInfo);
                 }
                 OnSetQueryResult();
@@ -477,9 +477,9 @@ public class LJPDtResourceFight : LJDtResourceFight, LJIPDtNet, LJIProtectedData
                     LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeroInfo = (LJParsePlayerTools.ParsePlayer(OP.Res.PrepareResultBase.Challenger));
                     LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeroInfo = (LJParsePlayerTools.ParsePlayer(OP.Res.PrepareResultBase.Accepter));
                     LJUIDataResourceFight.Instance.CharId=LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeroInfo.Player.CharId;
-                    LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros.Clear();
+                    if (LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros != null) LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros.Clear();
                     LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros = pLJPDtResourceFight.ConvertRecordHero(LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeroInfo);
-                    LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros.Clear();
+                    if (LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros != null) LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros.Clear();
                     LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros = pLJPDtResourceFight.ConvertRecordHero(LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeroInfo);
                 }
                 else
