@@ -37,14 +37,14 @@ namespace Cymevel.Mercenary2
                     NextFreeTime = box.NextFreeTime;
                     // A reply after BoxReset treats the box as free now, and the badge shows if
                     // free draws remain.
+                    if (FreeTimes > 0 && (IsFreeNow || IsSendFresh))
+                    {
+                        SetBoxNotice(true);
+                    }
                     if (IsSendFresh)
                     {
                         IsFreeNow = true;
                         IsSendFresh = false;
-                    }
-                    if (FreeTimes > 0 && IsFreeNow)
-                    {
-                        SetBoxNotice(true);
                     }
                 }
             }
