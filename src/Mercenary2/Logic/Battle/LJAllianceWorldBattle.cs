@@ -323,7 +323,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     isEnd = true;
                     isWin = true;
                     singleBattle.Battle.OnBattleEnd();
-                    return true;
+                    return false;
                 }
                 else if (result != default(LogicBattleTool.BattleResult))
                 {
@@ -331,7 +331,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     isWin = false;
 
                     singleBattle.Battle.OnBattleEnd();
-                    return true;
+                    return false;
                 }
 
                 return false;
@@ -353,9 +353,10 @@ namespace Cymevel.Mercenary2.Logic.Battle
 
                 // Damage is read before the fighters or inputs are reset elsewhere.
                 GetTotleDemage();
-                // Clears the stored inputs first. This stage's input is then appended, so the
-                // report carries exactly one entry per list.
-                Instance.EndBattleInit();
+                // Clears the stored skill and auto inputs first. This stage's input is then
+                // appended, so the report carries exactly one entry per list.
+                Instance.playerSkillInput.Clear();
+                Instance.autoBattleInput.Clear();
 
                 if (LJUIHelperFight.Instance.FightType == LJFightType.AllianceWorldFight)
                 {
@@ -379,6 +380,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 }
                 else
                 {
+                    Instance.EndBattleInit();
                     if (isWin)
                     {
                         return new BattleStateWin();
@@ -903,8 +905,8 @@ namespace Cymevel.Mercenary2.Logic.Battle
 
             param.FighteEndBase.FireSkillInfo = skillInput;
             param.FighteEndBase.AutoBattleInfo = autoBattle;
-            param.FighteEndBase.ClickItemInput = playerClickItemInput;
-            param.FighteEndBase.ClickDropItemInput = playerClickDropItemInput;
+            param.FighteEndBase.ClickItemInput = new List<Dictionary<ushort, int>>(playerClickItemInput);
+            param.FighteEndBase.ClickDropItemInput = new List<Dictionary<ushort, int>>(playerClickDropItemInput);
             param.FighteEndBase.ChangeOut = changeOut;
             param.FighteEndBase.ChangeIn = changeIn;
             param.FighteEndBase.UsePos1 = Item1Used;
@@ -917,6 +919,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
             if (data is LJDtAllianceBattle)
             {
                 LJDtAllianceBattle eventData = data as LJDtAllianceBattle;
+                EndBattleInit();
                 if (eventData.WarResult == LJWarResult.Success)
                 {
                     battleState = new BattleStateWin();
