@@ -78,6 +78,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
         //数据资源层
 
         private bool missionLoad, monsterTeamLoad, monsterLoad, skillLoad, battleSkillLoad, buffLoad, actionLoad, heroLoad,heroTabLoad,battleItemLoad;
+        private bool tabDataReady;
         public bool SceneLoad { get { return sceneLoad; } }
         protected bool sceneLoad = false;
         //是否开启自动战斗
@@ -253,8 +254,11 @@ namespace Cymevel.Mercenary2.Logic.Battle
             // Battle setup starts only once every table in this list plus the player's heroes has
             // arrived, in whatever order the replies come. The item table is not part of this
             // gate.
-            if (missionLoad && monsterTeamLoad && monsterLoad && skillLoad && battleSkillLoad && buffLoad && actionLoad && heroTabLoad && heroLoad)
+            if (!tabDataReady && missionLoad && monsterTeamLoad && monsterLoad && skillLoad && battleSkillLoad && buffLoad && actionLoad && heroTabLoad && heroLoad)
+            {
+                tabDataReady = true;
                 OnLoadTabData();
+            }
                 
           
         }
