@@ -794,8 +794,8 @@ namespace Cymevel.Mercenary2.Logic.Battle
                         continue;
                     }
                     Vector3 pos = Instance.battlePlayerPoint[fighters[i].PositionId - 1];
-                    // The lerp start is indexed by PositionId - 1, not by i.
-                    pos = Vector3.Lerp(position[fighters[i].PositionId - 1], pos, (Time.time - StateBeginTime) / readyTime);
+                    // The lerp start is indexed by i, matching the start set in OnStateBegin.
+                    pos = Vector3.Lerp(position[i], pos, (Time.time - StateBeginTime) / readyTime);
 
                     RaycastHit hit;
                     // Casts down from 2 units above the point, over 10 units, on the layer mask
