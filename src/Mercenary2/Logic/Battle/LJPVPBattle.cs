@@ -227,7 +227,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     isEnd = true;
                     isWin = true;
                     this.singleBattle.Battle.OnBattleEnd();
-                    return true;
+                    return false;
                 }
                 // The default result means the fight is still running. Any other result that is
                 // not WIN is taken as a loss.
@@ -236,7 +236,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     isEnd = true;
                     isWin = false;
                     this.singleBattle.Battle.OnBattleEnd();
-                    return true;
+                    return false;
                 }
                 return false;
             }
