@@ -345,7 +345,7 @@ using Cymevel.Mercenary2.UI;
             }
 
             // Each recorded input round is deep-copied into protocol types. ClickItemInput and
-            // ClickDropItemInput are assigned by reference, not copied.
+            // ClickDropItemInput are copied as new outer lists.
             List<List<MercenarySoldier2.Protocols.LJFireSkillInput>> fireSkillInfo = new List<List<MercenarySoldier2.Protocols.LJFireSkillInput>>();
             for (int i = 0; i < this.playerSkillInput.Count; ++i)
             {
@@ -387,12 +387,17 @@ using Cymevel.Mercenary2.UI;
 
             param.FighteEndBase.FireSkillInfo = fireSkillInfo;
             param.FighteEndBase.AutoBattleInfo = autoBattleInfo;
-            param.FighteEndBase.ClickItemInput = this.playerClickItemInput;
-            param.FighteEndBase.ClickDropItemInput = this.playerClickDropItemInput;
+            param.FighteEndBase.ClickItemInput = CopyList(this.playerClickItemInput);
+            param.FighteEndBase.ClickDropItemInput = CopyList(this.playerClickDropItemInput);
             param.FighteEndBase.ChangeOut = changeOut;
             param.FighteEndBase.ChangeIn = changeIn;
             param.FighteEndBase.UsePos1 = this.Item1Used;
             param.FighteEndBase.UsePos2 = this.Item2Used;
+        }
+
+        private static List<T> CopyList<T>(List<T> source)
+        {
+            return source == null ? null : new List<T>(source);
         }
 
         /// <summary>
@@ -497,8 +502,8 @@ using Cymevel.Mercenary2.UI;
 
             param.FighteEndBase.FireSkillInfo = fireSkillInfo;
             param.FighteEndBase.AutoBattleInfo = autoBattleInfo;
-            param.FighteEndBase.ClickItemInput = this.playerClickItemInput;
-            param.FighteEndBase.ClickDropItemInput = this.playerClickDropItemInput;
+            param.FighteEndBase.ClickItemInput = CopyList(this.playerClickItemInput);
+            param.FighteEndBase.ClickDropItemInput = CopyList(this.playerClickDropItemInput);
             param.FighteEndBase.ChangeOut = changeOut;
             param.FighteEndBase.ChangeIn = changeIn;
             param.FighteEndBase.UsePos1 = this.Item1Used;
@@ -507,8 +512,8 @@ using Cymevel.Mercenary2.UI;
 
         /// <summary>
         /// This resets the recorded inputs and item-used flags once they have been sent, so the
-        /// next fight starts with empty input history. The lists handed over by reference are
-        /// cleared here too.
+        /// next fight starts with empty input history. The report keeps its own copies of the
+        /// click input lists.
         /// </summary>
         public void EndBattleInit()
         {
@@ -838,14 +843,14 @@ using Cymevel.Mercenary2.UI;
                     this.isEnd = true;
                     this.isWin = true;
                     this.singleBattle.Battle.OnBattleEnd();
-                    return true;
+                    return false;
                 }
                 else if (this.result != default(LogicBattleTool.BattleResult))
                 {
                     this.isEnd = true;
                     this.isWin = false;
                     this.singleBattle.Battle.OnBattleEnd();
-                    return true;
+                    return false;
                 }
 
                 return false;
@@ -895,7 +900,7 @@ using Cymevel.Mercenary2.UI;
                 // defender.
                 this.GetTotleDemage();
 
-                // This must run after the report is built, because the report shares the click
+                // This must run after the report is built, because the report is built from the
                 // input lists this clears.
                 LJResourceBattle.BattleStateBase.Instance.EndBattleInit();
 
