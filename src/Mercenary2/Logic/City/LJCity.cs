@@ -263,6 +263,7 @@ namespace Cymevel.Mercenary2.Logic.City
                 this.resourceFight = null;
             }
 
+            UI.Data.LJUIDataMain.Instance.CheckActivitySales -= OnCheckActivitySales;
             UI.Data.LJUIDataMain.Instance.UnRegister(UI.Data.LJUIDataMain.NoticeType.NewEmail, RefreshNoticeEmail);
             UI.Data.LJUIDataMain.Instance.UnRegister(UI.Data.LJUIDataMain.NoticeType.ExpFight, RefreshNoticeActiveFuben);
             UI.Data.LJUIDataMain.Instance.UnRegister(UI.Data.LJUIDataMain.NoticeType.GoldFight, RefreshNoticeActiveFuben);
