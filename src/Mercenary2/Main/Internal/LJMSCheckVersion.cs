@@ -24,6 +24,8 @@ namespace Cymevel.Mercenary2.Main.Internal
         private static string mRes = "/CResource.txt";
         private LJResPacketInfo mLocalPacketInfo;
         private LJDtGameInfo mLJDtGameInfo;
+        private List<string> mDownloadNames = new List<string>();
+        private bool mDownloadFailed;
         public LJMSCheckVersion()
             : base()
         {
@@ -179,7 +181,6 @@ namespace Cymevel.Mercenary2.Main.Internal
                 }
             }
             DownloadRes();
-            SaveServerConfig();
         }
 
         private void DownloadRes()
@@ -191,18 +192,36 @@ namespace Cymevel.Mercenary2.Main.Internal
                 {
                     LJPacketTab packetTab = mLocalPacketInfo.GetPacketTab(mServerResInfo.GetResTabs()[item].PacketId);
                     string name = string.Format("{0}/{1}/{2}{3}", (byte)packetTab.Type, packetTab.Name, item, LJResPktEditor.GetResFileExtension(packetTab.Type));
-                    LJCoroutiner.StartCoroutine(DownLoadFromServer(name));
+                    mDownloadNames.Add(name);
                 }
             }
+            LJCoroutiner.StartCoroutine(DownloadAllAndSave());
+        }
+
+        private IEnumerator DownloadAllAndSave()
+        {
+            mDownloadFailed = false;
+            foreach (string name in mDownloadNames)
+            {
+                IEnumerator download = DownLoadFromServer(name);
+                while (download.MoveNext())
+                {
+                    yield return download.Current;
+                }
+            }
+            SaveServerConfig();
         }
 
         private void SaveServerConfig()
         {
-            string pathResfinal = Application.persistentDataPath + mRes;
-            StreamWriter outFile = new StreamWriter(pathResfinal);
-            outFile.Write(mServerRes);
-            outFile.Flush();
-            outFile.Close();
+            if (!mDownloadFailed)
+            {
+                string pathResfinal = Application.persistentDataPath + mRes;
+                StreamWriter outFile = new StreamWriter(pathResfinal);
+                outFile.Write(mServerRes);
+                outFile.Flush();
+                outFile.Close();
+            }
 
             LJGame.Instance.SendMessage(this, MsgTarget.Main, new LJMsgMainChangeState()
                 {
@@ -231,6 +250,8 @@ namespace Cymevel.Mercenary2.Main.Internal
             }
             if (!string.IsNullOrEmpty(www.error))
             {
+                mDownloadFailed = true;
+                yield break;
             }
             string savePath = Application.persistentDataPath + "/" + resPath + ".assetbundle";
             string paths = Path.GetDirectoryName(resPath);
