@@ -90,7 +90,7 @@ namespace Cymevel.Mercenary2.Main
         AllianceWorldBattle = 16,
         #endregion
 
-        Quit = 16
+        Quit
     }
 
     #endregion
