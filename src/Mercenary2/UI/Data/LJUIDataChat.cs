@@ -113,9 +113,13 @@ namespace Cymevel.Mercenary2.UI.Data
 			{
 				return false;
 			}
-			// int.Parse throws when field 1 is not a number, so a message with five fields but a
-			// bad type takes the caller down.
-			this.chatType = (ChatType)int.Parse(splits[1]);
+			// A field 1 that is not a number is treated as not a chat message.
+			int typeValue;
+			if (!int.TryParse(splits[1], out typeValue))
+			{
+				return false;
+			}
+			this.chatType = (ChatType)typeValue;
 			UserNameAttack = splits[2];
 			UserNameDefense = splits[3];
 			ChatContent = splits[4];
