@@ -77,7 +77,6 @@ namespace Cymevel.Mercenary2.UI.Logic
                 // Auto-hide also sends a hide message, so the UI system closes the screen and the
                 // close callback still runs.
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
-                    OnHide();
                     LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUILoginAccount));
 					break;
         	}
