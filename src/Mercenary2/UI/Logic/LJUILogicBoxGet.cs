@@ -187,9 +187,10 @@ namespace Cymevel.Mercenary2.UI.Logic
                     LJUIUtils.Instance.ShowUIDialog(LJUIUtils.Instance.GetString("GoldLack"), LJUIUtils.Instance.GetString("Yes"), LJUIUtils.Instance.GetString("No"), DialogStyle.OK_CLOSE, OnCallBackDialogSilver);
                 }else
                 {
-                    // If gold exchange is not unlocked, only an error is shown; the panel is still
-                    // hidden below and no callback restores it.
+                    // If gold exchange is not unlocked, only an error is shown and the panel stays
+                    // visible.
                     LJUIUtils.Instance.ShowUIErrorInfo(3);
+                    return;
                 }
             }
             // The reward panel is hidden while the prompt is up; declining a prompt restores it.
@@ -334,8 +335,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         }
 
         /// <summary>
-        /// Checks vouchers for silver and gold boxes. A missing bag entry leaves the result true,
-        /// so "no item" is not treated as "not enough".
+        /// Checks vouchers for silver and gold boxes. A missing bag entry counts as not enough.
         /// </summary>
         private bool IsItemEnough(LJDtBox.LJBoxTypeEnum type, int boxNum)
         {
@@ -355,6 +355,10 @@ namespace Cymevel.Mercenary2.UI.Logic
                 }
 
                 LJDtBagItem item = LJUIDataBox.Instance.pdt.GetBagItem(LJUIDataBoxUI.Instance.GoldVolumeID);
+                if (item == null)
+                {
+                    return false;
+                }
                 if (item != null)
                 {
                     int itemValue = item.Number;
@@ -376,6 +380,10 @@ namespace Cymevel.Mercenary2.UI.Logic
                     totalValue = 10;
                 }
                 LJDtBagItem item = LJUIDataBox.Instance.pdt.GetBagItem(LJUIDataBoxUI.Instance.SilverVolumeID);
+                if (item == null)
+                {
+                    return false;
+                }
                 if (item != null)
                 {
                     int itemValue = item.Number;
