@@ -454,11 +454,11 @@ namespace Cymevel.Mercenary2.UI.Logic
                             
                         }
                     }
-                    else if (param is LJDtPlayerMe.OPAddBlackListRes)
+                    else if (param is LJDtPlayerMe.OPAddBlackListRes && dataChat.touchTargetInfo != null)
                     {
-                        // touchTargetInfo is the player picked by CheckAndFindTargetInfo; it has
-                        // to still be set when this reply arrives, so closing the panel (which
-                        // nulls it) first would add a null entry.
+                        // touchTargetInfo is the player picked by CheckAndFindTargetInfo; if
+                        // closing the panel has nulled it before this reply arrives, the reply
+                        // is skipped.
                         dataChat.BlackList.Add(dataChat.touchTargetInfo);
 
                         int count = dataChat.worldChatList.Count - 1;
