@@ -112,6 +112,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                             // the new-map panel. Each prompt is shown only if the stored id for
                             // this character is lower, so reopening the same map id does not
                             // repeat it.
+                            if (playerMe != null) _teamLevel = playerMe.Level;
                             if (_teamLevel < conditionPassId)
                             {
                                 // PlayerPrefs.GetInt returns 0 for a missing key, so the first new
@@ -321,6 +322,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 // Leaving the last normal map needs the next map's team level.
                 int conditionPassId = LJMapManager.Instance.GetNextMapLevelCondition();
 
+                if (playerMe != null) _teamLevel = playerMe.Level;
                 if (_teamLevel < conditionPassId)
                 {
                     LJUIUtils.Instance.ShowUIErrorInfo(0, conditionPassId.ToString());
