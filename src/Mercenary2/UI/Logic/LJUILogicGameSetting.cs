@@ -361,8 +361,7 @@ private void SendNewInfoToIdServer()
         }
 
         /// <summary>
-        /// Sorts teams by VIP, highest first, then by level, highest first. Ties return 1 rather
-        /// than 0, so equal teams never compare as equal.
+        /// Sorts teams by VIP, highest first, then by level, highest first. Ties return 0.
         /// </summary>
         private int CompareTeamListValue(GameServerTeam info1, GameServerTeam info2)
         {
@@ -377,7 +376,7 @@ private void SendNewInfoToIdServer()
                 else if (info1.TeamLevel > info2.TeamLevel)
                     return -1;
             }
-            return 1;
+            return 0;
         }
 
         private IEnumerator GetServerListAndTeamInfos()
