@@ -120,8 +120,12 @@ namespace Cymevel.Mercenary2.UI.Logic
         void UpdateBagInfo()
         {
             var unit = LJUIDataBag.Instance.curClickItem;
-            // curClickItem is dereferenced here, before the null test below, so a null item throws
-            // at this line.
+            // With no clicked item (a fresh ClickItemInfo holds none) this returns before it is
+            // dereferenced.
+            if (unit == null || unit.curClickItem == null)
+            {
+                return;
+            }
             if (cacheItemId == unit.curClickItem.ItemId)
             {//如果id没变就不修改
                 return;
