@@ -1083,6 +1083,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			}
 			else
 			{
+				loginPanel.EnalbeStartRotate(false);
 				www = null;
 				form = null;
 
