@@ -124,7 +124,7 @@ namespace Cymevel.Mercenary2.UI.Logic{
             		msgArg.IsCloseAuto = false;
             		LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIExclusiveRefresh, msgArg));
 				}
-				else if (LJUIHelperFight.Instance.FightType != LJFightType.PlunderFight) {//资源
+				else {
 					LJUIDataFight.Instance.fightLoseSkipToPanel = 7;
 					LJUIHelperFight.Instance.OnFightEnd(LJFightEndAction.PlunderFightRepeat);
 				}
