@@ -492,7 +492,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // 130. Days are not part of the sum, so the cooldown is taken to be under 24
                 // hours. This value is recalculated every frame and shown when the clear-CD dialog
                 // opens.
-                ClearNeedDiamond = (int)((Time.Hours * 60 + Time.Minutes) * _AllianceMasterTab.ClearDonateDiamond);
+                if (_AllianceMasterTab != null)
+                {
+                    ClearNeedDiamond = (int)((Time.Hours * 60 + Time.Minutes) * _AllianceMasterTab.ClearDonateDiamond);
+                }
                 // The countdown text is refreshed every frame while the cooldown is running.
                 CDTime.SetText(LJUIUtils.Instance.GetCountDownTime(Time, true));
             }
