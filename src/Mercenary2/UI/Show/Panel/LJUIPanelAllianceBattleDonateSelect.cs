@@ -119,7 +119,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             for (int i = 0; i < EquList.Count; i++)
             {
-                int hang = i / 3;
+                int hang = i / 5;
                 int lie = i % 5;
                 // Cell position from column and row. For example, column 1, row 0 gives x = 96 +
                 // 48 + 3.3 + 3.3 = 150.6 and y = -48 - 3.3 = -51.3.
