@@ -69,8 +69,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		public override void IntialValues()
 		{
 			// One map section holds 10 member slots, so the member count sets how many sections
-			// are used; 25 people gives 2 sections, 5 people gives 0 and is raised to 1.
-			this.bgCountNum = LJUIDataAllianceBattle.Instance.People / 10;
+			// are used; 25 people gives 3 sections, 5 people gives 1.
+			this.bgCountNum = (LJUIDataAllianceBattle.Instance.People + 9) / 10;
 			// The prefab holds four map sections, so the count is kept between 1 and 4 and never
 			// looks up a section that does not exist.
 			this.bgCountNum = Mathf.Clamp(this.bgCountNum, 1, 4);
@@ -630,12 +630,15 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			{
 				if (this.teamWrappers.Count > i)
 				{
-					if (playerInfos[i].StateInfo.IsFighting || enemyPlayerInfos[i].StateInfo.IsFighting)
+					if (playerInfos[i].StateInfo.IsFighting || (enemyPlayerInfos.Count > i && enemyPlayerInfos[i].StateInfo.IsFighting))
 					{
 						this.fightRefrsh = true;
 					}
 					this.teamWrappers[i].FillData(i, playerInfos[i], this._playerMe.CharId);
-					this.teamEnemyWrappers[i].FillData(i, enemyPlayerInfos[i], string.Empty);
+					if (enemyPlayerInfos.Count > i)
+					{
+						this.teamEnemyWrappers[i].FillData(i, enemyPlayerInfos[i], string.Empty);
+					}
 				}
 			}
 			// While any fight is running, the fight states are queried again after 10 seconds.
