@@ -96,10 +96,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
              battleResult.SetSpriteByName(_allianceBattle.AllianceFightResult.IsWin ? "UINewIconWinNew" : "UINewIconNewLose");
             starLabel.SetText(_allianceBattle.AllianceFightResult.Star.ToString());
             enemyStarLabel.SetText(_allianceBattle.AllianceFightResult.EnemyStar.ToString());
-            // The honour values are shown crosswise: the player's Honour goes to the alliance
-            // label, and AllianceHonour goes to the player label.
-            allianceHonourLabel.SetText(_allianceBattle.AllianceFightResult.Honour.ToString());
-            honourLabel.SetText(_allianceBattle.AllianceFightResult.AllianceHonour.ToString());
+            // The player's Honour goes to the player label, and AllianceHonour goes to the
+            // alliance label.
+            allianceHonourLabel.SetText(_allianceBattle.AllianceFightResult.AllianceHonour.ToString());
+            honourLabel.SetText(_allianceBattle.AllianceFightResult.Honour.ToString());
             // The player's side uses the alliance's own logo and name, and the enemy side comes
             // from the fight data.
             playerImage.SetIcon(_alliance.AllianceData.LogoId);
