@@ -754,6 +754,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			// lineups, appending hero ids in lineup order.
 			if (_allianceBattle.DefendTeam0.Count == 0 || _allianceBattle.DefendTeam1.Count == 0)
 			{
+				_allianceBattle.DefendTeam0.Clear();
+				_allianceBattle.DefendTeam1.Clear();
 				ConvertRecordHero(_allianceBattle.DefendTeam0, 0);
 				ConvertRecordHero(_allianceBattle.DefendTeam1, 1);
 			}
