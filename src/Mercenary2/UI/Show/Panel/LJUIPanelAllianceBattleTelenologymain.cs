@@ -258,11 +258,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
         }
         /// <summary>
-        /// This also fills the list without checking that the three query answers have arrived.
+        /// This also fills the list, but only once the three query answers have arrived.
         /// </summary>
         public override bool SetData(LJUIData data)
         {
-            if (data != null && data is LJUIDataAllianceBattle)
+            if (data != null && data is LJUIDataAllianceBattle
+                && _AllianceTechnologyCfg != null && _playerme != null && _alliance != null)
             {
                 FillData();
             }
