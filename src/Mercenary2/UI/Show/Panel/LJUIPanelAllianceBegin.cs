@@ -974,6 +974,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                 go.SetActive(true);
                 btnJoin.SetEnable(true);
+                btnJoin.Visible = true;
                 // Same "level|members|type" format that OnTipAllianceBtnClick splits.
                 btnAllianceInfo.userData = allianceJoinLimitLevel + "|" + allianceMemberNum + "|" + (int)type;
                 if (iconId != 0)
@@ -1141,6 +1142,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     labelAllianceId.SetText(AllianceId.ToString());
                 }
                 btnAllianceInfo.Visible = true;
+                btnJoin.Visible = true;
                 btnAllianceInfo.userData = allianceJoinLimitLevel + "|" + allianceMemberNum + "|" + (int)type;
                 if (iconId != 0)
                 {
