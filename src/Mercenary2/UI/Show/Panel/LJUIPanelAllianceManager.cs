@@ -189,6 +189,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             // _alliance is null until the guild reply arrives. At level 5 or above the max-level
             // error is shown instead of the level-up panel.
+            if(_alliance == null)
+                return;
             if(_alliance.Level>=5)
             {
                 LJUIUtils.Instance.ShowUIErrorInfo((int)LJErrorCode.ALLIANCE_LVUP_LEVEL_MAX);
