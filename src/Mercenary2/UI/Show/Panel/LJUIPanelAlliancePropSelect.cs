@@ -317,6 +317,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
                 if (itemInfo.ResType != LJItemTypeEnum.BattleItem) {
                     continue;
                 }
+                if (LJUIUtils.Instance.GetItemTab(itemInfo.ItemId) == null) {
+                    continue;
+                }
                 propItems.Add(itemInfo);
             }
 
@@ -330,8 +333,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
 
             //更新道具列表
             for (int i = 0; i < propItems.Count; i++) {
-                // m_listAll[i] assumes AddPropItem added a wrapper for every item. If an item has
-                // no table entry, no wrapper is added, and the indexes after it no longer line up.
+                // m_listAll[i] assumes AddPropItem added a wrapper for every item. Items with no
+                // table entry were left out of propItems above, so the indexes line up.
                 var vPos = GetPosByIndex(i);
                 AddPropItem(i, propItems[i], vPos);
 
