@@ -339,6 +339,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 _fightHeroWrapperList[i].FillData(this, heroId, iconId, quality, star);
             }
 
+            LJUIDataFight.Instance.LeftPartHeros.Clear();
+            LJUIDataFight.Instance.RightPartHeros.Clear();
             FillLeftPartHeroData(_dtTestArena.ArenaFightInfo.ChallengerHeros);
             FillRightPartHeroData(_dtTestArena.ArenaFightInfo.DefendHeros);
 
