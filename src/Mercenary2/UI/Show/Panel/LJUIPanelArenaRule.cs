@@ -143,7 +143,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			{
 				_dtArena = data as LJDtArena;
 			}
-			// In peak mode filling waits only for the peak data; the normal mode waits for both
+			// In peak mode filling waits for the peak data as well; both modes wait for
 			// the reward config and the arena data.
 			if (LJUIDataArena.Instance.IsPeakedNessArena)
 			{
@@ -151,7 +151,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				{
 					_Peakedness = data as LJDtPeakedNessArena;
 				}
-				if (_Peakedness != null)
+				if (_Peakedness != null && _cfgArenaReward != null && _dtArena != null)
 				{
 					FillDataArena();
 				}
