@@ -209,7 +209,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros.Clear();
                         LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros = dataTemp.ConvertRecordHero(LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeroInfo);
                         // Only nonzero item ids are stored, under keys "1" and "2". Keys left over
-                        // from an earlier record are not removed.
+                        // from an earlier record are cleared first.
+                        if(LJUIDataResourceFight.Instance.WarItems != null)
+                        {
+                            LJUIDataResourceFight.Instance.WarItems.Clear();
+                        }
                         if(LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeroInfo.UserItem != null)
                         {
                             if(LJUIDataResourceFight.Instance.WarItems == null)
