@@ -328,6 +328,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             // Every rebuild returns to the first spread, so changing a filter always reopens at
             // page 1.
+            if (_showEquips == null)
+            {
+                return;
+            }
             _showEquips.Clear();
 
             _curCover = 1;
