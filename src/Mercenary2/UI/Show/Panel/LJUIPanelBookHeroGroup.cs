@@ -682,6 +682,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     // The tooltip reads the skill table directly and always shows level 1
                     // descriptions.
                     LJDtSkillTab _skillTab = _cfgSkill.GetTab(skillId) as LJDtSkillTab;
+                    if (_skillTab == null)
+                    {
+                        LJUIDataHero.Instance.skillTipsPanelShow = false;
+                        holdBtn = false;
+                        return;
+                    }
                     HeroSkill skill = new HeroSkill();
                     skill.skillDesc = _skillTab.Desc;
                     skill.minuteDesc = _skillTab.MinuteDesc;
