@@ -967,7 +967,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             int index = 0;
             // The slots come from the six labels set up in IntialExclusiveEquipBookValue, so an
             // item with more than six attributes would index past the arrays. Slots left over from
-            // an item with more attributes are not hidden here.
+            // an item with more attributes are hidden after the loop.
             foreach (var attr in tabEquip.AttrTypes)
             {
                 ExclusiveEquipBook.propertyNames[index].SetText(LJUIUtils.Instance.GetString(((LJAttrTypeEnum)attr.Key).ToString()) + ":");
@@ -975,6 +975,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 ExclusiveEquipBook.propertyNames[index].Visible = true;
                 ExclusiveEquipBook.propertyValues[index].Visible = true;
                 ++index;
+            }
+            for (; index < ExclusiveEquipBook.propertyNames.Length; ++index)
+            {
+                ExclusiveEquipBook.propertyNames[index].Visible = false;
+                ExclusiveEquipBook.propertyValues[index].Visible = false;
             }
 
             _HeroScrollList.ClearItem();
