@@ -573,7 +573,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                     if (temp.IsAlreadyOpen)
                     {
-                        OnOpenOneBox(null);
+                        PickUpOneBox(false);
                     }
                     // The single-draw price switches to the volume item when the bag holds at
                     // least 2 of it, and the label then reads "1". Otherwise the box table's
@@ -963,7 +963,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         /// effect, and every other type uses the metal ones. The again-one button shows after
         /// animTime. A box that is already open is skipped.
         /// </summary>
-        private void PickUpOneBox()
+        private void PickUpOneBox(bool isShowHero = true)
         {
             if (oneBoxUIItems.sAnimTran != null && !oneBoxUIItems.IsOpen && oneBoxUIItems.gAnimTran != null)
             {
@@ -1010,7 +1010,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     openSound.Play();
                 }
 
-                CheckNewHero(oneBoxUIItems,true);
+                CheckNewHero(oneBoxUIItems,isShowHero);
             }
         }
 
