@@ -576,6 +576,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             widget.labelChat = scrollList.FindWidget<LJUILabel>(itemName, "LJUILabelChat");
             widget.ImgChatBg = scrollList.FindWidget<LJUIImage>(itemName, "LJUIImageChatBg");
             widget.labelTrans = scrollList.FindWidget<LJUILabel>(itemName, "LJUILabelTranslate");
+            widgetListDate.RemoveAll(w => w.trsTab == null);
             widgetListDate.Add(widget);
             return widget;
         }
@@ -608,6 +609,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             widget.labelRepoet1 = scrollList.FindWidget<LJUILabel>(itemName, "LJUILabelBattle");
             widget.labelRepoet2 = scrollList.FindWidget<LJUILabel>(itemName, "LJUILabelNameVs");
 
+            repoetwidgetListDate.RemoveAll(w => w.trsTab == null);
             repoetwidgetListDate.Add(widget);
             return widget;
         }
@@ -676,6 +678,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 if (dataChat.chatType == LJUIDataChat.ChatType.warReport || dataChat.chatType == LJUIDataChat.ChatType.Peaked || dataChat.chatType == LJUIDataChat.ChatType.ResourcewarReport)
                 {
                     widget.btnShare.userData = string.Format("{0}:{1}", dataChat.WarId.ToString(), ((int)dataChat.chatType).ToString());
+                }
+                if (dataChat.chatType == LJUIDataChat.ChatType.ResourceWarShareReport)
+                {
+                    widget.btnShare.userData = string.Format("{0}:{1}", dataChat.ResourcePage.ToString(), ((int)dataChat.chatType).ToString());
                 }
             }
 
@@ -1333,7 +1339,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // elapsed, it shows 18.
             int Seconds = (int)((nowTime - dataChat.oldWorldTime).TotalSeconds);
             // A negative result, meaning the last send is later than nowTime, falls to the
-            // "FreeChat" text instead of showing a countdown longer than the cooldown.
+            // world channel text instead of showing a countdown longer than the cooldown.
             if (Seconds < dataChat.worldChatCd && Seconds >= 0)
             {
                 if (labelFreeTime != null)
@@ -1347,7 +1353,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 if (labelFreeTime != null)
                 {
-                    labelFreeTime.SetText(LJUIUtils.Instance.GetString("FreeChat"));
+                    setWorldChannelGlobalWidget();
                 }
             }
 
