@@ -1013,14 +1013,17 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 {
                     // An engrave material that can no longer be plundered forces a fallback.
                     // openInCity is set so that FillExclusiveMaterial reselects the first valid
-                    // entry, then this method runs again on that entry. If the fallback entry is
-                    // also an engrave material that fails CanPlunderMaterial, the recursion
-                    // continues.
+                    // entry, then this method runs again on that entry. When no other entry can
+                    // be selected, the selection stays and the method does not run again.
                     if (!CanPlunderMaterial(itemTab))
                     {
+                        int previousMaterialId = LJUIDataExclusiveEquip.Instance.clickCombiningMaterialId;
                         LJUIDataExclusiveEquip.Instance.openInCity = true;
                         FillExclusiveMaterial();
-                        OpenCombiningMaterial();
+                        if (LJUIDataExclusiveEquip.Instance.clickCombiningMaterialId != previousMaterialId)
+                        {
+                            OpenCombiningMaterial();
+                        }
                         return;
                     }
                 }
@@ -1306,7 +1309,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         public override void OnUpdate()
         {
             base.OnUpdate();
-            if (materialCombiningInfo != null)
+            if (materialCombiningInfo != null && playerMe != null)
             {
                 if (CheckOpenTime())
                 {
