@@ -105,6 +105,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			// automatic retries each later timeout goes straight to the disconnect tip.
 			ConnectTipsTran.gameObject.SetActive (true);
 			DisConectTipsTran.gameObject.SetActive (false);
+			this.CancelTimer (appTimer);
 			appTimer = this.SetTimer (5, OnTimeReConnect, true);
 			this.SendMessage (OkBtnEvent);
 		}
