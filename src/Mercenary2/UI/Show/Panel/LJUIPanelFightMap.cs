@@ -348,10 +348,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void tabSelect(int idx)
         {
-            var flag = idx == 0 || idx == 1;
-            _uiCase.SetActive(flag);
-            _imgStar3.SetVisible(flag);
-            _labelStar.SetVisible(flag);
+            // Stars and the star chest are shown on both difficulties; only the tab labels swap.
+            var showStar = idx == 0 || idx == 1;
+            var flag = idx == 0;
+            _uiCase.SetActive(showStar);
+            _imgStar3.SetVisible(showStar);
+            _labelStar.SetVisible(showStar);
             _labelSelectUp.SetVisible(!flag);
             _labelSelectDown.SetVisible(flag);
             _labelEliteSelectUp.SetVisible(flag);
