@@ -271,7 +271,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // Only star counts up to 3 have a matching "win_" object; InitStar n turns on
             // starsGo[n - 1].
-            if (LJUIDataGainNewHero.Instance.HeroTab.InitStar <= 3)
+            for (int i = 0; i < starsGo.Length; i++)
+            {
+                starsGo[i].SetActive(false);
+            }
+            if (LJUIDataGainNewHero.Instance.HeroTab.InitStar >= 1 && LJUIDataGainNewHero.Instance.HeroTab.InitStar <= 3)
             {
                 starsGo[LJUIDataGainNewHero.Instance.HeroTab.InitStar - 1].SetActive(true);
             }
