@@ -76,6 +76,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             LJBhvCityController.IsEnableControl = true;
             LJGlobal.isScreen = false;
+            if (_webView != null)
+            {
+                _webView.Hide();
+            }
             base.Hide();
         }
 
@@ -132,6 +136,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     _webView.url = url;
                     _webView.Load();
                 }
+            }
+            else if (_webView != null)
+            {
+                _webView.Show();
             }
         }
 
