@@ -233,6 +233,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     float tNewTotalValue = 0;
                     foreach (KeyValuePair<byte, float> attr in equip.AttrTypes)
                     {
+                        tNewTotalValue = 0;
                         if (equip.EnhanceAttr.ContainsKey(attr.Key))
                         {
                             // The shown value is the base value plus the enhance value scaled by
@@ -244,7 +245,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         strAttrs[quality] = string.Format("{0}: {1}",
                                                           LJUIUtils.Instance.GetString(((LJAttrTypeEnum)attr.Key).ToString()),
                                                           tNewTotalValue.ToString());
-                        if (nextEngraveFactor != 0)
+                        if (nextEngraveFactor != 0 && equip.EnhanceAttr.ContainsKey(attr.Key))
                         {
                             // The gain is the difference between the next-level and current-level
                             // bonuses. With enhance 50 and factors 40 and 20, it is +10.
