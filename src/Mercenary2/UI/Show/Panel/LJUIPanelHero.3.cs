@@ -259,14 +259,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         private void OnSkillIconBtnClick(object obj)
         {
             LJUIButton btn = (LJUIButton)obj;
-            if (btn.userData.Length == 0)
+            if (btn.userData.Split('|').Length < 3)
             {
                 return;
             }
 
             // userData is "slot|skillType|level", built by UpdateHeroSkill on top of the slot
-            // index set in InitValueSkillPanel. Before the first update it holds only the slot, so
-            // indexes 1 and 2 would be out of range.
+            // index set in InitValueSkillPanel. Before the first update, and in a slot no skill has
+            // filled, it holds only the slot, and the tap is ignored above.
             LJUIDataHero.Instance.skillTipType = (SkillTypeEnum)(byte)int.Parse(btn.userData.Split('|')[1]);
 
             int iIndex = int.Parse(btn.userData.Split('|')[0]);
@@ -657,8 +657,23 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // The prefab is not cached. Each tab loads it only once, because the panel field is
             // kept after the load.
             req_msg.bNeedCache = false;
-            req_msg.Handler = OnPanelLoaded;
+            req_msg.Handler = (o, n) => { loadedResId = res_id; OnPanelLoaded(o, n); };
             LJGame.Instance.SendMessage(this, MsgTarget.Resource, req_msg);
+        }
+
+        // Resource id of the prefab whose load has just finished.
+        private int loadedResId;
+
+        private GameObject GetTabObj(int index)
+        {
+            switch (index)
+            {
+                case 0: return skill_obj;
+                case 1: return attr_obj;
+                case 2: return constel_obj;
+                case 3: return exclusive_obj;
+                default: return null;
+            }
         }
         /// <summary>
         /// 设置panel层次之前调用
@@ -699,10 +714,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             obj.name = res.name;
 
             Transform parent = null;
-            // The parent and the panel fields depend on the tab selected when the load finishes,
-            // not when it was requested. Switching tabs during a load would attach the prefab to
-            // the wrong tab.
-            switch (leftTab.GetSelectedIndex())
+            // The parent and the panel fields depend on the tab whose prefab was requested, not
+            // on the tab selected when the load finishes.
+            int tabIndex = loadedResId == 180195 ? 0 : loadedResId == 180192 ? 1 :
+                    loadedResId == 180193 ? 2 : loadedResId == 180194 ? 3 : -1;
+            switch (tabIndex)
             {
                 case 0:
                     parent = FindChild_Quick("skill_parent", cachedTransform, false);
@@ -732,7 +748,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             cur_show_obj = obj;
 
             string res_name = string.Empty;
-            switch (leftTab.GetSelectedIndex())
+            switch (tabIndex)
             {
                 case 0:
                     // In the editor the prefab's root is found by its resource name, and in a
@@ -774,6 +790,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // Depths are recalculated before AfterTabPanelShow refreshes the content, so the new
             // panel is ordered by the Pre/PostSetPanelDepth hooks.
             LJGame.Instance.ReDepth();
+            if (tabIndex != leftTab.GetSelectedIndex())
+            {
+                // Another tab is selected, so this panel stays hidden and the selected one is shown.
+                obj.SetActive(false);
+                GameObject selected = GetTabObj(leftTab.GetSelectedIndex());
+                if (selected != null) selected.SetActive(true);
+                return;
+            }
             AfterTabPanelShow();
         }
         /// <summary>
