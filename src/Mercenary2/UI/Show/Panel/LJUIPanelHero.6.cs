@@ -526,6 +526,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					float ca = 0f;
 					foreach (KeyValuePair<byte, float> attr in equipTab.AttrTypes)
 					{
+						ca = 0f;
 						if (equipTab.EnhanceAttr.ContainsKey(attr.Key)) {
 							// The enhanced part is the enhance value scaled by the factor as a
 							// percentage, and then the base value is added. Example: 200 × 15 /
