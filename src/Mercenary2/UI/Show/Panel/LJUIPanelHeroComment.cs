@@ -231,12 +231,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 _bestname.SetText(_herocomment.HeroCommentInfo[0].Name);
                 if (_herocomment.HeroCommentInfo[0].VipLevel > 0)
                 {
+                    VipIcon.Visible = true;
+                    _bestplayerVipLv.Visible = true;
                     _bestplayerVipLv.SetText(_herocomment.HeroCommentInfo[0].VipLevel.ToString());
                 }
                 else
                 {
-                    // With VIP level 0 the VIP icon and label are hidden; nothing in this panel
-                    // makes them visible again on a later refill.
+                    // With VIP level 0 the VIP icon and label are hidden; the branch above makes
+                    // them visible again on a later refill.
                     VipIcon.Visible = false;
                     _bestplayerVipLv.Visible = false;
                 }
