@@ -276,9 +276,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return;
             }
             LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
-            foreach (Wrapper wrap in heroWrappers)
+            if (heroWrappers != null)
             {
-                wrap.Destory();
+                foreach (Wrapper wrap in heroWrappers)
+                {
+                    wrap.Destory();
+                }
             }
             heroWrappers = null;
             base.Destroy();
