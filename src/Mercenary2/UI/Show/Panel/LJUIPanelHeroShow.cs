@@ -73,7 +73,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJUICharacter ui = new LJUICharacter();
                 modelsCache.Add(modelId, ui);
                 currentModelEntity = ui;
-                ui.Load(modelId, OnModelOk);
+                ui.Load(modelId, () => OnModelLoaded(ui));
             }
      
             
@@ -88,6 +88,18 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             UIUtils.ClearTranformCollider(currentModelEntity.GameObj.transform, false);
             NGUITools.SetActive(currentModelEntity.GameObj, true);
             
+        }
+
+        private void OnModelLoaded(LJUICharacter ui)
+        {
+            LJUICharacter requested = currentModelEntity;
+            currentModelEntity = ui;
+            OnModelOk();
+            currentModelEntity = requested;
+            if (ui != requested)
+            {
+                NGUITools.SetActive(ui.GameObj, false);
+            }
         }
 
         private void ClearModel()
