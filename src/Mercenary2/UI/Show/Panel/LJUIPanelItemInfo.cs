@@ -281,6 +281,7 @@ private void UpdateItemInfo(ClickItemInfo itemInfo)
 		singleCost = UIUtils.SpliteStr(tab.SellMoneys,'|',1);
 		
 		dbStr = tab.DescStory;
+		dbLabel.SetVisible(true);
 	}
 	
 	
@@ -391,8 +392,12 @@ private void UpdateItemInfo(ClickItemInfo itemInfo)
 									
 									int num = int.Parse(parms[2]);
 									
-									// coutn is not bounded by 6. A box with more than six valid
-									// entries indexes past the itemInfos array.
+									// Only as many valid entries as itemInfos has slots are shown;
+									// the rest are not displayed.
+									if(coutn >= itemInfos.Length)
+									{
+										break;
+									}
 									itemInfos[coutn].itemBtn.Visible = true;
 									
 									
