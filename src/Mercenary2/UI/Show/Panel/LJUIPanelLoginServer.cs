@@ -557,6 +557,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 maxindex = info.serversData.Count -1;
             }
             serverInfoList.ClearItem();
+            // Rows use absolute server indices, so earlier positions are held by empty entries.
+            bgList.Clear();
+            for (int k = 0; k < minindex; k++)
+            {
+                bgList.Add(null);
+            }
             bool success = serverInfoList.CreateItems(icount, "LJUIButtonSelectSevers");
 
             if (!success)
