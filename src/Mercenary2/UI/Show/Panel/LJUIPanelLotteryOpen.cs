@@ -25,7 +25,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         private LJDtPlayerMe _dtPlayer;
         private int _openChance;
         /// <summary>
-        /// Starts at 1 and is kept between the panel's showings; only the buttons below clamp it.
+        /// Starts at 1 and is kept between the panel's showings; the buttons below and each refill clamp it.
         /// </summary>
         private int _openCount = 1;
         #endregion
@@ -141,8 +141,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             else
                 _openChance = itembox.Number;
             _labelKeepCount.SetText(_openChance.ToString());
-            // The count shown here is not clamped against the new limit until a button is pressed.
-            _labelOpenCount.SetText(_openCount.ToString());
+            // The count shown here is clamped against the new limit.
+            UpdateInfo();
 
             var itemTab = LJUIUtils.Instance.GetItemTab(itemId);
             if (itemTab != null)
