@@ -404,6 +404,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         foreach (LJSweepResult item in opResult.Res.GoodsInfos)
                         {
                             sweepResults.Add(item);
+                            if (item.DrownItems == null)
+                            {
+                                item.DrownItems = new List<LJGoodsInfo>();
+                            }
                             foreach (LJGoodsInfo goodInfo in item.DrownItems)
                             {
                                 // The gold shown for a result is taken from its MysticCastleCoin
