@@ -81,6 +81,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         //保存刷新补给售价
         private int _ResetCostType, _ResetCostValue, _BuyCostType, _BuyCostValue;
         private bool _bDestroy;
+        private bool _recordNoticeRaised;
         private List<RefreshWrapper> _refreshWrappers;
         
 		private float switchAnimationLen = 0.3f;
@@ -158,6 +159,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			{
 				return false;
 			}
+			_recordNoticeRaised = false;
 			// A null argument opens the panel as modal.
 			if (arg == null)
 			{
@@ -458,13 +460,15 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					_Peakedness.mWarMap.Sort(CompareHistoryListValue);
 					string warHash = _Peakedness.mWarMap[0].RecodeId;
 					// The notice is raised only for a new latest record where the player was not
-					// the challenger. The stored id moves forward only in that case.
+					// the challenger. The stored id moves forward only in that case. A notice
+					// raised during this show is kept by the later answers.
 					if (warHash != LJPlayerSetting.Instance.ArenaRecordId
 						&& _dtPlayerMe.CharId != _Peakedness.mWarMap[0].ChallengerId)
 					{
 						LJPlayerSetting.Instance.PeakedRecordNotice = true;
 						LJPlayerSetting.Instance.ArenaRecordId = warHash;						
-					}else
+						_recordNoticeRaised = true;
+					}else if (!_recordNoticeRaised)
 					{
 						LJPlayerSetting.Instance.PeakedRecordNotice = false;
 					}
@@ -680,6 +684,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 _imgRecordNotice.SetVisible(false);
             }
+            LJPlayerSetting.Instance.PeakedRecordNotice = false;
             SendMessage(BtnRecordEvent);
 		}
 		private void OnBtnPeakedInfo(object data)
