@@ -291,7 +291,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // 刷新
             int index = 0;
             // At most ItemCount rows are filled; records beyond that are not shown.
-            for (int i = 0; i < _dtArena.mWarMap.Count; i++)
+            for (int i = 0; _dtArena.mWarMap != null && i < _dtArena.mWarMap.Count; i++)
             {
                 if (index >= ItemCount)
                     break;
