@@ -2034,6 +2034,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             int index = tab.GetSelectedIndex()+1;
             if (_curTeamIndx != index)
             {
+                if (_panelstates == PanelStates.Challenge || _panelstates == PanelStates.AllianceWorldChallenge)
+                {
+                    SavePeakedChallgnerTeamTemp();
+                }
                 ClearAllFightHeroWrapper();
                 _curTeamIndx = index;
                 UpdateTeamMember();
