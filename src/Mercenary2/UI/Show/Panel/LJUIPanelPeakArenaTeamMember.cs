@@ -163,7 +163,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         // every hero of every team.
                         bShare = false;
                     }
-                    else if (nRank < 1 && nRank >= 50)
+                    else if (nRank > 1 && nRank <= 50)
                     {
                         if (iTeam == 1)
                         {
@@ -171,7 +171,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         }
 
                     }
-                    else if (nRank < 50 && nRank >= 500)
+                    else if (nRank > 50 && nRank <= 500)
                     {
                         if (iTeam == 2)
                         {
