@@ -1525,6 +1525,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 Span = LJUIDataResourceFight.Instance.resourceInfo.ExplorEndTime - LJTime.ServerTime;
             }
+            else
+            {
+                Span = TimeSpan.Zero;
+            }
 
             // Above the configured number of minutes the countdown is plain. Below it, the
             // countdown is drawn in red.
