@@ -356,7 +356,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // stops calling back into this panel.
             ClearTempObject();
             LJCameraManager.Instance.UnRegister3DUIClickEvent("ResourceCamera", OnClick);
-            LJUIDataResourceFight.Instance.CurrentMainUI = null;
+            LJUIDataResourceFight.Instance.CurrentMapUI = null;
             base.Destroy();
         }
 
