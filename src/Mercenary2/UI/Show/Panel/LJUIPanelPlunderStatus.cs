@@ -567,8 +567,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         content = res.CurrentResNum.ToString();
                     }
 
-			        // Each point takes the next slot, so more points than slots would index past
-			        // the array.
+			        // Each point takes the next slot. Points beyond the last slot get no slot.
+			        if (index >= ResourceNum)
+			        {
+			            continue;
+			        }
 			        resourceOreInfo[index].btnResource.Visible = true;
                     resourceOreInfo[index].FillData(resourceId, content, oresId, showShield, showPoint);
 
