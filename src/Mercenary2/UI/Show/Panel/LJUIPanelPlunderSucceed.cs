@@ -410,16 +410,15 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         {
                             PlunderChipPos = int.Parse(tbItem.Params);
                         }
-                        // A nonzero MaterialType ends the whole scan, not just this entry. Goods
-                        // after it are never shown, including a Gold entry, which would leave the
-                        // money label at "0".
+                        // A nonzero MaterialType skips only this entry. Goods after it, including
+                        // a Gold entry, are still shown.
                         if (tbItem.MaterialType != 0)
-                            break;
+                            continue;
                     }
                     // Entries found in neither table take no slot. j counts only the filled slots,
                     // so shown drops stay packed from slot 1 and can be at most MaxDropEquipCount
                     // (6).
-                    if (tbEquip == null && tbItem == null) continue;
+                    if ((tbEquip == null && tbItem == null) || j >= _dropEquipWrapperList.Count) continue;
                     _dropEquipWrapperList[j].FillData(equipId, equipIconId, equipQuality, dropCount, itemType, PlunderChipPos);
                     j++;
                 }
