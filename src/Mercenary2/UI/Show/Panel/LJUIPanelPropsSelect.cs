@@ -233,7 +233,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             for (int i = 0; i < _dtPlayerMe.BagItems.Count; i++)
             {
                 LJDtBagItem curItem = _dtPlayerMe.BagItems[i];
-                if (curItem.ResType == LJItemTypeEnum.BattleItem)
+                if (curItem.ResType == LJItemTypeEnum.BattleItem && LJUIUtils.Instance.GetItemTab(curItem.ItemId) != null)
                 {
                     bagItemList.Add(curItem);
                 }
@@ -258,8 +258,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // 3 and 4. Marked items are darkened and cannot be picked again.
                 if (LJUIDataAlliancePropSelect.Instance.AllianceWorldTeamIndex == 1)
                 {
-                    // m_listAll[i] assumes AddPropItem appended one row per bag item. A skipped
-                    // unknown item shifts or overruns these indexes.
+                    // m_listAll[i] assumes AddPropItem appended one row per bag item. Unknown
+                    // items are left out of bagItemList above, so none is skipped here.
                     if (m_listAll[i].ItemId == LJUIDataProps.Instance.CurSelectProp1ItemId)
                     {
                         m_listAll[i].Select();
