@@ -195,9 +195,12 @@ private void UpdateClickItemInfo(ClickItemInfo itemInfo)
 	if(bagItem.ResType == LJItemTypeEnum.Frag
 		||bagItem.ResType == LJItemTypeEnum.HeroFrag)
 	{
-		// fragImage is never hidden here, so after a fragment it stays visible for the next
-		// non-fragment item.
+		// fragImage is shown for fragment items and hidden for all others.
 		fragImage.SetVisible(true);
+	}
+	else
+	{
+		fragImage.SetVisible(false);
 	}
 	
 	sideImage.SetSpriteByName(LJUIUtils.Instance.GetItemBIconByQuality(bagItem.ResType,(byte)bagItem.Quality));
