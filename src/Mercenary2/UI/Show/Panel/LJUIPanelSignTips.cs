@@ -105,8 +105,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             SetPanelDepth(211);
         }
         /// <summary>
-        /// Stores each returned table by its runtime type. The HeroCfg reply is kept too, but
-        /// UpdateSignGain does not wait for it.
+        /// Stores each returned table by its runtime type. UpdateSignGain waits for all five.
         /// </summary>
         private void OnDataQuery(Cymevel.Mercenary2.Data.LJData data)
         {
@@ -387,10 +386,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         /// </summary>
         void UpdateSignGain()
         {
-            // Polls once per delay tick until the item, equip, monster and model tables have
-            // arrived. HeroCfg is not part of this check, so ShowItem can still see a null
-            // heroCfg.
-            if (itemCfg == null || equipCfg == null || monsterCfg == null || modelCfg == null)
+            // Polls once per delay tick until the item, equip, monster, model and hero tables
+            // have arrived.
+            if (itemCfg == null || equipCfg == null || monsterCfg == null || modelCfg == null || heroCfg == null)
             {
                 LJBhvDelaySystem.Instance.DelayTime(UpdateSignGain, 1);
                 Debug.Log("hehe");
