@@ -143,6 +143,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         int CompareRobRecodes(LJRobRecodeInfo recodeInfo1, LJRobRecodeInfo recodeInfo2)
         {
+            if (recodeInfo1 == null || recodeInfo2 == null)
+            {
+                return (recodeInfo1 == null ? 0 : 1) - (recodeInfo2 == null ? 0 : 1);
+            }
+
             return recodeInfo1.RecodeTime.CompareTo(recodeInfo2.RecodeTime);
         }
 
