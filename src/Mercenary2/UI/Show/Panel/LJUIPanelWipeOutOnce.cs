@@ -279,11 +279,15 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             goTop.SetActive(false);
             if (data.sweepResults == null || data.sweepResults.Count == 0)
             {
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
+                LJUIDataMap.Instance.canHide = true;
                 return;
             }
             // Only a result with exactly one sweep is drawn; with several the panel stays hidden.
             if (data.sweepResults.Count != 1)
             {
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
+                LJUIDataMap.Instance.canHide = true;
                 return;
             }
 
@@ -401,6 +405,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             else
             {
+                show_add_item = true;
                 int num = 0;
                 foreach (LJGoodsInfo tempInfo in data.addItems)
                 {
@@ -504,7 +509,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         /// <summary>
         /// The UI is locked and canHide cleared before filling, and AppendOneItem undoes both at
-        /// step 2.
+        /// step 2 (UpdateWipeOncePanel at once when there is no single result to draw).
         /// </summary>
         public override bool SetData(Data.LJUIData data)
         {
