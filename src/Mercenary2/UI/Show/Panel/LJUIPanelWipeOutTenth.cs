@@ -378,10 +378,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		private void UpdateWipeTenthPanel()
 		{
 			tabIndex = 0;
-			// With no results, the panel stays locked because canHide is never set back to true on
-			// this path.
+			// With no results there is nothing to reveal, so the panel is unlocked at once.
 			if (dataMap.sweepResults == null || dataMap.sweepResults.Count == 0)
 			{
+				DelayPerFrem();
 				return;
 			}
 			
@@ -630,7 +630,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				// Height and layout depend on the raw drop count, including drops that have no
 				// config and were skipped above. So a run with five drops shows two rows even if
 				// only four have icons.
-				if (dataMap.sweepResults[tabIndex].DrownItems.Count > 4)
+				if (dataMap.sweepResults[tabIndex].DrownItems != null && dataMap.sweepResults[tabIndex].DrownItems.Count > 4)
 				{
 					thisTabOffset = tabHightTwoLine;
 					listWipeTenthGainTab[tabIndex].goAwardBottom.SetActive(true);
@@ -641,7 +641,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				{
 					thisTabOffset = tabHightOneLine;
 					listWipeTenthGainTab[tabIndex].goAwardBottom.SetActive(false);
-					if (dataMap.sweepResults[tabIndex].DrownItems.Count != 0)
+					if (dataMap.sweepResults[tabIndex].DrownItems != null && dataMap.sweepResults[tabIndex].DrownItems.Count != 0)
 					{
 						UIUtils.LayoutChild(listWipeTenthGainTab[tabIndex].goAwardTop.transform, true);
 					}
@@ -669,6 +669,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				if (dataMap.addItems == null || dataMap.addItems.Count == 0)
 				{
 					goAddTab.gameObject.SetActive(false);
+					nowPanelHight = moveOffset = 0;
 				}
 				else
 				{
