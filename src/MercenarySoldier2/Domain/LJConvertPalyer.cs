@@ -568,13 +568,13 @@ namespace Cymevel.MercenarySoldier2.Domain
              {
                  foreach (LJParseHeroDetailBase heroDetail in parsePlayer.HeroDetails)
                  {
-                     // If a detail is not an attribute detail, or its stat section was empty so
-                     // that Attrs is null, the stat reads below throw.
+                     // A detail that is not an attribute detail, or whose stat section was empty
+                     // so that Attrs is null, is skipped.
                      LJParseHeroAttrDetail attrsHeroDetail = heroDetail as LJParseHeroAttrDetail;
                      LJGameLivingAbstarct heroAttr;
-                     // The TryGetValue result is ignored, so a detail whose ConfigId matches no
-                     // hero leaves heroAttr null and the next line throws.
-                     determineHeros.TryGetValue(heroDetail.ConfigId, out heroAttr);
+                     // A detail whose ConfigId matches no hero is skipped.
+                     if (!determineHeros.TryGetValue(heroDetail.ConfigId, out heroAttr) || attrsHeroDetail == null || attrsHeroDetail.Attrs == null)
+                         continue;
                      int index = 0;
                      // The order of these assignments is the wire order of the stat totals: the
                      // value at position 0 is strength, 1 agility, and so on up to position 42.
