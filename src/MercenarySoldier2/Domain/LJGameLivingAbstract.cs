@@ -478,6 +478,7 @@ namespace Cymevel.MercenarySoldier2.Domain
             LJGameLivingAbstarct living = this.Create();
             living.ConfigId = this.ConfigId;
             living.Id = this.Id;
+            living.Name = this.Name;
             living.NormalSkill = this.NormalSkill;
             living.NormalSkillLevel = this.NormalSkillLevel;
             living.Quality = this.Quality;
