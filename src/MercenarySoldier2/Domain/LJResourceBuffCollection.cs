@@ -39,9 +39,13 @@ namespace Cymevel.MercenarySoldier2.Domain{
         public void Remove(T resourceId, LJAttrTypeEnum attrType, float value)
         {
             var resource = Get(resourceId);
+            var before = resource.GetValue(attrType);
             resource.Remove(attrType, value);
             
-            resourceAll.Remove(attrType, value);
+            if (resource.GetValue(attrType) != before)
+            {
+                resourceAll.Remove(attrType, value);
+            }
         }
 
         public void Remove(T resourceId, IEnumerable<KeyValuePair<LJAttrTypeEnum, float>> values)
@@ -50,10 +54,10 @@ namespace Cymevel.MercenarySoldier2.Domain{
             {
                 return;
             }
-            var resource = Get(resourceId);
-            resource.Remove(values);
-
-            resourceAll.Remove(values);
+            foreach (var pair in values)
+            {
+                Remove(resourceId, pair.Key, pair.Value);
+            }
         }
 
         public void Remove(LJAttrTypeEnum attrType)
