@@ -15,6 +15,7 @@ public class UIRenderAdd : MonoBehaviour {
 	
 	void Update () {
 		if(isReset) {
+			ResumeRenderQ();
 			restoreRenderQ.Clear();
 			SetChildRenderQueue();
 			isReset = false;
