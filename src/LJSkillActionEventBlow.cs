@@ -23,8 +23,10 @@ public class LJSkillActionEventBlow : LJSkillActionEventBase
         {
             height = float.Parse(eventTab.EventArguments["height"].Arg2);
         }
-        // There is no index or null check on the target here, unlike the other events.
-        parentAction.Targets[eventTab.TargetIndex].StartBlow(time, height);
+        if (eventTab.TargetIndex < parentAction.Targets.Count && parentAction.Targets[eventTab.TargetIndex] != null)
+        {
+            parentAction.Targets[eventTab.TargetIndex].StartBlow(time, height);
+        }
     }
 
     public override void OnUpdateEvent()
