@@ -185,8 +185,8 @@ public class LJSkillActionEditorController : MonoBehaviour
             for (int i = 0; i < timeStr.Length; i++)
             {
                 string[] time = timeStr[i].Split('|');
-                actionTimeList.Add(float.Parse(time[0]));
-                float demageTime = float.Parse(time[1]);
+                actionTimeList.Add(float.Parse(time[0], System.Globalization.CultureInfo.InvariantCulture));
+                float demageTime = float.Parse(time[1], System.Globalization.CultureInfo.InvariantCulture);
                 // A value of -0.01 or above is a delay in seconds. A lower value is a negative
                 // speed, turned into distance / speed. For example, distance 6 and value -12 give
                 // 0.5 s.
