@@ -17,11 +17,11 @@ public class LJSkillActionEventBlow : LJSkillActionEventBase
         base.OnStartEvent();
         if (eventTab.EventArguments.ContainsKey("time"))
         {
-            time = float.Parse(eventTab.EventArguments["time"].Arg2);
+            time = float.Parse(eventTab.EventArguments["time"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("height"))
         {
-            height = float.Parse(eventTab.EventArguments["height"].Arg2);
+            height = float.Parse(eventTab.EventArguments["height"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.TargetIndex < parentAction.Targets.Count && parentAction.Targets[eventTab.TargetIndex] != null)
         {
