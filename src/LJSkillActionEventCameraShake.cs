@@ -20,15 +20,15 @@ public class LJSkillActionEventCameraShake : LJSkillActionEventBase
         // Arguments are read before the camera check, so a missing camera only skips the shake.
         if (eventTab.EventArguments.ContainsKey("intensity"))
         {
-            intensity = float.Parse(eventTab.EventArguments["intensity"].Arg2);
+            intensity = float.Parse(eventTab.EventArguments["intensity"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("duration"))
         {
-            duration = float.Parse(eventTab.EventArguments["duration"].Arg2);
+            duration = float.Parse(eventTab.EventArguments["duration"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("interval"))
         {
-            interval = float.Parse(eventTab.EventArguments["interval"].Arg2);
+            interval = float.Parse(eventTab.EventArguments["interval"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (null == Camera.main || null == Camera.main.transform)
         {
