@@ -23,7 +23,7 @@ public class LJSkillActionEventLineEffect : LJSkillActionEventBase
         }
         if (eventTab.EventArguments.ContainsKey("lifetime"))
         {
-            lifeTime = float.Parse(eventTab.EventArguments["lifetime"].Arg2);
+            lifeTime = float.Parse(eventTab.EventArguments["lifetime"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         effect = new LJBattleEffect();
         effect.Load(eventTab.ResName, OnEffectLoad, true);
