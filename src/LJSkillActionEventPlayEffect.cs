@@ -36,7 +36,7 @@ public class LJSkillActionEventPlayEffect : LJSkillActionEventBase
 
         if (eventTab.EventArguments.ContainsKey("lifetime"))
         {
-            lifeTime = float.Parse(eventTab.EventArguments["lifetime"].Arg2);
+            lifeTime = float.Parse(eventTab.EventArguments["lifetime"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         effect = new LJBattleEffect();
         effect.Load(eventTab.ResName, OnEffectLoad, true);
