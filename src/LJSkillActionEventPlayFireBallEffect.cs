@@ -66,7 +66,7 @@ public class LJSkillActionEventPlayFireBallEffect : LJSkillActionEventBase
         {
             // A negative speed is made positive, and anything under 0.01 goes back to 1 so the
             // flight time stays finite.
-            speed = LJMathf.Abs(float.Parse(eventTab.EventArguments["speed"].Arg2));
+            speed = LJMathf.Abs(float.Parse(eventTab.EventArguments["speed"].Arg2, System.Globalization.CultureInfo.InvariantCulture));
             if (speed < 0.01f)
             {
                 speed = 1.0f;
@@ -88,15 +88,15 @@ public class LJSkillActionEventPlayFireBallEffect : LJSkillActionEventBase
 
         if (eventTab.EventArguments.ContainsKey("asp"))
         {
-            asp = float.Parse(eventTab.EventArguments["asp"].Arg2);
+            asp = float.Parse(eventTab.EventArguments["asp"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("staytime"))
         {
-            stayTime = float.Parse(eventTab.EventArguments["staytime"].Arg2);
+            stayTime = float.Parse(eventTab.EventArguments["staytime"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("round"))
         {
-            round = float.Parse(eventTab.EventArguments["round"].Arg2);
+            round = float.Parse(eventTab.EventArguments["round"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("hiteffect"))
         {
@@ -142,9 +142,9 @@ public class LJSkillActionEventPlayFireBallEffect : LJSkillActionEventBase
             // "hitshake" needs at least three numbers split by ',' or '|', e.g. "0.1,0.2,0.3";
             // fewer throws.
             string[] rst = str.Split(new char[] { ',', '|' });
-            x = float.Parse(rst[0]);
-            y = float.Parse(rst[1]);
-            z = float.Parse(rst[2]);
+            x = float.Parse(rst[0], System.Globalization.CultureInfo.InvariantCulture);
+            y = float.Parse(rst[1], System.Globalization.CultureInfo.InvariantCulture);
+            z = float.Parse(rst[2], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         effect.entity.SetPosition(pos.x, pos.y, pos.z);
