@@ -30,19 +30,19 @@ public class LJSkillActionEventScale : LJSkillActionEventBase
         }
         if (eventTab.EventArguments.ContainsKey("time"))
         {
-            durition = float.Parse(eventTab.EventArguments["time"].Arg2);
+            durition = float.Parse(eventTab.EventArguments["time"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("big"))
         {
-            big = float.Parse(eventTab.EventArguments["big"].Arg2);
+            big = float.Parse(eventTab.EventArguments["big"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("small"))
         {
-            small = float.Parse(eventTab.EventArguments["small"].Arg2);
+            small = float.Parse(eventTab.EventArguments["small"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (eventTab.EventArguments.ContainsKey("target"))
         {
-            target = float.Parse(eventTab.EventArguments["target"].Arg2);
+            target = float.Parse(eventTab.EventArguments["target"].Arg2, System.Globalization.CultureInfo.InvariantCulture);
         }
         parentAction.Targets[eventTab.TargetIndex].StartScale(target, big, small, durition);
     }
