@@ -840,9 +840,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         return;
                     }
                     //取出每个值
-                    float fValue1 = (float)System.Convert.ToDouble(t[0]);
-                    float fValue2 = (float)System.Convert.ToDouble(t[1]);
-                    float fValue3 = (float)System.Convert.ToDouble(t[2]);
+                    float fValue1 = (float)System.Convert.ToDouble(t[0], System.Globalization.CultureInfo.InvariantCulture);
+                    float fValue2 = (float)System.Convert.ToDouble(t[1], System.Globalization.CultureInfo.InvariantCulture);
+                    float fValue3 = (float)System.Convert.ToDouble(t[2], System.Globalization.CultureInfo.InvariantCulture);
                     if (fValue >= fValue1 && fValue < fValue2)
                     {
                         val = fValue3;
@@ -859,8 +859,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         return;
                     }
                     //取出每个值
-                    float fValue1 = (float)System.Convert.ToDouble(t[0]);
-                    float fValue2 = (float)System.Convert.ToDouble(t[1]);
+                    float fValue1 = (float)System.Convert.ToDouble(t[0], System.Globalization.CultureInfo.InvariantCulture);
+                    float fValue2 = (float)System.Convert.ToDouble(t[1], System.Globalization.CultureInfo.InvariantCulture);
                     int nColor = System.Convert.ToInt32(t[2]);
                     if (val > fValue1 && val <= fValue2)
                     {
