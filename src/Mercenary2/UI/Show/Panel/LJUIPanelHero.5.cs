@@ -321,9 +321,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // stacked on the same spot.
             string[] pos = starPos.Split(new char[] { '|' });
             UnityEngine.Vector3 v3;
-            v3.x = float.Parse(pos[0]);
-            v3.y = float.Parse(pos[1]);
-            v3.z = float.Parse(pos[2]);
+            v3.x = float.Parse(pos[0], System.Globalization.CultureInfo.InvariantCulture);
+            v3.y = float.Parse(pos[1], System.Globalization.CultureInfo.InvariantCulture);
+            v3.z = float.Parse(pos[2], System.Globalization.CultureInfo.InvariantCulture);
             starDots[num - 1].starDotLightBtn.cachedTransform.localPosition = v3;
             starDots[num - 1].starDotGrayBtn.cachedTransform.localPosition = v3;
         }
