@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -37,6 +38,7 @@ namespace Game.Tests
                 // resource manager, which does not run here); the logic needs none.
                 OnTabDataQueried(new LJPDtSkillActionCfg());
                 OnTabDataQueried(Table(new LJPDtBuffCfg(), "Buff"));
+                OnTabDataQueried(Table(new LJPDtPItemCfg(), "PItem"));
             }
         }
 
@@ -229,6 +231,58 @@ namespace Game.Tests
 
             Assert.Equal(para.AttrType, attack);
             Assert.Equal((double)(float)para.GetValue(1, false), (double)(buffed - after), 3);
+        }
+
+        [Fact]
+        public void StrengthBuffScalesStrengthOnce()
+        {
+            TableBattle tables = new TableBattle();
+            LogicBattle battle = NewBattle(1, new[] { 2002 }, TeamOf(tables, 2));
+            LogicFighter hero = battle.LeftFighters[0];
+            int strength = (int)FighterAttribute.Strength;
+            // strength +50% and +10
+            LogicBuff buff = new LogicBuff { Id = 900, SubId = 900, AllTime = 10, Level = 1, IsFriend = true, Type = BuffType.ATTRIBUTE, Effect = strength + ",0.5|0,10|0" };
+            buff.BuffPara = LogicBuff.Parse(buff.Type, buff.Effect);
+            hero.BuffController.AddBuff(buff, hero);
+
+            BattleResult result = BattleResult.NONE;
+            battle.Update(ref result);
+
+            Assert.Equal((double)(float)hero.AttributeBase[strength] * 1.5 + 10, (double)(float)hero.AttributeFinal[strength], 3);
+        }
+
+        [Fact]
+        public void ItemDropsWhenTheMonsterFallsUnderItsHpPercentage()
+        {
+            TableBattle tables = new TableBattle();
+            LogicBattle battle = NewBattle(7, TeamOf(tables, 3), TeamOf(tables, 2));
+            // item 1 of PItem drops when the first monster's health falls under 50 percent
+            battle.SetDropItem(new List<DropItemDate> { new DropItemDate(1, 0, 1, 50) });
+            LogicFighter monster = battle.RightFighters[0];
+            int maxHp = (int)monster.AttributeFinal[(int)FighterAttribute.MaxHp];
+            List<int> hpAtDrop = new List<int>();
+            battle.OnDropBattleItem += (id, pos) => hpAtDrop.Add(monster.Hp);
+
+            RunToEnd(battle);
+
+            int hp = Assert.Single(hpAtDrop);
+            Assert.InRange(hp, 0, maxHp / 2);
+        }
+
+        [Fact]
+        public void BuffValuesReadTheSameOnACommaDecimalDevice()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                LogicAttrBuffPara para = (LogicAttrBuffPara)LogicBuff.Parse(BuffType.ATTRIBUTE, "12,0.2|0.05,20|5");
+                Assert.Equal(0.25, (double)(float)para.GetValue(1, true), 3);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
