@@ -339,7 +339,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     Vector3 finishV3 = Instance.battlePlayerPoint[Instance.curBattleIndex][fighters[i].PositionId - 1];
                     // Lerp fraction is elapsed time over readyTime. For example, 1 s into a 2 s
                     // run puts the hero halfway.
-                    finishV3 = Vector3.Lerp(position[fighters[i].PositionId - 1], finishV3, (Time.time - StateBeginTime) / readyTime);
+                    finishV3 = Vector3.Lerp(position[i], finishV3, (Time.time - StateBeginTime) / readyTime);
                     RaycastHit hit;
                     // Casts down from 2 units above the lerped point, up to 10 units, against
                     // layer mask 8192, so the hero follows the ground height. If nothing is hit,
