@@ -384,7 +384,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     this.isEnd = true;
                     this.isWin = this.result == BattleResult.WIN;
                     this.singleBattle.Battle.OnBattleEnd();
-                    return true;
+                    return false;
                 }
 
                 return false;
