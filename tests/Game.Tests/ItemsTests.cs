@@ -517,5 +517,22 @@ namespace Game.Tests
             Assert.Equal(11, Held(20002));
             Assert.Equal(1, Count(requests, "LJCharPickCityBoxCmd"));
         }
+
+        /// <summary>
+        /// Opening one of the server's two city boxes leaves one box to show on the next visit.
+        /// </summary>
+        [Fact]
+        public void CityBoxOpenedLowersTheCountByOne()
+        {
+            InCity(nameof(OpenOneCityBox));
+        }
+
+        private static void OpenOneCityBox(List<string> requests)
+        {
+            Assert.Equal(2, Me().cityBoxNum);
+            Cymevel.Mercenary2.CameraManager.LJCameraManager.Instance.ClickObject(GameObject.Find("CityBox(Clone)"));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUICityBoxReward), 5), "no city box goods shown");
+            Assert.Equal(1, Me().cityBoxNum);
+        }
     }
 }
