@@ -236,6 +236,26 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A PvE line-up saved before going back to login is the line-up again after the next
+        /// login.
+        /// </summary>
+        [Fact]
+        public void LineupIsKeptAfterLoggingInAgain()
+        {
+            InCity(nameof(LineupAfterNextLogin));
+        }
+
+        private static void LineupAfterNextLogin(List<string> requests)
+        {
+            LJUIHelperFight.Instance.FightType = LJFightType.PveFight;
+            LJPlayerSetting.Instance.SaveFightHeroId(101, 102, -1, -1, -1);
+            BackToLogin(requests);
+            EnterCity();
+            LJUIHelperFight.Instance.FightType = LJFightType.PveFight;
+            Assert.Equal(new List<int> { 101, 102 }, LJPlayerSetting.Instance.GetFightHeros());
+        }
+
+        /// <summary>
         /// Choosing the other language tells the server and goes back to login with the other text
         /// table, kept for the next login.
         /// </summary>
