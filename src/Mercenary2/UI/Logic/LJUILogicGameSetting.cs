@@ -381,8 +381,8 @@ private void SendNewInfoToIdServer()
 
         private IEnumerator GetServerListAndTeamInfos()
         {
-            // The spinner starts here and is only stopped in ShowServerListDialog. On a network
-            // error or an empty reply it keeps spinning.
+            // The spinner starts here and is stopped in ShowServerListDialog or on a network
+            // error. On an empty reply it keeps spinning.
             thisPanel.EnalbeStartRotate(true);
             WWWForm form = new WWWForm();
             form.AddField("token", LJPlayerSetting.Instance.CaldaLioIdentityServerToken);
@@ -466,6 +466,7 @@ private void SendNewInfoToIdServer()
                 form = null;
                 yield break;
             }
+            thisPanel.EnalbeStartRotate(false);
             www = null;
             form = null;
         }
