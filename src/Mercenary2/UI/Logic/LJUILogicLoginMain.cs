@@ -478,7 +478,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 return -1;
             }
-            return 1;
+            return 0;
         }
 
         void OnGetServerInfo()
