@@ -312,6 +312,35 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Drawing a gold box again (50 diamonds) with no voucher and too few diamonds offers the
+        /// diamond purchase instead of asking the server for the draw.
+        /// </summary>
+        [Fact]
+        public void GoldBoxDrawnAgainWithoutDiamondsOffersThePurchase()
+        {
+            InCity(nameof(DrawGoldBoxAgain));
+        }
+
+        private static void DrawGoldBoxAgain(List<string> requests)
+        {
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBoxMain, true);
+            Assert.True(RunUntil(() => LJUIDataBox.Instance.Boxes != null && LJUIDataBox.Instance.Boxes.Count == 3, 5), "no boxes");
+            Tap("LJUIPanelBoxMain/LJUIButtonGoldOne");
+            for (int draws = 1; draws <= 2; draws++)
+            {
+                Assert.True(RunUntil(() => Count(requests, "LJCharBoxDrawCmd") == draws && LJUIManager.IsPanelShow(LJUIGlobal.IdUIBoxGet), 5), "no draw result");
+                RunUntil(() => false, 2);
+                GameObject panel = (GameObject)Login("FindShown", "LJUIPanelBoxGet");
+                Tap(PathTo(panel, "LJUIButtonBoxOne"));
+                Assert.True(RunUntil(() => Find(panel.transform, "LJUIButtonAgainOne").gameObject.activeInHierarchy, 5), "no draw-again button");
+                Tap(PathTo(panel, "LJUIButtonAgainOne"));
+            }
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialog), 5), "no purchase offered");
+            Assert.Equal(0, Me().Diamond);
+            Assert.Equal(2, Count(requests, "LJCharBoxDrawCmd"));
+        }
+
+        /// <summary>
         /// The path from the panel's object down to its child named name.
         /// </summary>
         private static string PathTo(GameObject panel, string name)
