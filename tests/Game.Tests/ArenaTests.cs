@@ -362,5 +362,36 @@ namespace Game.Tests
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaMain);
             RunUntil(() => false, 1);
         }
+
+        /// <summary>
+        /// A challenger's teams: one ranked 2nd to 50th (Warden, 3rd) shows his second team
+        /// marked as shared, the others not.
+        /// </summary>
+        [Fact]
+        public void PeakChallengerTeamsShowTheShareOfTheirRank()
+        {
+            Run(nameof(RunPeakTeamMember));
+        }
+
+        private static void RunPeakTeamMember()
+        {
+            InArena();
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelArenaMain/LJUIButtonPeaked");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIPeakednessArenaMain), 10), "peak arena not shown");
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelPeakArenaMain/LJUIBttonRefresh");
+            Assert.True(RunUntil(() => Label("LJUIChallenge1/LJUILabelArmyName1") == "Warden", 10), "no challengers");
+            Tap("LJUIChallenge1/LJUIButtonChaHeroIcon1");
+            Assert.True(RunUntil(() => Label("LJUIPanelPeakArenaTeamMember/LJUILabelHeroName1") == "Warden"
+                && Label("2LJUIEnterHeroIcon/LJUILabelHeroLevel6") == "1", 10), "teams not shown");
+            Assert.NotNull(FindShown("2LJUIEnterHeroIcon/LJUIImageAsk6"));
+            Assert.Null(FindShown("1LJUIEnterHeroIcon/LJUIImageAsk1"));
+            Assert.Null(FindShown("3LJUIEnterHeroIcon/LJUIImageAsk11"));
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessTeamMember);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaChallenge);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaMain);
+            RunUntil(() => false, 1);
+        }
     }
 }
