@@ -446,6 +446,35 @@ namespace Game.Tests
             Assert.True(RunUntil(() => LJUIDataLottery.Instance.MallBoxRewardItems.Count == 10, 5), "ten openings not shown");
             Assert.True(RunUntil(() => Held(21002) == 1 && Me().Gold == 2200, 5), "the ten openings' chests or gains not in hand");
         }
+
+        /// <summary>
+        /// Reopened after ten openings have left two chests and two keys, the opening panel offers
+        /// two openings, not the ten chosen before, and opening spends just those two.
+        /// </summary>
+        [Fact]
+        public void OpeningCountFollowsTheChestsLeft()
+        {
+            InCity(nameof(OpenLastChest));
+        }
+
+        private static void OpenLastChest(List<string> requests)
+        {
+            Tap("LJUIPanelAssist/LJUIButtonOpen");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILotteryMain), 5), "no chest screen");
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelLotteryMain/LJUIButtonOpen");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILotteryOpen), 5), "no opening panel");
+            Tap("LJUIPanelLotteryOpen/LJUIButtonAddDouble");
+            Tap("LJUIPanelLotteryOpen/LJUIButtonSell");
+            Assert.True(RunUntil(() => Held(21002) == 2, 5), "ten openings not spent");
+
+            Tap("LJUIPanelLotteryGainMulti/LJUIButtonEnsure");
+            Tap("LJUIPanelLotteryMain/LJUIButtonOpen");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUILotteryOpen)
+                && ((GameObject)Login("FindShown", "LJUIPanelLotteryOpen/LJUILabelSellSum")).GetComponent<UILabel>().text == "2", 5), "the count is not the two openings left");
+            Tap("LJUIPanelLotteryOpen/LJUIButtonSell");
+            Assert.True(RunUntil(() => LJUIDataLottery.Instance.MallBoxRewardItems.Count == 2 && Held(21002) == 0, 5), "not the two openings left are asked");
+        }
         /// <summary>
         /// With the store stand-in set to paid (this test's own call), an order from the pay list
         /// is validated with the server: its diamonds (60) and VIP points arrive; the same order
