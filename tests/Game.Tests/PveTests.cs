@@ -11,6 +11,7 @@ using Cymevel.Mercenary2.Message;
 using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Manager;
+using Cymevel.MercenarySoldier2.Protocols;
 using UnityEngine;
 using UnityEngine.Internal;
 using Xunit;
@@ -245,6 +246,44 @@ namespace Game.Tests
             LJUIUtils().HidePanel(LJUIGlobal.IdUIMissionInfo);
             LJUIUtils().HidePanel(LJUIGlobal.IdUIFightMap);
             LJMapManager.Instance.SetMissionId(10001);
+        }
+
+        [Fact]
+        public void TenSweepsShownAgainStartAtTheTop()
+        {
+            Run(nameof(RunTenSweepsTwice));
+        }
+
+        /// <summary>
+        /// Ten sweeps' results without bonus items, as the mission info shows them
+        /// (LJUILogicMissionInfo.OnGetItems), twice: the second list's first tab sits where the
+        /// first one's did.
+        /// </summary>
+        private static void RunTenSweepsTwice()
+        {
+            InCity();
+            float top = 0;
+            for (int shown = 0; shown < 2; shown++)
+            {
+                List<LJSweepResult> results = new List<LJSweepResult>();
+                for (int i = 0; i < 10; i++)
+                {
+                    results.Add(new LJSweepResult { CharExp = 10, Gold = 100, DrownItems = new List<LJGoodsInfo>() });
+                }
+                LJUIDataMap.Instance.sweepResults = results;
+                LJUIDataMap.Instance.addItems = new List<LJGoodsInfo>();
+                LJUIDataMap.Instance.MazeWipeOut = false;
+                LJGame.Instance.SendMessage(null, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIWipeOutTenth, new LJMsgUIShow.MsgArg { IsModel = true, IsCloseAuto = true, obj = LJUIDataMap.Instance }));
+                Assert.True(RunUntil(() => Child("LJUIPanelWipeOutTenth", "LJUIGain9") != null && Child("LJUIPanelWipeOutTenth", "LJUIGain9").activeSelf && LJUIDataMap.Instance.canHide, 15), "ten sweeps' results not shown");
+                float y = Child("LJUIPanelWipeOutTenth", "LJUIGain0").transform.localPosition.y;
+                if (shown == 0)
+                {
+                    top = y;
+                }
+                Assert.Equal(top, y);
+                LJUIUtils().HidePanel(LJUIGlobal.IdUIWipeOutTenth);
+                Assert.True(RunUntil(() => !LJUIManager.IsPanelShow(LJUIGlobal.IdUIWipeOutTenth), 5), "results not closed");
+            }
         }
 
         [Fact]
