@@ -291,6 +291,25 @@ namespace Game.Tests
             Assert.Equal(0, Chips(34001) + Chips(34002) + Chips(34003));
         }
 
+        /// <summary>
+        /// After the first material, the second one's last chip robbed and combined: no chip of
+        /// either material is left, and the screen stays.
+        /// </summary>
+        internal static void RunCombineLastChips()
+        {
+            RunRobAndCombine();
+            Assert.True(RunUntil(() => FindShown("LJUIPanelCombiningPlunderChip/LJUIButtonCombiningMovementThree3") != null, 10), "second material not shown");
+            RunUntil(() => false, 1);
+            Rob("LJUIPanelCombiningPlunderChip/LJUIButtonCombiningMovementThree3");
+            StartRob();
+            Assert.True(RunUntil(() => Chips(34006) == 1, 5), "third chip of the second material not taken");
+            Tap("LJUIPanelCombiningPlunderChip/LJUIButtonEvolveOpen");
+            Assert.True(RunUntil(() => Chips(33002) == 1, 5), "second material not combined");
+            RunUntil(() => false, 5);
+            Assert.True(LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveEquip), "combine screen gone");
+            Assert.Equal(0, Chips(34004) + Chips(34005) + Chips(34006));
+        }
+
         [Fact]
         public void RobRecordsListedAndReplayed()
         {
@@ -342,6 +361,22 @@ namespace Game.Tests
         public void EnemyPointGrabbedChangesHandsAndIsRecorded()
         {
             PlunderTests.Run(nameof(PlunderTests.RunGrab), ref context, ref fresh);
+        }
+    }
+
+    /// <summary>
+    /// Every chip combined, in a game of its own: the chips the other rob tests count are gone.
+    /// </summary>
+    [Collection("Started game")]
+    public class PlunderChipTests
+    {
+        private static FreshGame context;
+        private static Type fresh;
+
+        [Fact]
+        public void LastChipsCombinedKeepTheScreen()
+        {
+            PlunderTests.Run(nameof(PlunderTests.RunCombineLastChips), ref context, ref fresh);
         }
     }
 }
