@@ -204,9 +204,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeroInfo = LJParsePlayerTools.ParsePlayer(LJUIDataResourceFight.Instance.FightePrepareResult.Challenger);
                         LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeroInfo = LJParsePlayerTools.ParsePlayer(LJUIDataResourceFight.Instance.FightePrepareResult.Accepter);
                         LJUIDataResourceFight.Instance.CharId = LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeroInfo.Player.CharId;
-                        LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros.Clear();
+                        if (LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros != null) LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros.Clear();
                         LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros = dataTemp.ConvertRecordHero(LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeroInfo);
-                        LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros.Clear();
+                        if (LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros != null) LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros.Clear();
                         LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros = dataTemp.ConvertRecordHero(LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeroInfo);
                         // Only nonzero item ids are stored, under keys "1" and "2". Keys left over
                         // from an earlier record are cleared first.
