@@ -3635,11 +3635,15 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                         {
                             Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.OtherPlayer = false;
                         }
-                        Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros.Clear();
+                        if (Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros != null) Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros.Clear();
                         Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeros = ConvertRecordHero(Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.ChallengerHeroInfo);
-                        Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros.Clear();
+                        if (Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros != null) Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros.Clear();
                         Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeros = ConvertRecordHero(Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeroInfo);
 
+                        if (Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.WarItems != null)
+                        {
+                            Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.WarItems.Clear();
+                        }
                         if (Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.PlunderMyInfo.DefendHeroInfo.UserItem != null)
                         {
                             if (Cymevel.Mercenary2.UI.Data.LJUIDataResourceFight.Instance.WarItems == null)
