@@ -386,7 +386,7 @@ namespace Game.Tests
                 Login("Tap", "LJUIPanelLoginMain/LJUIButtonStart");
                 Assert.True(RunUntil(() => RunState is Cymevel.Mercenary2.Main.Internal.LJMSCity, 30), "city not reached");
 
-                // the fight select panel's part (stage 3): the lineup and the mission
+                // the fight select panel's part: the lineup and the mission
                 Cymevel.Mercenary2.LJUIHelperFight.Instance.FightType = Cymevel.Mercenary2.LJFightType.PveFight;
                 LJPlayerSetting.Instance.SaveFightHeroId(101, 102, -1, -1, -1);
                 Assert.True(RunUntil(() => Cymevel.Mercenary2.LJMapManager.Instance.GetMissionTab(10001) != null, 5), "no mission table");
@@ -407,7 +407,7 @@ namespace Game.Tests
                 // mission 10001 fights monster team 1 (2001, 2001), then team 3 (2001, 2002, 2001)
                 Assert.Matches("\"Accepter\":\\[\\{\"Index\":0,\"Id\":2001,[^\\]]*\"Index\":1,\"Id\":(2001,[^\\]]*\\],\"CurAccepterIndex\":0|2002,[^\\]]*\"Index\":2,\"Id\":2001,[^\\]]*\\],\"CurAccepterIndex\":1)", end);
 
-                // the win / lose panel's button (stage 3)
+                // the win / lose panel's button
                 RunUntil(() => false, 1);
                 Cymevel.Mercenary2.LJUIHelperFight.Instance.OnFightEnd(Cymevel.Mercenary2.UI.Data.LJFightEndAction.StayCity);
                 Assert.True(RunUntil(() => RunState is Cymevel.Mercenary2.Main.Internal.LJMSCity, 30), "not back in the city; state " + RunState);
