@@ -608,7 +608,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
 
             public override BattleStateBase OnStateEnd()
             {
-                LJUIUtils.Instance.HidePanel(142);
+                LJUIUtils.Instance.HidePanel(UI.LJUIGlobal.IdUIVirtualFight);
                 // Both indices advance, so CurBattleRound now points one past the wave just
                 // fought. Code after this and DestoryEffect rely on that offset.
                 Instance.curBattleIndex++;
@@ -1920,11 +1920,11 @@ namespace Cymevel.Mercenary2.Logic.Battle
             {
                 if (missionTab.IsBoss)
                 {
-                    LJUIUtils.Instance.ShowPanel(142);
+                    LJUIUtils.Instance.ShowPanel(UI.LJUIGlobal.IdUIVirtualFight);
                 }
                 else
                 {
-                    LJUIUtils.Instance.ShowPanel(21);
+                    LJUIUtils.Instance.ShowPanel(UI.LJUIGlobal.IdUIFightField);
                 }
                 if (LJUIHelperFight.Instance.FightType == LJFightType.AllianceFight && alliancePdt != null)
                 {
@@ -2160,7 +2160,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 // based on the server result.
                 if (LJUIHelperFight.Instance.FightType == LJFightType.AllianceFight)
                 {
-                    LJUIUtils.Instance.ShowPanel(160, true);
+                    LJUIUtils.Instance.ShowPanel(UI.LJUIGlobal.IdUIAllianceFightResult, true);
                 }
                 else if (serverResult == LJWarResult.Success)
                 {

@@ -117,7 +117,7 @@ namespace Cymevel.Mercenary2.UI.Data
         /// </summary>
         private bool ShowNoticePanel()
         {
-            LJUIUtils.Instance.ShowPanel(121);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIGameNotice);
             return true;
         }
     }

@@ -98,7 +98,7 @@ namespace Cymevel.Mercenary2.UI.Data
             if (LJHelperCheckOpen.Instance.CheckIsOpen(Cymevel.MercenarySoldier2.Protocols.LJFunTypeEnum.ShopSpecial))
             {
 
-                Utils.LJUIUtils.Instance.ShowPanel(79);
+                Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMall);
             
             }
         }
@@ -126,7 +126,7 @@ namespace Cymevel.Mercenary2.UI.Data
                 }
                 // The expedition shop opens its own panel and skips the shared shop panel and the
                 // refresh timer.
-                Utils.LJUIUtils.Instance.ShowPanel(195);
+                Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdExpeditionShop);
                 return true;
             }
             else if (shopType == LJShopType.ShopMatch)
@@ -170,7 +170,7 @@ namespace Cymevel.Mercenary2.UI.Data
                     return false;
                 }
                 // The resource shop also uses its own panel and skips the refresh timer.
-                Utils.LJUIUtils.Instance.ShowPanel(198);
+                Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIResourceWarShop);
                 return true;
             }
             // The main panel is hidden before the shared shop panel is shown.

@@ -48,7 +48,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 				case LJUIDefine.PanelBaseMessage.PanelHide:
 					break;
 				case LJUIDefine.PanelBaseMessage.PanelAutoHide:
-					LJUIUtils.Instance.HidePanel(193);
+					LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIGoogleAchevementDialog);
 					break;
 			}
 		}
@@ -58,7 +58,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			// 关闭
 			if(message.CompareTo(Show.Panel.LJUIPanelAchievementMain.CloseBtnClickEvent) == 0)
 			{
-				LJUIUtils.Instance.HidePanel(193);
+				LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIGoogleAchevementDialog);
 			}
 			else if(message.CompareTo(Show.Panel.LJUIPanelAchievementMain.showAchievementEvent) == 0)
 			{
@@ -67,7 +67,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		}
 		void OnShowAchevement()
 		{
-			LJUIUtils.Instance.HidePanel(193);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIGoogleAchevementDialog);
 			Cymevel.Mercenary2.LJDtAchievement.Instance.ShowAchievementPanel();
 		}
 		

@@ -36,7 +36,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 				string message = (string)(obj);
 				if(message.CompareTo(Show.Panel.LJUIPanelActivity4Awards.CloseBtnClickEvent) == 0)
 				{
-					LJUIUtils.Instance.HidePanel(190);
+					LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIActivityAward);
 				 }
 
 			}

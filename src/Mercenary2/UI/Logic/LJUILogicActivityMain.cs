@@ -43,7 +43,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			// 关闭
 			if(message.CompareTo(Show.Panel.LJUIPanelActivity.CloseBtnClickEvent) == 0)
 			{
-				LJUIUtils.Instance.HidePanel(186);
+				LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIActivityPanelMain);
 				LJUIDataMain.Instance.SetNoticeType(LJUIDataMain.NoticeType.ActivityChange, !LJUIDataMain.Instance.GetNoticeTypeState(LJUIDataMain.NoticeType.ActivityChange));
 			}			
 		}

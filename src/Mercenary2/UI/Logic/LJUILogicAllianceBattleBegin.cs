@@ -101,9 +101,9 @@ namespace Cymevel.Mercenary2.UI.Logic
     /// </summary>
     public void AllianceBattleClose()
     {
-      LJUIUtils.Instance.HidePanel(233);
-      LJUIUtils.Instance.ShowPanel(8, false, false, false, null);
-      LJUIUtils.Instance.ShowPanel(89, true, false, true, null);
+      LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleBegin);
+      LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMain, false, false, false, null);
+      LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceMain, true, false, true, null);
     }
 
     public void AllianceBattleBegin()
@@ -142,12 +142,12 @@ namespace Cymevel.Mercenary2.UI.Logic
 
     public void AllianceBattleHonourshop()
     {
-      LJUIUtils.Instance.ShowPanel(200, true, false, true, null);
+      LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleShop, true, false, true, null);
     }
 
     public void AllianceBattleSingupInfo()
     {
-      LJUIUtils.Instance.ShowPanel(199, true, false, true, null);
+      LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleSingUp, true, false, true, null);
     }
 
     /// <summary>

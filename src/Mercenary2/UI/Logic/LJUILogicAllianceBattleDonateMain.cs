@@ -93,7 +93,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
     private void CloseBtnClickEvent()
     {
-      LJUIUtils.Instance.HidePanel(206);
+      LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleDonateMain);
     }
   }
 }

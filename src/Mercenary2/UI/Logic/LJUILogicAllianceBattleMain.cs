@@ -77,7 +77,7 @@ namespace Cymevel.Mercenary2.UI.Logic
     {
       LJUIDataSign.Instance.wordsTipsType = WordsTipsType.AllianceBattleRule;
       // The rule type must be set before panel 60 opens so it shows alliance battle rules.
-      LJUIUtils.Instance.ShowPanel(60, true, true, false, null);
+      LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUITipsInfo, true, true, false, null);
     }
 
     /// <summary>
@@ -85,9 +85,9 @@ namespace Cymevel.Mercenary2.UI.Logic
     /// </summary>
     private void OnCloseBtnClick()
     {
-      LJUIUtils.Instance.HidePanel(202);
-      LJUIUtils.Instance.ShowPanel(89, true, false, false, null);
-      LJUIUtils.Instance.ShowPanel(8, false, false, false, null);
+      LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleMain);
+      LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceMain, true, false, false, null);
+      LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMain, false, false, false, null);
     }
   }
 }

@@ -66,7 +66,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // The count goes up on every close, whether or not the player rated, and before panel
             // 150 is hidden.
             LJPlayerSetting.Instance.GameRateTime++;
-            LJUIUtils.Instance.HidePanel(150);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIEvaluate);
         }
 
         private void HidePanelAndRate()

@@ -165,15 +165,15 @@ namespace Cymevel.Mercenary2.UI.Logic
                 // shown, so the switch between screens takes no clicks.
                 UICamera.currentCamera.enabled = false;
                 LJUIDataResourceFight.Instance.NotClear = false;
-                LJUIUtils.Instance.ShowPanel(218, true, false, true, null);
-                LJUIUtils.Instance.ShowPanel(222, false, false, false, null);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPlunderMain, true, false, true, null);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPlunderStatus, false, false, false, null);
             }
             // The cast assumes this logic is always bound to an LJUIPanelFightSelect; any other
             // panel type would make panel null here.
             LJUIPanelFightSelect panel = Panel as LJUIPanelFightSelect;
             panel.OnBackBtnOperation();
             // Panel 15 is hidden only after the back operation has run on this panel.
-            LJUIUtils.Instance.HidePanel(15);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightSelect);
         }
         #endregion
     }

@@ -68,7 +68,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 Application.Quit();
                 return;
             }
-            LJUIUtils.Instance.HidePanel(121);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIGameNotice);
 
             //第一次隐藏公告的时候，强制播放剩下的引导剧情
             if(LJUIDataGameNotice.Instance.alreadyStart == false)

@@ -85,7 +85,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void Close()
         {
-            LJUIUtils.Instance.HidePanel(240);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIGiftPreview);
         }
         #endregion
     }

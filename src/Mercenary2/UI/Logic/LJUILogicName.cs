@@ -201,7 +201,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         private void HidePanel()
         {
-            LJUIUtils.Instance.HidePanel(11);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMainName);
         }
     }
 }

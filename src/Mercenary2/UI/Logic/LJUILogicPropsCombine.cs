@@ -52,18 +52,18 @@ namespace Cymevel.Mercenary2.UI.Logic
 		{
 			if (message.CompareTo("CloseBtnClickEvent") == 0)
 			{
-				LJUIUtils.Instance.HidePanel(113);
+				LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPropsCombine);
                 if (LJUIDataProps.Instance.OpenFromPanelPropsSelect)
                 {
                     LJUIDataProps.Instance.OpenFromPanelPropsSelect = false;
-                    LJUIUtils.Instance.ShowPanel(114);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPropsSelect);
                 }
                 // This flag lives on the alliance prop select data, which is separate from
                 // LJUIDataProps.
                 if (LJUIDataAlliancePropSelect.Instance.OpenFromPanelPropsSelect)
                 {
                     LJUIDataAlliancePropSelect.Instance.OpenFromPanelPropsSelect = false;
-                    LJUIUtils.Instance.ShowPanel(241);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAlliancePropSelect);
                 }
 			}
 		}

@@ -45,7 +45,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 				case LJUIDefine.PanelBaseMessage.PanelHide:
 					break;
 				case LJUIDefine.PanelBaseMessage.PanelAutoHide:
-					LJUIUtils.Instance.HidePanel(114);
+					LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPropsSelect);
 					break;
 			}
 		}

@@ -91,7 +91,7 @@ namespace Cymevel.Mercenary2.UI.Logic {
 
         //选择游戏语言
         private void OnLanguageBtnClick() {
-            LJUIUtils.Instance.ShowPanel(152, true, true, false, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUILanuageSetting, true, true, false, null);
         }
 
         //关闭菜单
@@ -135,8 +135,8 @@ namespace Cymevel.Mercenary2.UI.Logic {
         private void OnGameSettingBtnClick() {
             // Panel 10 is hidden first so the game settings panel 143 replaces it instead of
             // stacking on top.
-            LJUIUtils.Instance.HidePanel(10);
-            LJUIUtils.Instance.ShowPanel(143, true, false, true, null);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMainInfo);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIGameSetting, true, false, true, null);
         }
 
         //显示游戏公告

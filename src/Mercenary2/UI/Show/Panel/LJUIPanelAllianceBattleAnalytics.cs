@@ -235,9 +235,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         LJUIDataAllianceBattle.Instance.CharRank = operateInfo.FightReplay.RandomSeed;
                         LJUIDataAllianceBattle.Instance.SetAllianceBattleReplyData(operateInfo.FightReplay.FightInfos);  
 						
-						LJUIUtils.Instance.HidePanel(201);
-						LJUIUtils.Instance.HidePanel(202);
-                        LJUIUtils.Instance.HidePanel(212);
+						LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleHistory);
+						LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleMain);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleAnalytics);
 						
 						LJUIHelperFight.Instance.GoToFight(LJFightType.AllianceWorldAutoReplayFight);
 					}

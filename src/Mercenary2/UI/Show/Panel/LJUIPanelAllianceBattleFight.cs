@@ -715,7 +715,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnBtnPauseClick(object obj)
         {
-            LJUIUtils.Instance.ShowPanel(22, true, false, false, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightPause, true, false, false, null);
         }
 
         private void OnHeroHpChange(int index, float value)

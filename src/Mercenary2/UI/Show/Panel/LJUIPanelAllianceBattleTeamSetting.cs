@@ -314,7 +314,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 // the request at once.
                 if (!LJUIPanelDialogEx.ToggleState && (this._alliancebattleteamsetting.EnrollInfo[this._alliance.AllianceData.CharAlliacneInfos[Convert.ToInt32((data as LJUIButton).userData)].CharId] == LJAllianceWorldEnrollStateTypeEnum.Enroll))
                 {
-                    LJUIUtils.Instance.ShowPanel(130, true, false, false, null);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIDialogEx, true, false, false, null);
                     // The request is sent only when the dialog closes with Ok. Any other result
                     // drops the change.
                     LJUIPanelDialogEx.SetCallBack(delegate {

@@ -418,7 +418,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
             }
 
             // The panel is only reached when the player's rank is above the selected member's.
-            LJUIUtils.Instance.ShowPanel(95, true);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAlliancePromote, true);
         }
         
         /// <summary>

@@ -78,7 +78,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 						if(levelUp.level >= 5)
 						{
 							LJUIUtils.Instance.ShowUIErrorInfo(220,string.Empty);
-							LJUIUtils.Instance.HidePanel(231);
+							LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceLevelUp);
 						    LJUIUtils.Instance.EnableUI();
 						}
 						else
@@ -138,7 +138,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			if(levelCur >= 5)
 			{
 				LJUIUtils.Instance.ShowUIErrorInfo(220,string.Empty);
-				LJUIUtils.Instance.HidePanel(231);
+				LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceLevelUp);
 				LJUIUtils.Instance.EnableUI();
 				return;
 			}

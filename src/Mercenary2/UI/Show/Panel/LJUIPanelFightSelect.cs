@@ -475,7 +475,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 CancelTimer(timerId);
                 descLabel.SetTextByKeyWord("SelectEnterOnTheStageHero", "", "");
                 _btnNext.Visible = false;
-                LJUIUtils.Instance.HidePanel(15);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightSelect);
             }
             else
             {
@@ -820,7 +820,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 LJUIDataArena.Instance.IsChangeDefendHeroMode = false;
                 SaveDefendHeroId();
-                LJUIUtils.Instance.HidePanel(15);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightSelect);
             }
             else
             {
@@ -883,7 +883,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     // only on Ok.
                     if (!LJUIPanelDialogEx.ToggleState && _readyHeroWrapperList.Count >= 5 && !CheckSeatIsFull())
                     {
-                        LJUIUtils.Instance.ShowPanel(130, true);
+                        LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIDialogEx, true);
                         LJUIPanelDialogEx.SetCallBack(() =>
                         {
                             if (LJUIPanelDialogEx.Operate == OperateType.Ok)
@@ -968,7 +968,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             // Tells the picker panel which slot to fill; the choice is read back in SwitchTop.
             LJUIDataProps.Instance.PrepChoosePropIndex = 1;
-            LJUIUtils.Instance.ShowPanel(114, true, true);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPropsSelect, true, true);
         }
         private void OnProps2ChangeBtnClick(object obj)
         {
@@ -983,7 +983,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 return;
             }
             LJUIDataProps.Instance.PrepChoosePropIndex = 2;
-            LJUIUtils.Instance.ShowPanel(114, true, true);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPropsSelect, true, true);
         }
 
         /// <summary>

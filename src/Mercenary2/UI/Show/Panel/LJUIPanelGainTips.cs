@@ -64,7 +64,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         /// </summary>
         void OnAniEnd()
         {
-            LJUIUtils.Instance.HidePanel(172);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPanelGainTips);
         }
     }
 }

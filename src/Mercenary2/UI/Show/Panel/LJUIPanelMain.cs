@@ -514,7 +514,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // The full-cover backdrop is used only when panel 30 is not shown. When it is shown,
             // the menu opens without a backdrop or auto close.
-            if (!LJUIManager.IsPanelShow(30))
+            if (!LJUIManager.IsPanelShow(LJUIGlobal.IdUIAssist))
             {
                 LJUIDataMainOPMenuBack.Instance.IsFullBack = true;
             }

@@ -151,7 +151,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 						}
 
 						//显示完成特效界面
-						LJUIUtils.Instance.ShowPanel(110);
+						LJUIUtils.Instance.ShowPanel(LJUIGlobal.IDUITaskReward);
 
 						//刷新任务列表
 						LJGame.Instance.SendMessage(this, MsgTarget.Data,
