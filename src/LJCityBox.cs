@@ -36,7 +36,7 @@ public class LJCityBox : MonoBehaviour
                 if ((Time.time - openTime) > ani["open"].length)
                 {
                     LJDtPlayerMe.OPGetCityBoxInfo op = new LJDtPlayerMe.OPGetCityBoxInfo();
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(184, new LJDtOperationParam[] { op }));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
                     // Re-enables UI input that OnClick disabled; skipping this would leave the UI
                     // locked after the box is destroyed.
                     LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
@@ -46,7 +46,7 @@ public class LJCityBox : MonoBehaviour
             else
             {
                 LJDtPlayerMe.OPGetCityBoxInfo op = new LJDtPlayerMe.OPGetCityBoxInfo();
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(184, new LJDtOperationParam[] { op }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
                 LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
                 UnityEngine.Object.Destroy(goSelf);
             }

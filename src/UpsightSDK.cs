@@ -78,12 +78,12 @@ public class UpsightSDK {
 
         // Both query results arrive through OnDataQuery. OnMissionComplete reports non-PvP fights
         // only after both configs have been stored.
-        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(39, new DataQueryHandler(OnDataQuery),
+        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgExpedition, new DataQueryHandler(OnDataQuery),
                 new LJDtQueryParam[] {
                 new LJData.QPAll(),
             }));
 
-        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(9, new DataQueryHandler(OnDataQuery),
+        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMission, new DataQueryHandler(OnDataQuery),
                 new LJDtQueryParam[] {
                 new LJData.QPAll(),
             }));

@@ -86,7 +86,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 // null config.
                 if (this._heroCfg == null)
                 {
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(10, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[] { new LJData.QPAll() }));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[] { new LJData.QPAll() }));
                 }
                 // These checks are independent ifs, not else-ifs, so a param matching more than
                 // one type would send more than one request.

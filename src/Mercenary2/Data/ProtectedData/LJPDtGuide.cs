@@ -126,12 +126,12 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = false;
                 arg.IsCloseAuto = false;
-                // UI id 75 is the tutorial panel. It is shown non-modal, and the UI does not close
+                // IdUIGuide is the tutorial panel. It is shown non-modal, and the UI does not close
                 // it on its own.
                 LJGame.Instance.SendMessage(
                     this,
                     MsgTarget.UI,
-                    new LJMsgUIShow(75, arg));
+                    new LJMsgUIShow(UI.LJUIGlobal.IdUIGuide, arg));
             }
 
             private void HideGuidePanel()
@@ -139,7 +139,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                 LJGame.Instance.SendMessage(
                     this,
                     MsgTarget.UI,
-                    new LJMsgUIHide(75));
+                    new LJMsgUIHide(UI.LJUIGlobal.IdUIGuide));
             }
 
             #endregion

@@ -2153,7 +2153,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 LJGame.Instance.SendMessage(
                     this, 
                     MsgTarget.UI, 
-                    new LJMsgUIHide(21)
+                    new LJMsgUIHide(UI.LJUIGlobal.IdUIFightField)
                 );
 
                 // Guild fights always show their own result panel. Other fights show win or loss
@@ -2176,7 +2176,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                     arg.IsModel = true;
                     arg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this,MsgTarget.UI,new LJMsgUIShow(23,arg));
+                    LJGame.Instance.SendMessage(this,MsgTarget.UI,new LJMsgUIShow(UI.LJUIGlobal.IdUIFightWin,arg));
                 }
                 else
                 {
@@ -2192,7 +2192,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     arg.IsModel = true;
                     arg.IsCloseAuto = false;
                     arg.IsShowFullBack = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(24, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UI.LJUIGlobal.IdUIFightLose, arg));
                     
                 }
                 // && binds tighter than ||. This fires when the client lost but the server says

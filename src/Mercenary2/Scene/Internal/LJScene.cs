@@ -38,7 +38,7 @@ namespace Cymevel.Mercenary2.Scene.Internal
             LJDtQueryParam[] qp = { new LJData.QPAll() };
             // The query is answered later through OnDataQueried. Until that runs, entity stays
             // null and Update does nothing.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(2, new DataQueryHandler(OnDataQueried), qp));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgScene, new DataQueryHandler(OnDataQueried), qp));
         }
 		
 		// 更新
@@ -146,7 +146,7 @@ namespace Cymevel.Mercenary2.Scene.Internal
             this.sceneId = sceneId;
             this.loadedHandler = loadedHandler;
             LJDtQueryParam[] qp = { new LJData.QPAll() };
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(2, new DataQueryHandler(OnDataQueried), qp));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgScene, new DataQueryHandler(OnDataQueried), qp));
         }
 
         // 更新

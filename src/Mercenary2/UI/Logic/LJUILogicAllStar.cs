@@ -128,7 +128,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 
         void HidePanel()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(156));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIAllianceAllStar));
         }
 
         void ProcessPanelMessage(string message)

@@ -123,12 +123,12 @@ namespace Cymevel.Mercenary2.UI.Logic
           var parameter = new LJMsgUIShow.MsgArg();
           parameter.IsModel = true;
           parameter.IsCloseAuto = true;
-          LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(234, parameter));
+          LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdAllianceBattleNumber, parameter));
         }
       }
       else
       {
-        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(196, new LJDtOperationParam[] { new LJDtAllianceBattle.OPAllianceBattleJoin() }));
+        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, new LJDtOperationParam[] { new LJDtAllianceBattle.OPAllianceBattleJoin() }));
       }
     }
 
@@ -137,7 +137,7 @@ namespace Cymevel.Mercenary2.UI.Logic
       var parameter = new LJMsgUIShow.MsgArg();
       parameter.IsModel = true;
       parameter.IsCloseAuto = true;
-      LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(201, parameter));
+      LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdAllianceBattleHistory, parameter));
     }
 
     public void AllianceBattleHonourshop()
@@ -160,7 +160,7 @@ namespace Cymevel.Mercenary2.UI.Logic
       var parameter = new LJMsgUIShow.MsgArg();
       parameter.IsModel = true;
       parameter.IsCloseAuto = true;
-      LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(60, parameter));
+      LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUITipsInfo, parameter));
     }
   }
 }

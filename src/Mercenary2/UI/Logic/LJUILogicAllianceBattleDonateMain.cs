@@ -80,7 +80,7 @@ namespace Cymevel.Mercenary2.UI.Logic
     {
       var da = new LJDtAllianceBattle.OPAllianceBattleDonate();
       da.DonationType = LJUIDataAllianceBattle.Instance.DonateType;
-      LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(196, new LJDtOperationParam[] { da }));
+      LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, new LJDtOperationParam[] { da }));
     }
 
     /// <summary>
@@ -88,7 +88,7 @@ namespace Cymevel.Mercenary2.UI.Logic
     /// </summary>
     private void ClearCdTime()
     {
-      LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(196, new LJDtOperationParam[] { new LJDtAllianceBattle.OPAllianceBattleClearDonateCD() }));
+      LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, new LJDtOperationParam[] { new LJDtAllianceBattle.OPAllianceBattleClearDonateCD() }));
     }
 
     private void CloseBtnClickEvent()

@@ -49,8 +49,8 @@ namespace Cymevel.Mercenary2.UI.Logic
           {
             // The change handler is registered on show and removed in CloseSceren, so it is
             // attached only while the panel is open.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(196, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(195, OndataQuery, new LJDtQueryParam[] { new LJDtAlliance.QPAllianceAfter() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OndataQuery, new LJDtQueryParam[] { new LJDtAlliance.QPAllianceAfter() }));
             break;
           }
         case LJUIDefine.PanelBaseMessage.PanelHide:
@@ -115,7 +115,7 @@ namespace Cymevel.Mercenary2.UI.Logic
       // The shared dictionary is passed itself, not a copy, so later edits to DonateItem before
       // sending change what is sent.
       da.Items = LJUIDataAllianceBattle.Instance.DonateItem;
-      LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(196, new LJDtOperationParam[] { da }));
+      LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtAllianceBattle, new LJDtOperationParam[] { da }));
     }
 
     /// <summary>
@@ -123,7 +123,7 @@ namespace Cymevel.Mercenary2.UI.Logic
     /// </summary>
     public void CloseSceren()
     {
-      LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(196, OnDataChange));
+      LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAllianceBattle, OnDataChange));
       LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleDonateSelect);
     }
   }

@@ -93,7 +93,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         void HidePanel()
         {
             // 155 is this panel's raw id for the hide message.
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(155));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIAllianceDamageList));
         }
 
         void ProcessPanelMessage(String message)

@@ -24,8 +24,8 @@ namespace Cymevel.Mercenary2.UI.Logic
 			{
 				blackListPanel = (LJUIPanelChatBlackList)Panel;
 				Panel.AddMsgHandler(OnPanelMsgHandler);
-				// The handler registered here is removed on PanelDestory; both use id 184.
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(184, new DataChangeHandler(OnDataChange)));
+				// The handler registered here is removed on PanelDestory; both use IdDtPlayerMe.
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, new DataChangeHandler(OnDataChange)));
 				return true;
 			}
 			return false;
@@ -42,7 +42,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 				}
 				else if (msg == LJUIDefine.PanelBaseMessage.PanelDestory)
 				{
-					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(184, new DataChangeHandler(OnDataChange)));
+					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, new DataChangeHandler(OnDataChange)));
 				}
 				else if (msg == LJUIDefine.PanelBaseMessage.PanelShow)
 				{
@@ -66,7 +66,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			LJUIDataChat.Instance.blackListPanelShow = false;
 			blackListPanel.HideList();
 			// Clears the show flag before the list hides, so the shared data matches the screen.
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(77));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIChatBlackList));
 		}
 
 		/// <summary>
@@ -78,7 +78,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			// Uses touchTargetInfo, so the player must be chosen before the remove button is
 			// pressed.
 			param.CharId = LJUIDataChat.Instance.touchTargetInfo.CharId;
-			LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtOperation(184,new LJDtOperationParam[]{param}));//发送删除黑名单请求
+			LJGame.Instance.SendMessage(this,MsgTarget.Data,new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe,new LJDtOperationParam[]{param}));//发送删除黑名单请求
 		}
 
 		private void OnDataChange(LJData data,List<LJDtOperationParam> changeParams)

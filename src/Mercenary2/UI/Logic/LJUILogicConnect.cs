@@ -57,14 +57,14 @@ namespace Cymevel.Mercenary2.UI.Logic
             // the saved request is retried.
             LJDtLogin.QPDisConnect req = new LJDtLogin.QPDisConnect();
             req.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(183, null, req));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, null, req));
 
             LJDtLogin.QPReLogin req2 = new LJDtLogin.QPReLogin();
             // This reuses the request stored in LJUIDataRelogin. If nothing was stored, Res is
             // null.
             req2.Res = LJUIDataRelogin.Instance.Req;
             req2.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(183, null, req2));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, null, req2));
         }
     }
 }

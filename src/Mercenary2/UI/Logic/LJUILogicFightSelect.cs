@@ -98,7 +98,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     // Refresh is set on every resource request, so each press sends the current
                     // lineup and point.
                     grabeParam.Refresh = true;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(209,
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtResourceFight,
                                                                     new DataQueryHandler(OnBattleDataQueried), new LJDtQueryParam[] { grabeParam }));
                 }
                 else if (LJUIDataResourceFight.Instance.resourceWarType == LJUIDataResourceFight.ResourceWarType.PlunderFight)
@@ -110,7 +110,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     // raid, which sets it to true.
                     beGrabedParam.IsCryptonym = false;
                     beGrabedParam.Refresh = true;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(209,
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtResourceFight,
                                                                     new DataQueryHandler(OnBattleDataQueried), new LJDtQueryParam[] { beGrabedParam }));
 
                 }
@@ -121,7 +121,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     beGrabedParam.LineupHeroIds = LJPlayerSetting.Instance.GetFightHeros();
                     beGrabedParam.IsCryptonym = true;
                     beGrabedParam.Refresh = true;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(209,
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtResourceFight,
                                                                     new DataQueryHandler(OnBattleDataQueried), new LJDtQueryParam[] { beGrabedParam }));
                 }
                 // Returning here is required even when resourceWarType matches no branch, because

@@ -40,11 +40,11 @@ namespace Cymevel.Mercenary2.UI.Logic
 
             // Listens for changes to data 191 to get new guide notices; removed again on
             // PanelDestory.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(191, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtGuide, OnDataChange));
 
             // Loads the trigger config once; until it arrives getGuideTab returns null and any
             // guide notice hides panel 75.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(38, OnDataQueried, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgGuideTrigger, OnDataQueried, new LJData.QPAll()));
             
             return true;
         }
@@ -104,7 +104,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         LJGuideEventManager.GetSingleton.resetPreTimeScale = true;
                         LJGuideEventManager.GetSingleton.resetPreTimeScaleValue = 0f;
                     }
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(191, OnDataChange));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtGuide, OnDataChange));
                     break;
             }
         }
@@ -124,7 +124,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // With no target to hand the tap to, the tap just closes panel 75.
             if (LJGlobal.guiderTargetObj == null)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(75));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIGuide));
 				return;
             }
             // Finishing the step is sent before the click is passed on, so the guide system sees
@@ -180,7 +180,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJDtGuideTriggerTab dtGuide = getGuideTab(guideId);
             if (dtGuide == null)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(75));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIGuide));
                 return null;
             }
             ret.guideId = guideId;

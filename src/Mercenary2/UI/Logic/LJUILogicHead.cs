@@ -68,7 +68,7 @@ namespace Cymevel.Mercenary2.UI.Logic {
         }
         private void HidePanel()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(9));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMainHead));
         }
     }
 }

@@ -84,7 +84,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         /// </summary>
         private void HidePanel()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(197));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdHelp));
         }
 
         #endregion  //Function:Method:Private

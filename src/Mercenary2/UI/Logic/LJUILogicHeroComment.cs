@@ -68,7 +68,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // set before the event fires.
             LJDtHeroComment.OPHeroCommentAssist adt = new LJDtHeroComment.OPHeroCommentAssist();
             adt.CommentId = LJUIDataHero.Instance.CommentId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(208, adt));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtHeroComment, adt));
         }
         //评论
         private void OnSendComment(object obj)
@@ -80,7 +80,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 LJDtHeroComment.OPHeroCommentComment adt = new LJDtHeroComment.OPHeroCommentComment();
                 adt.Comment = LJUIDataHero.Instance.Commentcontent;
                 adt.HeroId = LJUIDataHero.Instance.HeroId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(208, adt));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtHeroComment, adt));
             }
             
         }
@@ -96,7 +96,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		            case LJUIDefine.PanelBaseMessage.PanelShow:
 		                // The handler is added on every show and never removed here, so showing
 		                // the panel again registers it again.
-		                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(208, DataChange));
+		                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtHeroComment, DataChange));
 		                Panel.SetData(null);
 		                break;
 		            case LJUIDefine.PanelBaseMessage.PanelHide:
@@ -136,7 +136,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         /// </summary>
         private void HidePanel()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(221));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdHeroComment));
         }
 
         #endregion  //Function:Method:Private

@@ -27,7 +27,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             //Panel监听器
             Panel.AddMsgHandler(OnPanelMsgHandler);
             //游戏数据监听器
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(181, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtLevelLoading, OnDataChange));
             return true;
         }
 
@@ -53,7 +53,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // in Initial would outlive the panel.
             if (message == LJUIDefine.PanelBaseMessage.PanelDestory)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(181, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtLevelLoading, OnDataChange));
             }
         }
 

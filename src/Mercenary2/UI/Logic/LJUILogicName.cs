@@ -48,11 +48,11 @@ namespace Cymevel.Mercenary2.UI.Logic
                 Panel.AddMsgHandler(OnPanelMsgHandler);
                 
                 //加载随机名字
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(47,
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgRandomName,
                     OnDataQuery, new LJData.QPAll()));
                 
                 //加载玩家名字
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(184, 
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, 
                     new DataQueryHandler(OnDataQuery), new LJDtPlayer.QPBase()));
 
                 return true;
@@ -168,7 +168,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 LJDtPlayer.OPCharRename adt = new LJDtPlayer.OPCharRename();
                 adt.Name = LJUIDataSetting.Instance.PlayerName;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(184, adt));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, adt));
 
             }
             HidePanel();

@@ -54,7 +54,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 		void OnCloseBtnClick()
 		{
 			// Hides panel 132 by message instead of calling HidePanel directly.
-			LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIHide(132));
+			LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIHide(LJUIGlobal.IdUIPropsGain));
 		}
 	}
 }

@@ -105,7 +105,7 @@ namespace Cymevel.Mercenary2.UI.Logic {
                 QualitySettings.antiAliasing = 0;
             }
 
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(10));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMainInfo));
             // The coroutine runs only if the choice differs from lastAniAliasing, so closing
             // without a change starts no work.
             if (LJPlayerSetting.Instance.lastAniAliasing != LJPlayerSetting.Instance.ToggleAniAliasing) {
@@ -119,7 +119,7 @@ namespace Cymevel.Mercenary2.UI.Logic {
             arg.IsModel = true;
             arg.IsCloseAuto = true;
 
-            LJGame.Instance.SendMessage (this, MsgTarget.UI, new LJMsgUIShow(9, arg));   //显示头像面板
+            LJGame.Instance.SendMessage (this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIMainHead, arg));   //显示头像面板
         }
 
         //点击更换名字
@@ -128,7 +128,7 @@ namespace Cymevel.Mercenary2.UI.Logic {
             arg.IsModel = true;
             arg.IsCloseAuto = false;
 
-            LJGame.Instance.SendMessage (this, MsgTarget.UI, new LJMsgUIShow(11, arg));   //显示改名面板
+            LJGame.Instance.SendMessage (this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIMainName, arg));   //显示改名面板
         }
 
         //进入游戏设置界面

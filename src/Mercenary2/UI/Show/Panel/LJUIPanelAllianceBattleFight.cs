@@ -355,7 +355,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             // Player data drives FillData through OnDataQuery; the second query's result is not
             // stored by OnDataQuery, which only reacts to LJDtPlayerMe.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(184, OnDataQuery, new LJDtQueryParam[] { new LJDtPlayer.QPBase() }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtQueryParam[] { new LJDtPlayer.QPBase() }));
             if (LJUIHelperFight.Instance.FightType != LJFightType.AllianceWorldFight)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OnDataQuery, new LJDtQueryParam[] { new LJDtAllianceBattle.QPAllianceBattleInfo() }));

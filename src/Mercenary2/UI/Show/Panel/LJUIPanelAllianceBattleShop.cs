@@ -72,7 +72,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
                  new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                  new LJMsgDtQuery(12, OnDataQuery, new LJData.QPAll()));
+                  new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQuery, new LJData.QPAll()));
             // Registers for player changes so the honour label follows purchases. The matching
             // removal is in Destroy.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,

@@ -169,7 +169,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // animations should not run at a fight's altered speed.
             Time.timeScale = 1f;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(196, OnDataQuery, new LJDtQueryParam[]
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, OnDataQuery, new LJDtQueryParam[]
 				{
 					new LJDtAllianceBattle.QPAllianceBattleFightEnd()
 				}));

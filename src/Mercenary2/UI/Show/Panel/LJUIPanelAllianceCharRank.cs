@@ -161,7 +161,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
 
         /// <summary>
         /// Looks up the widgets of the player's own rank bar, the scroll list and the tabs. It then
-        /// registers for changes on data id 195, which Destroy unregisters.
+        /// registers for changes on IdDtAlliance, which Destroy unregisters.
         /// </summary>
         public override void IntialValues() {
             _labelItemName = FindWidget<LJUILabel>("LJUILabelNameSelfName", null, true);
@@ -191,7 +191,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
 
             //注册消息
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                            new LJMsgDtAddChangeHandler(195,
+                                            new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAlliance,
                                                                         OnDataChange));
         }
 
@@ -207,7 +207,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
             }
             //销毁消息
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                        new LJMsgDtDelChangeHandler(195,
+                                        new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAlliance,
                                                                     OnDataChange));
 
             _labelItemValue = null;
@@ -281,7 +281,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
 
         /// <summary>
         /// Reacts only to kick results on the alliance data. For each kick result, it shows the
-        /// kick success message and queries data id 195 again, so the list is rebuilt without the
+        /// kick success message and queries IdDtAlliance again, so the list is rebuilt without the
         /// kicked member.
         /// </summary>
         private void OnDataChange(LJData data, List<LJDtOperationParam> changeParams) {
@@ -293,7 +293,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
 
                         LJDtAlliance.QPAllianceAfter param = new LJDtAlliance.QPAllianceAfter();
                         LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                                    new LJMsgDtQuery(195,
+                                                    new LJMsgDtQuery(LJDataGlobal.IdDtAlliance,
                                                                      OnDataQuery, param));
                     }
                 }

@@ -44,15 +44,15 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             _btnLevelUp.AddMsgHandler(OnClickBtnLevelUp);
 
             // data query
-            LJMsgDtQuery queryDtAlliance = new LJMsgDtQuery(195, OnDataQuery,
+            LJMsgDtQuery queryDtAlliance = new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery,
                 new LJDtAlliance.QPAllianceAfter());
             LJGame.Instance.SendMessage(this, MsgTarget.Data, queryDtAlliance);
 
-            LJMsgDtQuery queryDtAllianceMasterCfg = new LJMsgDtQuery(43, OnDataQuery,
+            LJMsgDtQuery queryDtAllianceMasterCfg = new LJMsgDtQuery(LJDataGlobal.IdDtCfgAllianceMaster, OnDataQuery,
                 new LJData.QPAll());
             LJGame.Instance.SendMessage(this, MsgTarget.Data, queryDtAllianceMasterCfg);
 
-            LJMsgDtAddChangeHandler dtAllianceChg = new LJMsgDtAddChangeHandler(195, OnDataChange);
+            LJMsgDtAddChangeHandler dtAllianceChg = new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtAlliance, OnDataChange);
             LJGame.Instance.SendMessage(this, MsgTarget.Data, dtAllianceChg);
         }
 
@@ -69,7 +69,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 						
 						// Re-query the alliance so FillData redraws with the new level and the
 						// reduced honour.
-						LJMsgDtQuery queryDtAlliance = new LJMsgDtQuery(195, OnDataQuery,
+						LJMsgDtQuery queryDtAlliance = new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery,
                 			new LJDtAlliance.QPAllianceAfter());
            			 	LJGame.Instance.SendMessage(this, MsgTarget.Data, queryDtAlliance);
 						
@@ -202,7 +202,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // Unregisters the same handler added in IntialValues so no more change events reach
             // this destroyed panel.
-            LJMsgDtDelChangeHandler dtAllianceChg = new LJMsgDtDelChangeHandler(195, OnDataChange);
+            LJMsgDtDelChangeHandler dtAllianceChg = new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtAlliance, OnDataChange);
             LJGame.Instance.SendMessage(this, MsgTarget.Data, dtAllianceChg);
 
             base.Destroy();
@@ -212,7 +212,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		{
 			// Only sends the request; the result comes back through OnDataChange as
 			// OPAllianceLevelUpRes.
-			LJMsgDtOperation opAllianceLevelUp = new LJMsgDtOperation(195,
+			LJMsgDtOperation opAllianceLevelUp = new LJMsgDtOperation(LJDataGlobal.IdDtAlliance,
                 		new LJDtAlliance.OPAllianceLevelUp());
             		LJGame.Instance.SendMessage(this, MsgTarget.Data, opAllianceLevelUp);
 		}

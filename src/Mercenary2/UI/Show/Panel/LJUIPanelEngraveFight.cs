@@ -165,7 +165,7 @@ public class LJUIPanelEngraveFight : LJUIPanel
         }
         
         LJGame.Instance.SendMessage(this, MsgTarget.Data, 
-            new LJMsgDtQuery(184, OnDataQuery, new LJDtQueryParam[] {
+            new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtQueryParam[] {
                 new LJDtPlayer.QPBase() }));
 
         // The plunder query (204) is skipped for the fight types whose plunder info is read from a
@@ -177,7 +177,7 @@ public class LJUIPanelEngraveFight : LJUIPanel
             )
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(204, OnDataQuery, new LJDtQueryParam[] {
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlunder, OnDataQuery, new LJDtQueryParam[] {
                     new LJDtPlunder.QPExclusiveRob() }));
         }
 

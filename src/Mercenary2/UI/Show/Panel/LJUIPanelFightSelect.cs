@@ -138,7 +138,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         public override bool Show(LJMsgUIShow.MsgArg arg)
         {
             if (!base.Show(arg)) return false;
-            LJMsgDtQuery message = new LJMsgDtQuery(184,
+            LJMsgDtQuery message = new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                 OnDataQuery,
                 new LJDtPlayer.QPHero(),
                 new LJDtPlayerMe.QPBag());

@@ -48,7 +48,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
             // Player data is requested each time the panel shows; the reply arrives in
             // OnDataQuery, which fills the list.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                        new LJMsgDtQuery(184, OnDataQuery,
+                        new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,
                         new LJDtPlayer.QPBase(), new LJDtPlayer.QPHero()));
         }
 
@@ -171,7 +171,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
             // The change request goes to the data layer first; the panel event follows so the
             // logic can close this panel.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                new LJMsgDtOperation(184, op));
+                                new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, op));
 
             //消息通知切换头像
             SendMessage(PhotoBtnClickEvent);

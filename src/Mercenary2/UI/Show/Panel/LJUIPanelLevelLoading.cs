@@ -29,7 +29,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 			// This asks for the player data once, at init, to pick the tip text. The reply arrives
 			// in OnDataQuery.
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(184, OnDataQuery,
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,
 						new LJDtPlayer.QPBase()));
 		}
 

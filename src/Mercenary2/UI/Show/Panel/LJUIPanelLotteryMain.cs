@@ -79,9 +79,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         public override void OnPanelShow()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase(), new LJDtPlayerMe.QPBag()));
-            // Query 40 returns the special-shop config; FillData waits until this, the shop and
+            // This query returns the special-shop config; FillData waits until this, the shop and
             // the player data have all arrived.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(40, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgShopSpecial, OnDataQuery, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDataGlobal.IdDtShop, OnDataQuery, new LJDtShop.QPMallInfo()));
             
             // When the mall reset flag is set, a second query asks for a refreshed mall list on

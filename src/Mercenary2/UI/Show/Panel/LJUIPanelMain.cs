@@ -263,7 +263,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 
             // The player is loaded, so OnDataQuery sets playerMe during this call.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(184, OnDataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
             //初始化helpShift，添加FAQ入口
             LJHelpshift.Instance.Init(NGUITools.GetHierarchy(cachedTransform.gameObject));
             

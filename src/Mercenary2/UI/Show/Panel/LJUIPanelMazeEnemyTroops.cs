@@ -147,9 +147,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			_btnStart = FindWidget<LJUIButton>("LJUIButtonStart");
 			_btnStart.AddMsgHandler(OnNextBtnClick);
 			FindMonsterWeight();
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(14, OnDataQuery, new LJDtQueryParam[]{new LJData.QPAll()}));
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(15, OnDataQuery, new LJDtQueryParam[]{new LJData.QPAll()}));
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(184, OnDataQuery, new LJDtQueryParam[]{new LJDtPlayer.QPBase()}));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMonster, OnDataQuery, new LJDtQueryParam[]{new LJData.QPAll()}));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgMonsterTeam, OnDataQuery, new LJDtQueryParam[]{new LJData.QPAll()}));
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtQueryParam[]{new LJDtPlayer.QPBase()}));
 		}
 
 		private void FindMonsterWeight()
@@ -322,11 +322,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		{
 			// The preview is hidden before the fight screen is shown; the fight screen is opened
 			// non-modal and not closed automatically.
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(192));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMazeEnemyTroops));
 			LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
 			arg.IsModel = false;
 			arg.IsCloseAuto = false;
-			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(151, arg));
+			LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIMazeFightChoice, arg));
 		}
 
 		private void OnIconBtnClick(object obj)

@@ -60,7 +60,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                        new LJMsgDtQuery(48, OnDataQuery,
+                                        new LJMsgDtQuery(LJDataGlobal.IdDtCfgCreateCharSetting, OnDataQuery,
                                                          new LJData.QPAll()));
             // The banned-word list is asked for now, so the first name tried is checked against it.
             LJUIDataChatWorldsReplace replaceData = LJUIDataChatWorldsReplace.Instance;
@@ -125,7 +125,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnOkBtnClick(object obj)
         {
-            // Clicks are ignored until the character settings config (query 48) has loaded.
+            // Clicks are ignored until the character settings config (IdDtCfgCreateCharSetting) has loaded.
             if (_cfgCharSetting == null)
             {
                 return;

@@ -210,9 +210,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
 
 
-            // Registers for data changes with id 209; Destroy removes the same handler with the
+            // Registers for data changes with IdDtResourceFight; Destroy removes the same handler with the
             // same id.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(209, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtResourceFight, OnDataChange));
         }
 
 
@@ -375,7 +375,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // Must match the registration in IntialValues so the handler stops receiving data
             // changes after release.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(209, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtResourceFight, OnDataChange));
 
             // Resets the shared amount so the next result panel does not show this raid's value.
             LJUIDataResourceFight.Instance.RobNum = 0;
