@@ -22,9 +22,9 @@ namespace Cymevel.Mercenary2
         /// </summary>
         public LJUICDActivityTime()
         {
-            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayerMe.QPGetEveryDayFight()));
-            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtPlayerMe, OnDataChange));
-            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgActivityMission, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayerMe.QPGetEveryDayFight()));
+            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgActivityMission, OnDataQuery, new LJData.QPAll()));
         }
 
         private void OnDataQuery(LJData data)
@@ -60,7 +60,7 @@ namespace Cymevel.Mercenary2
         {
             LJDtPlayerMe.QPGetEveryDayFight query = new LJDtPlayerMe.QPGetEveryDayFight();
             query.Refresh = true;
-            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, OnDataQuery, query));
+            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, query));
         }
 
         private void OnDataChange(LJData data, System.Collections.Generic.List<LJDtOperationParam> changeParams)

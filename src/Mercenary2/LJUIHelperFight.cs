@@ -201,14 +201,14 @@ namespace Cymevel.Mercenary2
                 if (param == Param1)
                 {
                     if (!IsShortcutMission)
-                        LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIFightMap);
+                        LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightMap);
 
-                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMissionInfo, true);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMissionInfo, true);
                     IsShortcutMission = false; // reset 
                 }
                 else
                 {
-                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIFightMap);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightMap);
                 }
 
                 UpsightSDK.Instance.lastGoldChangeType = "- campaign";
@@ -223,7 +223,7 @@ namespace Cymevel.Mercenary2
         {
             if (LJHelperCheckOpen.Instance.CheckActivityFunIsOpen())
             {
-                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIEveryDayFightLevel, true);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIEveryDayFightLevel, true);
                 UpsightSDK.Instance.lastGoldChangeType = "- campaign";
                 return true;
             }
@@ -236,7 +236,7 @@ namespace Cymevel.Mercenary2
         {
             LJDtTestArena.QPTestArena QPTAdata = new LJDtTestArena.QPTestArena();
             QPTAdata.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtTestArena, GoToFightScene, QPTAdata));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtTestArena, GoToFightScene, QPTAdata));
 
             return true;
         }
@@ -245,7 +245,7 @@ namespace Cymevel.Mercenary2
         {
             LJDtTestArena.QPTestArenaRecord recordData = new LJDtTestArena.QPTestArenaRecord();
             recordData.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtTestArena, GoToFightScene, recordData));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtTestArena, GoToFightScene, recordData));
 
             return true;
         }
@@ -270,11 +270,11 @@ namespace Cymevel.Mercenary2
                 // true.
                 if (param == "1")
                 {
-                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaMain, true, false, true);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIArenaMain, true, false, true);
                 }
                 if (param == "2")
                 {
-                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaMain, true);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIArenaMain, true);
                 }
 
                 return true;
@@ -310,7 +310,7 @@ namespace Cymevel.Mercenary2
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg() { IsModel = false, IsCloseAuto = false, IsShowBlurBg = false };
                 LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPlunderStatus, arg));
 
-                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderMap, false);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPlunderMap, false);
                 return true;
             }
 
@@ -334,7 +334,7 @@ namespace Cymevel.Mercenary2
         {
             if (LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.Arena))
             {
-                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPeakednessArenaMain, true);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPeakednessArenaMain, true);
                 return true;
             }
             return false;
@@ -345,8 +345,8 @@ namespace Cymevel.Mercenary2
         {
             if (LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.BurnExpedition))
             {
-                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIExpeditionMain);
-                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPeakednessTeamMember);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExpeditionMain);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessTeamMember);
 
                 LJMsgMainChangeState MsgMainChangeState = new LJMsgMainChangeState();
                 MsgMainChangeState.NextState = MainStateEnum.ExpeditionBattle;
@@ -396,7 +396,7 @@ namespace Cymevel.Mercenary2
                 }
                 else
                 {
-                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMazeMain, true);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMazeMain, true);
                 }
                 UpsightSDK.Instance.lastGoldChangeType = "- campaign";
                 return true;
@@ -410,18 +410,18 @@ namespace Cymevel.Mercenary2
         {
             if(LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.AllianceWorld))
             {
-                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIAllianceBegin);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceBegin);
                 // Enroll and Match show the battle panel, Prepare and Fight the fight main panel;
                 // other states show nothing but still return true.
                 switch (LJUIDataAllianceBattle.Instance.BattleState)
                 {
                     case LJAllianceWorldStateTypeEnum.Enroll:
                     case LJAllianceWorldStateTypeEnum.Match:
-                        LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdAllianceBattleBegin, true, false, true);
+                        LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleBegin, true, false, true);
                         break;
                     case LJAllianceWorldStateTypeEnum.Prepare:
                     case LJAllianceWorldStateTypeEnum.Fight:
-                        LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdAllianceBattleMain, true);
+                        LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleMain, true);
                         break;
                 }
                 return true;
@@ -485,7 +485,7 @@ namespace Cymevel.Mercenary2
             qpBegin.Props2Id = LJUIDataProps.Instance.CurSelectProp2ItemId;
             qpBegin.Refresh  = true;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPVEFight, GoToFightScene, qpBegin));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPVEFight, GoToFightScene, qpBegin));
             return true;
         }
         #endregion
@@ -500,7 +500,7 @@ namespace Cymevel.Mercenary2
             qpFight.CharRank = LJUIDataArena.Instance.CurEnemyPlayerRank;
             qpFight.MyFightHeroId = LJPlayerSetting.Instance.GetFightHeros();
             qpFight.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtArena, GoToFightScene, qpFight));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtArena, GoToFightScene, qpFight));
             return true;
         }
         #endregion
@@ -528,7 +528,7 @@ namespace Cymevel.Mercenary2
 
             qpFight.MissionId          = chanllengeMission;
             qpFight.Refresh            = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPVEFight, GoToFightScene, qpFight));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPVEFight, GoToFightScene, qpFight));
             LJTalkingDataShareSdkScript.Instance.OnBegin("Battle" + chanllengeMission);
 
             return true;
@@ -543,7 +543,7 @@ namespace Cymevel.Mercenary2
             qpFight.Props2Id            = LJUIDataProps.Instance.CurSelectProp2ItemId;
             qpFight.Refresh             = true;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtExpediton, GoToFightScene, qpFight));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtExpediton, GoToFightScene, qpFight));
             return true;
         }
         #endregion
@@ -564,7 +564,7 @@ namespace Cymevel.Mercenary2
             qpBegin.Props2Id = LJUIDataProps.Instance.CurSelectProp2ItemId;
             qpBegin.Refresh = true;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtAllianceTuitu, GoToFightScene, qpBegin));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceTuitu, GoToFightScene, qpBegin));
             return true;
         }
        
@@ -575,7 +575,7 @@ namespace Cymevel.Mercenary2
         {
             LJDtAllianceBattle.QPAllianceBattleFightPrepare data = new LJDtAllianceBattle.QPAllianceBattleFightPrepare();
             data.charId = LJUIDataAllianceBattle.Instance.curAllianceBattleCharId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtAllianceBattle, GoToFightScene, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, GoToFightScene, data));
             return true;
         }
         #endregion
@@ -598,11 +598,11 @@ namespace Cymevel.Mercenary2
             // shows win or fail panels directly.
             if (LJUIDataExclusiveEquip.Instance.IsAutoWar)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlunder, GoToFightResult, data));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlunder, GoToFightResult, data));
             }
             else
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlunder, GoToFightScene, data));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlunder, GoToFightScene, data));
             }
             return true;
         }
@@ -615,8 +615,8 @@ namespace Cymevel.Mercenary2
 
             LJUIDataFight.Instance.Reset();
 
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderStatus);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderMain);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderStatus);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderMain);
 
             // Always true here since only ResourceFight maps to this handler; the replay and auto
             // types enter through GoToFightScene. No server request is sent for resource fights.
@@ -641,7 +641,7 @@ namespace Cymevel.Mercenary2
                 LJDtPeakedNessArena.OPPeakedFight qpFight = new LJDtPeakedNessArena.OPPeakedFight();
                 qpFight.Index = LJUIDataArena.Instance.CurPeakRecordIndex;
                 qpFight.Refresh = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPeakedness, GoToFightScene, qpFight));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, GoToFightScene, qpFight));
             }
             else
             {
@@ -680,7 +680,7 @@ namespace Cymevel.Mercenary2
         {
             if (data is LJDtPlunder)
             {
-                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIExclusiveFight);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExclusiveFight);
 
                 LJDtPlunder qp = data as LJDtPlunder;
                 if (qp.FightEndResult.WarResult == LJWarResult.Success)
@@ -785,7 +785,7 @@ namespace Cymevel.Mercenary2
             {
                 LJDtTestArena.QPTestArena QPTAdata = new LJDtTestArena.QPTestArena();
                 QPTAdata.Refresh = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtTestArena, EnterPvpBattle, QPTAdata));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtTestArena, EnterPvpBattle, QPTAdata));
             }
             else if (fightEndAction == LJFightEndAction.FightAgain)
             {
@@ -1211,7 +1211,7 @@ namespace Cymevel.Mercenary2
             IsAllianceRecord = false;
 
             LJUIDataFight.Instance.Reset();
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIArenaPlayerInfo);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIArenaPlayerInfo);
             // PveFight, ActivityFgiht and AllianceFight all enter the same PveBattle state. The
             // original note says alliance battles also go through the pve path.
             if (FightType == LJFightType.PveFight || Instance.FightType == LJFightType.ActivityFgiht
@@ -1275,7 +1275,7 @@ namespace Cymevel.Mercenary2
             // whenever the guide reports a city guide reset.
             if(Singleton<LJGuideEventManager>.GetSingleton.checkResetCityGuide())
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIMain));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIMain));
             }
 
             if (FightType == LJFightType.PlunderFight)
@@ -1312,25 +1312,25 @@ namespace Cymevel.Mercenary2
         /// </summary>
         void GoToCityScene()
         {
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIFightMap);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIFightSelect);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFight);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFightLevel);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightMap);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightSelect);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIEveryDayFight);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIEveryDayFightLevel);
 
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPeakednessArenaRecord);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPeakedNessFightRecord);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPeakednessArenaAward);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPeakednessArenaMain);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFightLevel);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaRecord);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakedNessFightRecord);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaAward);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaMain);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIEveryDayFightLevel);
 
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIFightWin);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFight);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIArenaFight);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIArenaFightResult);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightWin);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIEveryDayFight);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIArenaFight);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIArenaFightResult);
 
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdHelp);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIEveryDayFightLevel);
-            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIExpeditionWin);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdHelp);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIEveryDayFightLevel);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExpeditionWin);
 
             LJMsgMainChangeState MsgMainChangeState = new LJMsgMainChangeState();
             MsgMainChangeState.NextState = MainStateEnum.City;

@@ -405,7 +405,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 					// The flag must be cleared before the connect query is sent. OnConnected
 					// checks it and starts the relogin only while it is false.
 					dtLogin.bReConnect = false;
-					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnConnected, qpConnectState));
+					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, OnConnected, qpConnectState));
 				}
 				else if(param is QPDisConnect)
 				{
@@ -518,7 +518,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
 				QPReLoginResult qpReLoginResult = new QPReLoginResult();
 				qpReLoginResult.Refresh = true;
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnLogined, qpReLoginResult));
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, OnLogined, qpReLoginResult));
 				// The flag is set after the relogin query is sent. Later OnConnected callbacks for
 				// the same reconnect are then ignored until QPReLogin clears it again.
 				part.bReConnect = true;
@@ -532,7 +532,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 				// QPReLogin came first, Res is whatever was stored last, or null.
 				pLogin.netMgr.SendRequest(pLogin.Res);
 
-				LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdConnect));
+				LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdConnect));
 				LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false, false));
 			}
 			
@@ -823,7 +823,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 						qpCstQuery.ClientTime = System.DateTime.Now.Ticks;
 						qpCstQuery.Refresh = true;
 						
-						LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnGetServerTime, qpCstQuery));
+						LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, OnGetServerTime, qpCstQuery));
 
                     }
                 }

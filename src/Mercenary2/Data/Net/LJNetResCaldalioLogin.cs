@@ -26,7 +26,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtLogin.OPCaldalioLoginRes res = new LJDtLogin.OPCaldalioLoginRes();
             res.Res = this;
             // The login data reads the result fields from this reply object.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtLogin, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtLogin, new LJDtOperationParam[] { res }));
         }
 
     }

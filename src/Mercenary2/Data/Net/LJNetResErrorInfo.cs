@@ -85,9 +85,9 @@ namespace Cymevel.Mercenary2.Data.Net
                 // or being blocked.
                 string strOk = LJUIUtils.Instance.GetString("Yes");
 
-                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)LJUIGlobal.IdUIBoxGet));
-                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)LJUIGlobal.IdUILotteryOpen));
-                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide((int)LJUIGlobal.IdUIShare));
+                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide(LJUIGlobal.IdUIBoxGet));
+                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide(LJUIGlobal.IdUILotteryOpen));
+                LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIHide(LJUIGlobal.IdUIShare));
                 LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.UI, new Message.LJMsgUIDisable(false, false));
 
                 string strMsg = LJUIUtils.Instance.GetString("E_S" + ErrorCode);
@@ -102,13 +102,13 @@ namespace Cymevel.Mercenary2.Data.Net
                 //刷新竞技场
                 LJUIDataArena.Instance.IsNeedRefreshArena = true;
                 //隐藏这几个面板
-                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIArenaFight);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIArenaFight);
                 // The arena is flagged for refresh and these panels are closed first. Then the
                 // error goes out, followed by a query-finish op so the arena query is marked as
                 // finished.
-                LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIArenaPlayerInfo);
-                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtError, new LJDtOperationParam[] { op }));
-                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Message.ProtectedData.LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtArena, new LJDtOperationParam[] { new LJDtArena.OPArenaQueryFinish() }));
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIArenaPlayerInfo);
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtError, new LJDtOperationParam[] { op }));
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Message.ProtectedData.LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtArena, new LJDtOperationParam[] { new LJDtArena.OPArenaQueryFinish() }));
             }
             else if (ErrorCode == (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_WRONG_APP_VERSION)
             {
@@ -132,7 +132,7 @@ namespace Cymevel.Mercenary2.Data.Net
                 // inclusive at both ends. The gift panel is enabled again before the error is
                 // reported.
                 LJUIDataSetting.Instance.EnableGiftPanel();
-                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtError, new LJDtOperationParam[] { op }));
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtError, new LJDtOperationParam[] { op }));
             }
             else if (ErrorCode == (int)Cymevel.MercenarySoldier2.Protocols.LJDataConstCode.ERR_ACTIVITY_FIGHT_VICTORY_TIMES_LIMIT)
             {
@@ -148,7 +148,7 @@ namespace Cymevel.Mercenary2.Data.Net
             else
             {
                 // Every other code goes to the data layer's error command.
-                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtError, new LJDtOperationParam[] { op }));
+                LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtError, new LJDtOperationParam[] { op }));
             }
         }
 

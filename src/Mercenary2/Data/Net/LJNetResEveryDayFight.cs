@@ -26,7 +26,7 @@ namespace Cymevel.Mercenary2.Data.Net
 
             // The data layer gets the reply object itself, not a copy.
             res.Res = this;
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { res }));
         }
     }
 }

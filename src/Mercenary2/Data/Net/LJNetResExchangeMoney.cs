@@ -27,7 +27,7 @@ namespace Cymevel.Mercenary2.Data.Net
             res.Res = this;
             // This is sent as a change result, not a query result, because the exchange changes
             // the player's data.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { res }));
         }
     }
 }

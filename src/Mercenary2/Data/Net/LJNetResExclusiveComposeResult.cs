@@ -23,7 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
             data.Res = this;
 
             // The player-me module receives it as a change.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
             return;
         }
         #endregion

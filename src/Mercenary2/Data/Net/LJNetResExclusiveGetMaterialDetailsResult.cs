@@ -23,7 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
             data.Res = this;
 
             // It goes to the player-me data as a query result.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtPlayerMe, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtPlayerMe, data));
             return; 
         }
         #endregion

@@ -23,7 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
             data.Res = this;
 
             // It goes to the plunder module as a query result.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtPlunder, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtPlunder, data));
 
             return;
         }

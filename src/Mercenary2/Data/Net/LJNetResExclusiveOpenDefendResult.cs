@@ -23,7 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
             data.Res = this;
 
             // It is sent to the player-me module as a change, not to the plunder module.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
             return;
         }
         #endregion

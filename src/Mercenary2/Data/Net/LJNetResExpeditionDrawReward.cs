@@ -29,7 +29,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // The whole reply object is attached, so the data layer reads the reward fields
             // straight from it.
             res.Res = this;
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
         }
     }
 }

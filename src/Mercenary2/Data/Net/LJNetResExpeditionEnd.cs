@@ -31,7 +31,7 @@ namespace Cymevel.Mercenary2.Data.Net
             res.Res = this;
             // This is sent as a query result, unlike the relive and reset replies, which are
             // change results.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
         }
     }
 }

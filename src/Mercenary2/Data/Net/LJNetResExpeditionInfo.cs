@@ -29,7 +29,7 @@ namespace Cymevel.Mercenary2.Data.Net
 
             // The data layer reads the expedition state directly from this reply object.
             res.Res = this;
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
 
         }
     }

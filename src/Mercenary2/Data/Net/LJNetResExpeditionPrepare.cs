@@ -29,7 +29,7 @@ namespace Cymevel.Mercenary2.Data.Net
 
             res.Res = this;
             // This goes to the same Expedition command as the info and fight-end replies.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
 
         }
     }

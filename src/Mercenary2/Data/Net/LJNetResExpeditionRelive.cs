@@ -28,7 +28,7 @@ namespace Cymevel.Mercenary2.Data.Net
 
             res.Res = this;
             // This is sent as a change result because reviving changes the expedition state.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtExpedition.OPExpeditionResetRes res = new LJDtExpedition.OPExpeditionResetRes();
             res.Res = this;
             // The data layer reads the reset outcome from the attached reply.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtExpediton, new LJDtOperationParam[] { res }));
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtPan.QPPanInfoRes res = new LJDtPan.QPPanInfoRes();
             res.Res = this;
             // The data layer receives the reply object unchanged.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtPan, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtPan, new LJDtOperationParam[] { res }));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtGuide.QPGuideRes res = new LJDtGuide.QPGuideRes();
             res.Res = this;
             // The data layer receives the reply object unchanged.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtGuide, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtGuide, new LJDtOperationParam[] { res }));
         }
     }
 }

@@ -52,7 +52,7 @@ namespace Cymevel.Mercenary2.Data.Net
                 }
             }
             res.HeroCommentInfo = LJHeroComments;
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtHeroComment, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtHeroComment, new LJDtOperationParam[] { res }));
         }
     }
 }

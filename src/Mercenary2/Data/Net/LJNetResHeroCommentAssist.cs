@@ -28,7 +28,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // Only the new count and the comment id are sent, not the whole reply.
             res.AssistNum = AssistNum;
             res.CommentId = CommentId;
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtHeroComment, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtHeroComment, new LJDtOperationParam[] { res }));
         }
     }
 }

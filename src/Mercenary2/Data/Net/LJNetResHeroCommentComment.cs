@@ -29,7 +29,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // object.
             res.CommentInfo = CommentInfo;
             res.HeroId = HeroId;
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtHeroComment, new LJDtOperationParam[] { res }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtHeroComment, new LJDtOperationParam[] { res }));
         }
     }
 }

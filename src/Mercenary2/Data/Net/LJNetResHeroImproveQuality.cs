@@ -27,7 +27,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtPlayer.OPHeroImproveQualityRes op = new LJDtPlayer.OPHeroImproveQualityRes();
             op.Res = this;
             // This shares the Player command with the star and star-piece upgrade replies.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
         }
     }
 }

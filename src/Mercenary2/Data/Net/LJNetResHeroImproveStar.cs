@@ -27,7 +27,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtPlayer.OPHeroImproveStarRes op = new LJDtPlayer.OPHeroImproveStarRes();
             op.Res = this;
             // The data layer reads the upgraded hero from the attached reply.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
         }
     }
 }

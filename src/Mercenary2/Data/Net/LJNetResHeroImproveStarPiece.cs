@@ -27,7 +27,7 @@ namespace Cymevel.Mercenary2.Data.Net
             LJDtPlayer.OPHeroImproveStarPieceRes op = new LJDtPlayer.OPHeroImproveStarPieceRes();
             op.Res = this;
             // The op type, not the command, tells this reply apart from the other upgrade replies.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Cymevel.Mercenary2.Data.Net
             op.Res = this;
             // This is sent as a query result, unlike the upgrade replies, which are change
             // results.
-            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
+            LJGame.Instance.SendMessage(this, global::Cymevel.Mercenary2.Message.MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtPlayerMe, new LJDtOperationParam[] { op }));
         }
     }
 }

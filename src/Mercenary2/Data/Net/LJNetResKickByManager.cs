@@ -24,9 +24,9 @@ namespace Cymevel.Mercenary2.Data.Net
             string isok=LJUIUtils.Instance.GetString("Yes");
             // Newbie, common-dialog and system windows are hidden first, so the kick notice is not
             // stacked under or beside them.
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIGuide));
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIDialog));
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIGameNotice));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIGuide));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIDialog));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIGameNotice));
             // The input mask is lifted so the notice button can be pressed.
             LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIDisable(false,false));//去掉遮罩
             // The server's text is shown in an OK-only dialog. Pressing OK is the only path here

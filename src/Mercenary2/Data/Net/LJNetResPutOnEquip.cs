@@ -27,7 +27,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // two numberings must stay in step.
             data.Pos = (EquipPosEnum)this.Pos;
             // The operation goes to the data layer under the player-me change message.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
 
             return;
         }

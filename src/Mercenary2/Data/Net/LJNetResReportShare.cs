@@ -21,7 +21,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // No reply field is copied, so the operation only signals that a share reply arrived.
             LJDtPlayerMe.OPReportShareRes data = new LJDtPlayerMe.OPReportShareRes();
             // The player-me module receives it as a change with an empty payload.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
             return;
         }
         #endregion

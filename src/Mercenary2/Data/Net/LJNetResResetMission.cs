@@ -24,7 +24,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // from it.
             data.Res = this;
             // It is dispatched under the player-me change message like the other player results.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
 
             return;
         }

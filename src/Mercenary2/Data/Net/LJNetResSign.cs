@@ -23,7 +23,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // The reply object goes through unchanged as the result.
             data.Res = this;
             // The player-me module gets it under the player-me change message.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
 
             return;
         }

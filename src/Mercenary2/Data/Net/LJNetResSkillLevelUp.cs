@@ -31,7 +31,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // The recovery time is passed through as received.
             data.RecoveryTime = this.SkillPointRecoveryTime;
             // All fields go in one change operation.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
 
             return;
         }

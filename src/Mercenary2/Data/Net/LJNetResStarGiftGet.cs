@@ -26,7 +26,7 @@ namespace Cymevel.Mercenary2.Data.Net
             data.GiftIndex = this.Index;
 
             // It is dispatched as a player-me change.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
 
             return;
         }

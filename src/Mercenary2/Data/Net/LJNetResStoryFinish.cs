@@ -25,7 +25,7 @@ namespace Cymevel.Mercenary2.Data.Net
 
             // It goes to the story module as a query result, unlike most handlers here, which send
             // a change.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtStory, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtStory, data));
 
             return;
         }

@@ -28,7 +28,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // server's.
             data.Pos = (EquipPosEnum)this.Pos;
             // It is sent as a player-me change.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
 
             return;
         }

@@ -24,7 +24,7 @@ namespace Cymevel.Mercenary2.Data.Net
 
             // All three platform switch replies share this message id, so the module tells them
             // apart by operation type.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtSwitchPlatform, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtSwitchPlatform, data));
 
             return;
         }

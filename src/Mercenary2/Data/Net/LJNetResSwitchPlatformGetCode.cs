@@ -24,7 +24,7 @@ namespace Cymevel.Mercenary2.Data.Net
 
             // It shares the switch-platform message with the switch and query replies, so the
             // operation type is what tells them apart.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtSwitchPlatform, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtSwitchPlatform, data));
 
             return;
         }

@@ -24,7 +24,7 @@ namespace Cymevel.Mercenary2.Data.Net
 
             // It goes under the shared switch-platform message, and the task module is not
             // involved.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtSwitchPlatform, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtSwitchPlatform, data));
 
             return;
         }

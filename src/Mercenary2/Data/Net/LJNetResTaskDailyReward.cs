@@ -25,7 +25,7 @@ namespace Cymevel.Mercenary2.Data.Net
 
             // It goes to the task data as a change result; the task lists come to the same data as
             // query results.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtTask, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtTask, data));
 
             return;
         }

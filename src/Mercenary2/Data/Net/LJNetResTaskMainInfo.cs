@@ -24,7 +24,7 @@ namespace Cymevel.Mercenary2.Data.Net
             data.Res = this;
 
             // It is sent as a query result to the task module, the same way as the daily list.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult((int)LJDataGlobal.IdDtTask, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetQueryResult(LJDataGlobal.IdDtTask, data));
 
             return;
         }

@@ -24,7 +24,7 @@ namespace Cymevel.Mercenary2.Data.Net
             data.Res = this;
 
             // Like the daily reward reply, it goes to the task data as a change result.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtTask, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtTask, data));
 
             return;
         }

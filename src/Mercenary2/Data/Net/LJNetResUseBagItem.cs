@@ -27,14 +27,14 @@ namespace Cymevel.Mercenary2.Data.Net
 
                 // Both branches use the same message id, so only the operation type tells them
                 // apart.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
             }
             else
             { 
                 LJDtPlayerMe.OPUseBagItemRes data = new LJDtPlayerMe.OPUseBagItemRes();
                 data.Res = this;
 
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
             }
 
             return;

@@ -22,7 +22,7 @@ namespace Cymevel.Mercenary2.Data.Net
             // The reply is passed on whole as the result.
             data.Res = this;
             // It is dispatched as a player-me change.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult((int)LJDataGlobal.IdDtPlayerMe, data));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOpSetChangeResult(LJDataGlobal.IdDtPlayerMe, data));
 
             return;
         }

@@ -28,7 +28,7 @@ namespace Cymevel.Mercenary2.Main.Internal
         /** Override */
         public override void Enter()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtGameInfo, OnDataQueried,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtGameInfo, OnDataQueried,
              new LJData.QPAll()));
         }
 
@@ -211,7 +211,7 @@ namespace Cymevel.Mercenary2.Main.Internal
             LJData.QPAll qpAll = 
                 new LJData.QPAll();
             qpAll.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtGameInfo, OnDataQueried,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtGameInfo, OnDataQueried,
              qpAll));
         }
 

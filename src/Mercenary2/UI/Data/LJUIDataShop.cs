@@ -174,8 +174,8 @@ namespace Cymevel.Mercenary2.UI.Data
                 return true;
             }
             // The main panel is hidden before the shared shop panel is shown.
-            Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMain, false);
-            Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIShop);
+            Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMain, false);
+            Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIShop);
             // On the first visit this records the baseline refresh time for the shop type; the
             // result is ignored.
             Instance.CheckRefreshShopTime(shopType);

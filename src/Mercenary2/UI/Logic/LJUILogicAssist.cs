@@ -62,11 +62,11 @@ namespace Cymevel.Mercenary2.UI.Logic
                 
                 // The maintenance button needs both player data, for the time, and game info, for
                 // the notice link.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, new DataQueryHandler(OnDataQueried), new LJDtPlayer.QPBase()));
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtGameInfo, new DataQueryHandler(OnDataQueried), new LJData.QPAll()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, new DataQueryHandler(OnDataQueried), new LJDtPlayer.QPBase()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtGameInfo, new DataQueryHandler(OnDataQueried), new LJData.QPAll()));
                 // Added on show and removed on hide, so updates arrive only while the panel is
                 // visible.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtPlayerMe, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
                 if (Panel is LJUIPanelAssist)
                 {
                     (Panel as LJUIPanelAssist).CheckActivityRedDotState();
@@ -74,7 +74,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             }
             else if (message == LJUIDefine.PanelBaseMessage.PanelHide)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataGlobal.IdDtPlayerMe, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
                
 
             }
@@ -166,7 +166,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // callback.
             if (!LJUIDataSign.Instance.IsInitalized)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtAward, new DataQueryHandler(OnDataQueriedAward), new LJDtAward.QPBoxGift()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAward, new DataQueryHandler(OnDataQueriedAward), new LJDtAward.QPBoxGift()));
             }
             else
             {

@@ -68,16 +68,16 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 case "CloseBtnClickEvent":
                     // 隐藏"显示掠夺资源界面"
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIPlunderMain));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIPlunderMain));
                     // The map opens without a modal block, auto-close or blurred background, since
                     // it replaces the main panel instead of sitting over it.
                     LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                     arg.IsModel = false;
                     arg.IsCloseAuto = false;
                     arg.IsShowBlurBg = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIPlunderMap, arg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPlunderMap, arg));
                     // The slide menu is shown again with the map.
-                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderStatus, false);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPlunderStatus, false);
                     break;
             }
         }

@@ -52,7 +52,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelHide:
                     // The ranking popup belongs to the map, so it is hidden with it.
-                    LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderRecord);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderRecord);
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
                     break;
@@ -74,9 +74,9 @@ namespace Cymevel.Mercenary2.UI.Logic
                     // only one renders.
                     CameraManager.LJCameraManager.Instance.SetVisible("ResourceCamera", false);
                     CameraManager.LJCameraManager.Instance.SetVisible("CityMainCamera", true);
-                    LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderMap);
+                    LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderMap);
                     // The slide menu that came up with the map is hidden when leaving it.
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIPlunderStatus));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIPlunderStatus));
                     break;
             }
         }

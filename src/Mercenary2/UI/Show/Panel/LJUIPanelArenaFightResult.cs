@@ -613,7 +613,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			{
 				if (LJUIDataArena.Instance.IsShowRankUpPanel)
 				{
-					LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaTipsHistory, true);
+					LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIArenaTipsHistory, true);
 				}
 			}
 		}
@@ -679,7 +679,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnBtnDataClick(object data)
         {
-            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIFightData, true, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightData, true, false);
         }
 
 

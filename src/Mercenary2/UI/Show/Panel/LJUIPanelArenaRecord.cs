@@ -213,7 +213,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			// Stores the row's RecordData position, not the row position, because skipped records
 			// make the two differ.
 			LJUIDataArena.Instance.RecordIndex = _recordPlayers[index].RecordIndex;
-			LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaShare, true, true, false, null);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIArenaShare, true, true, false, null);
 		}
 		#region RecordPlayerWrapper
 		/// <summary>

@@ -72,17 +72,17 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             _soundBox = new LJSound();
             _soundBox.Load((int)SoundID.Baoxiang, null);
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((short)LJDataGlobal.IdDtPlayerMe, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((short)LJDataGlobal.IdDtShop, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtShop, OnDataChange));
         }
 
         public override void OnPanelShow()
         {
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase(), new LJDtPlayerMe.QPBag()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase(), new LJDtPlayerMe.QPBag()));
             // This query returns the special-shop config; FillData waits until this, the shop and
             // the player data have all arrived.
             LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgShopSpecial, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDataGlobal.IdDtShop, OnDataQuery, new LJDtShop.QPMallInfo()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtShop, OnDataQuery, new LJDtShop.QPMallInfo()));
             
             // When the mall reset flag is set, a second query asks for a refreshed mall list on
             // top of the plain one above.
@@ -90,7 +90,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 var param = new LJDtShop.QPMallInfo();
                 param.Refresh = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((short)LJDataGlobal.IdDtShop, OnDataQuery, param));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtShop, OnDataQuery, param));
             }
         }
 
@@ -105,8 +105,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             // Handlers must be removed here, or data changes would keep calling OnDataChange on a
             // destroyed panel.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((short)LJDataGlobal.IdDtPlayerMe, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((short)LJDataGlobal.IdDtShop, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtShop, OnDataChange));
 
             _labelBoxNum = null;
             _labelKeyNum = null;
@@ -152,7 +152,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     param.ItemId = 21002;
                     // Cast to ushort; the open panel keeps this count between 1 and 10.
                     param.Count = (ushort)LJUIDataLottery.Instance.MallBoxOpenCount;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((short)LJDataGlobal.IdDtPlayerMe, param));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, param));
                 }
             }
         }

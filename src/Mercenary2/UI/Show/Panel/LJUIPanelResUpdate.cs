@@ -174,7 +174,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 // The panel is hidden before the callback runs, so the callback can show other UI
                 // without this panel covering it.
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIResUpdate));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIResUpdate));
                 LJGame.Instance.ResUpdateManager.RemoveReserve();
                 // 资源更新完成
                 if (mResHandle != null)
