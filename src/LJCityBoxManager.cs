@@ -189,7 +189,7 @@ public class LJCityBoxManager : MonoBehaviour
                 if (param is LJDtPlayerMe.OPGetCityBoxInfoRes)
                 {
                     LJUIDataCityBox.Instance.cityBoxRewards = (param as LJDtPlayerMe.OPGetCityBoxInfoRes).Res.CityBoxes;
-                    LJUIUtils.Instance.ShowPanel(131, true, false, false, null);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUICityBoxReward, true, false, false, null);
                     continue;
                 }
             }

@@ -835,7 +835,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                         UpsightSDK.Instance.PlayerLevelUp(pdt.Level, pdt.Gold, pdt.Diamond, sweepTicketNum, pdt.DragonMoney, pdt.RacePoint);
 
-                        Cymevel.Mercenary2.UI.Utils.LJUIUtils.Instance.ShowPanel(100, true, true);
+                        Cymevel.Mercenary2.UI.Utils.LJUIUtils.Instance.ShowPanel(UI.LJUIGlobal.IdUITeamLevelUp, true, true);
                         OPTeamLevelUpNotice noticeParam = new OPTeamLevelUpNotice();
                         noticeParam.LevelBefor = oldLevel;
                         noticeParam.ChickenBefor = pdt.CurStrength;
@@ -1700,7 +1700,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                     Cymevel.Mercenary2.UI.Data.LJUIDataGainNewHero.Instance.ChangeFragHeroIds = new List<int>(GainHeroList.ToArray());
                     // If panel 52 is already showing, the frag list waits for that panel's close
                     // callback instead of opening another one.
-                    if (!Cymevel.Mercenary2.UI.Manager.LJUIManager.IsPanelShow(52))
+                    if (!Cymevel.Mercenary2.UI.Manager.LJUIManager.IsPanelShow(UI.LJUIGlobal.IdUIBoxGet))
                     {
                         OnGainNewHeroCb(null);
                     }
@@ -1908,7 +1908,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                 if (IsGainNewHero)
                 {
-                    if (!Cymevel.Mercenary2.UI.Manager.LJUIManager.IsPanelShow(52))
+                    if (!Cymevel.Mercenary2.UI.Manager.LJUIManager.IsPanelShow(UI.LJUIGlobal.IdUIBoxGet))
                     {
                         OnGainNewHeroCb(null);
                     }

@@ -467,7 +467,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 }
                 else
                 {
-                    LJUIUtils.Instance.HidePanel(209);
+                    LJUIUtils.Instance.HidePanel(UI.LJUIGlobal.IdAllianceBattleFight);
 
                     // In a replay, stage 1 advances to stage 2 and replays again. After stage 2
                     // the replay ends.
@@ -546,7 +546,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 }
                 else
                 {
-                    LJUIUtils.Instance.HidePanel(209);
+                    LJUIUtils.Instance.HidePanel(UI.LJUIGlobal.IdAllianceBattleFight);
 
                     if (LJUIHelperFight.Instance.AllianceFightStageNum == 1)
                     {

@@ -136,7 +136,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 {
                     // Panel 8 is reopened on hide unless the chat was opened from the maze; inMaze
                     // is reset afterwards so it only applies once.
-                    LJUIUtils.Instance.ShowPanel(8, false, false, false, null);
+                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMain, false, false, false, null);
                 }
                 LJUIDataChat.Instance.inMaze = false;
             }

@@ -139,9 +139,9 @@ namespace Cymevel.Mercenary2.UI.Logic
         /// </summary>
         private void HidePanel()
         {
-            LJUIUtils.Instance.HidePanel(143);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIGameSetting);
             // The settings panel hides itself and brings panel 10 back in its place.
-            LJUIUtils.Instance.ShowPanel(10, true, false, true, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMainInfo, true, false, true, null);
         }
         /// <summary>
         /// 数据改变
@@ -330,7 +330,7 @@ private void SendNewInfoToIdServer()
             }
             else
             {
-                LJUIUtils.Instance.ShowPanel(173, true, false, false, null);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUICrossPlatform, true, false, false, null);
             }
         }
         /// <summary>

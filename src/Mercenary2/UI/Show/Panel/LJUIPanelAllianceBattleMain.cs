@@ -327,7 +327,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				return false;
 			}
 			// Panel 8 is hidden whenever this screen is shown.
-			LJUIUtils.Instance.HidePanel(8);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMain);
 			if (LJUIDataAllianceBattle.Instance.BattleState == LJAllianceWorldStateTypeEnum.Fight)
 			{
 				LJDtAllianceBattle.QPAllianceBattlePlayerStateInfo query = new LJDtAllianceBattle.QPAllianceBattlePlayerStateInfo();
@@ -445,17 +445,17 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 		public void OnClickHonourShop(object data)
 		{
-			LJUIUtils.Instance.ShowPanel(200, true, false, true, null);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleShop, true, false, true, null);
 		}
 
 		public void OnClickHistoryBtn(object data)
 		{
-			LJUIUtils.Instance.ShowPanel(201, true, true, true, null);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleHistory, true, true, true, null);
 		}
 
 		public void OnClickSingUpBtn(object data)
 		{
-			LJUIUtils.Instance.ShowPanel(199, true, false, true, null);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleSingUp, true, false, true, null);
 		}
 
 		public void HideItem()
@@ -564,7 +564,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				else if (!this.fightRefrsh)
 				{
 					this.bBattleFinish = true;
-					LJUIUtils.Instance.ShowPanel(232, true, false, false, null);
+					LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceResult, true, false, false, null);
 				}
 				else
 				{
@@ -726,7 +726,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			{
 				LJUIDataAllianceBattle.Instance.LookMyTeamInfo = false;
 			}
-			LJUIUtils.Instance.ShowPanel(205, true, false, true, null);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattlingInfo, true, false, true, null);
 		}
 
 		private void enemyTeamBtnClick(object obj)
@@ -741,7 +741,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			LJUIDataAllianceBattle.Instance.IsMyAlllianceBattleTeam = false;
 			LJUIDataAllianceBattle.Instance.curAllianceBattleCharId = this._dtAllianceBattle.Fight.EnemyPlayerInfos[index].CharId;
 			LJUIDataAllianceBattle.Instance.LookMyTeamInfo = false;
-			LJUIUtils.Instance.ShowPanel(205, true, false, true, null);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattlingInfo, true, false, true, null);
 		}
 
 		public void Onbtnstate(object data)

@@ -419,8 +419,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 						LJUIDataAllianceBattle.Instance.CharRank = paramAA.FightReplay.RandomSeed;
 						LJUIDataAllianceBattle.Instance.SetAllianceBattleReplyData(paramAA.FightReplay.FightInfos);
 
-						LJUIUtils.Instance.HidePanel(202);
-						LJUIUtils.Instance.HidePanel(205);
+						LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleMain);
+						LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattlingInfo);
 
 						LJUIHelperFight.Instance.GoToFight(LJFightType.AllianceWorldAutoReplayFight, string.Empty);
 					}
@@ -760,8 +760,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				ConvertRecordHero(_allianceBattle.DefendTeam1, 1);
 			}
 
-			LJUIUtils.Instance.HidePanel(205);
-			LJUIUtils.Instance.ShowPanel(179, true);
+			LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattlingInfo);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPeakednessArenaAdjust, true);
 		}
 
 		private void OnCloseBtnClick(object obj)
@@ -890,7 +890,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 			LJUIDataAlliancePropSelect.Instance.PrepChoosePropQuality = quality;
 
-			LJUIUtils.Instance.ShowPanel(241, true, true);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAlliancePropSelect, true, true);
 		}
 
 		private void OnPropsChangeBtnClick(object obj)
@@ -904,7 +904,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			LJUIDataAlliancePropSelect.Instance.AllianceWorldTeamIndex = userData <= 2 ? 1 : 2;
 			LJUIDataAlliancePropSelect.Instance.PrepChoosePropIndex = userData;
 			LJUIDataAlliancePropSelect.Instance.PrepChoosePropQuality = 0;
-			LJUIUtils.Instance.ShowPanel(114, true, true);
+			LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPropsSelect, true, true);
 		}
 
 		private void OnPropsReduceBtnClick(object obj)

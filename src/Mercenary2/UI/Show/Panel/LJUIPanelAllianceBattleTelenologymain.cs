@@ -477,8 +477,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             else
             {
                 // The list panel 213 is hidden before the upgrade panel 214 is shown.
-                LJUIUtils.Instance.HidePanel(213);
-                LJUIUtils.Instance.ShowPanel(214);
+                LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleTelenologymain);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdAllianceBattleTelenologyLvUp);
             }
         }
 

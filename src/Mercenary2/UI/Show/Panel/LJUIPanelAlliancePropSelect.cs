@@ -205,7 +205,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
                             LJUIDataProps.Instance.CurSelectProp4ItemId = this.currentItemId;
                         }
                       
-                        LJUIUtils.Instance.HidePanel(241);
+                        LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAlliancePropSelect);
                         
                     }
                 } 
@@ -517,8 +517,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel {
         /// </summary>
         private void OnOpenPropsCombine(object obj) {
             LJUIDataAlliancePropSelect.Instance.OpenFromPanelPropsSelect = true;
-            LJUIUtils.Instance.ShowPanel(113);
-            LJUIUtils.Instance.HidePanel(241);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPropsCombine);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAlliancePropSelect);
         }
 
         #endregion

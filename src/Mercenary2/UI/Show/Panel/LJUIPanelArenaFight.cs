@@ -607,7 +607,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnBtnPauseClick(object obj)
         {
-            LJUIUtils.Instance.ShowPanel(22);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightPause);
         }
 
         private void OnFightTimeChange(int time)

@@ -816,7 +816,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         /// </summary>
         private void ShowHeroGroupPanel()
         {
-            LJUIUtils.Instance.ShowPanel(71, true, false, false, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookHeroGroup, true, false, false, null);
         }
 
         /// <summary>

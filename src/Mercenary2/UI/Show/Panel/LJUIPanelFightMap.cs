@@ -362,7 +362,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
         private void OnCaseBtnClick(object obj)
         {
-            LJUIUtils.Instance.ShowPanel(102, true, true, false, null);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBoxGift, true, true, false, null);
         }
 
         private void OnSlideLeft()

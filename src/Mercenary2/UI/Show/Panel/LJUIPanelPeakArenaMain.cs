@@ -1065,7 +1065,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			else if (_dialogType == DialogType.BuyVip || _dialogType == DialogType.BuyDiamond)
 			{
 				// Both the VIP and the diamond dialog open the same panel.
-				LJUIUtils.Instance.ShowPanel(50, true, false, false);
+				LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIVip, true, false, false);
 			}				
 		}
 

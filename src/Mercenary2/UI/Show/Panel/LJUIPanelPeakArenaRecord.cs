@@ -84,7 +84,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 new LJMsgDtQuery(205, OnDataQuery,
                    q));
             // Panel 178 is hidden whenever this panel is shown.
-            LJUIUtils.Instance.HidePanel(178);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaMain);
         }
 
         public override void Destroy()
@@ -400,7 +400,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJUIDataArena.Instance.CurShaerPeakedRecord = record.RecodeId;
                 LJUIDataArena.Instance.RankType = LJUIDataArena.LJRankType.Peaked;
                 LJUIDataArena.Instance.CurPeakRecordIndex = index;
-                LJUIUtils.Instance.ShowPanel(57, true, true, false);
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIArenaShare, true, true, false);
             }
         }
 

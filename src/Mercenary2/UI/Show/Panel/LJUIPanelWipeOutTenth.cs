@@ -910,7 +910,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 				LJUIDataMap.Instance.showTips = tipsType.FightTips;
 				LJUIDataSign.Instance.ShowCanEquipHeros = true;
-				LJUIUtils.Instance.ShowPanel(54);
+				LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUISignTips);
 			}
 			else
 			{
