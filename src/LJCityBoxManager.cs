@@ -33,8 +33,8 @@ public class LJCityBoxManager : MonoBehaviour
 
         LJCameraManager.Instance.Register3DUIClickEvent("CityMainCamera", ClickBox);
 
-        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(184, OnDataQuery, new LJDtQueryParam[] { new LJDtPlayer.QPBase() }));
-        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(184, OnDataChange));
+        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtQueryParam[] { new LJDtPlayer.QPBase() }));
+        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
     }
 
     void Update()
@@ -201,7 +201,7 @@ public class LJCityBoxManager : MonoBehaviour
         // Clears the shown keys so the next scene load spawns fresh boxes; the parsed spots are
         // kept.
         dataBox.cityBoxPosKey.Clear();
-        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(184, OnDataChange));
+        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
         goBoxManager = null;
         goBox = null;
         playerMe = null;

@@ -442,14 +442,14 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                             // The level settings query (19) completes through OnCharLevelQueryOk,
                             // which also raises this part's query result; the query result is not
                             // raised anywhere else in this branch.
-                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(19, OnCharLevelQueryOk, new QPAll()));
+                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgCharLevelSetting, OnCharLevelQueryOk, new QPAll()));
                             Cymevel.Mercenary2.TalkingDataShareSdk.LJTalkingDataShareSdkScript.Instance.IsOpenTD = p.Res.IsOpenTalkingData;
                             Cymevel.Mercenary2.TalkingDataShareSdk.LJTalkingDataShareSdkScript.Instance.SetLevel(pdt.Level);  
                         });
                     }
                     else
                     {
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(19, OnCharLevelQueryOk, new QPAll()));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgCharLevelSetting, OnCharLevelQueryOk, new QPAll()));
                         Cymevel.Mercenary2.TalkingDataShareSdk.LJTalkingDataShareSdkScript.Instance.IsOpenTD = p.Res.IsOpenTalkingData;
                         Cymevel.Mercenary2.TalkingDataShareSdk.LJTalkingDataShareSdkScript.Instance.SetLevel(pdt.Level);  
                     }
@@ -813,7 +813,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
                     // The new level's limits arrive asynchronously through query 19, so the
                     // "After" limits below may still hold the old values when the notice is built.
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(19, OnCharLevelQueryOk, new QPAll()));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgCharLevelSetting, OnCharLevelQueryOk, new QPAll()));
 
                     changeParams.Add(param);
 
@@ -960,7 +960,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                     {
                         LJDtShop.QPMallInfo queryMall = new LJDtShop.QPMallInfo();
                         queryMall.Refresh = true;
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(187, null, queryMall ) );
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtShop, null, queryMall ) );
                     }
                     
                     changeParams.Add(param);
@@ -1872,7 +1872,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                     Cymevel.Mercenary2.UI.Data.LJUIDataGainNewHero.Instance.OnCloseCB += OnGainNewHeroCb;
                     Cymevel.Mercenary2.UI.Data.LJUIDataGainNewHero.Instance.HeroId = GainHeroList[0];
                     GainHeroList.RemoveAt(0);
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(109, new LJMsgUIShow.MsgArg ()
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UI.LJUIGlobal.IdUIGainNewHero, new LJMsgUIShow.MsgArg ()
                     {
                         IsModel = false,
                         IsCloseAuto =false
@@ -1994,7 +1994,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             /// </summary>
             private void CheckCanCallHeros()
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(10, OnDataQuery, new QPAll()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnDataQuery, new QPAll()));
             }
 
             /// <summary>
@@ -2887,7 +2887,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
             private void CheckCanCallHeros()
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(10, OnDataQuery, new QPAll()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnDataQuery, new QPAll()));
             }
 
             private void OnDataQuery(LJData da)
@@ -3594,7 +3594,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
                     {
                         LJDtArena.OPArenaReplayReport arenaReplay = new LJDtArena.OPArenaReplayReport();
                         arenaReplay.ReportInfo = p.Res.BattleReportInfo;
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(188, 
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtArena, 
                             new LJDtOperationParam[] { arenaReplay }));
                     }
 

@@ -56,7 +56,7 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             {
                 LJGame.Instance.SendMessage(this,
                     MsgTarget.Data,
-                    new LJMsgDtQuery(10, new DataQueryHandler(OnDataQuery), new LJDtQueryParam[] { new QPAll() })
+                    new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, new DataQueryHandler(OnDataQuery), new LJDtQueryParam[] { new QPAll() })
                     );
             }
         }

@@ -463,7 +463,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     LJMsgUIShow.MsgArg uiArg = new LJMsgUIShow.MsgArg();
                     uiArg.IsModel = false;
                     uiArg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(210, uiArg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UI.LJUIGlobal.IdAllianceBattleResult, uiArg));
                 }
                 else
                 {
@@ -542,7 +542,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     LJMsgUIShow.MsgArg uiArg = new LJMsgUIShow.MsgArg();
                     uiArg.IsModel = false;
                     uiArg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(210, uiArg));
+                    LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UI.LJUIGlobal.IdAllianceBattleResult, uiArg));
                 }
                 else
                 {
@@ -674,7 +674,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = false;
             arg.IsCloseAuto = false;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(209, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(UI.LJUIGlobal.IdAllianceBattleFight, arg));
             //添加伤害显示功能
             Camera.main.gameObject.AddComponent<LJDemageShower>();
             Camera.main.gameObject.AddComponent<LJTimeStopManager>();

@@ -325,7 +325,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = false;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(49, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIArenaFightResult, arg));
                 // Returning null leaves battleState null. Update then stops ticking, so the result
                 // screen is the final step.
                 return null;
@@ -373,7 +373,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = false;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(49, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIArenaFightResult, arg));
                 // Returning null leaves battleState null. Update then stops ticking, so the result
                 // screen is the final step.
                 return null;
@@ -429,25 +429,25 @@ namespace Cymevel.Mercenary2.Logic.Battle
             if (LJUIHelperFight.Instance.FightType == LJFightType.PeakedFight || LJUIHelperFight.Instance.FightType == LJFightType.PeakedReplayFight)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery(205, OnBattleDataQueried,
+                    new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, OnBattleDataQueried,
                         new LJDtPeakedNessArena.QPPeakedNessArenaBase()));
             }
             else if(LJUIHelperFight.Instance.FightType == LJFightType.PeakedViewFight)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                           new LJMsgDtQuery(205, OnBattleDataQueried,
+                           new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, OnBattleDataQueried,
                                new LJDtPeakedNessArena.OPPeakedViewWarRecord()));
             }
             else if (LJUIHelperFight.Instance.FightType == LJFightType.PvpTestFight || LJUIHelperFight.Instance.FightType == LJFightType.PvpTestReplayFight)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery(206, OnBattleDataQueried,
+                    new LJMsgDtQuery(LJDataGlobal.IdDtTestArena, OnBattleDataQueried,
                         new LJDtTestArena.QPTestArena()));
             }
             else
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery(188, OnBattleDataQueried,
+                    new LJMsgDtQuery(LJDataGlobal.IdDtArena, OnBattleDataQueried,
                         new LJDtArena.QPArenaBase()));
             }
         }
@@ -579,7 +579,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = false;
             arg.IsCloseAuto = false;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(65, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIArenaFight, arg));
 
             //挂载伤害数字显示
             UnityEngine.Camera.main.gameObject.AddComponent<LJDemageShower>();

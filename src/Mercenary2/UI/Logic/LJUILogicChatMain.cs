@@ -130,7 +130,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 // history time is still sent along.
                 opSubscribeChannel.HistoryTime = LJUIDataChat.Instance.GetHistoryTime();
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtOperation(184, opSubscribeChannel));
+                    new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, opSubscribeChannel));
                 LJUIDataChat.Instance.inPrivaceChannel = false;
                 if (!LJUIDataChat.Instance.inMaze)
                 {
@@ -145,7 +145,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 // Removes the tab callback and the change handler so a destroyed panel no longer
                 // gets updates.
                 LJUIDataChat.Instance.chatMainPanelChangeTabCallBack = null;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(184, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             }
         }
         private void QuryPlayerme(LJData data)
@@ -522,7 +522,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         private void OnCloseBtnClick()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                new LJMsgUIHide(76));
+                new LJMsgUIHide(LJUIGlobal.IdUIChatMain));
             dataChat.touchTargetInfo = null;
         }
 
@@ -589,7 +589,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJDtPlayerMe.OPChatSendMessage opChatSendMessage = new LJDtPlayerMe.OPChatSendMessage();
             // Filtered content is sent; the isInfo flag is not used here.
             opChatSendMessage.Content = LJUIDataChatWorldsReplace.Instance.ReplaceBadWord(dataChat.Content,out isInfo);
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(184, opChatSendMessage));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, opChatSendMessage));
         }
         /// <summary>
         /// 发送私聊消息
@@ -602,7 +602,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // Private sends need chatTargetInfo to be set, or this line throws.
             opChatSendMessage.PrivacyCharId = dataChat.chatTargetInfo.CharId;
             opChatSendMessage.PrivacyCharName = dataChat.chatTargetInfo.CharName;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(184, opChatSendMessage));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, opChatSendMessage));
         }
         /// <summary>
         /// Tab按钮点击事件
@@ -617,7 +617,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     LJDtPlayerMe.OPSubscribeChannel channel = new LJDtPlayerMe.OPSubscribeChannel();
                     channel.Channel = (LJChatChannelTypeEnum)(dataChat.tabIndex + 1);
                     channel.HistoryTime = LJUIDataChat.Instance.GetHistoryTime();
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(184, channel));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, channel));
                     dataChat.oldTabIndex = dataChat.tabIndex;
                     chatMainPanel.ChangeTab(dataChat.tabIndex);
            
@@ -637,7 +637,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 LJDtPlayerMe.OPSubscribeChannel channel = new LJDtPlayerMe.OPSubscribeChannel();
                 channel.Channel = LJChatChannelTypeEnum.World;
                 channel.HistoryTime = LJUIDataChat.Instance.GetHistoryTime();
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(184, channel));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, channel));
            
         }
         /// <summary>
@@ -651,7 +651,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 msgArg.IsModel = true;
                 msgArg.IsCloseAuto = true;
                 LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                    new LJMsgUIShow(78, msgArg));
+                    new LJMsgUIShow(LJUIGlobal.IdUISingleChat, msgArg));
             }
         }
         /// <summary>
@@ -662,7 +662,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJUIDataResourceFight.Instance.OpenFromChat = true;
             LJDtPlayerMe.OPReportGet reportGet = new LJDtPlayerMe.OPReportGet();
             reportGet.ReportId = dataChat.WarIdToShow;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(184, reportGet));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, reportGet));
         }
         /// <summary>
         /// 在世界和联盟聊天记录中找聊天对象信息

@@ -49,10 +49,10 @@ namespace Cymevel.Mercenary2.UI.Logic
                 Panel.AddMsgHandler(OnPanelMsgHandler);
                 // The bind result arrives through this change handler, so it must be registered
                 // before any bind is sent. It is removed again when the panel is destroyed.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(183, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtLogin, OnDataChange));
                 // The game-info reply fills FeedbackUrl, and any other data type passed to
                 // OnDataQuery is ignored.
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(182, OnDataQuery, new LJDtQueryParam[] { new LJData.QPAll() }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtGameInfo, OnDataQuery, new LJDtQueryParam[] { new LJData.QPAll() }));
 
                 return true;
             }
@@ -130,7 +130,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             // changes.
             if(message == LJUIDefine.PanelBaseMessage.PanelDestory)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(183, OnDataChange));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtLogin, OnDataChange));
             }
         }
 
@@ -248,7 +248,7 @@ private void SendNewInfoToIdServer()
             LJMsgUIShow.MsgArg args = new LJMsgUIShow.MsgArg();
             args.IsModel = false;
             args.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(12, args));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIMainActive, args));
         }
 
         /// <summary>
@@ -259,7 +259,7 @@ private void SendNewInfoToIdServer()
             LJMsgUIShow.MsgArg args = new LJMsgUIShow.MsgArg();
 			args.IsModel = true;
 			args.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(77, args));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIChatBlackList, args));
         }
 
         private void OnBackBtnClick()
@@ -301,7 +301,7 @@ private void SendNewInfoToIdServer()
                 LJDtLogin.OPBindAccount adt = new LJDtLogin.OPBindAccount();
 		        adt.Account = Social.localUser.id;
 		        adt.AccountType = LJAccountTypeEnum.Google;
-		        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(183, adt));
+		        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtLogin, adt));
             }
             else
             {
@@ -480,7 +480,7 @@ private void SendNewInfoToIdServer()
             LJMsgUIShow.MsgArg args = new LJMsgUIShow.MsgArg();
             args.IsModel = true;
             args.IsCloseAuto = true;
-            LJMsgUIShow msg = new LJMsgUIShow(2, args);
+            LJMsgUIShow msg = new LJMsgUIShow(LJUIGlobal.IdUILoginServer, args);
             LJGame.Instance.SendMessage(this, MsgTarget.UI, msg);
         }
     }

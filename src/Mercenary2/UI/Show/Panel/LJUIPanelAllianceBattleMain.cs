@@ -297,14 +297,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			{
 				LJDtAllianceBattle.QPAllianceBattlePlayerStateInfo query = new LJDtAllianceBattle.QPAllianceBattlePlayerStateInfo();
 				query.Refresh = true;
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(196, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
 				{
 					query
 				}));
 			}
 			else
 			{
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(196, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
 				{
 					new LJDtAllianceBattle.QPAllianceBattleInfo()
 				}));
@@ -332,23 +332,23 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			{
 				LJDtAllianceBattle.QPAllianceBattlePlayerStateInfo query = new LJDtAllianceBattle.QPAllianceBattlePlayerStateInfo();
 				query.Refresh = true;
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(196, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
 				{
 					query
 				}));
 			}
 			else
 			{
-				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(196, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
+				LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
 				{
 					new LJDtAllianceBattle.QPAllianceBattleInfo()
 				}));
 			}
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(184, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
 			{
 				new LJDtPlayer.QPBase()
 			}));
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(195, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
 			{
 				new LJDtAlliance.QPAllianceAfter()
 			}));
@@ -556,7 +556,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				{
 					LJDtAllianceBattle.QPAllianceBattleInfo query = new LJDtAllianceBattle.QPAllianceBattleInfo();
 					query.Refresh = true;
-					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(196, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
+					LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
 					{
 						query
 					}));
@@ -665,7 +665,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		{
 			LJDtAllianceBattle.QPAllianceBattlePlayerStateInfo query = new LJDtAllianceBattle.QPAllianceBattlePlayerStateInfo();
 			query.Refresh = true;
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(196, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[]
 			{
 				query
 			}));

@@ -54,11 +54,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             // Two independent queries: the fight result and the alliance data. Either may answer
             // first, and OnDataQuery waits for both.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(196,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle,
                     OnDataQuery,
                     new LJDtQueryParam[] { new LJDtAllianceBattle.QpAllianceFightResult() }));
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(195,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance,
                    OnDataQuery,
                    new LJDtQueryParam[] { new LJDtAlliance.QPAllianceAfter() }));
 

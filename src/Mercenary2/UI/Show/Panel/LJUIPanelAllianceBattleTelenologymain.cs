@@ -119,11 +119,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // alliance data are queried on every call.
             if (_AllianceTechnologyCfg == null)
             {
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(76, OnDataQuery, new LJData.QPAll()));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceTechnology, OnDataQuery, new LJData.QPAll()));
             }
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(184, OnDataQuery, new LJDtPlayer.QPBase()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(195, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAlliance, OnDataQuery, new LJDtAlliance.QPAllianceAfter()));
         }
 
         /// <summary>
@@ -146,7 +146,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 LJUIDataPhysicalTip.Instance.physicalTipShow = false;
 
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(105));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIPhysicalTips));
             }
             else
             {
@@ -154,7 +154,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 arg1.IsModel = false;
                 arg1.IsCloseAuto = false;
 
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(105, arg1));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPhysicalTips, arg1));
             }
         }
         /// <summary>
@@ -173,7 +173,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 LJUIDataPhysicalTip.Instance.physicalTipShow = false;
 
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(105));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIPhysicalTips));
             }
             else
             {
@@ -181,7 +181,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 arg1.IsModel = false;
                 arg1.IsCloseAuto = false;
 
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(105, arg1));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPhysicalTips, arg1));
             }
         }
         /// <summary>
@@ -200,7 +200,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 LJUIDataPhysicalTip.Instance.physicalTipShow = false;
 
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(105));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIPhysicalTips));
             }
             else
             {
@@ -208,7 +208,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 arg1.IsModel = false;
                 arg1.IsCloseAuto = false;
 
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(105, arg1));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPhysicalTips, arg1));
             }
         }
         /// <summary>
@@ -225,7 +225,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             arg1.IsModel = true;
             arg1.IsCloseAuto = true;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(60, arg1));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUITipsInfo, arg1));
         }
 
         /// <summary>

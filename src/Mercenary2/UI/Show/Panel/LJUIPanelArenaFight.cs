@@ -117,40 +117,40 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if(LJUIHelperFight.Instance.FightType == LJFightType.PvpFight || LJUIHelperFight.Instance.FightType == LJFightType.PvpReplayFight)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                           new LJMsgDtQuery(184, OnDataQuery,
+                                           new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,
                                                             new LJDtPlayer.QPBase()));
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                           new LJMsgDtQuery(188, OnDataQuery,
+                                           new LJMsgDtQuery(LJDataGlobal.IdDtArena, OnDataQuery,
                                                             new LJDtArena.QPArenaBase()));
             }
             else if (LJUIHelperFight.Instance.FightType == LJFightType.PeakedFight || LJUIHelperFight.Instance.FightType == LJFightType.PeakedReplayFight)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                           new LJMsgDtQuery(184, OnDataQuery,
+                                           new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,
                                                             new LJDtPlayer.QPBase()));
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                           new LJMsgDtQuery(205, OnDataQuery,
+                                           new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, OnDataQuery,
                                                             new LJDtPeakedNessArena.QPPeakedNessArenaBase()));
             }
             else if (LJUIHelperFight.Instance.FightType == LJFightType.PeakedViewFight)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                            new LJMsgDtQuery(184, OnDataQuery,
+                                            new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,
                                                             new LJDtPlayer.QPBase()));
                 LJGame.Instance.SendMessage(this, MsgTarget.Data, 
-                                            new LJMsgDtQuery(205, OnDataQuery,
+                                            new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, OnDataQuery,
                                                             new LJDtPeakedNessArena.OPPeakedViewWarRecord()));
             }
             else if (LJUIHelperFight.Instance.FightType == LJFightType.PvpTestFight)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                            new LJMsgDtQuery(206, OnDataQuery,
+                                            new LJMsgDtQuery(LJDataGlobal.IdDtTestArena, OnDataQuery,
                                                             new LJDtTestArena.QPTestArena()));
             }
             else if (LJUIHelperFight.Instance.FightType == LJFightType.PvpTestReplayFight)
             {
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                            new LJMsgDtQuery(206, OnDataQuery,
+                                            new LJMsgDtQuery(LJDataGlobal.IdDtTestArena, OnDataQuery,
                                                             new LJDtTestArena.QPTestArenaRecord()));
             }
                 

@@ -298,9 +298,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // hero tables by type. The exclusive-equipment view shows nothing until both have
             // arrived.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(12, OnDataQuery, new LJData.QPAll()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnDataQuery, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(10, OnDataQuery, new LJData.QPAll()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnDataQuery, new LJData.QPAll()));
         }
 
         public override bool Show(LJMsgUIShow.MsgArg arg)

@@ -223,7 +223,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // The player is loaded, so OnDataQuery fills playerMe during this call, before
             // UpdateInfo (GetBagItem and the activity cost) reads it.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(184, OnDataQuery,
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,
                                  new LJDtPlayer.QPBase()));
         }
 
@@ -1048,7 +1048,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     PauseTimer(timerId);
                 }
                 LJGame.Instance.SendMessage(this, MsgTarget.UI, 
-                                                   new LJMsgUIShow(109,
+                                                   new LJMsgUIShow(LJUIGlobal.IdUIGainNewHero,
                                                                    new LJMsgUIShow.MsgArg
                                                                        {
                                                                            IsModel = false,

@@ -103,12 +103,12 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // Both the comment data (208) and player data (184) are queried; FillData runs only
             // once both have arrived, whatever their order.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(208, OnDataQuery,
+                new LJMsgDtQuery(LJDataGlobal.IdDtHeroComment, OnDataQuery,
                 new LJDtHeroComment.QPHeroComment() { HeroId = LJUIDataHero.Instance.HeroId }));
             LJGame.Instance.SendMessage(this,MsgTarget.Data,
-                new LJMsgDtQuery(184,OnDataQuery,new LJDtPlayer.QPBase()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,OnDataQuery,new LJDtPlayer.QPBase()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtAddChangeHandler(208, this.OnDataChange));
+                new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtHeroComment, this.OnDataChange));
         }
 
         /// <summary>
@@ -350,7 +350,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         public override void Destroy()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtDelChangeHandler(208, this.OnDataChange));
+                new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtHeroComment, this.OnDataChange));
 
             for (int i = 0; i < CommentItem.Count; i++)
             {

@@ -150,7 +150,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			_btnSwiTeam2.AddMsgHandler(OnBtnSwitchedTeamClick);
 			_btnSwiTeam3.AddMsgHandler(OnBtnSwitchedTeamClick);
 			LJGame.Instance.SendMessage(this, MsgTarget.Data,
-				new LJMsgDtAddChangeHandler(205, OnDataChange));
+				new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPeakedness, OnDataChange));
 		}
 
 	    public override bool Show(LJMsgUIShow.MsgArg arg)
@@ -166,22 +166,22 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 				SetModel(true, true);
 			}
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(32, OnDataQuery, new LJData.QPAll()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtCfgArenaReward, OnDataQuery, new LJData.QPAll()));
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-				new LJMsgDtQuery(184, OnDataQuery, new LJDtPlayer.QPBase(), 
+				new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase(), 
 					new LJDtPlayer.QPHero()));
 
 			LJDtPeakedNessArena.QPPeakedNessArenaBase qp = new LJDtPeakedNessArena.QPPeakedNessArenaBase();
 			// Refresh forces fresh arena base data rather than a cached copy.
 			qp.Refresh = true;
 			LJGame.Instance.SendMessage(this, MsgTarget.Data,
-				new LJMsgDtQuery(205, OnDataQuery, qp));
+				new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, OnDataQuery, qp));
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(32, OnDataQuery, new LJData.QPAll()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtCfgArenaReward, OnDataQuery, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(205, OnDataQuery, new LJDtPeakedNessArena.QPPeakedNessArenaRecord()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, OnDataQuery, new LJDtPeakedNessArena.QPPeakedNessArenaRecord()));
             return true;
 		}
 
@@ -519,7 +519,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 					if (param is LJDtPeakedNessArena.OPPeakedNessUpdateEvent)
 					{
 						LJGame.Instance.SendMessage(this, MsgTarget.Data,
-							new LJMsgDtQuery(205, OnDataQuery, 
+							new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, OnDataQuery, 
 								new LJDtPeakedNessArena.QPPeakedNessArenaBase()));
 					}
 				}
@@ -1054,13 +1054,13 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			{
 				LJDtPeakedNessArena.OPPeakedResetCD param = new LJDtPeakedNessArena.OPPeakedResetCD();
 				LJGame.Instance.SendMessage(this, MsgTarget.Data,
-						new LJMsgDtOperation(205, param));
+						new LJMsgDtOperation(LJDataGlobal.IdDtPeakedness, param));
 
 			} else if (_dialogType == DialogType.BuyTicket)
 			{
 				LJDtPeakedNessArena.OPPeakedBuyTick param = new LJDtPeakedNessArena.OPPeakedBuyTick();
 				LJGame.Instance.SendMessage(this, MsgTarget.Data,
-						new LJMsgDtOperation(205, param));
+						new LJMsgDtOperation(LJDataGlobal.IdDtPeakedness, param));
 			}
 			else if (_dialogType == DialogType.BuyVip || _dialogType == DialogType.BuyDiamond)
 			{
@@ -1175,7 +1175,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			LJDtPeakedNessArena.OPeakedNessTeamChange param = new LJDtPeakedNessArena.OPeakedNessTeamChange();
 			param.Refresh = true;
 			LJGame.Instance.SendMessage(this, MsgTarget.Data,
-						new LJMsgDtQuery(205, null, param));
+						new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, null, param));
 			
 			_ObjPositon[_selectSrc - 1].gameObject.SetActive(true);
 			_ObjPositon[_selectDst - 1].gameObject.SetActive(true);

@@ -74,14 +74,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // Both queries reply through OnDataQuery. The record query sets Refresh so the list is
             // fetched again each time the panel is shown.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(184, OnDataQuery,
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery,
                     new LJDtPlayer.QPBase(),
                     new LJDtPlayer.QPHero()));
 
             LJDtPeakedNessArena.QPPeakedNessArenaRecord q = new LJDtPeakedNessArena.QPPeakedNessArenaRecord();
             q.Refresh = true;
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(205, OnDataQuery,
+                new LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, OnDataQuery,
                    q));
             // Panel 178 is hidden whenever this panel is shown.
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPeakednessArenaMain);

@@ -651,7 +651,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 }
             }
 
-            LJMsgDtQuery msg = new LJMsgDtQuery(184,OnDataQuery
+            LJMsgDtQuery msg = new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,OnDataQuery
                 ,new LJDtPlayer.QPHero(),new LJDtPlayerMe.QPBag());
 
             LJGame.Instance.SendMessage(this,MsgTarget.Data,msg);

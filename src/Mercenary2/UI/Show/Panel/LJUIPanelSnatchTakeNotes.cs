@@ -37,11 +37,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtPlunder.QPExclusiveGetRobRecode queryParam = new LJDtPlunder.QPExclusiveGetRobRecode();
             queryParam.Refresh = true;
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(204, OnDataQuery, queryParam));
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlunder, OnDataQuery, queryParam));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(184, OnDataQuery, new LJDtPlayer.QPBase()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery(16, OnDataQuery, new LJData.QPAll()));
+                new LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnDataQuery, new LJData.QPAll()));
         }
 
         public override void OnPanelShow()
@@ -199,7 +199,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             if (LJUIDataExclusiveEquip.Instance.RePlayFightIndex < plunder.RobRecodes.Count)
             {
                 // This panel is hidden before the fight data is staged and the fight starts.
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(177));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExclusiveSnatchTakeNotes));
                 LJRobRecodeInfo RobRecodeInfo = plunder.RobRecodes[LJUIDataExclusiveEquip.Instance.RePlayFightIndex];
                 LJUIHelperFight.Instance.FighteEndBase = RobRecodeInfo.OperateMsg;
                 LJUIDataExclusiveEquip.Instance.IsAutoWar = RobRecodeInfo.IsAuto;

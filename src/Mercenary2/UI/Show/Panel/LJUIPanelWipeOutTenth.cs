@@ -197,10 +197,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 		{
 			dataMap = LJUIDataMap.Instance;
 
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new Message.LJMsgDtQuery(16
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgItem
 				, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[] { new LJData.QPAll() }));
 			
-			LJGame.Instance.SendMessage(this, MsgTarget.Data, new Message.LJMsgDtQuery(12
+			LJGame.Instance.SendMessage(this, MsgTarget.Data, new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment
 				, new DataQueryHandler(this.OnDataQuery), new LJDtQueryParam[] { new LJData.QPAll() }));
 			
 			scrollPanel = FindChild("ScrollPanel");
@@ -915,7 +915,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 			else
 			{
 				LJUIDataSign.Instance.TipsShow = false;
-				LJGame.Instance.SendMessage(this, MsgTarget.UI, new Message.LJMsgUIHide(54));
+				LJGame.Instance.SendMessage(this, MsgTarget.UI, new Message.LJMsgUIHide(LJUIGlobal.IdUISignTips));
 			}
 		}
 
