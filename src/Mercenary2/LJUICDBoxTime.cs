@@ -21,8 +21,8 @@ namespace Cymevel.Mercenary2
         /// </summary>
         public void Initial()
         {
-            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayerMe.QPBoxInfo()));
-            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayerMe.QPBoxInfo()));
+            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
         }
 
         private void OnDataQuery(LJData data)
@@ -53,7 +53,7 @@ namespace Cymevel.Mercenary2
         {
             LJDtPlayerMe.QPBoxInfo query = new LJDtPlayerMe.QPBoxInfo();
             query.Refresh = true;
-            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, OnDataQuery, query));
+            LJGame.Instance.SendMessage(this, Message.MsgTarget.Data, new Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, query));
             // Marks the next reply as coming from a reset.
             IsSendFresh = true;
         }

@@ -187,47 +187,47 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 
             // 查询英雄配置表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgHero, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgHero, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询英雄等级经验配置表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgHeroLevel, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgHeroLevel, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询装备配置表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgEquipment, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询技能配置表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgSkill, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgSkill, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询提升品质划星星的需求碎片个数数据
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgNumber, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgNumber, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询物品配置表数据
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgItem, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 查询物品配置表数据 公式英雄属性加成
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgCalculate, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgCalculate, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 请求游戏功能主界面表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgGameMaster, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgGameMaster, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 请求游戏功能界面表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgFunctionOpen, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgFunctionOpen, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 请求英雄伙伴配置表
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgHeroContacts, OnHeroCfgQueried, new LJData.QPAll()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgHeroContacts, OnHeroCfgQueried, new LJData.QPAll()));
 
             // 背包数据缓存，背包数据为常驻数据，可直接开始准备
             LJGame.Instance.SendMessage(this, MsgTarget.Data, 
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, OnHeroCfgQueried, new LJDtPlayer.QPBase()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnHeroCfgQueried, new LJDtPlayer.QPBase()));
         }
        
         /// <summary>
@@ -549,9 +549,9 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
             // CaculateAttributes clears the cached tables, so this check fetches the equipment and
             // item tables again before it reads the bag.
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-               new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgEquipment, ReCheckQuryDataOk, new LJData.QPAll()));
+               new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgEquipment, ReCheckQuryDataOk, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new Message.LJMsgDtQuery((int)LJDataGlobal.IdDtCfgItem, ReCheckQuryDataOk, new LJData.QPAll()));
+                new Message.LJMsgDtQuery(LJDataGlobal.IdDtCfgItem, ReCheckQuryDataOk, new LJData.QPAll()));
         }
 
         public void ReCheckQuryDataOk(LJData data)

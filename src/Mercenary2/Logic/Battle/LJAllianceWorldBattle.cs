@@ -370,7 +370,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                     param.Refresh = true;
                     // The win or loss screen comes from EndBattle when the server answers, not
                     // from this state.
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtAllianceBattle, Instance.EndBattle, param));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtAllianceBattle, Instance.EndBattle, param));
 
                     // Keeps this stage's result so a later replay can read it.
                     LJUIHelperFight.Instance.FighteEndBase = param.FighteEndBase;

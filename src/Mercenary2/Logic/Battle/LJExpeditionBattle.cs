@@ -419,8 +419,8 @@ namespace Cymevel.Mercenary2.Logic.Battle
                         UnityEngine.Object.Destroy(grayEffect);
                     }
                 }
-                LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIExpeditionMain, true, false);
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIFightField));
+                LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIExpeditionMain, true, false);
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIFightField));
                 bLoadEnemy = false;
                 LJUIHelperFight.Instance.BackToSelectFighter = false;
                 GameObject cameraObj = GameObject.Find("BattleCamera");
@@ -439,12 +439,12 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 {
                     bLoadEnemy = true;
                     LJDtExpedition.QPExpeditionInfo query = new LJDtExpedition.QPExpeditionInfo();
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtExpediton, OnEnemyDataQueried, new LJDtQueryParam[] { query }));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtExpediton, OnEnemyDataQueried, new LJDtQueryParam[] { query }));
                 }
                 if (getDate)
                 {
                     getDate = false;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtExpediton, OnBattleDataQueried, new LJDtQueryParam[] { new LJDtExpedition.QPExpeditionInfo() }));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtExpediton, OnBattleDataQueried, new LJDtQueryParam[] { new LJDtExpedition.QPExpeditionInfo() }));
                 }
                 // The state stays here until the battle data reply arrives. OnBattleDataQueried
                 // sets stateEnd.
@@ -643,11 +643,11 @@ namespace Cymevel.Mercenary2.Logic.Battle
                         team.EnableTeamMove();
                     }
                 }
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUIExpeditionSelect));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUIExpeditionSelect));
                 LJMsgUIShow.MsgArg param=new LJMsgUIShow.MsgArg();
                 param.IsModel = false;
                 param.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIFightField,param));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIFightField,param));
                 for (int i = 0; i < Instance.teams[0].Fighters.Count; ++i)
                 {
                     // Attribute 11 of the base attributes is used as the HP maximum here.
@@ -971,7 +971,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
                 // OnEndBattle must run before OnEndBattleInit, because the request takes the input
                 // lists that the init then clears.
                 Instance.OnEndBattle(param, win);
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtExpediton, OnGetMsg, new LJDtQueryParam[] { param }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtExpediton, OnGetMsg, new LJDtQueryParam[] { param }));
                 Instance.OnEndBattleInit();
             }
         }

@@ -122,7 +122,7 @@ using Cymevel.Mercenary2.UI;
             LJGame.Instance.SendMessage(
                 this,
                 MsgTarget.UI,
-                new LJMsgUIShow((int)LJUIGlobal.IdUILevelLoading, arg));
+                new LJMsgUIShow(LJUIGlobal.IdUILevelLoading, arg));
 
             Camera.main.gameObject.AddComponent<LJDemageShower>();
 
@@ -882,7 +882,7 @@ using Cymevel.Mercenary2.UI;
                         LJDtResourceFight.OPCharResourceGrabEnd data = new LJDtResourceFight.OPCharResourceGrabEnd();
                         data.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
                         LJResourceBattle.BattleStateBase.Instance.OnEndBattle(data, this.result);
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, new LJDtOperationParam[] { data }));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, new LJDtOperationParam[] { data }));
                         LJUIHelperFight.Instance.FighteEndBase = data.FighteEndBase;
                     }
                     else if (LJUIDataResourceFight.Instance.resourceWarType == LJUIDataResourceFight.ResourceWarType.PlunderFight
@@ -891,7 +891,7 @@ using Cymevel.Mercenary2.UI;
                         LJDtResourceFight.OPCharResourceRobEnd data = new LJDtResourceFight.OPCharResourceRobEnd();
                         data.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
                         LJResourceBattle.BattleStateBase.Instance.OnEndBattle1(data, this.result);
-                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, new LJDtOperationParam[] { data }));
+                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, new LJDtOperationParam[] { data }));
                         LJUIHelperFight.Instance.FighteEndBase = data.FighteEndBase;
                     }
                 }
@@ -990,12 +990,12 @@ using Cymevel.Mercenary2.UI;
                 LJGame.Instance.SendMessage(
                     this,
                     MsgTarget.UI,
-                    new LJMsgUIShow((int)LJUIGlobal.IdUIFightWin, arg));
+                    new LJMsgUIShow(LJUIGlobal.IdUIFightWin, arg));
 
                 LJGame.Instance.SendMessage(
                     this,
                     MsgTarget.UI,
-                    new LJMsgUIHide((int)LJUIGlobal.IdUILevelLoading));
+                    new LJMsgUIHide(LJUIGlobal.IdUILevelLoading));
 
                 return null;
             }
@@ -1066,12 +1066,12 @@ using Cymevel.Mercenary2.UI;
                 LJGame.Instance.SendMessage(
                     this,
                     MsgTarget.UI,
-                    new LJMsgUIShow((int)LJUIGlobal.IdUIFightLose, arg));
+                    new LJMsgUIShow(LJUIGlobal.IdUIFightLose, arg));
 
                 LJGame.Instance.SendMessage(
                     this,
                     MsgTarget.UI,
-                    new LJMsgUIHide((int)LJUIGlobal.IdUILevelLoading));
+                    new LJMsgUIHide(LJUIGlobal.IdUILevelLoading));
 
                 return null;
             }

@@ -124,8 +124,8 @@ namespace Cymevel.Mercenary2.Logic.City
                 UpdateNoticeArena();
                 if (null != _mainLight)
                 {
-                    if (UI.Manager.LJUIManager.IsPanelShow((int)LJUIGlobal.IdUIBag)
-                        || UI.Manager.LJUIManager.IsPanelShow((int)LJUIGlobal.IdUIHeroList))
+                    if (UI.Manager.LJUIManager.IsPanelShow(LJUIGlobal.IdUIBag)
+                        || UI.Manager.LJUIManager.IsPanelShow(LJUIGlobal.IdUIHeroList))
                     {
                         _mainLight.localEulerAngles = new Vector3(50f, -30f, 0f);
                     }
@@ -148,7 +148,7 @@ namespace Cymevel.Mercenary2.Logic.City
                 Message.LJMsgUIShow.MsgArg arg = new Message.LJMsgUIShow.MsgArg();
                 arg.IsModel = true;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow((int)LJUIGlobal.IdUIActivityPanelMain, arg));
+                LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow(LJUIGlobal.IdUIActivityPanelMain, arg));
             }
         }
 
@@ -223,9 +223,9 @@ namespace Cymevel.Mercenary2.Logic.City
 
             // PlayerMe changes refresh the altar hero when the icon changes. MazeLogic changes
             // start the maze fight. Unload sends the matching Del messages.
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtPlayerMe,
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe,
                 OnDataChange));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtMazeLogic,
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtAddChangeHandler(LJDataGlobal.IdDtMazeLogic,
                 OnDataChange));
 
 			if(LJGame.Instance.ResUpdateManager.IsPriorityDone((int)LJConstantRulePvR.ResUpdatePriority.UI1) == false)
@@ -276,9 +276,9 @@ namespace Cymevel.Mercenary2.Logic.City
             UI.Data.LJUIDataMain.Instance.UnRegister(UI.Data.LJUIDataMain.NoticeType.NewTreasureSilver, RefreshNoticeMagicBox);
             UI.Data.LJUIDataMain.Instance.UnRegister(UI.Data.LJUIDataMain.NoticeType.NewTreasureGold, RefreshNoticeMagicBox);
             UI.Data.LJUIDataMain.Instance.UnRegister(UI.Data.LJUIDataMain.NoticeType.NewTreasureSoul, RefreshNoticeMagicBox);
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtDelChangeHandler((int)LJDataGlobal.IdDtPlayerMe,
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe,
                 OnDataChange));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtDelChangeHandler((int)LJDataGlobal.IdDtMazeLogic,
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtDelChangeHandler(LJDataGlobal.IdDtMazeLogic,
                 OnDataChange));
             if (_entityAltarHero != null)
             {
@@ -491,26 +491,26 @@ namespace Cymevel.Mercenary2.Logic.City
             RefreshNoticeArena(false);
 
             //查询日活数据
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                 this.OnDataQuery, new LJDtPlayerMe.QPBase()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPMail()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPBoxInfo()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPGetEveryDayFight()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtTask, null, new LJDtTask.QPTaskDailyInfo()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtTask, null, new LJDtTask.QPTaskMainInfo()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtArena, null, new LJDtArena.QPArenaReplay()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPeakedness, null, new LJDtPeakedNessArena.QPPeakedReplay()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtFunctionTips, null, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPChatInfo()));
-            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPUnityAdsInfo()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPMail()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPBoxInfo()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPGetEveryDayFight()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtTask, null, new LJDtTask.QPTaskDailyInfo()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtTask, null, new LJDtTask.QPTaskMainInfo()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtArena, null, new LJDtArena.QPArenaReplay()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPeakedness, null, new LJDtPeakedNessArena.QPPeakedReplay()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtFunctionTips, null, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPChatInfo()));
+            LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, null, new LJDtPlayerMe.QPUnityAdsInfo()));
 
             //打开界面
             if (LJUIHelperFight.Instance.IsAllianceWorldFightAginOnCityLoad == false)
             {
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIAssist, false);	
+                UI.Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAssist, false);	
             }
-            UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMain, false);
-            UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIHud, false);
+            UI.Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMain, false);
+            UI.Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIHud, false);
             // Only one pending return action runs, in this priority order. Each branch clears its
             // own flag so it will not run again on the next city load. Branches that return early
             // skip the first-entry notice, guide and language checks below.
@@ -537,13 +537,13 @@ namespace Cymevel.Mercenary2.Logic.City
                 LJUIHelperFight.Instance.IsPvpPeakedViewAgainOnCityLoad = false;
                 LJUIHelperFight.Instance.IsViewPeakedFight = 1;
 
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIArenaMain, true, true);
+                UI.Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIArenaMain, true, true);
                 return;
             }
             else if (LJUIHelperFight.Instance.IsPvpPeakedOpenMainPanel == true)
             {
                 LJUIHelperFight.Instance.IsPvpPeakedOpenMainPanel = false;
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPeakednessArenaMain, true);
+                UI.Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPeakednessArenaMain, true);
             }
 
             if (LJUIHelperFight.Instance.IsPvpFightAgainOnCityLoad == true)
@@ -627,9 +627,9 @@ namespace Cymevel.Mercenary2.Logic.City
                 LJUIHelperFight.Instance.IsMazeFightAgainOnCityLoad = false;
                 LJUIHelperFight.Instance.GoToFight(LJFightType.MazeFight, string.Empty);
 
-                UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIMain);
-                UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIHud);
-                UI.Utils.LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIMainActive);
+                UI.Utils.LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMain);
+                UI.Utils.LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIHud);
+                UI.Utils.LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIMainActive);
                 return;
             }
             else if (LJUIHelperFight.Instance.IsAllianceFightReplayOnCityLoad == true)
@@ -638,7 +638,7 @@ namespace Cymevel.Mercenary2.Logic.City
                 UI.Data.LJUIDataFight.Instance.IsBackToAlliance = true;//战斗后马上回到联盟
                 LJUIHelperFight.Instance.IsAllianceFightReplayOnCityLoad = false;
                 LJMapManager.Instance.ShortcutMap(LJMapType.AllianceTuitu, Cymevel.Mercenary2.UI.Data.LJUIDataAllianceTuituData.Instance.SelChapterId);
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIAllianceAllStar, false);
+                UI.Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceAllStar, false);
                 return;
             }
             else if (LJUIHelperFight.Instance.IsAllianceWorldFightAginOnCityLoad == true)
@@ -702,7 +702,7 @@ namespace Cymevel.Mercenary2.Logic.City
                     Message.LJMsgUIShow.MsgArg arg = new Message.LJMsgUIShow.MsgArg();
                     arg.IsModel = true;
                     arg.IsCloseAuto = false;
-                    LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow((int)LJUIGlobal.IdUIActivityPanelMain, arg));
+                    LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow(LJUIGlobal.IdUIActivityPanelMain, arg));
                 }
                 if (_playerMe.LevelOperatingActivityReward != null)
                 {
@@ -730,7 +730,7 @@ namespace Cymevel.Mercenary2.Logic.City
                         arg.IsCloseAuto = false;
                         arg.IsShowBlurBg = false;
                         arg.obj = goodsList;
-                        LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow((int)LJUIGlobal.IdUIActivityAward, arg));
+                        LJGame.Instance.SendMessage(this, Message.MsgTarget.UI, new Message.LJMsgUIShow(LJUIGlobal.IdUIActivityAward, arg));
                         _playerMe.LevelOperatingActivityReward = null;
                     }
                 }
@@ -1208,7 +1208,7 @@ namespace Cymevel.Mercenary2.Logic.City
         {
             if (LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.CallBox, true)) //奇门遁甲界面
             {
-                UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIBoxMain, true);
+                UI.Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBoxMain, true);
             }
         }
         private void OnClickAlliance()
@@ -1235,12 +1235,12 @@ namespace Cymevel.Mercenary2.Logic.City
             {
                 if (LJHelperCheckOpen.Instance.CheckIsJoinAlliance())
                 {
-                    UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIAllianceMain, true);
+                    UI.Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceMain, true);
                 }
                 else
                 {
                     UI.Data.LJUIDataAlliance.Instance.OpenFromChat = false;
-                    UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIAllianceBegin, true);
+                    UI.Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIAllianceBegin, true);
                 }
             }
 
@@ -1275,7 +1275,7 @@ namespace Cymevel.Mercenary2.Logic.City
         }
         private void OnClickMainEnd()
         {
-            UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIMail, true);
+            UI.Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIMail, true);
             SceneObjectClickInfo info = mSceneObjClickInfos[(int)SCENE_OBJECT.SCENE_OBJ_MAIL];
 			if (null != info && null != info.mSceneObjAnim)
             {
@@ -1352,7 +1352,7 @@ namespace Cymevel.Mercenary2.Logic.City
 
 			if(LJHelperCheckOpen.Instance.CheckIsOpen(LJFunTypeEnum.ItemMerge, true)) //道具合成界面
 			{
-            	UI.Utils.LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPropsCombine, true);	
+            	UI.Utils.LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPropsCombine, true);	
 			}
             UI.Utils.LJUIUtils.Instance.EnableUI();
         }
@@ -1579,9 +1579,9 @@ namespace Cymevel.Mercenary2.Logic.City
             {
                 if (LJHelperCheckOpen.Instance.CheckIsOpenJustRet(LJFunTypeEnum.Arena))
                 {
-                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtArena,
+                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtArena,
                         this.OnDataQuery, new LJDtArena.QPArenaBase()));
-                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtArena,
+                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtArena,
                         this.OnDataQuery, new LJDtArena.QPArenaRecord()));
                 }
             }
@@ -1590,9 +1590,9 @@ namespace Cymevel.Mercenary2.Logic.City
             {
                 if (LJHelperCheckOpen.Instance.CheckIsOpenJustRet(LJFunTypeEnum.SublimeArena))
                 {
-                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPeakedness,
+                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPeakedness,
                         this.OnDataQuery, new LJDtPeakedNessArena.QPPeakedNessArenaBase()));
-                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery((int)LJDataGlobal.IdDtPeakedness,
+                    LJGame.Instance.SendMessage(this, Cymevel.Mercenary2.Message.MsgTarget.Data, new Cymevel.Mercenary2.Message.LJMsgDtQuery(LJDataGlobal.IdDtPeakedness,
                         this.OnDataQuery, new LJDtPeakedNessArena.QPPeakedNessArenaRecord()));
                 }
             }

@@ -47,7 +47,7 @@ namespace Cymevel.Mercenary2.Main.Internal
 
             // 游戏配置信息
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)Cymevel.Mercenary2.Data.LJDataGlobal.IdDtGameInfo, OnDataQueried,
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(Cymevel.Mercenary2.Data.LJDataGlobal.IdDtGameInfo, OnDataQueried,
              new LJData.QPAll()));
 
         }

@@ -66,14 +66,14 @@ namespace Cymevel.Mercenary2.UI.Logic
 
 
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                    new LJMsgDtQuery((int)LJDataGlobal.IdDtSwitchPlatform,
+                    new LJMsgDtQuery(LJDataGlobal.IdDtSwitchPlatform,
                         null,
                         new LJDtQueryParam[] { new LJDtSwitchPlatform.QPBase() }
                     )
                 );
 
                 LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                     new LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtSwitchPlatform, OnDataChange));
+                     new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtSwitchPlatform, OnDataChange));
                 return true;
             }
             return false;
@@ -165,7 +165,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     }
                     break;
                 case LJUIDefine.PanelBaseMessage.PanelDestory:
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataGlobal.IdDtSwitchPlatform, OnDataChange));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtSwitchPlatform, OnDataChange));
                     break;
             }
         }
@@ -218,7 +218,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         {
                             LJDtSwitchPlatform.OPSwitchPlatform switchPlatform = new LJDtSwitchPlatform.OPSwitchPlatform();
                             switchPlatform.code = LJGlobal.SaveSwitchPlatformCode;
-                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtSwitchPlatform, new LJDtOperationParam[] { switchPlatform }));
+                            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtSwitchPlatform, new LJDtOperationParam[] { switchPlatform }));
                         }
                         else
                         {
@@ -265,7 +265,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             {
                 LJDtSwitchPlatform.OPSwitchPlatform switchPlatform = new LJDtSwitchPlatform.OPSwitchPlatform();
                 switchPlatform.code = LJGlobal.SaveSwitchPlatformCode;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtSwitchPlatform, new LJDtOperationParam[] { switchPlatform }));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtSwitchPlatform, new LJDtOperationParam[] { switchPlatform }));
             }
         }
 
@@ -273,14 +273,14 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             LJDtLogin.QPDisConnect reqFirst = new LJDtLogin.QPDisConnect();
             reqFirst.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, null, reqFirst));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, null, reqFirst));
 
             LJDtLogin.QPConnectState reqSecond = new LJDtLogin.QPConnectState();
             reqSecond.ServerIp = LJGlobal.SaveServerIp;
             reqSecond.ServerPort = LJGlobal.SaveServerPort;
             reqSecond.ServerId = LJGlobal.SaveServerId;
             reqSecond.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnSwitchPlatformConnected, new LJDtQueryParam[] { reqSecond }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, OnSwitchPlatformConnected, new LJDtQueryParam[] { reqSecond }));
         }
 
         LJData connectData;
@@ -299,7 +299,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             switchPlatformQuery.ChannelId = "113702000";
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-             new LJMsgDtOperation((int)LJDataGlobal.IdDtSwitchPlatform, new LJDtOperationParam[] { switchPlatformQuery }));
+             new LJMsgDtOperation(LJDataGlobal.IdDtSwitchPlatform, new LJDtOperationParam[] { switchPlatformQuery }));
         }
 
         void OnLoginBtnClick()
@@ -317,7 +317,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                     LJMsgUIShow.MsgArg msgarg = new LJMsgUIShow.MsgArg();
                     msgarg.IsModel = true;
                     msgarg.IsCloseAuto = false;
-                    LJMsgUIShow uiinvite = new LJMsgUIShow((int)LJUIGlobal.IdUILoginAccount, msgarg);
+                    LJMsgUIShow uiinvite = new LJMsgUIShow(LJUIGlobal.IdUILoginAccount, msgarg);
                     LJUIDataLoginMain mainData = LJUIDataLoginMain.Instance;
                     mainData.opCtrlVisible = false;
                     loginPanel.SetData(mainData);
@@ -448,7 +448,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             }
             LJDtLogin.QPDisConnect reqFirst = new LJDtLogin.QPDisConnect();
             reqFirst.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, null, reqFirst));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, null, reqFirst));
 
         }
 
@@ -484,7 +484,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         void OnGetServerInfo()
         {
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJDataGlobal.IdDtGameInfo,
+                new LJMsgDtQuery(LJDataGlobal.IdDtGameInfo,
                     OnDataQueried,
                     new LJDtQueryParam[] { new LJData.QPAll() }
                 )
@@ -642,7 +642,7 @@ namespace Cymevel.Mercenary2.UI.Logic
         {
             LJDtLogin.QPDisConnect reqFirst = new LJDtLogin.QPDisConnect();
             reqFirst.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, null, reqFirst));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, null, reqFirst));
 
             LJTalkingDataShareSdkScript.Instance.OnEvent("300002-点击进入游戏", null);
 
@@ -652,7 +652,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             reqSecond.ServerPort = LJGlobal.SaveServerPort;
             reqSecond.ServerId = LJGlobal.SaveServerId;
             reqSecond.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnConnected, new LJDtQueryParam[] { reqSecond }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, OnConnected, new LJDtQueryParam[] { reqSecond }));
 
             SDKScript.serverId = reqSecond.ServerId.ToString();
             SDKScript.serverName = LJGlobal.SaveserverName;
@@ -681,7 +681,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                         req.ChannelId = LJLoginManager.Instance.channelId;
 						req.Refresh = true;
 
-						LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnCaldalioConnectCallBack, req));
+						LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, OnCaldalioConnectCallBack, req));
 
 
                     }
@@ -728,7 +728,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             reqSecond.Account = data.account;
             reqSecond.Password = data.password;
             reqSecond.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnLogined, new LJDtQueryParam[] { reqSecond }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, OnLogined, new LJDtQueryParam[] { reqSecond }));
         }
 
         void OnRetryConnect(object obj)
@@ -748,7 +748,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJTime.SetServerTime(DateTime.FromBinary(time.ServerTime));
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-               new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
+               new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                    OnGetCharInfo,
                    new LJDtQueryParam[] { new LJDtPlayer.QPBase() }
                )
@@ -764,7 +764,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             LJDtLogin.QPCheckServerTime reqCheckServerTime = new LJDtLogin.QPCheckServerTime();
             reqCheckServerTime.Refresh = true;
             reqCheckServerTime.ClientTime = DateTime.Now.Ticks;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtLogin, OnGetServerTime, new LJDtQueryParam[] { reqCheckServerTime }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtLogin, OnGetServerTime, new LJDtQueryParam[] { reqCheckServerTime }));
 
             ServerData data1 = LJUIDataLoginServer.Instance.GetServerData(LJUIDataLoginMain.Instance.selServerIndex);
 
@@ -778,7 +778,7 @@ namespace Cymevel.Mercenary2.UI.Logic
             bool goucheng = true;
             bool goSkip = false;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide((int)LJUIGlobal.IdUILoginMain));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIHide(LJUIGlobal.IdUILoginMain));
 
             loginPanel.OnLoginSuccess();
             LJDtPlayerMe pMe = null;
@@ -826,27 +826,27 @@ namespace Cymevel.Mercenary2.UI.Logic
 
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                     OnPlayerDataQueryOk,
                     new LJDtQueryParam[] { new LJDtPlayer.QPHero() }
                 )
             );
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                     OnPlayerDataQueryOk,
                     new LJDtQueryParam[] { new LJDtPlayerMe.QPBag() }
                 )
             );
 
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-               new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
+               new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                    OnPlayerDataQueryOk,
                    new LJDtQueryParam[] { new LJDtPlayerMe.QPChatInfo() }
                )
             );
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe,
+                new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe,
                     OnPlayerDataQueryOk,
                     new LJDtQueryParam[] { new LJDtPlayerMe.QPPlunderMaterialBag() }
                 )
@@ -1100,7 +1100,7 @@ namespace Cymevel.Mercenary2.UI.Logic
 			LJMsgUIShow.MsgArg msgarg = new LJMsgUIShow.MsgArg();
 			msgarg.IsModel = true;
 			msgarg.IsCloseAuto = true;
-			LJMsgUIShow uiinvite = new LJMsgUIShow((int)LJUIGlobal.IdUILoginServer, msgarg);
+			LJMsgUIShow uiinvite = new LJMsgUIShow(LJUIGlobal.IdUILoginServer, msgarg);
 			LJGame.Instance.SendMessage(this, MsgTarget.UI, uiinvite);
 		}
     }

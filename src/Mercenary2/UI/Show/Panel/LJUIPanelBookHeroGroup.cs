@@ -123,11 +123,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             if (!base.Show(arg)) return false;
             // All four data queries share OnDataQuery, which sorts the replies by type.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) LJDataGlobal.IdDtCfgSkill, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) LJDataGlobal.IdDtCfgBattleSkill, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) LJDataGlobal.IdDtCfgSkillAction, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgSkill, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgBattleSkill, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgSkillAction, OnDataQuery, new LJData.QPAll()));
             LJGame.Instance.SendMessage(this, MsgTarget.Data,
-                                        new LJMsgDtQuery((int) LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPHero()));
+                                        new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPHero()));
             return true;
         }
 
@@ -153,7 +153,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     LJUIDataHero.Instance.skillTipsPanelShow = false;
                     holdBtn = false;
                     LJGame.Instance.SendMessage(this, MsgTarget.UI,
-                                                new LJMsgUIHide((int) LJUIGlobal.IdUISkillTips));
+                                                new LJMsgUIHide(LJUIGlobal.IdUISkillTips));
                 }
             }
         }
@@ -388,7 +388,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtHeroComment.QPHeroComment qpData = new LJDtHeroComment.QPHeroComment();
             qpData.Refresh = true;
             qpData.HeroId = LJUIDataBook.Instance.CurCheckHeroId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int) LJDataGlobal.IdDtHeroComment, HeroCommentData, qpData));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtHeroComment, HeroCommentData, qpData));
 
             // Only the selected tab is filled; the other two are cleared, which hides their
             // groups.
@@ -652,7 +652,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIButton btn = data as LJUIButton;
             int index = Convert.ToInt32(btn.userData);
             LJUIDataBook.Instance.CurCheckEquipId = _heroEquipWrapper.Equips[index].EquipId;
-            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIBookEquipInfo);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBookEquipInfo);
         }
 
         private DateTime time = LJTime.ServerTime;

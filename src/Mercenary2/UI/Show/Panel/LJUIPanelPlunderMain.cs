@@ -351,11 +351,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             
             // Change handlers are registered before the queries are sent, so notices that arrive
             // while loading are not lost. Destroy removes both handlers.
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtResourceFight, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler((int)LJDataGlobal.IdDtPlayerMe, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtCfgShopSpecial, OnDataQuery, new LJData.QPAll()));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtShop, OnDataQuery, new LJDtShop.QPMallInfo()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtResourceFight, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtCfgShopSpecial, OnDataQuery, new LJData.QPAll()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtShop, OnDataQuery, new LJDtShop.QPMallInfo()));
             // The resource query is sent last. FillData runs only after all four data sources have
             // replied, whatever order they reply in.
             QPCharResourceInfo();
@@ -447,14 +447,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                             // NotClear stops Destroy from clearing resourceIndex. The map screen
                             // opened next then still knows which point is being fought over.
                             LJUIDataResourceFight.Instance.NotClear = true;
-                            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIFightSelect, true, false, false);
-                            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderMain);
+                            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightSelect, true, false, false);
+                            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderMain);
                         }
                         else if (LJUIDataResourceFight.Instance.resourceInfo.FighterId == _playerMe.CharId)
                         {
                             LJUIDataResourceFight.Instance.NotClear = true;
-                            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIFightSelect, true, false, false);
-                            LJUIUtils.Instance.HidePanel((int)LJUIGlobal.IdUIPlunderMain);
+                            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIFightSelect, true, false, false);
+                            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIPlunderMain);
                         }
                         else
                         {
@@ -486,7 +486,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                                     // a fresh player query.
                                     if (int.Parse(kv.Key) == (int)LJMoneyTypeEnum.Honour)
                                     {
-                                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
+                                        LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, OnDataQuery, new LJDtPlayer.QPBase()));
                                     }
                                 }
                             }
@@ -512,7 +512,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJDtResourceFight.QPCharResourceInfo q = new LJDtResourceFight.QPCharResourceInfo();
             q.Page = LJUIDataResourceFight.Instance.CurrentPage;
             q.Refresh = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtResourceFight, OnDataQuery, new LJDtQueryParam[] { q }));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtResourceFight, OnDataQuery, new LJDtQueryParam[] { q }));
         }
 
         /// <summary>
@@ -551,8 +551,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
             //当前界面关闭
             LJUIDataResourceFight.Instance.OpenPlunderMainUI = false;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataGlobal.IdDtResourceFight, OnDataChange));
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler((int)LJDataGlobal.IdDtPlayerMe, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtResourceFight, OnDataChange));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtPlayerMe, OnDataChange));
             labelEnergy = null;
             labelSpeed = null;
             labelDescribe = null;
@@ -976,7 +976,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                 LJDtResourceFight.OPCharResourceIncreaseOutPut cop = new LJDtResourceFight.OPCharResourceIncreaseOutPut();
                 cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, cop));
             }
         }
 
@@ -987,7 +987,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
                 arg.IsModel = true;
                 arg.IsCloseAuto = false;
-                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIVip, arg));
+                LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIVip, arg));
             }
         }
 
@@ -1047,7 +1047,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                     LJDtResourceFight.OPCharResourceOpenDefend cop = new LJDtResourceFight.OPCharResourceOpenDefend();
                     cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
+                    LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, cop));
                 }
             }
         }
@@ -1101,7 +1101,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             arg.IsCloseAuto = true;
 
             //显示购买面板
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIMallBuy, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIMallBuy, arg));
         }
 
         /// <summary>
@@ -1162,7 +1162,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                 LJDtResourceFight.OPCharResourceAbandon cop = new LJDtResourceFight.OPCharResourceAbandon();
                 cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, cop));
             }
         }
 
@@ -1178,7 +1178,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                 LJDtResourceFight.OPCharResourceAbandon cop = new LJDtResourceFight.OPCharResourceAbandon();
                 cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, cop));
             }
         }
 
@@ -1202,7 +1202,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             }
             LJDtResourceFight.OPCharResourceHarvest cop = new LJDtResourceFight.OPCharResourceHarvest();
             cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, cop));
         }
 
         /// <summary>
@@ -1212,7 +1212,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             LJDtResourceFight.OPCharResourceGrabCheck cop = new LJDtResourceFight.OPCharResourceGrabCheck();
             cop.PointId = LJUIDataResourceFight.Instance.resourceInfo.PointId;
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, cop));
         }
 
         /// <summary>
@@ -1356,7 +1356,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // by the add-item notice.
             LJUIDataResourceFight.Instance.PrepChoosePropIndex = 1;
             LJUIDataResourceFight.Instance.PropItemFromResource = true;
-            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPropsSelect, true, true, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPropsSelect, true, true, false);
         }
 
         /// <summary>
@@ -1366,7 +1366,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
         {
             LJUIDataResourceFight.Instance.PrepChoosePropIndex = 2;
             LJUIDataResourceFight.Instance.PropItemFromResource = true;
-            LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPropsSelect, true, true, false);
+            LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPropsSelect, true, true, false);
         }
 
         void OnClickCloseSelectEvent(object obj)
@@ -1404,7 +1404,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             else
                 cop.Type = LJDelayExplorType.TweType;
 
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtResourceFight, cop));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtResourceFight, cop));
         }
 
         void OnClickSelect1Event(object obj)
@@ -1450,7 +1450,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 op.UserNameDefense = LJUIDataResourceFight.Instance.resourceInfo.Name;
                 op.ChatContent = LJUIDataResourceFight.Instance.resourceInfo.PointId.ToString();
 
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation((int)LJDataGlobal.IdDtPlayerMe, op));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtOperation(LJDataGlobal.IdDtPlayerMe, op));
                 // The button is hidden after one share, until the screen is rebuilt.
                 btnShareResource.Visible = false;
             }

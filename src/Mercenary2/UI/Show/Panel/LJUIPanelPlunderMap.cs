@@ -154,7 +154,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // bInit skips clamping here because PointCount is not known until the first answer
             // arrives.
             ChangePage(0, true);
-            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtPlayerMe, new DataQueryHandler(OnDataQuery), new LJDtPlayer.QPBase()));
+            LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtPlayerMe, new DataQueryHandler(OnDataQuery), new LJDtPlayer.QPBase()));
 
             LJCameraManager.Instance.SetVisible("ResourceCamera", true);
             LJCameraManager.Instance.SetVisible("CityMainCamera", false);
@@ -190,7 +190,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUITipsInfo, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUITipsInfo, arg));
         }
         private void OnShopBtnClick(object obj)
         {
@@ -218,7 +218,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJMsgUIShow.MsgArg arg = new LJMsgUIShow.MsgArg();
             arg.IsModel = true;
             arg.IsCloseAuto = true;
-            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow((int)LJUIGlobal.IdUIPlunderRecord, arg));
+            LJGame.Instance.SendMessage(this, MsgTarget.UI, new LJMsgUIShow(LJUIGlobal.IdUIPlunderRecord, arg));
         }
         private void OnClickLeftEvent(object obj) {
             ChangePage (-1, false);
@@ -234,7 +234,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             {
                 qp.Page = LJUIDataResourceFight.Instance.CurrentPage;
                 qp.Refresh = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtResourceFight, new DataQueryHandler(OnDataQuery), qp));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtResourceFight, new DataQueryHandler(OnDataQuery), qp));
             }
             else
             {
@@ -257,7 +257,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 }
                 qp.Page = page;
                 qp.Refresh = true;
-                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery((int)LJDataGlobal.IdDtResourceFight, new DataQueryHandler(OnDataQuery), qp));
+                LJGame.Instance.SendMessage(this, MsgTarget.Data, new LJMsgDtQuery(LJDataGlobal.IdDtResourceFight, new DataQueryHandler(OnDataQuery), qp));
             }
         }
 
@@ -304,8 +304,8 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                                     {
                                         LJUIDataResourceFight.Instance.CurrentMainUI.Refresh();
                                     }
-                                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderMain, true, false, true,null);  
-                                    LJUIUtils.Instance.ShowPanel((int)LJUIGlobal.IdUIPlunderStatus, false, false,false,null);
+                                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPlunderMain, true, false, true,null);  
+                                    LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIPlunderStatus, false, false,false,null);
                                 }
                             }
                         }
