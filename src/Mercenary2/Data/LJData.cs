@@ -469,12 +469,7 @@ namespace Cymevel.Mercenary2.Data
                 loading.Load((data as LJDtConfig).resId, () => OnEntityLoaded(loading), false);
             }
 
-            protected void OnEntityLoaded()
-            {
-                OnEntityLoaded(this.entity);
-            }
-
-            private void OnEntityLoaded(LJEntityConfig loaded)
+            protected void OnEntityLoaded(LJEntityConfig loaded)
             {
                 string content = loaded.GetText();
 
