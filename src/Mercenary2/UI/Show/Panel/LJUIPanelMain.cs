@@ -698,7 +698,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                         IsMenuOpen = true;
                         UpdateNoticeIcons(LJUIDataUINotice.Instance);
                     }
-                    else if (IsMenuOpen)
+                    else if (!opMenu.IsOpenMenu && IsMenuOpen)
                     {
                         lastClosePanelId = opMenu.OpenTriggerPanelId;
                         IsMenuOpen = false;
