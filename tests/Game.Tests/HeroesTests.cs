@@ -504,5 +504,20 @@ namespace Game.Tests
             Assert.True(RunUntil(() => LJUIDataHero.Instance.heroInfo.ExclusiveEquipID == 3102, 5), "not improved; " + Last(requests, "LJExclusiveImproveCmd"));
             Assert.Equal(1, CountOf(requests, "LJExclusiveImproveCmd"));
         }
+
+        /// <summary>
+        /// A hero's stat bonus changed for one source: the change lands on that source alone, and
+        /// the total follows it.
+        /// </summary>
+        [Fact]
+        public void StatChangeForASourceKeepsToThatSource()
+        {
+            var attr = new Cymevel.MercenarySoldier2.Domain.LJAttrValue();
+            attr.AddValue(LJAttrCategoryEnum.Equipment, new Dictionary<LJAttrTypeEnum, float> { { LJAttrTypeEnum.Strength, 10 } }, "sword");
+            attr.Change(LJAttrCategoryEnum.Equipment, "sword", new Dictionary<LJAttrTypeEnum, float> { { LJAttrTypeEnum.Strength, 10 } }, new Dictionary<LJAttrTypeEnum, float> { { LJAttrTypeEnum.Strength, 15 } });
+            Assert.Equal(15, attr.GetValue(LJAttrTypeEnum.Strength));
+            Assert.Equal(15, attr.GetValue(LJAttrCategoryEnum.Equipment, "sword", LJAttrTypeEnum.Strength));
+            Assert.Equal(0, attr.GetValue(LJAttrCategoryEnum.Equipment, null, LJAttrTypeEnum.Strength));
+        }
     }
 }

@@ -319,12 +319,9 @@ namespace Cymevel.MercenarySoldier2.Domain
             if (update != null)
                 resource.Add(update);
             
-            // The source record has already been changed above; SaveHistory inside AddValue then
-            // adds update to the same source a second time and to the category aggregate.
-            AddValue(attrCategory, update);
-            // Remove also subtracts remove from this source's record, so that amount is taken off
-            // it twice when the category exists.
-            Remove(attrCategory, remove);
+            // The source record has already been changed above, so only the totals change here.
+            AddValue(update);
+            Remove(remove);
         }
 
         void RemoveByHistory(LJAttrCategoryEnum attrCategory, string sourceId)
