@@ -257,10 +257,10 @@ namespace Game.Tests
             float total = LJUIDataExpedition.Instance.Hero.Find(h => h.Hero.Id == 101).Hero.HealthTotal;
             Assert.Equal("HeroName101 Lv.20 " + (int)((int)left["CurHealth"] / total * 100) + "% *", Text("LJUIPanelExpeditionSelect/LJUILabelHero0"));
             Tap("LJUIPanelExpeditionSelect/LJUIButtonClose");
-            // the map shows the claimed box's goods again as it comes back
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExpeditionMain) && LJUIManager.IsPanelShow(LJUIGlobal.IdUIBagMallBox), 10), "map not shown after stage 2");
-            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBagMallBox);
-            RunUntil(() => false, 0.5);
+            // the map comes back without the claimed box's goods shown again
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExpeditionMain), 10), "map not shown after stage 2");
+            RunUntil(() => false, 1);
+            Assert.False(LJUIManager.IsPanelShow(LJUIGlobal.IdUIBagMallBox), "claimed box's goods shown again");
 
             // reset: back to stage 1, no reset left
             Tap("LJUIPanelExpeditionMain/LJUIButtonReset");

@@ -602,13 +602,14 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             _rewardBoxs = data.RewardBoxs;
             UICamera.currentCamera.enabled = true;
             // Only after a claim notice does it show the random-got panel, and only when the
-            // notice brought items.
+            // notice brought items; later refreshes scroll the map again.
             if (!refreshMap)
             {
                 if (LJUIDataLottery.Instance.MallBoxRewardItems.Count != 0)
                 {
                     LJUIUtils.Instance.ShowPanel(LJUIGlobal.IdUIBagMallBox, true, false, false, null);
                 }
+                refreshMap = true;
             }
         }
         public override void SwitchTop()
