@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using Cymevel.Mercenary2;
@@ -13,6 +14,7 @@ using Cymevel.Mercenary2.UI;
 using Cymevel.Mercenary2.UI.Data;
 using Cymevel.Mercenary2.UI.Manager;
 using Cymevel.Mercenary2.UI.Utils;
+using Cymevel.MercenarySoldier2.Domain;
 using UnityEngine;
 using UnityEngine.Internal;
 using Xunit;
@@ -272,6 +274,39 @@ namespace Game.Tests
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUITips);
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIBagMallBox);
             RunUntil(() => false, 0.5);
+            Tap("LJUIPanelExpeditionMain/LJUIButtonClose");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity, 30), "not back in the city");
+        }
+
+        [Fact]
+        public void ExpeditionEnemyPreviewShowsItsOwnHeroesWithTheirHealth()
+        {
+            Run(nameof(RunExpeditionPreview));
+        }
+
+        /// <summary>
+        /// A later stage's enemy previewed on the map: stage 3's two heroes (101 at half its 1000
+        /// health, 102 at none).
+        /// </summary>
+        private static void RunExpeditionPreview()
+        {
+            InCity();
+            LJCameraManager.Instance.ClickObject(GameObject.Find("FightExpedition"));
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExpeditionMain) && LJUIDataExpedition.Instance.LevelIndex == 1 && FindShown("LJUIButtonCase3") != null, 30), "expedition map not shown");
+            RunUntil(() => false, 1);
+            string attrs = string.Join("|", Enumerable.Range(0, 43).Select(a => a == 3 ? LJStringConvertPlayer.FloatToInt(1000) : 0));
+            Dictionary<string, string> served = LJUIDataExpedition.Instance.EnemyCharInfos;
+            LJUIDataExpedition.Instance.EnemyCharInfos = new Dictionary<string, string>
+            {
+                ["3"] = "5#1#91009|Tester|20|100|0|0|1#101|1|1|1|500|0|0|0|0|0|0&102|1|1|1|0|0|0|0|0|0|0#101@" + attrs + "@@&102@" + attrs + "@@#",
+            };
+            Tap("LJUIButtonCase3");
+            Assert.Equal(0.5f, FindShown("LJUIHero1/LJUIProgressHp1").GetComponent<UIProgressBar>().value);
+            Assert.Null(FindShown("LJUIHero1/LJUILabelDie1"));
+            Assert.NotNull(FindShown("LJUIHero2/LJUILabelDie2"));
+            Assert.Equal(0f, FindShown("LJUIHero2/LJUIProgressHp2").GetComponent<UIProgressBar>().value);
+            Tap("LJUIImageGrayBgMap");
+            LJUIDataExpedition.Instance.EnemyCharInfos = served;
             Tap("LJUIPanelExpeditionMain/LJUIButtonClose");
             Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity, 30), "not back in the city");
         }

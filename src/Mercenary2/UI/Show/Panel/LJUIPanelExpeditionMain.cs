@@ -10,6 +10,7 @@ using LogicBattleTool;
 using Cymevel.MercenarySoldier2.Protocols;
 using Cymevel.Mercenary2.UI.Utils;
 using Cymevel.MercenarySoldier2;
+using Cymevel.MercenarySoldier2.Domain;
 
 
 using ExpeditionReward = Cymevel.Mercenary2.UI.Data.LJUIDataExpedition.ExpeditionReward;
@@ -336,6 +337,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 _labelEnemyLevel.SetText(level.ToString());
                 
                 long enemyPofressValue = 0;
+                Dictionary<int, LJGameLivingAbstarct> enemyLivings = LJStringConvertPlayer.Deserialize(enemyJson);
                     
                 // Fills slots in hero order, so an enemy with more than five heroes would overrun
                 // the five wrappers; slots left over keep the previous fill.
@@ -351,11 +353,11 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
                     int hp = heroJson.CurHealth;
                     int mp = LJUIUtils.Instance.GetGameMasterTab().EnemyInitEnergy;
-                    int _hp = heroJson.CurHealth;
+                    float _hp = LJParsePlayerTools.ParsePlayerToDtHero(enemyJson, i, enemyLivings).HealthTotal;
                     int _mp = BattleTool.Instance.FinalSkillEnergy;
                     
-                    // Divides current health by itself, giving 1 for a living hero and NaN for
-                    // zero health, which FillData's hp check sends to empty bars.
+                    // Current health as a share of the hero's total health, as the data side
+                    // builds the enemy's heroes; zero health gives 0, which FillData shows as dead.
                     float hpPercent = hp / (float)(_hp);
                     // Energy starts at the table's enemy start energy, as a share of the energy an
                     // ultimate skill needs.
