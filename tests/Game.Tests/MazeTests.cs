@@ -286,7 +286,7 @@ namespace Game.Tests
 
         /// <summary>
         /// A later stage's enemy previewed on the map: stage 3's two heroes (101 at half its 1000
-        /// health, 102 at none).
+        /// health, 102 at none), then stage 2's one hero.
         /// </summary>
         private static void RunExpeditionPreview()
         {
@@ -299,12 +299,17 @@ namespace Game.Tests
             LJUIDataExpedition.Instance.EnemyCharInfos = new Dictionary<string, string>
             {
                 ["3"] = "5#1#91009|Tester|20|100|0|0|1#101|1|1|1|500|0|0|0|0|0|0&102|1|1|1|0|0|0|0|0|0|0#101@" + attrs + "@@&102@" + attrs + "@@#",
+                ["2"] = "5#1#91009|Tester|20|100|0|0|1#101|1|1|1|1000|0|0|0|0|0|0#101@" + attrs + "@@#",
             };
             Tap("LJUIButtonCase3");
             Assert.Equal(0.5f, FindShown("LJUIHero1/LJUIProgressHp1").GetComponent<UIProgressBar>().value);
             Assert.Null(FindShown("LJUIHero1/LJUILabelDie1"));
             Assert.NotNull(FindShown("LJUIHero2/LJUILabelDie2"));
             Assert.Equal(0f, FindShown("LJUIHero2/LJUIProgressHp2").GetComponent<UIProgressBar>().value);
+            Tap("LJUIImageGrayBgMap");
+            Tap("LJUIButtonCase2");
+            Assert.NotNull(FindShown("LJUIHero1"));
+            Assert.Null(FindShown("LJUIHero2"));
             Tap("LJUIImageGrayBgMap");
             LJUIDataExpedition.Instance.EnemyCharInfos = served;
             Tap("LJUIPanelExpeditionMain/LJUIButtonClose");

@@ -340,7 +340,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 Dictionary<int, LJGameLivingAbstarct> enemyLivings = LJStringConvertPlayer.Deserialize(enemyJson);
                     
                 // Fills slots in hero order, so an enemy with more than five heroes would overrun
-                // the five wrappers; slots left over keep the previous fill.
+                // the five wrappers; slots left over are cleared below.
                 for (int i = 0; i < enemyJson.Heroes.Count; ++i)
                 {
                     LJParseHero heroJson = enemyJson.Heroes[i];
@@ -364,6 +364,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                     float mpPecent = mp / (float)(_mp);
 
                     _enemyHeroWrapperList[i].FillData(this, heroId, heroIconId, heroQuality, heroLevel, starCount, hpPercent, mpPecent);
+                }
+                for (int i = enemyJson.Heroes.Count; i < _enemyHeroWrapperList.Count; ++i)
+                {
+                    _enemyHeroWrapperList[i].Clear();
                 }
                 _fightPowerLabel.SetText(enemyJson.Player.FighteValue.ToString());
             }
