@@ -149,6 +149,8 @@ namespace Cymevel.Mercenary2
                 }
             }
             lastRecTime = LJTime.ServerTime;
+            if (LJUIDataMain.Instance.physicalRecoverTime <= 0)
+                return;
             // Aligns the anchor to a multiple of the recovery interval within the hour; e.g.
             // interval 6 at 10:17 gives 10:12.
             int minute = lastRecTime.Minute % LJUIDataMain.Instance.physicalRecoverTime;
@@ -165,8 +167,9 @@ namespace Cymevel.Mercenary2
                 LJUIDataMain.Instance.staminaPointRecoverTime = LJUIUtils.Instance.GetGameMasterTab().StaminaRecoveryTime;                
             }
             lastStaminaRecTime = LJTime.ServerTime;
-            // Same alignment as strength; staminaPointRecoverTime of zero would throw a
-            // divide-by-zero here.
+            if (LJUIDataMain.Instance.staminaPointRecoverTime <= 0)
+                return;
+            // Same alignment as strength.
             int minute = lastStaminaRecTime.Minute % LJUIDataMain.Instance.staminaPointRecoverTime;
             lastStaminaRecTime = new DateTime(LJTime.ServerTime.Year, LJTime.ServerTime.Month, LJTime.ServerTime.Day,
                 LJTime.ServerTime.Hour, LJTime.ServerTime.Minute, 0);

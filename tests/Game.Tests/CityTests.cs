@@ -418,5 +418,24 @@ namespace Game.Tests
             Tap("LJUIPanelEvaluate/LJUIButtonOk");
             Assert.True(RunUntil(() => !Shown(LJUIGlobal.IdUIEvaluate), 5), "rating not handed on");
         }
+
+        /// <summary>
+        /// The strength and stamina timer starts when the config gives no recovery rate.
+        /// </summary>
+        [Fact]
+        public void RecoveryTimerStartsWithoutARate()
+        {
+            InCity(nameof(RecoveryWithoutRate));
+        }
+
+        private static void RecoveryWithoutRate(List<string> requests)
+        {
+            LJDtGameMasterTab master = LJUIUtils.Instance.GetGameMasterTab();
+            typeof(LJDtGameMasterTab).GetProperty("PhysicalRecovery").SetValue(master, "");
+            typeof(LJDtGameMasterTab).GetProperty("StaminaRecoveryTime").SetValue(master, 0);
+            Cymevel.Mercenary2.UI.Data.LJUIDataMain.Instance.physicalRecoverTime = 0;
+            Cymevel.Mercenary2.UI.Data.LJUIDataMain.Instance.staminaPointRecoverTime = 0;
+            new LJUICDPhysicalTime();
+        }
     }
 }
