@@ -519,5 +519,16 @@ namespace Game.Tests
             Assert.Equal(15, attr.GetValue(LJAttrCategoryEnum.Equipment, "sword", LJAttrTypeEnum.Strength));
             Assert.Equal(0, attr.GetValue(LJAttrCategoryEnum.Equipment, null, LJAttrTypeEnum.Strength));
         }
+
+        /// <summary>
+        /// The first stat change of a category is kept for its source.
+        /// </summary>
+        [Fact]
+        public void FirstStatChangeOfACategoryIsKept()
+        {
+            var attr = new Cymevel.MercenarySoldier2.Domain.LJAttrValue();
+            attr.Change(LJAttrCategoryEnum.Equipment, "sword", null, new Dictionary<LJAttrTypeEnum, float> { { LJAttrTypeEnum.Strength, 5 } });
+            Assert.Equal(5, attr.GetValue(LJAttrCategoryEnum.Equipment, "sword", LJAttrTypeEnum.Strength));
+        }
     }
 }

@@ -307,9 +307,8 @@ namespace Cymevel.MercenarySoldier2.Domain
             LJResourceBuffCollection<string> buffCollection;
             if (!History.TryGetValue(attrCategory, out buffCollection))
             {
-                // A collection made here is never put into History, so the source edits below are
-                // lost when the category did not exist yet.
                 buffCollection = new LJResourceBuffCollection<string>();
+                History.Add(attrCategory, buffCollection);
             }
             
 
