@@ -339,6 +339,37 @@ namespace Game.Tests
             Tap(LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveFightFail) ? "LJUIPanelPlunderFail/LJUIButtonContinue" : "LJUIPanelPlunderSucceed/LJUIButtonContinue");
             Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity && LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveEquip), 30), "not back in the city");
         }
+
+        [Fact]
+        public void RobOfAPlayerAfterTheShieldByServerTime()
+        {
+            Run(nameof(RunShieldOver));
+        }
+
+        /// <summary>
+        /// A shield opened from the rob targets; once the server's clock is past its end (the
+        /// device's clock is not), a player is robbed without asking to cancel the protection.
+        /// </summary>
+        private static void RunShieldOver()
+        {
+            InCity();
+            LJUIDataExclusiveEquip.Instance.openInCity = true;
+            LJUIHelperFight.Instance.GoToFight(LJFightType.PlunderFight, string.Empty);
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIExclusiveEquip), 5), "combine screen not shown");
+            Tap("LJUIPanelCombiningPlunderChip/LJUIButtonCombiningMovementThree2");
+            Assert.True(RunUntil(() => FindShown("LJUISelectEnemy0/LJUIButtonRankReset") != null, 5), "targets not listed");
+            Tap("LJUIPanelPlunderFightSelectHero/LJUIButtonDefenseShieldGroup");
+            Tap("LJUIPanelDialog/LJUIButtonOk");
+            Assert.True(RunUntil(() => Me().DefendEndTime > LJTime.ServerTime.AddHours(7), 5), "shield not opened");
+            DateTime now = LJTime.ServerTime;
+            LJTime.SetServerTime(Me().DefendEndTime.AddMinutes(1));
+            Tap("LJUISelectEnemy0/LJUIButtonRankReset");
+            bool robbed = RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect), 3);
+            LJTime.SetServerTime(now);
+            Assert.True(robbed, "cancelling an ended protection asked");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIFightSelect);
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIExclusiveRefresh);
+        }
     }
 
     /// <summary>

@@ -505,7 +505,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             LJUIDataExclusiveEquip.Instance.Index = int.Parse(btn.userData);
             // A confirmation is asked for only when the player's own protection is still running
             // and the chosen target is a real player, not a robot.
-            if (playerMe.DefendEndTime >= System.DateTime.Now)
+            if (playerMe.DefendEndTime >= LJTime.ServerTime)
             {
                 LJUIDataExclusiveEquip.PlunderRobable robable = null;
                 if (LJUIDataExclusiveEquip.Instance.RobableInfos.ContainsKey(LJUIDataExclusiveEquip.Instance.clickMaterialFragmentId))
