@@ -230,14 +230,18 @@ namespace Game.Tests
             }
             Create("Bears");
 
-            // the chairman edits the notice (an empty one is refused)
+            // the chairman edits the notice (an empty one is refused); one that is also a text
+            // key is shown and edited again as written
             AllianceTests.Show(LJUIGlobal.IdUIAllianceSetNotice);
             Type("LJUIPanelAllianceSetNotice/LJUINoticeInput", "");
             Tap("LJUIPanelAllianceSetNotice/LJUIButtonOk");
             Assert.Equal(0, Count(requests, "LJAllianceManifestoReworkCmd"));
-            Type("LJUIPanelAllianceSetNotice/LJUINoticeInput", "Bears meet at dawn");
+            Type("LJUIPanelAllianceSetNotice/LJUINoticeInput", "Busy");
             Tap("LJUIPanelAllianceSetNotice/LJUIButtonOk");
-            Assert.True(RunUntil(() => Label("LJUIPanelAllianceMain/LJUILabelAllianceDecInfo") == "Bears meet at dawn", 10), "notice not shown");
+            Assert.True(RunUntil(() => Label("LJUIPanelAllianceMain/LJUILabelAllianceDecInfo") == "Busy", 10), "notice not shown");
+            AllianceTests.Show(LJUIGlobal.IdUIAllianceSetNotice);
+            Assert.True(RunUntil(() => FindShown("LJUIPanelAllianceSetNotice/LJUINoticeInput").GetComponent<UIInput>().value == "Busy", 10), "notice not put in to edit");
+            LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceSetNotice);
 
             // the settings: the join type and the level limit
             AllianceTests.Show(LJUIGlobal.IdUIAllianceSetting);

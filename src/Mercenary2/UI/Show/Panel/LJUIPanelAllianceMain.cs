@@ -399,7 +399,9 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             // This shows the current count over the configured maximum, for example "12/30".
             string mem = string.Format("{0}/{1}", _dtAlliance.AllianceData.CharAlliacneInfos.Count, LJUIUtils.Instance.GetAllianceMasterTab().MaxNumber);
             _labelAllianceMemNum.SetText(mem,0);
-            _labelAllianceNotice.SetTextByKeyWord(_dtAlliance.AllianceData.Notice, string.Empty, string.Empty);
+            // Only the default notice (the text key InitManifesto) is localized.
+            string notice = _dtAlliance.AllianceData.Notice;
+            _labelAllianceNotice.SetText(notice == LJUIUtils.Instance.GetAllianceMasterTab().InitManifesto ? LJUIUtils.Instance.GetString(notice) : notice, 0);
             _labelWorshipNum.Visible = false;
             LJDtAllianceMasterTab cfg = _allianceCfg.GetTab(0) as LJDtAllianceMasterTab;
             string lanString = LJUIUtils.Instance.GetString(LJLanguageSetting.Instance.GetLanguageKeyWordByIndex(_dtAlliance.AllianceData.Language));

@@ -68,9 +68,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
 
 		private void FillData()
 		{
-			// The notice is put in through the keyword setter, the same call used elsewhere to
-			// show localized keys.
-			_input.SetTextByKeyWord(_dtAlliance.AllianceData.Notice);
+			// The default notice comes as the text key InitManifesto and is put in localized; a
+			// notice the players wrote is put in as it is.
+			string notice = _dtAlliance.AllianceData.Notice;
+			_input.SetText(notice == LJUIUtils.Instance.GetAllianceMasterTab().InitManifesto ? LJUIUtils.Instance.GetString(notice) : notice);
 		}
 
 		private void OnClickSetBtn(object obj)
