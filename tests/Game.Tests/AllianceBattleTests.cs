@@ -163,6 +163,15 @@ namespace Game.Tests
             Assert.True(RunUntil(() => FindShown("LJUILabelNmStatistics1") != null
                 && FindShown("LJUILabelNmStatistics1").GetComponent<UILabel>().text == "2", 10), "fights not counted");
             Assert.Contains(requests, r => r.StartsWith("LJAllianceWorldFightRecordsCmd") && r.Contains("\"Id\":\"w2\""));
+            // the donation tab (the fifth of the row the host draws): the player's own row shows the level
+            Transform row = FindShown("LJUIPanelAllianceBattleAnalytics/LJUITabGroup").transform;
+            for (int i = 0; i < 5; i++)
+            {
+                row.Find("T" + i);
+                Tap("LJUIPanelAllianceBattleAnalytics/LJUITabGroup");
+            }
+            GameObject level = FindShown("LJUIScrollPanelDotate/LJUILabelLevelInfoRank2");
+            Assert.Equal(AllianceTests.Me().Level.ToString(), level != null ? level.GetComponent<UILabel>().text : null);
             Tap("LJUIPanelAllianceBattleAnalytics/LJUIButtonClose");
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdAllianceBattleHistory);
             Tap("LJUIPanelAllianceBattleBegin/LJUIButtonClose");

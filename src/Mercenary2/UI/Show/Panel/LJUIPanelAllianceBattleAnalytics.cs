@@ -158,7 +158,7 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             topDonateUI.LabelHonour = FindWidget<LJUILabel>("LJUILabelNameKeyList", DonatePanel.transform);
             topDonateUI.ImgPhoto = FindWidget<LJUIImage>("LJUIImageHeroIconSelf", DonatePanel.transform);
             topDonateUI.LabelVip = FindWidget<LJUILabel>("LJUILabelLevelInfoSelf", DonatePanel.transform);
-            topDonateUI.LabelLevel = FindWidget<LJUILabel>("LJUILabelLevelInfoSelf", DonatePanel.transform);
+            topDonateUI.LabelLevel = FindWidget<LJUILabel>("LJUILabelLevelInfoRank2", DonatePanel.transform);
 			                                
             topDonateUI.rankLeft = FindWidget<LJUIImage>("LJUIImageRankBigSelf3", DonatePanel.transform);
             topDonateUI.rankRight = FindWidget<LJUIImage>("LJUIImageRankBigSelf2", DonatePanel.transform);
