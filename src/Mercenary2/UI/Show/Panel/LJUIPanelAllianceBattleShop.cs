@@ -176,7 +176,6 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
             _scrollist.ResetPosition();
             int count = 0;
             List<LJWorldItemInfo> datalong = new List<LJWorldItemInfo>();
-            ItemData idata = new ItemData();
             if (IsInAllianceShop)
             {
                 // Row count rounds up. With 5 unlocked items this gives ceil(5 / 2) = 3 rows, and
@@ -207,9 +206,10 @@ namespace Cymevel.Mercenary2.UI.Show.Panel
                 count = (int)Math.Ceiling(datalong.Count / 2f);
             }
             _scrollist.CreateItems(count, ItemName);
-            Item item1 = new Item();
             for (int i = 0; i < count; i++)
             {
+                Item item1 = new Item();
+                ItemData idata = new ItemData();
                 string name1 = ItemName + i;
                 item1.ItemBody = FindChild(name1, cachedTransform).gameObject;
                 item1.ItemBtn1 = _scrollist.FindWidget<LJUIButton>(name1, "LJUIButtonSelectGoods1");
