@@ -62,7 +62,7 @@ namespace Cymevel.Mercenary2.UI.Logic
                 case LJUIDefine.PanelBaseMessage.PanelHide:
                         break;
                 case LJUIDefine.PanelBaseMessage.PanelAutoHide:
-                        HidePanel();
+                        OnCloseBtnClick();
                         break;
             }
         }
