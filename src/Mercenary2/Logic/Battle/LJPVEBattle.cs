@@ -1248,7 +1248,7 @@ namespace Cymevel.Mercenary2.Logic.Battle
             }
             else if (LJUIHelperFight.Instance.FightType == LJFightType.AllianceFight)
             {
-                if (!isRecordBattle)
+                if (!LJUIHelperFight.Instance.IsAllianceRecord)
                 {
                     LJGame.Instance.SendMessage(
                         this,
