@@ -230,6 +230,8 @@ namespace GameServer
                     result["Accepter"] = string.Join("#", 5, (int)LJCharType.Npc, (int)at["CurMissionId"] + "|" + (int)at["CurFrag"], wounded);
                     result["PlayerDropItems"] = new JsonArray();
                     result["GuildDropItems"] = new JsonArray();
+                    // the fight as it starts, for its record (LJAllianceFightInfoCmd)
+                    at["Fight"] = new JsonObject { ["RandomSpeed"] = result["RandomSpeed"].DeepClone(), ["Challenger"] = result["Challenger"].DeepClone(), ["Accepter"] = result["Accepter"].DeepClone() };
                     break;
                 case LJProtocolCode.LJAllianceFightEndCmd:
                     // A won fight passes the chapter's mission (the next one, or the chapter); a
@@ -270,10 +272,25 @@ namespace GameServer
                     }
                     line["DamageValue"] = (int)line["DamageValue"] + damage;
                     line["DamageTime"] = DateTime.Now;
+                    // the member's record of the chapter: its last fight as it started and as it ended
+                    JsonObject record = end?["Fight"]?.DeepClone().AsObject() ?? new JsonObject();
+                    record["FightEnd"] = req.ToJsonString();
+                    Campaign(mine, "Records", new JsonObject())[ended + "|" + charId] = record;
                     result["WarResult"] = won ? (int)LJWarResult.Success : (int)LJWarResult.Fail;
                     result["DamageValue"] = damage;
                     result["Gold"] = 0;
                     result["Accepter"] = string.Empty;
+                    break;
+                case LJProtocolCode.LJAllianceFightInfoCmd:
+                    // The record of the member at that place (from 1) of the chapter's damage
+                    // ranks, ranked by damage as the client shows them.
+                    string replayed = req["ChapterId"].ToString();
+                    JsonNode ranked = (Campaign(mine, "Damage", new JsonObject())[replayed] as JsonArray ?? new JsonArray()).OrderByDescending(r => (int)r["DamageValue"]).ElementAtOrDefault((int)req["Ranking"] - 1);
+                    JsonNode fight = ranked != null ? Campaign(mine, "Records", new JsonObject())[replayed + "|" + (string)ranked["FighterInfo"]["CharId"]] : null;
+                    foreach (string field in new[] { "RandomSpeed", "Challenger", "Accepter", "FightEnd" })
+                    {
+                        result[field] = fight?[field]?.DeepClone();
+                    }
                     break;
                 case LJProtocolCode.LJAllianceWarDamageRankingCmd:
                 case LJProtocolCode.LJAllianceWarDamageListCmd:
