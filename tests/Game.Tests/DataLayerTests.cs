@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using Cymevel.Mercenary2;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Data.Manager;
+using Cymevel.Mercenary2.Data.Net;
 using Cymevel.Mercenary2.Message;
 using Cymevel.MercenarySoldier2.Protocols;
 using JsonFx.Json;
@@ -36,8 +37,8 @@ namespace Game.Tests
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
 
         /// <summary>
-        /// A game server on loopback for one client: answers login, server time and bind requests
-        /// and counts the requests of each code.
+        /// A game server on loopback for one client, which may connect again: answers login,
+        /// server time and bind requests and counts the requests of each code.
         /// </summary>
         private sealed class Server : IDisposable
         {
@@ -50,8 +51,11 @@ namespace Game.Tests
                 Port = ((IPEndPoint)listener.LocalEndpoint).Port;
                 Task.Run(async () =>
                 {
-                    Session session = new Session(await listener.AcceptSocketAsync(), new ServerCommand());
-                    session.StartReceive(OnReceived);
+                    while (true)
+                    {
+                        Session session = new Session(await listener.AcceptSocketAsync(), new ServerCommand());
+                        session.StartReceive(OnReceived);
+                    }
                 });
             }
 
@@ -252,6 +256,26 @@ namespace Game.Tests
 
                 Assert.Equal(new[] { "first: 3 bound 12", "second: 3 bound 12" }, calls);
                 Assert.Equal(1, server.Count(LJProtocolCode.LJCharBindCmd));
+            }
+        }
+
+        [Fact]
+        public void ReloginAfterAChatConnectGoesToTheGameServer()
+        {
+            using (Server server = new Server())
+            using (Server chat = new Server())
+            {
+                Login(server);
+                LJDtLogin chatConnected = null;
+                Send(new LJMsgDtQuery(LJDataGlobal.IdDtLogin, d => chatConnected = (LJDtLogin)d,
+                    new LJDtLogin.QPConnectChatState { ServerIp = "127.0.0.1", ServerPort = chat.Port, Refresh = true }));
+                Play(() => chatConnected != null, "chat connect");
+
+                // What the reconnect dialog sends: disconnect, then log in again and resend the request.
+                Send(new LJMsgDtQuery(LJDataGlobal.IdDtLogin, null, new LJDtLogin.QPDisConnect { Refresh = true }));
+                Send(new LJMsgDtQuery(LJDataGlobal.IdDtLogin, null, new LJDtLogin.QPReLogin { Res = new LJNetReqCheckServerTime { ClientTime = 9 }, Refresh = true }));
+                Play(() => server.Count(LJProtocolCode.LJClientLoginCmd) == 2, "relogin at the game server");
+                Assert.Equal(0, chat.Count(LJProtocolCode.LJClientLoginCmd));
             }
         }
 

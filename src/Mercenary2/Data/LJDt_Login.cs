@@ -435,15 +435,12 @@ namespace Cymevel.Mercenary2.Data.ProtectedData
 					
 					LJPDtLogin dtLogin = (LJPDtLogin)data;
 
-					// The chat connect overwrites ServerIp and ServerPort, which are also the main
-					// server's address. A later QPReLogin then rebuilds its connect from these
-					// values.
-					dtLogin.ServerIp = qpConnectState.ServerIp;
-					dtLogin.ServerPort = qpConnectState.ServerPort;						
+					// The chat address goes to the chat link only. ServerIp and ServerPort keep the
+					// main server's address, which a later QPReLogin connects to again.
                     dtLogin.netMgr.SendChatRequest(new Net.LJNetReqConnect()
                     {
-						ServerIp = dtLogin.ServerIp, 
-						ServerPort = dtLogin.ServerPort,
+						ServerIp = qpConnectState.ServerIp, 
+						ServerPort = qpConnectState.ServerPort,
 						fReConnect = -1
 					});
 				}
