@@ -44,6 +44,7 @@ namespace Game.Tests
         {
             private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             private readonly ConcurrentDictionary<LJProtocolCode, int> counts = new ConcurrentDictionary<LJProtocolCode, int>();
+            private readonly ConcurrentQueue<Session> sessions = new ConcurrentQueue<Session>();
 
             public Server()
             {
@@ -54,12 +55,24 @@ namespace Game.Tests
                     while (true)
                     {
                         Session session = new Session(await listener.AcceptSocketAsync(), new ServerCommand());
+                        sessions.Enqueue(session);
                         session.StartReceive(OnReceived);
                     }
                 });
             }
 
             public int Port { get; private set; }
+
+            /// <summary>
+            /// Closes the connections made so far, as a server dropping its clients.
+            /// </summary>
+            public void Drop()
+            {
+                foreach (Session session in sessions)
+                {
+                    session.Release();
+                }
+            }
 
             public int Count(LJProtocolCode code)
             {
@@ -276,6 +289,32 @@ namespace Game.Tests
                 Send(new LJMsgDtQuery(LJDataGlobal.IdDtLogin, null, new LJDtLogin.QPReLogin { Res = new LJNetReqCheckServerTime { ClientTime = 9 }, Refresh = true }));
                 Play(() => server.Count(LJProtocolCode.LJClientLoginCmd) == 2, "relogin at the game server");
                 Assert.Equal(0, chat.Count(LJProtocolCode.LJClientLoginCmd));
+            }
+        }
+
+        [Fact]
+        public void DroppedGameLinkReachesTheLoginChangeHandlers()
+        {
+            using (Server server = new Server())
+            {
+                LJDtLogin login = Login(server);
+                // The server time the login asks for is answered first.
+                LJDtLogin timed = null;
+                Send(new LJMsgDtQuery(LJDataGlobal.IdDtLogin, d => timed = (LJDtLogin)d, new LJDtLogin.QPCheckServerTime { ClientTime = 5 }));
+                Play(() => timed != null, "server time");
+                int notices = 0;
+                DataChangeHandler onChange = (d, changeParams) => notices++;
+                Send(new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtLogin, onChange));
+                try
+                {
+                    server.Drop();
+                    Play(() => notices > 0, "disconnect notice");
+                }
+                finally
+                {
+                    Send(new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtLogin, onChange));
+                }
+                Assert.Equal(LJNetManager.StateEnum.Disconnected, login.netMgr.state);
             }
         }
 

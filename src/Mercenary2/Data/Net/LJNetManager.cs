@@ -408,12 +408,12 @@ namespace Cymevel.Mercenary2.Data.Net
         }
 
         /// <summary>
-        /// The state changes here, on the socket side, before the LJDisconnectResult entry is
-        /// drained. ProcessReceivedMsg checks the state at the moment it drains that entry.
+        /// The state is left as it is here: ProcessReceivedMsg turns it Disconnected when it
+        /// drains the LJDisconnectResult entry, so the entry of a dropped link passes its state
+        /// check. The entry of a connect that failed is discarded there.
         /// </summary>
         private void MsgThreadDisConnectedFunc(object sender, Socket.Core.SessionArgs e)
         {
-            state = StateEnum.Disconnected;
             ReceivedMsg msg = new ReceivedMsg() { ProtocolCode = LJProtocolCode.LJDisconnectResult, MsgBody = new byte[0] };
             lock (msgLocker)
             {
@@ -1347,6 +1347,10 @@ namespace Cymevel.Mercenary2.Data.Net
                 if (msg.ProtocolCode == LJProtocolCode.LJClientLoginResultCmd)
                 {
                     state = StateEnum.Login;
+                }
+                else if (msg.ProtocolCode == LJProtocolCode.LJDisconnectResult)
+                {
+                    state = StateEnum.Disconnected;
                 }
                 ResType resType;
                 if (!resTypes.TryGetValue(msg.ProtocolCode, out resType))
