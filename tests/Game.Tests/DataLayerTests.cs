@@ -318,6 +318,33 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void DroppedChatLinkReachesTheLoginChangeHandlers()
+        {
+            using (Server server = new Server())
+            using (Server chat = new Server())
+            {
+                LJDtLogin login = Login(server);
+                LJDtLogin chatConnected = null;
+                Send(new LJMsgDtQuery(LJDataGlobal.IdDtLogin, d => chatConnected = (LJDtLogin)d,
+                    new LJDtLogin.QPConnectChatState { ServerIp = "127.0.0.1", ServerPort = chat.Port, Refresh = true }));
+                Play(() => chatConnected != null, "chat connect");
+                int notices = 0;
+                DataChangeHandler onChange = (d, changeParams) => notices++;
+                Send(new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtLogin, onChange));
+                try
+                {
+                    chat.Drop();
+                    Play(() => notices > 0, "chat disconnect notice");
+                }
+                finally
+                {
+                    Send(new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtLogin, onChange));
+                }
+                Assert.Equal(LJNetManager.StateEnum.Disconnected, login.netMgr.ChatState);
+            }
+        }
+
         /// <summary>
         /// A change handler that notes each bind result it gets: error code, account and level.
         /// </summary>

@@ -232,6 +232,10 @@ namespace Cymevel.Mercenary2.Data.Net
                 {
                     ChatState = StateEnum.Login;
                 }
+                else if (msg.ProtocolCode == LJProtocolCode.LJDisconnectResult)
+                {
+                    ChatState = StateEnum.Disconnected;
+                }
                 ResType resType;
                 // Codes without a registered response type are ignored and do not close the
                 // reconnect dialog.
@@ -591,7 +595,6 @@ namespace Cymevel.Mercenary2.Data.Net
 
         private void MsgThreadDisConnectedChatFunc(object sender, Socket.Core.SessionArgs e)
         {
-            ChatState = StateEnum.Disconnected;
             ReceivedMsg msg = new ReceivedMsg() { ProtocolCode = LJProtocolCode.LJDisconnectResult, MsgBody = new byte[0] };
             lock (msgChatLocker)
             {
