@@ -79,6 +79,7 @@ namespace GameServer
                     result["OccupyEndTime"] = occupied ? point["WarEndTime"].DeepClone() : DateTime.Now.AddSeconds(GameMasterInt("ResPointChoiceCountDown")).ToString(TimeFormat);
                     break;
                 case LJProtocolCode.LJCharResourceGrabCmd:
+                case LJProtocolCode.LJCharResourceRobCmd:
                     if (point != null)
                     {
                         JsonObject info = Stored("LJCharInfoResultProtocol");
@@ -91,7 +92,8 @@ namespace GameServer
                         result["ChallengerIcon"] = int.Parse((string)info["HeadIcon"] ?? "0");
                         result["DefenderName"] = (string)point["Name"] ?? string.Empty;
                         result["DefenderIcon"] = (int)point["Icon"];
-                        result["PrepareResultBase"] = prepare;
+                        // a rob answers its prepare as FightePrepareResult
+                        result[request == LJProtocolCode.LJCharResourceRobCmd ? "FightePrepareResult" : "PrepareResultBase"] = prepare;
                         point["Lineup"] = req["LineupHeroIds"]?.DeepClone() ?? new JsonArray();
                         point["IsFighting"] = true;
                         point["FighterId"] = (string)info["CharId"];
@@ -112,6 +114,14 @@ namespace GameServer
                             JsonObject info = Stored("LJCharInfoResultProtocol");
                             Occupy(point, (string)info["CharId"], (string)info["Name"], point["Lineup"] as JsonArray);
                         }
+                    }
+                    break;
+                case LJProtocolCode.LJCharResourceRobEndCmd:
+                    // a rob leaves the point to its owner
+                    result["PointId"] = pointId;
+                    if (point != null)
+                    {
+                        point["IsFighting"] = false;
                     }
                     break;
                 case LJProtocolCode.LJCharResourceWarRecodeCmd:

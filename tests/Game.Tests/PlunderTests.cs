@@ -226,6 +226,34 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Rival2's point robbed as its panel starts it (the plunder button, the fight select's rob
+        /// with the five free heroes): its level 35 heroes outlast them, the fight's end reaches the
+        /// server, the way back leads to the city and the point stays Rival2's.
+        /// </summary>
+        internal static void RunRob()
+        {
+            InCity();
+            OpenMap();
+            OpenPoint("ResourcePoint6/ZY_kuang_Middle_Night(Clone)");
+            Tap("LJUIPanelPlunderMain/LJUIButtonPlunderStart");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightSelect) && FindShown("LJUIButtonSelectHero4") != null, 5), "five heroes not listed");
+            RunUntil(() => false, 1);
+            for (int i = Text("LJUILabelPowerInfo") == "0" ? 0 : 5; i < 5; i++)
+            {
+                Tap("LJUIButtonSelectHero" + i);
+            }
+            RunUntil(() => false, 1);
+            Tap("LJUIPanelFightSelect/LJUIButtonStart");
+            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightLose), 150), "rob not ended");
+            StringAssert(Last(requests, "LJCharResourceRobEndCmd"), "\"PointId\":6");
+            Tap("LJUIPanelFightLose/LJUIButtonQuit");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is LJMSCity, 30), "not back in the city");
+            RunUntil(() => false, 1);
+            OpenMap();
+            Assert.Equal("Rival2", Text("LJUIPanelPlunderMap/LJUILabelOreName6"));
+        }
+
+        /// <summary>
         /// The combine screen as the QiangDuo building opens it; a chip of its material robbed from
         /// the robot target (index 1) in an automatic fight.
         /// </summary>
@@ -373,7 +401,7 @@ namespace Game.Tests
     }
 
     /// <summary>
-    /// The point fights (taking a free point, grabbing an enemy's) in a game of their own: after
+    /// The point fights (taking a free point, grabbing or robbing an enemy's) in a game of their own: after
     /// the exclusive chips' rob in the same game the point panel's start is not taken.
     /// </summary>
     [Collection("Started game")]
@@ -392,6 +420,12 @@ namespace Game.Tests
         public void EnemyPointGrabbedChangesHandsAndIsRecorded()
         {
             PlunderTests.Run(nameof(PlunderTests.RunGrab), ref context, ref fresh);
+        }
+
+        [Fact]
+        public void RivalPointRobbedToTheFightsEnd()
+        {
+            PlunderTests.Run(nameof(PlunderTests.RunRob), ref context, ref fresh);
         }
     }
 
