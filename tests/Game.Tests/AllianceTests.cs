@@ -458,6 +458,17 @@ namespace Game.Tests
             // spent; its damage ranks: the member with the fight's damage
             Tap("LJUIPanelAllianceFightResult/LJUIButtonClose");
             Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIFightMap) && LJUIManager.IsPanelShow(LJUIGlobal.IdUIAllianceAllStar), 30), "chapter map not shown again");
+
+            // the ranks' record button plays the ranked member's recorded fight, asking no new
+            // fight and ending none, and comes back to the ranks
+            Assert.True(RunUntil(() => AllianceTests.Shown("Item0/LJUIButtonRecord"), 30), "ranks not shown");
+            AllianceTests.Settle();
+            int fights = Count(AllianceTests.requests, "LJAllianceFightPrepareCmd"), ends = Count(AllianceTests.requests, "LJAllianceFightEndCmd");
+            Tap("Item0/LJUIButtonRecord");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is Cymevel.Mercenary2.Main.Internal.LJMSPveBattle, 10), "replay not started");
+            Assert.True(RunUntil(() => LJGame.Instance.GetMain().GetRunState() is Cymevel.Mercenary2.Main.Internal.LJMSCity && AllianceTests.Shown("Item0/LJUIButtonRecord"), 120), "replay not back to the ranks");
+            Assert.Equal(fights, Count(AllianceTests.requests, "LJAllianceFightPrepareCmd"));
+            Assert.Equal(ends, Count(AllianceTests.requests, "LJAllianceFightEndCmd"));
             LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceAllStar);
             AllianceTests.Settle();
             Tap("LJUIPanelFightMap/LJUIButtonClose");

@@ -7,11 +7,8 @@ using System.Reflection;
 using Cymevel.Mercenary2.Data;
 using Cymevel.Mercenary2.Data.ProtectedData;
 using Cymevel.Mercenary2.Logic.Battle;
-using Cymevel.Mercenary2.UI;
-using Cymevel.Mercenary2.UI.Manager;
 using LogicBattleTool;
 using Xunit;
-using static Game.Tests.StartLoginTests;
 
 namespace Game.Tests
 {
@@ -422,58 +419,6 @@ namespace Game.Tests
                 GameServer.Program.Received -= received;
                 GameServer.Program.Stop();
             }
-        }
-
-        private static FreshGame allianceGame;
-
-        /// <summary>
-        /// A guild fight's replay: after a campaign boss fight (as the alliance campaign test plays
-        /// it), the record button of the all-star ranks plays the ranked member's recorded fight,
-        /// asking no new fight and ending none, and comes back to the ranks.
-        /// </summary>
-        [Fact]
-        public void AllianceFightReplayPlaysTheRecordAndReturnsToTheRanks()
-        {
-            AllianceTests.Run(typeof(BattleTests), ref allianceGame, nameof(RunAllianceReplay));
-        }
-
-        private static void RunAllianceReplay()
-        {
-            AllianceCreateTests.Create("Sharks");
-            Cymevel.Mercenary2.UI.Utils.LJUIUtils.Instance.HidePanel(LJUIGlobal.IdUIAllianceMain);
-            AllianceTests.Show(LJUIGlobal.IDUITaskDaily);
-            Assert.True(RunUntil(() => AllianceTests.Shown("LJUIButtonTask3/LJUIButtonGo"), 10), "daily tasks not listed");
-            AllianceTests.Settle();
-            Tap("LJUIButtonTask3/LJUIButtonGo");
-            Assert.True(RunUntil(() => AllianceTests.Shown("Item10/LJUIButtonTranscript1"), 10), "chapters not listed");
-            AllianceTests.Settle();
-            Tap("Item10/LJUIButtonTranscript1");
-            Assert.True(RunUntil(() => AllianceTests.Shown("Item10/LJUIButtonTranscript2"), 10), "chapter not opened");
-            Tap("Item10/LJUIButtonTranscript2");
-            Assert.True(RunUntil(() => FindShown("Mission30001") != null, 10), "chapter map not shown");
-            AllianceTests.Loaded(LJDataGlobal.IdDtAllianceTuitu, new LJDtAllianceTuitu.QPAllianceTuitu());
-            Cymevel.Mercenary2.CameraManager.LJCameraManager.Instance.ClickObject(FindShown("Mission30001"));
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIAllianceBossMissionInfo), 5), "boss info not shown");
-            Tap("LJUIPanelMissionInfo/LJUIButtonFight");
-            Assert.True(RunUntil(() => AllianceTests.Shown("LJUIButtonSelectHero1"), 10), "fight select not shown");
-            Tap("LJUIButtonSelectHero0");
-            Tap("LJUIButtonSelectHero1");
-            Tap("LJUIPanelFightSelect/LJUIButtonStart");
-            if (RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIDialogEx), 1))
-            {
-                Tap("LJUIPanelDialogEx/LJUIButtonOk");
-            }
-            Assert.True(RunUntil(() => LJUIManager.IsPanelShow(LJUIGlobal.IdUIAllianceFightResult), 150), "no result");
-            Tap("LJUIPanelAllianceFightResult/LJUIButtonClose");
-            Assert.True(RunUntil(() => AllianceTests.Shown("Item0/LJUIButtonRecord"), 30), "ranks not shown");
-            AllianceTests.Settle();
-
-            int fights = Count(AllianceTests.requests, "LJAllianceFightPrepareCmd"), ends = Count(AllianceTests.requests, "LJAllianceFightEndCmd");
-            Tap("Item0/LJUIButtonRecord");
-            Assert.True(RunUntil(() => RunState is Cymevel.Mercenary2.Main.Internal.LJMSPveBattle, 10), "replay not started");
-            Assert.True(RunUntil(() => RunState is Cymevel.Mercenary2.Main.Internal.LJMSCity && AllianceTests.Shown("Item0/LJUIButtonRecord"), 120), "replay not back to the ranks");
-            Assert.Equal(fights, Count(AllianceTests.requests, "LJAllianceFightPrepareCmd"));
-            Assert.Equal(ends, Count(AllianceTests.requests, "LJAllianceFightEndCmd"));
         }
     }
 }

@@ -293,38 +293,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DroppedGameLinkReachesTheLoginChangeHandlers()
+        public void DroppedLinksReachTheLoginChangeHandlers()
         {
             using (Server server = new Server())
+            using (Server chat = new Server())
             {
                 LJDtLogin login = Login(server);
                 // The server time the login asks for is answered first.
                 LJDtLogin timed = null;
                 Send(new LJMsgDtQuery(LJDataGlobal.IdDtLogin, d => timed = (LJDtLogin)d, new LJDtLogin.QPCheckServerTime { ClientTime = 5 }));
                 Play(() => timed != null, "server time");
-                int notices = 0;
-                DataChangeHandler onChange = (d, changeParams) => notices++;
-                Send(new LJMsgDtAddChangeHandler(LJDataGlobal.IdDtLogin, onChange));
-                try
-                {
-                    server.Drop();
-                    Play(() => notices > 0, "disconnect notice");
-                }
-                finally
-                {
-                    Send(new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtLogin, onChange));
-                }
-                Assert.Equal(LJNetManager.StateEnum.Disconnected, login.netMgr.state);
-            }
-        }
-
-        [Fact]
-        public void DroppedChatLinkReachesTheLoginChangeHandlers()
-        {
-            using (Server server = new Server())
-            using (Server chat = new Server())
-            {
-                LJDtLogin login = Login(server);
                 LJDtLogin chatConnected = null;
                 Send(new LJMsgDtQuery(LJDataGlobal.IdDtLogin, d => chatConnected = (LJDtLogin)d,
                     new LJDtLogin.QPConnectChatState { ServerIp = "127.0.0.1", ServerPort = chat.Port, Refresh = true }));
@@ -335,13 +313,16 @@ namespace Game.Tests
                 try
                 {
                     chat.Drop();
-                    Play(() => notices > 0, "chat disconnect notice");
+                    Play(() => notices == 1, "chat disconnect notice");
+                    Assert.Equal(LJNetManager.StateEnum.Disconnected, login.netMgr.ChatState);
+                    server.Drop();
+                    Play(() => notices == 2, "disconnect notice");
+                    Assert.Equal(LJNetManager.StateEnum.Disconnected, login.netMgr.state);
                 }
                 finally
                 {
                     Send(new LJMsgDtDelChangeHandler(LJDataGlobal.IdDtLogin, onChange));
                 }
-                Assert.Equal(LJNetManager.StateEnum.Disconnected, login.netMgr.ChatState);
             }
         }
 
