@@ -1077,7 +1077,7 @@ public class LogicFighter {
     private void TriggerDeadEvent(LogicFighter attacker, int id) {
         bool friendkill = false;
         if (OnBeKillProbability > LogicBattleTool.Math.FightNumber.float0_0_1 && OnBeKill != null) {
-            if (attacker.IsLeft == IsLeft) {
+            if (attacker != null && attacker.IsLeft == IsLeft) {
                 friendkill = true;
             }else if (BattleInstance.RandomInstance.GetRandom100() < OnBeKillProbability * 100) {
                 OnBeKillProbability = 0;

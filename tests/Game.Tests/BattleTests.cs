@@ -270,6 +270,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FighterWithAnOnKilledSkillDiesOfReboundDamage()
+        {
+            TableBattle tables = new TableBattle();
+            LogicBattle battle = NewBattle(7, new[] { 2002 }, TeamOf(tables, 2));
+            LogicFighter hero = battle.LeftFighters[0];
+            // on being killed, battle skill 1001 at a chance of 1
+            LogicBuff buff = new LogicBuff { Id = 901, SubId = 901, AllTime = 100, Level = 1, IsFriend = true, Type = BuffType.SPECIAL_SKILL, Effect = "1001,1," + (int)SpecialSkillUseType.ON_BEKILL };
+            buff.BuffPara = LogicBuff.Parse(buff.Type, buff.Effect);
+            hero.BuffController.AddBuff(buff, hero);
+            // every enemy sends a hundred times the damage it takes back to its attacker, with no
+            // attacker named: rebound chance (attribute 211) 1, rebound ratio (212) 100
+            foreach (LogicFighter enemy in battle.RightFighters)
+            {
+                foreach (int attr in new[] { 211, 212 })
+                {
+                    string effect = attr + ",0|0," + (attr == 211 ? 1 : 100) + "|0";
+                    LogicBuff rebound = new LogicBuff { Id = attr, SubId = attr, AllTime = 100, Level = 1, IsFriend = true, Type = BuffType.ATTRIBUTE, Effect = effect };
+                    rebound.BuffPara = LogicBuff.Parse(rebound.Type, rebound.Effect);
+                    enemy.BuffController.AddBuff(rebound, enemy);
+                }
+            }
+            List<DeadType> deaths = new List<DeadType>();
+            hero.OnFighterDead += (id, type) => deaths.Add(type);
+
+            RunToEnd(battle);
+
+            Assert.True(hero.IsDead);
+            Assert.Equal(DeadType.BEKILL, deaths.First());
+        }
+
+        [Fact]
         public void BuffValuesReadTheSameOnACommaDecimalDevice()
         {
             CultureInfo culture = CultureInfo.CurrentCulture;
